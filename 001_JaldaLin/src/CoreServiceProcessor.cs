@@ -292,11 +292,11 @@ namespace JaldaLin
                 if (paramMasterValue.Length > 0)
                 {
                     _masterValue = paramMasterValue;
-                }
 
-                if (writeMaster && writeNormal && paramMasterValue.Length > 0)
-                {
-                    command.AddParam(7, paramMasterValue);
+                    if (writeMaster && writeNormal)
+                    {
+                        command.AddParam(7, paramMasterValue);
+                    }
                 }
             }
 

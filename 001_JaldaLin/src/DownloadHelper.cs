@@ -132,7 +132,8 @@ public static class DownloadHelper
             if (name.EndsWith(DOWNLOADED))
                 continue;
             bool a = !name.StartsWith(prefix);
-            bool b = !(name.StartsWith("(") && name.IndexOf(')') >= 0 && name.Substring(name.IndexOf(')')).StartsWith(prefix2));
+            int closeIndex = name.IndexOf(')');
+            bool b = !(name.StartsWith("(") && closeIndex >= 0 && name.Substring(closeIndex).StartsWith(prefix2));
             // A file is deleted when it starts with either prefix.
             if (!(a && b))
             {

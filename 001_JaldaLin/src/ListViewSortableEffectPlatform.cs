@@ -37,7 +37,7 @@ public class ListViewSortableEffectPlatform : Platform.PlatformEffect
         {
             // Applies the new value of the sortable property when OnAttached created the adapter.
             if (_dragListAdapter != null)
-                _dragListAdapter.DragDropEnabled = (bool)Element.GetValue(Sorting.IsSortableProperty);
+                _dragListAdapter.DragDropEnabled = Sorting.GetIsSortable(Element);
         }
     }
     #endregion

@@ -10,21 +10,15 @@ public static class ViewExtensions
     /// </summary>
     public static void Children_Add(this Grid grid, View view, int left = 0, int top = 0)
     {
-        if (grid.ColumnDefinitions.Count <= left)
+        // Adds columns until column left exists.
+        while (grid.ColumnDefinitions.Count <= left)
         {
-            // Adds columns until column left exists.
-            while (grid.ColumnDefinitions.Count <= left)
-            {
-                grid.ColumnDefinitions.Add(new ColumnDefinition());
-            }
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
         }
 
-        if (grid.RowDefinitions.Count <= top)
+        while (grid.RowDefinitions.Count <= top)
         {
-            while (grid.RowDefinitions.Count <= top)
-            {
-                grid.RowDefinitions.Add(new RowDefinition());
-            }
+            grid.RowDefinitions.Add(new RowDefinition());
         }
 
         // Breaks into an attached debugger if the cell still lies beyond the definitions.

@@ -200,19 +200,21 @@ public static class BinSendStringConverter
         UInt16 command_number;
         while (!UInt16.TryParse(terms[0].Substring(++cnt), out command_number) && cnt < terms[0].Length - 2) ;
 
+        commandValue = terms.Length > 1 ? terms[1] : null;
+
         // 2011 becomes 125 for value 1, 124 for value 2, and stays 2011 otherwise; 2011 itself is
         // not in the table.
         if (command_number == 2011)
         {
             UInt16 index;
-            UInt16.TryParse(terms.Length > 1 ? terms[1] : null, out index);
+            UInt16.TryParse(commandValue, out index);
 
             command_number = (index == 1) ? (UInt16)125 : (index == 2) ? (UInt16)124 : command_number;
         }
         else if (command_number == 2012)
         {
             UInt16 enabled;
-            UInt16.TryParse(terms.Length > 1 ? terms[1] : null, out enabled);
+            UInt16.TryParse(commandValue, out enabled);
 
             // 2012 becomes 126 when the value is 0, otherwise 65535; 65535 is not in the table and
             // gets skipped.
@@ -223,7 +225,6 @@ public static class BinSendStringConverter
 
 
         commandNum = command_number;
-        commandValue = terms.Length > 1 ? terms[1] : null;
 
         return ret;
     }

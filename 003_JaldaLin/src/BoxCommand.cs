@@ -27,10 +27,9 @@ namespace JaldaLin
             Params = new Dictionary<int, string>(command.Params);
             if (command.TargetList != null)
             {
-                TargetList = new List<ITarget>();
-                // The targets are copied into the new list, so targets added later through either
+                // The targets are copied into a new list, so targets added later through either
                 // command stay with that command.
-                TargetList.AddRange(command.TargetList);
+                TargetList = new List<ITarget>(command.TargetList);
             }
             IsSetBrightnessCommand = command.IsSetBrightnessCommand;
             IsNoTargetCommand = command.IsNoTargetCommand;
@@ -237,7 +236,7 @@ namespace JaldaLin
             var parseRepeatMacro = false;
             // A value of "65535" in key 60 means no repeat section, so 60, 36 and 64 are then left
             // out of the string.
-            var resolutionValue = Params.ContainsKey(60) ? Params[60] : null;
+            Params.TryGetValue(60, out var resolutionValue);
             if ((resolutionValue != null) && !resolutionValue.Equals("65535"))
             {
                 parseRepeatMacro = true;

@@ -36,9 +36,9 @@ namespace JaldaLin
                 {
                     var firmware = files.FirstOrDefault(x => x.Version.Equals(version));
 
-                    if ( firmware != null && !result.ContainsKey(version) )
+                    if ( firmware != null )
                     {
-                        result.Add(version, firmware);
+                        result.TryAdd(version, firmware);
                     }
                 }
 

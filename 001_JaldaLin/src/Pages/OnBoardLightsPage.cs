@@ -145,8 +145,7 @@ public class OnBoardLightsPage : SelmerelPage
     {
         base.OnAppearing();
         UpdateView();
-        if (_isSending)
-            Send();
+        Resend();
     }
 
     protected override void OnDisappearing()

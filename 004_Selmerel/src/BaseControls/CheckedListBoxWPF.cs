@@ -85,8 +85,7 @@ public class CheckedListBoxWPF : TreeListBox
 	{
 		// Looks among the direct children of the given parent, or of the root when none is given.
 		var item = (parent ?? RootCheckableItem).Items.FirstOrDefault(item => item.Text == value);
-		if (item == null) return;
-		(parent ?? RootCheckableItem).Items.Remove(item);
+		RemoveItem(item, parent);
 	}
 
 	public void RemoveItem(CheckableItem item, CheckableItem parent = null)

@@ -74,13 +74,9 @@ namespace Selmerel.WindowsControls
             // the item without touching the model. A check change raises this event with empty
             // lists and is not toggled back.
             var checkChanged = e is System.Windows.Controls.SelectionChangedEventArgs { AddedItems.Count: 0, RemovedItems.Count: 0 };
-            if (!checkChanged && AttachmentListBox.GetItemChecked(selectedItem))
+            if (!checkChanged)
             {
-                AttachmentListBox.SetItemChecked(selectedItem, false);
-            }
-            else if (!checkChanged)
-            {
-                AttachmentListBox.SetItemChecked(selectedItem, true);
+                AttachmentListBox.SetItemChecked(selectedItem, !AttachmentListBox.GetItemChecked(selectedItem));
             }
 
             if (_Refreshing)

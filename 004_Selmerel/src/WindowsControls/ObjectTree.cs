@@ -482,7 +482,8 @@ namespace Selmerel.WindowsControls
                     var index = -1;
                     var parentWithSeq = parent as ISupportsNodeSequence;
                     var elNode = node as ElementNode;
-                    if (parentWithSeq != null && elNode != null)
+                    var searchBySequence = parentWithSeq != null && elNode != null;
+                    if (searchBySequence)
                     {
                         // Sequence parents are searched by metadata object, because element and
                         // non-element entries share one index space.
@@ -497,10 +498,9 @@ namespace Selmerel.WindowsControls
                     if (index >= 0)
                     {
                         IMetaElement el = null;
-                        var hasSeq = parent as ISupportsNodeSequence;
-                        if (hasSeq != null && elNode != null)
+                        if (searchBySequence)
                         {
-                            el = (IMetaElement) hasSeq.Nodes[index];
+                            el = (IMetaElement) parentWithSeq.Nodes[index];
                         }
                         else
                         {

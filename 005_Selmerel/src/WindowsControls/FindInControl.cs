@@ -70,7 +70,8 @@ namespace Selmerel.WindowsControls
 			var valueStr = GetObjectValue(objectToMatch);
 			if (Options.SearchType == FindReplaceSearchType.Normal)
 			{
-				var index = valueStr.IndexOf(Options.FindText, Options.MatchCase ? JaldaLinContext.CaseSensitiveStringComparison : JaldaLinContext.CaseInsensitiveStringComparison);
+				var comparison = Options.MatchCase ? JaldaLinContext.CaseSensitiveStringComparison : JaldaLinContext.CaseInsensitiveStringComparison;
+				var index = valueStr.IndexOf(Options.FindText, comparison);
 
 				//Not found
 				if (index < 0)
@@ -94,7 +95,7 @@ namespace Selmerel.WindowsControls
 						return true;
 					}
 
-					index = valueStr.IndexOf(Options.FindText, index + 1, Options.MatchCase ? JaldaLinContext.CaseSensitiveStringComparison : JaldaLinContext.CaseInsensitiveStringComparison);
+					index = valueStr.IndexOf(Options.FindText, index + 1, comparison);
 				}
 
 				return false;

@@ -67,9 +67,12 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
     private void DeleteMcpGroups(long deploymentId)
     {
         var mcpGroupIds = new List<Guid>();
+        // Built in the first step and reused in the second, which runs only when the first step
+        // found groups, so it is never null there.
+        Selmerel.Transfer.ResourceCatalogArtifactPersister artifactPersister = null;
         try
         {
-            var artifactPersister = new Selmerel.Transfer.ResourceCatalogArtifactPersister(_Host.DbInfo);
+            artifactPersister = new Selmerel.Transfer.ResourceCatalogArtifactPersister(_Host.DbInfo);
             
             var artifactsWithMcpGroups = GetArtifactsWithMcpGroupsByDeployment(deploymentId, artifactPersister);
             
@@ -87,8 +90,6 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
 
         try
         {
-            var artifactPersister = new Selmerel.Transfer.ResourceCatalogArtifactPersister(_Host.DbInfo);
-           
             var mcpGroupsToDelete = GetMcpGroupsWithNoOtherArtifacts(mcpGroupIds, artifactPersister);
             
             DeleteUnusedMcpGroups(mcpGroupsToDelete);

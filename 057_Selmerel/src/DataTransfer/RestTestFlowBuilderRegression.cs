@@ -90,14 +90,14 @@ namespace Selmerel.DataTransfer
 
             foreach (IMetaObject obj in xmlSource.OutboundMeta.Referenced[STR_Output].Referenced)
             {
-                reconciliation.AddObject(reconciliationAction.Name + "." + STR_Input1, obj, new AddObjectOptions { IsCollection = false, IsRecursive = true });
+                reconciliation.AddObject(pathOfBaselineId, obj, new AddObjectOptions { IsCollection = false, IsRecursive = true });
             }
 
             // The map paths use the names given to the XML source action and the reconcile action.
             var maps = CreateRecursiveMap(
                 xmlSource.OutboundMeta.Referenced[STR_Output],
                 xmlAction.Name + ".Output",
-                reconciliationAction.Name + "." + STR_Input1);
+                pathOfBaselineId);
             foreach (var map in maps)
             {
                 document.AddMap(map);

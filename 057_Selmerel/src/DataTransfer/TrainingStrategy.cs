@@ -2,7 +2,6 @@ using Selmerel.DataContracts.Python.LLM;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using System;
-using System.Linq;
 
 namespace Selmerel.DataTransfer
 {
@@ -38,7 +37,7 @@ namespace Selmerel.DataTransfer
                     return;
                 }
                 else if(monitoringInfo != null && monitoringInfo.Status != DataContracts.TrainingStatus.InQueue && monitoringInfo.Status != DataContracts.TrainingStatus.Stopped
-                    && monitoringInfo.TrainingLogs?.Any() == true)
+                    && monitoringInfo.TrainingLogs is { Count: > 0 })
                 {
                     // Only the first training log entry is reported; an empty list is skipped
                     // here.

@@ -132,6 +132,10 @@ namespace Selmerel.Transfer
 					if (startColumn >= 0)
 					{
 						var endIndex = GetFieldEnd(lineIndex, startColumn);
+						var range = new FieldRange(
+							lineIndex, startColumn,
+							lineIndex, endIndex
+						);
 						if (endIndex >= 0)
 						{
 							// GetFieldEnd returns an inclusive end, so step past it; -1 means the
@@ -139,10 +143,6 @@ namespace Selmerel.Transfer
 							endIndex++;
 						}
 
-						var range = new FieldRange(
-							lineIndex, startColumn,
-							lineIndex, endIndex < 0 ? endIndex : endIndex - 1
-						);
 						list.Add(new FieldInfo { Range = range, Label = fieldWasFound.Item1 });
 
 						if (endIndex < 0)

@@ -296,13 +296,14 @@ internal class AvroWriter : FileWriter
             var value = record[i];
             var field = (record.Meta.Elements as IList)[i];
             var fieldName = field is not BaseField baseField ? null : baseField.Name;
-            if (_schema?[fieldName] == null)
+            var schemaField = _schema?[fieldName];
+            if (schemaField == null)
             {
                 continue;
             }
             // Values are matched to schema fields by name, not by position, because the schema
             // holds writable fields only.
-            var avroSchema = _schema?[fieldName].Schema;
+            var avroSchema = schemaField.Schema;
 
             if (avroSchema is EnumSchema enumSchema)
             {

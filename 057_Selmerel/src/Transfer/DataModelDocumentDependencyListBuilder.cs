@@ -72,14 +72,9 @@ namespace Selmerel.Transfer
             // remaining objects leaves no candidate, so the first remaining object is taken instead.
             while (Dependencies.Count > 0)
             {
-                foreach (string t in Dependencies.Keys.Where(HasNoDependencyToAnyInTheList).DefaultIfEmpty(Dependencies.Keys.First()))
-                {
-                    result.Add(t);
-                    Dependencies.Remove(t);
-                    // Stops after one removal because the dictionary has just changed and
-                    // enumerating it further would throw.
-                    break;
-                }
+                string t = Dependencies.Keys.FirstOrDefault(HasNoDependencyToAnyInTheList) ?? Dependencies.Keys.First();
+                result.Add(t);
+                Dependencies.Remove(t);
             }
 
             return result.ToArray();

@@ -30,10 +30,8 @@ public class DataModelModifier : DataModelOperation
 	}
 
 	public DataModelModifier(DataModelDocumentBase document, string description)
+		: this(document, new FlowDocumentTransaction(description))
 	{
-		Document = document;
-		Txn = new FlowDocumentTransaction(description);
-		DbInfo = document.DbInfo;
 	}
 
 	protected FlowDocumentRelationshipList Relationships => Document.Relationships;

@@ -130,10 +130,7 @@ namespace Selmerel.Transfer
                 if (validationErrors.Any())
                 {
                     Parameters.Clear();
-                    foreach (var previousParameter in previousParameters)
-                    {
-                        Parameters.Add(previousParameter);
-                    }
+                    Parameters.AddRange(previousParameters);
 
                     return McpSetStateResponse.CreateFailure(
                         new

@@ -346,22 +346,19 @@ public abstract class DataflowItemDataSqlMapWithConditions : DataflowItemDataCac
 	{
 		foreach (var field in Layout.Fields)
 		{
-			if (!layout.Fields.Contains(field.Name) || field.FieldRoles.HasFlag(FieldRoles.Return))
+			if (!layout.Fields.Contains(field.Name) && field.FieldRoles.HasFlag(FieldRoles.Input) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
 			{
-				if (!layout.Fields.Contains(field.Name) && field.FieldRoles.HasFlag(FieldRoles.Input) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
+				layout.Fields.Add(field);
+			}
+			else if (field.FieldRoles.HasFlag(FieldRoles.Return) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
+			{
+				if (layout.Fields.Contains(field.Name))
+				{
+					layout.Fields[field.Name].FieldRoles = layout.Fields[field.Name].FieldRoles.Add(FieldRoles.Return);
+				}
+				else
 				{
 					layout.Fields.Add(field);
-				}
-				else if (field.FieldRoles.HasFlag(FieldRoles.Return) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
-				{
-					if (layout.Fields.Contains(field.Name))
-					{
-						layout.Fields[field.Name].FieldRoles = layout.Fields[field.Name].FieldRoles.Add(FieldRoles.Return);
-					}
-					else
-					{
-						layout.Fields.Add(field);
-					}
 				}
 			}
 		}

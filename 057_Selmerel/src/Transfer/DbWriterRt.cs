@@ -18,13 +18,12 @@ namespace Selmerel.Transfer
 			WriterPool = new WriterPool(layout.Name, context, this, context.ProcessorCount);
 		}
 		/// <summary>
-		/// This constructor also creates WriterPool, so Open can call WriterPool.Initialize.
+		/// This constructor chains to the first, so it also creates WriterPool and Open can call
+		/// WriterPool.Initialize.
 		/// </summary>
-		public DbWriterRt(DbLayout layout, WritePorts[] mappedElements, IFlowRuntimeContext context) : base(layout)
+		public DbWriterRt(DbLayout layout, WritePorts[] mappedElements, IFlowRuntimeContext context) : this(layout, context)
 		{
-			this.Context = context;
 			MappedElements = mappedElements;
-			WriterPool = new WriterPool(layout.Name, context, this, context.ProcessorCount);
 		}
 
 		private WritePorts[] MappedElements { get; set; }

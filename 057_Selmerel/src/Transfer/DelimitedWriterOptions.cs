@@ -36,19 +36,19 @@ namespace Selmerel.Transfer
 
         public DelimitedWriterOptions(WriterOptions source) : base(source)
         {
-            if (source is not DelimitedWriterOptions)
+            if (source is not DelimitedWriterOptions delimitedSource)
             {
                 return;
             }
 
             // The delimiters, quoting, escaping and binary data settings are copied.
-            FieldDelimiter = ((DelimitedWriterOptions)source).FieldDelimiter;
-            RecordDelimiter = ((DelimitedWriterOptions)source).RecordDelimiter;
-            QuoteChar = ((DelimitedWriterOptions)source).QuoteChar;
-            QuoteEscape = ((DelimitedWriterOptions)source).QuoteEscape;
-            FieldEscapeType = ((DelimitedWriterOptions)source).FieldEscapeType;
-            AlwaysWriteQuoteChar = ((DelimitedWriterOptions)source).AlwaysWriteQuoteChar;
-            BinaryDataFormat = ((DelimitedWriterOptions)source).BinaryDataFormat;
+            FieldDelimiter = delimitedSource.FieldDelimiter;
+            RecordDelimiter = delimitedSource.RecordDelimiter;
+            QuoteChar = delimitedSource.QuoteChar;
+            QuoteEscape = delimitedSource.QuoteEscape;
+            FieldEscapeType = delimitedSource.FieldEscapeType;
+            AlwaysWriteQuoteChar = delimitedSource.AlwaysWriteQuoteChar;
+            BinaryDataFormat = delimitedSource.BinaryDataFormat;
         }
 
         [XmlAttribute]

@@ -22,7 +22,6 @@ namespace Selmerel.BaseControls.Exception_and_Information_Controls_WPF
             if (owner != null)
             {
                 this.Owner = owner;
-                this.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             }
 
             // The window takes keyboard focus once loaded, so key presses reach the KeyDown

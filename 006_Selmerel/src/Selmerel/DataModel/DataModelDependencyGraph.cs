@@ -150,11 +150,8 @@ namespace Selmerel.DataModel
                 // Order -> Customer, Customer is taken first.
                 var item = Entities.Keys.Where(HasNoDependencyToAnyInTheList).FirstOrDefault()
                     ?? Entities.Keys.First();
-                if (item != null)
-                {
-                    list.Add(item);
-                    Entities.Remove(item);
-                }
+                list.Add(item);
+                Entities.Remove(item);
             }
 
             return list.ToArray();

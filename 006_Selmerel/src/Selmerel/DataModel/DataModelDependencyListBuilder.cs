@@ -59,29 +59,13 @@ namespace Selmerel.DataModel
 			var list = new List<string>();
 			while (Dependencies.Count > 0)
 			{
-				bool placed = false;
-				// Each pass takes the first remaining object whose parents are all placed. The
-				// break restarts enumeration, because removing from a Dictionary invalidates a
-				// running foreach.
-				foreach (string objectName in Dependencies.Keys)
-				{
-					if (HasNoDependencyToAnyInTheList(objectName))
-					{
-						list.Add(objectName);
-						Dependencies.Remove(objectName);
-						placed = true;
-						break;
-					}
-				}
-
-				// When the remaining objects form a cycle, none can be placed first, so the
-				// first remaining one is taken to break the cycle.
-				if (!placed)
-				{
-					string first = Dependencies.Keys.First();
-					list.Add(first);
-					Dependencies.Remove(first);
-				}
+				// Each pass takes the first remaining object whose parents are all placed. When the
+				// remaining objects form a cycle, none can be placed first, so the first remaining
+				// one is taken to break the cycle.
+				string objectName = Dependencies.Keys.FirstOrDefault(HasNoDependencyToAnyInTheList)
+					?? Dependencies.Keys.First();
+				list.Add(objectName);
+				Dependencies.Remove(objectName);
 			}
 
 			return list.ToArray();

@@ -492,11 +492,10 @@ namespace Selmerel.DataModel
                 relationship.Fields.Add(field);
             }
 
-            // This reassignment keeps the alias set so far, including the "_1" alias set above,
-            // or uses a generated one when the key has none.
-            relationship.ParentAlias = !string.IsNullOrEmpty(fk.ParentAlias)
-                ? relationship.ParentAlias
-                : DataModelHelper.GetParentAlias(model, relationship.ParentObjectName, relationship.Fields.Cast<IDbRelationshipField>().ToList());
+            // The alias set so far, including the "_1" alias set above, is kept; a generated one is
+            // used only when the key has none.
+            if (string.IsNullOrEmpty(fk.ParentAlias))
+                relationship.ParentAlias = DataModelHelper.GetParentAlias(model, relationship.ParentObjectName, relationship.Fields.Cast<IDbRelationshipField>().ToList());
 
             relationship.ChildAlias = !string.IsNullOrEmpty(fk.ChildAlias)
                 ? fk.ChildAlias

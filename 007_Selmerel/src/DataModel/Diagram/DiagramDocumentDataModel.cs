@@ -222,12 +222,11 @@ namespace Selmerel.DataModel.Diagram
 
         private void RemoveObjectsNotInModel()
         {
-            foreach (var obj in this.OfType<GoObject>().ToList())
+            foreach (var obj in this.DataModelObjects.ToList())
             {
                 // Nodes whose name is no longer in the model are removed.
-                if (obj is DataModelObjectNode)
-                    if (!this.DataModel.MetaObjects.Contains(((DataModelObjectNode)obj).Text))
-                        this.Remove(obj);
+                if (!this.DataModel.MetaObjects.Contains(obj.Text))
+                    this.Remove(obj);
             }
         }
 

@@ -208,18 +208,15 @@ namespace Selmerel.DataTransfer.Dataflow
         private void SaveGraph()
         {
             var htmlRendering = (ISupportsHTMLRendering)VisualizationModel;
-            if (htmlRendering.SavePlotCheckBox)
+            if (htmlRendering.SavePlotCheckBox && htmlRendering.SavePlotPath != null)
             {
                 // A null SavePlotPath skips validation and saving.
-                if (htmlRendering.SavePlotPath != null && !htmlRendering.SavePlotPath.UncPath.ValidatePath(out var message, "html"))
+                if (!htmlRendering.SavePlotPath.UncPath.ValidatePath(out var message, "html"))
                 {
                     throw new CPException(VisualizationModel.Name + ": " + message);
                 }
 
-                if (htmlRendering.SavePlotPath != null)
-                {
-                    SaveGraph(htmlRendering.SavePlotPath.Path);
-                }
+                SaveGraph(htmlRendering.SavePlotPath.Path);
             }
         }
 

@@ -1936,7 +1936,7 @@ public static class LlmMetaFormatter
             {
                 // The "Type" suffix gives the nested class a different name from the property.
                 string propName = GetValidCSharpName(refObj.Name);
-                string className = GetValidCSharpName(refObj.Name) + "Type";
+                string className = propName + "Type";
                 
                 sb.AppendLine($"{bodyIndent}[JsonPropertyName(\"{refObj.Name}\")]");
                 sb.AppendLine($"{bodyIndent}public {className}? {propName} {{ get; set; }}");

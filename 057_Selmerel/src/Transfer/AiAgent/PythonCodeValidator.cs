@@ -284,6 +284,14 @@ public sealed class PythonCodeValidator : DisposableBase
   {
     var securityOptions = _options.Security;
 
+    void CheckForbiddenModule(string module)
+    {
+      if (securityOptions!.ForbiddenModules.Any(m => module.StartsWith(m)))
+      {
+        _errors.Add("Forbidden import: " + module);
+      }
+    }
+
     dynamic ast = Py.Import("ast");
     using (ast)
     {
@@ -292,23 +300,18 @@ public sealed class PythonCodeValidator : DisposableBase
         dynamic builtins = Py.Import("builtins");
         foreach (dynamic node in ast.walk(ast.parse(pythonCode)))
         {
-          if ((bool)builtins.isinstance(node, ast.Import) || (bool)builtins.isinstance(node, ast.ImportFrom))
+          bool isImportFrom = (bool)builtins.isinstance(node, ast.ImportFrom);
+          if (isImportFrom || (bool)builtins.isinstance(node, ast.Import))
           {
-            if ((bool)builtins.isinstance(node, ast.ImportFrom) && !node.module.IsNone())
+            if (isImportFrom && !node.module.IsNone())
             {
               string fromModule = node.module.ToString();
-              if (securityOptions!.ForbiddenModules.Any(m => fromModule.StartsWith(m)))
-              {
-                _errors.Add("Forbidden import: " + fromModule);
-              }
+              CheckForbiddenModule(fromModule);
             }
             foreach (dynamic name in node.names)
             {
               string moduleName = name.name.ToString();
-              if (securityOptions!.ForbiddenModules.Any(m => moduleName.StartsWith(m)))
-              {
-                _errors.Add("Forbidden import: " + moduleName);
-              }
+              CheckForbiddenModule(moduleName);
             }
           }
         }

@@ -356,7 +356,7 @@ namespace Selmerel.Transfer.DataModel
 				query.Where.AddBinaryExpression(new SqlColumn(childColumn, CHILD), new SqlColumn(childColumn, CHILD), SqlBinaryOperatorType.Equal);
 				parentQuery.Where.AddBinaryExpression(
 					new SqlColumn(Model.GetColumnName(relship.ParentObjectName, field.ParentElementName), PARENT),
-					new SqlColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName), CHILD),
+					new SqlColumn(childColumn, CHILD),
 					SqlBinaryOperatorType.Equal
 				);
 			}

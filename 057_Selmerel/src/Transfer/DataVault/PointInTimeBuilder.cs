@@ -195,13 +195,16 @@ namespace Selmerel.Transfer.DataVault
         {
             var multiActiveFields = GetEntityMultiActiveFields(satellite).ToList();
             multiActiveFields.ForEach(field =>
-                relationship.Elements.Add(new FlowDocumentRelationshipElement
                 {
-                    ParentElement = parentKey.Name,
-                    ParentElementId = parentKey.UniqueId,
-                    ChildElement = GetCorrespondingEntityField(Entity, field).Name,
-                    ChildElementId = GetCorrespondingEntityField(Entity, field).UniqueId,
-                }));
+                    var correspondingEntityField = GetCorrespondingEntityField(Entity, field);
+                    relationship.Elements.Add(new FlowDocumentRelationshipElement
+                    {
+                        ParentElement = parentKey.Name,
+                        ParentElementId = parentKey.UniqueId,
+                        ChildElement = correspondingEntityField.Name,
+                        ChildElementId = correspondingEntityField.UniqueId,
+                    });
+                });
         }
     }
 }

@@ -37,7 +37,6 @@ namespace Selmerel.Transfer.Dataflow
 
             // Throws if the aggregate's entity name is not found among the model's meta objects.
             var _TableMeta = DimModel.MetaObjects[EntityName];
-            var layout = _DbLayout;
 
             var ghostRels = GetAggregateGhostRelations();
 
@@ -50,7 +49,7 @@ namespace Selmerel.Transfer.Dataflow
                 .Where(item => !FieldsProcessed.ContainsKey(item.Name))
                 .ForEach(AddNonKeyElement);
 
-            return layout;
+            return _DbLayout;
         }
 
         protected override IDbMetaElement CreateField(IRelationship rs, IDbMetaObject entityMeta)

@@ -386,10 +386,7 @@ public class DataflowItemDataRoute : DataflowItemDataRecordTransformation, ISupp
             if (errors.Any())
             {
                 Conditions.Clear();
-                foreach (var previousCondition in previousConditions)
-                {
-                    Conditions.Add(previousCondition);
-                }
+                Conditions.AddRange(previousConditions);
 
                 var message = "SetState failed: Validation error.";
 

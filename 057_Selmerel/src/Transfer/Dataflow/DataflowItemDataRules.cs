@@ -230,10 +230,7 @@ namespace Selmerel.Transfer.Dataflow
                 }
                 
                 RulesList.Clear();
-                foreach (var rule in newRules)
-                {
-                    RulesList.Add(rule);
-                }
+                RulesList.AddRange(newRules);
 
                 return McpSetStateResponse.CreateSuccess(new
                 {

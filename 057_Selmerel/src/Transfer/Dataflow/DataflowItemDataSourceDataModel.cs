@@ -71,13 +71,9 @@ public class DataflowItemDataSourceDataModel : DataflowItemDataSourceDataModelBa
         return result;
     }
 
-    private static void DisableWrite(MetaBase<MetaElement> meta)
+    private static void DisableWrite(MetaBase<MetaElement> meta, HashSet<MetaBase<MetaElement>> visited = null)
     {
-        DisableWrite(meta, new HashSet<MetaBase<MetaElement>>());
-    }
-
-    private static void DisableWrite(MetaBase<MetaElement> meta, HashSet<MetaBase<MetaElement>> visited)
-    {
+        visited ??= new HashSet<MetaBase<MetaElement>>();
         if (!visited.Add(meta))
             return;
 

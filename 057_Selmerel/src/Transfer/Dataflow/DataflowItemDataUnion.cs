@@ -352,9 +352,9 @@ namespace Selmerel.Transfer.Dataflow
                     );
                 }
 
-                // Taken before the list is cleared so the previous names can be put back when
-                // any check fails.
-                var originalState = GetState();
+                // The current names are copied before the list is cleared so they can be put back
+                // when any check fails.
+                var originalItems = InputItems.ToList();
                 InputItems.Clear();
 
                 var validationErrors = new List<string>();
@@ -389,7 +389,7 @@ namespace Selmerel.Transfer.Dataflow
                 if (validationErrors.Any())
                 {
                     InputItems.Clear();
-                    InputItems.AddRange(((UnionActionState)originalState).InputItems);
+                    InputItems.AddRange(originalItems);
                     return McpSetStateResponse.CreateFailure(
                         new { ErrorType = "ValidationError", Message = $"SetState completed with {validationErrors.Count} validation errors", Details = validationErrors.ToArray() },
                         McpStateErrorType.Properties

@@ -108,7 +108,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			// Array wrappers are attached as a child through the public property, and other types
 			// as a reference.
-			if (netMo != null && netMo.IsArrayWrapper && outmeta != null)
+			if (netMo != null && netMo.IsArrayWrapper)
 				OutboundMeta.Children.Add(outmeta);
 			else if (outmeta != null)
 				_OutboundMeta.Referenced.Add(outmeta);

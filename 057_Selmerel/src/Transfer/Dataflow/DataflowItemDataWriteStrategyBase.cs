@@ -69,8 +69,7 @@ namespace Selmerel.Transfer.Dataflow
                         // at referenced index 0. The outbound children come from a separately built
                         // outbound meta, so the port indexes keep counting from 0 as in OutboundMeta.
                         AddInboundMeta(meta);
-                        foreach (var outputMeta in BuildOutboundMeta().Referenced)
-                            meta.Referenced.Add(outputMeta);
+                        meta.Referenced.AddRange(BuildOutboundMeta().Referenced);
 
                         _DisplayMeta = meta;
                     }

@@ -334,17 +334,6 @@ namespace Selmerel.Transfer.Dataflow
             base.OnReset();
         }
         
-        private bool AllFeedersStillRunning
-        {
-            get
-            {
-                // With no feeders this is false, so the timer is not blocked waiting on feeders.
-                if (FlowFeeders.Length == 0) return false;
-
-                return FlowFeeders.All(feeder => feeder != null && !feeder.IsPipelineCompleted);
-            }
-        }
-
         protected bool AllFeedersCompleted
         {
             get

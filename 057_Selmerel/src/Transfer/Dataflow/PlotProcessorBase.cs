@@ -179,15 +179,14 @@ namespace Selmerel.Transfer.Dataflow
         private void SaveGraph()
         {
             var htmlRendering = (ISupportsHTMLRendering)VisualizationModel;
-            if (htmlRendering.SavePlotCheckBox)
+            if (htmlRendering.SavePlotCheckBox && htmlRendering.SavePlotPath != null)
             {
                 // A null SavePlotPath skips validation and saving. Any other path
                 // must validate as an html target, or the step fails, with its name prefixed to
                 // the message.
-                if (htmlRendering.SavePlotPath != null && !htmlRendering.SavePlotPath.UncPath.ValidatePath(out var errorMessage, "html"))
+                if (!htmlRendering.SavePlotPath.UncPath.ValidatePath(out var errorMessage, "html"))
                     throw new CPException(VisualizationModel.Name + ": " + errorMessage);
-                if (htmlRendering.SavePlotPath != null)
-                    SaveGraph(htmlRendering.SavePlotPath.Path);
+                SaveGraph(htmlRendering.SavePlotPath.Path);
             }
         }
 

@@ -177,17 +177,11 @@ namespace Selmerel.Transfer.Dataflow
             // Finds the tables whose parent is this record's table and links each.
             foreach (SapBapiFuncParam param in Function.Parameters.Where(item => item.ParentTableParameterName == result.Meta.Name))
             {
-                AddDescendents(result, param);
+                AddDescendentObjects(result, param);
             }
         }
 
-        private void AddDescendents(CDataObject result, SapBapiFuncParam param)
-        {
-            // Links only the rows of the given child table to this record.
-            AddDescendentObjects(result, param, param);
-        }
-
-        private void AddDescendentObjects(CDataObject result, SapBapiFuncParam param, SapBapiFuncParam desParam)
+        private void AddDescendentObjects(CDataObject result, SapBapiFuncParam desParam)
         {
             // The parent field on the child parameter holds the value matched against the trie
             // keys built from the child field.

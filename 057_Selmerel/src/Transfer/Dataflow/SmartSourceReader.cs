@@ -156,8 +156,7 @@ namespace Selmerel.Transfer.Dataflow
             // Computed after overrides, since an override mapper has an expression as source and
             // turns off the fast path.
             _AreAllFieldsMapped = AreAllMapsIdentical()
-                                  && fileLayout.Fields.Cast<BaseField>().Select(field => field.Name)
-                                      .SequenceEqual(_itemData.Layout.Fields.Cast<BaseField>().Select(field => field.Name));
+                                  && fileLayout.Fields.GetNames().SequenceEqual(_itemData.Layout.Fields.GetNames());
             _mapProcessor = BuildMapProcessor(fileLayout, _SourceToOutputMap.Values);
             _mapProcessor.UnhandledException += (_, args) => RaiseUnhandledException(args);
             _mapProcessor.Initialize();

@@ -280,7 +280,7 @@ namespace Selmerel.Transfer.Dataflow
 				if (i >= sourceElements.Length)
 					break;
 
-				if (keys[i].FieldName != sourceElements[i] || (keys[i].SortOrder != SortOrder.Ascending && keys[i].SortOrder != SortOrder.None))
+				if (keys[i].FieldName != sourceElements[i] || keys[i].SortOrder == SortOrder.Descending)
 					return false;
 			}
 

@@ -22,13 +22,8 @@ namespace Selmerel.Transfer.DataModel.Schema
 
         protected override void ItemsDeleted()
         {
-            TableInfo sourceFound = null;
-
-            // The lambda captures sourceFound, so the second filter sees the value from the latest
-            // lookup; LINQ runs both filters per item before moving on.
             Target.Tables
-            .Where(item => !Operation.CancelRequested && !Source.TryGetTableInfo(item.Key, out sourceFound))
-            .Where(_ => sourceFound == null)
+            .Where(item => !Operation.CancelRequested && !Source.TryGetTableInfo(item.Key, out _))
             .ForEach(item => TableDeleted(TableInfo.CreateFromFullName(item.Key)));
         }
 
