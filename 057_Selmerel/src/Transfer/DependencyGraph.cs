@@ -500,7 +500,7 @@ namespace Selmerel.Transfer
                 if (dependsOn.GetDependsOnElements(setOnly) != null)
 				{
 					paths.AddIfNotPresent(dependsOn.GetDependsOnElements(setOnly));
-					return;
+					continue;
 				}
 
                 var pathHash = new ObjectPathDictionary<ObjectPath>();
@@ -561,7 +561,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public string GetMappedTo(string path, string actionTill)
         {
-            if (_ElementDependencies.TryGetValue(new ObjectPath(path), out var foundDependency))
+            if (ElementDependencies.TryGetValue(new ObjectPath(path), out var foundDependency))
             {
                 return BackTrackElementPath(foundDependency, actionTill);
             }
