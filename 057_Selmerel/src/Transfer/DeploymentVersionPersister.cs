@@ -26,11 +26,11 @@ namespace Selmerel.Transfer
 
         public IEnumerable<DeploymentVersion> GetAllItems(IDbConnection dbConnection = null)
         {
-            // With no connection passed, a new Transfer connection is opened; either way the using
-            // below disposes it, so a caller's connection is closed on return.
-            dbConnection ??= Host.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Transfer);
+            // With no connection passed, a new Transfer connection is opened and disposed on return;
+            // a caller's connection is left open.
+            using IDbConnection ownedConnection = dbConnection == null ? Host.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Transfer) : null;
 
-            using IDbConnection connection = dbConnection;
+            IDbConnection connection = dbConnection ?? ownedConnection;
 
             var namespaceVersions = new List<DeploymentVersion>();
             var queryText = BuildQueryText();
@@ -86,13 +86,13 @@ namespace Selmerel.Transfer
             var namespaceVersions = new List<string>();
             var queryText = BuildQueryText(namespaceName);
 
-            // The command and reader are not disposed here, so the caller's connection keeps the
-            // reader open until it is closed or reused.
-            var command = DbInfo.GetProvider().CreateCommand(queryText, connection, transaction);
+            // The command and reader are disposed here, so the caller's connection is free for
+            // further commands.
+            using var command = DbInfo.GetProvider().CreateCommand(queryText, connection, transaction);
 
             try
             {
-                var reader = command.ExecuteReader();
+                using var reader = command.ExecuteReader();
 
                 while (reader.Read())
                 {
