@@ -61,8 +61,8 @@ namespace Selmerel.Transfer.Descriptions
                 // A map is kept only when neither prefix of a common pair covers it. Both its
                 // start and its end must start with the matching pair's start and end.
                 var remainingMaps = actualMappings.Where(m =>
-                    !commonFields.Any(c => m.Start.StartsWith(c.Start) &&
-                                         m.End.StartsWith(c.End))).ToList();
+                    !commonFields.Any(c => m.Start.StartsWith(c.Start.TrimEnd('*')) &&
+                                         m.End.StartsWith(c.End.TrimEnd('*')))).ToList();
 
                 foreach (var field in remainingMaps)
                 {
