@@ -43,9 +43,9 @@ namespace Selmerel.Transfer.Descriptions
         private static string GetDiffDescription(IFlowItemData targetItemData, IFlowItemData sourceItemData)
         {
             // The receiver of GetLayoutDiff is the side whose fields count as source. So
-            // targetItemData supplies the source paths and sourceItemData supplies the target
+            // sourceItemData supplies the source paths and targetItemData supplies the target
             // paths.
-            var diff = targetItemData.GetLayoutDiff(sourceItemData);
+            var diff = sourceItemData.GetLayoutDiff(targetItemData);
             var changes = new StringBuilder();
 
             // First find all the root object mappings
@@ -155,7 +155,7 @@ namespace Selmerel.Transfer.Descriptions
             var targetElements = targetNode.Nodes.Where(c => c.NodeType == NodeType.DataElement).ToList();
 
             // If all direct child elements match in this parent, map them at root level
-            if (sourceElements.Count == targetElements.Count &&
+            if (sourceElements.Count > 0 && sourceElements.Count == targetElements.Count &&
                 sourceElements.All(se => targetElements.Any(te => te.Name == se.Name)))
             {
                 // When both sides hold the same data elements, one "Order.*->Out.*" entry replaces
@@ -232,8 +232,8 @@ namespace Selmerel.Transfer.Descriptions
                 else
                 {
                     // Source object has no match - all fields are unmapped
-                    var sourceNewPath = string.IsNullOrEmpty(sourcePath) ? sourceNode.Name : sourcePath + "." + sourceNode.Name;
-                    // The path passed in is the parent's path. AddAllFieldsAsUnmapped appends each
+                    var sourceNewPath = (string.IsNullOrEmpty(sourcePath) ? sourceNode.Name : sourcePath + "." + sourceNode.Name) + "." + sourceObject.Name;
+                    // The path passed in is the object's own path. AddAllFieldsAsUnmapped appends each
                     // child's name itself.
                     AddAllFieldsAsUnmapped(sourceObject, sourceNewPath, unmappedSourceFields);
                 }
@@ -244,7 +244,7 @@ namespace Selmerel.Transfer.Descriptions
             {
                 if (!sourceObjects.Any(so => so.Name == targetObject.Name))
                 {
-                    var targetNewPath = string.IsNullOrEmpty(targetPath) ? targetNode.Name : targetPath + "." + targetNode.Name;
+                    var targetNewPath = (string.IsNullOrEmpty(targetPath) ? targetNode.Name : targetPath + "." + targetNode.Name) + "." + targetObject.Name;
                     AddAllFieldsAsNew(targetObject, targetNewPath, newTargetFields);
                 }
             }
