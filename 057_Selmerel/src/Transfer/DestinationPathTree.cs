@@ -47,6 +47,9 @@ namespace Selmerel.Transfer
 				sourcePath.Validate(this.Interpreter.Context);
 			}
 
+			if (mapper.DestinationPath == null)
+				return;
+
 			var path = mapper.DestinationPath.GetPathWithoutElement();
 			var mapperList = GetOrCreateMapperList(path);
 			// Only mappers without errors and with a valid destination path are re-added, unlike
