@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
         {
             // Collapses the per-step transactions on top of the undo stack so the whole build
             // undoes as one action.
-            Document.UndoManager.MergeTopTransactions(new FlowDocumentTransaction(Localizable.Strings.BuildDimensionModel).UniqueId);
+            Document.UndoManager.MergeTopTransactions(FirstTransaction);
         }
 
         private FlowDocumentTransaction CreateTransaction()
@@ -229,9 +229,9 @@ namespace Selmerel.Transfer
                     // than one, or the target is a fact. Facts are never absorbed into.
                     if (!hasTarget || parentRelationships?.Count != 1 || Actions[parent].IsFactEntity())
                     {
-                        // Setting this to false here does not cancel a merge made earlier in the
+                        // Skipping here does not cancel a merge made earlier in the
                         // same pass; the loop still runs again.
-                        mergeHappened = false;
+                        continue;
                     }
                     else if (parent != null && AttemptMerge(action.Name, parent))
                     {
