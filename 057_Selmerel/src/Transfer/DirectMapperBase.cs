@@ -355,8 +355,11 @@ public abstract class DirectMapperBase : FieldMapperBase
 	    base.Initialize(interpreter);
 	    TransformationFunction?.Initialize(interpreter);
 	    // Count 2 means the root plus one element, read directly by index in GetSourceValue;
-	    // SourcePath must be non-null here.
-	    _IsTopObject = SourcePath.Count == 2;
-	    ElementIndex = SourcePath.ElementIndex;
+	    // SourcePath may be null when only a transform function supplies the value.
+	    _IsTopObject = SourcePath?.Count == 2;
+	    if (SourcePath != null)
+	    {
+		    ElementIndex = SourcePath.ElementIndex;
+	    }
     }
 }
