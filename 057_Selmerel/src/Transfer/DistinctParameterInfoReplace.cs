@@ -127,7 +127,7 @@ public class DistinctParameterInfoReplace
             {
                 // We will only have one in a project file
                 var oldDb = distinctList[0].GetCurrentValue() as DatabaseInfo;
-                if (oldDb == null) continue;
+                if (oldDb == null || distinctList[0].NewValue == null) continue;
 
                 TransferSetting xfer = new TransferPersister().LoadXmlFromFile(projectFile);
                 var dbInfoMap = new DatabaseInfoMap(oldDb, (DatabaseInfo)distinctList[0].NewValue);
