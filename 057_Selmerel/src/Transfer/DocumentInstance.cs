@@ -55,10 +55,11 @@ namespace Selmerel.Transfer
             _Referenced = new IDataObject[Meta.Referenced.Count];
             Document = context.Document;
 
-            // With no context items the method returns here, so parameters are never added as
-            // elements on this path.
+            // With no context items only parameters are added as elements, then the method
+            // returns here.
             if (sharedResources?.ContextItems == null || sharedResources.ContextItems.Length == 0)
             {
+                AddParametersAsElements();
                 return;
             }
 
