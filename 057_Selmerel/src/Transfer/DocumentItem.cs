@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using System.Diagnostics;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Represents a structured item extracted from unstructured document text,
@@ -112,12 +113,12 @@ public class DocumentItem : NamedBase
 					   };
 
 		// Label-anchored fields are located by a regex of the label followed by whitespace; the
-		// label is inserted unescaped, so regex metacharacters in it take effect.
+		// label is escaped, so regex metacharacters in it match literally.
 		if (item.FollowsLabelPattern)
 		{
 			newField.PositionType = FieldPositionType.FollowsStringInCurrentLine;
 			newField.RegularExpressionMatch = true;
-			newField.PrecedingString = item.Label + "\\s+";
+			newField.PrecedingString = Regex.Escape(item.Label ?? string.Empty) + "\\s+";
 		}
 
 		// A value spanning several lines, by count or by an embedded newline, is read until a
