@@ -104,9 +104,11 @@ internal class DocumentItemBuilder
 			}
 			else
 			{
-				// GetString throws when the value is a number or boolean rather than a string or
-				// null.
-				itemObject.Value = valueElement.GetString();
+				// Numbers and booleans are kept as their raw JSON text; strings and null are read
+				// directly.
+				itemObject.Value = valueElement.ValueKind is JsonValueKind.String or JsonValueKind.Null
+					? valueElement.GetString()
+					: valueElement.GetRawText();
 			}
 		}
 
