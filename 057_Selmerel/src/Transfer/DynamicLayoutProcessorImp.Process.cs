@@ -60,7 +60,7 @@ public partial class DynamicLayoutProcessorImp
     {
         // Fields already taken by an earlier group are skipped; this includes fields unchanged
         // from the old layout.
-        foreach (var field in newItem.Layout.Fields.Cast<BaseField>().Where(item => !processed.ContainsKey(item.Name)))
+        foreach (var field in newItem.Layout.Fields.Cast<BaseField>().Where(item => !processed.ContainsKey(item.Name) && !currentItem.Layout.Fields.Contains(item.Name)))
         {
             processed[field.Name] = field;
 
