@@ -106,7 +106,7 @@ public partial class DynamicLayoutProcessorImp
             var targetObjectName = map.End.RemoveLastNode();
             var action = Document.Actions[map.TopEndNode];
             var dest = action.ItemData as ICanAddElement;
-            var pathIsValid = new ObjectPath(map.End).IsValid(dest.GetInboundMeta());
+            var pathIsValid = dest != null && new ObjectPath(map.End).IsValid(dest.GetInboundMeta());
 
             if ((dest == null || !dest.CanAddElement(targetObjectName)) && !pathIsValid)
                 continue;
