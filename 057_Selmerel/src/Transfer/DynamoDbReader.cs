@@ -49,9 +49,9 @@ namespace Selmerel.Transfer
 				// .Result blocks the calling thread until the request finishes.
 				var response = dynamoDbConnection.DynamoClient.ExecuteStatementAsync(request).Result;
 				_AllData = response.Items;
-				// Paging continues only when LastEvaluatedKey is non-empty. Once started, it
+				// Paging continues only when NextToken is non-empty. Once started, it
 				// follows NextToken until the token comes back empty.
-				if (response.LastEvaluatedKey.Count > 0)
+				if (!string.IsNullOrEmpty(response.NextToken))
 				{
 					PaginatedRequest(dynamoDbConnection.DynamoClient, partiql, response.NextToken);
 				}				
