@@ -109,7 +109,7 @@ namespace Selmerel.Transfer
 			var componentValue = segment.GetRawValue(compRefNode.Index, compositeElementRef, elementRepetitionIndex);
 			componentError = CreateComponentCompositeError(compRefNode, componentValue);
 
-			ProcessCompositeLevelValidations(componentValue, compositeElementRef, componentError);
+			ProcessCompositeLevelValidations(componentValue, compRefNode, componentError);
 
 			// Sub-components are validated only when the component has a value.
 			if (string.IsNullOrEmpty(componentValue)) return;
