@@ -94,8 +94,8 @@ namespace Selmerel.Transfer
         /// </summary>
         private void GetExistingError(EdiSegmentObject segment, EdiElementRef elementRef, EdiElementErrorBase error, EdiCompositeElementRef compElementRef, int repetition, EdiCompositeElementRef subCompElementRef = null)
         {
-            // The composite's position is used when there is one, because parse messages are
-            // stored by field on the composite's owner.
+            // The composite's position is used when there is one, to find the composite on the
+            // segment before looking up messages by the element's own field.
             var index = compElementRef?.IndexInOwnCollection ?? elementRef.IndexInOwnCollection;
             var isElementCollection = compElementRef?.IsCollection ?? elementRef.IsCollection;
 
@@ -124,7 +124,7 @@ namespace Selmerel.Transfer
             if (!obj.HasMessages)
                 return;
 
-            var errors = obj.Messages.ForField(index, true).ToArray();
+            var errors = obj.Messages.ForField(elementRef.IndexInOwnCollection, true).ToArray();
 
             if(errors.Length == 0)
                 return;
