@@ -63,8 +63,8 @@ namespace Selmerel.Transfer
                 return null;
             }
 
-            // For a composite, its own index is the position in the line and elementIndex is not
-            // used.
+            // For a composite, its own index is the position in the line and elementIndex picks
+            // the component within it.
             var position = compositeContainer?.Index ?? elementIndex;
 
             if (position + 1 >= Line.Values.Count)
@@ -118,6 +118,13 @@ namespace Selmerel.Transfer
                 // sub composite data
                 compositeValues = BreakSubCompositeValues(value);
             }
+
+            if (elementIndex >= compositeValues.Length)
+            {
+                return null;
+            }
+
+            value = compositeValues[elementIndex];
 
             if (!string.IsNullOrWhiteSpace(value))
             {
