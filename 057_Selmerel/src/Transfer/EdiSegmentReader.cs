@@ -364,12 +364,12 @@ namespace Selmerel.Transfer
                     RecordsRead--;
                     break;
                 }
-                // A TA1 line is collected even when no message is open. Execution then falls
-                // through, and the line is skipped unless it is also the start segment.
-                if (delimitedLine.FirstField == "TA1")
+                // A TA1 line outside an open message is returned on its own as a message.
+                if (!isMessageOn && delimitedLine.FirstField == "TA1")
                 {
                     segments.Add(delimitedLine);
                     messageId = ReadMessageId(delimitedLine);
+                    break;
                 }
                 if (!isMessageOn)
                 {
