@@ -52,6 +52,7 @@ namespace Selmerel.Transfer
         {
             var message = new EdiMessageObject(Message);
             var location = new EdiLocation(message);
+            LocationStack.Clear();
 
             // Each line is matched at the current location first, then at outer levels one at a
             // time, and is marked invalid once no levels remain.
