@@ -30,6 +30,7 @@ namespace Selmerel.Transfer
             EdiSequenceProcessor sequenceProcessor,
             IFlowRuntimeContext context)
         {
+            Context = context;
             Writer = writer;
             SequenceProcessor = sequenceProcessor;
             SetProperties(options);
@@ -81,6 +82,7 @@ namespace Selmerel.Transfer
             // The header is kept because the group header and the interchange trailer are built
             // from it.
             var icHeader = this.icHeader = new EdiSegmentObject(EdiFile.StartInterchange, Provider, Context);
+            fgCount = 0;
             var controlNumber = interchangeControlNumber ?? SequenceProcessor.GetNextInterchangeControlNumber();
 
             Provider.ProcessInterchangeHeader(Options, icHeader, controlNumber);
