@@ -144,6 +144,7 @@ namespace Selmerel.Transfer
         /// </summary>
         void BuildElement(XmlReader reader, Element element)
         {
+            int depth = reader.Depth;
             ReadAttributes(reader, element);
 
             // A self-closing element has no content or children, so the reader steps past it and
@@ -160,7 +161,10 @@ namespace Selmerel.Transfer
 
             while (!reader.EOF)
             {
-                if (!MoveToNextChildElement(element, reader, element.Name)) break;
+                // A child start tag already under the reader is taken as is, so a sibling that
+                // shares this element's name is not stepped over.
+                if (!(reader.NodeType == XmlNodeType.Element && reader.Depth > depth)
+                    && !MoveToNextChildElement(element, reader, element.Name)) break;
 
                 // Children are merged by name. A repeated child rebuilds into the same Element, so
                 // its attributes, types and counts build up across all samples.
@@ -178,9 +182,13 @@ namespace Selmerel.Transfer
                     child.IncrementMinMaxOccurs();
                 }
 
+                // The child's end tag is stepped past, so it is never taken as this element's end.
+                if (reader.NodeType == XmlNodeType.EndElement && reader.Depth > depth)
+                    reader.Read();
+
                 // The end tag of this element has been reached, so the loop stops and the end tag
                 // is not read as part of the parent's content.
-                if (reader.NodeType == XmlNodeType.EndElement && reader.LocalName == element.Name)
+                if (reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
                 {
                     break;
                 }
@@ -256,9 +264,8 @@ namespace Selmerel.Transfer
                 if (reader.Name.StartsWith("xmlns") || reader.Name.StartsWith("xsi:"))
                     continue;
 
-                // The check uses the prefixed Name but the lookup and the add use LocalName, so
-                // the two match only for unprefixed attributes.
-                if (!element.Attributes.Contains(reader.Name))
+                // The check, the lookup and the add all use LocalName.
+                if (!element.Attributes.Contains(reader.LocalName))
                 {
                     element.Attributes.Add(new SchemaAttribute(reader.LocalName, reader.Value));
                 }
