@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
             // Existing relationships are keyed by their text form, case-insensitively; duplicates
             // with the same text keep only the first.
             RelationshipsByDetails = Relationships
-                .DistinctBy(item => item.ToString())
+                .DistinctBy(item => item.ToString(), StringComparer.OrdinalIgnoreCase)
                 .ToDictionary(item => item.ToString(), item => item, StringComparer.OrdinalIgnoreCase);
 
             Model.Entity_Groups
@@ -359,7 +359,7 @@ namespace Selmerel.Transfer
                     var column = new IndexColumn
                     {
                         Name = GetPhysicalName(attr.AttributeProps.Physical_Name.Text, attr.AttributeProps?.Name?.Text),
-                        IsDescending = string.IsNullOrEmpty(member.Key_Group_MemberProps.Key_Group_Sort_Order) ||
+                        IsDescending = !string.IsNullOrEmpty(member.Key_Group_MemberProps.Key_Group_Sort_Order) &&
                                        member.Key_Group_MemberProps.Key_Group_Sort_Order != "ASC",
                         ElementName = MakeValidName(attr.name)
                     };
