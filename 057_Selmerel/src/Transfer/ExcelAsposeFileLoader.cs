@@ -115,9 +115,15 @@ namespace Selmerel.Transfer
 
         public void Save(System.IO.Stream stream, FileType fileType)
         {
-            // Auto lets the library pick the save format, so the fileType argument has no effect
-            // here.
-            _ExcelFile.Save(stream, SaveFormat.Auto);
+            // Types not listed let the library pick the save format.
+            var saveFormat = fileType switch
+            {
+                FileType.Xlsb => SaveFormat.Xlsb,
+                FileType.Xls => SaveFormat.Excel97To2003,
+                FileType.Xlsx => SaveFormat.Xlsx,
+                _ => SaveFormat.Auto,
+            };
+            _ExcelFile.Save(stream, saveFormat);
         }
 
     }
