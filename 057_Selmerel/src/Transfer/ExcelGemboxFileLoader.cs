@@ -29,9 +29,9 @@ namespace Selmerel.Transfer
                     return Load(fileStream, LoadOptions.CsvDefault);
                 
                 case FileType.Xls:
-                    // Xls files are loaded with the Xlsx options, and any other type uses the Xls
-                    // options.
-                    return Load(fileStream, LoadOptions.XlsxDefault);
+                    // Xls files are loaded with the Xls options, and any other type uses the Xls
+                    // options too.
+                    return Load(fileStream, LoadOptions.XlsDefault);
                 
                 case FileType.Xlsx:
                     return Load(fileStream, LoadOptions.XlsxDefault);
