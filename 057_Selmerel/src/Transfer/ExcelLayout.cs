@@ -112,7 +112,7 @@ namespace Selmerel.Transfer
 		}
 
 		/// <summary>
-		/// Failures are swallowed, so the caller cannot tell whether the file was written.
+		/// Failures are passed on to the caller, so a file that was not written is reported.
 		/// </summary>
 		public static void SaveFile(IExcelFile file, string filePath, IFileContext context = null)
 		{
@@ -125,7 +125,7 @@ namespace Selmerel.Transfer
 				file.Save(stream, fileExtension);
 				stream.Close();
 			}
-			catch (Exception) { }
+			catch (Exception) { throw; }
 		}
 
 		public static void SaveExcelFile(ExcelFile file, string filePath, IFileContext context = null)
