@@ -89,8 +89,9 @@ namespace Selmerel.Transfer
             _IsOpen = true;
 
             HeaderRecord = null;
-            // This does nothing once _NumberOfColumns is nonzero, so the new sheet keeps the
-            // previous sheet's column count.
+            // The start cell and column count are worked out again for the new sheet.
+            SetStartAndEndAddresses();
+            _NumberOfColumns = 0;
             CalculateNumberOfColumns();
             SetupForHeaderMatchingOptions();
         }
@@ -210,7 +211,7 @@ namespace Selmerel.Transfer
 
         private void CalculateNumberOfColumns()
         {
-            // A nonzero count was already set and is kept, including when the sheet changes.
+            // A nonzero count was already set and is kept.
             if (_NumberOfColumns != 0) return;
 
             if (Layout != null)
@@ -383,8 +384,8 @@ namespace Selmerel.Transfer
         {
             try
             {
-                // This stream is not closed here.
-                var stream = CPFileStream.CreateRead(filePath);
+                // This stream is closed when the method returns.
+                using var stream = CPFileStream.CreateRead(filePath);
                 var fileType = filePath.GetFileType();
 
                 ExcelFileLoader fileLoader = new ExcelFileLoaderFactory().GetFileLoader(fileType);
