@@ -28,6 +28,7 @@ namespace Selmerel.Transfer
             ConsecutiveBlankRowsToMarkEOF = opt.ConsecutiveBlankRowsToMarkEOF;
             StartAddress = opt.StartAddress;
             Sheet = opt.Sheet;
+            ReadAllSheets = opt.ReadAllSheets;
         }
 
         [XmlAttribute] public string Sheet { get; set; }
