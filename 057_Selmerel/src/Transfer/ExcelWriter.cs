@@ -26,6 +26,7 @@ namespace Selmerel.Transfer
         private ExcelWorksheet _Worksheet;
         private SharedExcelFile _sharedExcelFile;
         private ISharedExcelFileManager _SharedExcelFileManager;
+        private object _SyncRoot;
 
         private ExcelWorksheet Worksheet
         {
@@ -300,6 +301,7 @@ namespace Selmerel.Transfer
                 if (Context?.SharedExcelFileManager is SharedExcelFileManager fileManager)
                 {
                     _SharedExcelFileManager = new SharedExcelFileManager(fileManager);
+                    _SyncRoot = fileManager;
                 }
                 else
                 {
@@ -340,7 +342,7 @@ namespace Selmerel.Transfer
         /// </summary>
         private void SetValue(ExcelWorksheet worksheet, int row, int column, object value, bool rightAlign = false)
         {
-            lock (SharedExcelFileManager)
+            lock (_SyncRoot ?? SharedExcelFileManager)
             {
                 worksheet.Cells[row, column].Value = value;
                 if (rightAlign)
@@ -352,7 +354,7 @@ namespace Selmerel.Transfer
 
         private void SetValueFormat(ExcelWorksheet worksheet, int row, int column, string format)
         {
-            lock (SharedExcelFileManager)
+            lock (_SyncRoot ?? SharedExcelFileManager)
             {
                 worksheet.Cells[row, column].Style.NumberFormat = format;
             }
