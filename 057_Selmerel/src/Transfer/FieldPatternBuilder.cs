@@ -22,8 +22,8 @@ namespace Selmerel.Transfer
 			{
 				if (column.IsNumeric)
 				{
-					// Numeric columns at position 0 are skipped entirely, unlike text columns.
-					if (column.Position > 0 && column.Position < _pattern.Length)
+					// Numeric columns are marked only when they start inside the pattern.
+					if (column.Position >= 0 && column.Position < _pattern.Length)
 					{
 						// A numeric column is marked by '$' at its first character and digit
 						// markers after, e.g. length 3 at 5 gives "$" then two markers at 6 and 7.
