@@ -55,9 +55,9 @@ namespace Selmerel.Transfer
                                            FieldPropertyTypes.SystemGenerated,
                                        });
 
-            // SequenceObjectName is added only when the provider does not support sequence
+            // SequenceObjectName is added only when the provider supports sequence
             // objects, so the list has either 10 or 11 entries.
-            if (!dbInfo.GetProvider().SupportsSequenceObjects)
+            if (dbInfo.GetProvider().SupportsSequenceObjects)
             {
                 dbFieldProperties.Add(FieldPropertyTypes.SequenceObjectName);
             }
