@@ -125,9 +125,9 @@ internal class CachedFileInfo<T> : DisposableBase
     
     public CachedFileInfo(string path, T item, FileSystemEventHandler fileChanged)
     {
-        // Item stores the first item but does not put it in the queue, so TryBorrow does not
-        // return it.
+        // Item stores the first item, which is also put in the queue so TryBorrow can return it.
         Item = item;
+        Items.Enqueue(item);
         // Cloud paths get no watcher, so they are invalidated only by idle eviction.
         if (path.IsCloudPath())
         {
