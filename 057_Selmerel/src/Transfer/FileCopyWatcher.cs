@@ -107,7 +107,7 @@ namespace Selmerel.Transfer
         {
             // Exponential backoff: 100ms, 200ms, 400ms, 800ms, 1.6s, 3.2s... up to maxDelay
             var delay = TimeSpan.FromMilliseconds(
-                Math.Pow(2, retryCount) * _baseDelay.TotalMilliseconds);
+                Math.Min(Math.Pow(2, retryCount) * _baseDelay.TotalMilliseconds, _maxDelay.TotalMilliseconds));
         
             // The cap is reached at retry 8, where 2^8 * 100ms = 25.6s is cut to 16s; the total
             // then lies between 16s and 17s.
