@@ -22,7 +22,10 @@ internal class FileImportSourceActionBuilder
     {
         // An item of the form "dir/Book#Sheet.xlsx" comes from ExpandWorksheetFiles; the text
         // after '#' carries the worksheet name plus the extension.
-        var worksheetSplit = itemName.Split('#');
+        var worksheetSplit = rfi.ImportEachWorksheetInSeparateTable
+                             && FilePath.GetFileType(itemName) is FileType.Xls or FileType.Xlsx
+            ? itemName.Split('#')
+            : new[] { itemName };
         var filePath = worksheetSplit[0];
         var worksheetName = worksheetSplit.Length > 1 ? worksheetSplit[1] : null;
         var worksheetFileName =
@@ -143,7 +146,7 @@ internal class FileImportSourceActionBuilder
                 // item with the same extension.
                 var worksheets = FileFunctions.GetExcelWorksheets(file);
                 toReturn.AddRange(worksheets.Select(worksheet =>
-                    Path.Combine(fileDirectory, $"{fileWithoutExtension}#{worksheet}.{extension}")));
+                    Path.Combine(fileDirectory, $"{fileWithoutExtension}#{worksheet}{Path.GetExtension(file)}")));
             }
             else
             {
@@ -174,10 +177,8 @@ internal class FileImportSourceActionBuilder
         var action = DynamicActionBuilder.CreateCsvSource(itemName, readerOptions);
         var dataflowDataSourceItem = (DataflowItemDataSourceDelimited)action.ItemData;
         
-        dataflowDataSourceItem.FieldDelimiter = rfi.FieldDelimiter;
-        ((DelimitedReaderOptions)dataflowDataSourceItem.Layout.ReaderOptions).QuoteChar = rfi.TextQualifier.Length > 0
-          ? rfi.TextQualifier[0]
-          : '"';
+        dataflowDataSourceItem.FieldDelimiter = readerOptions.FieldDelimiter;
+        ((DelimitedReaderOptions)dataflowDataSourceItem.Layout.ReaderOptions).QuoteChar = readerOptions.QuoteChar;
         
         return action;
     }
