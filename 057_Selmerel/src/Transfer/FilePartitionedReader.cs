@@ -227,9 +227,9 @@ internal abstract class FilePartitionedReader<TReader, TLayout> : BasePartitione
 			// The first partition is forced to start at byte 0 regardless of the stored offset.
 			var start = index == 0 ? 0 : offsets[index];
 			// Each partition ends where the next one starts, so ranges are contiguous and do not
-			// overlap. The last one ends at FileLength - 1.
+			// overlap. The last one ends at FileLength.
 			var end = index == offsets.Length - 1
-				? FileLength - 1
+				? FileLength
 				: offsets[index + 1];
 
 			offsetList.Add(new OffsetRange
