@@ -98,9 +98,9 @@ namespace Selmerel.Transfer
             // Init sets _OwnsStream to true, so the caller's ownsStream flag has to be assigned
             // after it to take effect.
             Init(layout);
-            _OwnsStream = ownsStream;
             Stream = stream;
             Init(layout);
+            _OwnsStream = ownsStream;
         }
 
         protected FileReader(FileLayout layout, TextReader reader)
@@ -309,8 +309,8 @@ namespace Selmerel.Transfer
 
         public override void Open()
         {
-            // Created before anything else so header matching respects the case option, although
-            // BuildHeaderDictionary later replaces it with a default-comparer dictionary.
+            // Created before anything else so header matching respects the case option;
+            // BuildHeaderDictionary later rebuilds it with the same comparer.
             HeaderDict = new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
                                                                      ? JaldaLinContext.Comparers
                                                                              .CaseInsensitiveComparer
@@ -347,7 +347,12 @@ namespace Selmerel.Transfer
                     if (StartOffset == 0 && Options.SkipFirstNRecords > 0)
                     {
                         if (!SkipRecords())
+                        {
+                            StreamReader?.Close();
+                            if (_OwnsStream)
+                                Stream?.Close();
                             return; //file doesn't have requested number of records to skip.
+                        }
                     }
                 }
                 catch (FileNotFoundException)
@@ -417,7 +422,12 @@ namespace Selmerel.Transfer
                     if (StartOffset == 0 && Options.SkipFirstNRecords > 0)
                     {
                         if (!SkipRecords())
+                        {
+                            StreamReader?.Close();
+                            if (_OwnsStream)
+                                Stream?.Close();
                             return;
+                        }
                     }
                 }
                 catch (FileNotFoundException) { throw; }
@@ -644,7 +654,10 @@ namespace Selmerel.Transfer
         /// </summary>
         private void BuildHeaderDictionary()
         {
-            HeaderDict = new Dictionary<string, List<FileField>>();
+            HeaderDict = new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
+                                                                     ? JaldaLinContext.Comparers
+                                                                             .CaseInsensitiveComparer
+                                                                     : JaldaLinContext.Comparers.CaseSensitiveComparer);
 
             foreach (FileField @field in Layout.Fields)
             {
@@ -977,9 +990,9 @@ namespace Selmerel.Transfer
                 {
                     for (var i = 0; i < HeaderRecord.RecordValues.Count; i++)
                     {
-                        // Positional header comparison is always case-sensitive, ignoring the
-                        // case-insensitive option, though surrounding spaces are trimmed.
-                        if (!AreEqual(Layout.Fields[i].Header, (string) HeaderRecord.RecordValues[i], false))
+                        // Positional header comparison follows the case-insensitive option, and
+                        // surrounding spaces are trimmed.
+                        if (!AreEqual(Layout.Fields[i].Header, (string) HeaderRecord.RecordValues[i], Options.CaseInsensitiveHeaderMatch))
                         {
                             throw new ReaderException(string.Format(
                                                           Localizable.Messages
