@@ -84,9 +84,8 @@ internal abstract class FileReaderBase : BaseReader
         // through the normal open state.
         _IsOpen = true;
 
-        // A borrowed stream never sets the length, so this check also throws for every reader
-        // built from a caller's stream.
-        if (_StreamLength == 0)
+        // A borrowed stream never sets the length, so this check applies only to owned streams.
+        if (_OwnsStream && _StreamLength == 0)
         {
             Stream?.Close();
             throw new ReaderException(string.Format(Localizable.Messages.FileP0DoesNotContainAnyData.Text, FilePath));
