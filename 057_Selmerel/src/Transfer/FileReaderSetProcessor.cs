@@ -41,11 +41,11 @@ namespace Selmerel.Transfer
             
             var reader = ReaderFactory.CreateFileReader(file, validPath, Context);
 
-            // Case for when input is referenced as string
-            if (reader is FileReaderBase && isTextFile)
+            // Case for when input is referenced as string; a mapped file path is never deleted
+            if (reader is FileReaderBase)
             {
                 var options = (FileReaderOptions)file.Layout.ReaderOptions;
-                options.DeleteFileWhenDone = true;
+                options.DeleteFileWhenDone = isTextFile;
             }
 
             return reader;
