@@ -130,8 +130,10 @@ namespace Selmerel.Transfer
 
 			using var conn = provider.CreateConnection(info);
 
+			// The provider's own recursive listing and the walk into each folder find nested items
+			// more than once, so each item is kept once.
 			var fsItems = FileSystem.SearchInSubdirectories
-				? TraverseFolderWithSubdirectories(provider, conn, path)
+				? TraverseFolderWithSubdirectories(provider, conn, path).DistinctBy(item => item.FullName)
 				: provider.GetList(conn, options);
 
 			var fileSystemItems = new List<FSItem>();
