@@ -194,7 +194,7 @@ namespace Selmerel.Transfer
             // name is given.
             if (string.IsNullOrEmpty(Options.Encoding))
             {
-                StreamWriter = new StreamWriter(stream, System.Text.Encoding.GetEncoding(Options.Encoding), 524288);
+                StreamWriter = new StreamWriter(stream, new System.Text.UTF8Encoding(false), 524288);
             }
             else
             {
