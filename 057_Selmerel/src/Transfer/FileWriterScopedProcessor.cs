@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
 			{
 				var recordFilePath = GetFilePath(record);
 				// An empty or null path closes any open writer; the row is then not written but is
-				// still skipped without being yielded.
+				// still yielded.
 				if (string.IsNullOrEmpty(recordFilePath) || currentFilePath != recordFilePath)
 				{
 					currentFilePath = recordFilePath;
@@ -43,9 +43,8 @@ namespace Selmerel.Transfer
 						writer.Close();
 						writer = null;
 					}
-					// continue skips the yield, so rows without a path are dropped from the output
-					// as well.
-					if (string.IsNullOrEmpty(currentFilePath)) continue;
+					// Rows without a path are yielded unwritten and no writer is opened for them.
+					if (string.IsNullOrEmpty(currentFilePath)) { yield return record; continue; }
 
 					writer = (IFileWriter)ItemData.CreateProcessor((DataflowRuntimeContext)Context);
 					writer.FilePath = currentFilePath;
