@@ -182,6 +182,8 @@ public class FixedLayoutField : FileField
         StartPosition = source.StartPosition;
         Length = source.Length;
         Alignment = source.Alignment;
+        CobolPicture = source.CobolPicture;
+        CobolUsage = source.CobolUsage;
     }
 
     public FixedLayoutField(IMetaElement element)
