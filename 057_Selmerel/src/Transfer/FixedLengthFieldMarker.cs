@@ -215,8 +215,8 @@ public class FixedLengthFieldMarker
         foreach (System.Text.RegularExpressions.Match match in matches)
         {
             var index = match.Index;
-            // Only matches preceded by a space or tab count, so a match inside a longer word is
-            // ignored; a match at position 0 is ignored too.
+            // Only matches not preceded by a space or tab count (a column after blanks is marked by
+            // the spacing scan already); a match at position 0 is ignored too.
             if (index != 0 && line[index - 1] != ' ' && line[index - 1] != '\t' &&
                 !indexes.Contains((index, match.Length)))
                 indexes.Add((index, match.Length));
