@@ -147,9 +147,9 @@ namespace Selmerel.Transfer
             for (var j = 0; j < Math.Max(Options.HeaderRowCount, 1); j++)
             {
                 var header = ReadLine();
-                // The record is recreated on every header row. Only values from the last row read
-                // remain, and rows after the first are written with SetHeaderFieldValue.
-                HeaderRecord = Layout != null ? new Record(Layout) : new Record();
+                // The record is created on the first header row. Rows after the first are written
+                // with SetHeaderFieldValue.
+                if (j == 0) HeaderRecord = Layout != null ? new Record(Layout) : new Record();
 
                 if (header == null) return;
 
@@ -185,14 +185,14 @@ namespace Selmerel.Transfer
                     recordIndex = Interlocked.Increment(ref _CurrentRecordNumber);
                     line = ReadLine();
                     percentComplete = PercentComplete;
-                } while (string.IsNullOrEmpty(line) == false
-                         && IsPreparseValid(line) == false);
+                } while (line != null
+                         && (line.Length == 0 || IsPreparseValid(line) == false));
             }
 
             // This runs outside the lock, so concurrent readers can race on the maximum.
             if (line != null && line.Length > _LargestRecordRead) _LargestRecordRead = line.Length;
 
-            if (string.IsNullOrEmpty(line)) return null;
+            if (line == null) return null;
 
             var record = Layout == null ? new Record() : new Record(Layout);
             record.RecordText = line;
@@ -322,9 +322,15 @@ namespace Selmerel.Transfer
 
                 if (!IsBinary(readValue))
                 {
-                    // For a two-character delimiter, the first character is appended and the loop
-                    // then waits for the second. The second is never appended, but the first stays
-                    // in the line. Any other character does not reset that wait.
+                    // For a two-character delimiter, the first character is held back and the loop
+                    // then waits for the second. Neither is appended. Any other character appends the
+                    // held character and resets that wait, and may itself start a delimiter.
+                    if (delimCounter && readValue != recordDelimiter![1])
+                    {
+                        builder.Append(recordDelimiter![0]);
+                        delimCounter = false;
+                    }
+
                     var breakCharacter = convertedDelimiter & delimCounter ? recordDelimiter![1] : recordDelimiter![0];
                     if (readValue == breakCharacter)
                     {
@@ -332,6 +338,7 @@ namespace Selmerel.Transfer
                             break;
 
                         delimCounter = true;
+                        continue;
                     }
 
                     // Characters rejected by IsBinary are dropped from the line.
