@@ -28,6 +28,8 @@ namespace Selmerel.Transfer
             FieldStartMarkers.AddRange(opt.FieldStartMarkers);
             IsShorterRecordOK = opt.IsShorterRecordOK;
             RecordDelimiter = opt.RecordDelimiter;
+            RecordLength = opt.RecordLength;
+            IsCobolDataFile = opt.IsCobolDataFile;
         }
 
         public List<int> FieldStartMarkers { get; set; } = new List<int>();
