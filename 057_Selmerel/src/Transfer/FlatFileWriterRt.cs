@@ -124,7 +124,7 @@ namespace Selmerel.Transfer
 
 			file.SetValueSafe("FilePath", CurrentFilePath);
 			
-			rec.SetReferenced(file, 0);
+			rec.SetReferenced(file, idx);
 
 			RaiseTaskCompleted(rec, false);
 		}
