@@ -934,6 +934,7 @@ public abstract partial class FlowDocument : ObservedDocument, ILicensedObject, 
                 FlowDocumentMapList.ObjectRenamed(transaction.Items.Maps, action.Name, uniqueName);
                 action.ItemData.Rename(action.Name, uniqueName);
                 action.Name = uniqueName;
+                action.ActionId = Guid.NewGuid();
                 action.IsPastingNode = true;
             }
 
