@@ -189,9 +189,7 @@ namespace Selmerel.Transfer
             foreach (var jsonContent in Actions.Select(item=>item.ItemData)
                          .OfType<DataflowItemDataValuesBase>().ToArray())
             {
-                 // Plain values are copied by element position, which relies on the variable's
-                 // elements having been added to the document meta in the same order as in its own
-                 // data object.
+                 // Plain values are copied to the document meta's element of the same name.
                  SetValuesFromVariable(instance, jsonContent);
 
                 var jsonObject = jsonContent.BuildDataObject();
@@ -214,18 +212,20 @@ namespace Selmerel.Transfer
             if (parameter is DataflowItemDataParameter paramData)
             {
                 var dataSource = paramData.BuildDataObject();
-                // The index i is used on both the variable's data object and the document
-                // instance, so this assumes the variable's elements occupy the first positions of
-                // the document meta. With two variables, the second one's values are written again
-                // from index 0 and overwrite the first one's values.
+                // Each value is written to the document instance at the position of the element
+                // with the same name, so several variables do not overwrite each other's values.
                 for (int i = 0; i < dataSource.Meta.Elements.Count; i++)
                 {
+                    var target = dataSource.Meta.Elements[i] is IMetaElement element
+                        ? instance.Meta.GetElementIndex(element.Name)
+                        : -1;
+                    if (target < 0) continue;
                     var val = dataSource.GetValue(i);
                     // Values are only set on a CDataObject; a DocumentInstance gets its values
                     // from the document itself.
                     if (instance is CDataObject dataObject)
                     {
-                        dataObject.SetValue(i, val);
+                        dataObject.SetValue(target, val);
                     }
                 }
             }
