@@ -129,22 +129,26 @@ namespace Selmerel.Transfer
 		}
 
 		/// <summary>
-		/// A link whose start and end both match the old name gets only its start renamed, because
-		/// the else branch skips the end.
+		/// A link whose start and end both match the old name gets both renamed and is listed once.
 		/// </summary>
 		internal static FlowDocumentItemLink[] ObjectRenamed(IEnumerable<FlowDocumentItemLink> links, string oldName, string newName)
 		{
 			List<FlowDocumentItemLink> linksRenamed = new List<FlowDocumentItemLink>();
 			foreach (var link in links)
 			{
+				var renamed = false;
 				if (link.Start == oldName)
 				{
 					link.Start = newName;
-					linksRenamed.Add(link);
+					renamed = true;
 				}
-				else if (link.End == oldName)
+				if (link.End == oldName)
 				{
 					link.End = newName;
+					renamed = true;
+				}
+				if (renamed)
+				{
 					linksRenamed.Add(link);
 				}
 			}
@@ -165,9 +169,8 @@ namespace Selmerel.Transfer
 				return;
 			}
 			
-			// Removal uses the links' Equals, which ignores condition, so it can remove an earlier
-			// link that has the same endpoints and type but a different key.
-			Remove(current);
+			// Removal matches the full key, condition included, so only a link with this key is removed.
+			Remove(link.Start, link.End, link.Condition, link.IncomingLink);
 			Add(link);
 		}
 
