@@ -271,7 +271,7 @@ namespace Selmerel.Transfer
             var oldPathWithDot = oldPath + ".";
             var changeList = new List<FlowDocumentItemMap>();
             foreach (var foundMap in maps
-                .Where(map => map.Start.StartsWith(oldPathWithDot))
+                .Where(map => map.Start != null && map.Start.StartsWith(oldPathWithDot))
                 .Select(map => new FlowDocumentItemMap(map)))
             {
                 foundMap.Start = newPath + "." + foundMap.Start[oldPathWithDot.Length..];
