@@ -447,10 +447,9 @@ namespace Selmerel.Transfer
         public void SyncWithDocument(FlowDocument document)
         {
             var existingList = ActionParameters;
-            // A throwaway instance built with the default flags (no file iterators, shared actions
-            // allowed) gives the current shape of the document. Its list is only used as the
-            // reference for the merge below.
-            var freshList = new FlowDocumentParameterInfo(document).ActionParameters;
+            // A throwaway instance built with this instance's flags gives the current shape of the
+            // document. Its list is only used as the reference for the merge below.
+            var freshList = new FlowDocumentParameterInfo(document, AllowsFileIterators, AllowsSharedActions).ActionParameters;
 
             // Removing before adding means an action that is renamed comes out as one removal plus
             // one addition. Nothing is matched by position.
