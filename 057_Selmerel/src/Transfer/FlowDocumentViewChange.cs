@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
 		}
 
         /// <summary>
-        /// Reverses this change so applying it again undoes it. Remove is undone by AddToView, and
+        /// Reverses this change so applying it again undoes it. RemoveFromView is undone by AddToView, and
         /// types not listed stay unchanged.
         /// </summary>
         internal void ToggleForUndo()
@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
                     ActionType = TransactionActionType.RemoveFromView;
                     break;
 
-                case TransactionActionType.Remove:
+                case TransactionActionType.RemoveFromView:
                     ActionType = TransactionActionType.AddToView;
                     break;
 
