@@ -120,7 +120,7 @@ namespace Selmerel.Transfer
             transaction.Items.Add(map, TransactionActionType.Add);
         }
 
-		public async void AutoMap(AutoMapProperties prop)
+		public void AutoMap(AutoMapProperties prop)
 		{
 			// Paths are built only when missing, so callers that prepared them keep their own.
 			if (prop.SourcePath == null || prop.DestinationPath == null)
@@ -133,7 +133,7 @@ namespace Selmerel.Transfer
 				AutoCreateLayout(prop.SourcePath.Meta, action, prop.DestinationPath, true, true);
 			}
 
-			var maps = await DoAutoMap(prop);
+			var maps = Task.Run(() => DoAutoMap(prop)).GetAwaiter().GetResult();
 
 			// The returned maps are added directly to Maps with no transaction entry.
 			Maps.AddRange(maps);
@@ -522,12 +522,12 @@ namespace Selmerel.Transfer
 				                          && Actions.Contains(link.Start) && !Actions[link.Start].IsLoop;
 				
 				// A link is dropped when either end action is gone or is a singleton, or when it
-				// is an OnCertainStatus link whose start is an existing non-loop action.
+				// is an OnCertainStatus link whose start is not an existing non-loop action.
 				if (!Actions.Contains(link.Start)
 				    || !Actions.Contains(link.End)
 				    || Actions[link.Start].IsSingleton
 				    || Actions[link.End].IsSingleton
-				    || isValidIncomingLink)
+				    || (link.LinkType == FlowDocumentLinkType.OnCertainStatus && !isValidIncomingLink))
 				{
 					RemoveLink(transaction, link);
 				}
