@@ -62,12 +62,11 @@ internal abstract class FlowEngineBase : Processor, IFlowEngine, IProcessor, IDi
 	}
 
 	/// <summary>
-	/// Ended and completion fire at most once, but only once a handler is attached; if none is
-	/// subscribed the flag stays clear and a later call can still fire.
+	/// Ended and completion fire at most once, whether or not a handler is attached.
 	/// </summary>
 	protected void RaiseEndedEvent()
 	{
-		if (this.Ended != null && !_EndedEventFired)
+		if (!_EndedEventFired)
 		{
 			_EndedEventFired = true;
 			RaiseCompleted();
