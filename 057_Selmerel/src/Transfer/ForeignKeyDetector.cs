@@ -85,23 +85,25 @@ public class ForeignKeyDetector : KeyDetector
         SqlQuery sqlQuery = query;
         // sqlQuery is the same object as query, so this sampling is applied to the head of the
         // union chain.
-        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling)
+        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !parentEntity.SamplingDisabledDueToLowSize)
         {
             AddSampling(sqlQuery, ForeignKeyOptions);
         }
 
         KeyCounts[] counts = GetCounts(sqlQuery, FillForeignKeyCounts, sqlQueries.Count);
-        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling)
+        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !parentEntity.SamplingDisabledDueToLowSize)
         {
             // Only the first union branch's total decides whether sampling is dropped for the
             // whole parent.
             DisableSamplingIfCountIsTooLow(counts.First(), parentEntity);
             if (parentEntity.SamplingDisabledDueToLowSize)
             {
-                // Re-runs the original query object, which was passed to AddSampling above and so
-                // may already carry the sampling it added; the re-run also appends another row per
-                // result to ParentChildList.
-                counts = GetCounts(query, FillForeignKeyCounts, sqlQueries.Count);
+                // Rebuilds this parent's queries without sampling and processes those instead;
+                // the rows collected so far are discarded.
+                ParentChildList.Clear();
+                sqlQueries.Clear();
+                AddPotentialForeignKeyMatches(parentEntity);
+                return;
             }
         }
 
@@ -439,7 +441,7 @@ public class ForeignKeyDetector : KeyDetector
             {
                 foreach (DbLayoutField field in childEntity.DbLayout.DbFields.Where(item => IsPotentialForeignKey(primaryKey, item)))
                 {
-                    SqlQuery item = BuildQueryToFindCountForNonMatchingValues(parentEntity.Name, primaryKey, childEntity.Name, field, true);
+                    SqlQuery item = BuildQueryToFindCountForNonMatchingValues(parentEntity.Name, primaryKey, childEntity.Name, field, !parentEntity.SamplingDisabledDueToLowSize);
                     sqlQueries.Add(item);
                 }
             }
