@@ -95,7 +95,7 @@ namespace Selmerel.Transfer
 			base.OnInitialize();
 
 			// Metadata functions have no method metadata, so MethodMeta stays null for them. The
-			// ReturnTypeText check then depends on MethodMeta being set.
+			// Display reads below then allow for MethodMeta being null.
 			if (!MetadataFunctions.IsMetadataFunction(Transformation.Function))
 			{
 				MethodMeta = NetMetaCache.GetMeta(Transformation.FunctionMeta.MethodInfo);
@@ -106,12 +106,12 @@ namespace Selmerel.Transfer
 
 			if (Transformation.FunctionMeta.Parameters.Count != 0)
 			{
-				InboundMeta = MethodMeta.Display;
+				InboundMeta = MethodMeta?.Display;
 			}
 
 			if (Transformation.FunctionMeta.ReturnTypeText != "void")
 			{
-				OutbountMeta = MethodMeta.Display;
+				OutbountMeta = MethodMeta?.Display;
 			}
 		}
 
