@@ -42,15 +42,14 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Converts numbers with the 1904 date system. The workbook-level conversion uses 1900
-        /// instead, so the two can give different dates for the same value.
+        /// Converts numbers with the 1900 date system, the same as the workbook-level conversion.
         /// </summary>
         public object GetCellValueAsDate(int index)
         {
             var cellValue = GetCellValue(index);
             if (cellValue is double dbl)
             {
-                return ExcelCell.ConvertExcelNumberToDateTime(dbl, true);
+                return ExcelCell.ConvertExcelNumberToDateTime(dbl, false);
             }
             
             return cellValue;        
