@@ -46,6 +46,7 @@ namespace Selmerel.Transfer
 
             Document.NotifyObservers(Transaction);
             Document.UndoManager.Undo();
+            Transaction = null;
         }
 
         public FlowDocumentItemAction CreateDbLookup(BaseField field)
