@@ -89,7 +89,7 @@ namespace Selmerel.Transfer
                 // Throws if the user lookup returned null, since only the owner branch reads the
                 // user id.
                 query.Where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.EqualStrings, "RUG");
-                query.Where.AddBinaryExpression("Role", "OWNER", SqlBinaryOperatorType.EqualStrings, "RUG");
+                query.Where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
             }
             else
             {
