@@ -14,8 +14,7 @@ public class HttpStatusCodeLookup
 	public Dictionary<string, string> BeautifiedCodes;
 
 	/// <summary>
-	/// Number of enum entries left out of the list; index-based lookups subtract it to line up with
-	/// the dictionary.
+	/// Number of enum entries left out of the list.
 	/// </summary>
 	public int FilteredCodes;
 
@@ -105,7 +104,7 @@ public class HttpStatusCodeLookup
 	public HttpStatusCode GetStatusCode(HttpStatusCode code, int index, string key)
 	{
 		FillIfEmpty();
-		index -= FilteredCodes;
+		index -= CountFilteredBefore(index);
 		return GetCode(index, key);
 	}
 
@@ -115,7 +114,7 @@ public class HttpStatusCodeLookup
 		{
 			return BeautifiedCodes[key];
 		}
-		index -= FilteredCodes;
+		index -= CountFilteredBefore(index);
 		// Only a positive adjusted index is used, so index 0 falls through to the lookup by code.
 		if (index > 0)
 		{
@@ -157,6 +156,21 @@ public class HttpStatusCodeLookup
 			return HttpStatusCode.OK;
 		}
 		return GetCodeByValue(value);
+	}
+
+	private int CountFilteredBefore(int index)
+	{
+		List<string> names = System.Enum.GetNames(typeof(HttpStatusCode)).ToList();
+		System.Array values = System.Enum.GetValues(typeof(HttpStatusCode));
+		int count = 0;
+		for (int i = 0; i < index && i < names.Count; i++)
+		{
+			if (!CanAddToCodesList((int)values.GetValue(i), names.GetAt(i)))
+			{
+				count++;
+			}
+		}
+		return count;
 	}
 
 	private void FillIfEmpty()
