@@ -368,9 +368,8 @@ public static void ResolveInterpolated(this ISupportsParameters2 itemData, Param
             {
                 // Getting property info from element's tag to get value from target (Action).
                 var propInfo = (IPropertyInfo)meta.Elements[index].Tag;
-                // Every element in the parameter meta is expected to carry an IPropertyInfo tag;
-                // the cast fails for an element without one.
-                var value = propInfo.GetValue(target);
+                // An element with no tag yields no value and is left at its default.
+                var value = propInfo?.GetValue(target);
                 if (value != null)
                 {
                     // Null property values are skipped, which leaves the element at its default.
