@@ -20,12 +20,12 @@ namespace Selmerel.Transfer
 		}
 
 		/// <summary>
-		/// The fileNames argument is not stored here, so FileNames stays empty until it is set
-		/// separately.
+		/// The fileNames argument is stored in FileNames.
 		/// </summary>
 		public ImportDataFromFilesContext(DatabaseInfo dbInfo, string fileNames)
 		{
 			DbInfo = dbInfo;
+			FileNames = fileNames;
 		}
 
 		#endregion Constructors
@@ -198,13 +198,16 @@ namespace Selmerel.Transfer
 		#region Methods
 
 		/// <summary>
-		/// DbInfo is resolved again from the connection name, replacing any DbInfo passed to the
-		/// constructor.
+		/// When a connection name is set, DbInfo is resolved again from it, replacing any DbInfo
+		/// passed to the constructor.
 		/// </summary>
 		public override void Initialize(IFlowRuntimeContext context)
 		{
 			base.Initialize(context);
-			DbInfo = context.GetDbInfo(DatabaseConnectionName);
+			if (!string.IsNullOrWhiteSpace(DatabaseConnectionName))
+			{
+				DbInfo = context.GetDbInfo(DatabaseConnectionName);
+			}
 		}
 
 		protected override bool RequiresDataModelFilePath => false;
