@@ -80,15 +80,19 @@ internal class ImportDataFromFilesProcessor : BackgroundTaskLoopProcessorBase
 			});
 
 			// With a data model, entity order decides the sequence. Otherwise the database's
-			// insert order for those tables decides it. The ordered table names then replace the
-			// file list.
+			// insert order for those tables decides it. The files are then ordered by their matching
+			// table; files with no table keep their order at the end.
 			var orderedTables = _importContext.DataModel != null
 				? _importContext.GetEntitiesByOrder(_importContext.GetEntities(), isInsertOrder: true)
 				: DataModelDocument.GetTableInfosByInsertOrder(DbInfo, tableInfos)
 					.Select(t => t.FullName)
 					.ToList();
 
-			orderedFiles = orderedTables.ToList();
+			orderedFiles = orderedTables
+				.SelectMany(name => items.Where(item => MatchesTable(item, name)))
+				.Distinct()
+				.ToList();
+			orderedFiles.AddRange(items.Except(orderedFiles));
 			return;
 		}
 
@@ -238,6 +242,14 @@ internal class ImportDataFromFilesProcessor : BackgroundTaskLoopProcessorBase
 		_isFirstItem = false;
 
 		return document;
+	}
+
+	private bool MatchesTable(string item, string tableName)
+	{
+		var baseName = GetFileBaseName(item);
+		return string.Equals(baseName, tableName, StringComparison.CurrentCultureIgnoreCase) ||
+		       string.Equals(new TableInfo(baseName, DbInfo.Schema).FullName, tableName,
+			       StringComparison.CurrentCultureIgnoreCase);
 	}
 
 	private DatabaseInfo AddSharedConnectionInfo()
