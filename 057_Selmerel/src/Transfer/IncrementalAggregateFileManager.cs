@@ -65,9 +65,8 @@ internal class IncrementalAggregateFileManager
 		}
 
 		var aggregate = Read();
-		// The loop stops as soon as the reader reports EOF, so a record just read at that point is
-		// returned only by the fallback below, as a new Insert.
-		while (aggregate != null && !Reader.IsEof)
+		// The loop runs until no stored record is left, so a record read at EOF is still merged.
+		while (aggregate != null)
 		{
 			var comparison = Compare(obj, aggregate);
 
@@ -125,6 +124,12 @@ internal class IncrementalAggregateFileManager
 
 	protected override void OnClose()
 	{
+		if (Reader != null)
+		{
+			for (var rest = Read(); rest != null; rest = Read())
+				Write(rest);
+		}
+
 		Reader?.Close();
 		Writer?.Close();
 
@@ -133,7 +138,7 @@ internal class IncrementalAggregateFileManager
 		if (FilePath.FileExists(Aggregate.FilePath))
 			FilePath.DeleteFile(Aggregate.FilePath);
 
-		// Stored records that were never reached are not copied to the new file here.
+		// Stored records that were never reached were copied to the new file above.
 		FilePath.Move(TempFilePath, Aggregate.FilePath);
 		base.OnClose();
 	}
