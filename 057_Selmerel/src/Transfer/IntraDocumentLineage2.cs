@@ -46,7 +46,7 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// The recursion has no visited set, so maps that loop back to an earlier key never end.
+        /// A key whose maps are already collected is not traced again, so maps that loop back to an earlier key end there.
         /// </summary>
         private void GetMaps(string objectPath, List<FlowDocumentItemMap> maps)
         {
@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
             var key = objectPath.GetFirstNode('.') + "." + objectPath.GetLastNode('.');
             FlowDocumentItemMap[] fdims;
 
-            if (FirstLastNodeOutbound.TryGetValue(key, out fdims))
+            if (FirstLastNodeOutbound.TryGetValue(key, out fdims) && !maps.Contains(fdims[0]))
             {
                 maps.AddRange(fdims);
 
