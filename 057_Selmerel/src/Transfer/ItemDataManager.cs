@@ -50,6 +50,9 @@ namespace Selmerel.Transfer
 			else if (type.IsDefined(typeof(PluginActionAttribute)))
 			{
 				var attributes = type.GetCustomAttributes(typeof(PluginActionAttribute), false);
+				if (attributes.Length == 0)
+					return null;
+
 				return ((PluginActionAttribute)attributes[0]).TemplateName;
 			}
 
@@ -81,11 +84,11 @@ namespace Selmerel.Transfer
 
 	public static class ItemDataLoaderProvider
 	{
-		private static ItemDataManagerLoader _instance;
+		private static volatile ItemDataManagerLoader _instance;
 
 		/// <summary>
-		/// Loads on first access. The null check is not repeated inside the lock, so two threads
-		/// can each run Load and the later instance replaces the earlier.
+		/// Loads on first access. The null check is repeated inside the lock, so only one thread
+		/// runs Load.
 		/// </summary>
 		public static ItemDataManagerLoader Instance
 		{
@@ -95,7 +98,8 @@ namespace Selmerel.Transfer
 				{
 					lock (_lock)
 					{
-						Load();
+						if (_instance == null)
+							Load();
 					}
 				}
 
@@ -107,12 +111,13 @@ namespace Selmerel.Transfer
 
 		public static void Load()
 		{
-			_instance = new ItemDataManagerLoader();
-			_instance.AddAssembly(typeof(DataflowItemDataBase).Assembly);
-			_instance.Load();
+			var loader = new ItemDataManagerLoader();
+			loader.AddAssembly(typeof(DataflowItemDataBase).Assembly);
+			loader.Load();
 
 			JaldaLinContext.Functions.AddClassesFromAssembly(typeof(ToolsConfig).Assembly);
 			JaldaLinContext.Functions.AddClassesFromAssembly(typeof(EdiTestFileBuilder).Assembly);
+			_instance = loader;
 		}
 
 		private static readonly object _lock = new object();
