@@ -129,6 +129,8 @@ namespace Selmerel.Transfer
 			else if (prop.PropertyType == typeof(FtpConnectInfo))
 			{
 				var ftpConnectInfo = (FtpConnectInfo)prop.GetValue(ItemData);
+				if (ftpConnectInfo == null)
+					return;
 				var form = ftpConnectInfo.BuildFtpConnectInfoParameterMetaObject(name);
 				form.Tag = prop;
 				meta.Referenced.Add(form);
@@ -152,6 +154,8 @@ namespace Selmerel.Transfer
 			else if (prop.PropertyType == typeof(RestApiConnectInfo))
 			{
 				var restApiInfo = (RestApiConnectInfo)prop.GetValue(ItemData);
+				if (restApiInfo == null)
+					return;
 				var form = restApiInfo.BuildRestApiConnectInfoParameterMetaObject(name);
 				form.Tag = prop;
 				meta.Referenced.Add(form);
