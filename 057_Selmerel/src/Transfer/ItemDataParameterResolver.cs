@@ -137,7 +137,7 @@ namespace Selmerel.Transfer
 
 				var referenced = (IEditableObject)parameters.GetReferenced(index);
 				var prop = (PropertyInfo)((MetaObject)referenced.Meta).Tag;
-				var value = prop.GetValue(container);
+				var value = prop.GetValue(container) ?? Activator.CreateInstance(prop.PropertyType);
 
 				SetReferenced(value, info, (CDataObject)referenced);
 
@@ -146,17 +146,16 @@ namespace Selmerel.Transfer
 					continue;
 
 				info.Container = referenced.Meta.Name;
-				SetComplex(container, info, referenced);
+				SetComplex(container, info, referenced, value);
 			}
 		}
 
-		private void SetComplex(object container, ParameterInfo info, IEditableObject referenced)
+		private void SetComplex(object container, ParameterInfo info, IEditableObject referenced, object current)
 		{
 			var prop = (PropertyInfo)((MetaObject)referenced.Meta).Tag;
 
-			var current = prop.GetValue(container);
-			// Works on a clone of the current value, or a new instance when it is null, and only
-			// ResolveExpressions assigns it back to the container.
+			// Works on a clone of the current value, or of the new instance that took the nested
+			// values when it is null, and only ResolveExpressions assigns it back to the container.
 			var entity = (current == null ? null : XmlConverter.CloneObject<object>(current)) ?? Activator.CreateInstance(prop.PropertyType);
 			var resolved = ResolveElements(entity, info, referenced);
 
