@@ -38,6 +38,7 @@ internal class JsonDestinationProcessor : FileWriterBase
         jsonString = PostProcessRecords(jsonString);
         StreamWriter.Write(jsonString);
         StreamWriter.Flush();
+        while (RecordsToWrite.TryTake(out _)) { }
     }
     
     private RecordObject PreProcessRecords(BlockingCollection<RecordObject> records)
