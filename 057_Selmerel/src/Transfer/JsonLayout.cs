@@ -60,7 +60,7 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
     }
 
     /// <summary>
-    /// Creates no writer options, so WriterOptions returns null on a copy; JsonText and fields are
+    /// Copies the writer options like the reader options; JsonText and fields are
     /// copied but not the collection flag.
     /// </summary>
     public JsonLayout(JsonLayout other)
@@ -80,6 +80,7 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
     {
         // The reader options get their own copy, so changes to the copy do not reach the original.
         _ReaderOptions = new JsonReaderOptions(other.ReaderOptions);
+        _WriterOptions = new Selmerel.DataTransfer.Models.JsonWriterOptions(other.WriterOptions);
         Fields = other.Fields.Clone();
         JsonText = other.JsonText;
     }
@@ -109,9 +110,8 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
     /// <param name="path">Path of the input JSON file.</param>
     public virtual void BuildMetaObject(string path, IFileContext context = null)
     {
-        // Only the path is passed on, so the context does not reach the file read and cloud paths
-        // are fetched without it.
-        BuildMetaObjectFromFile(path);
+        // The context is passed on, so cloud paths are fetched with it.
+        BuildMetaObjectFromFile(path, context);
     }
 
     public override void ProcessSourcePaths(IEnumerable<ObjectPath> paths)
