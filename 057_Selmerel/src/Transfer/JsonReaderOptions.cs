@@ -18,12 +18,15 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// The copy constructor copies only the base settings, so IsArray and LayoutGenerateOption
-        /// keep their defaults.
+        /// The copy constructor copies the base settings as well as IsArray and LayoutGenerateOption.
         /// </summary>
         public JsonReaderOptions(JsonReaderOptions other): base(other)
         {
-            
+            if (other == null)
+                return;
+
+            IsArray = other.IsArray;
+            LayoutGenerateOption = other.LayoutGenerateOption;
         }
 
         public bool IsArray { get; set; }
