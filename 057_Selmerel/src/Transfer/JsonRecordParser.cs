@@ -273,13 +273,13 @@ namespace Selmerel.Transfer
 				var parentRecord = RecordObjects.Count > 0 ? RecordObjects.Peek() : null;
 				obj2 = SetCollection(obj, JsonArrayNames.Peek());
 
-				// If the array name has no child in the current object, the stack is popped. This
+				// If the array name has no child in the current object, the stack is peeked. This
 				// happens only in the local variable, so the returned target is unchanged.
 				if (obj.Meta.GetChildIndex(JsonArrayNames.Peek()) == -1)
 				{
 					if (RecordObjects.Count > 0)
 					{
-						obj = RecordObjects.Pop();
+						obj = RecordObjects.Peek();
 					}
 				}
 			}
