@@ -67,7 +67,7 @@ namespace Selmerel.Transfer
 
 		protected JsonTextReader CreateReader(Stream stream)
 		{
-			return new JsonTextReader(new StreamReader(stream));
+			return new JsonTextReader(new StreamReader(stream)) { CloseInput = _OwnsStream };
 		}
 
 		public IEnumerator GetEnumerator()
