@@ -299,6 +299,7 @@ namespace Selmerel.Transfer
             var targetInput = $"{target.Name}.Input_Insert";
             var apiApiSourceOutput = $"{apiSource.Name}.Output.Body";
             var destinationPaths = BuildDestinationPaths();
+            var destinationDbLayout = DataModel.GetDbLayout(_currentConfig.TableName);
 
             var outputMetadata = GetOutputMeta(apiSource.OutboundMeta);
 
@@ -313,7 +314,8 @@ namespace Selmerel.Transfer
             {
                 var sourcePath = BuildSourcePath(outputMetadata, destinationPath);
 
-                if (string.IsNullOrWhiteSpace(sourcePath))
+                if (string.IsNullOrWhiteSpace(sourcePath)
+                    || !destinationDbLayout.DbFields.Any(field => field.Name.Equals(destinationPath, StringComparison.OrdinalIgnoreCase)))
                     continue;
 
                 var fullSourcePath = apiApiSourceOutput + "." + sourcePath;
@@ -360,16 +362,16 @@ namespace Selmerel.Transfer
         {
             path.Add(current.Name);
 
-            // A leaf only matches an element named exactly like the target, and the comparison is
-            // case sensitive.
+            // An object's own elements match only when named exactly like the target, and the
+            // comparison is case sensitive.
+            if (current.Elements.Cast<IMetaElement>().Any(element => element.Name == target))
+            {
+                path.Add(target);
+                return true;
+            }
+
             if (current.Referenced.Count == 0)
             {
-                if (current.Elements.Cast<IMetaElement>().Any(element => element.Name == target))
-                {
-                    path.Add(target);
-                    return true;
-                }
-
                 path.RemoveAt(path.Count - 1);
                 return false;
             }
