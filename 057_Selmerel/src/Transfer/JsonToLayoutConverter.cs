@@ -312,7 +312,7 @@ internal class JsonToLayoutConverter
         {
             field.PositionType = FieldPositionType.FollowsStringInCurrentLine;
             field.RegularExpressionMatch = true;
-            field.PrecedingString = item.Label + "\\s+";
+            field.PrecedingString = System.Text.RegularExpressions.Regex.Escape(item.Label) + "\\s+";
         }
         else if(item.LabelPosition.Line == item.ValuePosition.Line - 1)
         {
