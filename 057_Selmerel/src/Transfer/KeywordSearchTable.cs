@@ -31,7 +31,7 @@ namespace Selmerel.Transfer
 
 		protected override void CreateTable()
 		{
-			var sql = "CREATE VIRTUAL TABLE Keyword_Search(Key, Value) USING (FS4)";
+			var sql = "CREATE VIRTUAL TABLE Keyword_Search USING fts4(Key, Value)";
 			Provider.ExecuteNonQuery(sql, SqliteDbInfo);
 		}
 		/// <summary>
@@ -87,6 +87,13 @@ namespace Selmerel.Transfer
 		{
 			command.Parameters.Add(Provider.CreateParameter(Provider.GetParameterName(STR_ValueColumn), CoreDbType.Chars));
 		}
+		void AddIntParameter(IDbCommand command, string name)
+		{
+			var parameter = command.CreateParameter();
+			parameter.ParameterName = Provider.GetParameterName(name);
+			parameter.DbType = DbType.Int32;
+			command.Parameters.Add(parameter);
+		}
 
 
 		/// <summary>
@@ -112,8 +119,10 @@ namespace Selmerel.Transfer
 
 		IDbCommand BuildFindSelect()
 		{
-			var command = Provider.CreateCommand("SELECT Value FROM Keyword_Search WHERE Value Match = ? SKIP ? LIMIT ?");
+			var command = Provider.CreateCommand("SELECT Value FROM Keyword_Search WHERE Value MATCH ? LIMIT ? OFFSET ?");
 			AddKeyParameter(command);
+			AddIntParameter(command, "Limit");
+			AddIntParameter(command, "Offset");
 			return command;
 		}
 
@@ -138,13 +147,18 @@ namespace Selmerel.Transfer
 		public IEnumerable<string> Find(string keyword, int skipCount = 0, int resultCount = 100)
 		{
 			((IDataParameter)SelectCommand.Parameters[0]).Value = keyword;
+			((IDataParameter)SelectCommand.Parameters[1]).Value = resultCount;
+			((IDataParameter)SelectCommand.Parameters[2]).Value = skipCount;
 			using (IDbConnection connection = SqliteDbInfo.CreateAndOpenConnection())
+			{
+			SelectCommand.Connection = connection;
 			using (IDataReader reader = Provider.ExecuteReader(SelectCommand))
 			{
 				while (reader.Read())
 				{
 					yield return reader.GetString(0);
 				}
+			}
 			}
 		}
 
