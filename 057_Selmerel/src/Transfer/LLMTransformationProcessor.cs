@@ -145,9 +145,9 @@ namespace Selmerel.Transfer
                 return;
             }
             
-            // Unlike OnClose, this copies files into the container before it is stopped and
+            // Like OnClose, this copies files out of the container before it is stopped and
             // removed.
-            _helper.CopyFilesToContainer();
+            _helper.CopyFilesToSystem();
             _helper.StopContainer();
             _helper.RemoveContainer();
         }
