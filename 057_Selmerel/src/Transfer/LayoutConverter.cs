@@ -104,14 +104,13 @@ namespace Selmerel.Transfer
 
             visited.Add(source.Name);
 
-            // One element can match more than one pattern and then adds more than one field. For
-            // example, a RecordField that is also a MetaElement is added twice.
+            // Only the first matching pattern adds a field, so each element adds at most one.
             foreach (var element in source.Elements)
             {
                 if (element is RecordField record)
                     layout.Fields.Add(GetRecordField(record));
 
-                if (element is ReportLayoutField field)
+                else if (element is ReportLayoutField field)
                     layout.Fields.Add(new RecordField
                     {
                         Name = field.Name,
@@ -119,7 +118,7 @@ namespace Selmerel.Transfer
                         DefaultValue = field.DefaultValue
                     });
 
-                if (element is OpenApiMetaElement openApiField)
+                else if (element is OpenApiMetaElement openApiField)
                     layout.Fields.Add(GetOpenApiField(openApiField));
                 else if (element is MetaElement metaField)
                     layout.Fields.Add(new RecordField(metaField)
@@ -638,7 +637,7 @@ namespace Selmerel.Transfer
                 WriterOptions = { DbInfo = dbInfo },
             };
 
-            layout.WriterOptions = new DbWriterOptions();
+            layout.WriterOptions = new DbWriterOptions { DbInfo = dbInfo };
 
             var provider = layout.DbInfo.GetProvider();
 
@@ -871,13 +870,13 @@ namespace Selmerel.Transfer
                 }
                 else
                 {
-                    // With no explicit or measured length, the running position goes back to 0.
-                    // Every field after this one then starts counting from zero again.
-                    position = 0;
+                    // With no explicit or measured length, the field takes no width and the
+                    // running position stays where it is.
+                    position += (int)fixedLayoutField.Length;
                 }
 
-                // The record length adds every field's final Length, including a field that reset
-                // the position.
+                // The record length adds every field's final Length, including a field of zero
+                // length.
                 recordLength += (int)fixedLayoutField.Length;
             }
 
