@@ -87,6 +87,7 @@ namespace Selmerel.Transfer
 
                 List[index] = value;
                 SetIndexes();
+                AdjustHashTables();
             }
         }
 
