@@ -508,9 +508,9 @@ namespace Selmerel.Transfer
 
             // The match ignores case and is not anchored, so "number(10, 2)" sets Length 10 and
             // DecimalLength 2. A bare "NUMBER" matches only the second alternative and sets both
-            // to 0. So does "number(10)": the first alternative needs a comma, so the bare word
-            // matches instead.
-            var regex = new Regex(@"NUMBER\((\d+),\s*(\d+)\)|NUMBER", RegexOptions.IgnoreCase);
+            // to 0. "number(10)" sets Length 10 and DecimalLength 0, because the scale is optional
+            // in the first alternative.
+            var regex = new Regex(@"NUMBER\((\d+)(?:,\s*(\d+))?\)|NUMBER", RegexOptions.IgnoreCase);
 
             var cleanedString = selectedValueStr.Trim();
             var match = regex.Match(cleanedString);
