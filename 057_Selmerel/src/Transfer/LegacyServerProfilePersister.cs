@@ -58,8 +58,8 @@ namespace Selmerel.Transfer
                     var values = new List<string>();
                     while (reader.Read())
                     {
-                        // Reads the first column as a string, so a NULL value throws here.
-                        values.Add(reader.GetString(0));
+                        // Reads the first column as a string; a NULL value is kept as null.
+                        values.Add(reader.IsDBNull(0) ? null : reader.GetString(0));
                     }
 
                     return values;
