@@ -29,6 +29,10 @@ public class LinePattern : LinePatternBase
 	public LinePattern(LinePattern source)
 	{
 		LineLength = source.LineLength;
+		IsRegEx = source.IsRegEx;
+		IsFloatingPattern = source.IsFloatingPattern;
+		IsCaseSensitiveMatch = source.IsCaseSensitiveMatch;
+		ApplyToLine = source.ApplyToLine;
 		PatternText = source.PatternText;
 	}
 
@@ -378,7 +382,7 @@ public class LinePattern : LinePatternBase
 		else if (prev == ' ')
 			result = ".";
 		else
-			result = new string(prev, 1);
+			result = Regex.Escape(new string(prev, 1));
 
 		if (count > 1)
 		{
