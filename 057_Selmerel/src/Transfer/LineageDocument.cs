@@ -110,6 +110,13 @@ namespace Selmerel.Transfer
             }
         }
 
+        protected override void OnClearComplete()
+        {
+            base.OnClearComplete();
+
+            _Hash.Clear();
+        }
+
         public int IndexOf(string name)
         {
             if (_Hash.TryGetValue(name, out var index))
