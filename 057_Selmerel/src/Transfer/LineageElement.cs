@@ -61,6 +61,8 @@ namespace Selmerel.Transfer
                 TemplateName = TemplateName,
                 ActionId = ActionId,
                 TemplateType = TemplateType,
+                DataType = DataType,
+                Description = Description,
             };
 
             return clonedElement;
