@@ -261,7 +261,7 @@ namespace Selmerel.Transfer
                     AddSharedActionDependency(newGraph, newAction);
                 }
 
-                if (previousAction != null)
+                if (previousAction != null && previousAction.Name != newAction.Name)
                 {
                     previousAction.AddDependent(newAction.Name);
                     newAction.AddDependsOn(previousAction.Name);
@@ -340,8 +340,6 @@ namespace Selmerel.Transfer
                 newGraph.SharedActions.Add(newSharedAction);
                 newSharedAction.Dependents.Add(currentAction.Name);
             }
-
-            newGraph.SharedActions.Add(newSharedAction.CloneWithoutDependencies());
         }
 
         /// <summary>
