@@ -341,14 +341,14 @@ namespace Selmerel.Transfer
 		            var settings = loader.LoadXmlFromFile(documentPath);
 		            if (!string.IsNullOrEmpty(settings?.SourceDataModel?.DbInfo?.FilePath))
 		            {
-			            var doc = Graph.Documents.Get(settings?.SourceDataModel?.DbInfo?.FilePath);
-			            doc.AddDependent(documentPath);
+			            var doc = Graph.Documents.Get(GetQualifiedPath(settings.SourceDataModel.DbInfo.FilePath));
+			            doc.AddDependent(GetQualifiedPath(String.Join("::", deploymentName, documentPath)));
 		            }
 
 		            if (!string.IsNullOrEmpty(settings?.DestinationDataModel?.DbInfo?.FilePath))
 		            {
-			            var doc = Graph.Documents.Get(settings?.DestinationDataModel?.DbInfo?.FilePath);
-			            doc.AddDependent(documentPath);
+			            var doc = Graph.Documents.Get(GetQualifiedPath(settings.DestinationDataModel.DbInfo.FilePath));
+			            doc.AddDependent(GetQualifiedPath(String.Join("::", deploymentName, documentPath)));
 		            }
 	            }
 	            else
