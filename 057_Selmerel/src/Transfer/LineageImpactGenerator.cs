@@ -279,9 +279,9 @@ namespace Selmerel.Transfer
             // to.
             string documentHash = document.ComputeMD5();
 
-            // The resolved copy is assigned only to the local variable inside the call. The
-            // document passed on to AddDocument below is still the unresolved one.
-            ResolveFlowDocumentIfDataflow(document);
+            // The resolved copy replaces the local document, so the document passed on to
+            // AddDocument below is the resolved one.
+            ResolveFlowDocumentIfDataflow(ref document);
 
             AddDocument(document, deploymentName, documentHash);
         }
@@ -316,7 +316,7 @@ namespace Selmerel.Transfer
             return document;
         }
 
-        private void ResolveFlowDocumentIfDataflow(FlowDocument document)
+        private void ResolveFlowDocumentIfDataflow(ref FlowDocument document)
         {
             if (document is DataflowDocument dataflowDocument)
             {
