@@ -470,10 +470,16 @@ internal static class LlmGenerationJsonUnion
             return sourceJson;
         }
 
-        // If either side fails to parse, the source is dropped with a warning, because truncated
-        // model output is the usual cause here.
-        if (!TryParseJson(targetJson, out var targetToken)
-            || !TryParseJson(sourceJson, out var sourceToken))
+        // An unparsable target gives way to a parsable source. Otherwise, if either side fails to
+        // parse, the source is dropped with a warning, because truncated model output is the usual
+        // cause here.
+        var targetParsed = TryParseJson(targetJson, out var targetToken);
+        if (!targetParsed && TryParseJson(sourceJson, out _))
+        {
+            return sourceJson;
+        }
+
+        if (!targetParsed || !TryParseJson(sourceJson, out var sourceToken))
         {
             var label = sourceLabel ?? "a source input";
             context?.TraceWarning($"Union skipped {label}: invalid/truncated JSON. Try increasing Max Tokens.");
