@@ -336,12 +336,13 @@ namespace Selmerel.Transfer.Log
                 foreach (object value in Items.Keys
                                               .TakeWhile(_ => count <= NonNullValueTotalItemCount / 2))
                 {
-                    // A key that repeats and crosses the half is returned on its own rather than
-                    // averaged with the previous key.
-                    if (Items[value] > 1)
+                    // A key that repeats, starts below the half and crosses it covers both middle
+                    // positions, so it is returned on its own rather than averaged with the previous key.
+                    if (Items[value] > 1 && countUntilNowActuall < NonNullValueTotalItemCount / 2)
                     {
                         if (countUntilNowActuall + Items[value] <= NonNullValueTotalItemCount / 2)
                         {
+                            previousIndex = value;
                             countUntilNowActuall += Items[value];
                             count++;
                             continue;
