@@ -108,12 +108,14 @@ public abstract class LogFileReader : DisposableBase
     private DataProfile _Profile;
 
     private Stream _Stream;
+    private readonly bool _OwnsStream;
     internal XmlReader _XmlReader;
 
     internal LogFileReader(string filePath, string itemTypeName)
     {
         _FilePath = filePath;
         _ItemTypeName = itemTypeName;
+        _OwnsStream = true;
     }
 
     internal LogFileReader(Stream stream, string itemTypename)
@@ -324,7 +326,7 @@ public abstract class LogFileReader : DisposableBase
                 // is returned.
                 if (index >= startIndex && (index < endIndex || count <= 0))
                     yield return item;
-                else if (index >= endIndex)
+                else if (count > 0 && index >= endIndex)
                     break;
             }
         }
@@ -403,11 +405,15 @@ public abstract class LogFileReader : DisposableBase
 
     public void Close()
     {
-        // Safe to call repeatedly, because both fields are nulled after closing.
+        // Safe to call repeatedly, because the fields are nulled after closing. A stream passed in
+        // by the caller is left open so later passes can read it again.
         _XmlReader?.Close();
-        _Stream?.Close();
         _XmlReader = null;
-        _Stream = null;
+        if (_OwnsStream)
+        {
+            _Stream?.Close();
+            _Stream = null;
+        }
     }
 }
 
