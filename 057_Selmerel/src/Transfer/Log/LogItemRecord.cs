@@ -231,8 +231,6 @@ public class LogItemRecord
 				where message.MessageType == LogMessageType.Warning
 				select message).Count();
 
-			count += SourceRecords.Sum(item => item.WarningCount);
-
 			return count;
 		}
 	}
