@@ -49,9 +49,9 @@ public class ObjectProfile
 		var meta = BuildMeta();
 		var profile = new DisplayProfile(meta, FieldLevelStatisticsType, MaxDistinctItemsCount);
 
-		// The cast to FieldStats fails if the list holds entries of another type, such as those
-		// built for NoStatistics.
-		foreach (FieldStats fieldProfile in FieldProfileList)
+		// Only FieldStats entries are added; entries of another type, such as those built for
+		// NoStatistics, are skipped.
+		foreach (var fieldProfile in FieldProfileList.OfType<FieldStats>())
 		{
 			var path = new ObjectPath(fieldProfile.Name);
 
@@ -84,6 +84,7 @@ public class ObjectProfile
 			currentProfile.TotalRecords = nodeProfile.TotalRecords;
 			currentProfile.ErrorRecords = nodeProfile.ErrorRecords;
 			currentProfile.WarningRecords = nodeProfile.WarningRecords;
+			currentProfile.InsertedCount = nodeProfile.InsertedCount;
 			currentProfile.UpdatedCount = nodeProfile.UpdatedCount;
 			currentProfile.DeletedCount = nodeProfile.DeletedCount;
 			currentProfile.SkippedCount = nodeProfile.SkippedCount;
