@@ -153,7 +153,7 @@ public class PreAnalyticsTest
    // On Linux the executable name is added straight after the directory, so the directory setting
    // has to end with a separator there.
    string rExePath = $"{JaldaLinContext.ServerConnectPropertiesGeneral.RExeDirectory}{(JaldaLinContext.IsLinux ? "RScript" : @"\RScript.exe")}";
-   string path = @"RScriptModels\PreAnalyticsTesting.R";
+   string path = Path.Combine("RScriptModels", "PreAnalyticsTesting.R");
 
         ProcessStartInfo start = new ProcessStartInfo(rExePath)
         {
@@ -171,11 +171,11 @@ public class PreAnalyticsTest
             StreamReader output = process.StandardOutput;
             StreamReader error = process.StandardError;
 
-            // stdout is read to the end before stderr; a script that fills the stderr buffer first
-            // can block both processes.
+            // stderr is drained in the background while stdout is read to the end.
+            var errorTask = error.ReadToEndAsync();
             string strOutput = output.ReadToEnd();
 
-            string strError = error.ReadToEnd();
+            string strError = errorTask.Result;
             // Output on stderr counts as a failure only when stdout is empty; when both have
             // content, the stderr text is ignored.
             if (!string.IsNullOrEmpty(strError))
