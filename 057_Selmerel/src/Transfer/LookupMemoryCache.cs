@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
                 // In multiple-return mode each key holds a list of rows, and later rows for the
                 // same key are appended to it. This path never runs ManageCache, so it is not
                 // size-limited.
-                if (Items.TryGetValue(GetDelimitedString(key, STR_DELIM), out KeyValueData multipleData))
+                if (Items.TryGetValue(GetDelimitedString(key, STR_DELIM, "__NULL__"), out KeyValueData multipleData))
                 {
                     var existingList = (List<object[]>)multipleData.Value;
                     existingList.Add(value);
@@ -46,7 +46,7 @@ namespace Selmerel.Transfer
                     var multipleData2 = new KeyValueData { Key = key };
                     var list = new List<object[]>() { value };
                     multipleData2.Value = list;
-                    Items.TryAdd(GetDelimitedString(key, STR_DELIM), multipleData2);
+                    Items.TryAdd(GetDelimitedString(key, STR_DELIM, "__NULL__"), multipleData2);
                 }
 
                 return true;
@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
             ManageCache();
             var data = new KeyValueData { Key = key, Value = value };
             // Returns false when the key already exists; the first row stored for a key is kept.
-            return Items.TryAdd(GetDelimitedString(key, STR_DELIM), data);
+            return Items.TryAdd(GetDelimitedString(key, STR_DELIM, "__NULL__"), data);
         }
 		#region Cache Content Management
 		private void ManageCache()
@@ -86,8 +86,8 @@ namespace Selmerel.Transfer
         public bool TryGetValue(object[] key, out object value)
         {
             value = null;
-            // Lookups turn null key parts into "__NULL__", but TryAdd does not, so a stored null
-            // part is an empty segment and the two keys differ.
+            // Lookups build the key the same way as TryAdd, so a null part is "__NULL__" in both
+            // and stays apart from an empty string.
             var success = Items.TryGetValue(GetDelimitedString(key, STR_DELIM, "__NULL__"), out KeyValueData data);
             if (success)
             {
