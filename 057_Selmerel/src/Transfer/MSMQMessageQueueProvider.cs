@@ -47,6 +47,9 @@ namespace Selmerel.Transfer
 
 			using (var q = new MessageQueue(Channel))
 			{
+				if (Formatter != null)
+					q.Formatter = Formatter;
+
 				// Peek has no timeout and waits until a message is present.
 				var m = q.Peek();
 				return m;
@@ -61,6 +64,9 @@ namespace Selmerel.Transfer
 
 			using (var q = new MessageQueue(Channel))
 			{
+				if (Formatter != null)
+					q.Formatter = Formatter;
+
 				q.Send(obj);
 			}
 		}
