@@ -147,7 +147,7 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
                 var value = source.GetValue(j);
                 // Null values and values equal to the element's default are skipped, so they do
                 // not overwrite values already merged from earlier records.
-                if (value != null && !value.Equals(defaultValue))
+                if (value != null && !value.Equals(defaultValue) && inputFieldIndexesInOutput[j] >= 0)
                 {
                     output.SetValue(inputFieldIndexesInOutput[j], source.GetValue(j));
                 }
@@ -162,9 +162,9 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
         for (var i = 0; i < keyFieldIndexesInOutput.Length; i++)
         {
             // Null key values are left unset in the output rather than written.
-            if (input.GetValue(i) == null)
+            if (input.GetValue(keyFieldIndexes[i]) == null)
                 continue;
-            output.SetValue(keyFieldIndexesInOutput[i], input.GetValue(i));
+            output.SetValue(keyFieldIndexesInOutput[i], input.GetValue(keyFieldIndexes[i]));
         }
     }
 
