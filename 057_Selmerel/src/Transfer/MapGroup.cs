@@ -150,9 +150,9 @@ namespace Selmerel.Transfer
 
         private void AddSourcePaths(DataflowChainItemBase item, FlowFieldMapper mapper)
         {
-            // Pattern `not A or not B` is true unless the document is both types at once, so
-            // recursion is nearly always on.
-            var addRecursively = item.DocumentContext.Document is not WorkflowDocumentBase or not RDataflowDocument;
+            // Recursion is on unless the document is a workflow document; an R dataflow document
+            // recurses like any other dataflow.
+            var addRecursively = item.DocumentContext.Document is not WorkflowDocumentBase;
             var sourcePaths = new List<ObjectPath>(item.Graph.GetDependsOnElements(mapper.DestinationPath, addRecursively).Where(path => path.IsElement));
             foreach (var path in sourcePaths)
             {
