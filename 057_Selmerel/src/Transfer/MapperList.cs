@@ -185,9 +185,10 @@ namespace Selmerel.Transfer
 			_DestinationNameIndex.Remove(mapper.DestinationFieldPath);
 			if (mapper is DirectMapperBase directMapper)
 			{
-				// Removes the whole entry for the source path, so other mappers sharing that
-				// source field also drop out of the source index while staying in the list.
-				_SourceNameIndex.Remove(directMapper.SourceFieldPath);
+				// Removes only this mapper from the entry for its source path, so other mappers
+				// sharing that source field stay in the source index.
+				if (_SourceNameIndex.TryGetValue(directMapper.SourceFieldPath, out var list) && list.Remove(mapper) && list.Count == 0)
+					_SourceNameIndex.Remove(directMapper.SourceFieldPath);
 			}
 			base.Remove(mapper);
 		}
@@ -216,7 +217,8 @@ namespace Selmerel.Transfer
 			//remove from the source index
 			if (this[index] is DirectMapperBase directMapper)
 			{
-				_SourceNameIndex.Remove(directMapper.SourceFieldPath);
+				if (_SourceNameIndex.TryGetValue(directMapper.SourceFieldPath, out var list) && list.Remove(this[index]) && list.Count == 0)
+					_SourceNameIndex.Remove(directMapper.SourceFieldPath);
 			}
 
 			base.RemoveAt(index);
