@@ -35,12 +35,15 @@ internal abstract class ConcurrentQueuedProcessor<T> : AsyncProcessorBase
     {
         try
         {
-            // The count is raised before Add, so an item dropped by cancellation is never
-            // decremented and closing waits on it.
+            // The count is raised before Add, so an item dropped by cancellation is
+            // decremented again below.
             Interlocked.Increment(ref PendingCount);
             ItemQueue.Add(record, CancellationTokenSource.Token);
         }
-        catch (OperationCanceledException) { }
+        catch (OperationCanceledException)
+        {
+            Interlocked.Decrement(ref PendingCount);
+        }
     }
 
     protected override void OnStart()
@@ -80,6 +83,10 @@ internal abstract class ConcurrentQueuedProcessor<T> : AsyncProcessorBase
                 RecordProcessed(this, eventArgs);
             }
         }
+        catch (Exception ex)
+        {
+            RaiseUnhandledException(ex);
+        }
         finally
         {
             // Decremented even when processing throws, so closing still waits only for items that
@@ -104,9 +111,16 @@ internal abstract class ConcurrentQueuedProcessor<T> : AsyncProcessorBase
             ItemQueue.CompleteAdding();
         }
 
-        // Polls every 100 ms until every queued item has finished.
+        // Polls every 100 ms until every queued item has finished or, after cancellation, been discarded.
         while (PendingCount > 0)
         {
+            if (CancellationTokenSource.Token.IsCancellationRequested)
+            {
+                while (ItemQueue.TryTake(out _))
+                {
+                    Interlocked.Decrement(ref PendingCount);
+                }
+            }
             Thread.Sleep(100);
         }
     }
