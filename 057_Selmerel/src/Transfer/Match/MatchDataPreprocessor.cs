@@ -82,9 +82,7 @@ namespace Selmerel.Transfer.Match
 				if ((value == null) || (value.ToString().Length == 0))
 					continue;
 
-				// OtherInputIndexes is keyed by engine field position and holds input positions,
-				// and here it is looked up by input position. The two only agree when they happen
-				// to be equal.
+				// OtherInputIndexes is keyed by input position and holds engine field positions.
 				if (this.OtherInputIndexes.TryGetValue(inputIndex, out var outputIndex))
 				{
 					output[outputIndex].Value = ProcessInputValue(value, inputIndex, outputIndex);
@@ -301,14 +299,13 @@ namespace Selmerel.Transfer.Match
 			};
 
 			EngineFields.Add(fieldInfo);
-			// The key is this field's engine position and the value is its input position.
-			// SetOtherValues reads it the other way round.
-			OtherInputIndexes[EngineFields.Count - 1] = inputFieldIndex;
+			// The key is this field's input position and the value is its engine position.
+			OtherInputIndexes[inputFieldIndex] = EngineFields.Count - 1;
 
 
-			// The type passed in overwrites the engine type set above, so GetEngineMatchType only
-			// matters until this line runs.
-			fieldInfo.MatchType = type;
+			// A type other than the default overwrites the engine type set above.
+			if (type != EngineMatchType.Exact)
+				fieldInfo.MatchType = type;
 		}
 
 		private void AddAddressFields()
