@@ -294,8 +294,8 @@ namespace Selmerel.Transfer.Match
 		}
 
 		/// <summary>
-		/// These indexes name FieldIndex and RecordID columns, but the Qgram table defined here has
-		/// neither column.
+		/// These indexes name only the QgramMasterID, Value and QgramPos columns of the Qgram table
+		/// defined here.
 		/// </summary>
 		private void CreateQgramIndex()
 		{
@@ -306,9 +306,8 @@ namespace Selmerel.Transfer.Match
 				TableName = STR_Qgram
 			};
 			index.AddColumn(STR_Value, false);
-			index.AddColumn(STR_FieldIndex, false);
 			index.AddColumn(STR_QgramPos, false);
-			index.AddColumn(STR_RecordID, false);
+			index.AddColumn(STR_QgramMasterID, false);
 			Indexes.Add(index);
 
 			var index2 = new Index
@@ -319,7 +318,7 @@ namespace Selmerel.Transfer.Match
 			};
 			// This column order puts position first, for searches that fix the q-gram position.
 			index2.AddColumn(STR_QgramPos, false);
-			index2.AddColumn(STR_FieldIndex, false);
+			index2.AddColumn(STR_QgramMasterID, false);
 			index2.AddColumn(STR_Value, false);
 			Indexes.Add(index2);
 		}
