@@ -16,6 +16,7 @@ abstract class MatchDbPersisterBase : ConcurrentQueuedProcessor<MatchEngineRecor
 	long LastId;
 	protected int LastQgramMasterId;
 	PersistedDictionary<string, long> SavedQgramMasters;
+	readonly object QgramMasterLock = new();
 
 	protected abstract void SaveRecord(MatchEngineRecord record, long id, int qgramCount);
 	protected abstract void SaveField(long recordId, int fieldIndex, int qgramid);
@@ -65,25 +66,28 @@ abstract class MatchDbPersisterBase : ConcurrentQueuedProcessor<MatchEngineRecor
 	/// </summary>
 	protected int SaveQGrams(FieldValue fieldValue, out int qgramCount)
 	{
-		var qgrammasterid = GetExistingQgram(fieldValue.Value, out qgramCount);
-		if (qgrammasterid > 0)
+		lock (QgramMasterLock)
 		{
+			var qgrammasterid = GetExistingQgram(fieldValue.Value, out qgramCount);
+			if (qgrammasterid > 0)
+			{
+				return qgrammasterid;
+			}
+
+			var qgrams = BuildQGrams(fieldValue.Value);
+			qgrammasterid = Interlocked.Increment(ref LastQgramMasterId);
+			SaveQGramMaster(fieldValue.Value, qgrammasterid, qgrams.Length);
+
+			AddToDictionary(fieldValue.Value, qgrammasterid, qgrams.Length);
+			for (var i = 0; i < qgrams.Length; i++)
+			{
+				var qgram = qgrams[i];
+				SaveQGram(qgrammasterid, i, qgram);
+			}
+
+			qgramCount = qgrams.Length;
 			return qgrammasterid;
 		}
-
-		var qgrams = BuildQGrams(fieldValue.Value);
-		qgrammasterid = Interlocked.Increment(ref LastQgramMasterId);
-		SaveQGramMaster(fieldValue.Value, qgrammasterid, qgrams.Length);
-
-		AddToDictionary(fieldValue.Value, qgrammasterid, qgrams.Length);
-		for (var i = 0; i < qgrams.Length; i++)
-		{
-			var qgram = qgrams[i];
-			SaveQGram(qgrammasterid, i, qgram);
-		}
-
-		qgramCount = qgrams.Length;
-		return qgrammasterid;
 	}
 
 	/// <summary>
