@@ -97,7 +97,7 @@ namespace Selmerel.Transfer.Match
 
             var join = new SqlJoinSimple
             {
-                JoinTable = new SqlTable { Name = Record_1, Alias = R2 }
+                JoinTable = new SqlTable { Name = Record_1, Schema = DbInfo.Schema, Alias = R2 }
             };
 
             // Records must be equal on every engine field of the pass before any q-gram is
@@ -286,7 +286,7 @@ namespace Selmerel.Transfer.Match
               AND Q1.FieldIndex = Q2.FieldIndex
               AND Q1.QgramPos <= Q2.QgramPos + {QgramPosDiff} AND Q1.QgramPos >= Q2.QgramPos - {QgramPosDiff}
               GROUP BY R1.RecordId, R2.RecordId
-              HAVING Score > 100 * {pass.MinScore}
+              HAVING Score > {pass.MinScore}
               ORDER BY R1.RecordID, Score DESC");
         }
 
@@ -335,7 +335,7 @@ namespace Selmerel.Transfer.Match
             var sql = new SqlQuery { Topn = new SqlTopn { Count = 1 }, From = new SqlFrom(R1, Record_1, DbInfo.Schema) };
             const string qCount = "QCount";
 
-            var join = new SqlJoinSimple { JoinTable = new SqlTable { Name = Record_1, Alias = R2 } };
+            var join = new SqlJoinSimple { JoinTable = new SqlTable { Name = Record_1, Schema = DbInfo.Schema, Alias = R2 } };
 
             //select
             foreach (var item in pass.EngineFieldNames)
