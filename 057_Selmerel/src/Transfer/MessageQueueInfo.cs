@@ -14,11 +14,12 @@ namespace Selmerel.Transfer
         public MessageQueueInfo() { }
 
         /// <summary>
-        /// Copies only Channel; the provider type falls back to its default value in the clone.
+        /// Copies Channel and the provider type.
         /// </summary>
         public MessageQueueInfo(MessageQueueInfo other)
         {
             Channel = other.Channel;
+            MessageQueueProviderType = other.MessageQueueProviderType;
         }
 
         public string Channel { get; set; }
