@@ -30,10 +30,12 @@ namespace Selmerel.Transfer
         public MessageFormat Format
         {
             get => _Format;
-            // Changing Format only has an effect while no internal layout exists, because
-            // CreateInternalLayout returns early once one is set.
+            // Changing Format to a different value replaces the internal layout with one for
+            // that format.
             set
             {
+                if (_Format != value)
+                    _InternalLayout = null;
                 _Format = value;
                 CreateInternalLayout();
             }
