@@ -150,7 +150,7 @@ namespace Selmerel.Transfer
                 var childField = Model.GetElement(child.Name, parentColumn.Name);
                 // A column that is already a foreign key is not reused, so no second relationship
                 // is inferred on it.
-                if (Model.IsForeignKey(child.Name, childField.Name))
+                if (Model.IsForeignKey(child.Name, childField.Name) || ForeignKeys.ContainsKey(childField))
                     return false;
                 
                 // PK and FK has to be of same data type
