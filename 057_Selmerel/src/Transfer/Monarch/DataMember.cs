@@ -58,7 +58,7 @@ public abstract class LoadPlan
     /// <summary>
     /// Protected setter: it is not set from outside this class hierarchy.
     /// </summary>
-    public List<Change> Changes { get; protected set; }
+    public List<Change> Changes { get; protected set; } = new List<Change>();
 
     public string Id { get; set; }
 
@@ -188,6 +188,7 @@ public class SimpleLoadPlan : LoadPlan
     /// Defaults to an empty array so a simple plan never has null child plans unless the XML sets
     /// them.
     /// </summary>
+    [XmlElement(typeof(LoadPlan))]
     public override LoadPlan[] SubLoadPlans { get; set; } = Array.Empty<LoadPlan>();
 
     public DatasetDescription DatasetDescription { get; set; }
