@@ -46,6 +46,9 @@ internal class MonarchExpressionConverter: ExpressionWriter
       // instead.
       if (text == null)
       {
+         // The popped arguments go back on the stack in call order for the generic writer.
+         foreach (var arg in args)
+            ExpressionStack.Push(arg);
          base.Function(node);
          return;
       }
