@@ -30,7 +30,7 @@ internal static class MonarchFunctionMap
 		// The "- 1" and "+ 1" adjustments here and below move between one-based legacy positions
 		// and zero-based positions in the target; for example Substr(s, 3, 2) becomes Substring(s,
 		// (3 - 1 ), 2).
-		Map.Add("Instr", new FunctionMap(true, 2, "(Find({0},{1}, false)- 1)"));
+		Map.Add("Instr", new FunctionMap(true, 2, "(Find({0},{1}, false)+ 1)"));
 		Map.Add("Int", new FunctionMap(true, 1, "ToInteger({0})"));
 		Map.Add("InTrim", new FunctionMap(true, 1, "Compact({0})"));
 		Map.Add("IsEmpty", new FunctionMap(true, 1, "(Length({0}) = 0)"));
