@@ -369,7 +369,7 @@ namespace Selmerel.Transfer
 
         /// <summary>
         /// DateTimeOffset is not serialised as a BSON date, so it becomes a DateTime; the offset is
-        /// dropped and the local clock time kept.
+        /// applied and the same instant kept as UTC.
         /// </summary>
         private static object ProcessValue(object value)
         {
@@ -381,7 +381,7 @@ namespace Selmerel.Transfer
             //check if it is datetimeoffset then convert it to datetime
             if (value.GetType() == typeof(DateTimeOffset))
             {
-                value = ((DateTimeOffset)value).DateTime;
+                value = ((DateTimeOffset)value).UtcDateTime;
             }
 
             return value;
