@@ -66,13 +66,13 @@ namespace Selmerel.Transfer {
                 {
                     // "__data__" marks a single-value child, so the path ends at the index, e.g.
                     // "tags.__data__" becomes "tags.0".
-                    mapField = mapField.Substring(0, mapField.IndexOf(arrMapField)) + arrIndex.ToString();
+                    mapField = mapField.Substring(0, mapField.LastIndexOf(arrMapField)) + arrIndex.ToString();
                 }
                 else
                 {
                     // Inserts the element index before the remaining path, e.g. "items.price" with
                     // index 2 becomes "items.2.price".
-                    mapField = mapField.Substring(0, mapField.IndexOf(arrMapField)) + arrIndex.ToString() + "." + mapField.Substring(mapField.IndexOf(arrMapField));
+                    mapField = mapField.Substring(0, mapField.LastIndexOf(arrMapField)) + arrIndex.ToString() + "." + mapField.Substring(mapField.LastIndexOf(arrMapField));
                 }
             }
             
