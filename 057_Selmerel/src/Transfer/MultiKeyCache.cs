@@ -230,11 +230,15 @@ namespace Selmerel.Transfer
 
         public object Retrieve(object keyValue)
         {
-            // This overload indexes the dictionary directly, so a missing key throws instead of
-            // returning null; it also returns the holder rather than the stored value.
-            var multiKeyHolder = (CacheItemValue)_MyValues[keyValue];
+            // This overload looks only at this node, so a missing key or a branch node returns
+            // null.
+            CacheItemBase item;
+            _MyValues.TryGetValue(keyValue, out item);
+            var multiKeyHolder = item as CacheItemValue;
+            if (multiKeyHolder == null)
+                return null;
             multiKeyHolder.UpdateUsageCount();
-            return multiKeyHolder;
+            return multiKeyHolder.Value;
         }
         public object Retrieve(object[] keyValues)
         {
@@ -399,9 +403,10 @@ namespace Selmerel.Transfer
                 return double.MinValue;
 
             cacheValues.Sort();
-            // For example, 100 entries at 25 percent give index 75 after an ascending sort, so the
-            // threshold is the score at about the 75th percentile.
-            var thresholdIndex = cacheValues.Count * (100 - percent) / 100;
+            // For example, 100 entries at 25 percent give index 24 after an ascending sort, so the
+            // threshold is the score at about the 25th percentile; the count is rounded up, so 3
+            // entries still give index 0.
+            var thresholdIndex = (cacheValues.Count * percent + 99) / 100 - 1;
             if (thresholdIndex < 0 || thresholdIndex >= cacheValues.Count)
                 return double.MinValue;
 
