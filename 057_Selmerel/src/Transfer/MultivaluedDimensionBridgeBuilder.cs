@@ -107,11 +107,11 @@ namespace Selmerel.Transfer
 
             var relationships = new List<FlowDocumentItemRelationship>();
 
-            // All four links are created as one-to-one, including the selected and unselected
-            // entities to the bridge and fact.
+            // The group links to the bridge as one-to-many; the other three links are created
+            // as one-to-one, including the selected and unselected entities to the bridge and fact.
             relationships.Add(CreateRelationship(Document.Actions[GroupEntityName],
                 Document.Actions[BridgeEntityName],
-                RelationshipType.OneToOne));
+                RelationshipType.OneToMany));
 
             relationships.Add(CreateRelationship(Document.Actions[UnSelectedEntityName],
                 Document.Actions[FactEntityName],
