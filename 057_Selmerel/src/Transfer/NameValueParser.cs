@@ -65,7 +65,7 @@ namespace Selmerel.Transfer
         public string Write(RecordObject record)
         {
             // In URL mode the first separator is "?" and every later one "&", e.g. "?a=1&b=2"; the
-            // leading text comes from AddField for the first field only.
+            // leading "?" is written before the first field only.
             var pairSeparator = NVParser.IsHttpUrl ? "?" : NVParser.PairSeparator;
             var builder = new StringBuilder();
 
@@ -84,13 +84,16 @@ namespace Selmerel.Transfer
                 }
 
                 if (first)
-                    first = false;
-                else
                 {
-                    builder.Append(pairSeparator);
+                    first = false;
                     if (NVParser.IsHttpUrl)
+                    {
+                        builder.Append(pairSeparator);
                         pairSeparator = "&";
+                    }
                 }
+                else
+                    builder.Append(pairSeparator);
 
                 var curField = (DelimitedLayoutField)Layout.Fields[i];
 
