@@ -14,6 +14,7 @@ namespace Selmerel.Transfer
             // Results arrive by event rather than by return value, so this subscription must be in
             // place before any Process call or output is lost.
             SetProcessor.TaskCompleted += SetProcessor_TaskCompleted;
+            SetProcessor.Completed += SetProcessor_Completed;
         }
 
         private IObjectBufferedSetProcessor SetProcessor => (IObjectBufferedSetProcessor)Processor;
