@@ -114,7 +114,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
             // The delay runs even after the "succeeded" status, adding one extra 10-second wait
             // before exit.
             await Task.Delay(TimeSpan.FromSeconds(10));
-        } while (!Context.CancellationToken.IsCancellationRequested && statusResponse.Status != "succeeded");
+        } while (!Context.CancellationToken.IsCancellationRequested && statusResponse.Status != "succeeded" && statusResponse.Status != "cancelled");
 
         // On cancellation the last polled status is returned without a final cost.
         if (statusResponse.Status == "succeeded")
