@@ -70,6 +70,9 @@ public class PackedDecimal
 
 		var srcPos = data.Length - 1;
 		var tgtPos = packed.Length - 1;
+		if (data[srcPos] < (byte)'0' || data[srcPos] > '9')
+			throw new Exception(
+				string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, srcPos));
 		// The last digit shares the final byte with the sign, so it goes into the high nibble
 		// before the loop runs.
 		var b = (byte)((data[srcPos--] & GetLONibble) << 4);
@@ -87,6 +90,9 @@ public class PackedDecimal
 			sign = data[srcPos--] & GetLONibble;
 			if (srcPos >= 0)
 			{
+				if (data[srcPos] < (byte)'0' || data[srcPos] > '9')
+					throw new Exception(
+						string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, srcPos));
 				b = (byte)((data[srcPos--] & GetLONibble) << 4);
 				sign |= b;
 			}
