@@ -4,8 +4,7 @@ using Selmerel.Core;
 namespace Selmerel.Transfer;
 
 /// <summary>
-/// Parameter holding e-mail connection settings, though the value is cast as RestApiConnectInfo in
-/// several members.
+/// Parameter holding e-mail connection settings.
 /// </summary>
 public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
 {
@@ -26,7 +25,7 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
 
     protected override bool AreCurrentAndNewValuesSameImp()
     {
-        return ((RestApiConnectInfo)_CurrentValue).IsSameConnection((RestApiConnectInfo)_NewValue);
+        return ((EmailConnectInfo)_CurrentValue).IsSameConnection((EmailConnectInfo)_NewValue);
     }
 
     public override void Verify(string name, FlowDocumentVerifier verifier)
@@ -36,7 +35,7 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
         if (_NewValue != null)
         {
             VerificationContext messages = new VerificationContext();
-            ((RestApiConnectInfo)_NewValue).Verify(messages);
+            ((EmailConnectInfo)_NewValue).Verify(messages);
 
             foreach (var m in messages.Messages)
             {
@@ -47,7 +46,10 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
 
     public override string ToString()
     {
-        return ((RestApiConnectInfo)XmlConverter.XmlToClassObject(CurrentValueStr, typeof(RestApiConnectInfo)))!.ToString();
+        if (string.IsNullOrEmpty(CurrentValueStr))
+            return string.Empty;
+
+        return ((EmailConnectInfo?)XmlConverter.XmlToClassObject(CurrentValueStr, typeof(EmailConnectInfo)))?.ToString() ?? string.Empty;
     }
 
     /// <summary>
@@ -59,6 +61,6 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
         if (value == null)
             return;
 
-        NewValue = (RestApiConnectInfo)XmlConverter.CloneWithXmlSerialization(((ParameterRestApiConnectInfo)value).NewValue);
+        NewValue = (EmailConnectInfo)XmlConverter.CloneWithXmlSerialization(((ParameterEmailConnectInfo)value).NewValue);
     }
 }
