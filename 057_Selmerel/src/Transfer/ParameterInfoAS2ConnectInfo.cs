@@ -59,7 +59,7 @@ namespace Selmerel.Transfer
         {
             // Copies only the new value from the distinct parameter, which must be a
             // ParameterInfoAS2ConnectInfo.
-            NewValue = ((ParameterInfoAS2ConnectInfo)value)._NewValue;
+            NewValue = ((ParameterInfoAS2ConnectInfo)value).NewValue;
         }
     }
 }
