@@ -35,10 +35,10 @@ public class ParameterInfoDbInfo : ParameterInfoComplex<DatabaseInfo>
     {
         base.Verify(name, verifier);
 
-        if (_NewValue != null)
+        if (_NewValue is DatabaseInfo newDbInfo)
         {
             var messages = new VerificationContext();
-            ((DatabaseInfo)_NewValue).Verify(messages);
+            newDbInfo.Verify(messages);
 
             foreach (var m in messages.Messages)
             {
