@@ -32,10 +32,10 @@ public class ParameterInfoFilePathWithIterationOption : ParameterInfoComplex<Fil
     {
         base.Verify(name, verifier);
 
-        if (_NewValue != null)
+        if (_NewValue is FileInfoWithIteratorOption newFileInfo)
         {
             var messages = new VerificationContext();
-            ((FileInfoWithIteratorOption)_NewValue).Verify(messages);
+            newFileInfo.Verify(messages);
 
             foreach (var m in messages.Messages)
             {
