@@ -34,7 +34,7 @@ internal class PatternMatrixChar
 
         bool IsAlphaNumeric()
         {
-            return (char.IsDigit(lc) && (mc == AlphaNumeric || mc == Alpha || IsLetter(mc))) || (IsLetter(lc) && (mc == AlphaNumeric || IsLetter(mc) || mc == Numeric));
+            return (char.IsDigit(lc) && (mc == AlphaNumeric || mc == Alpha || IsLetter(mc))) || (IsLetter(lc) && (mc == AlphaNumeric || IsLetter(mc) || mc == Numeric || char.IsDigit(mc)));
         }
 
         bool IsNonBlank()
