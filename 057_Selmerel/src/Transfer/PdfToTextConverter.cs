@@ -85,9 +85,13 @@ namespace Selmerel.Transfer
                 {
                     exeProcess.StartInfo = startInfo;
                     exeProcess.Start();
-                    // Waits at most three minutes; if the wait times out, the code still goes on
-                    // to read standard error and does not kill the process.
-                    exeProcess.WaitForExit(3 * 60000);
+                    // Waits at most three minutes; if the wait times out, the process is killed
+                    // and the conversion fails.
+                    if (!exeProcess.WaitForExit(3 * 60000))
+                    {
+                        exeProcess.Kill();
+                        throw new TransferException($"Converter did not finish within the time limit for {sourceFile}.");
+                    }
                     // Any text on standard error counts as a failure, even when the output file
                     // was still written.
                     var error = exeProcess.StandardError.ReadToEnd();
