@@ -35,7 +35,8 @@ namespace Selmerel.Transfer
 		public new IEnumerable<TValue> Backwards => GetItems(0, -1, isReverse: true);
 
 		public bool IsReadOnly => false;
-		public int Count => Dictionary.Count;
+		// Keys run from 0 to NextKey - 1, committed or still buffered, so NextKey is the item count.
+		public int Count => NextKey;
 
 		public new void Add(TValue value)
 		{
@@ -46,6 +47,7 @@ namespace Selmerel.Transfer
 		public new void Clear()
 		{
 			Dictionary.Clear();
+			NextKey = 0;
 		}
 
 		public bool Contains(TValue value)
@@ -77,8 +79,8 @@ namespace Selmerel.Transfer
 		}
 
 		/// <summary>
-		/// The dictionary is created here, not in the constructor. Count, Add and the indexer fail
-		/// until Initialize has run.
+		/// The dictionary is created here, not in the constructor. Add and the indexer fail until
+		/// Initialize has run.
 		/// </summary>
 		protected override void OnInitialize()
 		{
@@ -111,6 +113,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		IEnumerable<TValue> GetItems(int startAt = 0, int count = -1, bool isReverse = false)
 		{
+			if (count < 0)
+				count = Count - startAt;
 			var query = BuildQuery(startAt, count, isReverse);
 			var buffered = Dictionary.GetBufferedItems();
 			var persisted = Dictionary.ReadPersistedItems(query);
@@ -135,6 +139,7 @@ namespace Selmerel.Transfer
 						yield return buffered[current++];
 					}
 					yield return item.Value;
+					current = item.Key + 1;
 				}
 
 				// Buffered items after the last persisted key finish the range.
@@ -159,9 +164,10 @@ namespace Selmerel.Transfer
 						yield return buffered[backwardsCurrent--];
 					}
 					yield return item.Value;
+					backwardsCurrent = item.Key - 1;
 				}
 
-				while (backwardsCurrent > end)
+				while (backwardsCurrent >= end)
 				{
 					yield return buffered[backwardsCurrent--];
 				};
