@@ -118,6 +118,7 @@ public class PersistedBag<TValue> : PersistedCollection, IEnumerable<TValue>, IC
 
     private void Init()
     {
+        ValueType = typeof(TValue);
         ValueDataType = GetDataType(typeof(TValue));
 
         // A non-simple TValue is stored as XML, so it must implement ISerializable; other object
