@@ -224,12 +224,9 @@ namespace Selmerel.Transfer
         /// <exception cref="T:System.NotSupportedException">The dictionary is read-only.</exception>
         public bool Remove(KeyValuePair<TKey, TValue> item)
         {
-            // A buffered item is dropped from memory and reported as removed without touching the
-            // database, so a row already committed under the same key stays in the table.
-            if (_BufferDictionary.TryRemove(item.Key, out _))
-            {
-                return true;
-            }
+            // A buffered item is dropped from memory, and any row already committed under the same
+            // key is deleted from the table as well.
+            var buffered = _BufferDictionary.TryRemove(item.Key, out _);
 
             var lastCount = RunDml(
                 Delete,
@@ -237,7 +234,7 @@ namespace Selmerel.Transfer
                 item.Key);
 
             // Any affected row count other than zero means the key existed in the database.
-            var result = lastCount != 0;
+            var result = buffered || lastCount != 0;
 
             CommitTransaction();
 
@@ -301,16 +298,15 @@ namespace Selmerel.Transfer
 
             try
             {
-                // A hit in the buffer ends the removal here, the same way it does in
-                // Remove(KeyValuePair).
-                if (_BufferDictionary.TryRemove(key, out _))
-                    return true;
+                // A hit in the buffer still goes on to delete any committed row, the same way it
+                // does in Remove(KeyValuePair).
+                var buffered = _BufferDictionary.TryRemove(key, out _);
 
                 // The Imp variant is used because the read lock is already held here.
                 var lastCount = RunDmlImp(Delete, KeyValueDataTypes, key);
                 // When nothing was deleted no transaction is committed.
                 if (lastCount == 0)
-                    return false;
+                    return buffered;
 
                 CommitTransaction();
 
@@ -567,7 +563,7 @@ namespace Selmerel.Transfer
             // a different numeric or text type than TKey; for example, an integer key can come
             // back as a long.
             var key = (TKey)Convert.ChangeType(reader[0], typeof(TKey));
-            var value = reader[1] is DBNull ? null : (byte[])reader[1];
+            var value = reader[1] is DBNull ? null : reader[1];
             var pair = new KeyValuePair<TKey, TValue>(key, (TValue)BuildObject(value, ValueDataType));
             return pair;
         }
@@ -652,8 +648,8 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// A stored value of DBNull still counts as present here, although TryGetValue reports the
-        /// same key as absent.
+        /// The provider's ExecuteScalar gives null for a stored null value too, so such a key counts
+        /// as absent here, as it does in TryGetValue.
         /// </summary>
         private bool ContainsKeyImp(TKey key) => _BufferDictionary.ContainsKey(key) || RetrieveImp(key) != null;
 
