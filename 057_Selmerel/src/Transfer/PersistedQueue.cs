@@ -40,8 +40,8 @@ namespace Selmerel.Transfer
         #endregion
 
         /// <summary>
-        /// This count is kept separately from the inner queue and goes up even when the inner queue
-        /// is null, that is, before initialization.
+        /// This count is kept separately from the inner queue and goes up only when a value has been
+        /// handed to the inner queue.
         /// </summary>
         public int Count { get; private set; }
 
@@ -97,7 +97,12 @@ namespace Selmerel.Transfer
         /// <param name="value">The value to be queued</param>
         public virtual void Enqueue(TValue value)
         {
-            QueueImp?.Enqueue(value);
+            if (QueueImp == null)
+            {
+                throw new InvalidOperationException(Messages.QueueIsNotInitialized.Text);
+            }
+
+            QueueImp.Enqueue(value);
             Count++;
         }
 
