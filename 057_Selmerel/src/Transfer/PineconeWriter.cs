@@ -3,6 +3,7 @@ using Selmerel.Localization;
 using Selmerel.VectorDb;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using System.Globalization;
 using TraceEvent = Selmerel.Core.TraceEvent;
 
 namespace Selmerel.Transfer;
@@ -99,7 +100,7 @@ public class PineconeWriter : VectorDbWriterBase
         // and still passes the length check.
         double[] doubleValues = vectorEmbedding.Split(',')
             .Select(s => {
-                var success = double.TryParse(s, out double value);
+                var success = double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double value);
                 return success ? value : 0;
             }).ToArray();
 
