@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Selmerel.Visualization;
 using Selmerel.Transfer.Dataflow;
@@ -87,14 +88,14 @@ public class PlotHandlerHeatMap : PlotHandlerBase
                     // Only the last cell is written without a trailing comma.
                     if (index == (rows + 1) * (rows + 1) - 1)
                     {
-                        // Rounding through N3 text and back depends on the current culture's
+                        // Rounding through N3 text and back uses the invariant culture's
                         // separators.
-                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3"))) + "]");
+                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)) + "]");
                     }
 
                     else
                     {
-                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3"))) + "],");
+                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)) + "],");
                     }
                     index++;
 
