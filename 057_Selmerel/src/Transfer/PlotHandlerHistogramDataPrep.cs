@@ -40,11 +40,12 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 		else
 		{
 			bins = plotProperties.isAutoBins ? plotProperties.CalculateBins(totalCount) : plotProperties.NumberOfBins;
-			height = plotProperties.Height = plotProperties.CalculateWidth(totalCount, max, min);
+			height = plotProperties.Height = plotProperties.isAutoBins ? plotProperties.CalculateWidth(totalCount, max, min) : (max - min) / bins;
 		}
 		
 		// May add one bin if the bins do not reach max.
 		bins = ValidateBins(bins, height, plotProperties, min, max);
+		height = plotProperties.Height;
 
 		if (bins < 0)
 			return;
@@ -72,6 +73,7 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 			if (bins > 100)
 			{
 				bins = 100;
+				height = plotProperties.Height = (max - min) / bins;
 			}
 			else if (bins < 2 || height == 0)
 			{
