@@ -36,7 +36,8 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
     private void AddDataToDataFrame(object[] obj, HistogramProperties plotProperties)
     {
         for (int i = 0; i < obj.Length; i++)
-            plotProperties.XAxisDataFrame[i].Add(double.Parse(obj[i].ToString()));
+            if (obj[i] != null)
+                plotProperties.XAxisDataFrame[i].Add(double.Parse(obj[i].ToString()));
 
         Index++;
     }
@@ -99,8 +100,8 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
 
             plotProperties.Min = intervalInfo.lowerBound;
 
-            // The last bin excludes its upper bound and is not stretched to the maximum, so a
-            // value at the very top can fall outside every bin.
+            // The last bin includes its upper bound and is stretched to the maximum, so every
+            // value falls in a bin.
             WriteIntervals(htmlWriter, plotProperties, intervalInfo);
 
             plotProperties.Max = intervalInfo.upperBound;
@@ -164,9 +165,12 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
         {
             intervalInfo.upperBound = intervalInfo.lowerBound +
                                       intervalInfo.height;
+            if (i == intervalInfo.bins - 1)
+                intervalInfo.upperBound = Math.Max(intervalInfo.upperBound, plotProperties.XAxisData.Max());
 
             int currentBinCount = plotProperties.XAxisData.Where(num =>
-                num >= intervalInfo.lowerBound && num < intervalInfo.upperBound).Count();
+                num >= intervalInfo.lowerBound && (num < intervalInfo.upperBound ||
+                    (i == intervalInfo.bins - 1 && num <= intervalInfo.upperBound))).Count();
 
             if (plotProperties.IsCumulative)
                 previousBinCount += currentBinCount;
