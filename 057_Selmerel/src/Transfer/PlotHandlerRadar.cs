@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Text.Encodings.Web;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Visualization;
@@ -39,7 +41,7 @@ class PlotHandlerRadar : PlotHandlerBase
 
 		var maxVal = value.Item1 * 1.1;                //1.1 Multi.Fctr.
 
-		writer.Write($"{{name: \"{key}\", max: {maxVal}, values:[{string.Join(",",value.Item2.Select(x => x))}]  }},\n");
+		writer.Write($"{{name: \"{JavaScriptEncoder.Default.Encode(key)}\", max: {maxVal.ToString(CultureInfo.InvariantCulture)}, values:[{string.Join(",",value.Item2.Select(x => x.ToString(CultureInfo.InvariantCulture)))}]  }},\n");
 		plotProperties.ValuePair.Clear();
 
 		categoriesCount++;
