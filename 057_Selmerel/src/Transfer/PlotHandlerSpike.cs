@@ -41,8 +41,8 @@ namespace Selmerel.Transfer
             {
                 var upperBound = (lowerBound + width);
 
-                // Bins are half-open, so a value equal to an upper bound falls into the next bin.
-                var x = spikeProperties.XAxisData.Where(num => num >= lowerBound && num < upperBound).Count();
+                // Bins are half-open, so a value equal to an upper bound falls into the next bin; the last bin also includes its upper bound.
+                var x = spikeProperties.XAxisData.Where(num => num >= lowerBound && (num < upperBound || (i == n - 1 && num <= upperBound))).Count();
 
                 htmlWriter.Write($"[{lowerBound}, {upperBound}, {x}, {(upperBound + lowerBound) / 2}],");
 
