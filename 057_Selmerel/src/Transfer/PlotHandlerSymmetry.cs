@@ -29,6 +29,7 @@ namespace Selmerel.Transfer
             // Pairs the i-th value from each end of the list, up to the middle one. The pairing
             // assumes XAxisData is sorted ascending. Example: 5 values give 3 pairs, the last
             // being the median against itself.
+            symmetryProperties.XAxisData = symmetryProperties.XAxisData.OrderBy(x => x).ToList();
             int n = (int)Math.Floor((symmetryProperties.XAxisData.Count + 1) / 2.0);
             int count = symmetryProperties.XAxisData.Count();
             double median = count % 2 == 0 ? (symmetryProperties.XAxisData[(count / 2)-1] + symmetryProperties.XAxisData[count / 2]) / 2 : symmetryProperties.XAxisData[count / 2];
