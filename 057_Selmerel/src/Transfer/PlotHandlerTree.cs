@@ -4,6 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Encodings.Web;
 
@@ -101,7 +102,7 @@ namespace Selmerel.Transfer
                 string name = depth == 1 ? $"dataSet[{count}]" : $"{prev}.Subcategory[{count}]";
                 var newParent = depth == 1 ? null : string.Join("[", name.Split('[').Take(depth - 1));
                 writer.Write($"\n{{\"name\": \"{JavaScriptEncoder.Default.Encode(itemName)}\",");
-                writer.Write($"\"value\": {value.ToString()},");
+                writer.Write($"\"value\": {value.ToString(CultureInfo.InvariantCulture)},");
                 writer.Write($"\"children\":[");
 
                 WriteTreeDataSet(writer, valuePair.Where(x => x.Key.StartsWith(item + ","))
