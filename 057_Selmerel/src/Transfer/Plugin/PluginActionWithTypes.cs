@@ -36,8 +36,8 @@ public abstract class PluginActionWithTypes : PluginActionBase, IFlowItemDataWit
 			if (_InboundMeta == null && InboundType != null)
 			{
 				var inbound = NetMetaCache.GetMeta(InboundType, Name);
-				// With distinct inbound and outbound types, only the display meta is set and this
-				// returns null.
+				// With distinct inbound and outbound types, the inbound meta is wrapped in a
+				// container named after the action.
 				if (OutboundType == null || OutboundType == InboundType)
 				{
 					_InboundMeta = inbound;
@@ -46,7 +46,7 @@ public abstract class PluginActionWithTypes : PluginActionBase, IFlowItemDataWit
 				{
 					var displayMeta = new NetMetaObject { Name = Name };
 					displayMeta.Referenced.Add(inbound);
-					_DisplayMeta = displayMeta;
+					_InboundMeta = displayMeta;
 				}
 			}
 			return _InboundMeta;
@@ -69,7 +69,7 @@ public abstract class PluginActionWithTypes : PluginActionBase, IFlowItemDataWit
 				{
 					var displayMeta = new NetMetaObject { Name = Name };
 					displayMeta.Referenced.Add(outbound);
-					_DisplayMeta = displayMeta;
+					_OutboundMeta = displayMeta;
 				}
 			}
 			return _OutboundMeta;
@@ -89,8 +89,8 @@ public abstract class PluginActionWithTypes : PluginActionBase, IFlowItemDataWit
 				else if (InboundType != null && OutboundType != null)
 				{
 					var meta = new MetaObject { Name = Name };
-					// Uses InboundMeta and OutboundMeta here; both are null when the types differ,
-					// so this branch depends on them being non-null.
+					// Uses InboundMeta and OutboundMeta here; when the types differ each wraps
+					// its type's meta as the first referenced item.
 					meta.Referenced.Add(MetaObjectBuilder.Build(InboundMeta.GetReferencedAt(0), "Input", true));
 					meta.Referenced.Add(MetaObjectBuilder.Build(OutboundMeta.GetReferencedAt(0), "Output", true));
 					_DisplayMeta = meta;
