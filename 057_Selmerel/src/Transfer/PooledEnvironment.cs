@@ -84,7 +84,8 @@ public class PooledEnvironment
         {
             try
             {
-                ImportModule(moduleName);
+                SetEnvironmentPath();
+                _moduleCache[moduleName] = ImportModule(moduleName);
             }
             catch (Exception ex)
             {
