@@ -19,7 +19,7 @@ namespace Selmerel.Transfer
     /// </summary> 
     internal class PowerBIWriter: BaseWriter
     {
-        private static string _schema;
+        private string _schema;
         private readonly DataflowItemDataDestinationPowerBI _itemData;
         private ConcurrentBag<RecordObject> _recordsToWrite = new ConcurrentBag<RecordObject>();
         private readonly object _writeLocker = new object();
@@ -62,10 +62,10 @@ namespace Selmerel.Transfer
                 }
                 // GetExistingTableSchema returns an empty string, not null, when the table is
                 // missing.
-                _itemData.TableName = _tableName = GetExistingTableSchema(_dataSetId, _itemData.TableName);
-                if (_tableName != null)
+                _tableName = GetExistingTableSchema(_dataSetId, _itemData.TableName);
+                if (string.IsNullOrEmpty(_tableName))
                 {
-                    _itemData.TableName = _tableName;
+                    _tableName = _itemData.TableName;
                 }
                 _IsOpen = true;
             }
@@ -131,7 +131,8 @@ namespace Selmerel.Transfer
                 {
                     _schema = Getschema(destLayout);
                     string oldDatasetId = GetDataset();
-                    DropDataset(oldDatasetId);
+                    if (!string.IsNullOrEmpty(oldDatasetId))
+                        DropDataset(oldDatasetId);
                     CreateDataset();
                 }
                 else
@@ -154,6 +155,7 @@ namespace Selmerel.Transfer
             {
                 using (Stream requestStream = request.GetRequestStream())
                     requestStream.Write(data, 0, data.Length);
+                using (request.GetResponse()) { }
             }
             catch (Exception ex)
             {
