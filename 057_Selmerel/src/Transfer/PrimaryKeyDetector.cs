@@ -259,6 +259,8 @@ namespace Selmerel.Transfer
                     aiResolvedKeys = [aiResolved];
                 }
                 
+                aiResolvedKeys = aiResolvedKeys?.Where(IsKnownKey).ToList();
+
                 if (aiResolvedKeys != null && aiResolvedKeys.Any())
                 {
                     PotentialPrimaryKeys.AddRange(aiResolvedKeys);
@@ -270,6 +272,12 @@ namespace Selmerel.Transfer
             }
         }
 
+
+        private bool IsKnownKey(PotentialPrimaryKey key)
+        {
+            return key?.EntityName != null && key.FieldNames != null && ProfileEntities.TryGet(key.EntityName, out var entity) &&
+                   key.FieldNames.All(name => entity.ProfileAttributes.Contains(name));
+        }
 
         private void UpdatePrimaryKeyProfileAttributes()
         {
@@ -610,6 +618,7 @@ namespace Selmerel.Transfer
             // single match stays as the entity's key.
             if (conflictCount > 1)
             {
+                PotentialPrimaryKeys.RemoveAll(key => key.EntityName == entity.Name);
                 unresolvedConflicts.Add(new UnresolvedPrimaryKeyConflict
                 {
                     EntityName = entity.Name,
