@@ -33,7 +33,8 @@ internal class ProjectFileCaseFixer : ProjectVisitor
         // resolved through GetPhysicalPath instead.
         FileSystemItems = directoryInfo
             .GetFileSystemInfos("*.*", SearchOption.AllDirectories)
-            .ToDictionary(item => item.FullName, item => item, StringComparer.CurrentCultureIgnoreCase);
+            .GroupBy(item => item.FullName, StringComparer.CurrentCultureIgnoreCase)
+            .ToDictionary(group => group.Key, group => group.First(), StringComparer.CurrentCultureIgnoreCase);
     }
 
     public void Fix()
