@@ -148,9 +148,9 @@ public abstract class ProjectVisitor
         {
             foreach (FilePath filePath in action.FilePaths)
             {
-                // Short-circuits: once a hook reports a change, the remaining file-path hooks for
-                // this document are not called.
-                isModified = isModified || File(document, action, filePath);
+                // Evaluated before the existing flag, so File is called for every file path even
+                // after an earlier hook has reported a change.
+                isModified = File(document, action, filePath) || isModified;
             }
 
             foreach (SharedResourceFilePath filePath in action.SharedResourcePaths)
@@ -165,7 +165,7 @@ public abstract class ProjectVisitor
                 isModified = Dbinfo(document, action, hasDbInfo.DbInfo) || isModified;
             }
 
-            // Like the file and shared-resource hooks, Action is skipped once an earlier hook has
+            // Like the shared-resource hook, Action is skipped once an earlier hook has
             // reported a change.
             isModified = isModified || Action(document, action);
         }
