@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// A missing condition counts as met; a null or non-boolean result counts as not met.
 		/// </summary>
-		public bool MeetsCondition(NetInterpreter interpreter) => Condition == null || ((bool?)Condition.Run(interpreter)).GetValueOrDefault();
+		public bool MeetsCondition(NetInterpreter interpreter) => Condition == null || (Condition.Run(interpreter) as bool?).GetValueOrDefault();
 
 
 		public string SetResultToPath { get; set; }
@@ -48,14 +48,14 @@ namespace Selmerel.Transfer
 
 			try
 			{
-				// This return skips every check below, including the name and text checks,
-				// whenever there is no condition. Only prompts that have a condition reach them.
-				if (string.IsNullOrWhiteSpace(ConditionExpression)) return;
-
-				// A condition that fails to parse leaves Condition unset, so MeetsCondition then
-				// treats the prompt as unconditional.
-				Condition    = new Expression(ConditionExpression, false);
-				Condition.Initialize(interpreter);
+				// The condition is only parsed when one is given; the checks below run either way.
+				if (!string.IsNullOrWhiteSpace(ConditionExpression))
+				{
+					// A condition that fails to parse leaves Condition unset, so MeetsCondition then
+					// treats the prompt as unconditional.
+					Condition    = new Expression(ConditionExpression, false);
+					Condition.Initialize(interpreter);
+				}
 			}
 			catch (System.Exception ex)
 			{
@@ -73,8 +73,8 @@ namespace Selmerel.Transfer
 			}
 
 			// Only compile errors are reported here; an empty expression makes Verify throw, and
-			// that exception propagates to the caller.
-			var infos = PromptVerifier.Verify(Text, itemData.GetDisplayMeta(), interpreter, null);
+			// that exception propagates to the caller. A blank text, reported above, is not parsed.
+			var infos = string.IsNullOrWhiteSpace(Text) ? new List<ExpressionInfo>() : PromptVerifier.Verify(Text, itemData.GetDisplayMeta(), interpreter, null);
 
 			foreach (var info in infos)
 			{
