@@ -43,6 +43,7 @@ public class EvaluationService : IEvaluationService
         return new EvaluationResult
         {
             Id = Guid.NewGuid(),
+            RequestId = request.Id,
             WeightedScore = score,
             Feedback = feedback,
             ElapsedTime = evaluatorResponse.ElapsedTime,
@@ -69,7 +70,8 @@ public class EvaluationService : IEvaluationService
             }
             catch (Exception)
             {
-                // Continue with other evaluations even if one fails
+                // Continue with other evaluations even if one fails; each result carries its
+                // request's id, so a failed request is the one with no result
                 continue;
             }
         }
