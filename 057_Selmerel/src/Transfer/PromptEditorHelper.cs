@@ -48,11 +48,11 @@ public class PromptEditorHelper
         // Assume we do not have overlapping expressions, only concern about nested
         var startKey = _expressionCache.Keys.Where(k => k <= editStartPosition).DefaultIfEmpty().Max();
         // e.g. exp1 = 1..5, exp2 = 1..5&{a}, exp3 = 1..5&{a.b.c} exp4 = 1..5&{a.b.c.d.e.f}
-        var endKey = _expressionCache.Keys.Where(k => k >= editEndPosition).DefaultIfEmpty(int.MaxValue).Min();  // <-- later values, including this one
+        var endKey = _expressionCache.Keys.Where(k => k > editEndPosition).DefaultIfEmpty(int.MaxValue).Min();  // <-- later values, including this one, are shifted
 
         // Step 2: Remove expressions within the window
         var keysToRemove = _expressionCache
-                           .Where(kvp => kvp.Key >= startKey && kvp.Key <= endKey)
+                           .Where(kvp => kvp.Key >= startKey && kvp.Key < endKey)
                            .ToList();
 
         foreach (var key in keysToRemove)
@@ -60,8 +60,22 @@ public class PromptEditorHelper
             _expressionCache.Remove(key.Key);
         }
 
+        // Move expressions after the window by the change in text length
+        var delta = newPromptText.Length - _currentPromptText.Length;
+        var keysToShift = _expressionCache.Where(kvp => kvp.Key >= endKey).ToList();
+        foreach (var kvp in keysToShift)
+        {
+            _expressionCache.Remove(kvp.Key);
+        }
+        foreach (var kvp in keysToShift)
+        {
+            kvp.Value.Position = new TextPosition(kvp.Value.Position.Line, kvp.Value.Position.Column, kvp.Key + delta);
+            _expressionCache[kvp.Key + delta] = kvp.Value;
+        }
+
         // Step 3: Re-evaluate expressions within the expanded window
-        var changedText = newPromptText.Substring(startKey, Math.Min(endKey, newPromptText.Length - 1) - startKey + 1);
+        var windowEnd = endKey == int.MaxValue ? newPromptText.Length : Math.Min(endKey + delta, newPromptText.Length);
+        var changedText = newPromptText.Substring(startKey, windowEnd - startKey);
         // Offsets parsed here are relative to startKey and are made absolute below.
         var newExpressions = PromptVerifier.GetExpressionInfos(changedText);
 
