@@ -135,9 +135,9 @@ internal class PromptInterpolationResolutionContext
         if (string.IsNullOrWhiteSpace(item.ConditionExpression)) return true;
 
         var interpreter = Interpreter;
-        // First() throws when there is no input data; the condition is evaluated against the first
-        // record only.
-        interpreter.Declare(_data.First(), true);
+        // With no input data, a null object of the top meta stands in; otherwise the condition is
+        // evaluated against the first record only.
+        interpreter.Declare(InputData.Length == 0 ? TopMeta.NullObject : InputData.First(), true);
         // The compiled condition is cached on the prompt, so later edits to ConditionExpression
         // have no effect once it is set.
         item.Condition ??= new Expression(item.ConditionExpression);
