@@ -61,8 +61,8 @@ namespace Selmerel.Transfer
 
 
 		/// <summary>
-		/// Built once on first use, so the LLM data object it declares holds only the prompts
-		/// completed before that moment; prompts added later do not show up in it.
+		/// Built on first use and built again after each completed prompt is added, so the LLM
+		/// data object it declares holds all prompts completed so far.
 		/// </summary>
 		public NetInterpreter Interpreter => _interpreter ?? (_interpreter = CreateRunInterpreter());
 		
@@ -89,6 +89,7 @@ namespace Selmerel.Transfer
 		public void AddCompletedPrompt(CompletedPrompt completedPrompt)
 		{
 			CompletedPrompts.Add(completedPrompt);
+			_interpreter = null;
 		}
 
 		private const string LastPrompt = nameof(LastPrompt);
