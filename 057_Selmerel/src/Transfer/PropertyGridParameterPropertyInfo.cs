@@ -123,7 +123,8 @@ public class PropertyGridParameterPropertyInfo : ParameterPropertyInfo
         }
 
         var containers = GetParameterContainerProperties(type, parent)
-            .SelectMany(container => GetParameterProperties(container.Info, container.Info.PropertyType, container,
+            .SelectMany(container => GetParameterProperties(target is null ? null : container.Info.GetValue(target),
+                container.Info.PropertyType, container,
                 container.Order));
 
         foreach (var item in containers)
