@@ -61,7 +61,7 @@ public class PublishingMetricReqPerSec : PublishingMetricFlowGeneration
         };
 
         var provider = Host.DbInfo.GetProvider();
-        // Span in seconds between the first LogType 1 row taken without ordering and the one with
+        // Span in seconds between the LogType 1 row with the lowest LogId and the one with
         // the highest LogId.
         var secondsDiffExpression = provider.GetSecondsDiffExpression(topRequestTime, bottomRequestTime);
         // A null span, such as when no LogType 1 rows exist, is replaced by 1 so the division
@@ -94,6 +94,9 @@ public class PublishingMetricReqPerSec : PublishingMetricFlowGeneration
         var topRequestTime = new SqlQuery() {Topn = new SqlTopn(1)};
         topRequestTime.AddSelectColumn(new SqlSelectItemColumn("RequestTime"));
         topRequestTime.From = new SqlFrom(new TableInfo("ApiLogs"));
+        topRequestTime.OrderBy = new SqlOrderBy();
+        // Lowest LogId is taken as the earliest entry.
+        topRequestTime.OrderBy.AddColumn("LogId", desc: false);
         topRequestTime.Where.AddBinaryExpression(new SqlColumn("LogType"), 1, SqlBinaryOperatorType.Equal);
         var topSqlParantheses = new SqlParantheses(topRequestTime);
 
