@@ -30,8 +30,8 @@ namespace Selmerel.Transfer
             // request count, giving count/seconds, e.g. 120/60 = 2.
             var divider = GetNumerator();
             var dividend = GetDenominator();
-            // With a single request or all requests in the same second the divisor is zero.
-            selectDivider.AddSelectColumn(new SqlSelectItemExpression(new SqlSnippetExpression($"{dividend}/{divider}"), MetricContants.Calculation));
+            // With a single request or all requests in the same second the divisor is zero, and the result is null.
+            selectDivider.AddSelectColumn(new SqlSelectItemExpression(new SqlSnippetExpression($"{JaldaLinContext.Host.DbInfo.GetProvider().CastAsFloat(dividend)}/NULLIF({divider},0)"), MetricContants.Calculation));
             selectDivider.From = new SqlFrom(@"Request", @"Request", null);
 
             return JaldaLinContext.Host.DbInfo.CreateSqlCodeGenerator(selectDivider).GenerateSql();
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
             var firstRequestTime = GetRequestTimeParam();
             var lastRequestTime = GetRequestTimeParamDesc();
             var selectTotalSeconds = new SqlQuery { Topn = new SqlTopn(1) };
-            // Seconds between the RequestTime of an unordered first row and the row with the
+            // Seconds between the RequestTime of the row with the lowest Id and the row with the
             // highest Id.
             var diff = JaldaLinContext.Host.DbInfo.GetProvider().GetSecondsDiffExpression(firstRequestTime, lastRequestTime);
             selectTotalSeconds.AddSelectColumn(new SqlSnippetExpression(diff), null);
@@ -71,7 +71,9 @@ namespace Selmerel.Transfer
             sqlQuery.AddSelectColumn(new SqlSelectItemColumn(@"RequestTime", null));
             sqlQuery.From = new SqlFrom(new TableInfo(@"Request"), null);
 
-            // No ORDER BY, so which row the database returns first is not fixed.
+            sqlQuery.OrderBy = new SqlOrderBy();
+            // Ascending by Id, so this picks the earliest inserted request.
+            sqlQuery.OrderBy.AddColumn(@"Id", null, false);
             var parenthesesSnippetEx = new SqlParantheses(sqlQuery);
             return JaldaLinContext.Host.DbInfo.CreateSqlCodeGenerator(parenthesesSnippetEx).GenerateSql();
         }
