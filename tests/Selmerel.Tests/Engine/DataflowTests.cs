@@ -626,4 +626,18 @@ public class DataflowTests
         using var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(arguments.ArgumentFilePath));
         Assert.AreEqual(2, json.RootElement.GetProperty("FieldProperties").GetArrayLength());
     }
+
+    /// <summary>
+    /// A document model whose value properties are a number and a boolean converts, each value kept as its JSON text.
+    /// </summary>
+    [TestMethod]
+    public void ADocumentModelsNumberAndBooleanValuesAreKeptAsText()
+    {
+        var document = DocumentItemBuilder.Convert(
+            "{\"invoice\":{\"total\":{\"label\":\"Total\",\"value\":12.5},\"paid\":{\"label\":\"Paid\",\"value\":true}}}",
+            Array.Empty<ReportLine>());
+
+        Assert.AreEqual("invoice", document.Name);
+        CollectionAssert.AreEqual(new[] { "12.5", "true" }, document.Items.Select(item => item.Value).ToArray());
+    }
 }
