@@ -180,4 +180,33 @@ public class EdiAckTests
         StringAssert.Contains(ack, "AK5*R*4~");
         StringAssert.Contains(ack, "AK9*R*1*1*0~");
     }
+
+    [TestMethod]
+    public void ATechnicalAcknowledgementBeforeATransactionSetIsReadAsItsOwnMessage()
+    {
+        var input = Path.Combine(_dir, "ta1.x12");
+        File.WriteAllText(input,
+            "ISA*00*          *00*          *ZZ*SENDER         *ZZ*RECEIVER       *261213*1200*U*00401*000000001*0*P*:~" +
+            "TA1*000000001*261213*1200*A*000~GS*PO*SENDER*RECEIVER*20261213*1200*7*X*004010~" +
+            "ST*850*0001~BEG*00*PO1*20261213~SE*3*0001~GE*1*7~IEA*1*000000001~");
+        var partner = new EdiPartner { EdiDialectType = EdiDialects.X12, DialectSetting = new X12Settings { Version = "004010" } };
+        var options = new EdiDocumentOptions { Partner = partner, UsePartnerProfile = true }.CreateRWOptions();
+
+        var reader = new EdiSegmentReader(input, options, false);
+        reader.Initialize();
+        try
+        {
+            var acknowledgement = reader.ReadMessageSegments(out var acknowledgementId);
+            var purchaseOrder = reader.ReadMessageSegments(out var purchaseOrderId);
+
+            Assert.AreEqual("TA1", acknowledgementId);
+            CollectionAssert.AreEqual(new[] { "TA1" }, acknowledgement.Select(line => line.FirstField).ToArray());
+            Assert.AreEqual("850", purchaseOrderId);
+            CollectionAssert.AreEqual(new[] { "ST", "BEG", "SE" }, purchaseOrder.Select(line => line.FirstField).ToArray());
+        }
+        finally
+        {
+            reader.Close();
+        }
+    }
 }
