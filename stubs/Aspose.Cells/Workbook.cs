@@ -129,6 +129,8 @@ namespace Aspose.Cells
     {
         Auto,
         Xlsx,
+        Excel97To2003,
+        Xlsb,
     }
 
     /// <summary>Thrown where a cell's value cannot be read in the asked form.</summary>
