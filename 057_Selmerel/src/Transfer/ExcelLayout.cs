@@ -162,7 +162,6 @@ namespace Selmerel.Transfer
 			{
 				throw;
 			}
-			catch (Exception) { }
 
 		}
 
@@ -202,7 +201,6 @@ namespace Selmerel.Transfer
 			{
 				throw;
 			}
-			catch (Exception) { }
 		}
 	}
 }
