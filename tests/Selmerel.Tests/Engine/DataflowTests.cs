@@ -132,6 +132,29 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A partitioned delimited source (one partition below 1 MB) whose last record has no line break after it: the
+    /// last partition ends at the file's length, so the record's last byte is read.
+    /// </summary>
+    [TestMethod]
+    public void APartitionedDelimitedSourceReadsTheLastByteOfTheFile()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var outputPath = Path.Combine(_dir, "out.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\nnut,45");
+        var document = BuildFlow(sourcePath, outputPath, flowPath);
+        var readerOptions = ((DelimitedLayout)((DataflowItemDataSourceDelimited)document.Actions.Single(a => a.Name == "Source").ItemData).Layout).ReaderOptions;
+        readerOptions.PartitionFile = true;
+        readerOptions.PartitionCount = 2;
+        document.Save(flowPath);
+
+        var (status, error) = Run(document, flowPath);
+
+        Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
+        CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:90" }, File.ReadAllLines(outputPath));
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
