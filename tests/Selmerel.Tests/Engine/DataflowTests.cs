@@ -155,6 +155,20 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A sample whose root holds a child of the same name and then another child: the schema built from it keeps
+    /// the later child.
+    /// </summary>
+    [TestMethod]
+    public void AnXmlSampleKeepsTheChildAfterOneNamedLikeItsParent()
+    {
+        var schema = new XmlSchemaBuilder().BuildFromXml("<Part><Part>1</Part><Name>bolt</Name></Part>", false);
+        var text = new StringWriter();
+        schema.Write(text);
+
+        StringAssert.Contains(text.ToString(), "name=\"Name\"");
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
