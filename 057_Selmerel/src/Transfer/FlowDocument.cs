@@ -709,6 +709,8 @@ namespace Selmerel.Transfer
 
                 //only support inserting when there are elements to create maps with, else return
                 outbound = outbound.Meta.Elements.Count == 0 ? null : new ObjectPath(outbound, outbound.Meta.Elements[0].Name);
+                if (outbound == null)
+                    return;
             }
             else
             {
@@ -735,9 +737,9 @@ namespace Selmerel.Transfer
 
                 inbound = new ObjectPath(actionToInsert.InboundMeta);
                 inbound = GetMappableObject(actionToInsert, inbound, MetaUsage.Inbound);
-                // Uses the first inbound element; when there are none, inbound becomes null and
-                // maps are created with an empty end.
-                inbound = inbound?.Meta.Elements.Count == 0 ? null : new ObjectPath(inbound, inbound?.Meta.Elements[0].Name);
+                // Uses the first inbound element; when there are none or the inbound object cannot
+                // be resolved, inbound becomes null and maps are created with an empty end.
+                inbound = inbound == null || inbound.Meta.Elements.Count == 0 ? null : new ObjectPath(inbound, inbound.Meta.Elements[0].Name);
             }
 
             if (action == DropAction.InsertBefore)
