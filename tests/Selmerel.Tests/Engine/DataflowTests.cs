@@ -676,5 +676,31 @@ public class DataflowTests
 
         Assert.AreEqual("invoice", document.Name);
         CollectionAssert.AreEqual(new[] { "12.5", "true" }, document.Items.Select(item => item.Value).ToArray());
+    /// A fixed-width file with CRLF record ends and a blank line between its records: every record is read,
+    /// and no carriage return stays in the last field.
+    /// </summary>
+    [TestMethod]
+    public void AFixedWidthFileWithCrLfAndABlankLineIsReadToItsEnd()
+    {
+        var path = Path.Combine(_dir, "items.txt");
+        File.WriteAllText(path, "ab12\r\n\r\ncd34\r\n");
+        var options = new FixedReaderOptions { FieldStartMarkers = [0, 2], RecordDelimiter = "\r\n", FirstRowContainsHeaders = false, TrimStrings = false, UseParallelReader = false };
+        var reader = new FixedReader(path, options);
+        reader.Open();
+
+        var rows = new List<string>();
+        for (var record = reader.ReadFromFile(); record != null; record = reader.ReadFromFile())
+            rows.Add(string.Join("|", reader.BreakRecord(record.RecordText).Cast<string>()));
+        reader.Close();
+
+        CollectionAssert.AreEqual(new[] { "ab|12", "cd|34" }, rows);
+    }
+
+    [TestMethod]
+    public void TheFileTypeOfADataflowDocumentIsFoundFromItsRootElement()
+    {
+        using var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataflowDocument />"));
+
+        Assert.AreEqual(FileType.Df, FileTypeDetector.GetFileType(stream));
     }
 }
