@@ -84,7 +84,7 @@ namespace Selmerel.Transfer
             if (requestDTO.MyGroups)
             {
                 where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.EqualStrings, "RUG");
-                where.AddBinaryExpression("Role", "OWNER", SqlBinaryOperatorType.EqualStrings, "RUG");
+                where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
             }
             else
             {
