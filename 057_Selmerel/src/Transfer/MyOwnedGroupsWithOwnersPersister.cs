@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
         private static SqlWhere CreateSqlWhere()
         {
             var where = new SqlWhere();
-            where.AddBinaryExpression("Role", "OWNER", SqlBinaryOperatorType.EqualStrings, "RUG");
+            where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
             return where;
         }
 
