@@ -73,7 +73,7 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Returns the ids of groups where the user has the OWNER role; an empty list if none.
+        /// Returns the ids of groups where the user has the Owner role; an empty list if none.
         /// </summary>
         public List<long> GetFilteredGroupIDs(User user)
         {
@@ -90,7 +90,7 @@ namespace Selmerel.Transfer
 
             // The user id is compared as a string value.
             query.Where.AddBinaryExpression(nameof(RoleUserGroup.RoleUserId), user.Id.ToString());
-            query.Where.AddBinaryExpression(nameof(RoleUserGroup.Role), "OWNER");
+            query.Where.AddBinaryExpression(nameof(RoleUserGroup.Role), "Owner");
 
             var roleUserGroupList = RunQuery(query, connection);
             List<long> groupIDs = new List<long>();
