@@ -103,9 +103,9 @@ namespace Selmerel.DataTransfer.REST
         public HttpStatusCode GetStatusCode(HttpStatusCode code, int index, string key)
         {
             FillIfEmpty();
-            // The selection index counts filtered codes as well, so the filtered count is taken
-            // off before using it as a dictionary position.
-            index -= FilteredCodes;
+            // The selection index counts filtered codes as well, so the codes filtered before it
+            // are taken off before using it as a dictionary position.
+            index -= CountFilteredBefore(index);
 
             return GetCode(index, key);
         }
@@ -117,7 +117,7 @@ namespace Selmerel.DataTransfer.REST
             if (!string.IsNullOrEmpty(key))
                 return BeautifiedCodes[key];
 
-            index -= FilteredCodes;
+            index -= CountFilteredBefore(index);
 
             // Index 0 is not used here and falls through to a lookup by the code itself.
             if (index > 0)
@@ -162,6 +162,20 @@ namespace Selmerel.DataTransfer.REST
             if (!HasKey) return HttpStatusCode.OK;
 
             return GetCodeByValue(value);
+        }
+
+        private int CountFilteredBefore(int index)
+        {
+            var Names = System.Enum.GetNames(typeof(HttpStatusCode)).ToList();
+            var Values = typeof(HttpStatusCode).GetEnumValues();
+            var count = 0;
+            for (var counter = 0; counter < index && counter < Names.Count; counter++)
+            {
+                if (!CanAddToCodesList((int)Values.GetValue(counter), Names.GetAt(counter)))
+                    count++;
+            }
+
+            return count;
         }
 
         private void FillIfEmpty()
