@@ -207,6 +207,32 @@ public class RestEndpointTests
     }
 
     /// <summary>
+    /// A response whose status was picked by its place in the status list (SelectionIndex, no lookup key) answers
+    /// with that status: index 5 of HttpStatusCode's names is Created, behind only the four 1xx codes left out.
+    /// </summary>
+    [TestMethod]
+    public void AResponseWithAStatusPickedByIndexAnswersWithThatStatus()
+    {
+        var (server, manager) = BuildServer();
+        try
+        {
+            var flow = BuildFlow();
+            var response = (DataflowItemDataRestResponse)flow.Actions["Response"].ItemData;
+            response.SelectionIndex = 5;
+            response.SelectedCodeLookupKey = "";
+            Publish(manager, flow);
+            var request = Receive(server, "/api/publishing/greet", "?name=Ada").EndpointRequest;
+            var result = Answer(server, manager, request);
+            Assert.AreEqual(201, result.StatusCode, result.Content);
+        }
+        finally
+        {
+            manager.Dispose();
+            server.Dispose();
+        }
+    }
+
+    /// <summary>
     /// The request-type check that EndpointRequestValidator runs after the licence check: a GET that does not ask for
     /// asynchronous processing, to an endpoint published for synchronous requests (the endpoint's RequestType, Sync),
     /// goes on to the next check.
