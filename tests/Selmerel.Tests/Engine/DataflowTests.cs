@@ -702,5 +702,36 @@ public class DataflowTests
         using var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataflowDocument />"));
 
         Assert.AreEqual(FileType.Df, FileTypeDetector.GetFileType(stream));
+    /// A job's data profile (FieldStats, fed record by record) gives the median of an even count as the mean of the
+    /// two middle values, also when both are repeated.
+    /// </summary>
+    [TestMethod]
+    public void TheProfileMedianOfAnEvenCountWithRepeatedValuesAveragesTheMiddleTwo()
+    {
+        var layout = new DelimitedLayout();
+        layout.AddField(new DelimitedLayoutField { Name = "Qty", IsInput = true, IsOutput = true, DataType = DataType.Integer });
+        var stats = new Selmerel.Transfer.Log.FieldStats(0, "Qty", DataType.Integer, typeof(long), FieldLevelStatisticsType.UniqueStatisticsCaseSensitive);
+        foreach (var qty in new long[] { 1, 1, 2, 2 })
+            stats.UpdateFieldStats(new RecordObject(layout, [qty]));
+
+        Assert.AreEqual("1.5", stats.Median);
+    }
+
+    /// <summary>
+    /// A fixed-width destination whose middle field has no length yet (none set, none measured) still places the
+    /// next field after the first, not back at position 0.
+    /// </summary>
+    [TestMethod]
+    public void AFixedFieldWithoutALengthKeepsTheNextFieldsStartAfterTheEarlierOnes()
+    {
+        var layout = new FixedLayout();
+        layout.AddField(new FixedLayoutField { Name = "Code", Length = 10 });
+        layout.AddField(new FixedLayoutField { Name = "Note" });
+        layout.AddField(new FixedLayoutField { Name = "Qty", Length = 5 });
+
+        LayoutConverter.SetLengthsAndPositions(layout);
+
+        CollectionAssert.AreEqual(new[] { 0, 10, 10 }, layout.Fields.Cast<FixedLayoutField>().Select(f => f.StartPosition).ToArray());
+        Assert.AreEqual(15L, layout.RecordLength);
     }
 }
