@@ -733,5 +733,46 @@ public class DataflowTests
 
         CollectionAssert.AreEqual(new[] { 0, 10, 10 }, layout.Fields.Cast<FixedLayoutField>().Select(f => f.StartPosition).ToArray());
         Assert.AreEqual(15L, layout.RecordLength);
+    /// The match engine's queued steps (preprocessor, persister) go on with the rest of their queue when one item
+    /// fails, so closing the step ends once the queue has drained.
+    /// </summary>
+    [TestMethod]
+    public void AQueuedMatchStepClosesAfterOneOfItsItemsFails()
+    {
+        var processor = new QueuedStepFailingOnOne();
+        processor.UnhandledException += (_, _) => { };
+        _ = Task.Run(processor.Start);
+        for (var i = 1; i <= 3; i++)
+            processor.Process(i);
+
+        Assert.IsTrue(Task.Run(processor.Close).Wait(TimeSpan.FromSeconds(10)), "Close did not end");
+        CollectionAssert.AreEquivalent(new[] { 2, 3 }, processor.Processed.ToArray());
+    }
+
+    /// <summary>
+    /// A cached lookup's uncommitted rows are found again by a key with a null part, as they were stored.
+    /// </summary>
+    [TestMethod]
+    public void ALookupCacheFindsARowStoredWithANullKeyPart()
+    {
+        var cache = new LookupMemoryCache();
+        var row = new object[] { "bolt", 21 };
+        cache.TryAdd(new object[] { "DE", null }, row);
+
+        Assert.IsTrue(cache.TryGetValue(new object[] { "DE", null }, out var found));
+        Assert.AreSame(row, found);
+    }
+}
+
+internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>
+{
+    public readonly System.Collections.Concurrent.ConcurrentBag<int> Processed = new();
+
+    protected override object ProcessItem(int item)
+    {
+        if (item == 1)
+            throw new InvalidOperationException("item 1");
+        Processed.Add(item);
+        return null;
     }
 }
