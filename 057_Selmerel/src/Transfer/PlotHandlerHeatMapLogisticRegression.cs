@@ -1,3 +1,4 @@
+using System.Globalization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 namespace Selmerel.Transfer;
@@ -54,12 +55,12 @@ public class PlotHandlerHeatMapLogisticRegression : PlotHandlerHeatMap
                     if ((count + 1) % 4 == 0)
                     {
                         htmlWriter.Write(
-                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3")).ToString()}]");
+                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)}]");
                     }
                     else
                     {
                         htmlWriter.Write(
-                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3")).ToString()}],");
+                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)}],");
                     }
 
                     count++;
