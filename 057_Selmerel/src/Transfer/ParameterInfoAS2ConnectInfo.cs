@@ -32,10 +32,10 @@ namespace Selmerel.Transfer
         public override void Verify(string name, FlowDocumentVerifier verifier)
         {
             base.Verify(name, verifier);
-            if (_NewValue != null)
+            if (_NewValue is AS2ConnectInfo newConnectInfo)
             {
                 var context = new VerificationContext();
-                ((AS2ConnectInfo)_NewValue).Verify(context);
+                newConnectInfo.Verify(context);
                 foreach (var error in context.Messages)
                 {
                     verifier.AddMessage(name, error.Message, MessageType.Error);
