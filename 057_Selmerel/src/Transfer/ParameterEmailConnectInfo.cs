@@ -32,10 +32,10 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
     {
         base.Verify(name, verifier);
 
-        if (_NewValue != null)
+        if (_NewValue is EmailConnectInfo newConnectInfo)
         {
             VerificationContext messages = new VerificationContext();
-            ((EmailConnectInfo)_NewValue).Verify(messages);
+            newConnectInfo.Verify(messages);
 
             foreach (var m in messages.Messages)
             {
