@@ -32,10 +32,10 @@ namespace Selmerel.Transfer
         {
             base.Verify(name, verifier);
 
-            if (_NewValue != null)
+            if (_NewValue is WebConnectInfo newConnectInfo)
             {
                 var messages = new VerificationContext();
-                ((WebConnectInfo)_NewValue).Verify(messages);
+                newConnectInfo.Verify(messages);
 
                 foreach (var m in messages.Messages)
                 {
