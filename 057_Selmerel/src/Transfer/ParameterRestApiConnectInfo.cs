@@ -29,12 +29,12 @@ public class ParameterRestApiConnectInfo : ParameterInfoComplex<RestApiConnectIn
     {
         base.Verify(name, verifier);
 
-        if (_NewValue != null)
+        if (_NewValue is RestApiConnectInfo newConnectInfo)
         {
             var context = new VerificationContext();
             // Connection-level messages are reported under this parameter's name so they appear
             // beside it.
-            ((RestApiConnectInfo)_NewValue).Verify(context, -1);
+            newConnectInfo.Verify(context, -1);
 
             foreach (var message in context.Messages)
             {
