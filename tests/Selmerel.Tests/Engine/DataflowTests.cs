@@ -676,6 +676,9 @@ public class DataflowTests
 
         Assert.AreEqual("invoice", document.Name);
         CollectionAssert.AreEqual(new[] { "12.5", "true" }, document.Items.Select(item => item.Value).ToArray());
+    }
+
+    /// <summary>
     /// A fixed-width file with CRLF record ends and a blank line between its records: every record is read,
     /// and no carriage return stays in the last field.
     /// </summary>
@@ -702,6 +705,9 @@ public class DataflowTests
         using var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataflowDocument />"));
 
         Assert.AreEqual(FileType.Df, FileTypeDetector.GetFileType(stream));
+    }
+
+    /// <summary>
     /// A job's data profile (FieldStats, fed record by record) gives the median of an even count as the mean of the
     /// two middle values, also when both are repeated.
     /// </summary>
@@ -733,6 +739,9 @@ public class DataflowTests
 
         CollectionAssert.AreEqual(new[] { 0, 10, 10 }, layout.Fields.Cast<FixedLayoutField>().Select(f => f.StartPosition).ToArray());
         Assert.AreEqual(15L, layout.RecordLength);
+    }
+
+    /// <summary>
     /// The match engine's queued steps (preprocessor, persister) go on with the rest of their queue when one item
     /// fails, so closing the step ends once the queue has drained.
     /// </summary>
@@ -761,6 +770,40 @@ public class DataflowTests
 
         Assert.IsTrue(cache.TryGetValue(new object[] { "DE", null }, out var found));
         Assert.AreSame(row, found);
+    }
+
+    /// <summary>
+    /// A key-map dictionary whose committed key is set again and then removed before the next commit does not
+    /// bring the old committed value back.
+    /// </summary>
+    [TestMethod]
+    public void AKeyRemovedFromAPersistedDictionaryStaysRemovedAfterItWasCommitted()
+    {
+        var dictionary = new PersistedDictionary<string, string>(false, 1000);
+        dictionary.Initialize();
+        dictionary.Add("Acme", "old");
+        dictionary.ForceCommit();
+        dictionary["Acme"] = "new";
+
+        Assert.IsTrue(dictionary.Remove("Acme"));
+        Assert.IsFalse(dictionary.TryGetValue("Acme", out _));
+        dictionary.Close();
+    }
+
+    /// <summary>
+    /// A persisted array enumerates every item added, those written to disk and those still buffered.
+    /// </summary>
+    [TestMethod]
+    public void APersistedArrayEnumeratesItsItemsForwardsAndBackwards()
+    {
+        var array = new PersistedArray<string>(null, 2);
+        array.Initialize();
+        foreach (var item in new[] { "a", "b", "c" })
+            array.Add(item);
+
+        Assert.AreEqual("a,b,c", string.Join(",", array));
+        Assert.AreEqual("c,b,a", string.Join(",", array.Backwards));
+        array.Close();
     }
 }
 
