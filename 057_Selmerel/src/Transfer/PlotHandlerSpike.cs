@@ -44,7 +44,7 @@ namespace Selmerel.Transfer
                 // Bins are half-open, so a value equal to an upper bound falls into the next bin; the last bin also includes its upper bound.
                 var x = spikeProperties.XAxisData.Where(num => num >= lowerBound && (num < upperBound || (i == n - 1 && num <= upperBound))).Count();
 
-                htmlWriter.Write($"[{lowerBound}, {upperBound}, {x}, {(upperBound + lowerBound) / 2}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{lowerBound}, {upperBound}, {x}, {(upperBound + lowerBound) / 2}],"));
 
 
                 if(lowerBound < spikeProperties.Min)
