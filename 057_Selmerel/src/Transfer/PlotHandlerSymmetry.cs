@@ -38,7 +38,7 @@ namespace Selmerel.Transfer
                 var x1 = median - symmetryProperties.XAxisData[i];
                 var x2 = symmetryProperties.XAxisData[count - 1 - i] - median;
 
-                htmlWriter.Write($"[{x1}, {x2}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{x1}, {x2}],"));
             }
             symmetryProperties.XAxisData = new List<double>();
         }
