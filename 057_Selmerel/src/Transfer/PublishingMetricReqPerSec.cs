@@ -41,8 +41,9 @@ public class PublishingMetricReqPerSec : PublishingMetricFlowGeneration
         var denominatorQuery = GetNumerator();
         var numeratorQuery = GetDenominator();
 
-        // The count side is cast to float so the division does not truncate to an integer.
-        var divisionSnippet = new SqlSnippetExpression(numeratorQuery + "/" + denominatorQuery);
+        // The count side is cast to float so the division does not truncate to an integer; a zero
+        // span, such as with a single request, gives null instead of a division by zero.
+        var divisionSnippet = new SqlSnippetExpression(numeratorQuery + "/NULLIF(" + denominatorQuery + ",0)");
 
         query.AddSelectColumn(new SqlSelectItemExpression(divisionSnippet, MetricContants.Calculation));
 
