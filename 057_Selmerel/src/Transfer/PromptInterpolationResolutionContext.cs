@@ -144,8 +144,8 @@ internal class PromptInterpolationResolutionContext
 
         item.Condition.Initialize(interpreter);
 
-        // Only an explicit false filters the prompt out; a null result passes.
-        return (bool?)item.Condition.Run(Interpreter) != false;
+        // A null result passes; false or a non-boolean result filters the prompt out.
+        return item.Condition.Run(Interpreter) is null or true;
     }
 
     private long ItemIndex { get; set; }
