@@ -1,5 +1,6 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Persistence;
+using Selmerel.Transfer;
 using Selmerel.Versioning;
 
 namespace Selmerel.Tests.Core;
@@ -28,6 +29,22 @@ public class VersioningTests
         Assert.AreEqual(path, loaded.Name);
         Assert.AreEqual("T.cprj", loaded.TopFolder.Name);
         Assert.IsTrue(loaded.TopFolder.Contains("Orders.tf.xml"));
+    }
+
+    [TestMethod]
+    public void FilePathRepairGivesANodeTheCasingOnDiskWhenTheFolderHoldsNamesDifferingOnlyInCase()
+    {
+        // Two entries that differ only in case, as a case-sensitive file system allows.
+        File.WriteAllText(Path.Combine(_dir, "orders.csv"), "");
+        File.WriteAllText(Path.Combine(_dir, "Orders.csv"), "");
+        File.WriteAllText(Path.Combine(_dir, "Customers.csv"), "");
+        var project = new Project { Name = Path.Combine(_dir, "T.cprj") };
+        project.TopFolder.AddMember(new ProjectItemFile("customers.csv"));
+        project.Save();
+
+        new ProjectFileCaseFixer(project).Fix();
+
+        Assert.AreEqual("Customers.csv", project.TopFolder.Members.Cast<ProjectItem>().Single().Name);
     }
 
     [TestMethod]
