@@ -1,6 +1,8 @@
+using System.Globalization;
 using System.Text;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 
 namespace Selmerel.Tests.Libraries;
@@ -44,5 +46,36 @@ public class ChartPageTests
         StringAssert.Contains(page, "Orders by day");
         StringAssert.Contains(page, "Amount");
         StringAssert.EndsWith(page.TrimEnd(), "</html>");
+    }
+
+    [TestMethod]
+    public void ARadarChartWrittenUnderACommaCultureHoldsItsFractionalValuesWithPoints()
+    {
+        // The calls are those of the distribution plot step for a radar chart: one row per category, then the end.
+        object[][] table = [["North", 1.5, 2.0], ["South", 2.25, 3.0], ["West", 3.0, 1.5]];
+        var model = new DataflowItemDataDistributionPlots { PlotProperties = new RadarProperties { CategoryIndex = 0 } };
+        var writer = new HTMLWriter(Path.Combine(_dir, "Regions.html"), new StringBuilder());
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            writer.Open();
+            var handler = new PlotHandlerRadar();
+            foreach (var row in table)
+            {
+                handler.AssignProperties(row, model, writer);
+            }
+            handler.EndOfInputCalculation(model, writer);
+            writer.Close();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        var text = writer.HtmlText.ToString();
+        StringAssert.Contains(text, "name: \"North\"");
+        StringAssert.Contains(text, "values:[1.5,2]");
+        StringAssert.Contains(text, "values:[2.25,3]");
     }
 }
