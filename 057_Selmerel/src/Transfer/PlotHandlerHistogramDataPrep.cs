@@ -116,7 +116,7 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 		// Step plots get a zero-height point at each end, so the line starts and ends at the axis.
 		if (plotProperties.plotType == PlotType.Step)
 		{
-			htmlWriter.Write($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],");
+			htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],"));
 		}
 		var sum = 0.0;
 		for (var i = 0; i < intervalInfo.bins; i++)
@@ -143,12 +143,12 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 				sum = count;
 			}
 			// Each row is lower bound, upper bound, count (or running total) and midpoint.
-			htmlWriter.Write($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {sum}, {(intervalInfo.upperBound+intervalInfo.lowerBound)/2}],");
+			htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {sum}, {(intervalInfo.upperBound+intervalInfo.lowerBound)/2}],"));
 			intervalInfo.lowerBound = intervalInfo.upperBound;
 		}
 		if (plotProperties.plotType == PlotType.Step)
 		{
-			htmlWriter.Write($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],");
+			htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],"));
 		}
 	}
 
