@@ -135,17 +135,17 @@ internal class PromptInterpolationResolutionContext
         if (string.IsNullOrWhiteSpace(item.ConditionExpression)) return true;
 
         var interpreter = Interpreter;
-        // First() throws when there is no input data; the condition is evaluated against the first
-        // record only.
-        interpreter.Declare(_data.First(), true);
+        // With no input data, a null object of the top meta stands in; otherwise the condition is
+        // evaluated against the first record only.
+        interpreter.Declare(InputData.Length == 0 ? TopMeta.NullObject : InputData.First(), true);
         // The compiled condition is cached on the prompt, so later edits to ConditionExpression
         // have no effect once it is set.
         item.Condition ??= new Expression(item.ConditionExpression);
 
         item.Condition.Initialize(interpreter);
 
-        // Only an explicit false filters the prompt out; a null result passes.
-        return (bool?)item.Condition.Run(Interpreter) != false;
+        // A null result passes; false or a non-boolean result filters the prompt out.
+        return item.Condition.Run(Interpreter) is null or true;
     }
 
     private long ItemIndex { get; set; }

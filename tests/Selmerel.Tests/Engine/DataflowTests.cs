@@ -132,6 +132,43 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A partitioned delimited source (one partition below 1 MB) whose last record has no line break after it: the
+    /// last partition ends at the file's length, so the record's last byte is read.
+    /// </summary>
+    [TestMethod]
+    public void APartitionedDelimitedSourceReadsTheLastByteOfTheFile()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var outputPath = Path.Combine(_dir, "out.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\nnut,45");
+        var document = BuildFlow(sourcePath, outputPath, flowPath);
+        var readerOptions = ((DelimitedLayout)((DataflowItemDataSourceDelimited)document.Actions.Single(a => a.Name == "Source").ItemData).Layout).ReaderOptions;
+        readerOptions.PartitionFile = true;
+        readerOptions.PartitionCount = 2;
+        document.Save(flowPath);
+
+        var (status, error) = Run(document, flowPath);
+
+        Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
+        CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:90" }, File.ReadAllLines(outputPath));
+    }
+
+    /// <summary>
+    /// A sample whose root holds a child of the same name and then another child: the schema built from it keeps
+    /// the later child.
+    /// </summary>
+    [TestMethod]
+    public void AnXmlSampleKeepsTheChildAfterOneNamedLikeItsParent()
+    {
+        var schema = new XmlSchemaBuilder().BuildFromXml("<Part><Part>1</Part><Name>bolt</Name></Part>", false);
+        var text = new StringWriter();
+        schema.Write(text);
+
+        StringAssert.Contains(text.ToString(), "name=\"Name\"");
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
@@ -625,5 +662,160 @@ public class DataflowTests
 
         using var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(arguments.ArgumentFilePath));
         Assert.AreEqual(2, json.RootElement.GetProperty("FieldProperties").GetArrayLength());
+    }
+
+    /// <summary>
+    /// A document model whose value properties are a number and a boolean converts, each value kept as its JSON text.
+    /// </summary>
+    [TestMethod]
+    public void ADocumentModelsNumberAndBooleanValuesAreKeptAsText()
+    {
+        var document = DocumentItemBuilder.Convert(
+            "{\"invoice\":{\"total\":{\"label\":\"Total\",\"value\":12.5},\"paid\":{\"label\":\"Paid\",\"value\":true}}}",
+            Array.Empty<ReportLine>());
+
+        Assert.AreEqual("invoice", document.Name);
+        CollectionAssert.AreEqual(new[] { "12.5", "true" }, document.Items.Select(item => item.Value).ToArray());
+    }
+
+    /// <summary>
+    /// A fixed-width file with CRLF record ends and a blank line between its records: every record is read,
+    /// and no carriage return stays in the last field.
+    /// </summary>
+    [TestMethod]
+    public void AFixedWidthFileWithCrLfAndABlankLineIsReadToItsEnd()
+    {
+        var path = Path.Combine(_dir, "items.txt");
+        File.WriteAllText(path, "ab12\r\n\r\ncd34\r\n");
+        var options = new FixedReaderOptions { FieldStartMarkers = [0, 2], RecordDelimiter = "\r\n", FirstRowContainsHeaders = false, TrimStrings = false, UseParallelReader = false };
+        var reader = new FixedReader(path, options);
+        reader.Open();
+
+        var rows = new List<string>();
+        for (var record = reader.ReadFromFile(); record != null; record = reader.ReadFromFile())
+            rows.Add(string.Join("|", reader.BreakRecord(record.RecordText).Cast<string>()));
+        reader.Close();
+
+        CollectionAssert.AreEqual(new[] { "ab|12", "cd|34" }, rows);
+    }
+
+    [TestMethod]
+    public void TheFileTypeOfADataflowDocumentIsFoundFromItsRootElement()
+    {
+        using var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataflowDocument />"));
+
+        Assert.AreEqual(FileType.Df, FileTypeDetector.GetFileType(stream));
+    }
+
+    /// <summary>
+    /// A job's data profile (FieldStats, fed record by record) gives the median of an even count as the mean of the
+    /// two middle values, also when both are repeated.
+    /// </summary>
+    [TestMethod]
+    public void TheProfileMedianOfAnEvenCountWithRepeatedValuesAveragesTheMiddleTwo()
+    {
+        var layout = new DelimitedLayout();
+        layout.AddField(new DelimitedLayoutField { Name = "Qty", IsInput = true, IsOutput = true, DataType = DataType.Integer });
+        var stats = new Selmerel.Transfer.Log.FieldStats(0, "Qty", DataType.Integer, typeof(long), FieldLevelStatisticsType.UniqueStatisticsCaseSensitive);
+        foreach (var qty in new long[] { 1, 1, 2, 2 })
+            stats.UpdateFieldStats(new RecordObject(layout, [qty]));
+
+        Assert.AreEqual("1.5", stats.Median);
+    }
+
+    /// <summary>
+    /// A fixed-width destination whose middle field has no length yet (none set, none measured) still places the
+    /// next field after the first, not back at position 0.
+    /// </summary>
+    [TestMethod]
+    public void AFixedFieldWithoutALengthKeepsTheNextFieldsStartAfterTheEarlierOnes()
+    {
+        var layout = new FixedLayout();
+        layout.AddField(new FixedLayoutField { Name = "Code", Length = 10 });
+        layout.AddField(new FixedLayoutField { Name = "Note" });
+        layout.AddField(new FixedLayoutField { Name = "Qty", Length = 5 });
+
+        LayoutConverter.SetLengthsAndPositions(layout);
+
+        CollectionAssert.AreEqual(new[] { 0, 10, 10 }, layout.Fields.Cast<FixedLayoutField>().Select(f => f.StartPosition).ToArray());
+        Assert.AreEqual(15L, layout.RecordLength);
+    }
+
+    /// <summary>
+    /// The match engine's queued steps (preprocessor, persister) go on with the rest of their queue when one item
+    /// fails, so closing the step ends once the queue has drained.
+    /// </summary>
+    [TestMethod]
+    public void AQueuedMatchStepClosesAfterOneOfItsItemsFails()
+    {
+        var processor = new QueuedStepFailingOnOne();
+        processor.UnhandledException += (_, _) => { };
+        _ = Task.Run(processor.Start);
+        for (var i = 1; i <= 3; i++)
+            processor.Process(i);
+
+        Assert.IsTrue(Task.Run(processor.Close).Wait(TimeSpan.FromSeconds(10)), "Close did not end");
+        CollectionAssert.AreEquivalent(new[] { 2, 3 }, processor.Processed.ToArray());
+    }
+
+    /// <summary>
+    /// A cached lookup's uncommitted rows are found again by a key with a null part, as they were stored.
+    /// </summary>
+    [TestMethod]
+    public void ALookupCacheFindsARowStoredWithANullKeyPart()
+    {
+        var cache = new LookupMemoryCache();
+        var row = new object[] { "bolt", 21 };
+        cache.TryAdd(new object[] { "DE", null }, row);
+
+        Assert.IsTrue(cache.TryGetValue(new object[] { "DE", null }, out var found));
+        Assert.AreSame(row, found);
+    }
+
+    /// <summary>
+    /// A key-map dictionary whose committed key is set again and then removed before the next commit does not
+    /// bring the old committed value back.
+    /// </summary>
+    [TestMethod]
+    public void AKeyRemovedFromAPersistedDictionaryStaysRemovedAfterItWasCommitted()
+    {
+        var dictionary = new PersistedDictionary<string, string>(false, 1000);
+        dictionary.Initialize();
+        dictionary.Add("Acme", "old");
+        dictionary.ForceCommit();
+        dictionary["Acme"] = "new";
+
+        Assert.IsTrue(dictionary.Remove("Acme"));
+        Assert.IsFalse(dictionary.TryGetValue("Acme", out _));
+        dictionary.Close();
+    }
+
+    /// <summary>
+    /// A persisted array enumerates every item added, those written to disk and those still buffered.
+    /// </summary>
+    [TestMethod]
+    public void APersistedArrayEnumeratesItsItemsForwardsAndBackwards()
+    {
+        var array = new PersistedArray<string>(null, 2);
+        array.Initialize();
+        foreach (var item in new[] { "a", "b", "c" })
+            array.Add(item);
+
+        Assert.AreEqual("a,b,c", string.Join(",", array));
+        Assert.AreEqual("c,b,a", string.Join(",", array.Backwards));
+        array.Close();
+    }
+}
+
+internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>
+{
+    public readonly System.Collections.Concurrent.ConcurrentBag<int> Processed = new();
+
+    protected override object ProcessItem(int item)
+    {
+        if (item == 1)
+            throw new InvalidOperationException("item 1");
+        Processed.Add(item);
+        return null;
     }
 }
