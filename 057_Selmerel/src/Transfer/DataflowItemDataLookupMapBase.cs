@@ -85,12 +85,9 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 
 		if (raiseErrorForUnmappedValue)
 		{
-			if (UnmappedValueOption != UnmappedValueOption.None)
-			{
-				if (UnmappedValueOption == UnmappedValueOption.SetToNull)
-					UnmappedValueErrorWarning = UnmappedValueErrorWarning.Warning;
-			}
-			else
+			if (UnmappedValueOption == UnmappedValueOption.SetToNull)
+				UnmappedValueErrorWarning = UnmappedValueErrorWarning.Warning;
+			else if (UnmappedValueOption == UnmappedValueOption.None)
 				UnmappedValueErrorWarning = UnmappedValueErrorWarning.Error;
 		}
 	}

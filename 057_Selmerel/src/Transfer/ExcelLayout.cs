@@ -116,16 +116,12 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public static void SaveFile(IExcelFile file, string filePath, IFileContext context = null)
 		{
-			try
-			{
-				var fileExtension = filePath.GetFileType();
-				// FileMode.Create truncates an existing file before the save.
-				var stream = CPFileStream.Create(filePath, FileMode.Create, FileAccess.ReadWrite,FileShare.None,null, context);
+			var fileExtension = filePath.GetFileType();
+			// FileMode.Create truncates an existing file before the save.
+			var stream = CPFileStream.Create(filePath, FileMode.Create, FileAccess.ReadWrite,FileShare.None,null, context);
 
-				file.Save(stream, fileExtension);
-				stream.Close();
-			}
-			catch (Exception) { throw; }
+			file.Save(stream, fileExtension);
+			stream.Close();
 		}
 
 		public static void SaveExcelFile(ExcelFile file, string filePath, IFileContext context = null)

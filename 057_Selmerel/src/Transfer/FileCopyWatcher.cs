@@ -106,13 +106,10 @@ namespace Selmerel.Transfer
         private TimeSpan CalculateBackoff(int retryCount)
         {
             // Exponential backoff: 100ms, 200ms, 400ms, 800ms, 1.6s, 3.2s... up to maxDelay
-            var delay = TimeSpan.FromMilliseconds(
-                Math.Min(Math.Pow(2, retryCount) * _baseDelay.TotalMilliseconds, _maxDelay.TotalMilliseconds));
-        
             // The cap is reached at retry 8, where 2^8 * 100ms = 25.6s is cut to 16s; the total
             // then lies between 16s and 17s.
-            if (delay > _maxDelay)
-                delay = _maxDelay;
+            var delay = TimeSpan.FromMilliseconds(
+                Math.Min(Math.Pow(2, retryCount) * _baseDelay.TotalMilliseconds, _maxDelay.TotalMilliseconds));
     
             // Add jitter (0-1000ms) to prevent synchronized retries
             var jitter = TimeSpan.FromMilliseconds(Random.Shared.Next(0, 1000));

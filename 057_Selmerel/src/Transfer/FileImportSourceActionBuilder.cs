@@ -20,10 +20,14 @@ internal class FileImportSourceActionBuilder
 
     public FlowDocumentItemAction CreateReadFromFileAction(string itemName, IFlowContext context)
     {
+        // The file type is read from the full item name, whose extension survives the worksheet
+        // suffix.
+        var fileType = FilePath.GetFileType(itemName);
+
         // An item of the form "dir/Book#Sheet.xlsx" comes from ExpandWorksheetFiles; the text
         // after '#' carries the worksheet name plus the extension.
         var worksheetSplit = rfi.ImportEachWorksheetInSeparateTable
-                             && FilePath.GetFileType(itemName) is FileType.Xls or FileType.Xlsx
+                             && fileType is FileType.Xls or FileType.Xlsx
             ? itemName.Split('#')
             : new[] { itemName };
         var filePath = worksheetSplit[0];
@@ -39,10 +43,6 @@ internal class FileImportSourceActionBuilder
             // the real workbook path, for example "dir/Book" becomes "dir/Book.xlsx".
             filePath = filePath + fileExtension;
         }
-
-        // The file type is read from the full item name, whose extension survives the worksheet
-        // suffix.
-        var fileType = FilePath.GetFileType(itemName);
 
         return fileType switch
         {

@@ -311,10 +311,7 @@ namespace Selmerel.Transfer
         {
             // Created before anything else so header matching respects the case option;
             // BuildHeaderDictionary later rebuilds it with the same comparer.
-            HeaderDict = new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
-                                                                     ? JaldaLinContext.Comparers
-                                                                             .CaseInsensitiveComparer
-                                                                     : JaldaLinContext.Comparers.CaseSensitiveComparer);
+            HeaderDict = CreateHeaderDict();
 
 
             if (StreamReader == null)
@@ -391,10 +388,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public override async Task OpenAsync()
         {
-            HeaderDict = new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
-                                                                     ? JaldaLinContext.Comparers
-                                                                             .CaseInsensitiveComparer
-                                                                     : JaldaLinContext.Comparers.CaseSensitiveComparer);
+            HeaderDict = CreateHeaderDict();
 
 
             if (StreamReader == null)
@@ -649,15 +643,23 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
+        /// An empty header lookup whose key comparison follows the case-insensitive option.
+        /// </summary>
+        private Dictionary<string, List<FileField>> CreateHeaderDict()
+        {
+            return new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
+                                                               ? JaldaLinContext.Comparers
+                                                                       .CaseInsensitiveComparer
+                                                               : JaldaLinContext.Comparers.CaseSensitiveComparer);
+        }
+
+        /// <summary>
         /// Builds a lookup from each header and alternate header to its field; a header shared by
         /// two fields fails the run because the column would be ambiguous.
         /// </summary>
         private void BuildHeaderDictionary()
         {
-            HeaderDict = new Dictionary<string, List<FileField>>(Options.CaseInsensitiveHeaderMatch
-                                                                     ? JaldaLinContext.Comparers
-                                                                             .CaseInsensitiveComparer
-                                                                     : JaldaLinContext.Comparers.CaseSensitiveComparer);
+            HeaderDict = CreateHeaderDict();
 
             foreach (FileField @field in Layout.Fields)
             {

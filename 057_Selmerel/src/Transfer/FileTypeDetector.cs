@@ -15,16 +15,12 @@ namespace  Selmerel.Transfer
 			KnownTypes.Add("RDataflowDocument", FileType.RDataFlow);
 			KnownTypes.Add("WorkflowDocument", FileType.Wf);
 			KnownTypes.Add("AiflowDocument", FileType.Aif);
-			if (!KnownTypes.ContainsKey("AiflowDocument"))
-				KnownTypes.Add("AiflowDocument", FileType.COText);
 			KnownTypes.Add("DataModel", FileType.Rmd);
 			KnownTypes.Add("LogFile", FileType.TransferLog);
 			KnownTypes.Add("SubDataflowDocument", FileType.Sf);
 			KnownTypes.Add("TransferSetting", FileType.TransferSettings);
 			KnownTypes.Add("Project", FileType.SelmerelProject);
 			KnownTypes.Add("schema", FileType.UmlAssociationSchema);
-			if (!KnownTypes.ContainsKey("schema"))
-				KnownTypes.Add("schema", FileType.UmlSchema);
 		}
 		/// <summary>
 		/// Open failures, such as a missing file or denied access, are wrapped in

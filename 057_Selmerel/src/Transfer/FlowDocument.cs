@@ -704,13 +704,11 @@ namespace Selmerel.Transfer
 
                 outbound = GetMappableObject(actionToInsert, new ObjectPath(actionToInsert.OutboundMeta), MetaUsage.Outbound);
 
-                if(outbound == null)
+                //only support inserting when there are elements to create maps with, else return
+                if (outbound == null || outbound.Meta.Elements.Count == 0)
                     return;
 
-                //only support inserting when there are elements to create maps with, else return
-                outbound = outbound.Meta.Elements.Count == 0 ? null : new ObjectPath(outbound, outbound.Meta.Elements[0].Name);
-                if (outbound == null)
-                    return;
+                outbound = new ObjectPath(outbound, outbound.Meta.Elements[0].Name);
             }
             else
             {

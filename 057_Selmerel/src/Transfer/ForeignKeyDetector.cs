@@ -85,13 +85,14 @@ public class ForeignKeyDetector : KeyDetector
         SqlQuery sqlQuery = query;
         // sqlQuery is the same object as query, so this sampling is applied to the head of the
         // union chain.
-        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !parentEntity.SamplingDisabledDueToLowSize)
+        var isSampled = ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !parentEntity.SamplingDisabledDueToLowSize;
+        if (isSampled)
         {
             AddSampling(sqlQuery, ForeignKeyOptions);
         }
 
         KeyCounts[] counts = GetCounts(sqlQuery, FillForeignKeyCounts, sqlQueries.Count);
-        if (ForeignKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !parentEntity.SamplingDisabledDueToLowSize)
+        if (isSampled)
         {
             // Only the first union branch's total decides whether sampling is dropped for the
             // whole parent.

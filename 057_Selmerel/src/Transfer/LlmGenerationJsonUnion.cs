@@ -474,12 +474,13 @@ internal static class LlmGenerationJsonUnion
         // parse, the source is dropped with a warning, because truncated model output is the usual
         // cause here.
         var targetParsed = TryParseJson(targetJson, out var targetToken);
-        if (!targetParsed && TryParseJson(sourceJson, out _))
+        var sourceParsed = TryParseJson(sourceJson, out var sourceToken);
+        if (!targetParsed && sourceParsed)
         {
             return sourceJson;
         }
 
-        if (!targetParsed || !TryParseJson(sourceJson, out var sourceToken))
+        if (!targetParsed || !sourceParsed)
         {
             var label = sourceLabel ?? "a source input";
             context?.TraceWarning($"Union skipped {label}: invalid/truncated JSON. Try increasing Max Tokens.");

@@ -21,6 +21,14 @@ namespace Selmerel.Transfer
 
 		public IMessageFormatter Formatter { get; set; }
 
+		private MessageQueue OpenQueue()
+		{
+			var q = new MessageQueue(Channel);
+			if (Formatter != null)
+				q.Formatter = Formatter;
+			return q;
+		}
+
 		public override object Read()
 		{
 			// Each operation checks that the queue exists first, so a missing queue gives a
@@ -28,11 +36,8 @@ namespace Selmerel.Transfer
 			if (!MessageQueue.Exists(Channel))
 				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
 
-			using (var q = new MessageQueue(Channel))
+			using (var q = OpenQueue())
 			{
-				if (Formatter != null)
-					q.Formatter = Formatter;
-
 				// Blocks up to 100 seconds for a message; the call throws if none arrives in that
 				// time.
 				var m = q.Receive(new TimeSpan(0, 0, 0, 100));
@@ -45,11 +50,8 @@ namespace Selmerel.Transfer
 			if (!MessageQueue.Exists(Channel))
 				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
 
-			using (var q = new MessageQueue(Channel))
+			using (var q = OpenQueue())
 			{
-				if (Formatter != null)
-					q.Formatter = Formatter;
-
 				// Peek has no timeout and waits until a message is present.
 				var m = q.Peek();
 				return m;
@@ -62,11 +64,8 @@ namespace Selmerel.Transfer
 			if (!MessageQueue.Exists(Channel))
 				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
 
-			using (var q = new MessageQueue(Channel))
+			using (var q = OpenQueue())
 			{
-				if (Formatter != null)
-					q.Formatter = Formatter;
-
 				q.Send(obj);
 			}
 		}

@@ -162,9 +162,10 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
         for (var i = 0; i < keyFieldIndexesInOutput.Length; i++)
         {
             // Null key values are left unset in the output rather than written.
-            if (input.GetValue(keyFieldIndexes[i]) == null)
+            var keyValue = input.GetValue(keyFieldIndexes[i]);
+            if (keyValue == null)
                 continue;
-            output.SetValue(keyFieldIndexesInOutput[i], input.GetValue(keyFieldIndexes[i]));
+            output.SetValue(keyFieldIndexesInOutput[i], keyValue);
         }
     }
 

@@ -52,6 +52,15 @@ namespace Selmerel.Transfer
             }
 		}
 
+		private void RemoveFromSourceIndex(FieldMapperBase mapper)
+		{
+			// Removes only this mapper from the entry for its source path, so other mappers
+			// sharing that source field stay in the source index.
+			if (mapper is DirectMapperBase directMapper
+				&& _SourceNameIndex.TryGetValue(directMapper.SourceFieldPath, out var list) && list.Remove(mapper) && list.Count == 0)
+				_SourceNameIndex.Remove(directMapper.SourceFieldPath);
+		}
+
 		/// <summary>
 		/// Gets or sets a Mapper instance by its destination name
 		/// </summary>
@@ -183,13 +192,7 @@ namespace Selmerel.Transfer
         public new void Remove(FieldMapperBase mapper)
 		{
 			_DestinationNameIndex.Remove(mapper.DestinationFieldPath);
-			if (mapper is DirectMapperBase directMapper)
-			{
-				// Removes only this mapper from the entry for its source path, so other mappers
-				// sharing that source field stay in the source index.
-				if (_SourceNameIndex.TryGetValue(directMapper.SourceFieldPath, out var list) && list.Remove(mapper) && list.Count == 0)
-					_SourceNameIndex.Remove(directMapper.SourceFieldPath);
-			}
+			RemoveFromSourceIndex(mapper);
 			base.Remove(mapper);
 		}
 
@@ -215,11 +218,7 @@ namespace Selmerel.Transfer
 			_DestinationNameIndex.Remove(this[index].DestinationFieldPath);
 
 			//remove from the source index
-			if (this[index] is DirectMapperBase directMapper)
-			{
-				if (_SourceNameIndex.TryGetValue(directMapper.SourceFieldPath, out var list) && list.Remove(this[index]) && list.Count == 0)
-					_SourceNameIndex.Remove(directMapper.SourceFieldPath);
-			}
+			RemoveFromSourceIndex(this[index]);
 
 			base.RemoveAt(index);
 		}

@@ -53,6 +53,13 @@ public class PackedDecimal
 		return result;
 	}
 
+	private static void CheckDigit(byte[] data, int pos, string nbrs)
+	{
+		if (data[pos] < (byte)'0' || data[pos] > '9')
+			throw new Exception(
+				string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, pos));
+	}
+
 	public static byte[] pack(string nbrs)
 	{
 		var sign = PlusSign;
@@ -70,9 +77,7 @@ public class PackedDecimal
 
 		var srcPos = data.Length - 1;
 		var tgtPos = packed.Length - 1;
-		if (data[srcPos] < (byte)'0' || data[srcPos] > '9')
-			throw new Exception(
-				string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, srcPos));
+		CheckDigit(data, srcPos, nbrs);
 		// The last digit shares the final byte with the sign, so it goes into the high nibble
 		// before the loop runs.
 		var b = (byte)((data[srcPos--] & GetLONibble) << 4);
@@ -84,15 +89,11 @@ public class PackedDecimal
 			// zeros.
 			if (srcPos < 0)
 				break;
-			if (data[srcPos] < (byte)'0' || data[srcPos] > '9')
-				throw new Exception(
-					string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, srcPos));
+			CheckDigit(data, srcPos, nbrs);
 			sign = data[srcPos--] & GetLONibble;
 			if (srcPos >= 0)
 			{
-				if (data[srcPos] < (byte)'0' || data[srcPos] > '9')
-					throw new Exception(
-						string.Format(Selmerel.Localization.Localizable.Messages.NotNumbericDataP0AtP1.Text, nbrs, srcPos));
+				CheckDigit(data, srcPos, nbrs);
 				b = (byte)((data[srcPos--] & GetLONibble) << 4);
 				sign |= b;
 			}

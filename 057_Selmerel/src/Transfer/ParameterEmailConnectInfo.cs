@@ -46,10 +46,8 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
 
     public override string ToString()
     {
-        if (string.IsNullOrEmpty(CurrentValueStr))
-            return string.Empty;
-
-        return ((EmailConnectInfo?)XmlConverter.XmlToClassObject(CurrentValueStr, typeof(EmailConnectInfo)))?.ToString() ?? string.Empty;
+        // The clone is null when there is no current value.
+        return GetCurrentValueClone()?.ToString() ?? string.Empty;
     }
 
     /// <summary>

@@ -27,6 +27,12 @@ public class PlotHandlerHeatMap : PlotHandlerBase
         }
     }
 
+    /// <summary>
+    /// Rounds through N3 text and back in the invariant culture, e.g. 0.12345 gives "0.123".
+    /// </summary>
+    protected static string FormatCellValue(double value) =>
+        Convert.ToDouble(value.ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+
     private bool IsCovariance(DataflowItemDataMultiGroupTransformation visualizationModel)
     {
         return visualizationModel is DataflowItemDataCorrelationAnalysis dataflow && dataflow.CorrelationType == CorrelationType.Covariance;
@@ -88,14 +94,12 @@ public class PlotHandlerHeatMap : PlotHandlerBase
                     // Only the last cell is written without a trailing comma.
                     if (index == (rows + 1) * (rows + 1) - 1)
                     {
-                        // Rounding through N3 text and back uses the invariant culture's
-                        // separators.
-                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)) + "]");
+                        htmlWriter.Write("[" + i + "," + j + "," + FormatCellValue(PlotProperties.Values.ElementAt(index)) + "]");
                     }
 
                     else
                     {
-                        htmlWriter.Write("[" + i + "," + j + "," + (Convert.ToDouble(PlotProperties.Values.ElementAt(index).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)) + "],");
+                        htmlWriter.Write("[" + i + "," + j + "," + FormatCellValue(PlotProperties.Values.ElementAt(index)) + "],");
                     }
                     index++;
 

@@ -1,4 +1,3 @@
-using System.Globalization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 namespace Selmerel.Transfer;
@@ -55,12 +54,12 @@ public class PlotHandlerHeatMapLogisticRegression : PlotHandlerHeatMap
                     if ((count + 1) % 4 == 0)
                     {
                         htmlWriter.Write(
-                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)}]");
+                            $"[{i},{j},{FormatCellValue(plotProperties.Values.ElementAt(count))}]");
                     }
                     else
                     {
                         htmlWriter.Write(
-                            $"[{i},{j},{Convert.ToDouble(plotProperties.Values.ElementAt(count).ToString("N3", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)}],");
+                            $"[{i},{j},{FormatCellValue(plotProperties.Values.ElementAt(count))}],");
                     }
 
                     count++;

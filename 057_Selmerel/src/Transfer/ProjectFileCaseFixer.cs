@@ -33,8 +33,8 @@ internal class ProjectFileCaseFixer : ProjectVisitor
         // resolved through GetPhysicalPath instead.
         FileSystemItems = directoryInfo
             .GetFileSystemInfos("*.*", SearchOption.AllDirectories)
-            .GroupBy(item => item.FullName, StringComparer.CurrentCultureIgnoreCase)
-            .ToDictionary(group => group.Key, group => group.First(), StringComparer.CurrentCultureIgnoreCase);
+            .DistinctBy(item => item.FullName, StringComparer.CurrentCultureIgnoreCase)
+            .ToDictionary(item => item.FullName, item => item, StringComparer.CurrentCultureIgnoreCase);
     }
 
     public void Fix()

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// A missing condition counts as met; a null or non-boolean result counts as not met.
 		/// </summary>
-		public bool MeetsCondition(NetInterpreter interpreter) => Condition == null || (Condition.Run(interpreter) as bool?).GetValueOrDefault();
+		public bool MeetsCondition(NetInterpreter interpreter) => Condition == null || Condition.Run(interpreter) is true;
 
 
 		public string SetResultToPath { get; set; }

@@ -126,15 +126,20 @@ internal class PostgreSqlVectorExpressionBuilder : IVectorExpressionBuilder
     private SqlExpression BuildVectorExpression(string columnName, IEnumerable<double> vector,
         SqlBinaryOperatorType oper)
     {
-        // Joins the vector values in the invariant number format.
-        var vectorString = "[" + string.Join(",", vector.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]";
+        var vectorString = ToVectorString(vector);
         return new SqlBinaryOperator(new SqlColumn(columnName), new SqlConstant(vectorString), oper);
     }
+
+    /// <summary>
+    /// Joins the vector values in the invariant number format, e.g. "[0.5,-0.2]".
+    /// </summary>
+    private static string ToVectorString(IEnumerable<double> vector) =>
+        "[" + string.Join(",", vector.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]";
 
     private SqlExpression BuildBVectorExpression(string columnName, IEnumerable<double> vector,
         SqlBinaryOperatorType oper)
     {
-        var vectorString = "[" + string.Join(",", vector.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]";
+        var vectorString = ToVectorString(vector);
         var binarizeFunction = new SqlBinarizeFunction(new SqlConstant(vectorString));
         return new SqlBinaryOperator(new SqlColumn(columnName), binarizeFunction, oper);
     }

@@ -176,21 +176,29 @@ public class DataflowTests
     {
         var settings = (Environment.GetEnvironmentVariable("SELMEREL_TEST_POSTGRES")
             ?? "127.0.0.1;5432;selmerel_test;selmerel;selmerel").Split(';');
-        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
-            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
-            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.PostgreSql);
         var dbInfo = new DatabaseInfo
         {
             DataProvider = DataProviderType.PostgreSql, Server = settings[0], Port = int.Parse(settings[1]),
             Database = settings[2], User = settings[3], Password = settings[4], Schema = "public"
         };
-        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
+        SetDriverProvider(dbInfo, DataProviderType.PostgreSql);
         var provider = dbInfo.GetProvider();
         ExecuteSql(dbInfo, $"DROP TABLE IF EXISTS public.\"{name}\"");
         var table = new Selmerel.Core.Table { Name = name, Schema = "public" };
         provider.ChangeProvider(table.AddColumn("Line", DataType.String, 50, true), null);
         Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
         return dbInfo;
+    }
+
+    /// <summary>
+    /// Gives the database the provider of its [DbProvider] driver, loaded as the product loads it.
+    /// </summary>
+    private static void SetDriverProvider(DatabaseInfo dbInfo, DataProviderType providerType)
+    {
+        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
+            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
+            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == providerType);
+        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
     }
 
     private static void ExecuteSql(DatabaseInfo dbInfo, string sql)
@@ -600,11 +608,8 @@ public class DataflowTests
     [TestMethod]
     public void ASyncUpdateConditionHoldsWhenAnyOneComparedFieldDiffers()
     {
-        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
-            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
-            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.MySql);
         var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.MySql };
-        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
+        SetDriverProvider(dbInfo, DataProviderType.MySql);
         var layout = new DbLayout();
         layout.Fields.Add(new DbLayoutField { Name = "A", ColumnName = "A", DataType = DataType.String });
         layout.Fields.Add(new DbLayoutField { Name = "B", ColumnName = "B", DataType = DataType.String });

@@ -79,25 +79,28 @@ namespace Selmerel.Transfer.Dataflow
         {
             // A missing fact was already reported by VerifyRelatedFact, so fields are not checked
             // then.
+            DataModelItemDataEntityTable selectedFact;
             try
             {
-                var selectedFact = _AggregateItemData.GetSelectedFact(_DataModelDocument);
-                var fields = _AggregateItemData.GroupByFunctions.ToArray();
-                fields.ForEach(field =>
-                {
-                    // The first dot-separated node of a field description names the fact it came from
-                    // and must equal the selected fact.
-                    var factName = field.Description.GetFirstNode('.');
-
-                    if (factName != selectedFact.Name)
-                    {
-                        Verifier.AddError(_AggregateItemData.Name, Localizable.Messages.FieldP0FromP1IsNotPresentInTheDocument.Text, factName, field.Description);
-                    } 
-                });
+                selectedFact = _AggregateItemData.GetSelectedFact(_DataModelDocument);
             }
             catch (FactNotFoundForAggregate)
             {
+                return;
             }
+
+            var fields = _AggregateItemData.GroupByFunctions.ToArray();
+            fields.ForEach(field =>
+            {
+                // The first dot-separated node of a field description names the fact it came from
+                // and must equal the selected fact.
+                var factName = field.Description.GetFirstNode('.');
+
+                if (factName != selectedFact.Name)
+                {
+                    Verifier.AddError(_AggregateItemData.Name, Localizable.Messages.FieldP0FromP1IsNotPresentInTheDocument.Text, factName, field.Description);
+                } 
+            });
         }
 
         private void VerifyFields2()

@@ -124,9 +124,10 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
 
         // Columns are ordered by the column field's sort order, so keys must be mutually
         // comparable; the null placeholder sorts as a null, which compares with keys of any type.
+        Func<object, object> sortKey = key => Equals(key, NullString) ? null : key;
         var keys = horizontalField.SortOrder == SortOrder.Ascending
-            ? ColumnIndexMap.OrderBy(item => Equals(item.Key, NullString) ? null : item.Key).Select(item => item.Key).ToArray()
-            : ColumnIndexMap.OrderByDescending(item => Equals(item.Key, NullString) ? null : item.Key).Select(item => item.Key).ToArray();
+            ? ColumnIndexMap.Keys.OrderBy(sortKey).ToArray()
+            : ColumnIndexMap.Keys.OrderByDescending(sortKey).ToArray();
 
         outputLayout.Fields.Clear();
         outputLayout.Fields.AddRange(existingFields.Where(item => item.AggregateFunction == AggregateMapFunctionType.GroupBy));

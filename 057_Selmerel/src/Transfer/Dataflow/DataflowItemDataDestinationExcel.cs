@@ -226,22 +226,12 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     // All properties are assigned before BuildLayout so the rebuild sees the new path
                     // and sheet.
-                    FilePath = actionState.FilePath;
-                    FirstRowContainsHeaders = actionState.FirstRowContainsHeaders;
-                    Worksheet = actionState.Worksheet;
-                    WriterOptions.StartAddress = actionState.StartAddress;
-                    WriterOptions.Append = actionState.Append;
-                    WriteToMultipleFiles = actionState.WriteToMultipleFiles;
+                    ApplyState(actionState);
                     BuildLayout(null);
                 }
                 catch
                 {
-                    FilePath = originalState.FilePath;
-                    FirstRowContainsHeaders = originalState.FirstRowContainsHeaders;
-                    Worksheet = originalState.Worksheet;
-                    WriterOptions.StartAddress = originalState.StartAddress;
-                    WriterOptions.Append = originalState.Append;
-                    WriteToMultipleFiles = originalState.WriteToMultipleFiles;
+                    ApplyState(originalState);
                     throw;
                 }
 
@@ -256,6 +246,16 @@ namespace Selmerel.Transfer.Dataflow
                         ), McpStateErrorType.Schema);
                 return result;
             }
+        }
+
+        private void ApplyState(ExcelDestinationActionState actionState)
+        {
+            FilePath = actionState.FilePath;
+            FirstRowContainsHeaders = actionState.FirstRowContainsHeaders;
+            Worksheet = actionState.Worksheet;
+            WriterOptions.StartAddress = actionState.StartAddress;
+            WriterOptions.Append = actionState.Append;
+            WriteToMultipleFiles = actionState.WriteToMultipleFiles;
         }
     }
 }

@@ -11,8 +11,6 @@ namespace Selmerel.Transfer.Dataflow
     public class DataflowItemDataDestinationFixed : DataflowItemDataDestinationFileFlat,
         IHasVirtualModelEntityType
     {
-        private bool _skippingFileWrapper;
-
         public DataflowItemDataDestinationFixed()
         {
             Layout = new FixedLayout();
@@ -112,7 +110,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Walks the path one node at a time and consumes it as it goes. The path object is
         /// mutated, so callers must not reuse it.
         /// </summary>
-        private BaseLayout GetCorrectLevelLayout(ObjectPath objectPath, BaseLayout layout)
+        private BaseLayout GetCorrectLevelLayout(ObjectPath objectPath, BaseLayout layout, bool skippingFileWrapper = false)
         {
             if (objectPath.Nodes.Count == 1)
             {
@@ -121,21 +119,12 @@ namespace Selmerel.Transfer.Dataflow
 
             // When output is split, the second node may be the per-file wrapper object. The search
             // tries skipping it before descending normally.
-            if (WriteToMultipleFiles && !_skippingFileWrapper)
+            if (WriteToMultipleFiles && !skippingFileWrapper)
             {
                 var skippedNode = objectPath.Nodes[1];
                 objectPath.Nodes.RemoveAt(1);
 
-                BaseLayout resultingLayout;
-                _skippingFileWrapper = true;
-                try
-                {
-                    resultingLayout = GetCorrectLevelLayout(objectPath, layout);
-                }
-                finally
-                {
-                    _skippingFileWrapper = false;
-                }
+                var resultingLayout = GetCorrectLevelLayout(objectPath, layout, true);
 
                 if (resultingLayout != null)
                 {
@@ -153,7 +142,7 @@ namespace Selmerel.Transfer.Dataflow
             var copyObjPath = objectPath;
             foreach (BaseLayout childLayout in layout.Children)
             {
-                var _layout = GetCorrectLevelLayout(copyObjPath, childLayout);
+                var _layout = GetCorrectLevelLayout(copyObjPath, childLayout, skippingFileWrapper);
 
                 if (_layout != null)
                 {
@@ -163,7 +152,7 @@ namespace Selmerel.Transfer.Dataflow
 
             foreach (BaseLayout childLayout in layout.Referenced)
             {
-                var _layout = GetCorrectLevelLayout(copyObjPath, childLayout);
+                var _layout = GetCorrectLevelLayout(copyObjPath, childLayout, skippingFileWrapper);
 
                 if (_layout != null)
                 {

@@ -578,12 +578,13 @@ namespace Selmerel.Transfer.Dataflow
 
             if (layout != null)
             {
+                var atCollectionRoot = string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_"));
                 foreach (NoSqlLayoutField field in layout.Fields)
                 {
                     var metaRestricted = new MetaElement(field);
                     // Key fields are matched by dotted path from the collection root; the top
                     // level and nodes directly under the collection name use the bare field name.
-                    var keyField = DbWriterOptions.KeyFields.Contains(string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? field.Name : prefix + '.' + field.Name);
+                    var keyField = DbWriterOptions.KeyFields.Contains(atCollectionRoot ? field.Name : prefix + '.' + field.Name);
 
                     // The output port (None) never writes; delete may write only key fields, while
                     // other actions also allow writeable fields.
@@ -600,11 +601,11 @@ namespace Selmerel.Transfer.Dataflow
 
                 foreach (NoSqlLayout referencedLayout in layout.Referenced)
                 {
-                    meta.Referenced.Add(BuildMeta(port, referencedLayout, referencedLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? referencedLayout.Name : prefix + '.' + referencedLayout.Name));
+                    meta.Referenced.Add(BuildMeta(port, referencedLayout, referencedLayout.Name, isOutboundVisible, atCollectionRoot ? referencedLayout.Name : prefix + '.' + referencedLayout.Name));
                 }
                 foreach (NoSqlLayout childLayout in layout.Children)
                 {
-                    meta.Children.Add(BuildMeta(port, childLayout, childLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? childLayout.Name : prefix + '.' + childLayout.Name));
+                    meta.Children.Add(BuildMeta(port, childLayout, childLayout.Name, isOutboundVisible, atCollectionRoot ? childLayout.Name : prefix + '.' + childLayout.Name));
                 }
             }
 

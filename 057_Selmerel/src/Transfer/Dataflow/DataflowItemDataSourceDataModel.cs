@@ -83,7 +83,7 @@ public class DataflowItemDataSourceDataModel : DataflowItemDataSourceDataModelBa
         });
 
         // The visited set stops the walk in cyclic graphs, including self-references.
-        meta.Referenced.Where(r => r != meta).ForEach(r => DisableWrite(r, visited));
+        meta.Referenced.ForEach(r => DisableWrite(r, visited));
     }
     
     private void ClearAllChildrenInAllReferenced(IMetaObject meta, ICollection<IMetaObject> visited = null)

@@ -59,7 +59,6 @@ internal class FactInboundMetaBulilder
         LoadLookups.Clear();
 
         var meta       = DimModel.MetaObjects[EntityName];
-        var childMeta  = meta;
         var dbLayout   = new DbLayout();
 
         var fieldsProcessed = new Dictionary<string, IDbMetaElement>();
@@ -68,7 +67,7 @@ internal class FactInboundMetaBulilder
         // the next line enumerates it, so the enumeration must come before the remaining fields
         // are added.
         var lookups = DimModel.Relationships.GetAllForChildAction(EntityName)
-                              .Select(CreateLookup);
+                              .Select(relationship => CreateLookup(relationship, meta));
 
         // Dimensions with no surrogate key, or of an unhandled type, give null and are dropped
         // here.
@@ -103,7 +102,7 @@ internal class FactInboundMetaBulilder
                 SurrogateKeyInFactTable = field.Name,
             };
         }
-        LoadLookupInfo CreateLookup(IRelationship rs)
+        LoadLookupInfo CreateLookup(IRelationship rs, IDbMetaObject childMeta)
         {
             var parent = DimModel.MetaObjects[rs.ParentObjectName];
             // Only the first field of the relationship is used, so a composite relationship is
@@ -134,12 +133,9 @@ internal class FactInboundMetaBulilder
 
                 //Link to Hubs Lookup Mapping ("partial lookups")
                 LoadLookups.Add(lookupInfo);
-                var outerChildMeta = childMeta;
-                childMeta = parent;
                 DimModel.Relationships.GetAllForChildAction(parent.Name)
-                        .Select(CreateLookup)
+                        .Select(parentRelationship => CreateLookup(parentRelationship, parent))
                         .ForEach(lookupInfo.LinkToHubLookups.Add);
-                childMeta = outerChildMeta;
 
                 return lookupInfo;
             }

@@ -115,9 +115,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
 
         if (defaultNetContextEntry.DataObject == null)
         {
-            var entryIndex = toReturn.Context.IndexOf(defaultNetContextEntry);
-            UpdateInterpreterContext(toReturn, defaultNetContextEntry, rootObject);
-            defaultNetContextEntry = toReturn.Context[entryIndex];
+            defaultNetContextEntry = UpdateInterpreterContext(toReturn, defaultNetContextEntry, rootObject);
         }
 
         MergeMetaElements(variablesDataObject, rootObject);
@@ -208,9 +206,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
             {
                 var newDataObject = CreateUpdatedDataObject(target, referencedMeta);
                 UpdateReferencedObject(source, newDataObject, referencedMeta);
-                var entryIndex = interpreter.Context.IndexOf(defaultEntry);
-                UpdateInterpreterContext(interpreter, defaultEntry, newDataObject);
-                defaultEntry = interpreter.Context[entryIndex];
+                defaultEntry = UpdateInterpreterContext(interpreter, defaultEntry, newDataObject);
 
                 target = newDataObject;
             }
@@ -254,12 +250,14 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     }
 
     /// <summary>
-    /// Replaces the default entry in place so rules see the rebuilt object; callers take the new
-    /// entry from the same position before replacing it again.
+    /// Replaces the default entry in place so rules see the rebuilt object, and returns the new
+    /// entry for callers to use before replacing it again.
     /// </summary>
-    private static void UpdateInterpreterContext(NetInterpreter interpreter, NetContextEntry defaultEntry, CDataObject newDataObject)
+    private static NetContextEntry UpdateInterpreterContext(NetInterpreter interpreter, NetContextEntry defaultEntry, CDataObject newDataObject)
     {
-        interpreter.Context[interpreter.Context.IndexOf(defaultEntry)] = new NetContextEntry(defaultEntry.ObjectName, newDataObject.Meta, newDataObject, defaultEntry.IsDefault);
+        var newEntry = new NetContextEntry(defaultEntry.ObjectName, newDataObject.Meta, newDataObject, defaultEntry.IsDefault);
+        interpreter.Context[interpreter.Context.IndexOf(defaultEntry)] = newEntry;
+        return newEntry;
     }
 
     private static bool IsInMeta (string metaName, IMetaObject metaObject)

@@ -22,14 +22,9 @@ internal class FtpFileSystemSetProcessor : ReaderSetProcessorBase
 
   protected override IReader CreateReader(IDataflowTask task)
   {
-    // The path chosen for this task is set on the shared item data only while the reader is built;
-    // the reader keeps it and the configured path is then put back.
-    var configuredRemotePath = Data.RemotePath;
-    Data.RemotePath = RemotePathMapped(task.Mapped);
-
-    IReader reader = new FtpFileSystemReader(Context, Data);
-
-    Data.RemotePath = configuredRemotePath;
+    // The path chosen for this task is given to the reader only; the shared item data keeps the
+    // configured path.
+    IReader reader = new FtpFileSystemReader(Context, Data, RemotePathMapped(task.Mapped));
 
     return reader;
   }
@@ -77,11 +72,11 @@ internal class FtpFileSystemReader : BaseReader
   private FtpFileStruct[] _FtpFileInfos;
   private int _NextRecord;
   private FilePath _RemotePath;
-  public FtpFileSystemReader(IFlowRuntimeContext context, DataflowItemDataSourceFtpFileSystem fileSystem)
+  public FtpFileSystemReader(IFlowRuntimeContext context, DataflowItemDataSourceFtpFileSystem fileSystem, FilePath? remotePath = null)
   {
     Context = context;
     Data = fileSystem;
-    _RemotePath = fileSystem.RemotePath;
+    _RemotePath = remotePath ?? fileSystem.RemotePath;
   }
 
   private DataflowItemDataSourceFtpFileSystem Data { get; }

@@ -189,14 +189,7 @@ internal class HTMLGenerator
         for (int j = 0; j < inputs.Meta.Elements.Count; j++)
         {
             // Null values produce an empty cell, so later cells stay under their headers.
-            if (inputs[j] != null)
-            {
-                result += DATA_CELL + WebUtility.HtmlEncode(inputs[j].ToString()) + Close(DATA_CELL);
-            }
-            else
-            {
-                result += DATA_CELL + Close(DATA_CELL);
-            }
+            result += DATA_CELL + WebUtility.HtmlEncode(inputs[j]?.ToString()) + Close(DATA_CELL);
             
         }
 

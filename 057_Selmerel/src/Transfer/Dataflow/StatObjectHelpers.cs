@@ -428,8 +428,7 @@ internal class AggregateOperationMedian : AggregateOperation
         }
         else
         {
-            var value = values[(RecordCount - 1) / 2];
-            return value;
+            return values[(RecordCount - 1) / 2];
         }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 
@@ -129,7 +128,6 @@ namespace Selmerel.Transfer.Dataflow
             using var stream = new StreamWriter(fileStream);
             stream.Write(argumentsJSON);
             int count = 0;
-            int total = ItemData.FieldSmoothingProperties.Count(p => OutputFilePaths.ContainsKey(p.Key));
             // Only fields that have an output path get an entry. FittedAndResidualsFilePaths must
             // hold every key that OutputFilePaths holds, or the indexer throws
             // KeyNotFoundException.
@@ -137,6 +135,13 @@ namespace Selmerel.Transfer.Dataflow
             {
                 if (OutputFilePaths.ContainsKey(pair.Key))
                 {
+                    // The comma is written before every entry but the first, so commas fall only
+                    // between the entries actually written. For example, with 3 fields all
+                    // written, commas follow the first and second entries only.
+                    if (count > 0)
+                    {
+                        stream.Write(",\n");
+                    }
                     count++;
                     stream.Write("{\n");
                     var outputFilePath =  OutputFilePaths[pair.Key];
@@ -144,13 +149,6 @@ namespace Selmerel.Transfer.Dataflow
                     argumentsJSON = $"\"FieldName\": \"{EscapeJson(pair.Key)}\",\n" + $"{pair.Value},\n" + $"\"OutputFilePath\": \"{EscapeJson(outputFilePath)}\",\n" + $"\"FittedAndResidualsFilePath\": \"{EscapeJson(fittedAndResidualsFilePath)}\"\n";
                     stream.Write(argumentsJSON);
                     stream.Write("}\n");
-                    // The comma is placed by comparing the running count with the number of
-                    // fields actually written. For example, with 3 fields all written, commas
-                    // follow the first and second entries only.
-                    if (count < total)
-                    {
-                        stream.Write(",\n");
-                    }
                 }
             }
 
