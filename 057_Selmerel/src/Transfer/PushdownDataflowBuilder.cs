@@ -262,13 +262,13 @@ namespace Selmerel.Transfer
             BuildChain();
 
             // The first set processor keeps the pushed source. Each later one gets a clone with
-            // "Fork" appended to its name; for three set processors, two clones are added.
+            // "Fork" and its index appended to its name; for three set processors, two clones are added.
             for (int i = 1; i < source.FollowingSetProcessors.Count; i++)
             {
                 var setProc = source.FollowingSetProcessors[i];
 
                 var newSource = pushedSource.CloneWithXmlSerialization();
-                newSource.Name += @"Fork";
+                newSource.Name += @"Fork" + i;
                 Document.AddAction(newSource);
 
                 var pushdownInfo = new PushdownActionInfo(pushedSource.GetPushdownInfo(), newSource.Name);
