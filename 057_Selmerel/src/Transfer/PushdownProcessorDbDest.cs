@@ -276,9 +276,9 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			// The database is overwritten every time here, not only when unset as in
+			// The database falls back to the connection's database only when unset, as in
 			// PerformPushdown.
-			TableInfo.Database = Dest.DbWriterOptions.DbInfo.Database;
+			TableInfo.Database ??= Dest.DbWriterOptions.DbInfo.Database;
 
 			var insert = BuildInsert(TableInfo,
 				field => (!field.IsSystemGenerated || Dest.DbWriterOptions.PreserveSystemGeneratedIds)
