@@ -106,7 +106,7 @@ namespace Selmerel.Transfer
 
         private IEnumerable<SqlCommandWithDescription> BuildInsertToTemp()
         {
-            var tableInfo = new TableInfo { Name = TempTableName };
+            var tableInfo = new TableInfo(TempTableName, TempTableSchema);
 
             // Every mapped column is accepted here; temp columns with no mapping are added below.
             var insert = BuildInsertFromQuery(tableInfo, _ => true);
