@@ -146,7 +146,7 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
             LeftPdInfo.CurrentQuery.Where.AddRangeDynamicAction(RightPdInfo.CurrentQuery.Where.DynamicParamActions);
         }
 
-        // Concat is lazy and its result is discarded, so this line changes neither list.
+        // PushdownDynamicParametersList.Concat appends the right side's dynamic parameters in place.
         LeftPdInfo.DynamicParametersInfo?.Concat(RightPdInfo?.DynamicParametersInfo);
 
         query.From.Table = alias;
@@ -267,12 +267,12 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         LeftPdInfo.Join(RightPdInfo);
         LeftPdInfo.BuildQueryAction(PushedLeft, CommonPushdownMethods.GetDbInfo(LeftAction));
 
+        LeftPdInfo.CurrentQuery.AddJoin(CreateJoin(switched: false, LeftPdInfo, RightPdInfo));
+
         // After joining, the last table seen is the right one, so any later join hangs off the
         // right alias.
         LeftPdInfo.LastTableInfo = RightPdInfo.LastTableInfo;
         LeftPdInfo.LastTableAlias = RightAction.Name;
-
-        LeftPdInfo.CurrentQuery.AddJoin(CreateJoin(switched: false, LeftPdInfo, RightPdInfo));
 
         var sqlCodeGen = CommonPushdownMethods.GetDbInfo(LeftAction)
             .CreateSqlCodeGenerator(LeftPdInfo.CurrentQuery);
@@ -319,10 +319,12 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         RightPdInfo.Join(LeftPdInfo);
         RightPdInfo.BuildQueryAction(PushedRight, CommonPushdownMethods.GetDbInfo(RightAction));
 
-        RightPdInfo.LastTableInfo = LeftPdInfo.LastTableInfo;
         RightPdInfo.LastTableAlias = LeftAction.Name;
 
+        // The join reads the right side's table before it is replaced by the left one.
         RightPdInfo.CurrentQuery.AddJoin(CreateJoin(SwitchJoin, RightPdInfo, LeftPdInfo));
+
+        RightPdInfo.LastTableInfo = LeftPdInfo.LastTableInfo;
 
         var sqlCodeGen = CommonPushdownMethods.GetDbInfo(RightAction)
             .CreateSqlCodeGenerator(RightPdInfo.CurrentQuery);
@@ -330,6 +332,10 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         sqlCodeGen.GenerateSql();
 
         Context.RerouteOutgoingMapsForThruTransformation(ChainItem);
+        if (LeftPdInfo.IsTransformation && RightPdInfo.IsTransformation)
+        {
+            Context.ReRouteIncompingMap(LeftPdInfo.Name, RightPdInfo.Name);
+        }
 
         RemoveAction(PushedLeft.Name);
         RemoveAction(ChainItem.Name);
