@@ -78,7 +78,7 @@ namespace Selmerel.Transfer
 				conditions.Add(new DataflowRouteCondition { Description = "Default", IsActive = true, IsDefault = true, ExpressionText = "1 = 1"});
 			}
 
-			foreach (DataflowRouteCondition condition in conditions)
+			foreach (DataflowRouteCondition condition in conditions.OrderBy(item => item.IsDefault))
 			{
 				SqlExpression expr = BuildSqlExpression(condition, false);
 				if (expr == null)
@@ -92,8 +92,8 @@ namespace Selmerel.Transfer
 				// NOT A when first-match is off).
 				if (Route.ReturnOnlyFirstMatchedCondition || condition.IsDefault)
 				{
-					// Expressions holds only the conditions handled so far, so the order of the
-					// active conditions decides which ones are negated.
+					// Expressions holds only the conditions handled so far, and the default is
+					// handled last, so the order of the active conditions decides which ones are negated.
 					expr = Expressions.Values.Aggregate(expr, AddExpression);
 				}
 
@@ -192,7 +192,8 @@ namespace Selmerel.Transfer
 		private FlowDocumentItemAction AddActionAndRerouteOutgoingMap(DataflowRouteCondition condition)
 		{
 			//Get the maps from the Route output to the following ChainItems for a specific route condition.
-			FlowDocumentItemMap[] maps = Document.Maps.Where(item => item.Start.StartsWith(ChainItem.Name + "." + condition.Description)).ToArray();
+			string conditionPath = ChainItem.Name + "." + condition.Description;
+			FlowDocumentItemMap[] maps = Document.Maps.Where(item => item.Start == conditionPath || item.Start.StartsWith(conditionPath + ".")).ToArray();
 
 			if (maps.Length == 0)
 			{
