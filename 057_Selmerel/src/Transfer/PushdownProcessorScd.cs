@@ -22,9 +22,9 @@ namespace Selmerel.Transfer
 		{
 			PrecedingSource = context.PushdownSource(PrecedingSource);
 			var scd = (DataflowItemDataScd)chainItem.Action.ItemData;
-			// The job id is part of the temp table name, so SCD steps in different jobs do not
-			// share a table.
-			TempTableName = $"{Provider.TempTablePrefix}{"Scd"}_{Context.JobId}";
+			// The step name and job id are part of the temp table name, so different SCD steps do
+			// not share a table.
+			TempTableName = $"{Provider.TempTablePrefix}{"Scd"}_{chainItem.Name}_{Context.JobId}";
 			TempTableSchema = Provider.TempTableSchema;
 
 			Helper = new ScdEltHelper(scd, TempTableName);
@@ -125,7 +125,7 @@ namespace Selmerel.Transfer
 
 		private SqlCommandWithDescription BuildInsertToTemp()
 		{
-			var table = new TableInfo { Name = TempTableName };
+			var table = new TableInfo { Name = TempTableName, Schema = TempTableSchema };
 			var sql = BuildInsertFromQuery(table, _ => true);
 			return new SqlCommandWithDescription { Command = sql, Description = Strings.InsertingSourceDataIntoTempTable };
 		}
