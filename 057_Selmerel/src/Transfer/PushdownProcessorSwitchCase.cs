@@ -70,7 +70,7 @@ internal class PushdownProcessorSwitchCase : PushdownSingleProcessorBase
 
             var returnType = settings.Interpreter.GetReturnDataType(expression);
             if (returnType != outputField.DataType)
-                return Provider.PushdownInfo.Convert(sqlExpression, OutputField.DataType, outputField.DataType);
+                return Provider.PushdownInfo.Convert(sqlExpression, returnType, outputField.DataType);
 
             return sqlExpression;
         }
