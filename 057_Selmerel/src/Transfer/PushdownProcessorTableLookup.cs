@@ -50,12 +50,11 @@ internal class PushdownProcessorTableLookup : PushdownSingleProcessorBase
             }
 
             var action = (DataflowItemDataDbLookupMap)ChainItem.Action.ItemData;
-            // The error and warning option is reported and then ignored, and true is returned at
-            // once, so the checks below are skipped for such lookups.
+            // The error and warning option is reported and then ignored; the checks below still
+            // apply to such lookups.
             if (action.UnmappedValueErrorWarning != UnmappedValueErrorWarning.None)
             {
                 Messages.Add(Localization.Localizable.Messages.PushdownModeDoesNotGenerateWarningsOrErrors_ErrorwarningOptionWillBeIgnored.Text);
-                return true;
             }
 
             // Returning all matches would turn one source row into several.
