@@ -84,7 +84,7 @@ internal class PushdownProcessorUnion : PushdownActionProcessorBase
 
             // Each branch is hung on the previous one's Union link, so for inputs A, B and C the
             // result reads A UNION B UNION C.
-            if (i == 0)
+            if (pivot is null)
             {
                 query = parser;
                 pivot = query;
@@ -131,6 +131,7 @@ internal class PushdownProcessorUnion : PushdownActionProcessorBase
     {
         var currentInfo = CommonPushdownMethods.GetPushdownInfo(current);
         var inputName = Union.InputItems[index];
+        var registerFields = dict.Count == 0;
         var start = currentInfo.CurrentQuery;
 
         var query = new SqlQuery()
@@ -163,7 +164,7 @@ internal class PushdownProcessorUnion : PushdownActionProcessorBase
             query.Select.SelectItems.Add(new SqlSelectItemExpression(expr, colName));
 
             // add to field dictionary for later use
-            if (index == 0)
+            if (registerFields)
             {
                 var outputPath = $"{ChainItem.Name}.Output.{field.Name}";
                 var maps = Context.GetMapsBySource(outputPath);
