@@ -70,7 +70,7 @@ public record PythonCodeRunner : IDisposable
                 ? $"Error running Python code: {adjustedErrorMessage}"
                 : $"Error running Python code in node '{nodeName}': {adjustedErrorMessage}";
 
-            throw new System.Transactions.TransactionException(message, ex);
+            throw new TransferException(message, ex);
         }
     }
     
