@@ -137,13 +137,13 @@ public class PythonWorkerPool : IDisposable
                         _ => throw new ArgumentException("Unknown execution type")
                     };
 
-                    workItem.CompletionSource.SetResult(result);
+                    workItem.CompletionSource.TrySetResult(result);
                 }
                 catch (Exception ex)
                 {
                     _logger.LogError(ex, "Worker {WorkerId} failed processing in environment {EnvId}",
                         workerId, workItem.Environment.EnvironmentId);
-                    workItem.CompletionSource.SetException(ex);
+                    workItem.CompletionSource.TrySetException(ex);
                 }
             }
             catch (OperationCanceledException) when (ct.IsCancellationRequested)
@@ -171,7 +171,7 @@ public class PythonWorkerPool : IDisposable
 
     private async Task<object> HandleCodeStringExecutionAsync(PythonWorkItem workItem)
     {
-        var task = ExecuteCodeStringAsync(workItem);
+        var task = Task.Run(() => ExecuteCodeStringAsync(workItem));
 
         while (!task.IsCompleted)
         {
@@ -223,7 +223,7 @@ public class PythonWorkerPool : IDisposable
 
                 InjectSession(scope, workItem.Args);
                 
-                result = workItem.Args.Length !=0
+                result = pyArgs.Count !=0
                         ? scope.InvokeMethod(workItem.EntryPoint, pyArgs.ToArray())
                         : scope.InvokeMethod(workItem.EntryPoint);
 
@@ -245,7 +245,7 @@ public class PythonWorkerPool : IDisposable
     private static void InjectSession(PyModule scope, object[] args)
     {
         AiAgentContext session = null;
-        var dataContextPyObject = scope.Get("data_context");
+        var dataContextPyObject = scope.Contains("data_context") ? scope.Get("data_context") : null;
 
         foreach (var arg in args)
         {
