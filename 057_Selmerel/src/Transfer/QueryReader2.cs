@@ -65,8 +65,8 @@ namespace Selmerel.Transfer
 			{
 				throw new ReaderException(ex.Message, ex);
 			}
-			// Set even when no enumerator was created, so reading after an empty path list reaches
-			// a null enumerator.
+			// Set even when no enumerator was created; reading after an empty path list then ends
+			// the stream at once.
 			_IsOpen = true;
 
 		}
@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
 					throw new ReaderException(Messages.CallToAnUnopenQueryReaderEncountered.Text);
 				}
 				// A null current row ends the stream the same way as running out of rows.
-				if (_AdmRecordReader.MoveNext())
+				if (_AdmRecordReader != null && _AdmRecordReader.MoveNext())
 				{
 					var t = _AdmRecordReader.Current;
 					if (t != null)
