@@ -22,6 +22,7 @@ public class RDataflowBuilder : DisposableBase
   public readonly RDataflowDocument Document;
 
   private readonly HashSet<string> ActionsToDelete;
+  private readonly HashSet<string> ActionsToKeep = new HashSet<string>();
 
 
 
@@ -67,7 +68,8 @@ public class RDataflowBuilder : DisposableBase
 
     Responses.ForEach(ResolveResponse);
 
-    // Deletion is deferred so every response has added and removed names in the shared set first.
+    // Deletion is deferred so every response has marked names to delete and to keep first.
+    ActionsToDelete.ExceptWith(ActionsToKeep);
     ActionsToDelete.ForEach(Document.RemoveAction);
 
     // Metadata is reset before invalid maps are removed, so map checks see the reduced action set.
@@ -99,7 +101,7 @@ public class RDataflowBuilder : DisposableBase
     var requestResponseSingtons = Chain.Graph.GetDependsOnActionsWithMappedSingelton(response.Name, false);
     // Singletons mapped into the response stay even when another response marked them for
     // deletion.
-    requestResponseSingtons.ForEach(item => ActionsToDelete.Remove(item.Name));
+    requestResponseSingtons.ForEach(item => ActionsToKeep.Add(item.Name));
     // Request and every response become start points.
     Request.ActionRole = response.ActionRole = FlowActionRole.Normal;
   }
