@@ -16,6 +16,7 @@ public class JsonMetaBuilder : IMetaBuilderRest
     /// not cleared between builds.
     /// </summary>
     private readonly Stack<AType> aTypes = new Stack<AType>();
+    private readonly Dictionary<(AType, string), AType> childTypes = new Dictionary<(AType, string), AType>();
     private AObject Obj;
     private string TopMetaName = "JSON_Body";
 
@@ -35,6 +36,7 @@ public class JsonMetaBuilder : IMetaBuilderRest
     private AObject Build(JsonTextReader reader)
     {
         Obj = new AObject();
+        childTypes.Clear();
         var top = new AType(TopMetaName);
 
         AddType(top);
@@ -73,6 +75,11 @@ public class JsonMetaBuilder : IMetaBuilderRest
                         {
                             AddType(newType);
                             type.members.Add(new AMember { name = newType.name, typeName = newType.name });
+                            childTypes[(type, newType.name)] = newType;
+                        }
+                        else if (childTypes.TryGetValue((type, newType.name), out var knownType))
+                        {
+                            newType = knownType;
                         }
 
                         BuildImp(reader, newType);
