@@ -8,6 +8,7 @@ using NJsonSchema;
 
 namespace Selmerel.Transfer.Rest;
 
+[TestClass]
 public class JsonTesters
 {
     /// <summary>
