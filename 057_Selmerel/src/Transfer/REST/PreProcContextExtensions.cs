@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.REST
         {
             return string.IsNullOrWhiteSpace(serviceName)
                 ? GetRightOf(info.Prefix, context)
-                : GetRightOf(serviceName, context);
+                : GetRightOf(info.Prefix + "/" + serviceName, context);
         }
 
         private static PublishingProperties Properties => JaldaLinContext.Host.ServerProfile.PublishingProperties;
