@@ -154,9 +154,10 @@ namespace Selmerel.Transfer.Rest
             if (requestContext.ResponseContent.StatusCode == HttpStatusCode.Unauthorized && ItemData.AreRefreshTokensInPlay() && ItemData.AuthInfo.Token.IsExpired())
             {
                 TraceHandler.WriteRequestingNewToken();
+                Token previousToken = ItemData.AuthInfo.Token;
                 requestContext.ItemData.AccessToken = GetNewAccessToken();
                 AddAuthenticator(requestContext);
-                return true;
+                return !ReferenceEquals(previousToken, ItemData.AuthInfo.Token);
             }
 
             return false;
@@ -252,7 +253,7 @@ namespace Selmerel.Transfer.Rest
             Token newToken = RestApiAuthenticationBase.CreateInstance(ItemData).GetToken();
 
             // When the token endpoint returns no access token, the existing token is kept and
-            // nothing is cached, so the retried call may get 401 again.
+            // nothing is cached, so no retried call is made.
             if (string.IsNullOrWhiteSpace(newToken?.AccessToken?.Value))
             {
                 return ItemData.AccessToken;
