@@ -79,8 +79,7 @@ namespace Selmerel.Transfer.Rest
             // The whole reader is copied to a string because the text is read twice, once to infer
             // the schema and once to parse the records.
             var xmlSchemeText = ReadXmlToString(responseTextXml);
-            var topMetaName = GetOutputMetaTopName(obj);
-            return Read(xmlSchemeText, topMetaName);
+            return Read(xmlSchemeText, obj);
         }
 
         private string ReadXmlToString(XmlReader reader)
