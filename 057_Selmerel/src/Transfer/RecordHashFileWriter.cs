@@ -91,6 +91,7 @@ internal class RecordHashFileWriter : ProcessorBase
             }
 
             WriteKeyData(hash);
+            _LastSequenceWritten = hash.Sequence;
 
             int sequence = _LastSequenceWritten + 1;
 
@@ -99,6 +100,7 @@ internal class RecordHashFileWriter : ProcessorBase
             for (RecordHashKey key = null; _SequenceHash.TryGetValue(sequence, out key); sequence++)
             {
                 WriteKeyData(key);
+                _LastSequenceWritten = sequence;
 
                 _SequenceHash.Remove(sequence);
             }
