@@ -327,8 +327,8 @@ namespace Selmerel.Transfer
         {
             foreach (var map in FieldMappers)
             {
-                // Calls Clone, and its result is discarded, rather than closing the mapper.
-                map.Clone();
+                // Closes the mapper so that its held resources are released.
+                map.Close();
             }
         }
 
