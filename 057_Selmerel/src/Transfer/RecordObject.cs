@@ -606,7 +606,7 @@ namespace Selmerel.Transfer
 			if (msg != null)
 				return msg;
 
-			return VisitChild(record);
+			return VisitChild(record) ?? record.Messages.FirstOrDefault();
 		}
 
 		private static LogMessageInfo VisitChild(RecordObject obj)
