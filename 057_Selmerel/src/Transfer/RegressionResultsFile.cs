@@ -52,7 +52,7 @@ namespace Selmerel.Transfer
       _VSUnitTestEntries = [];
 
       // One test type and one test list id are shared by every test case in the run.
-      _testType = Guid.NewGuid().ToString();
+      _testType = "13cdc9d9-ddb5-4fa4-a97d-d965ccfc6d4b";
       _testListId = Guid.NewGuid().ToString();
     }
 
