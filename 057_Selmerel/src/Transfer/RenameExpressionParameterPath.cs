@@ -74,8 +74,8 @@ internal class RenameExpressionParameterPath : AeRewriterBase {
       if (pathNodes.Length == 1)
         return new AeIdentifier(path);
 
-      // Only the first two nodes are kept; any further nodes of the returned path are dropped.
-      return new AeMemberAccess(new AeIdentifier(pathNodes[0]), new AeIdentifier(pathNodes[1]));
+      // The first node is the left side; all further nodes form the right side.
+      return new AeMemberAccess(new AeIdentifier(pathNodes[0]), new AeIdentifier(string.Join(".", pathNodes.Skip(1))));
     }
     
     return node;
