@@ -266,7 +266,7 @@ namespace Selmerel.Transfer
                 {
                     if (i <= pos)
                     {
-                        if (pos - i <= start && hasData[pos - i])
+                        if (pos - i < start && hasData[pos - i])
                             break;
 
                         line[pos - i] = text[text.Length - i - 1];
