@@ -25,7 +25,6 @@ namespace Selmerel.Transfer
             // Exceptions from the expression processor surface through this processor's
             // UnhandledException event.
             _expressions.UnhandledException += (_, info) => RaiseUnhandledException(info.ErrorInfo);
-            _expressions.Initialize();
         }
 
         public void Process(RecordObject record)
