@@ -31,6 +31,7 @@ namespace Selmerel.Transfer
         /// </summary>
         private static string regexString = string.Empty;
         private static Regex regex = new(string.Empty, RegexOptions.Compiled);
+        private static readonly object regexLock = new();
         public static readonly DataType[] SupportedDataTypes =
         [
             DataType.Date,
@@ -299,12 +300,12 @@ namespace Selmerel.Transfer
 
             foreach (string groupedString in strings)
             {
-                int index = FindRegexMatchStart(line, groupedString, startAt, out length);
+                int index = FindRegexMatchStart(line, groupedString, startAt, out int matchLength);
 
                 if (index >= 0)
                 {
-                    // This overwrites the real match length with the length of the pattern text.
-                    length = groupedString.Length;
+                    // Reports the length of the text actually matched.
+                    length = matchLength;
                     return index;
                 }
             }
@@ -319,15 +320,21 @@ namespace Selmerel.Transfer
             {
                 // Recompiles only when the pattern differs from the cached one, so repeated
                 // lookups with the same pattern reuse it.
-                if (!string.Equals(str, regexString))
+                Regex current;
+                lock (regexLock)
                 {
-                    regex = new Regex(str, RegexOptions.Compiled);
-                    regexString = str;
+                    if (!string.Equals(str, regexString))
+                    {
+                        regex = new Regex(str, RegexOptions.Compiled);
+                        regexString = str;
+                    }
+
+                    current = regex;
                 }
 
                 // Matches on the substring, so the index is shifted back by startAt to refer to
                 // the whole line.
-                var match = regex.Match(line.Substring(startAt, line.Length - startAt));
+                var match = current.Match(line.Substring(startAt, line.Length - startAt));
                 if (match.Success)
                 {
                     length = match.Value.Length;
@@ -542,7 +549,7 @@ namespace Selmerel.Transfer
         private int FindStartLine(IReportReader reader, LayoutRange regionRange)
         {
             int index = 0;
-            for (; reader.PeekLine(index) != null; index++)
+            while (reader.PeekLine(index) != null)
             {
                 if (regionRange.Layout.MatchesPattern(reader, -1))
                 {
