@@ -158,7 +158,12 @@ namespace Selmerel.Transfer
                 {
                     // At end of file, a root that never received its data part is discarded rather
                     // than returned empty.
-                    return newRecord.IsReferencedNull(DataIndex) ? null : newRecord;
+                    if (newRecord.IsReferencedNull(DataIndex))
+                        return null;
+                    // An incomplete record is kept in storage, so it is still handed out after
+                    // the read loop skips it.
+                    if (!RecordComplete(newRecord)) StoredRecords.Enqueue(newRecord);
+                    return newRecord;
                 }
 
                 var layout = GetLayout(current, reader: reader);
@@ -242,7 +247,8 @@ namespace Selmerel.Transfer
 
             current = layoutRecord;
             // Moving into a non-container child ends any container span.
-            _ContainerCursor = -1;
+            if (!layout.IsContainer)
+                _ContainerCursor = -1;
 
             return null;
         }
