@@ -73,7 +73,7 @@ internal class ResolvableParameterDocumentProcessor : IDocumentProcessor
     }
 
     /// <summary>
-    /// True for any non-RDataflowDocument; for RDataflowDocument only when the action is not a REST
+    /// True for any RDataflowDocument; for other documents only when the action is not a REST
     /// endpoint error handler.
     /// </summary>
     private static bool CanAddDetachedAction(FlowDocument document,
@@ -81,6 +81,6 @@ internal class ResolvableParameterDocumentProcessor : IDocumentProcessor
                                              string functionUsed)
     {
         // don't add restendpointerrorhandler actions to regular dataflow documents
-        return document is not RDataflowDocument || functions[functionUsed].ItemData is not DataflowItemDataRestEndpointErrorHandler;
+        return document is RDataflowDocument || functions[functionUsed].ItemData is not DataflowItemDataRestEndpointErrorHandler;
     }
 }
