@@ -199,8 +199,8 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Each key/value pair becomes "Key = Value" with no separator or quoting between
-        /// predicates.
+        /// Each key/value pair becomes "Key = Value"; predicates are joined with AND, with no
+        /// quoting.
         /// </summary>
         private string CreateFilterExpression(CatalogArtifactFilter filter)
         {
@@ -210,6 +210,11 @@ namespace Selmerel.Transfer
 
             foreach (var predicate in resourceCatalogArtifactFilter)
             {
+                if (expressionBuilder.Length > 0)
+                {
+                    expressionBuilder.Append(" AND ");
+                }
+
                 expressionBuilder.Append($"{predicate.Key} = {predicate.Value}");
             }
 
