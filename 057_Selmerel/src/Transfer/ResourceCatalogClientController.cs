@@ -149,11 +149,15 @@ namespace Selmerel.Transfer
 
         /// <summary>
         /// When enabling returns empty strings (not a flow document or the file already exists),
-        /// empty values are still passed to AddCatalogFileInProject.
+        /// nothing is added to the project.
         /// </summary>
         public void CreateCatalogFileAndAddToProject(string filePath)
         {
             var kvp = EnableFileAsCatalogItem(filePath);
+            if (string.IsNullOrEmpty(kvp.Key))
+            {
+                return;
+            }
             AddCatalogFileInProject(kvp.Key, kvp.Value, true);
         }
     }
