@@ -186,7 +186,9 @@ namespace Selmerel.Transfer
 
 				var groupExpression = new SqlBinaryOperator(new SqlColumn("GroupId", "APSQ"), new SqlSnippetExpression(groupId.ToString()), SqlBinaryOperatorType.Equal);
 				var nullExpression = new SqlBinaryOperator(new SqlColumn("GroupId", "APSQ"), new SqlSnippetExpression("NULL"), SqlBinaryOperatorType.Is);
-				var groupAndCondition = new SqlBinaryOperator(groupExpression, nullExpression, SqlBinaryOperatorType.And);
+				// Rows of this group or of no group; the RoleUserId filter below drops the per-user
+				// grants among the latter.
+				var groupAndCondition = new SqlBinaryOperator(groupExpression, nullExpression, SqlBinaryOperatorType.Or);
 
 				var expressionWithParentheses = new SqlParantheses(groupAndCondition);
 				apSubQ.Where.AddExpression(expressionWithParentheses, SqlBinaryOperatorType.Or);
