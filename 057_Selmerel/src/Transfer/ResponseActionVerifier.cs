@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
         {
             var Headers = itemData?.Layout?.Fields;
 
-            if (Headers.Count == 0)
+            if (Headers == null || Headers.Count == 0)
                 return;
 
             var contains = Headers.Contains("ContentType");
