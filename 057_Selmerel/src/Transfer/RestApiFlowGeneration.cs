@@ -154,10 +154,9 @@ namespace Selmerel.Transfer
                         dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, consumptionAction.Name, MapType.UserAnchor));
                         return;
                     }
-                    // Replace changes every occurrence of the request name in the path, not only
-                    // the leading one, so a field whose name contains the same text is renamed
-                    // too.
-                    dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, incoming.End.Replace(RequestAction.Name, consumptionAction.Name + ".Input")));
+                    // Only the leading request name in the path is replaced, so field names that
+                    // contain the same text keep their names.
+                    dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, incoming.End.StartsWith(RequestAction.Name, StringComparison.Ordinal) ? consumptionAction.Name + ".Input" + incoming.End.Substring(RequestAction.Name.Length) : incoming.End));
                 });
             
             // Maps leaving the OK response are re-sourced from the client's Output; maps from the
