@@ -29,6 +29,7 @@ namespace Selmerel.Transfer
                 if (detailed)
                     writer.WriteElementString("stack", StackTrace);
                 writer.WriteEndElement();
+                writer.Flush();
                 return sb.ToString();
             }
         }
