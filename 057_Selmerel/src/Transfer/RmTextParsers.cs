@@ -142,7 +142,7 @@ namespace Selmerel.Transfer
             // character that ended it starts the next value.
             void AddValueToList(char d)
             {
-                values.Insert(0, new string(value.ToString().Reverse().ToArray()));
+                values.Add(new string(value.ToString().Reverse().ToArray()));
                 value.Clear();
                 value.Append(d);
                 if (--index >= 0)
@@ -171,8 +171,11 @@ namespace Selmerel.Transfer
                 if (index < 0) break;
             }
 
-            // Values were already inserted at the front, so this reverse puts them in
-            // right-to-left field order.
+            if (value.Length > 0 && index >= 0)
+                values.Add(new string(value.ToString().Reverse().ToArray()));
+
+            // Values were appended from right to left, so this reverse puts them in
+            // left-to-right field order.
             values.Reverse();
             return values.ToArray();
         }
@@ -197,9 +200,9 @@ namespace Selmerel.Transfer
                     || (leftField.Trim().Contains(' ') && !(fields[i].DataType.AllowsSpaces())))
                 {
                     // Converts the index in the trimmed text into an index in the untrimmed text
-                    // by adding the count of leading spaces. With only a single space, IndexOf
-                    // returns -1, so the split is at leading spaces + 1.
-                    var spaceIndex = leftField.Trim().IndexOf(DoubleSpace) + leftField.Length - leftField.TrimStart().Length;
+                    // by adding the count of leading spaces. With only a single space, the split
+                    // is just after that space.
+                    var spaceIndex = (leftField.Trim().Contains(DoubleSpace) ? leftField.Trim().IndexOf(DoubleSpace) : leftField.Trim().IndexOf(' ') - 1) + leftField.Length - leftField.TrimStart().Length;
                     temp[i] = leftField[0..(spaceIndex + 2)];
                     temp[i + 1] = leftField[(spaceIndex + 2)..] + rightField;
                 }
