@@ -62,8 +62,8 @@ namespace Selmerel.Transfer
                     // undone if the next step fails.
                     _Host.Provider.ExecuteNonQuery(sql, connection);
 
-                    string sqlQueryToExecute = "";
-                    id = RunSqlNonQuery(sqlQueryToExecute, connection);
+                    foreach (var item in items)
+                        id = SaveRoleUserGroup(item, connection);
                 }
                 else
                     throw new Exception("Please add at least one user");
