@@ -201,13 +201,14 @@ namespace Selmerel.Transfer
 
 		private IDbCommand CreateInsertEventLogCommand()
 		{
-			// The event data id and subscriber are not passed in; they are looked up from the most
-			// recent EventQueue row whose CallbackUrl equals @Url. If no row matches, the
-			// subqueries yield NULL. JobId is always written as 1.
+			// The event data id and subscriber are looked up from the EventQueue row whose Id equals
+			// @EventId; when there is no such row, they come from the most recent EventQueue row
+			// whose CallbackUrl equals @Url. If no row matches, the subqueries yield NULL. JobId is
+			// always written as 1.
 			var insertCommand = Provider.CreateCommand(
-				"INSERT INTO EventTransactionLog WITH (ROWLOCK) (EventDataId, SubscriberId,JobId,ServerName,Status,CreateDtTm,ErrorInfo,DurationMiliseconds,Method,Url,RequestIP,ContentType) VALUES ((SELECT TOP 1 EventDataId FROM EventQueue where CallbackUrl = @Url ORDER BY Id DESC), (SELECT TOP 1 SubscriberId FROM EventQueue WHERE EventDataId = (SELECT TOP 1 EventDataId FROM EventQueue where CallbackUrl = @Url ORDER BY Id DESC)),1,@ServerName,@Status, getUTCDate(),@ErrorInfo,@DurationMiliseconds,@Method,@Url,@IP,@ContentType)");
+				"INSERT INTO EventTransactionLog WITH (ROWLOCK) (EventDataId, SubscriberId,JobId,ServerName,Status,CreateDtTm,ErrorInfo,DurationMiliseconds,Method,Url,RequestIP,ContentType) VALUES (COALESCE((SELECT EventDataId FROM EventQueue WHERE Id = @EventId), (SELECT TOP 1 EventDataId FROM EventQueue where CallbackUrl = @Url ORDER BY Id DESC)), COALESCE((SELECT SubscriberId FROM EventQueue WHERE Id = @EventId), (SELECT TOP 1 SubscriberId FROM EventQueue WHERE EventDataId = (SELECT TOP 1 EventDataId FROM EventQueue where CallbackUrl = @Url ORDER BY Id DESC))),1,@ServerName,@Status, getUTCDate(),@ErrorInfo,@DurationMiliseconds,@Method,@Url,@IP,@ContentType)");
 			// The parameters are added in the same order that SetEventLogDataParams fills by index
-			// 0 to 7.
+			// 0 to 8.
 			var serverParam = Provider.CreateParameter("ServerName", CoreDbType.Text);
 			var statusParam = Provider.CreateParameter("Status", CoreDbType.Memo);
 			var errorParam = Provider.CreateParameter("ErrorInfo", CoreDbType.Json);
@@ -224,6 +225,7 @@ namespace Selmerel.Transfer
 			insertCommand.Parameters.Add(urlParam);
 			insertCommand.Parameters.Add(requestIpParam);
 			insertCommand.Parameters.Add(contentTypeInfoParam);
+			insertCommand.Parameters.Add(Provider.CreateParameter("EventId", CoreDbType.Int64));
 			return insertCommand;
 		}
 
@@ -444,6 +446,7 @@ namespace Selmerel.Transfer
 			Provider.SetParameterValue(dbCommand, 5, info.Url);
 			Provider.SetParameterValue(dbCommand, 6, info.IP);
 			Provider.SetParameterValue(dbCommand, 7, info.ContentType);
+			Provider.SetParameterValue(dbCommand, 8, info.EventId);
 		}
 
 		/// <summary>
@@ -471,14 +474,14 @@ namespace Selmerel.Transfer
 
 
 		/// <summary>
-		/// Runs the full claim of up to 100 rows but returns only the first. The other claimed rows
-		/// are left as PROC without being returned.
+		/// Claims a single row and returns it, so no other rows are left as PROC.
 		/// </summary>
 		public RtEventInfo GetEventInfo(long subscriberId)
 		{
 			using (var connection = DbInfo.CreateAndOpenConnection(-1))
 			{
 				var dequeueCommand = CreateDequeueCommand();
+				dequeueCommand.CommandText = dequeueCommand.CommandText.Replace("UPDATE TOP(100)", "UPDATE TOP(1)");
 				dequeueCommand.Connection = connection;
 				Provider.SetParameterValue(dequeueCommand, 0, subscriberId);
 				using (var reader = Provider.ExecuteReader(dequeueCommand))
