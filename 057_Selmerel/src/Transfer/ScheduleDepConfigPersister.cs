@@ -106,9 +106,9 @@ public class ScheduleDepConfigPersister : DepConfigPersisterBase<ScheduleDepConf
 
                 scheduledJobTransfer.DeploymentConfigId = depConfig.Id;
 
-                // The returned task is not awaited, so Save continues before the server has stored
-                // the job and server errors do not reach this method.
-                ServerAsync.SaveScheduledJobAsync(scheduledJobTransfer);
+                // Waits for the server to store the job, so server errors reach this method
+                // before the schedule is marked as processed.
+                ServerAsync.SaveScheduledJobAsync(scheduledJobTransfer).GetAwaiter().GetResult();
             }
         }
 
