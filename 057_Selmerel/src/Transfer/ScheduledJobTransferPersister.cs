@@ -29,10 +29,8 @@ namespace Selmerel.Transfer
             // file is loaded.
             base.PerformPreSave(cpo, obj, connection, transaction);
 
-            // Only REST schedules are validated here; an event schedule reaches ValidateRealTime
-            // only if it derives from the REST type, so the event branch below is reached solely
-            // through that path.
-            if (obj.Schedule is RealTimeJobScheduleRest)
+            // REST and event real-time schedules are validated here.
+            if (obj.Schedule is RealTimeJobScheduleRest || obj.Schedule is RealTimeJobScheduleEvent)
             {
                 ValidateRealTime(obj);
             }
