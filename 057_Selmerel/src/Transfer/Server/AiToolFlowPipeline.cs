@@ -254,9 +254,9 @@ namespace Selmerel.Transfer.Server
                 return record.ToJson();
             }
 
-            // Records are returned as JSON; other objects use ToString, which throws if nothing
-            // was processed.
-            return processed.ToString();
+            // Records are returned as JSON; other objects use ToString, and a null result is
+            // returned if nothing was processed.
+            return processed?.ToString();
         }
 
         protected override IJobMonitoringInfo CreateMonitoringInfoImp()
