@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer.Server
@@ -24,10 +25,23 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                // Drained items are gone from the queue. If one insert throws, the rest of this
-                // batch is lost.
+                // Drained items are gone from the queue, so every item of the batch is attempted
+                // and the first error is rethrown afterwards.
                 var itemList = _Factory.DequeueAllLogs();
-                itemList.ForEach(WriteItem);
+                Exception firstError = null;
+                foreach (var item in itemList)
+                {
+                    try
+                    {
+                        WriteItem(item);
+                    }
+                    catch (Exception itemException)
+                    {
+                        firstError ??= itemException;
+                    }
+                }
+                if (firstError != null)
+                    ExceptionDispatchInfo.Capture(firstError).Throw();
             }
             catch (Exception exception)
             {
