@@ -45,7 +45,16 @@ public class ApiClientLogsQueue : ApiClientLogsQueueBase
         // skipped rather than treated as an error.
         if (!deqeueResult) return null;
 
-        return BuildApiLogObject(logsBuilder);
+        // A builder that throws gives null, so only its record is dropped and the rest of the
+        // drain is kept.
+        try
+        {
+            return BuildApiLogObject(logsBuilder);
+        }
+        catch
+        {
+            return null;
+        }
     }
 
     private ApiClientLogItem BuildApiLogObject(ILogBuilder logsBuilder)
