@@ -141,12 +141,12 @@ internal static class AiFlowDbInitializer
             // Encrypt the prompt XML to match the format expected by AIPromptInfo
             string encryptedPromptXml = Core.AIPromptInfo.EncryptPrompt(promptXml);
 
-            // Insert prompt if it doesn't exist (using INSERT OR IGNORE for SQLite)
+            // Insert prompt if no row with the same name exists yet
             // Explicitly set IsActive=1 in case the column has a NULL default
             using var command = connection.CreateCommand();
             // IsActive is written as 1 explicitly since the upgrade table declares the column with
             // no default.
-            command.CommandText = "INSERT OR IGNORE INTO \"AIPromptInfo\" (\"PromptName\", \"PromptXmlInfo\", \"IsActive\") VALUES (@name, @xml, 1)";
+            command.CommandText = "INSERT OR IGNORE INTO \"AIPromptInfo\" (\"PromptName\", \"PromptXmlInfo\", \"IsActive\") SELECT @name, @xml, 1 WHERE NOT EXISTS (SELECT 1 FROM \"AIPromptInfo\" WHERE \"PromptName\" = @name)";
 
             var nameParam = command.CreateParameter();
             nameParam.ParameterName = "@name";
