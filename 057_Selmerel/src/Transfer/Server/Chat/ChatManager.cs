@@ -169,9 +169,15 @@ public class ChatManager
             var appContext = JaldaLinContext.GetInstance(TenantContext.TenantName);
             var aiSessionFactory = new AiSessionFactoryServer(appContext);
             var agentDetails = new AiFlowServerDirectoryHelper().ReadFlow(agentResourcePath);
-            // When no user name is given, the current user's name is used. The service result is
-            // copied through without checking its HttpCode, and Created is set regardless.
+            // When no user name is given, the current user's name is used. A failed service
+            // result (an error code or error info) is passed through; otherwise Created is set.
             var chatResponse = await _chatService.CreateChatForDefaultAgentInfoAsync(agentDetails, clientId, userName ?? UserInfo.CurrentUser.UserName);
+            if (chatResponse.ResponseType != CommandResponseType.Success)
+            {
+                response.HttpCode = chatResponse.HttpCode;
+                response.ErrorInfo = chatResponse.ErrorInfo;
+                return response;
+            }
             response.Result = chatResponse.Result;
             response.HttpCode = HttpResponseCode.Created;
         }
