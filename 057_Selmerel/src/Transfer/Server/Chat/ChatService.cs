@@ -199,7 +199,7 @@ public class ChatService : IChatService, IDisposable
             
             var chatCreationService = new DefaultChatCreationService(host);
 
-            var clientChat = chatCreationService.CreateChat(agentInfo, clientId, userId ?? _user.UserName);
+            var clientChat = chatCreationService.CreateChat(agentInfo, clientId, userId ?? _user?.UserName);
             
             response.Result = clientChat;
         }
@@ -269,7 +269,7 @@ public class ChatService : IChatService, IDisposable
             SessionId = session.Id      
         };
         
-        chat.UserId = userId ?? _user.UserName;
+        chat.UserId = userId ?? _user?.UserName;
 
         var promptAgentSession = new SinglePromptAiAgentSession(host, session);
         promptAgentSession.Initialize();
@@ -288,7 +288,7 @@ public class ChatService : IChatService, IDisposable
         var job = new Job(flow, artifact.FilePath.UncPath)
         {
             Host = host,
-            UserInfo = new UserInfo() {UserName = userId ?? _user.UserName},
+            UserInfo = new UserInfo() {UserName = userId ?? _user?.UserName},
             ClientId = clientId,
             TransferJobType = ServerJobType.DeployedAiFlow
         };
@@ -304,7 +304,7 @@ public class ChatService : IChatService, IDisposable
                 
         var chat = new Chat
         {
-            UserId = userId ?? _user.UserName,
+            UserId = userId ?? _user?.UserName,
             CreatedAt = DateTime.Now,
             LastUpdated = DateTime.Now,
             DeploymentId = deploymentId,
@@ -876,7 +876,10 @@ public class ChatService : IChatService, IDisposable
         {
             if (disposing)
             {
-                chatMessageBulkWriter?.Dispose();
+                if (chatMessageBulkWriterStore.TryGet(TenantContext.TenantName, out var sharedWriter))
+                {
+                    sharedWriter.FlushAsync().GetAwaiter().GetResult();
+                }
                 
                 _disposed = true;
             }
