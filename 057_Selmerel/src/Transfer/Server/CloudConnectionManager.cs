@@ -36,8 +36,8 @@ namespace Selmerel.Transfer.Server
             }
 
             CloudInfos.Add(key, connection);
-            // Invoke throws when no handler is subscribed, so this needs at least one listener.
-            OnCloudInfosChanged.Invoke(this, EventArgs.Empty);
+            // Notifies subscribed listeners, if any.
+            OnCloudInfosChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public FtpConnectInfo GetCloudInfo(string sharedConnectionName)
@@ -64,7 +64,7 @@ namespace Selmerel.Transfer.Server
         public void RemoveCloudInfo(string sharedConnectionName)
         {
             CloudInfos.Remove(sharedConnectionName);
-            OnCloudInfosChanged.Invoke(this, EventArgs.Empty);
+            OnCloudInfosChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public IFSConnection GetCloudConnection(string sharedConnectionName)
