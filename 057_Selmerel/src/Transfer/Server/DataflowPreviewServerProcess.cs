@@ -136,10 +136,11 @@ internal class DataflowPreviewServerProcess : DataflowViewServerProcess
         using (var reader = new PartialStreamReader(stream,
                    requestInfo.StartIndex, requestInfo.MaxCount, VisualizeTempFilePath, new FileReaderOptions()))
         {
-            // The buffer is always MaxCount long, even when fewer bytes remain. Example: size 250,
-            // start 200, count 100 gives 100 bytes, of which only 50 are read from the file.
-            data = new byte[requestInfo.MaxCount];
-            reader.Read(data, 0, requestInfo.MaxCount);
+            // The buffer holds at most MaxCount bytes and no more than remain in the file. Example:
+            // size 250, start 200, count 100 gives 50 bytes.
+            int count = (int)Math.Min(requestInfo.MaxCount, Math.Max(0L, VisualizationTempFileSize - requestInfo.StartIndex));
+            data = new byte[count];
+            reader.Read(data, 0, count);
 
             // Example: start 200 plus count 100 reaches size 250, so this is the last chunk.
             if (requestInfo.StartIndex + requestInfo.MaxCount >= VisualizationTempFileSize)
