@@ -145,6 +145,7 @@ namespace Selmerel.Transfer.Server
 				if (secondaryRecord.HasErrors)
 				{
 					RaiseRecordWithErrorEvent(new DiffProcessorTask(null, secondaryRecord, ReconcileResult.OnlyInSecondary));
+					secondary.Process();
 					continue;
 				}
 
@@ -166,7 +167,7 @@ namespace Selmerel.Transfer.Server
 				{
 					InSecondary(secondary.Process());
 				}
-			} while (secondaryRecord != null);
+			} while (true);
 		}
 
 		/// <summary>
@@ -198,15 +199,12 @@ namespace Selmerel.Transfer.Server
 						continue;
 					}
 					InSecondary(rec);
-					// This reads a second record per pass without reporting it, so every other
-					// remaining secondary record is skipped.
-					rec = secondary.Process();
 				}
 				catch (TransferRecordException ex)
 				{
 					RaiseRecordWithErrorEvent(new DiffProcessorTask(null, ex.RecordObject, ReconcileResult.OnlyInSecondary));
 				}
-			} while (rec != null);
+			} while (true);
 		}
 
 		private void InSecondary(RecordObject secondaryRecord)
