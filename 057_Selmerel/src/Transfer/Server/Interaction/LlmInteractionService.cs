@@ -241,8 +241,8 @@ public class LlmInteractionService
             var allMessages = new List<LlmInteraction>(updatedToolMessages);
             allMessages.AddRange(nonToolMessages);
 
-            // Sort by timestamp and return totalMessages count
-            var result = allMessages.OrderBy(i => i.Timestamp).Take(totalMessages).ToList();
+            // Keep the newest totalMessages and return them oldest first
+            var result = allMessages.OrderByDescending(i => i.Timestamp).Take(totalMessages).OrderBy(i => i.Timestamp).ToList();
 
             return new Response<IEnumerable<LlmInteraction>>
             {
