@@ -302,9 +302,8 @@ public class JobInfoPurge
         int totalDeleted = 0;
         int deletedItems;
     
-        // Each pass clears one chunk from each dependent table and then from JobInfo. The loop
-        // stops only when a JobInfo delete affects no rows, so dependent rows left over after that
-        // pass stay in place.
+        // Each pass clears all dependent rows of the matching jobs, chunk by chunk, and then one
+        // chunk from JobInfo. The loop stops only when a JobInfo delete affects no rows.
         do
         {
             // Delete from dependent tables first
@@ -330,7 +329,7 @@ public class JobInfoPurge
             SqlBinaryOperatorType.In);
         
         var deleteSql = BuildDeleteWithSubquery("JobTrace", "JobId", sqlQuery);
-        ExecuteDeleteChunk(deleteSql);
+        while (ExecuteDeleteChunk(deleteSql) > 0) { }
     }
 
     private void DeleteJobData(SqlQuery jobInfoSubquery)
@@ -349,7 +348,7 @@ public class JobInfoPurge
         sqlQuery.Where.AddBinaryExpression("JobSubmissionId", new SqlSubquery { SubQuery = jobTableSubquery }, SqlBinaryOperatorType.In);
         
         var deleteSql = BuildDeleteWithSubquery("JobData", "JobSubmissionId", sqlQuery);
-        ExecuteDeleteChunk(deleteSql);
+        while (ExecuteDeleteChunk(deleteSql) > 0) { }
     }
 
     private void DeleteJobQueue(SqlQuery jobInfoSubquery)
@@ -360,7 +359,7 @@ public class JobInfoPurge
         sqlQuery.Where.AddBinaryExpression("Id", new SqlSubquery { SubQuery = jobInfoSubquery }, SqlBinaryOperatorType.In);
 
         var deleteSql = BuildDeleteWithSubquery("JobQueue", "Id", sqlQuery);
-        ExecuteDeleteChunk(deleteSql);
+        while (ExecuteDeleteChunk(deleteSql) > 0) { }
     }
 
     private int DeleteJobInfo(SqlQuery jobInfoSubquery)
