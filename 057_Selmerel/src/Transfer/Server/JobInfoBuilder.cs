@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Server
 				ParentId = process.ParentId,
 				SessionId = process.SessionId,
 				Name = monitoringInfo.Name,
-				JobGroup = monitoringInfo.JobGroup ?? process.Job.JobGroup,
+				JobGroup = monitoringInfo.JobGroup ?? process.Job?.JobGroup,
 				ServerName = process.ServerName,
 				ErrorInfo = monitoringInfo.ErrorInfo,
 				NotificationStatus = monitoringInfo.NotificationStatus,
