@@ -385,7 +385,7 @@ namespace Selmerel.Transfer.Server
 		{
 			var query = new SqlQuery("JobInfo");
 
-			query.Select.AddColumns("Id", "Name", "Status", "StartTime", "EndTime", "ErrorMessage");
+			query.Select.AddColumns("Id", "Name", "Status", "StartTime", "EndTime", "ErrorMessage", "ErrorDetail");
 			query.From.AddHints(MssqlTableHint.NoLock);
 			query.OrderBy.AddColumn("Id");
 			return query;
@@ -410,9 +410,9 @@ namespace Selmerel.Transfer.Server
 				item.EndTime = Convert.ToDateTime(reader["EndTime"]);
 			}
 
-			if (reader["ErrorMessage"] is not DBNull)
+			if (reader["ErrorDetail"] is not DBNull)
 			{
-				item.ErrorInfo = (ErrorInfo)XmlConverter.GetObjectFromXml(Convert.ToString(reader["ErrorMessage"]), typeof(ErrorInfo));
+				item.ErrorInfo = (ErrorInfo)XmlConverter.GetObjectFromXml(Convert.ToString(reader["ErrorDetail"]), typeof(ErrorInfo));
 			}
 
 			return item;
