@@ -119,7 +119,7 @@ namespace Selmerel.Transfer.Server
 
 					if (MonitoringInfo == null)
 						return;
-					if (MonitoringInfo.ErrorInfo != null)
+					if (MonitoringInfo.ErrorInfo == null)
 						MonitoringInfo.ErrorInfo = ErrorInfo;
 					OnStatusChanged(before, value);
 				}
