@@ -89,7 +89,7 @@ internal class LLMManager : ILLMComponent
             // entries after the last seen epoch.
             Global_Epoch_For_Current_Training = null;
 
-            llmProperties.ID = _lastProcessId + 1;
+            llmProperties.ID = ++_lastProcessId;
 
             // Only Datasets[0] is uploaded, and only the reply to the last chunk counts. An empty
             // or null reply stops before anything is posted to /train.
@@ -142,7 +142,7 @@ internal class LLMManager : ILLMComponent
                 {
                     trainingStatus = TrainingStatus.ResultedInError;
                     ErrorMessage = result;
-                    properties.ID = _lastProcessId - 1;
+                    properties.ID = --_lastProcessId;
 
                     return new Response<long>
                     {
@@ -246,13 +246,13 @@ internal class LLMManager : ILLMComponent
 
             _timer?.Stop();
 
-            // ErrorMessage must be JSON with an Error field here, for example a /monitor error
-            // reply. Plain text makes this Deserialize throw out of Monitor.
+            // ErrorMessage may be JSON with an Error field here, for example a /monitor error
+            // reply. Plain text is reported as it is.
             return new Response<MonitoringInfoLLM>
             {
                 Result = result,
                 ResponseType = CommandResponseType.Error,
-                ErrorInfo = new ErrorInfo(new Exception( $"{Localization.Localizable.Messages.FinetuningError.Text} : {JsonSerializer.Deserialize<ErrorMessage>(ErrorMessage).Error}"))
+                ErrorInfo = new ErrorInfo(new Exception( $"{Localization.Localizable.Messages.FinetuningError.Text} : {ReadErrorText(ErrorMessage)}"))
             };
         }
 
@@ -544,6 +544,18 @@ internal class LLMManager : ILLMComponent
 
         response.EnsureSuccessStatusCode();
         return response;
+    }
+
+    private static string ReadErrorText(string message)
+    {
+        try
+        {
+            return JsonSerializer.Deserialize<ErrorMessage>(message)?.Error ?? message;
+        }
+        catch (System.Text.Json.JsonException)
+        {
+            return message;
+        }
     }
 
     private void VerifyClientAndInstanceAvailability()
