@@ -49,9 +49,9 @@ namespace Selmerel.Transfer.Server
         {
             get
             {
-                // Lists the items of whichever project is current, or nothing when none is.
-                if (Project.Current != null)
-                    return Project.Current.GetFileItems(Project.Current.TopFolder, recursive: true).Select(item => SharedItemInfo.Create(item, this)).OfType<SharedItemInfo>();
+                // Lists the items of this archive's project, or nothing when none is loaded.
+                if (ArchiveProject != null)
+                    return ArchiveProject.GetFileItems(ArchiveProject.TopFolder, recursive: true).Select(item => SharedItemInfo.Create(item, this)).OfType<SharedItemInfo>();
                 return Array.Empty<SharedItemInfo>();
             }
         }
