@@ -8,18 +8,20 @@ namespace Selmerel.Transfer.Server;
 
 /// <summary>
 /// Archive stored as a single database file. Cloud files are handled through a local copy that is
-/// uploaded on close.
+/// uploaded on close unless the archive is read-only.
 /// </summary>
 public class LorlaviaArchiveSqlite : LorlaviaArchive
 {
     private readonly ArchiveDict Archive;
     private string CarFileName { get; }
     private ConfigFile _configFile;
+    private readonly bool _isReadonly;
 
     public LorlaviaArchiveSqlite(string filePath, string configFilePath, bool isReadonly = true, bool isRunTime = false, IFileContext fileContext = null)
         : base(filePath, configFilePath, isReadonly, isRunTime)
     {
         CarFileName = FilePath.GetFileName(filePath);
+        _isReadonly = isReadonly;
         var carFilePath = filePath;
         if (filePath.IsCloudPath())
         {
@@ -100,7 +102,7 @@ public class LorlaviaArchiveSqlite : LorlaviaArchive
         // name.
         Archive?.Close();
        ((DisposableBase)Archive)?.Dispose();
-        if(Path.IsCloudPath())
+        if(!_isReadonly && Path.IsCloudPath())
             CloudPath.Upload(Archive.FilePath, FilePath.GetDirectoryName(Path, true), CarFileName);
 
         base.OnClose();
