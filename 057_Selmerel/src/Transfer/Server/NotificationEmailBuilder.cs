@@ -326,10 +326,13 @@ namespace Selmerel.Transfer.Server
             summaryBuilder.Append(string.Format(Strings.BatchSummaryn));
             summaryBuilder.Append(string.Format(Strings.TotalTransferstP0n, settings.Length));
             summaryBuilder.Append(string.Format(Strings.CompletedSuccessfullytP0n, successfulCount));
-            // Failed and did-not-run show the same number, settings minus successful; for 5
-            // settings with 3 successful both read 2.
-            summaryBuilder.Append(string.Format(Strings.FailedtP0n, settings.Length - successfulCount));
-            summaryBuilder.Append(string.Format(Strings.DidNotRuntP0n, settings.Length - successfulCount));
+            // Did-not-run counts settings with no monitoring entry; failed counts the remaining
+            // settings that ran without a completed run.
+            var notRunCount = 0;
+            foreach (var setting in settings)
+                if (GetMonitoringInfosForSetting(infos, setting).Length == 0) notRunCount++;
+            summaryBuilder.Append(string.Format(Strings.FailedtP0n, settings.Length - successfulCount - notRunCount));
+            summaryBuilder.Append(string.Format(Strings.DidNotRuntP0n, notRunCount));
             summaryBuilder.Append("\n");
             return summaryBuilder.ToString();
         }
