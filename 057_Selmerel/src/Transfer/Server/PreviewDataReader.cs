@@ -41,6 +41,7 @@ public class PreviewDataReader
 
         var hasMore = false;
         var converted = true;
+        var count = 0;
 
         foreach (var record in _reader.Read(requestInfo.StartIndex, requestInfo.MaxCount))
         {
@@ -56,10 +57,13 @@ public class PreviewDataReader
             record.Data.HasErrors = record.HasError;
 
             target.rows.Add(record.Data);
+            count++;
         }
 
-        // hasMore is never set, so the preview data is always disposed after one page has been
-        // read.
+        hasMore = requestInfo.MaxCount > 0 && count >= requestInfo.MaxCount;
+
+        // The preview data is disposed once a page comes back with fewer records than requested,
+        // or after a request for all records (MaxCount 0).
         if (!hasMore)
         {
             DisposePreviewData();
