@@ -27,7 +27,8 @@ internal class PyProcess : IPyProcess
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
                 CreateNoWindow = true
-            }
+            },
+            EnableRaisingEvents = true
         };
         AddEventHandlers();
 
@@ -53,7 +54,10 @@ internal class PyProcess : IPyProcess
     public bool Start()
     {
         CreateScript();
-        return Process.Start();
+        var started = Process.Start();
+        if (started)
+            Process.BeginOutputReadLine();
+        return started;
     }
 
     public void WaitForExit()
@@ -92,13 +96,14 @@ internal class PyProcess : IPyProcess
     }
 
     /// <summary>
-    /// With CleanInstantly set, the script is deleted before Exited listeners run.
+    /// With CleanInstantly set, the script is deleted before Exited listeners run. Listeners get
+    /// this PyProcess as sender.
     /// </summary>
     private void PyProcess_Exited(object sender, EventArgs e)
     {
         if(CleanInstantly)
             DeleteScript();
-        Exited?.Invoke(sender, e);
+        Exited?.Invoke(this, e);
     }
 
     private void Process_ErrorDataReceived(object sender, DataReceivedEventArgs e)
