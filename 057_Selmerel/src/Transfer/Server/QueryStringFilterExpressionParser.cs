@@ -94,9 +94,10 @@ public class QueryStringFilterExpressionParser : QueryStringExpressionParserBase
             }
         }
 
-        // The closing bracket is appended even if every entry was blank, while the opening one is
-        // not, so an all-blank group leaves an unmatched ")".
-        ExpressionText.Append(EndExpresison);
+        // The closing bracket is appended only when an opening one was; an all-blank group adds
+        // nothing and drops the joining " & " appended for it.
+        if (!isFirstFieldEntry) ExpressionText.Append(EndExpresison);
+        else if (ExpressionText.ToString().EndsWith(And)) ExpressionText.Length -= And.Length;
     }
 
     private void AddLogicalOperator(string previousOperator, FilterParsedParameterInfo expressionInfo)
