@@ -64,7 +64,7 @@ public class RCARequestsMainResponse
         {
             ContentType = "application/json",
             Content = _CustomizedMessage,
-            StatusCode = (int)_errorStatusCode
+            StatusCode = StatusCodes.Status400BadRequest
         };
     }
 
