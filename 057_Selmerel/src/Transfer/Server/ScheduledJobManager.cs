@@ -28,7 +28,8 @@ namespace Selmerel.Transfer.Server
 
             try
             {
-                CheckAndGetScheduleSecurityUserInfo(userInfo);
+                var user = CheckAndGetScheduleSecurityUserInfo(userInfo);
+                CheckJobVisibleToUser(jobId, user);
 
                 response.Result = _scheduledJobPersister.LoadJob(jobId);
                 response.ResponseType = CommandResponseType.Success;
@@ -133,7 +134,8 @@ namespace Selmerel.Transfer.Server
             try
             {
                 //1. Check Authorization
-                CheckAndGetScheduleSecurityUserInfo(userInfo);
+                var user = CheckAndGetScheduleSecurityUserInfo(userInfo);
+                CheckJobVisibleToUser(id, user);
 
                 using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.HostManagement))
                 {
@@ -178,6 +180,15 @@ namespace Selmerel.Transfer.Server
 
             var scheduleUser = perm.ViewJobAuthorization == AuthorizationType.AllJobs ? null : userInfo;
             return scheduleUser;
+        }
+
+        private void CheckJobVisibleToUser(long jobId, UserInfo scheduleUser)
+        {
+            if (scheduleUser != null && !_scheduledJobPersister.GetItems(scheduleUser).Any(x => x.Id == jobId))
+            {
+                throw new TransferException(
+                    string.Format(Localizable.Messages.YouAreNotAuthorizedToPerformThisOperation.Text));
+            }
         }
         /// <summary>
         /// Inactive jobs never count against the licence. The job being saved is taken out of the
