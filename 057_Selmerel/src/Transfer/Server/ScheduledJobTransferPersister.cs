@@ -39,7 +39,7 @@ public class ScheduledJobTransferPersister : ScheduledJobPersister<ScheduledJobT
     )
     {
         base.PerformPreSave(cpo, obj, connection, transaction);
-        if (obj.Schedule is RealTimeJobScheduleRest)
+        if (obj.Schedule is RealTimeJobScheduleRest or RealTimeJobScheduleEvent)
             ValidateRealTime(obj);
     }
 
