@@ -131,7 +131,8 @@ namespace Selmerel.Transfer.Server
             {
                 // Keeps an error already recorded on the proxy; only fills one in when none
                 // exists.
-                old.ServerInfo.ErrorInfo ??= new ErrorInfo(ex);
+                if (old != null)
+                    old.ServerInfo.ErrorInfo ??= new ErrorInfo(ex);
 
                 // A failed check always raises the event, even if the status is unchanged.
                 ServerConnectivityStateChanged?.Invoke(this, new ServerConnectivityEventArgs
