@@ -57,13 +57,13 @@ internal class ServerComponentAgent : ServerComponentApiEndpointManager
 
     void Start(string requestXml)
     {
-        var request = (XmlConverter.XmlToClassObject(requestXml, typeof(EndpointRequest))) as EndpointRequest;
+        EndpointRequest request = null;
 
         var epResonse = new EndpointResponse();
 
         try
         {
-            request.BuildQueryParameters();
+            request = (XmlConverter.XmlToClassObject(requestXml, typeof(EndpointRequest))) as EndpointRequest;
 
             // The pending count is decremented inside the handler, so a request that never
             // completes keeps its slot.
@@ -81,12 +81,20 @@ internal class ServerComponentAgent : ServerComponentApiEndpointManager
                 DecrementPendingCount();
             };
 
+            request.BuildQueryParameters();
+
             ProcessRequest(request);
         }
         catch (Exception ex)
         {
             // Raising Completed with an error response still sends a reply and frees the pending
-            // slot.
+            // slot. A request that could not be read gets no reply; only its slot is freed.
+            if (request == null)
+            {
+                DecrementPendingCount();
+                return;
+            }
+
             request.RaiseCompleted(ex.BuildEndpointResponse());
         }
     }
