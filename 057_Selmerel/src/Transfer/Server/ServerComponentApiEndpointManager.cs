@@ -38,8 +38,19 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
         var serverComponentHost = (TransferServer)host;
         serverComponentHost.OnPersistableItemChanged += ItemsChanged;
 
-        // The startup load runs in the background so start-up does not wait on the database.
-        Task.Run(LoadArtifactsOnStartup);
+        // The startup load runs in the background so start-up does not wait on the database; a
+        // failure is reported as an error event.
+        Task.Run(() =>
+        {
+            try
+            {
+                LoadArtifactsOnStartup();
+            }
+            catch (Exception ex)
+            {
+                Host.RaiseErrorEvent(new ErrorInfo(ex), Name);
+            }
+        });
 
         var components = serverComponentHost.ServerComponentDbItemCache;
         components.OnItemsReloaded += ItemsReloaded;
@@ -232,7 +243,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
 
     /// <summary>
     /// Marks the job Initialized, resolves its endpoint, marks it Processing, then runs it; any
-    /// failure marks it Error and frees the pending slot.
+    /// failure marks it Error, frees the pending slot and writes the error as the job's response.
     /// </summary>
     protected override void StartQueuedProcess(JobQueueItem info)
     {
@@ -282,6 +293,8 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
             JobInfoPersister.UpdateStatus(info.Id, JobStatus.TerminatedDueToError);
 
             response.SetException(e);
+
+            JobQueue.WriteAsyncProcessingResponse(info.Id, response);
         }
     }
 
