@@ -214,8 +214,9 @@ namespace Selmerel.Transfer.Server
         private void UpdateAPIProductOnUser(User user, Role oldApiProduct, Role role)
         {
             var apiProducts = user.GetAPIProducts()?.ToList();
-            // If GetAPIProducts returns null, apiProducts is null here. Unlike
-            // DeleteAPIProductOnUser, nothing guards against that case.
+            // A user with no product list is skipped and not saved, as in
+            // DeleteAPIProductOnUser.
+            if (apiProducts == null) return;
             var index = apiProducts.FindIndex(uProd => uProd.Rolename == oldApiProduct.Name);
 
             // Users without the old product are skipped and not saved.
