@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.Server
 			var artifact = LoadArtifactByName(name);
 			// The single artifact is wrapped in an array so the same extractor used for the whole
 			// catalog can be reused.
-			var cloudConnInfo = ExtractFtpConnectInfo(new[] { artifact });
+			var cloudConnInfo = ExtractFtpConnectInfo(username, new[] { artifact });
 
 			var ret = cloudConnInfo.FirstOrDefault();
 			return ret;
@@ -138,13 +138,15 @@ namespace Selmerel.Transfer.Server
 		/// Lazily evaluated: the extraction runs here, but the filter and projection run only when
 		/// the caller enumerates.
 		/// </summary>
-		private IEnumerable<FtpConnectInfo> ExtractFtpConnectInfo(ResourceCatalogArtifact[] artifacts)
+		private IEnumerable<FtpConnectInfo> ExtractFtpConnectInfo(string username, ResourceCatalogArtifact[] artifacts)
 		{
 			var newConnections = NewConnectionsExtactor.ExtractConnectionArtifacts(artifacts);
 
 			var cloudConnections = newConnections
 				.Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.CloudFile)
-				.Select(kv => ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName);
+				.Select(kv => kv.Value.IsAuthorizationApplied
+					? ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName.ApplyUserAccessControl(username)
+					: ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName);
 
 			return cloudConnections;
 		}
