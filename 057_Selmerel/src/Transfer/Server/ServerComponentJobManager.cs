@@ -352,6 +352,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 var process = GetRunningProcess(processId);
                 if (process == null)
                     throw new ProcessNotFoundException(string.Format(Localizable.Messages.JobP0IsNotCurrentlyRunningOrQueued.Text, processId));
+                TerminateProcess(process);
             }
             response.ResponseType = CommandResponseType.Success;
         }
