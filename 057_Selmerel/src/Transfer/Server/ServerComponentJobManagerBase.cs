@@ -545,9 +545,12 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
         }
         catch (Exception ex)
         {
-            // A failure while recording the error is routed back through HandleProcessError, which
-            // calls this method again.
-            HandleProcessError(process, new UnhandledErrorEventArgs(ex));
+            // A failure while recording the error terminates the process without recording the
+            // error again. Endpoint processes are left running.
+            if (process is not EndpointServerProcess)
+            {
+                TerminateProcess(process);
+            }
         }
     }
 
