@@ -77,6 +77,12 @@ namespace Selmerel.Transfer.Server
 				{
 					TerminatedDueToError(process, e);
 				}
+
+				return new Response<long>
+				{
+					Result = job.Id,
+					ErrorInfo = new ErrorInfo(e) { IsUnhandledException = true }
+				};
 			}
 			
 			return new Response<long>
