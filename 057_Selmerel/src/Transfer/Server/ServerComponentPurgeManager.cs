@@ -48,6 +48,8 @@ public class ServerComponentPurgeManager : ServerComponentBase
 		ManageLogPurge();
 
 		ManageFileUploadDownloadDirectoryPurge();
+
+		ManageAsyncJobsPurge();
 	}
 
 	private void PurgeFileUploadDownloadDirectory()
@@ -282,7 +284,9 @@ public class ServerComponentPurgeManager : ServerComponentBase
 
 		var now = DateTime.Now;
 		var currentHour = now.Hour;
-		return currentHour >= purgeWindowStartHour && currentHour < purgeWindowEndHour;
+		return purgeWindowStartHour <= purgeWindowEndHour
+			? currentHour >= purgeWindowStartHour && currentHour < purgeWindowEndHour
+			: currentHour >= purgeWindowStartHour || currentHour < purgeWindowEndHour;
 	}
 
 	private bool RetryLastUnsuccessfulPurge(DateTime lastUnsuccessfulPurgeTime)
