@@ -1513,6 +1513,11 @@ namespace Selmerel.Transfer.Server
                         throw new ProcessNotFoundException(
                             string.Format(Messages.JobP0IsNotCurrentlyRunningOrQueued.Text, processId));
                     }
+                    TerminateProcess(runningProcess);
+                }
+                else
+                {
+                    TerminateQueuedProcess(queuedItem);
                 }
                 
                 response.ResponseType = CommandResponseType.Success;
