@@ -297,6 +297,8 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
             }
             catch (Exception)
             {
+                // A failed check is timed too, so the next try waits for the cache period.
+                _lastVersionCheck = DateTime.Now;
                 // If version check fails, use cached values if available, otherwise return empty strings
                 if (!string.IsNullOrEmpty(_cachedLatestVersion) || !string.IsNullOrEmpty(_cachedRequiredVersion))
                 {
