@@ -155,9 +155,9 @@ namespace Selmerel.Transfer.Server
 
             var result = Execute(request);
 
-            // Execute returns null after an exception, so this line then throws a
-            // NullReferenceException.
-            return result.StatusCode;
+            // Execute returns null after an exception, which is then reported as status code 0,
+            // as for a response that never arrived.
+            return result?.StatusCode ?? default(HttpStatusCode);
         }
 
         /// <summary>
