@@ -27,10 +27,10 @@ namespace Selmerel.Transfer.Server
 		public string TransferObjectXml { get; }
 		public DateTime StartedObserving { get; }
 		/// <summary>
-		/// Compares elapsed milliseconds against SecondsToWaitForResponse, so a setting of 30
-		/// expires after 30 ms.
+		/// Compares elapsed seconds against SecondsToWaitForResponse, so a setting of 30
+		/// expires after 30 s.
 		/// </summary>
-		public bool IsExpired => (DateTime.Now - StartedObserving).TotalMilliseconds >= Properties.SecondsToWaitForResponse;
+		public bool IsExpired => (DateTime.Now - StartedObserving).TotalSeconds >= Properties.SecondsToWaitForResponse;
 	}
 
 	internal static class AgentItemExtensions
@@ -88,7 +88,11 @@ namespace Selmerel.Transfer.Server
 
 			// Removes the whole bucket, so each queued request is handed out once; the items stay
 			// in the list and lookup until a response or timeout.
-			Bucket.TryRemove(serviceName, out var items);
+			List<LinkedListNode<AgentItem>> items;
+			lock (_Locker)
+			{
+				Bucket.TryRemove(serviceName, out items);
+			}
 			if (items == null)
 			{
 				return null;
@@ -121,15 +125,17 @@ namespace Selmerel.Transfer.Server
 
 		private void AddToLookup(string serviceName, LinkedListNode<AgentItem> node)
 		{
-			// Check-then-add can race between threads; reading back via the indexer makes both use
-			// whichever list won.
-			if (!Bucket.TryGetValue(serviceName, out var nodeBucket))
+			// Runs under the lock so the bucket cannot be taken or deleted between lookup and add.
+			lock (_Locker)
 			{
-				nodeBucket = new List<LinkedListNode<AgentItem>>();
-				Bucket.TryAdd(serviceName, nodeBucket);
+				if (!Bucket.TryGetValue(serviceName, out var nodeBucket))
+				{
+					nodeBucket = new List<LinkedListNode<AgentItem>>();
+					Bucket.TryAdd(serviceName, nodeBucket);
+				}
+				var itms = Bucket[serviceName];
+				itms.Add(node);
 			}
-			var itms = Bucket[serviceName];
-			itms.Add(node);
 		}
 
 		private LinkedListNode<AgentItem> AddToList(AgentItem item)
