@@ -2267,9 +2267,12 @@ namespace Selmerel.Transfer.Server
             if (!ClusterSettings.PauseServersFrom.HasValue || !ClusterSettings.PauseServersTo.HasValue)
                 return false;
 
+            var pauseFrom = ClusterSettings.PauseServersFrom.Value.TimeOfDay;
+            var pauseTo = ClusterSettings.PauseServersTo.Value.TimeOfDay;
             var result = ClusterSettings.PauseAllServers &&
-                         timespan > ClusterSettings.PauseServersFrom.Value.TimeOfDay &&
-                         timespan < ClusterSettings.PauseServersTo.Value.TimeOfDay;
+                         (pauseFrom <= pauseTo
+                             ? timespan > pauseFrom && timespan < pauseTo
+                             : timespan > pauseFrom || timespan < pauseTo);
             if (result && !_IsScheduledPaused)
             {
                 RaiseEvent(
