@@ -59,7 +59,16 @@ namespace Selmerel.Transfer.Server
                 return entry;
             }, LazyThreadSafetyMode.ExecutionAndPublication));
 
-            var cached = lazy.Value; 
+            CacheInfo<User> cached;
+            try
+            {
+                cached = lazy.Value;
+            }
+            catch
+            {
+                _byId.TryRemove(id, out _);
+                throw;
+            }
 
             // Removing the empty entry means the next call for this id asks the persister again
             // instead of caching the miss.
