@@ -134,11 +134,9 @@ namespace Selmerel.Transfer
 
                     try
                     {
-                        // TimeSpan.Hours is only the hours component, so a wait of one day and
-                        // thirty minutes reads as zero and is not handed back to the database;
-                        // only waits whose hours component is at least one are checked against the
-                        // next poll.
-                        if (msUntilTrigger.Hours > 0)
+                        // Only waits of at least one hour in total are checked against the next
+                        // poll; shorter waits are awaited here.
+                        if (msUntilTrigger.TotalHours >= 1)
                         {
                             // If the item is deferred to the next poll its claim has been cleared
                             // in the database, so it is dropped from the local queue and the poll
