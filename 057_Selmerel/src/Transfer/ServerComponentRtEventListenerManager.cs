@@ -211,10 +211,18 @@ namespace Selmerel.Transfer
 				// carries the key used to find this context again.
 				context.RequestId = GetNextEventId();
 
-				Persister.SaveEvent(listenerInfo, XmlConverter.GetXml( context ).ToByteArray(), context.Url);
 				// The context is kept until the flow job takes it through
 				// TryRetrieveHttpServiceContext, which also removes it.
 				AddHttpContext( context );
+				try
+				{
+					Persister.SaveEvent(listenerInfo, XmlConverter.GetXml( context ).ToByteArray(), context.Url);
+				}
+				catch
+				{
+					CurrentContexts.TryRemove( context.RequestId, out _ );
+					throw;
+				}
 				
 				return true;
 			}
