@@ -96,6 +96,7 @@ namespace Selmerel.Transfer
         protected long StartJob(ScheduledJobTransfer scheduledItem)
         {
             var server = (TransferServer)_tenantServerManager.GetServer(scheduledItem.TenantSubdomain);
+            if (server == null) return 0;
             TenantContext.TenantName = scheduledItem.TenantSubdomain;
             TenantContext.User =
                 ((IAuthPersister?)server?.Auth)?.LoadUsers(new UserQueryFilter
