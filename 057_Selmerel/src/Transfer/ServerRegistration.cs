@@ -181,21 +181,20 @@ namespace Selmerel.Transfer
 
 		private void RemoveConnection(ServerConnection serverConnection)
 		{
-			var connections = GetConnections();
-			// Contains matches by URI, here given the server name.
-			if (!connections.Contains(serverConnection.ServerName))
+			var connection = this[serverConnection.ServerName];
+			if (connection == null)
 				return;
 
-			Connections.Remove(this[serverConnection.ServerName]);
+			Connections.Remove(connection);
 		}
 
 		public void RemoveConnection(string serverConnectionName)
 		{
-			var connections = GetConnections();
-			if (!connections.Contains(serverConnectionName))
+			var connection = this[serverConnectionName];
+			if (connection == null)
 				return;
 
-			RemoveConnection(this[serverConnectionName]);
+			RemoveConnection(connection);
 		}
 
 		public void AddConnection(ServerConnection serverConnection)
