@@ -110,9 +110,8 @@ namespace Selmerel.Transfer
                 {
                     if (Provider.SupportsTransactions)
                     {
-                        // The transaction is begun with Unspecified rather than the configured
-                        // IsolationLevel property.
-                        Transaction = Provider.BeginTransaction(Connection, Name, IsolationLevel.Unspecified);
+                        // The transaction is begun with the configured IsolationLevel property.
+                        Transaction = Provider.BeginTransaction(Connection, Name, IsolationLevel);
                     }
 
                     // The begin SQL is traced even when the provider does not support transactions
