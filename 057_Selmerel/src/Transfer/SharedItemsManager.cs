@@ -131,9 +131,11 @@ namespace Selmerel.Transfer
         
 		public IEnumerable<string> GetParametersByFormattedRelativePath(string fullName, DependencyTracker tracker = null)
 		{
-			// GetAtlInfo returns null for an unknown path, so info is dereferenced without a guard
-			// here. It also throws ArgumentNullException on a null or empty name.
+			// GetAtlInfo returns null for an unknown path, which is reported as not found here.
+			// It also throws ArgumentNullException on a null or empty name.
 			var info = GetAtlInfo(fullName);
+			if (info is null)
+				throw new TransferException(string.Format(Messages.SharedItmeP0DoesNotExist.Text, fullName));
 
 			// The action is fetched before the ErrorInfo check, so an item with errors still has
 			// GetDocumentAction called before the exception is thrown.
@@ -616,9 +618,9 @@ namespace Selmerel.Transfer
 			
 			var sharedConnections = GetSharedConnections<DataflowItemDataSharedWebConnection>(userInfo);
 
-			// Server is dereferenced without a null check, unlike the deployed-connection methods.
-			var cloudStorageConnection = Server.GetCloudStorageConnection();
-			if (cloudStorageConnection is not NullFtpConnectInfo)
+			// Without a server no cloud storage connection is added.
+			var cloudStorageConnection = Server?.GetCloudStorageConnection();
+			if (cloudStorageConnection is not null and not NullFtpConnectInfo)
 				fileConnections.Add("CloudStorage", cloudStorageConnection);
 			
 			// Fixed entries added above ("Local", "ResourceCatalog", "CloudStorage") win over
