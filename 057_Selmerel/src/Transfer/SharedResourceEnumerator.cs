@@ -142,10 +142,9 @@ internal class SharedResourceEnumerator
 
         foreach (string path in document.SharedResourcePaths.Select(item => item.UncPath))
         {
-            // Only paths seen for the first time are recursed into, so a path repeated in one
-            // document is processed once.
-            if (dictionary.TryAdd(path, path))
-                ProcessItem(new ResourceUsage(){Resource = path, Container = document.Name}, dictionary, context);
+            // Each path is recorded once, with this document as its container. The caller's
+            // ProcessItem recurses into it with its own visited set, which stops cycles.
+            dictionary.TryAdd(path, document.Name);
         }
 
         GetSharedConnectionPaths(document, dictionary);
