@@ -40,8 +40,8 @@ namespace Selmerel.Transfer
 
             // Keys compare case-insensitively, so "Order.Id" and "order.id" collapse to one entry;
             // only the first spelling is kept as the value reported back.
-            var leftDictionary = leftPaths.DistinctBy(item => item).ToDictionary(item => item, item => item, GetComparer());
-            var rightDictionary = rightPaths.DistinctBy(item => item).ToDictionary(item => item, item => item, GetComparer());
+            var leftDictionary = leftPaths.DistinctBy(item => item, GetComparer()).ToDictionary(item => item, item => item, GetComparer());
+            var rightDictionary = rightPaths.DistinctBy(item => item, GetComparer()).ToDictionary(item => item, item => item, GetComparer());
 
             var result = new List<Mapper>();
 
@@ -156,14 +156,8 @@ namespace Selmerel.Transfer
                             var results = new AiSemanticMatchProcessor(template, FlowContext).GetAiSemanticMatches(left, right)
                                 .Where(item => item.Target != "(no match)").ToList();
 
-                            var sourcesToBeRemoved = results.Select(item => item.Source).ToList();
-                            var targetsToBeRemoved = results.Select(item => item.Target).ToList();
-
-                            // Sources and targets are removed even when the pair is later skipped
-                            // as a duplicate below, so such fields appear neither in Mappers nor
-                            // in the remaining lists.
-                            sourcesToBeRemoved.ForEach(item => leftDictionary.Remove(item));
-                            targetsToBeRemoved.ForEach(item => rightDictionary.Remove(item));
+                            var sourcesToBeRemoved = new List<string>();
+                            var targetsToBeRemoved = new List<string>();
 
                             results.ForEach(item =>
                             {
@@ -173,8 +167,15 @@ namespace Selmerel.Transfer
                                 if (!result.Any(r => r.Source == item.Source || r.Target == item.Target))
                                 {
                                     result.Add(new Mapper(item.Source, item.Target, SmartMatchType.AiSemanticMatch.ToString()));
+                                    sourcesToBeRemoved.Add(item.Source);
+                                    targetsToBeRemoved.Add(item.Target);
                                 }
                             });
+
+                            // Only sources and targets of added pairs are removed, so fields of a
+                            // skipped suggestion stay in the remaining lists.
+                            sourcesToBeRemoved.ForEach(item => leftDictionary.Remove(item));
+                            targetsToBeRemoved.ForEach(item => rightDictionary.Remove(item));
 
                             break;
                         }
