@@ -21,6 +21,8 @@ namespace Selmerel.Transfer
 
 			public RecordObject Record;
 
+			public volatile bool Done;
+
             public readonly CancellationToken Token;
 
             public ReleasedRecord(ObjectKey key, CancellationToken token)
@@ -159,6 +161,10 @@ namespace Selmerel.Transfer
 			{
                 RaiseUnhandledException(e);
             }
+			finally
+			{
+				((ReleasedRecord)state).Done = true;
+			}
         }
 
 		protected override void OnTerminate()
@@ -198,9 +204,9 @@ namespace Selmerel.Transfer
 				if (released.Record != null) return released.Record;
 
 				// Waits for the background load of this slot to complete.
-				SpinWait.SpinUntil(released.IsLoaded);
+				SpinWait.SpinUntil(() => released.IsLoaded() || released.Done || released.Token.IsCancellationRequested);
 
-				return released.Record;
+				return released.IsLoaded() ? released.Record : null;
             }
 			catch (OperationCanceledException)
 			{
