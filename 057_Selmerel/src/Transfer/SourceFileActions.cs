@@ -19,9 +19,9 @@ namespace Selmerel.Transfer
 						RenameAppend(filePath, jobId.ToString());
 						break;
 					case SourceFileAction.RenameFileAppendDateTime:
-						// The hh pattern is a 12-hour clock, so morning and afternoon runs at the
-						// same clock time give the same suffix.
-						RenameAppend(filePath, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
+						// The HH pattern is a 24-hour clock, so morning and afternoon runs at the
+						// same clock time give different suffixes.
+						RenameAppend(filePath, System.DateTime.Now.ToString(@"yyyyMMddHHmmss"));
 						break;
 					case SourceFileAction.DeleteFile:
 						DeleteFile(filePath);
@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
 						MoveFile(filePath, targetDirectory, jobId.ToString());
 						break;
 					case SourceFileAction.MoveAndRenameFileAppendDateTime:
-						MoveFile(filePath, targetDirectory, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
+						MoveFile(filePath, targetDirectory, System.DateTime.Now.ToString(@"yyyyMMddHHmmss"));
 						break;
 					default:
 						break;
