@@ -99,7 +99,7 @@ internal class SqlExpressionWriter : AeRewriterBase
 			AeBinaryOpType.LessThan => SqlBinaryOperatorType.LessThan,
 			AeBinaryOpType.GreaterThan => SqlBinaryOperatorType.GreaterThan,
 			AeBinaryOpType.NotLessThanEqual => SqlBinaryOperatorType.NotLessThanEqual,
-			AeBinaryOpType.NotGreaterThan => SqlBinaryOperatorType.NotGreaterThanEqual,
+			AeBinaryOpType.NotGreaterThan => SqlBinaryOperatorType.LessThanOrEqual,
 			AeBinaryOpType.And => SqlBinaryOperatorType.And,
 			AeBinaryOpType.Or => SqlBinaryOperatorType.Or,
 			AeBinaryOpType.Is => SqlBinaryOperatorType.Is,
