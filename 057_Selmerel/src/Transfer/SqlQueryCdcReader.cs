@@ -95,8 +95,14 @@ namespace Selmerel.Transfer
 				base.OnClose();
 				// The time window is recorded before the lock is released, so the next run sees
 				// the updated window.
-				UpdateLastRunTime();
-				SetTableLockStatus(false);
+				try
+				{
+					UpdateLastRunTime();
+				}
+				finally
+				{
+					SetTableLockStatus(false);
+				}
 			}
 			catch (Exception ex)
 			{
