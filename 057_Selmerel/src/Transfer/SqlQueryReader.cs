@@ -66,7 +66,7 @@ internal class SqlQueryReader : DbReaderBase
     protected override void RunBeforeCommands(IDbConnection connection)
     {
         base.RunBeforeCommands(connection);
-        if (Query.PdActionInfo != null)
+        if (Query?.PdActionInfo != null)
         {
             PushdownExecution = new PushdownSqlExecution(new PushdownExecutionInfo(Query.PdActionInfo), connection, null, Context);
             PushdownExecution.RunBefore();
