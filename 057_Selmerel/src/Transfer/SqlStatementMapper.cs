@@ -128,10 +128,9 @@ namespace Selmerel.Transfer
                     if (value == null)
                     {
                         // When no row comes back, the unmapped-value option decides the outcome;
-                        // the current destination value is returned so the field keeps whatever
-                        // that handling put there.
+                        // null is returned so the field keeps whatever that handling put there.
                         HandleUnmappedValue(GetString(paramValues), args);
-                        return args.Destination[DestinationFieldIndex];
+                        return null;
                     }
                     
                     return value;
