@@ -120,6 +120,13 @@ public class SubflowInliner
                 // creating individual maps for every inbound map to the subflow input
 
                 containerMap.Start = inboundMap.Start;
+
+                if (ActionNameMap.TryGetValue(containerMap.TopEndNode, out var endName) &&
+                    endName != containerMap.TopEndNode)
+                {
+                    containerMap.End = containerMap.End.ReplaceNode(0, endName);
+                }
+
                 // Only the inbound map found by path is used, so this path yields at most one map
                 // for each sub-flow map.
                 Transaction.Items.Add(containerMap, TransactionActionType.Add);
@@ -157,10 +164,12 @@ public class SubflowInliner
                         Transaction.Items.Add(outMap, TransactionActionType.Add);
                     }
 
-                    // If no parent map reads this output, control falls through and the map is
-                    // added unchanged.
                     continue;
                 }
+
+                // If no parent map reads this output, the map is dropped, as its end does not
+                // exist in the parent.
+                continue;
             }
 
             // map stays intact for everything else
