@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
 		{
 			// Title is the first deployment's name, or the server name when no deployment is
 			// found.
-			if (deployments.Any())
+			if (deployments != null && deployments.Any())
 				return deployments.First().Deployment.Name;
 			return Host.Name;
 		}
