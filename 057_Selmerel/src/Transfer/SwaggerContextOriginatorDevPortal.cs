@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
 		private void AddToEndpoints(Deployment deployment)
 		{
 			var endpoints = Server.GetDeploymentInfos(deployment.Id)?.ToDeployedInfo();
-			endpoints.ForEach(Endpoints.Add);
+			endpoints?.ForEach(Endpoints.Add);
 		}
 		private void FilterEndpoints(string[] controllers)
 		{
