@@ -86,8 +86,8 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// The schema type is the lower-cased DataType name, not MapDataTypeToOpenApiType, so for
-        /// example Real becomes "real" here but "number" in schema fields.
+        /// The schema type comes from MapDataTypeToOpenApiType, as in schema fields, so for
+        /// example Real becomes "number".
         /// </summary>
         public static OpenApiParameter ToOpenApiParameter(this RecordField field)
         {
@@ -97,7 +97,7 @@ namespace Selmerel.Transfer
                 Name = field.Name,
                 Required = field.RestParameterRequired,
                 Description = field.ParameterDescription,
-                Schema = new OpenApiSchema { Type = field.DataType.ToString().ToLower() }
+                Schema = new OpenApiSchema { Type = MapDataTypeToOpenApiType(field.DataType) }
             };
 
             return parameter;
