@@ -124,12 +124,14 @@ namespace Selmerel.Transfer
             }
 
             Table tableSchema = null;
+            var prevConnectionTimeOut = DbInfo.ConnectionTimeOut;
+            var prevCommandTimeOut = DbInfo.CommandTimeOut;
             try
             {
                 var tableInfo = new TableInfo(TableName, Schema);
                 // Short timeouts of 15s to connect and 5s per command keep verification from
                 // hanging on a database that cannot be reached; they are set on the shared DbInfo,
-                // so they remain in effect afterwards.
+                // and the previous values are restored afterwards.
                 DbInfo.ConnectionTimeOut = 15;
                 DbInfo.CommandTimeOut = 5;
                 tableSchema = GetProvider().GetTableSchema(tableInfo, DbInfo);
@@ -142,6 +144,11 @@ namespace Selmerel.Transfer
                 { ErrorInfo = new ErrorInfo(dbe) };
                 svc.Errors.Add(vm);
                 return;
+            }
+            finally
+            {
+                DbInfo.ConnectionTimeOut = prevConnectionTimeOut;
+                DbInfo.CommandTimeOut = prevCommandTimeOut;
             }
 
             if (string.IsNullOrEmpty(ResultValueFieldName))
