@@ -337,7 +337,8 @@ namespace Selmerel.Transfer
             // Nulls are written as \NULL to match the upload's NullMarker.
             options.NullText = @"\NULL";
             options.FirstRowContainsHeaders = false;
-            // Dates use the sortable "s" format and datetimes use the universal "u" format.
+            // The "u" format set last applies to every date value; DATE columns get the
+            // year-month-day format below.
             layout.SetFormat(DataType.Date, "s");
             layout.SetFormat(DataType.Date, "u");
             options.QuoteChar = '"';
@@ -345,8 +346,9 @@ namespace Selmerel.Transfer
             options.AlwaysWriteQuoteChar = false;
             options.BooleanTrueValue = "true";
             options.BooleanFalseValue = "false";
-            // The file encoding is ISO-8859-1.
-            options.Encoding = "ISO-8859-1";
+            // The file encoding is UTF-8 without a byte order mark, the encoding the upload expects.
+            options.Encoding = "UTF-8";
+            options.OmitBOM = true;
             options.FieldEscapeType = DelimitedFieldEscapeType.SurroundWithQualifier;
             options.WriteNullStringAsEmptyString = WriterContext.DbLayout.WriterOptions.WriteNullStringAsEmptyString;
             foreach (var item in Layout.DbFields)
@@ -359,6 +361,11 @@ namespace Selmerel.Transfer
                 {
                     // TIME columns are written as hh:mm:ss, for example 09:05:30.
                     field.Format = @"hh\:mm\:ss";
+                }
+                else if (item.DbDataTypeName == "DATE")
+                {
+                    // DATE columns take year-month-day only, for example 2024-01-31.
+                    field.Format = "yyyy-MM-dd";
                 }
             }
         }
