@@ -107,10 +107,9 @@ namespace Selmerel.Transfer
 			base.SetDelimitedWriterOptions(layout);
 			DelimitedWriterOptions options = layout.WriterOptions;
 			options.AlwaysWriteQuoteChar = true;
-			options.FieldEscapeType = DelimitedFieldEscapeType.UseEscapeCharacter;
-			// Every value is quoted, and embedded quotes are escaped with a backslash rather than
-			// by doubling them.
-			options.QuoteEscape = '\\';
+			options.FieldEscapeType = DelimitedFieldEscapeType.SurroundWithQualifier;
+			// Every value is quoted, and embedded quotes are escaped by doubling them.
+			options.QuoteEscape = '"';
 		}
 	}
 }
