@@ -78,7 +78,7 @@ namespace Selmerel.Transfer
                 
                 // Set time format specific to the type of timestamps redshift supports
                 if (field.DbDataTypeName == "TIMESTAMP WITH TIME ZONE")
-                    blf.Format = "MM/dd/yyyy hh:mm:ss.fff tz";
+                    blf.Format = "MM/dd/yyyy hh:mm:ss.fff tt zzz";
 
                 else if (field.DbDataTypeName == "TIMESTAMP WITHOUT TIME ZONE")
                     blf.Format = "MM/dd/yyyy hh:mm:ss.fff tt";
