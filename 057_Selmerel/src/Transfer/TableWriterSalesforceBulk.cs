@@ -84,8 +84,8 @@ namespace Selmerel.Transfer
                             if (job.NumberRecordsFailed != 0)
                             {
                                 // The file name joins the monitoring name, writer name and
-                                // monitoring id, so each failing job overwrites the same file and
-                                // only the last path is traced.
+                                // monitoring id, so every failing job appends its rows to the same
+                                // file, the one path traced.
                                 errorFilePath = FilePath.Combine(TempFileManager.TempDirectory, $"{FilePath.GetFileNameWithoutExtension(Context.MonitoringInfo.Name)}_{Name}_{Context.MonitoringInfo.Id}.csv");
                                 AsyncHelpers.RunAndWait(() => SfClient.WriteErrorFile(job, errorFilePath));
                             }
