@@ -67,9 +67,8 @@ namespace Selmerel.Transfer
             // The DataTable is disposed after the send whether or not the insert throws.
             using (options.DataTable)
             {
-                // Passes a null transaction, unlike the reader-based writers, which enlist in
-                // Transaction.
-                WriterContext.DbInfo.GetProvider().ExecuteBulkCommandInsert(connection, null, options);
+                // Enlists in Transaction, like the reader-based writers.
+                WriterContext.DbInfo.GetProvider().ExecuteBulkCommandInsert(connection, Transaction, options);
             }
         }
     }
