@@ -239,7 +239,7 @@ internal abstract class TempTable : ProcessorBase
     private void CreateCommand(IEnumerable<BaseField> fields)
     {
         InsertCommand = Provider.CreateCommand();
-        var insert = new SqlInsert(TableName, TableSchema);
+        var insert = new SqlInsert(FullTableName, TableSchema);
 
         var j = 0;
         foreach (var field in fields.Cast<DbLayoutField>())
