@@ -144,7 +144,7 @@ namespace Selmerel.Transfer
             var converter = new LayoutConverter();
             _DelimitedLayout = converter.CreateDelimitedLayout(DbLayout, new DefaultFormats
             {
-                DateTimeFormat = "yyyy-MM-dd"
+                DateTimeFormat = "yyyy-MM-dd HH:mm:ss.ffffff"
             });
 
             // Only layout fields that exist as table columns are written, matching the column list
