@@ -87,9 +87,10 @@ namespace Selmerel.Transfer
 			var dataflow = (DataflowDocument)XmlConverter.GetObjectFromXml(result.TestflowXml, typeof(DataflowDocument));
 
 			var action = SaveSharedConnection(restApiConnectInfo);
-			// A null connection gives a null action, which is passed to AddAction as it is.
-			dataflow.AddAction(action, new FlowDocumentTransaction()
-				{ Description = string.Format(Strings.AddP0, restApiConnectInfo.Name) });
+			// A null connection gives a null action, which is not added; the flow is saved without it.
+			if (action != null)
+				dataflow.AddAction(action, new FlowDocumentTransaction()
+					{ Description = string.Format(Strings.AddP0, restApiConnectInfo.Name) });
 			
 
 			// Example: a GET request on resource "orders/{id}" gives
