@@ -107,9 +107,10 @@ internal class TextPositionProcessor
                 return false;
             }
 
-            // Needs ValuePosition.Line to be a valid index into the lines; a field left at line -1
-            // would throw here.
+            // A field whose value line is outside the lines, such as line -1, counts as its label
+            // not being on that line.
             return !string.IsNullOrWhiteSpace(field.Label)
+                   && field.ValuePosition.Line >= 0 && field.ValuePosition.Line < _lines.Length
                    && _lines[field.ValuePosition.Line].Text.Contains(field.Label);
         });
     }
@@ -418,7 +419,7 @@ internal class TextPositionProcessor
         var value = index == -1 ? field.Value : field.Value.Substring(0, index);
         // Word-bounded match: the value must be preceded by line start or whitespace and followed
         // by whitespace or line end, with escaped spaces matching any whitespace.
-        var valueRegex = new Regex(@"(?<=^|\s)" + Regex.Escape(value).Replace(@"\\ ", @"\s") + "(?=\\s|$)");
+        var valueRegex = new Regex(@"(?<=^|\s)" + Regex.Escape(value).Replace(@"\ ", @"\s+") + "(?=\\s|$)");
         var start = Math.Max(field.LabelPosition.Column, 0);
         if (field.Label != null)
         {
@@ -432,8 +433,8 @@ internal class TextPositionProcessor
 
         var valueMatch = valueRegex.Match(line.Text[start..]);
         field.ValuePosition = valueMatch.Success
-            ? new TextPosition(field.LabelPosition.Line, valueMatch.Index + start)
-            : new TextPosition(field.LabelPosition.Line, start + 1);
+            ? new TextPosition(line.LineIndex, valueMatch.Index + start)
+            : new TextPosition(line.LineIndex, start + 1);
     }
 
     private TextPosition GetLabelPosition(DocumentItem field, int lineIndex)
@@ -445,7 +446,7 @@ internal class TextPositionProcessor
             return TextPosition.Empty;
         }
 
-        var labelRegex = new Regex(@"(?<=^|\s)" + Regex.Escape(label).Replace(@"\\ ", @"\s") + "(?=\\s|$)");
+        var labelRegex = new Regex(@"(?<=^|\s)" + Regex.Escape(label).Replace(@"\ ", @"\s+") + "(?=\\s|$)");
         var match = labelRegex.Match(line.Text);
         return new TextPosition(lineIndex, match.Success ? match.Index : -1);
     }
@@ -488,7 +489,7 @@ internal class TextPositionProcessor
     {
         TextPosition FindTextPosition(string str)
         {
-            var regex = new Regex(@"(?<=^|\s)" + Regex.Escape(str).Replace(@"\\ ", @"\s") + "(?=\\s|$)");
+            var regex = new Regex(@"(?<=^|\s)" + Regex.Escape(str).Replace(@"\ ", @"\s+") + "(?=\\s|$)");
             var line = _lines[startLine];
             var match = regex.Match(line.Text[startColumn..]);
             if (match.Success)
