@@ -131,7 +131,7 @@ namespace Selmerel.Transfer
                     var layout = setting.Destination as FileLayout;
 
                     if (layout.WriterOptions.FilePathResolved is null || string.IsNullOrEmpty(layout.WriterOptions.FilePathResolved.UncPath))
-                        return false;
+                        continue;
 
                     if (layout.WriterOptions.FilePathResolved.UncPath.ToUpper() == filePath.ToUpper())
                         return true;
