@@ -235,10 +235,16 @@ public class TransferSetting : PersistableBase, IVerifiable, ISupportsReplaceDbI
             _Mapper = value;
             // The mapper is always given the current layouts, because a mapper built elsewhere may
             // still refer to different ones.
-            _Mapper.SourceLayout = Source;
-            _Mapper.DestinationLayout = Destination;
+            if (_Mapper != null)
+            {
+                _Mapper.SourceLayout = Source;
+                _Mapper.DestinationLayout = Destination;
+            }
 
             MapperChanged?.Invoke(this, EventArgs.Empty);
+
+            if (_Mapper == null)
+                return;
 
             Mapper.SelectedMappingSetIndexChanged += Mapper_SelectedMappingSetIndexChanged;
 
@@ -305,11 +311,11 @@ public class TransferSetting : PersistableBase, IVerifiable, ISupportsReplaceDbI
 
     public void CheckAndCreateDefaultMap()
     {
-        if (Mapper != null && Source != null && Destination != null)
+        if (Mapper == null && Source != null && Destination != null)
         {
             var autoMapper = new AutoMapper(AutoMapperMatchType.FuzzyMatch);
-            // Blocks on the fuzzy auto-mapper's task result and replaces the existing mapper. This
-            // runs only when a mapper, source and destination all exist.
+            // Blocks on the fuzzy auto-mapper's task result and assigns it as the mapper. This
+            // runs only when no mapper exists and both source and destination are set.
             var mapper = autoMapper.Build(Source, Destination)
                 .Result;
             Mapper = mapper;
