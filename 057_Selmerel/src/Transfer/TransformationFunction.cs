@@ -48,9 +48,10 @@ namespace Selmerel.Transfer
         {
             get
             {
-                // Metadata lookups always yield text, whatever the source field type.
-                if (!string.IsNullOrWhiteSpace(TransformFunction) && IsSpecialFunction())
-                    return typeof (string);
+                // Metadata lookups yield text, except the field length, which is a long,
+                // whatever the source field type.
+                if (!string.IsNullOrWhiteSpace(TransformFunction) && IsSpecialFunction() && TransformFunction != _Expression)
+                    return TransformFunction == _FieldLength ? typeof (long) : typeof (string);
 
                 // Null until Verify or Initialize has built one of the two expressions.
                 return Expression == null 
