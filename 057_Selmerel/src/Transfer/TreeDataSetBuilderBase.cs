@@ -156,8 +156,8 @@ public class TreeDataSetBuilderBase
         // comma.
         dataSet.Category = key.Split(KeyDelimiter)[depth - 1].Replace(CommaPlaceholder, ",");
         dataSet.Current = depth == 1 ? $"dataSet[{parent_index}]" : $"{prev}.Subcategory[{parent_index}]";
-        // Splits Current on '[' and keeps depth-1 pieces. For "dataSet[0].Subcategory[2]" at depth
-        // 2 this gives "dataSet[0].Subcategory".
+        // Splits Current on '[' and keeps depth-1 pieces: the array that holds the parent node,
+        // which the chart's MoveBack evals. For "dataSet[0].Subcategory[2]" at depth 2 this gives "dataSet".
         dataSet.Parent = depth == 1 ? null : string.Join("[", dataSet.Current.Split('[').Take(depth - 1));
     }
 
