@@ -105,9 +105,8 @@ public class TreeDataSetBuilderTime : TreeDataSetBuilderBase
 
     static internal bool IsWithinInterval(TimeInterval intervalInfo, KeyValuePair<string, ValuePairInfo> x)
     {
-        // Keys that fail to parse belong to no bin. Keys that still hold the comma token may not
-        // parse here.
-        if (DateTime.TryParse(x.Key, out var date))
+        // Keys that fail to parse belong to no bin. The comma token is replaced before parsing.
+        if (DateTime.TryParse(x.Key.Replace("#,#", ","), out var date))
         {
             return date >= intervalInfo.LowerBound && date < intervalInfo.UpperBound;
         }
