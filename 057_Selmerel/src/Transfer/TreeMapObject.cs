@@ -491,7 +491,7 @@ namespace Selmerel.Transfer
 			});
 
 			// Computed after SourceObjectPath is set on the mappable direct mappers just above.
-			DistinctSourcePaths = Elements.OfType<DirectMapperBase>().Select(item => item.SourceObjectPath).Distinct()
+			DistinctSourcePaths = MappableElements.OfType<DirectMapperBase>().Select(item => item.SourceObjectPath).Distinct()
 				.ToArray();
 		}
 
