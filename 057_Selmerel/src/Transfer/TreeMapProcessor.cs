@@ -225,7 +225,7 @@ namespace Selmerel.Transfer
             {
                 // Here the new object sits above the existing tree, so the prior tree is hung
                 // beneath it.
-                AddDescendent(priorDest, dest, destinationRecords, task);
+                AddDescendent(top, dest, destinationRecords, task);
 
                 return;
             }
