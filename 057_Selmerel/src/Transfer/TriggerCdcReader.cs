@@ -145,8 +145,14 @@ namespace Selmerel.Transfer
 
                 // The time is recorded before the lock is released, so a run that starts next sees
                 // the new window.
-                UpdateLastRunTime();
-                SetTableLockStatus(false);
+                try
+                {
+                    UpdateLastRunTime();
+                }
+                finally
+                {
+                    SetTableLockStatus(false);
+                }
             }
             catch (Exception e)
             {
