@@ -1049,7 +1049,9 @@ public class UdDocument : ObservedDocument, ILicensedObject, IHasFilePaths
             throw new TransferException("No export setting specified.");
         }
 
-        var exportName = exportConfig.ExportName ?? ExportSettingNameForJob;
+        var exportName = string.IsNullOrWhiteSpace(exportConfig.ExportName)
+            ? ExportSettingNameForJob
+            : exportConfig.ExportName;
 
         if (action == null)
         {
@@ -2188,7 +2190,8 @@ public class UdDocument : ObservedDocument, ILicensedObject, IHasFilePaths
 
                 for (var i = 0; i < layout.Fields.Count; i++)
                 {
-                    if (layout.Fields[i].Name.Contains(before.Name) && !layout.Fields[i].Name.Equals(before.Name))
+                    if (layout.Fields[i].Name.Contains(before.Name) && !layout.Fields[i].Name.Equals(before.Name)
+                        && !ReferenceEquals(layout.Fields[i], field))
                     {
                         layout.Fields.RemoveAt(i);
                         i--;
