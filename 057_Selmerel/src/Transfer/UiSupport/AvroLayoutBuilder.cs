@@ -136,7 +136,7 @@ public class AvroLayoutBuilder : FileLayoutBuilder
             if (ReaderOptions != null && ReaderOptions.MakeAllFieldsAsStringInBuildLayout)
             {
                 // Applied after all header fields are added, so it overrides every inferred type.
-                layout.Fields.Cast<BaseField>().ForEach(item => item.DataType = DataType.String);
+                MakeAllFieldsString(layout);
             }
 
             return layout;
@@ -155,6 +155,13 @@ public class AvroLayoutBuilder : FileLayoutBuilder
                 ReaderOptions.UseParallelReader = true;
             }
         }
+    }
+
+    private static void MakeAllFieldsString(FileLayout layout)
+    {
+        layout.Fields.Cast<BaseField>().ForEach(item => item.DataType = DataType.String);
+        layout.Children.OfType<FileLayout>().ForEach(item => MakeAllFieldsString(item));
+        layout.Referenced.OfType<FileLayout>().ForEach(item => MakeAllFieldsString(item));
     }
 
     /// <summary>
@@ -237,7 +244,7 @@ public class AvroLayoutBuilder : FileLayoutBuilder
                 };
 
                 // header name of the primitive array will be the array's field name.
-                var name = schema?.Name;
+                var name = fieldName;
 
                 if (!string.IsNullOrEmpty(name?.Trim()) && FirstRowHeader)
                 {
