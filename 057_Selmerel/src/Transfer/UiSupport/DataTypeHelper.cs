@@ -164,7 +164,7 @@ public static class DataTypeHelper
         {
             // Decimal places are read from the original string, so "1.50" records two places where
             // the parsed double would show one.
-            SetMaxValue(field, DataType.Real, ConvertToDouble(data));
+            SetMaxValue(field, DataType.Real, data);
         }
 
         return result;
@@ -179,9 +179,9 @@ public static class DataTypeHelper
             field.MaxNumericValueInLayoutBuilding = Math.Max(field.MaxNumericValueInLayoutBuilding, Math.Abs(value));
 
             string stringValue = newValue.ToString();
-            // Only "." is searched, so a value written with a culture decimal comma records no
-            // decimal places.
-            int dot = stringValue.IndexOf(".", JaldaLinContext.Comparers.CaseSensitiveStringComparison);
+            // The culture's decimal separator is searched, so a value written with a decimal comma
+            // records its decimal places too.
+            int dot = stringValue.IndexOf(Common.CultureInfo.NumberFormat.NumberDecimalSeparator, JaldaLinContext.Comparers.CaseSensitiveStringComparison);
             // A trailing dot such as "5." has no digits after it and records nothing.
             if (dot >= 0 && dot < stringValue.Length - 1)
             {
