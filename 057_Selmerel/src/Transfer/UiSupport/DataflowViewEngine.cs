@@ -67,15 +67,15 @@ namespace Selmerel.Transfer.UiSupport
             {
                 if (previewData.Data?.rows?.Count > 0)
                     Data.rows.AddRange(previewData.Data.rows);
-                Data.name = previewData.Data.name;
-                Data.Types = previewData.Data.Types;
+                Data.name = previewData.Data?.name ?? Data.name;
+                Data.Types = previewData.Data?.Types ?? Data.Types;
             }
             else
                 Data = previewData.Data;
 
             // The offset advances by the rows received, for example 0, then 100, then 200 with
             // chunks of 100.
-            StartItem += previewData.Data.rows?.Count ?? 0;
+            StartItem += previewData.Data?.rows?.Count ?? 0;
         }
 
         protected override void ProcessVisualizeData(VisualizeResponse previewData)
