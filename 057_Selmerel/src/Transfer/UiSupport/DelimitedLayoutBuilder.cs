@@ -69,6 +69,7 @@ namespace Selmerel.Transfer.UiSupport;
                 {
                     FirstRowContainsHeaders = FirstRowHeader,
                     FieldDelimiter = FieldDelimiter,
+                    RecordDelimiter = RecordDelimiter,
                     FilePathResolved = new FilePath(FilePath),
                     Encoding = Encoding,
                     QuoteChar = QuoteChar
