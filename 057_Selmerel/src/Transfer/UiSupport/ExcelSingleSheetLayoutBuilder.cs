@@ -19,9 +19,10 @@ namespace Selmerel.Transfer.UiSupport;
         public ExcelSingleSheetLayoutBuilder(string filePath, ExcelWriterOptions options, IFlowContext context = null)
             : base(BuildReaderOptions(options))
         {
-            // Only the writer's path is updated; the reader built from the writer options copies
-            // just the record count and sheet name.
+            // The writer's path is updated and passed on to the reader built from the writer options,
+            // which otherwise copies just the record count and sheet name.
             options.FilePathResolved.SetPath(options.FilePathResolved.UncPath ?? filePath);
+            ReaderOptions.FilePathResolved.SetPath(options.FilePathResolved.UncPath ?? filePath);
             
             if (_Reader == null)
             {
