@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.UiSupport
 				lastField.Length = SpecInfo.LastFieldLength;
 			}
 			
-			if (layout.Fields.Count > 0 && SpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UseFieldLength)
+			if (layout.Fields.Count > 0 && (SpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UseFieldLength || SpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UseFieldEndPosition))
 			{
 				var firstField = (FixedLayoutField)layout.Fields[0];
 				firstField.StartPosition = 0;
