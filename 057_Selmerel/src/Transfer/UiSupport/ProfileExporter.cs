@@ -122,11 +122,11 @@ namespace Selmerel.Transfer.UiSupport
                         worksheet.Rows[0].Cells[0].Value = string.Format(Strings.FilterP0, filter);
                     }
 
-                    AddHeaderStyle(worksheet);  // first row is header row
+                    AddHeaderStyle(worksheet);  // first row is header row, or the filter line when there is a filter
 
                     // write header
 
-                    int row = 0;
+                    int row = filter != null ? 1 : 0;
                     WriteSourceHeader(worksheet, reader.Layouts[0], row);
 
                     // write records
@@ -176,8 +176,8 @@ namespace Selmerel.Transfer.UiSupport
 			CellStyle headerStyle = new CellStyle();
 
 			headerStyle.FillPattern.SetPattern(FillPatternStyle.Gray6, SpreadsheetColor.FromName(ColorName.PaleBlue), SpreadsheetColor.FromName(ColorName.White));
-			// This styles the whole of row 0, and every sheet in this class keeps its header on
-			// that row.
+			// This styles the whole of row 0, which holds the header unless a filter line is
+			// written above it.
 			worksheet.Rows[0].Style = headerStyle;
 		}
 
