@@ -16,8 +16,7 @@ public class SelmerelExcelFile
 {
     private readonly object _Locker = new();
     /// <summary>
-    /// Caches row indexes already found blank. It is never cleared, so a change of worksheet or
-    /// file keeps stale entries.
+    /// Caches row indexes already found blank. It is cleared each time GetRows starts reading.
     /// </summary>
     private readonly Dictionary<int, object> BlankRows = new();
     /// <summary>
@@ -150,6 +149,7 @@ public class SelmerelExcelFile
     public IEnumerable GetRows(int startAtRow, bool skipBlank = true)
     {
         var worksheet = GetWorksheet();
+        BlankRows.Clear();
         var numberOfColumns = GetNumberOfColumns(50);
         // MaxRows is the format limit, not the used range, so the loop relies on IsEof to end.
         for (var rowIndex = startAtRow; rowIndex < MaxRows; rowIndex++)
