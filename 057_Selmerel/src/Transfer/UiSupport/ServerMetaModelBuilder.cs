@@ -53,8 +53,8 @@ namespace Selmerel.Transfer.UiSupport
             var metModel = builder.BuildModel();
 
             PersistableObjectMetaBuilder._Model = metModel;
-            // AddSequenceObject still builds its metadata with a builder over the Model field, and
-            // only the final add goes to metModel.
+            // AddSequenceObject builds its metadata with a builder over metModel, and the final add
+            // also goes to metModel.
             AddSequenceObject(metModel);
 
             return metModel;
@@ -217,7 +217,7 @@ namespace Selmerel.Transfer.UiSupport
 
         private void AddSequenceObject(CPMetaModel model = null)
         {
-            PersistableObjectMetaBuilder builder = new PersistableObjectMetaBuilder(Model);
+            PersistableObjectMetaBuilder builder = new PersistableObjectMetaBuilder(model ?? Model);
 
             var sequenceMeta = builder.BuildBaseMeta("LorlaviaSequence");
 
