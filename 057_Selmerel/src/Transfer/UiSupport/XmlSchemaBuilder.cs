@@ -201,7 +201,16 @@ namespace Selmerel.Transfer.UiSupport
 
             SchemaElement xmlNamespaceElement = BuildXmlElement(element, namespaceElementSchema, false);
             xmlElement.RefName = new XmlQualifiedName(element.LocalName, element.namespaceUri);
-            namespaceElementSchema.Items.Add(xmlNamespaceElement);
+            if (includeMinMax && element.MaxOccurs > 1)
+            {
+                xmlElement.MinOccursString = "0";
+                xmlElement.MaxOccursString = "unbounded";
+            }
+
+            if (!DoesSchemaDeclareElement(namespaceElementSchema, xmlNamespaceElement.Name))
+            {
+                namespaceElementSchema.Items.Add(xmlNamespaceElement);
+            }
 
             return xmlElement;
         }
@@ -224,6 +233,20 @@ namespace Selmerel.Transfer.UiSupport
             string fileNameWithoutExtension = FilePath.GetFileNameWithoutExtension(filePath);
             string newFileName = fileNameWithoutExtension + _Suffix.ToString() + extension;
             return FilePath.Combine(folderPath, newFileName);
+        }
+
+        private bool DoesSchemaDeclareElement(XmlSchema schema, string name)
+        {
+            foreach (XmlSchemaObject item in schema.Items)
+            {
+                var declared = item as SchemaElement;
+                if (declared != null && declared.Name == name)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private bool DoesSchemaContainINamespace(XmlSchema schema, string namespaceName)
