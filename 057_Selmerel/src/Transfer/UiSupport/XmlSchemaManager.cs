@@ -22,11 +22,11 @@ namespace Selmerel.Transfer.UiSupport
         {
             try
             {
-                // Each schema in the set is written to the same path, so when there are several
-                // schemas each write replaces the one before it.
+                // A schema imported by another schema in the set is written to the location named
+                // by that import, relative to the folder of the given path; others go to the given path.
                 foreach (XmlSchema schema in set.Schemas())
                 {
-                    WriteSchema(schema, schemaFilePath, context);
+                    WriteSchema(schema, GetSchemaFilePath(set, schema, schemaFilePath), context);
                 }
             }
             catch (Exception ex)
@@ -81,6 +81,27 @@ namespace Selmerel.Transfer.UiSupport
             {
                 throw new TransferException(string.Format(Messages.ErrorWritingSchemaToFile_P0.Text, ex.Message), ex);
             }
+        }
+
+        private static string GetSchemaFilePath(XmlSchemaSet set, XmlSchema schema, string schemaFilePath)
+        {
+            foreach (XmlSchema other in set.Schemas())
+            {
+                if (other == schema)
+                {
+                    continue;
+                }
+                foreach (XmlSchemaObject include in other.Includes)
+                {
+                    var import = include as XmlSchemaImport;
+                    if (import != null && !string.IsNullOrEmpty(import.SchemaLocation) &&
+                        (import.Schema == schema || (import.Namespace ?? string.Empty) == (schema.TargetNamespace ?? string.Empty)))
+                    {
+                        return Path.Combine(Path.GetDirectoryName(schemaFilePath) ?? string.Empty, import.SchemaLocation);
+                    }
+                }
+            }
+            return schemaFilePath;
         }
 
         private bool DoesElementBelongToSchema(XmlSchema schema, Element element)
