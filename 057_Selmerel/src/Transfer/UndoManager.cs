@@ -216,12 +216,12 @@ namespace Selmerel.Transfer
 
             // Keeps merging older transactions until the merged transaction carries lastTxnId.
             // MergeWithPrevious returns the older transaction, so the id tested is that of the one
-            // just absorbed. If the stack runs out first, nothing is pushed back.
+            // just absorbed. If the stack runs out first, the merged transaction is pushed back.
             while (txn.UniqueId != lastTxnId)
             {
                 if (_UndoStack.Count == 0)
                 {
-                    return;
+                    break;
                 }
 
                 txn = MergeWithPrevious(txn);
