@@ -217,6 +217,8 @@ public class UserRolesManager
             if (ShouldSkipPathParts(pathParts, i))
             {
                 i = 3;
+                if (i >= pathParts.Length)
+                    break;
             }
             
             var pathPart = pathParts[i];
