@@ -137,8 +137,8 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Rows are keyed on Id and UpdateDtTm, so a changed UpdateDtTm produces a different key
-        /// and counts as a change.
+        /// Rows are keyed on Id, so an edited row, including a changed UpdateDtTm, keeps its key
+        /// and counts as an update.
         /// </summary>
         private FlowDocumentItemAction CreateSourceDiffAction(string name)
         {
@@ -146,7 +146,6 @@ namespace Selmerel.Transfer
             if (action.ItemData is DataflowItemDataCdcHash cdcHash)
             {
                 cdcHash.KeyFieldNames.Add("Id");
-                cdcHash.KeyFieldNames.Add("UpdateDtTm");
                 cdcHash.SortInput = true;
                 cdcHash.OutputPortType = WritePortType.OneForEachAction;
                 // The diff state is kept in a temp file.
