@@ -97,6 +97,12 @@ namespace Selmerel.Transfer
             }
 
             var zipSchedulePath = archive.GetFileList(FileType.Schedule).Where(x => x == TransferScheduleFilePath.UncPath).FirstOrDefault();
+            if (string.IsNullOrWhiteSpace(zipSchedulePath))
+            {
+                CacheSchedule = null;
+                return CacheSchedule;
+            }
+
             using var itemStream = archive.CreateArchiveItemReadStream(zipSchedulePath);
             CacheSchedule = string.IsNullOrWhiteSpace(zipSchedulePath) ? null : new ScheduleDocumentPersister().LoadXmlFromStream(zipSchedulePath, itemStream);
             return CacheSchedule;
