@@ -56,11 +56,11 @@ internal class WebserviceRecordReader : XmlRecordReader
         XmlDocument soapXmlDoc = new XmlDocument();
         soapXmlDoc.LoadXml(soapResult);
 
-        // Only the inner XML of the first element named s:Body is kept, so the envelope and header
+        // Only the inner XML of the first element with local name Body is kept, so the envelope and header
         // never reach the record reader.
-        var soapBody = soapXmlDoc.GetElementsByTagName("s:Body")[0].InnerXml;
+        var soapBody = soapXmlDoc.GetElementsByTagName("Body", "*")[0].InnerXml;
 
-        var byteArray = Encoding.ASCII.GetBytes(soapBody);
+        var byteArray = Encoding.UTF8.GetBytes(soapBody);
         _ServiceStream = new MemoryStream(byteArray);            
        
         // The stream is assigned first, because CreateDataReader hands ServiceStream to the data
