@@ -65,6 +65,7 @@ internal class AddUpdateSubmissionTransactionProcessor : TaskProcessorBase
                     url += Selmerel.Localization.Localizable.Strings.Update;
                    
                 }
+                response = client.PostAsJsonAsync(url, transaction).GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode)
                 {
                     throw new Exception(Messages.ErrorConnectingApi_StatusCodeP0.FormatWith(response.StatusCode));
