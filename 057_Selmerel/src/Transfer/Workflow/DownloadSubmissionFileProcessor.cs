@@ -50,7 +50,7 @@ namespace Selmerel.Transfer.Workflow
                     if (!string.IsNullOrWhiteSpace(authToken.access_token))
                     {
                         client.DefaultRequestHeaders.Clear();
-                        client.DefaultRequestHeaders.Add("Authorization", "Bearer" + authToken.access_token);
+                        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + authToken.access_token);
                     }
 
                     var apiResponse = await client.GetAsync(filesRequestString);
