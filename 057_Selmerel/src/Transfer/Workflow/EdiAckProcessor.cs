@@ -79,12 +79,11 @@ internal class EdiAckProcessor : TaskProcessorBase
             };
 
             var builder = new EdiAckBuilder();
-            // Reads the input and output paths from Data rather than from the fields set by
-            // StartTask(RecordObject).
-            builder.Build(ediAckOptions, Data.InputFile.UncPath,
-                Data.AcknowledgementFilePath.UncPath, Context, RaiseUnhandledException);
+            // Reads the input and output paths from the fields set by StartTask.
+            builder.Build(ediAckOptions, InputFile,
+                AcknowledgementFilePath, Context, RaiseUnhandledException);
 
-            var uncPath = Data.AcknowledgementFilePath.UncPath;
+            var uncPath = AcknowledgementFilePath;
 
             TaskMonitoringInfo.TraceHelper.Add(
                 $"{Localizable.Messages.AcknowledgementFile.Text}  {FilePath.ToClientTrace(Context.Host, uncPath)}",
