@@ -80,8 +80,8 @@ namespace Selmerel.Transfer.Workflow
 
         /// <summary>
         /// The record keys are the property names via nameof, so renaming these properties changes
-        /// which input fields are read. This entry point skips the cloud check on the source path
-        /// that the other StartTask overload does.
+        /// which input fields are read. This entry point runs the same cloud check on the source
+        /// path that the other StartTask overload does.
         /// </summary>
         public void StartTask(RecordObject input)
         {
@@ -89,7 +89,7 @@ namespace Selmerel.Transfer.Workflow
             DestinationPath = input.GetString(nameof(DestinationPath));
             OverwriteDestination = input.GetBoolean(nameof(OverwriteDestination));
 
-            RunTask();
+            RunTask(validateSource: true);
         }
 
         private void PerformFileAction()
