@@ -78,15 +78,16 @@ internal class FtpActionProcessor : FileActionProcessorBase
     }
 
     /// <summary>
-    /// Entry used with record input: these three paths are set, then StartTask overwrites them
-    /// again from Data, so the record values do not survive.
+    /// Entry used with record input: these three paths are taken from the record and used in
+    /// place of the configured ones.
     /// </summary>
     public void StartTask(RecordObject input)
     {
         LocalPath = input.GetString("LocalPath");
         RemotePath = input.GetString("RemotePath");
         NewFileName = input.GetString("NewFileName");
-        StartTask();
+        RetryCount = Data.Connection.RetryCount;
+        RunTask();
     }
 
     protected override void OnInitialize()
@@ -183,10 +184,15 @@ internal class FtpActionProcessor : FileActionProcessorBase
     }
 
     /// <summary>
-    /// Assumes InitFtpObject ran; if _Ftp is null this throws from Dispose.
+    /// Does nothing if InitFtpObject never assigned _Ftp.
     /// </summary>
     private void UnhookEvents()
     {
+        if (_Ftp == null)
+        {
+            return;
+        }
+
         _Ftp.BatchTransferProgress -= _Ftp_BatchTransferProgress;
         _Ftp.TransferProgress -= _Ftp_TransferProgress;
         _Ftp.BatchProblemDetected -= _Ftp_BatchProblemDetected;
@@ -289,9 +295,8 @@ internal class FtpActionProcessor : FileActionProcessorBase
         var attemptCount = 0;
         var done = false;
 
-        // Up to RetryCount + 1 attempts are allowed here, but the catch below rethrows once
-        // attemptCount reaches RetryCount, so with RetryCount 2 the third attempt never runs; with
-        // RetryCount 0 the first failure is rethrown.
+        // Up to RetryCount + 1 attempts are allowed here; the catch below rethrows once
+        // attemptCount exceeds RetryCount, so with RetryCount 0 the first failure is rethrown.
         while (attemptCount <= RetryCount && !done)
         {
             try
@@ -332,7 +337,7 @@ internal class FtpActionProcessor : FileActionProcessorBase
             {
                 TaskMonitoringInfo.TraceHelper.Add(
                     $"Attempt {attemptCount} failed for FTP object {_Ftp.Tag}. Error: {ex.Message}");
-                if (attemptCount >= Data.Connection.RetryCount)
+                if (attemptCount > RetryCount)
                 {
                     throw;
                 }
