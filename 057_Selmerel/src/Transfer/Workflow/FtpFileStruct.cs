@@ -47,7 +47,7 @@ namespace Selmerel.Transfer.Workflow
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name != null ? Name.GetHashCode() : 0) ^ Size.GetHashCode();
         }
     }
 }
