@@ -116,8 +116,8 @@ internal class JobRunOutputCreator
 		result.SetValue(STR_JobId, info.Id);
 		result.SetValue(STR_ParentJobId, info.ParentId);
 
-		// This checks the root meta's own elements, not the Output child that receives the value.
-		if (meta.Elements.IndexOf(STR_SessionId) >= 0)
+		// This checks the Output child's elements, the meta that receives the value.
+		if (result.Meta.Elements.IndexOf(STR_SessionId) >= 0)
 		{
 			result.SetValue(STR_SessionId, info.SessionId);
 		}
