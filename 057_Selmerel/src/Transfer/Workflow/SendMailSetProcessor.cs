@@ -70,7 +70,9 @@ internal class SendMailSetProcessor : AsyncSetProcessorBase
 		{
 			// A fresh connection is made for each task and replaces the client created in
 			// OnInitialize.
+			var previousClient = Client;
 			Client = CreateAndConnectClient();
+			previousClient?.Dispose();
 
 			var message = ItemData.CreateMessage();
 			Client.Send(message);
