@@ -17,10 +17,10 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
 			SerializableHttpContext context,
 			string serviceName)
 		{
-			// The service name is used as the split point when given; otherwise the prefix is
-			// used.
+			// The prefix followed by the service name is used as the split point when a service
+			// name is given; otherwise the prefix is used.
 			return !string.IsNullOrWhiteSpace(serviceName)
-				? GetRightOf(serviceName, context)
+				? GetRightOf(info.Prefix + "/" + serviceName, context)
 				: GetRightOf(info.Prefix, context);
 		}
 
