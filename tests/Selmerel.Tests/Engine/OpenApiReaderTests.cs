@@ -81,4 +81,19 @@ public class OpenApiReaderTests
 
         Assert.IsTrue(Selmerel.Core.RestApi.RestApiSecurityExtensionMethods.IsInvalid(authInfo));
     }
+
+    /// <summary>
+    /// A sample JSON response, as the designer's REST layout is built from one (MetaBuilderRestFactory): an array
+    /// whose elements repeat a nested object keeps in that object's type the fields that only a later element has.
+    /// </summary>
+    [TestMethod]
+    public void ASampleArrayKeepsTheNestedObjectsFieldsOfItsLaterElements()
+    {
+        const string sample = """[{"name":"Rex","owner":{"first":"Ada"}},{"name":"Tom","owner":{"first":"Alan","last":"Turing"}}]""";
+
+        var aObject = MetaBuilderRestFactory.CreateInstance(RestFormatType.Json).Build(sample, "Body");
+
+        var owner = aObject.Types["owner"];
+        CollectionAssert.AreEqual(new[] { "first", "last" }, owner.columns.Select(column => column.name).ToArray());
+    }
 }
