@@ -272,8 +272,12 @@ namespace Selmerel.Transfer
                 if (multiColumnLine == null)
                 {
                     // The column stream drives the loop; its end ends the record even if the plain
-                    // reader still has lines.
-                    return newRecord.IsReferencedNull(DataIndex) ? null : newRecord;
+                    // reader still has lines. An incomplete record is kept in storage, so it is
+                    // still handed out after the read loop skips it.
+                    if (newRecord.IsReferencedNull(DataIndex))
+                        return null;
+                    if (!RecordComplete(newRecord)) StoredRecords.Enqueue(newRecord);
+                    return newRecord;
                 }
 
                 var fileLayout = _fileReaderExhausted ? null : GetLayout(current, reader: FileReader);
