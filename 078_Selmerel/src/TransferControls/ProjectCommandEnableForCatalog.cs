@@ -33,11 +33,11 @@ namespace Selmerel.TransferControls
             {
                 string filePath = Project.Current.GetPath(SelectedFile);
 
-                // The returned pair's Key and Value are handed straight to
-                // AddCatalogFileInProject, which runs back on the calling context, not the worker
-                // thread.
+                // A non-empty returned pair is handed to AddCatalogFileInProject, which runs back
+                // on the calling context, not the worker thread.
                 var content = await Task.Run(() => _CatalogController.EnableFileAsCatalogItem(filePath));
-                _CatalogController.AddCatalogFileInProject(content.Key, content.Value);
+                if (!string.IsNullOrEmpty(content.Key))
+                    _CatalogController.AddCatalogFileInProject(content.Key, content.Value);
                 await Controller.RefreshProjectAsync(true);
             }
             catch (Exception ex)
