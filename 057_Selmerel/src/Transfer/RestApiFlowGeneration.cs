@@ -181,7 +181,9 @@ namespace Selmerel.Transfer
                         return;
                     }
 
-                    dataflow.Maps.Add(new FlowDocumentItemMap(outgoing.Start.Replace(OkResponseAction.Name, consumptionAction.Name + ".Output"), outgoing.End));
+                    // Only the leading response name in the path is replaced, so field names that
+                    // contain the same text keep their names.
+                    dataflow.Maps.Add(new FlowDocumentItemMap(outgoing.Start.StartsWith(OkResponseAction.Name, StringComparison.Ordinal) ? consumptionAction.Name + ".Output" + outgoing.Start.Substring(OkResponseAction.Name.Length) : outgoing.Start, outgoing.End));
                 });
 
             // The deletions apply to the loaded document itself, so they must come after the maps
