@@ -44,8 +44,8 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
                     writer.WriteElementString("stack", this.StackTrace);
                 }
                 writer.WriteEndElement();
-                // The builder is read inside the using block; XmlWriter may hold buffered output,
-                // so moving this elsewhere risks partial XML.
+                // XmlWriter holds buffered output, so it is flushed before the builder is read.
+                writer.Flush();
                 return builder.ToString();
             }
         }
