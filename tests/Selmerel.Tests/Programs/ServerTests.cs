@@ -914,6 +914,44 @@ public class ServerTests
     }
 
     /// <summary>
+    /// A group's member list saved through api/UserRole/AddUserInGroup, as the server manager saves it, replaces the
+    /// group's rows in RoleUserGroup with the items sent.
+    /// </summary>
+    [TestMethod]
+    public void AGroupsMemberListSavedThroughAddUserInGroupIsStored()
+    {
+        const long groupId = 1;
+        var items = new List<RoleUserGroup>
+        {
+            new() { GroupId = groupId, RoleUserId = 1, Role = "Owner" },
+            new() { GroupId = groupId, RoleUserId = 2, Role = "Member" }
+        };
+
+        var added = Send(HttpMethod.Post, "api/UserRole/AddUserInGroup", items, AdminToken());
+
+        Assert.AreEqual(HttpStatusCode.OK, added.StatusCode, Body(added));
+        CollectionAssert.AreEquivalent(new List<(long, string)> { (1, "Owner"), (2, "Member") }, MembersOf(groupId));
+    }
+
+    /// <summary>The users and roles that RoleUserGroup holds for the group.</summary>
+    private static List<(long RoleUserId, string Role)> MembersOf(long groupId)
+    {
+        var dbInfo = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default").ServerDbInfo;
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = dbInfo.GetProvider().CreateCommand(
+            $"SELECT \"RoleUserId\", \"Role\" FROM \"{dbInfo.Schema}\".\"RoleUserGroup\" WHERE \"GroupId\" = @id", connection);
+        var parameter = command.CreateParameter();
+        parameter.ParameterName = "id";
+        parameter.Value = groupId;
+        command.Parameters.Add(parameter);
+        var members = new List<(long, string)>();
+        using var reader = command.ExecuteReader();
+        while (reader.Read())
+            members.Add((reader.GetInt64(0), reader.GetString(1)));
+        return members;
+    }
+
+    /// <summary>
     /// The designer's tools that the server knows as client functions (read by the AI agent's function batches), from
     /// the MCP method handler that the server's Program builds as 068's and 072's do.
     /// </summary>
