@@ -362,6 +362,31 @@ public class ServerTests
     }
 
     /// <summary>
+    /// The short info of a job whose input file is missing, as the job monitor asks for it (POST api/JobShorts): the
+    /// job's error is read back from the error detail stored with the job.
+    /// </summary>
+    [TestMethod]
+    public void AFailedJobsShortInfoCarriesItsError()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        File.Delete(Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv"));
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(flowPath), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var jobId = long.Parse(Body(start));
+        Assert.AreEqual(JobStatus.AbortedByUser, WaitForJob(jobId, token), $"job {jobId}: " + Output());
+
+        var filter = new JobListFilter();
+        filter.JobIds.Add(jobId);
+        var shorts = Send(HttpMethod.Post, "api/JobShorts", filter, token);
+
+        Assert.AreEqual(HttpStatusCode.OK, shorts.StatusCode, Body(shorts) + Output());
+        var error = JArray.Parse(Body(shorts)).Single()["errorInfo"] as JObject;
+        Assert.IsNotNull(error, Body(shorts));
+        StringAssert.Contains((string)error["message"], "items.csv", Body(shorts));
+    }
+
+    /// <summary>
     /// An AI flow chat as the chat page starts it: a SignalR client of the server's own hub (the integration server
     /// carries the AI service's chat hub) starts a default agent's chat with its client id; the AI flow job runs in
     /// the server, greets the client and waits; the client's message reaches the job over the server's bus, and the
