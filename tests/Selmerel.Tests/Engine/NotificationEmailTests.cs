@@ -26,4 +26,23 @@ public class NotificationEmailTests
         StringAssert.Contains(body, string.Format(Strings.TotalTransferstP0n, 1));
         Assert.IsFalse(body.Contains(string.Format(Strings.RecordsReadP0_WrittenP1_ErrorsP2_WarningsP3, 0, 0, 0, 0)), body);
     }
+
+    [TestMethod]
+    public void ATransferThatRanAndFailedCountsAsFailedNotAsDidNotRun()
+    {
+        var done = new TransferSetting();
+        var failed = new TransferSetting();
+        var infos = new IJobMonitoringInfo[]
+        {
+            new TransferMonitoringInfo(done, false) { Status = JobStatus.Completed },
+            new TransferMonitoringInfo(failed, false) { Status = JobStatus.TerminatedDueToError }
+        };
+        var notification = new NotificationEmail { EmailAddresses = "ops@localhost", EmailContentType = EmailContentType.Summary };
+        var builder = new NotificationEmailBuilder(new MailSetup { FromAddress = "selmerel@localhost" }, notification);
+
+        var body = builder.BuildBatchEnd([done, failed], infos, null, "nightly.batch").BodyText;
+
+        StringAssert.Contains(body, string.Format(Strings.FailedtP0n, 1));
+        StringAssert.Contains(body, string.Format(Strings.DidNotRuntP0n, 0));
+    }
 }
