@@ -797,6 +797,47 @@ public class ServerTests
     }
 
     /// <summary>
+    /// A data preview read in pages as DataflowViewEngine asks for them (MaxCount rows from StartItem, which advances by
+    /// the rows received): after a full first page of the 5-row source, the second page holds the next rows.
+    /// </summary>
+    [TestMethod]
+    public void ADataPreviewReadInPagesReturnsTheNextRowsOnTheSecondPage()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        var csv = Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv");
+        File.WriteAllText(csv, "Name,Qty,Bin\r\nbolt,21,A\r\nnut,4,B\r\nwasher,7,C\r\npin,3,D\r\nscrew,10,E\r\n");
+        var document = Engine.DataflowTests.BuildFlow(csv, csv + ".out", flowPath);
+        document.Name = flowPath;
+        JaldaLinContext.Client.Servers ??= new lorlaviacl.CLClientApis();
+        var job = LorlaviaArchive.CreateJob(new JobSettings
+        {
+            Document = document, FilePath = document.Name, IsPreview = true,
+            PreviewSettings = new DataPreviewSettings { ActionName = "Source", PreviewType = DataPreviewType.Output, MaxRecordsToProcess = 100 }
+        });
+        var start = Send(HttpMethod.Put, "api/Preview/Start", job, token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var id = long.Parse(Body(start));
+        var deadline = DateTime.UtcNow.AddSeconds(60);
+        JObject info;
+        while (!(info = JObject.Parse(Body(Send(HttpMethod.Put, $"api/Preview/{id}", new MonitoringRequestInfo { ProcessId = id }, token))))["status"]!.ToObject<JobStatus>().HasRun())
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, info + Output());
+            Thread.Sleep(500);
+        }
+
+        List<string> Page(int startIndex)
+        {
+            var data = Send(HttpMethod.Get, $"api/Preview/{id}?startIndex={startIndex}&maxCount=2", token: token);
+            Assert.AreEqual(HttpStatusCode.OK, data.StatusCode, Body(data) + Output());
+            return JsonConvert.DeserializeObject<PreviewResponse>(Body(data))!.Data.rows.Select(row => string.Join("/", row.values.Select(v => v.value))).ToList();
+        }
+
+        CollectionAssert.AreEqual(new[] { "bolt/21/A", "nut/4/B" }, Page(0), Output());
+        CollectionAssert.AreEqual(new[] { "washer/7/C", "pin/3/D" }, Page(2), Output());
+    }
+
+    /// <summary>
     /// A continuous schedule is polled by the monolith's continuous scheduler (ContinuousJobSqlBuilder), which reads
     /// the latest job's records written from JobInfo. Saved after a run-once schedule has fired, its job runs and
     /// reruns, and the polls leave no SQL error in the server's output.
