@@ -354,6 +354,10 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                     throw new ProcessNotFoundException(string.Format(Localizable.Messages.JobP0IsNotCurrentlyRunningOrQueued.Text, processId));
                 TerminateProcess(process);
             }
+            else
+            {
+                TerminateQueuedProcess(queued);
+            }
             response.ResponseType = CommandResponseType.Success;
         }
         catch (Exception ex)
