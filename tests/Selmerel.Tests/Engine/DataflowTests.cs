@@ -810,6 +810,26 @@ public class DataflowTests
         Assert.AreEqual("c,b,a", string.Join(",", array.Backwards));
         array.Close();
     }
+
+    /// <summary>
+    /// Smart match (SmartMatchProcessor, run by a smart source on its file's layout) compares paths without case, so a
+    /// file whose two columns differ only in case is matched as one column instead of failing.
+    /// </summary>
+    [TestMethod]
+    public void ASmartMatchTakesTwoColumnsThatDifferOnlyInCaseAsOne()
+    {
+        var file = new RecordLayout();
+        file.AddField("Code", DataType.String);
+        file.AddField("CODE", DataType.String);
+        file.AddField("Qty", DataType.Integer);
+        var output = new RecordLayout();
+        output.AddField("Code", DataType.String);
+        output.AddField("Qty", DataType.Integer);
+
+        var response = new SmartMatchProcessor(new SmartMatchContext(), new NetInterpreter(file)).Match(file, output);
+
+        CollectionAssert.AreEquivalent(new[] { "Record.Code", "Record.Qty" }, response.Mappers.Select(m => m.Target).ToArray());
+    }
 }
 
 internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>
