@@ -22,9 +22,9 @@ namespace Selmerel.Transfer
 
         protected virtual bool CanAddAuth(SwaggerContext context)
         {
-            // An empty or all-anonymous endpoint list leaves the document with no security scheme.
-            return context.Endpoints.Any(ep => 
-                !ep.RequiresNoAuth);
+            // A null, empty or all-anonymous endpoint list leaves the document with no security scheme.
+            return context.Endpoints?.Any(ep => 
+                !ep.RequiresNoAuth) == true;
         }
 
         private void AddAuth(OpenApiDocument document)
