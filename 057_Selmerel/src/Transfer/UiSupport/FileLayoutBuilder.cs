@@ -396,7 +396,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
             );
 
             var valueStr = newValue.ToString();
-            var decPos = valueStr.IndexOf(".", JaldaLinContext.Comparers.CaseSensitiveStringComparison);
+            var decPos = valueStr.IndexOf(Common.CultureInfo.NumberFormat.NumberDecimalSeparator, JaldaLinContext.Comparers.CaseSensitiveStringComparison);
 
             if (decPos >= 0 && decPos < valueStr.Length - 1)
             {
