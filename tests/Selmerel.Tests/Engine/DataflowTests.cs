@@ -169,6 +169,25 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A sample where an element of another namespace repeats under one parent and sits under another: the
+    /// reference to it is unbounded, and its namespace's schema declares it once.
+    /// </summary>
+    [TestMethod]
+    public void AnXmlSampleWithARepeatedForeignElementGetsOneUnboundedDeclaration()
+    {
+        var builder = new XmlSchemaBuilder();
+
+        var schema = builder.BuildFromXml("<Order xmlns:x=\"urn:notes\"><Head><x:Note>a</x:Note><x:Note>b</x:Note></Head><Line><x:Note>c</x:Note></Line></Order>", false);
+
+        var text = new StringWriter();
+        schema.Write(text);
+        var notesText = new StringWriter();
+        builder.Set.Schemas("urn:notes").Cast<System.Xml.Schema.XmlSchema>().Single().Write(notesText);
+        StringAssert.Contains(text.ToString(), "maxOccurs=\"unbounded\"");
+        Assert.AreEqual(1, notesText.ToString().Split("name=\"Note\"").Length - 1);
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
