@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.Workflow
                     if (!string.IsNullOrWhiteSpace(token.access_token))
                     {
                         client.DefaultRequestHeaders.Clear();
-                        client.DefaultRequestHeaders.Add("Authorization", "Bearer" + token.access_token);
+                        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token.access_token);
                     }
 
                     var response = await client.PutAsync(url, content);
