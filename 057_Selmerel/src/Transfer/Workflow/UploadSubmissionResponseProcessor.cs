@@ -68,7 +68,7 @@ namespace Selmerel.Transfer.Workflow
                     if (!string.IsNullOrWhiteSpace(token.access_token))
                     {
                         client.DefaultRequestHeaders.Clear();
-                        client.DefaultRequestHeaders.Add("Authorization", "Bearer" + token.access_token);
+                        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token.access_token);
                     }
 
                     // Chunk numbers are 1-based because the counter is incremented before the
