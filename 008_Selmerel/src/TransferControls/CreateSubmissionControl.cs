@@ -242,7 +242,7 @@ namespace Selmerel.TransferControls
                         if (!string.IsNullOrWhiteSpace(token.access_token))
                         {
                             client.DefaultRequestHeaders.Clear();
-                            client.DefaultRequestHeaders.Add("Authorization", "Bearer" + (token.access_token));
+                            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (token.access_token));
                         }
 
                         var response = client.GetAsync(uri).Result;
@@ -300,7 +300,7 @@ namespace Selmerel.TransferControls
                         if (!string.IsNullOrWhiteSpace(token.access_token))
                         {
                             client.DefaultRequestHeaders.Clear();
-                            client.DefaultRequestHeaders.Add("Authorization", "Bearer" + (token.access_token));
+                            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (token.access_token));
                         }
 
                         var response = client.GetAsync(uri).Result;
