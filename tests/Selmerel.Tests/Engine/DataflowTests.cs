@@ -188,6 +188,26 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A sample with elements in two namespaces gives a schema set of two schemas, one importing the other: written
+    /// to a file, as the XML editor writes it, each schema gets its own file, the imported one where the import
+    /// points.
+    /// </summary>
+    [TestMethod]
+    public void ASchemaSetOfTwoNamespacesIsWrittenToTwoFiles()
+    {
+        var xmlPath = Path.Combine(_dir, "order.xml");
+        var schemaPath = Path.Combine(_dir, "order.xsd");
+        File.WriteAllText(xmlPath, "<Order xmlns:p=\"urn:parts\"><p:Part>bolt</p:Part></Order>");
+        var builder = new XmlSchemaBuilder();
+        builder.Build(xmlPath, schemaPath);
+
+        XmlSchemaManager.WriteSchema(builder.Set, schemaPath);
+
+        StringAssert.Contains(File.ReadAllText(schemaPath), "schemaLocation=\"order1.xsd\"");
+        StringAssert.Contains(File.ReadAllText(Path.Combine(_dir, "order1.xsd")), "targetNamespace=\"urn:parts\"");
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
