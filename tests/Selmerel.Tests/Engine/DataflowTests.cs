@@ -208,6 +208,24 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A builder folds the steps it made into one undo step, up to the id of its first transaction
+    /// (BridgeBuilderBase.MergeTransactionsInUndoStack); when that id is not on the undo stack, the steps are folded
+    /// into one and kept.
+    /// </summary>
+    [TestMethod]
+    public void MergingUpToAnIdNotOnTheUndoStackKeepsTheSteps()
+    {
+        var document = new DataflowDocument();
+        var undo = document.UndoManager;
+        document.NotifyObservers(new FlowDocumentTransaction("Add Source"));
+        document.NotifyObservers(new FlowDocumentTransaction("Add Destination"));
+
+        undo.MergeTopTransactions(Guid.NewGuid());
+
+        Assert.AreEqual(1, undo.UndoItems.Length);
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
