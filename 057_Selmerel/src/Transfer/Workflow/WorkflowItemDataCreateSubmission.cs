@@ -141,9 +141,7 @@ namespace Selmerel.Transfer.Workflow
             if (!string.IsNullOrWhiteSpace(token.access_token))
             {
                 client.DefaultRequestHeaders.Clear();
-                // There is no space after "Bearer", so the header value is the scheme and the
-                // token run together.
-                client.DefaultRequestHeaders.Add("Authorization", $"Bearer{token.access_token}");
+                client.DefaultRequestHeaders.Add("Authorization", $"Bearer {token.access_token}");
             }
 
             var apiResponse = AsyncHelpers.RunAndResult(() => client.GetAsync(actionUrl), default);
@@ -185,7 +183,7 @@ namespace Selmerel.Transfer.Workflow
             if (!string.IsNullOrWhiteSpace(token.access_token))
             {
                 client.DefaultRequestHeaders.Clear();
-                client.DefaultRequestHeaders.Add("Authorization", $"Bearer{token.access_token}");
+                client.DefaultRequestHeaders.Add("Authorization", $"Bearer {token.access_token}");
             }
 
             var apiResponse = AsyncHelpers.RunAndResult(() => client.GetAsync(actionUrl), default);
