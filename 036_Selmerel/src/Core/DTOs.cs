@@ -525,9 +525,9 @@ namespace Selmerel.Core
 		public string EndpointBaseUrl { get; set; }
 
 		/// <summary>
-		/// The default is 60000 even though the name is in seconds; PingDelay defaults to 60.
+		/// In seconds, as PingDelay; both default to 60.
 		/// </summary>
-		public int SecondsToWaitForResponse { get; set; } = 60000;
+		public int SecondsToWaitForResponse { get; set; } = 60;
 
 		public int PingDelay { get; set; } = 60;
 	}
