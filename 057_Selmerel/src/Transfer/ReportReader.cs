@@ -158,7 +158,12 @@ namespace Selmerel.Transfer
                 {
                     // At end of file, a root that never received its data part is discarded rather
                     // than returned empty.
-                    return newRecord.IsReferencedNull(DataIndex) ? null : newRecord;
+                    if (newRecord.IsReferencedNull(DataIndex))
+                        return null;
+                    // An incomplete record is kept in storage, so it is still handed out after
+                    // the read loop skips it.
+                    if (!RecordComplete(newRecord)) StoredRecords.Enqueue(newRecord);
+                    return newRecord;
                 }
 
                 var layout = GetLayout(current, reader: reader);
@@ -242,7 +247,8 @@ namespace Selmerel.Transfer
 
             current = layoutRecord;
             // Moving into a non-container child ends any container span.
-            _ContainerCursor = -1;
+            if (!layout.IsContainer)
+                _ContainerCursor = -1;
 
             return null;
         }
@@ -266,8 +272,12 @@ namespace Selmerel.Transfer
                 if (multiColumnLine == null)
                 {
                     // The column stream drives the loop; its end ends the record even if the plain
-                    // reader still has lines.
-                    return newRecord.IsReferencedNull(DataIndex) ? null : newRecord;
+                    // reader still has lines. An incomplete record is kept in storage, so it is
+                    // still handed out after the read loop skips it.
+                    if (newRecord.IsReferencedNull(DataIndex))
+                        return null;
+                    if (!RecordComplete(newRecord)) StoredRecords.Enqueue(newRecord);
+                    return newRecord;
                 }
 
                 var fileLayout = _fileReaderExhausted ? null : GetLayout(current, reader: FileReader);

@@ -169,6 +169,63 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A sample where an element of another namespace repeats under one parent and sits under another: the
+    /// reference to it is unbounded, and its namespace's schema declares it once.
+    /// </summary>
+    [TestMethod]
+    public void AnXmlSampleWithARepeatedForeignElementGetsOneUnboundedDeclaration()
+    {
+        var builder = new XmlSchemaBuilder();
+
+        var schema = builder.BuildFromXml("<Order xmlns:x=\"urn:notes\"><Head><x:Note>a</x:Note><x:Note>b</x:Note></Head><Line><x:Note>c</x:Note></Line></Order>", false);
+
+        var text = new StringWriter();
+        schema.Write(text);
+        var notesText = new StringWriter();
+        builder.Set.Schemas("urn:notes").Cast<System.Xml.Schema.XmlSchema>().Single().Write(notesText);
+        StringAssert.Contains(text.ToString(), "maxOccurs=\"unbounded\"");
+        Assert.AreEqual(1, notesText.ToString().Split("name=\"Note\"").Length - 1);
+    }
+
+    /// <summary>
+    /// A sample with elements in two namespaces gives a schema set of two schemas, one importing the other: written
+    /// to a file, as the XML editor writes it, each schema gets its own file, the imported one where the import
+    /// points.
+    /// </summary>
+    [TestMethod]
+    public void ASchemaSetOfTwoNamespacesIsWrittenToTwoFiles()
+    {
+        var xmlPath = Path.Combine(_dir, "order.xml");
+        var schemaPath = Path.Combine(_dir, "order.xsd");
+        File.WriteAllText(xmlPath, "<Order xmlns:p=\"urn:parts\"><p:Part>bolt</p:Part></Order>");
+        var builder = new XmlSchemaBuilder();
+        builder.Build(xmlPath, schemaPath);
+
+        XmlSchemaManager.WriteSchema(builder.Set, schemaPath);
+
+        StringAssert.Contains(File.ReadAllText(schemaPath), "schemaLocation=\"order1.xsd\"");
+        StringAssert.Contains(File.ReadAllText(Path.Combine(_dir, "order1.xsd")), "targetNamespace=\"urn:parts\"");
+    }
+
+    /// <summary>
+    /// A builder folds the steps it made into one undo step, up to the id of its first transaction
+    /// (BridgeBuilderBase.MergeTransactionsInUndoStack); when that id is not on the undo stack, the steps are folded
+    /// into one and kept.
+    /// </summary>
+    [TestMethod]
+    public void MergingUpToAnIdNotOnTheUndoStackKeepsTheSteps()
+    {
+        var document = new DataflowDocument();
+        var undo = document.UndoManager;
+        document.NotifyObservers(new FlowDocumentTransaction("Add Source"));
+        document.NotifyObservers(new FlowDocumentTransaction("Add Destination"));
+
+        undo.MergeTopTransactions(Guid.NewGuid());
+
+        Assert.AreEqual(1, undo.UndoItems.Length);
+    }
+
+    /// <summary>
     /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
     /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
     /// </summary>
@@ -809,6 +866,26 @@ public class DataflowTests
         Assert.AreEqual("a,b,c", string.Join(",", array));
         Assert.AreEqual("c,b,a", string.Join(",", array.Backwards));
         array.Close();
+    }
+
+    /// <summary>
+    /// Smart match (SmartMatchProcessor, run by a smart source on its file's layout) compares paths without case, so a
+    /// file whose two columns differ only in case is matched as one column instead of failing.
+    /// </summary>
+    [TestMethod]
+    public void ASmartMatchTakesTwoColumnsThatDifferOnlyInCaseAsOne()
+    {
+        var file = new RecordLayout();
+        file.AddField("Code", DataType.String);
+        file.AddField("CODE", DataType.String);
+        file.AddField("Qty", DataType.Integer);
+        var output = new RecordLayout();
+        output.AddField("Code", DataType.String);
+        output.AddField("Qty", DataType.Integer);
+
+        var response = new SmartMatchProcessor(new SmartMatchContext(), new NetInterpreter(file)).Match(file, output);
+
+        CollectionAssert.AreEquivalent(new[] { "Record.Code", "Record.Qty" }, response.Mappers.Select(m => m.Target).ToArray());
     }
 }
 

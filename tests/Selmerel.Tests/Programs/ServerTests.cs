@@ -362,6 +362,31 @@ public class ServerTests
     }
 
     /// <summary>
+    /// The short info of a job whose input file is missing, as the job monitor asks for it (POST api/JobShorts): the
+    /// job's error is read back from the error detail stored with the job.
+    /// </summary>
+    [TestMethod]
+    public void AFailedJobsShortInfoCarriesItsError()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        File.Delete(Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv"));
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(flowPath), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var jobId = long.Parse(Body(start));
+        Assert.AreEqual(JobStatus.AbortedByUser, WaitForJob(jobId, token), $"job {jobId}: " + Output());
+
+        var filter = new JobListFilter();
+        filter.JobIds.Add(jobId);
+        var shorts = Send(HttpMethod.Post, "api/JobShorts", filter, token);
+
+        Assert.AreEqual(HttpStatusCode.OK, shorts.StatusCode, Body(shorts) + Output());
+        var error = JArray.Parse(Body(shorts)).Single()["errorInfo"] as JObject;
+        Assert.IsNotNull(error, Body(shorts));
+        StringAssert.Contains((string)error["message"], "items.csv", Body(shorts));
+    }
+
+    /// <summary>
     /// An AI flow chat as the chat page starts it: a SignalR client of the server's own hub (the integration server
     /// carries the AI service's chat hub) starts a default agent's chat with its client id; the AI flow job runs in
     /// the server, greets the client and waits; the client's message reaches the job over the server's bus, and the
@@ -772,6 +797,47 @@ public class ServerTests
     }
 
     /// <summary>
+    /// A data preview read in pages as DataflowViewEngine asks for them (MaxCount rows from StartItem, which advances by
+    /// the rows received): after a full first page of the 5-row source, the second page holds the next rows.
+    /// </summary>
+    [TestMethod]
+    public void ADataPreviewReadInPagesReturnsTheNextRowsOnTheSecondPage()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        var csv = Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv");
+        File.WriteAllText(csv, "Name,Qty,Bin\r\nbolt,21,A\r\nnut,4,B\r\nwasher,7,C\r\npin,3,D\r\nscrew,10,E\r\n");
+        var document = Engine.DataflowTests.BuildFlow(csv, csv + ".out", flowPath);
+        document.Name = flowPath;
+        JaldaLinContext.Client.Servers ??= new lorlaviacl.CLClientApis();
+        var job = LorlaviaArchive.CreateJob(new JobSettings
+        {
+            Document = document, FilePath = document.Name, IsPreview = true,
+            PreviewSettings = new DataPreviewSettings { ActionName = "Source", PreviewType = DataPreviewType.Output, MaxRecordsToProcess = 100 }
+        });
+        var start = Send(HttpMethod.Put, "api/Preview/Start", job, token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var id = long.Parse(Body(start));
+        var deadline = DateTime.UtcNow.AddSeconds(60);
+        JObject info;
+        while (!(info = JObject.Parse(Body(Send(HttpMethod.Put, $"api/Preview/{id}", new MonitoringRequestInfo { ProcessId = id }, token))))["status"]!.ToObject<JobStatus>().HasRun())
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, info + Output());
+            Thread.Sleep(500);
+        }
+
+        List<string> Page(int startIndex)
+        {
+            var data = Send(HttpMethod.Get, $"api/Preview/{id}?startIndex={startIndex}&maxCount=2", token: token);
+            Assert.AreEqual(HttpStatusCode.OK, data.StatusCode, Body(data) + Output());
+            return JsonConvert.DeserializeObject<PreviewResponse>(Body(data))!.Data.rows.Select(row => string.Join("/", row.values.Select(v => v.value))).ToList();
+        }
+
+        CollectionAssert.AreEqual(new[] { "bolt/21/A", "nut/4/B" }, Page(0), Output());
+        CollectionAssert.AreEqual(new[] { "washer/7/C", "pin/3/D" }, Page(2), Output());
+    }
+
+    /// <summary>
     /// A continuous schedule is polled by the monolith's continuous scheduler (ContinuousJobSqlBuilder), which reads
     /// the latest job's records written from JobInfo. Saved after a run-once schedule has fired, its job runs and
     /// reruns, and the polls leave no SQL error in the server's output.
@@ -911,6 +977,44 @@ public class ServerTests
             // The folder goes with the test's flows: the schedule goes too.
             Send(HttpMethod.Delete, $"api/Schedule/{id}", token: token);
         }
+    }
+
+    /// <summary>
+    /// A group's member list saved through api/UserRole/AddUserInGroup, as the server manager saves it, replaces the
+    /// group's rows in RoleUserGroup with the items sent.
+    /// </summary>
+    [TestMethod]
+    public void AGroupsMemberListSavedThroughAddUserInGroupIsStored()
+    {
+        const long groupId = 1;
+        var items = new List<RoleUserGroup>
+        {
+            new() { GroupId = groupId, RoleUserId = 1, Role = "Owner" },
+            new() { GroupId = groupId, RoleUserId = 2, Role = "Member" }
+        };
+
+        var added = Send(HttpMethod.Post, "api/UserRole/AddUserInGroup", items, AdminToken());
+
+        Assert.AreEqual(HttpStatusCode.OK, added.StatusCode, Body(added));
+        CollectionAssert.AreEquivalent(new List<(long, string)> { (1, "Owner"), (2, "Member") }, MembersOf(groupId));
+    }
+
+    /// <summary>The users and roles that RoleUserGroup holds for the group.</summary>
+    private static List<(long RoleUserId, string Role)> MembersOf(long groupId)
+    {
+        var dbInfo = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default").ServerDbInfo;
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = dbInfo.GetProvider().CreateCommand(
+            $"SELECT \"RoleUserId\", \"Role\" FROM \"{dbInfo.Schema}\".\"RoleUserGroup\" WHERE \"GroupId\" = @id", connection);
+        var parameter = command.CreateParameter();
+        parameter.ParameterName = "id";
+        parameter.Value = groupId;
+        command.Parameters.Add(parameter);
+        var members = new List<(long, string)>();
+        using var reader = command.ExecuteReader();
+        while (reader.Read())
+            members.Add((reader.GetInt64(0), reader.GetString(1)));
+        return members;
     }
 
     /// <summary>

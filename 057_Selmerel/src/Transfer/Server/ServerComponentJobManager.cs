@@ -352,6 +352,11 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 var process = GetRunningProcess(processId);
                 if (process == null)
                     throw new ProcessNotFoundException(string.Format(Localizable.Messages.JobP0IsNotCurrentlyRunningOrQueued.Text, processId));
+                TerminateProcess(process);
+            }
+            else
+            {
+                TerminateQueuedProcess(queued);
             }
             response.ResponseType = CommandResponseType.Success;
         }
