@@ -280,7 +280,7 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         sqlCodeGen.GenerateSql();
 
         Context.RerouteOutgoingMapsForThruTransformation(ChainItem);
-        RerouteMaps();
+        RerouteMaps(RightPdInfo.Name, LeftPdInfo.Name);
 
         RemoveAction(PushedRight.Name);
         RemoveAction(ChainItem.Name);
@@ -288,11 +288,11 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         return true;
     }
 
-    private void RerouteMaps()
+    private void RerouteMaps(string from, string to)
     {
         if (LeftPdInfo.IsTransformation && RightPdInfo.IsTransformation)
         {
-            Context.ReRouteIncompingMap(RightPdInfo.Name, LeftPdInfo.Name);
+            Context.ReRouteIncompingMap(from, to);
         }
     }
 
@@ -332,10 +332,7 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
         sqlCodeGen.GenerateSql();
 
         Context.RerouteOutgoingMapsForThruTransformation(ChainItem);
-        if (LeftPdInfo.IsTransformation && RightPdInfo.IsTransformation)
-        {
-            Context.ReRouteIncompingMap(LeftPdInfo.Name, RightPdInfo.Name);
-        }
+        RerouteMaps(LeftPdInfo.Name, RightPdInfo.Name);
 
         RemoveAction(PushedLeft.Name);
         RemoveAction(ChainItem.Name);

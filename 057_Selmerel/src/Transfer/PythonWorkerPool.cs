@@ -245,7 +245,7 @@ public class PythonWorkerPool : IDisposable
     private static void InjectSession(PyModule scope, object[] args)
     {
         AiAgentContext session = null;
-        var dataContextPyObject = scope.Contains("data_context") ? scope.Get("data_context") : null;
+        scope.TryGet("data_context", out var dataContextPyObject);
 
         foreach (var arg in args)
         {

@@ -300,12 +300,10 @@ namespace Selmerel.Transfer
 
             foreach (string groupedString in strings)
             {
-                int index = FindRegexMatchStart(line, groupedString, startAt, out int matchLength);
+                int index = FindRegexMatchStart(line, groupedString, startAt, out length);
 
                 if (index >= 0)
                 {
-                    // Reports the length of the text actually matched.
-                    length = matchLength;
                     return index;
                 }
             }

@@ -181,11 +181,7 @@ namespace Selmerel.Transfer
 
 		private void RemoveConnection(ServerConnection serverConnection)
 		{
-			var connection = this[serverConnection.ServerName];
-			if (connection == null)
-				return;
-
-			Connections.Remove(connection);
+			Connections.Remove(serverConnection);
 		}
 
 		public void RemoveConnection(string serverConnectionName)

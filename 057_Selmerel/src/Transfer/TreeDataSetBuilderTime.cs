@@ -106,7 +106,7 @@ public class TreeDataSetBuilderTime : TreeDataSetBuilderBase
     static internal bool IsWithinInterval(TimeInterval intervalInfo, KeyValuePair<string, ValuePairInfo> x)
     {
         // Keys that fail to parse belong to no bin. The comma token is replaced before parsing.
-        if (DateTime.TryParse(x.Key.Replace("#,#", ","), out var date))
+        if (DateTime.TryParse(x.Key.Replace(CommaPlaceholder, ","), out var date))
         {
             return date >= intervalInfo.LowerBound && date < intervalInfo.UpperBound;
         }

@@ -104,7 +104,7 @@ namespace Selmerel.Transfer
             }
 
             using var itemStream = archive.CreateArchiveItemReadStream(zipSchedulePath);
-            CacheSchedule = string.IsNullOrWhiteSpace(zipSchedulePath) ? null : new ScheduleDocumentPersister().LoadXmlFromStream(zipSchedulePath, itemStream);
+            CacheSchedule = new ScheduleDocumentPersister().LoadXmlFromStream(zipSchedulePath, itemStream);
             return CacheSchedule;
         }
 

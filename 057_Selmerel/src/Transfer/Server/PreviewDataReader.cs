@@ -41,7 +41,6 @@ public class PreviewDataReader
 
         var hasMore = false;
         var converted = true;
-        var count = 0;
 
         foreach (var record in _reader.Read(requestInfo.StartIndex, requestInfo.MaxCount))
         {
@@ -57,10 +56,9 @@ public class PreviewDataReader
             record.Data.HasErrors = record.HasError;
 
             target.rows.Add(record.Data);
-            count++;
         }
 
-        hasMore = requestInfo.MaxCount > 0 && count >= requestInfo.MaxCount;
+        hasMore = requestInfo.MaxCount > 0 && target.rows.Count >= requestInfo.MaxCount;
 
         // The preview data is disposed once a page comes back with fewer records than requested,
         // or after a request for all records (MaxCount 0).

@@ -543,7 +543,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
             monitoringInfo.EndTime                     = monitoringInfo.EndTime == DateTime.MinValue ? DateTime.UtcNow : monitoringInfo.EndTime;
             process.ErrorInfo                          = e;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             // A failure while recording the error terminates the process without recording the
             // error again. Endpoint processes are left running.

@@ -128,13 +128,7 @@ namespace Selmerel.Transfer.Server
 			// Runs under the lock so the bucket cannot be taken or deleted between lookup and add.
 			lock (_Locker)
 			{
-				if (!Bucket.TryGetValue(serviceName, out var nodeBucket))
-				{
-					nodeBucket = new List<LinkedListNode<AgentItem>>();
-					Bucket.TryAdd(serviceName, nodeBucket);
-				}
-				var itms = Bucket[serviceName];
-				itms.Add(node);
+				Bucket.GetOrAdd(serviceName, _ => new List<LinkedListNode<AgentItem>>()).Add(node);
 			}
 		}
 

@@ -217,15 +217,15 @@ namespace Selmerel.Transfer.UiSupport
 
         private void AddSequenceObject(CPMetaModel model = null)
         {
-            PersistableObjectMetaBuilder builder = new PersistableObjectMetaBuilder(model ?? Model);
+            // Falls back to the shared Model when no target model is given, as in BuildMetaModel.
+            model ??= Model;
+
+            PersistableObjectMetaBuilder builder = new PersistableObjectMetaBuilder(model);
 
             var sequenceMeta = builder.BuildBaseMeta("LorlaviaSequence");
 
             AddElement(sequenceMeta, "CurrentValue", DataType.Integer);
             AddElement(sequenceMeta, "IsActive", DataType.Boolean);
-
-            // Falls back to the shared Model when no target model is given, as in BuildMetaModel.
-            model ??= Model;
 
             model.MetaObjects.Add(sequenceMeta);
         }
