@@ -147,7 +147,7 @@ internal class WorkItem : Processor, INamed
             Status = JobStatus.Skipped
         };
 
-        Process_ProcessCompleted(this, EventArgs.Empty);
+        RaiseCompleted();
     }
 
 
@@ -214,10 +214,12 @@ internal class WorkItem : Processor, INamed
     {
         var process = (ITaskProcessor)sender;
 
+        var wasRunning = process?.TaskMonitoringInfo?.Status.IsRunning() == true;
+
         var info = SetProcessErrorInfo(process, e.ErrorInfo);
 
         // Only a processor that is still running is terminated.
-        if (process is not null && info.Status.IsRunning())
+        if (process is not null && wasRunning)
             process.Terminate();
 
         TaskMonitoringInfo = info;
@@ -327,6 +329,7 @@ internal class WorkItem : Processor, INamed
         
         Processor = null;
         PrecedingActionResults.Clear();
+        Interlocked.Exchange(ref _completionSent, 0);
 
         TaskMonitoringInfo = new TaskMonitoringInfo { Name = Name };
         VerificationErrors.Clear();
