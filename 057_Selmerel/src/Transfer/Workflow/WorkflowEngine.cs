@@ -334,7 +334,7 @@ namespace Selmerel.Transfer.Workflow
             SharedResources?.Terminate();
             // A forced update so the final state is recorded even when the regular update would
             // skip it.
-            UpdateMonitoringInfo(true);
+            TaskManager?.UpdateMonitoringInfo(true);
         }
         
         private void TerminateNonWorkflowTasks()
@@ -554,7 +554,7 @@ namespace Selmerel.Transfer.Workflow
                 job = new Job
                 {
                     Name = document2.Name,
-                    CancellationTokenSource = job?.CancellationTokenSource,
+                    CancellationTokenSource = context.CancellationTokenSource,
                     UserInfo = GetUser(user, context)
                 };
             }
