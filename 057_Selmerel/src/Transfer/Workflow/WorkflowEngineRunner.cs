@@ -97,8 +97,8 @@ namespace Selmerel.Transfer.Workflow
         }
 
         /// <summary>
-        /// Runs from Close, Terminate and engine events. It closes and disposes the engine on every
-        /// call, because _engine is never cleared.
+        /// Runs from Close, Terminate and engine events. It closes and disposes the engine on the
+        /// first call and clears _engine, so later calls do nothing.
         /// </summary>
         private void ReturnToCache()
         {
@@ -114,6 +114,7 @@ namespace Selmerel.Transfer.Workflow
                 _engine.Dispose();
 
                 ProcessCacheManager.Return(_engine, job);
+                _engine = null;
             }
         }
 
@@ -121,7 +122,7 @@ namespace Selmerel.Transfer.Workflow
         {
             SetErrorInfoAndStatus(e.ErrorInfo);
             // Terminate runs before RaiseTerminated, which calls ReturnToCache through
-            // OnTerminate. The engine is then returned a second time here.
+            // OnTerminate. The call here then does nothing.
             Terminate();
             RaiseTerminated(e.ErrorInfo);
             ReturnToCache();
