@@ -44,7 +44,7 @@ namespace Selmerel.Transfer.Workflow
 
         /// <summary>
         /// Built fresh on every read. The fixed fields always appear in this order, and Partner is
-        /// appended last only while IsPartnerChosen is true.
+        /// appended last only while IsPartnerChosen is true and Partners has more than one entry.
         /// </summary>
         public FieldValidationInfo[] FieldsToValidate
         {
@@ -89,9 +89,9 @@ namespace Selmerel.Transfer.Workflow
                     }
                 };
 
-                // Partner is required here whenever IsPartnerChosen is set, whatever the partner
-                // count. Verify additionally requires more than one entry in Partners.
-                if (IsPartnerChosen)
+                // Partner is required here only when IsPartnerChosen is set and Partners has more
+                // than one entry, matching Verify.
+                if (PartnerChosen())
                 {
                     fieldsToValidate.Add(new FieldValidationInfo
                     {
