@@ -180,7 +180,10 @@ public class WorkflowItemDataDatabaseCopy : WorkflowItemDataTaskLoop, ISupportMc
             TableNames = CopyContext.TableNames,
             TargetDatabaseConnectionName = CopyContext.DatabaseCopyTargetOptions.TargetDatabaseConnectionName,
             TargetDataModelFilePath = CopyContext.DatabaseCopyTargetOptions.TargetDataModelFilePath?.UncPath ?? string.Empty,
-            MigrationWithKeyMapping = CopyContext.DatabaseCopyMigrationSettingsOptions.MigrationWithKeyMapping
+            MigrationWithKeyMapping = CopyContext.DatabaseCopyMigrationSettingsOptions.MigrationWithKeyMapping,
+            UseAuditFieldCdc = CopyContext.DatabaseCopyTargetOptions.UseAuditFieldCdc,
+            MappingFilePath = CopyContext.DatabaseCopyTargetOptions.MappingFilePath?.UncPath ?? string.Empty,
+            SourceSystemId = CopyContext.DatabaseCopyMigrationSettingsOptions.SourceSystemId
         };
     }
 
@@ -218,8 +221,8 @@ public class WorkflowItemDataDatabaseCopy : WorkflowItemDataTaskLoop, ISupportMc
             CopyContext.DataModelViewName = actionState.DataModelViewName;
             CopyContext.EntityNames = actionState.EntityNames;
             CopyContext.TableNames = actionState.TableNames;
-            // UseAuditFieldCdc, MappingFilePath and SourceSystemId are accepted here, but GetState
-            // does not return them.
+            // UseAuditFieldCdc, MappingFilePath and SourceSystemId are accepted here, and GetState
+            // returns them as well.
             CopyContext.DatabaseCopyTargetOptions.UseAuditFieldCdc = actionState.UseAuditFieldCdc;
             CopyContext.DatabaseCopyTargetOptions.TargetDatabaseConnectionName = actionState.TargetDatabaseConnectionName;
             CopyContext.DatabaseCopyTargetOptions.TargetDataModelFilePath = string.IsNullOrEmpty(actionState.TargetDataModelFilePath) 
