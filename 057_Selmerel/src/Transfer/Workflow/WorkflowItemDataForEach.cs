@@ -41,9 +41,10 @@ namespace Selmerel.Transfer.Workflow
         protected override void OnRenamed(string oldName, string newName)
         {
             base.OnRenamed(oldName, newName);
-            // Throws if the item is renamed before OutboundMeta was ever read, since the cached
-            // field is still null.
-            _OutboundMeta.Name = newName;
+            // If OutboundMeta was never read, the cached field is still null and the new name is
+            // picked up when it is first built.
+            if (_OutboundMeta != null)
+                _OutboundMeta.Name = newName;
         }
 
         public override bool CanAddElement(string objectPath)
