@@ -115,7 +115,7 @@ namespace Selmerel.Transfer.Workflow
 
         /// <summary>
         /// Opens and logs in a password-based client. With an empty or whitespace password it
-        /// connects without logging in and without TLS.
+        /// connects without logging in.
         /// </summary>
         public RebexCore CreateSmtpConnection()
         {
@@ -153,7 +153,7 @@ namespace Selmerel.Transfer.Workflow
         /// </summary>
         private RebexCore GetDefaultCredentialClient(RebexCore client)
         {
-            client.Connect(EmailConnection.Url, EmailConnection.Port);
+            client.Connect(EmailConnection.Url, EmailConnection.Port, EmailConnection.RequireSSL ? SslMode.Implicit : SslMode.None);
             client.Timeout = EmailConnection.Timeout;
             
             return client;
@@ -234,25 +234,25 @@ namespace Selmerel.Transfer.Workflow
 
             if (AttachmentPath2 != null && ! string.IsNullOrWhiteSpace(AttachmentPath2.Path))
             {
-                AddFileToAttachment(AttachmentPath2.Path, Context?.DocumentContext);
+                AddFileToAttachment(AttachmentPath2, Context?.DocumentContext);
                 AddAttachmentPathToMessage(message, AttachmentPath2);
             }
 
             if (AttachmentPath3 != null && ! string.IsNullOrWhiteSpace(AttachmentPath3.Path))
             {
-                AddFileToAttachment(AttachmentPath3.Path, Context?.DocumentContext);
+                AddFileToAttachment(AttachmentPath3, Context?.DocumentContext);
                 AddAttachmentPathToMessage(message, AttachmentPath3);
             }
 
             if (AttachmentPath4 != null && ! string.IsNullOrWhiteSpace(AttachmentPath4.Path))
             {
-                AddFileToAttachment(AttachmentPath4.Path, Context?.DocumentContext);
+                AddFileToAttachment(AttachmentPath4, Context?.DocumentContext);
                 AddAttachmentPathToMessage(message, AttachmentPath4);
             }
 
             if (AttachmentPath5 != null && ! string.IsNullOrWhiteSpace(AttachmentPath5.Path))
             {
-                AddFileToAttachment(AttachmentPath5.Path, Context?.DocumentContext);
+                AddFileToAttachment(AttachmentPath5, Context?.DocumentContext);
                 AddAttachmentPathToMessage(message, AttachmentPath5);
             }
 
@@ -279,6 +279,23 @@ namespace Selmerel.Transfer.Workflow
             // The resolved path is always written into AttachmentPath, the first slot, whichever
             // slot was passed in.
             AddFilePathToAttachments(filePath, updateUnc: true);
+        }
+
+        private void AddFileToAttachment(FilePath attachmentPath, FlowDocumentContext context)
+        {
+            if (string.IsNullOrWhiteSpace(attachmentPath?.Path) || context == null)
+            {
+                return;
+            }
+
+            var filePath = attachmentPath.Path;
+            if (CloudPath.IsCloudPath(filePath))
+            {
+                var cloudFilePath = GetCloudFilePath(filePath, context);
+                filePath = !string.IsNullOrWhiteSpace(cloudFilePath.Path) ? cloudFilePath.Path : cloudFilePath.UncPath;
+            }
+
+            attachmentPath.SetPath(filePath, updateUnc: true);
         }
 
         private FilePath GetCloudFilePath(string filePath, FlowDocumentContext context)
