@@ -210,10 +210,10 @@ namespace Selmerel.Transfer.Workflow
                 SkipMapping = this.SkipMapping
             };
             item.Name = $"{item.Name}_{_loopIterationCount}";
-            Engine.MessagePump.StartTask(item);
-            // Counted and tracked after StartTask; ActionCompleted decrements for each started
-            // item.
+            // Counted before StartTask and tracked after it; ActionCompleted decrements for each
+            // started item.
             Interlocked.Increment(ref CurrentlyRunningCount);
+            Engine.MessagePump.StartTask(item);
             _runningItems.TryAdd(item.Id, item);
             OnItemStarted(item);
         }
@@ -240,12 +240,12 @@ namespace Selmerel.Transfer.Workflow
                         return true;
                     }
 
-                    // Only the first map that leads to a known single-processor item is followed;
-                    // the recursion returns its result without checking later maps.
+                    // Each map that leads to a known single-processor item is followed; later maps
+                    // are checked when the recursion finds no mapping.
                     var follow = FindChainItem(map.TopStartNode); // chain item from which this following item is mapped
-                    if (follow != null)
+                    if (follow != null && AreMapped(from, follow)) // check if it is mapped down the line
                     {
-                        return AreMapped(from, follow); // check if it is mapped down the line
+                        return true;
                     }
                 }
 
@@ -585,8 +585,20 @@ namespace Selmerel.Transfer.Workflow
             base.Dispose(disposing);
         }
 
+        private object GetInstanceValue(DocumentInstance instance)
+        {
+            if (instance.IsReferencedNull(LoopSourceReferencedIndex))
+            {
+                return null;
+            }
+
+            var dataObject = instance.GetReferenced(LoopSourceReferencedIndex);
+            return dataObject is null || dataObject.Meta.Elements.Count == 0 ? null : dataObject.GetValue(0);
+        }
+
         protected override bool MoveToNextRecord()
         {
+            object currentValue;
             do
             {
                 var record = Reader.Process();
@@ -614,8 +626,9 @@ namespace Selmerel.Transfer.Workflow
                     childInstance = Instance;
                 }
                 childInstance.SetReferenced(record, LoopSourceReferencedIndex);
+                currentValue = GetInstanceValue(childInstance);
                 
-            } while (SkipThisItem(GetCurrentValue()));
+            } while (SkipThisItem(currentValue));
 
             return true;
         } 
