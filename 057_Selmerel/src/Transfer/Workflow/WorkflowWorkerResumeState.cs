@@ -153,8 +153,9 @@ class WorkflowWorkerResumeState : WorkflowWorker
             return skip;
         }
 
-        // This is reached when there is no job id, or when the prior job is shown as completed.
-        return true;
+        // This is reached when there is no job id, so the action runs again, or when the prior job
+        // is shown as completed, so it is skipped.
+        return item.PriorState.JobId != 0;
 
         void WriteSkipTrace()
         {
