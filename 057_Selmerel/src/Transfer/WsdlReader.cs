@@ -66,11 +66,10 @@ namespace Selmerel.Transfer
 			if (bindingName == null || string.IsNullOrEmpty(operationName))
 				return string.Empty;
 			var operationBinding1 = GetOperation(bindingName, operationName);
-			// Assumes a SOAP operation binding exists; an HTTP-only operation or an unknown name
-			// throws.
-			return
-				((SoapOperationBinding)operationBinding1.Extensions.Find(typeof(SoapOperationBinding)))
-				.SoapAction;
+			// An HTTP-only operation or an unknown name gives an empty action.
+			var soapOperation =
+				(SoapOperationBinding)operationBinding1?.Extensions.Find(typeof(SoapOperationBinding));
+			return soapOperation?.SoapAction ?? string.Empty;
 		}
 
 		string GetProtocol(Binding binding)
@@ -106,10 +105,8 @@ namespace Selmerel.Transfer
 				{
 					foreach (var include in xsd.Includes)
 					{
-						// Every include is cast to an import, so a plain include or redefine
-						// throws here.
-						var import = (XmlSchemaImport)include;
-						if (import.Namespace == xmlQualifiedName.Namespace)
+						// Only imports are considered; a plain include or redefine is skipped.
+						if (include is XmlSchemaImport import && import.Namespace == xmlQualifiedName.Namespace)
 							return import.Schema;
 					}
 				}
