@@ -380,8 +380,8 @@ namespace Selmerel.Transfer
             if (!string.IsNullOrEmpty(mapper.SourceFieldPath))
                 AddMapsForNewAction(mapper, action, mapper.SourceFieldPath.GetLastNode('.'),
                     mapper.DestinationFieldPath.GetLastNode('.'));
-
-            AddRightMap(action, mapper.DestinationFieldPath.GetLastNode('.'), GetEndPath(mapper.DestinationFieldPath));
+            else
+                AddRightMap(action, mapper.DestinationFieldPath.GetLastNode('.'), GetEndPath(mapper.DestinationFieldPath));
         }
 
         private void AdAtParameter(FlowDocumentItemAction action, DataflowItemDataSqlStatementMap2 itemData,
