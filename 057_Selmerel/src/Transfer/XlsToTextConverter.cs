@@ -57,9 +57,9 @@ class XlsToTextConverter : IReportFileConverter
                 {
                     var rowIndex = row.Index - cell.MergedRange.FirstRowIndex;// get the relatve row index in merged cell 
                     // A tall merged range is wrapped once into one text line per row. Each sheet
-                    // row then prints its own slice, using the full merged width with no reserved
-                    // separator character.
-                    text = GetCellText(cell, width, rowIndex);
+                    // row then prints its own slice, one character narrower than the merged width
+                    // to leave room for the separator.
+                    text = GetCellText(cell, width - 1, rowIndex);
                 }
                 else
                 {
@@ -76,6 +76,7 @@ class XlsToTextConverter : IReportFileConverter
             builder.Write(text);
             builder.Write(' '); // white space between columns
         }
+        builder.WriteLine();
     }
 
     /// <summary>
@@ -242,8 +243,8 @@ class XlsToTextConverter : IReportFileConverter
             {
                 if (lineBuilder.Length == 0)
                 {
-                    lineBuilder.Append(wordBuilder.ToString(0, width));
-                    wordBuilder.Remove(width, wordBuilder.Length - width);
+                    list.Add(wordBuilder.ToString(0, width));
+                    wordBuilder.Remove(0, width);
                 }
                 else if (char.IsWhiteSpace(c))
                 {
