@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Json;
@@ -753,7 +754,7 @@ namespace Selmerel.Transfer
         {
             try
             {
-                return string.IsNullOrEmpty(value) ? value : Convert.ChangeType(value, type);
+                return string.IsNullOrEmpty(value) ? value : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             }
             catch (Exception ex)
             {
