@@ -108,7 +108,7 @@ namespace Selmerel.Transfer
 
         public new XmlWriterOptions WriterOptions
         {
-            get => (XmlWriterOptions)_WriterOptions;
+            get => _WriterOptions as XmlWriterOptions;
             set => _WriterOptions = value;
         }
 
@@ -241,6 +241,10 @@ namespace Selmerel.Transfer
             _WriterOptions = new NullWriterOptions();
             Fields = other.Fields.Clone();
             XmlSchemaText = other.XmlSchemaText;
+            _IsJson = other._IsJson;
+            _XmlSchemaRootElementName = other._XmlSchemaRootElementName;
+            CompiledSchemas = other.CompiledSchemas;
+            _encoding = other._encoding;
         }
 
         public IMetaObject[] RetrieveAllObjects()
