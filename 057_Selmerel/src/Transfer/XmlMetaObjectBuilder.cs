@@ -209,7 +209,7 @@ namespace Selmerel.Transfer
 
                 foreach (var location in locations)
                 {
-                    var schema = GetSchemaFromUri(location.Key, location.Value);
+                    var schema = GetSchemaFromUri(new UriBuilder(xmlFilePath).Uri.AbsoluteUri, location.Value);
                     if (GetStartElement(schema, rootNode) != null)
                     {
                         return schema;
@@ -244,7 +244,7 @@ namespace Selmerel.Transfer
         private Dictionary<string, string> ParseLocationPairs(string attributeValue)
         {
             var res = new Dictionary<string, string>();
-            var parts = attributeValue.Split(' ');
+            var parts = attributeValue.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 
             for (var i = 0; i + 1 < parts.Length; i += 2)
             {
@@ -313,7 +313,7 @@ namespace Selmerel.Transfer
         {
             if (schema.TargetNamespace == rootNode.Namespace)
             {
-                foreach(XmlSchemaElement element in schema.Elements)
+                foreach(XmlSchemaElement element in schema.Elements.Values)
                 {
                     if(element.QualifiedName == rootNode)
                     {
@@ -574,6 +574,10 @@ namespace Selmerel.Transfer
             {
                 isEmpty = false;
             }
+            else if (type.ContentType == XmlSchemaContentType.Empty)
+            {
+                isEmpty = true;
+            }
 
             return isEmpty;
         }
@@ -611,13 +615,11 @@ namespace Selmerel.Transfer
                 {
                     if (BaseTypeSeparate)
                     {
-                        if (_Types.ContainsKey(baseType))
+                        if (!_Types.ContainsKey(baseType))
                         {
-                            return;
+                            var baseMeta = CreateMetaObject(baseType, baseType.Name, null);
+                            ProcessComplexType(baseMeta, baseType, true);
                         }
-
-                        var baseMeta = CreateMetaObject(baseType, baseType.Name, null);
-                        ProcessComplexType(baseMeta, type, true);
                     }
                     else
                     {
