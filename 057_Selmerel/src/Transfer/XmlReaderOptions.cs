@@ -22,6 +22,8 @@ namespace Selmerel.Transfer
             // Shares the same FilePath instance with the source, so changing SchemaFilePath on one
             // copy also changes the other.
             SchemaFilePathResolved = other.SchemaFilePathResolved;
+            ValidationType = other.ValidationType;
+            SchemaSource = other.SchemaSource;
         }
 
         public string SchemaFilePath
