@@ -56,7 +56,7 @@ internal class XmlRecordWriterImp
         var ancestorPaths = GetAncestorPaths();
         foreach (var ancestor in ancestorPaths)
         {
-            WriteStartElement(_XmlWriter, ancestor.Name, ancestor.Namespace);
+            WriteStartElement(_XmlWriter, ancestor.Name, ancestor.Namespace, isLeaf: true);
             if (IsJson)
             {
                 _XmlWriter.WriteAttributeString("type", "object");
@@ -399,11 +399,11 @@ internal class XmlRecordWriterImp
                     if (textValue != null)
                     {
                         // A leaf object with Text becomes a typed scalar: the type attribute is
-                        // the lower-cased DataType name, and the value is written directly.
+                        // the JSON type of the DataType, and the value is written directly.
                         if (IsLeaf(objMeta))
                         {
                             var type = obj.Meta.Elements["Text"].DataType;
-                            string typeStr = type.ToString().ToLower();
+                            string typeStr = GetJsonDataType((XmlMetaElement)objMeta.Elements["Text"], textValue) ?? "string";
                             CompWriteAttributeString(writer, "type", typeStr); 
                             writer.WriteString(FormatValueForXml(type, textValue));
                         }
