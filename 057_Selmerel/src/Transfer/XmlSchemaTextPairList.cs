@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
             // Searches newest to oldest, so the most recently added matching schema wins.
             for (int i = Count - 1; i >= 0; i--)
             {
-                Uri relativeUri = new Uri(this[i].UriPath, UriKind.Relative);
+                Uri relativeUri = new Uri(this[i].UriPath, UriKind.RelativeOrAbsolute);
                 if (IsRelativeUriShortFormOfAbsolute(relativeUri, absoluteURI))
                 {
                     return relativeUri.OriginalString;
