@@ -61,9 +61,9 @@ public class ZonedDecimal
 		object? result;
 		var ipaa = true;
 		var leftMost = encoding.GetChars(data, 0, 1)[0];
-		// A leading digit means the sign is carried by the trailing character; otherwise the
+		// A leading digit or blank means the sign is carried by the trailing character; otherwise the
 		// leading character holds it.
-		if (char.IsDigit(leftMost))
+		if (char.IsDigit(leftMost) || char.IsWhiteSpace(leftMost))
 		{
 			leftMost = encoding.GetChars(data, data.Length - 1, 1)[0];
 			ipaa = false;
