@@ -108,7 +108,9 @@ public abstract class LayoutGeneratorBase : ILayoutGenerator
 
         foreach (var (_, tokenInfo) in TokenInfoList)
         {
-            // Not-found tokens at line -1 also lower the minimum.
+            // Not-found tokens at line -1 are skipped so they do not lower the minimum.
+            if (tokenInfo.Position.LineIndex < 0)
+                continue;
             minIndex = Math.Min(tokenInfo.Position.LineIndex, minIndex);
         }
 
