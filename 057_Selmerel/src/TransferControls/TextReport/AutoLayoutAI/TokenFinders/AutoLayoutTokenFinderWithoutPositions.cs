@@ -217,6 +217,7 @@ public class AutoLayoutTokenFinderWithoutPositions : AutoLayoutTokenFinderBase
                         if (valueTokenIndex == valueTokens.Count - 1)
                         {
                             yield return (valueTokens.Count, ValueMatchType.CompleteMatch, startTokenInfo);
+                            valueTokenFound = false;
                             break;
                         }
 
