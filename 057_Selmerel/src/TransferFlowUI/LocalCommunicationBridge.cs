@@ -86,9 +86,9 @@ namespace Selmerel.TransferFlowUI
 
 		public async Task SendResponseToServer(AiResponsePacket aiResponsePacket)
 		{
-			// The returned task is not awaited, so this method completes before handlers finish
-			// and their exceptions are not observed here.
-			ClientResponseToServer?.Invoke(aiResponsePacket);
+			// Invoking a multicast Func awaits only the task from the last subscriber. Earlier
+			// subscribers' tasks are not awaited.
+			await (ClientResponseToServer?.Invoke(aiResponsePacket) ?? Task.CompletedTask);
 		}
 
 		/// <summary>
