@@ -131,6 +131,8 @@ public class DataModelBuilder
             EntityName = entity.Name
         };
 
+        var complexPath = new HashSet<IEdmComplexType>();
+
         foreach (var property in entity.Properties().OfType<IEdmStructuralProperty>())
         {
             // Enum and primitive properties, single or collection, become columns; everything else
@@ -172,7 +174,7 @@ public class DataModelBuilder
             // elements yields a member with no columns.
             var complex = ComplexTypes.FirstOrDefault(o => o.FullName() == member.TypeName);
 
-            if (complex is null) return member;
+            if (complex is null || !complexPath.Add(complex)) return member;
 
             foreach (var pro in complex.DeclaredProperties)
             {
@@ -198,11 +200,13 @@ public class DataModelBuilder
                 }
                 else
                 {
-                    // Recurses into nested complex types; a type that contains itself would
-                    // recurse without end.
+                    // Recurses into nested complex types; a type already being expanded on the
+                    // current path yields a member with no columns.
                     member.ComplexMembers.Add(AddComplex(structuralProperty));
                 }
             }
+
+            complexPath.Remove(complex);
 
             return member;
         }
