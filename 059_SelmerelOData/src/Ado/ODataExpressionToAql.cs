@@ -38,6 +38,12 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
             newNode.Left = newNode.Left is AeBinaryOp { Operator: AeBinaryOpType.And } ? new AeParentheses(newNode.Left) : newNode.Left;
             newNode.Right = newNode.Right is AeBinaryOp { Operator: AeBinaryOpType.And } ? new AeParentheses(newNode.Right) : newNode.Right;
         }
+        else if (newNode.Operator == AeBinaryOpType.And)
+        {
+            // Or nodes under an And get parentheses as well, so the Or grouping is not lost.
+            newNode.Left = newNode.Left is AeBinaryOp { Operator: AeBinaryOpType.Or } ? new AeParentheses(newNode.Left) : newNode.Left;
+            newNode.Right = newNode.Right is AeBinaryOp { Operator: AeBinaryOpType.Or } ? new AeParentheses(newNode.Right) : newNode.Right;
+        }
 
         // Comparisons with null become Is or IsNot, for example "x eq null" turns into an
         // is-null test.
@@ -173,6 +179,7 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
                 else
                 {
                     builder.Append('\'');
+                    builder.Append(c);
                 }
 
                 continue;
