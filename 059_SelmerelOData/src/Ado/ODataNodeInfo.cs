@@ -209,9 +209,10 @@ namespace Selmerel.OData.Ado
                             return;
                         }
 
-                        // After the recursive call, a match is kept only if that member was the
-                        // last one; a later member resets col to null.
+                        // After the recursive call, a match ends the search.
                         GetCol(name, member.ComplexMembers, out col);
+                        if (col != null)
+                            return;
                     }
                 }
 
