@@ -38,11 +38,12 @@ public class ODataQueryCache
         readerItem = null;
         bool result = false;
 
-        // Removal from the index comes before the position check, so a request with the wrong
-        // position still takes the entry out of the index while its node stays in the list.
-        if (_ODataCachedItemNodes.TryRemove(id, out var node))
+        // The entry leaves the index only when its position matches the request, and only if the
+        // index still maps the id to the same node.
+        if (_ODataCachedItemNodes.TryGetValue(id, out var node))
         {
-            if (node.Value.CurrentPosition == currentPosition)
+            if (node.Value.CurrentPosition == currentPosition
+                && _ODataCachedItemNodes.TryRemove(new KeyValuePair<long, LinkedListNode<ODataQueryCacheItem>>(id, node)))
             {
                 RemoveNode(node);
                 readerItem = node.Value;
