@@ -86,6 +86,11 @@ namespace Selmerel.OData.Ado
 				// page starts where this one stopped.
 				QueryCache.Return(cacheItem);
 
+				if (IsEof || IsSingleEntity)
+				{
+					QueryCache.Remove(cacheItem);
+				}
+
 				return s;
 			}
 
@@ -161,10 +166,11 @@ namespace Selmerel.OData.Ado
 		{
 			int count = 0;
 
-			// The count check runs after Read, so the page limit consumes one record past the last
-			// one returned; with a limit of 2 and five rows, the third row is read and skipped.
-			while (reader.Read() && count++ < maxCount)
+			// The count check runs before Read, so the page limit consumes no record past the last
+			// one returned; with a limit of 2 and five rows, the third row stays for the next page.
+			while (count < maxCount && reader.Read())
 			{
+				count++;
 				yield return reader.CurrentRecord;
 			}
 
