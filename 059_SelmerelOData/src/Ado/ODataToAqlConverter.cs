@@ -288,6 +288,8 @@ public class ODataToAqlConverter
 	{
 		// convert odata expresion to aql-expression tree
 		var aqlExpression = GetAqlExpression(filter.Expression, referencePath);
+		// An Or filter gets parentheses, so ANDing it with a key or another filter keeps its grouping.
+		aqlExpression = aqlExpression is AeBinaryOp { Operator: AeBinaryOpType.Or } ? new AeParentheses(aqlExpression) : aqlExpression;
 
 		// do typechecking
 		LangProcessor.TypecheckExpression(aqlExpression, Meta, false);
