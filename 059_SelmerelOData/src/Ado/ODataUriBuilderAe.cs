@@ -60,7 +60,7 @@ internal class ODataUriBuilderAe : ODataUriBuilderBase
     public override void InClause(AeInClause inClause)
     {
         List<SingleValueNode> values = [];
-        while (ODataNodeStack.Count > 1) values.Add(Pop());
+        for (int i = 0; i < inClause.Args.Nodes.Count; i++) values.Add(Pop());
 
         // Pops return values last-first; reversing restores the written order.
         values.Reverse();
