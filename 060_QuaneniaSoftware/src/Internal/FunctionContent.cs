@@ -132,7 +132,7 @@ namespace QuaneniaSoftware.Internal
 					// Close the "self" parameter
 					if ((index == 0) && (isUnboundTypeMethod))
 					{
-						builder.Append("</SPAN>");
+						builder.Append("</SPAN></B>");
 					}
 
 					// Unbold the current parameter
