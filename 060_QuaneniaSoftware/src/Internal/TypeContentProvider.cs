@@ -44,8 +44,8 @@ namespace QuaneniaSoftware.Internal {
 			StringBuilder builder = new StringBuilder();
 			
 			if (this.includeDeclaringModuleReference) {
-				// A null Type gives "private" here, but the class name below reads Type without
-				// that guard.
+				// A null Type gives "private" here, and the class name below is then left
+				// empty.
 				AppendEscapedValue(builder, (this.typeResult.Type != null ? this.typeResult.Type.IsPublic : false) ? "public" : "private");
 				builder.Append("<br/>");
 			}
@@ -54,16 +54,18 @@ namespace QuaneniaSoftware.Internal {
 			// the tooltip reads like highlighted source.
 			builder.Append("<span style=\"color: " + HtmlContentProvider.GetKeywordForegroundColor(GetStyleRegistry()).ToWebColor() + ";\">class</span> ");
 			builder.Append("<span style=\"color: " + HtmlContentProvider.GetTypeNameForegroundColor(GetStyleRegistry()).ToWebColor() + ";\">");
-			builder.Append(HtmlContentProvider.Escape(typeResult.Type.Name));
+			builder.Append(HtmlContentProvider.Escape(typeResult.Type != null ? typeResult.Type.Name : string.Empty));
 			builder.Append("</span>");
 
 			// The docstring follows the name directly with no separator; AppendDocstring adds
 			// nothing when it is empty.
-			AppendDocstring(builder, typeResult.Type.Docstring, this.docstringDisplayMode);
+			if (typeResult.Type != null)
+				AppendDocstring(builder, typeResult.Type.Docstring, this.docstringDisplayMode);
 
-			// The module path is always added at the end, not controlled by
+			// The module path is added at the end when the type is known, not controlled by
 			// includeDeclaringModuleReference.
-			AppendModulePath(builder, typeResult.Type.DeclaringModule);
+			if (typeResult.Type != null)
+				AppendModulePath(builder, typeResult.Type.DeclaringModule);
 		
 			return builder.ToString();
 		}
