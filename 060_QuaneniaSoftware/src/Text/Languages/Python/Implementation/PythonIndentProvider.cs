@@ -192,6 +192,42 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 		}
 
 		/// <summary>
+		/// Determines whether an unclosed open delimiter precedes the specified offset on its line.
+		/// </summary>
+		/// <param name="reader">An <see cref="ITextSnapshotReader"/> whose snapshot is examined.</param>
+		/// <param name="offset">The offset to search back from.</param>
+		/// <returns>
+		/// <c>true</c> if an unclosed open delimiter precedes the offset on its line; otherwise, <c>false</c>.
+		/// </returns>
+		private static bool IsWithinOpenBracket(ITextSnapshotReader reader, int offset) {
+			ITextSnapshotReader lineReader = reader.Snapshot.GetReader(offset);
+			if ((lineReader == null) || (!lineReader.GoToPreviousToken()))
+				return false;
+
+			int depth = 0;
+			for (IToken token = lineReader.Token; token != null; token = lineReader.ReadTokenReverse()) {
+				switch (token.Id) {
+					case NewLineId:
+						return false;
+					case RightCurlyBraceId:
+					case RightParenthesisId:
+					case RightSquareBraceId:
+						depth++;
+						break;
+					case LeftCurlyBraceId:
+					case LeftParenthesisId:
+					case LeftSquareBraceId:
+						if (depth == 0)
+							return true;
+						depth--;
+						break;
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>
 		/// Gets the indent amount for the specified document offset based on the subclassed provider's mode.
 		/// </summary>
 		/// <param name="snapshotOffset">A <see cref="TextSnapshotOffset"/> specifying the document offset being indented.</param>
@@ -356,6 +392,13 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 						if ((openCurlyBraceStack != 0) ||
 							(openParenthesisStack != 0) ||
 							(openSquareBraceStack != 0)) {
+							continue;
+						}
+
+						// A colon inside a still-open bracket is an ordinary token; the enclosing
+						// open delimiter decides the indent.
+						if (IsWithinOpenBracket(reader, token.StartOffset)) {
+							hasTrailingTokens = true;
 							continue;
 						}
 
