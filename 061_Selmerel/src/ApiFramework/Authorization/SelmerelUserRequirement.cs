@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Routing;
 using System;
 using System.Linq;
 using System.Security.Claims;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core.Multitenancy;
@@ -130,7 +131,8 @@ public class SelmerelUserRequirementHandler : AuthorizationHandler<SelmerelUserR
                 if (!kvp.Key.Equals("action") && !kvp.Key.Equals("controller") &&
                     host.Contains(kvp.Value.ToString()))
                 {
-                    host = host.Replace(kvp.Value.ToString(), "{" + kvp.Key + "}");
+                    host = Regex.Replace(host, "(?<=/)" + Regex.Escape(kvp.Value.ToString()) + "(?=/|$)",
+                        "{" + kvp.Key + "}");
                 }
             }
 
