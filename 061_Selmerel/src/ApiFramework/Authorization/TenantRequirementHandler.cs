@@ -40,7 +40,7 @@ namespace Selmerel.ApiFramework.Authorization
             {
                 context.Succeed(requirement);
             }
-            else if (_server.Status != ServerMonitoringStatus.Running)
+            else if (_server != null && _server.Status != ServerMonitoringStatus.Running)
             {
                 context.Succeed(requirement);
             }
