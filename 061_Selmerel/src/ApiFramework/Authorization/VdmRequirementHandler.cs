@@ -66,7 +66,7 @@ namespace Selmerel.ApiFramework.Authorization
             {
                 context.Succeed(requirement);
             }
-            else if (Server.Status != ServerMonitoringStatus.Running || httpContext?.User?.IsInRole("Service.Access") == true)
+            else if (Server?.Status != ServerMonitoringStatus.Running || httpContext?.User?.IsInRole("Service.Access") == true)
             {
                 
                 context.Succeed(requirement);
