@@ -26,10 +26,15 @@ namespace Selmerel.ApiFramework.Events
 			var endEvent = await ProceedNextDelegate(next, context, beginEvent, actionDescriptor);
 
             
-			// An exception from the pipeline is swallowed in ProceedNextDelegate, so these two
-			// events are always raised and the request does not fail upward.
+			// An exception from the pipeline is caught in ProceedNextDelegate, so these two
+			// events are always raised; it is then rethrown so the request fails upward.
 			JaldaLinContext.EventManager.RaiseEvent(beginEvent);
 			JaldaLinContext.EventManager.RaiseEvent(endEvent);
+
+			if (endEvent.Exception != null)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(endEvent.Exception).Throw();
+			}
 		}
 
 		private static Microsoft.AspNetCore.Mvc.Controllers.ControllerActionDescriptor GetActionDescriptor(
