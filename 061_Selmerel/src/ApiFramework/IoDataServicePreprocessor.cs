@@ -14,7 +14,7 @@ public class IoDataServicePreprocessor : IoDataRequestPreprocessorBase
 		context.TaskCompletionSource = tcs;
 		// Subscribed before the work starts so a quick completion is caught.
 		context.Completed += ProcessingCompleted;
-		Task.Run(() => RunProcessor(context));
+		Task.Run(() => RunProcessor(context)).ContinueWith(t => tcs.TrySetException(t.Exception.InnerExceptions), TaskContinuationOptions.OnlyOnFaulted);
 		return tcs.Task;
 	}
 
