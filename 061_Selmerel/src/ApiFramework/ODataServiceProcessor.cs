@@ -127,8 +127,9 @@ public class ODataServiceProcessor : DisposableBase
 		}
 		catch (Exception ex)
 		{
-			// new Uri on a relative path throws, and that exception escapes this handler.
-			result.SetException(RestHelperBase.WrapException(ex, new Uri(path)));
+			// The path is usually relative, and WrapException reads AbsoluteUri, so only an absolute
+			// path is passed on.
+			result.SetException(RestHelperBase.WrapException(ex, Uri.TryCreate(path, UriKind.Absolute, out var uri) ? uri : null));
 		}
 		finally
 		{
