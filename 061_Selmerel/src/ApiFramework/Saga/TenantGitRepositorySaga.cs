@@ -55,7 +55,8 @@ public class TenantGitRepositorySaga : MassTransitStateMachine<TenantGitReposito
                     // Runs synchronously; an exception here stops the move to Completed.
                     SaveGitRepository(context.Message.repositoryInfo, context.Saga.TenantName);
                 })
-                .TransitionTo(Completed),
+                .TransitionTo(Completed)
+                .Finalize(),
             
             When(RepositoryCreationFailed)
                 .ThenAsync(async context =>
@@ -65,6 +66,7 @@ public class TenantGitRepositorySaga : MassTransitStateMachine<TenantGitReposito
                     await RollbackChanges(context.Saga);
                 })
                 .TransitionTo(Failed)
+                .Finalize()
         );
         
 
