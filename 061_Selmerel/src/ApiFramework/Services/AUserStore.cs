@@ -139,13 +139,14 @@ namespace Selmerel.ApiFramework.Services
         }
 
         /// <summary>
-        /// Saves immediately. When Identity creates a user with a password, it sets the hash first,
-        /// so the user is saved here before CreateAsync runs.
+        /// Saves a stored user at once, as UpdatePasswordHashImp callers expect. A new user (no id
+        /// yet) is only saved by CreateAsync, after Identity has validated it.
         /// </summary>
         public override async Task SetPasswordHashAsync(User user, string passwordHash, CancellationToken cancellationToken)
         {
             user.PasswordHash = passwordHash;
-            await UpdateAsync(user, cancellationToken);
+            if (user.Id > 0)
+                await UpdateAsync(user, cancellationToken);
         }
     }
 }
