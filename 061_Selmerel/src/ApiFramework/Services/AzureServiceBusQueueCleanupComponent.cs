@@ -144,6 +144,11 @@ public class AzureServiceBusQueueCleanupComponent : MultiTenantServerComponentBa
                     var destQueueExists = await adminClient.QueueExistsAsync(destQueueName);
                     if (destQueueExists)
                         continue;
+                    // A topic name may hold slashes (namespace/type), so the whole path after the
+                    // host is looked up.
+                    var destPath = Uri.TryCreate(forwardTo, UriKind.Absolute, out var destUri) ? destUri.AbsolutePath.Trim('/') : forwardTo;
+                    if (await adminClient.TopicExistsAsync(destPath))
+                        continue;
 
                     await adminClient.DeleteSubscriptionAsync(topic.Name, sub.SubscriptionName);
                     subscriptionsDeleted++;
