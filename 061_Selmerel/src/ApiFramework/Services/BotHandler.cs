@@ -92,8 +92,8 @@ namespace Selmerel.ApiFramework.Services
             }
             catch (Exception ex)
             {
-                // The exception message is sent to the user before it is rethrown. Because of
-                // this, exception texts reach chat users.
+                // A generic error text is sent to the user before the exception is rethrown.
+                // The exception text itself is not shown to chat users.
                 await SendGenericErrorResponseAsync(turnContext, ex.Message, cancellationToken);
                 throw new CPException("Error processing message activity " + ex.Message);
             }
@@ -163,7 +163,7 @@ namespace Selmerel.ApiFramework.Services
         private async Task SendGenericErrorResponseAsync(ITurnContext turnContext, string errorDetails, CancellationToken cancellationToken)
         {
             var replyText =
-                $"I'm sorry, but there was an error processing your message. Please try again later or contact support. Error details: {errorDetails}";
+                "I'm sorry, but there was an error processing your message. Please try again later or contact support.";
             await turnContext.SendActivityAsync(MessageFactory.Text(replyText), cancellationToken);
         }
     }
