@@ -64,7 +64,18 @@ namespace Selmerel.ApiFramework.Services
                 return CreateErrorResult(TenantResolutionErrorType.OrganizationNotFound, 
                     "Missing organizationId in ChannelData. Cannot resolve chatbot tenant.");
             }
-            return await ResolveTenantByOrganizationIdAsync(organizationId);
+            var result = await ResolveTenantByOrganizationIdAsync(organizationId);
+            if (result.IsSuccessful)
+            {
+                TenantUserPersister tp = new TenantUserPersister(result.TenantInfo.ServerDbInfo);
+                var isUserAuthorize = tp.CheckIfUserIsAuthorizeForTenant(result.TenantInfo, userIdentifier);
+                if (isUserAuthorize == false)
+                {
+                    return CreateErrorResult(TenantResolutionErrorType.UserNotAuthorized,
+                        $"User {userIdentifier} is not authorized for tenant: {result.TenantInfo.Name}");
+                }
+            }
+            return result;
         }
 
         private async Task<TenantResolutionResult> ResolveStandardTenantAsync(string userIdentifier)
