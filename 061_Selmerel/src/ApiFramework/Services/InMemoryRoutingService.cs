@@ -11,8 +11,8 @@ namespace Selmerel.ApiFramework.Services
     public class InMemoryRoutingService : IMessageRoutingService
     {
         /// <summary>
-        /// A plain Dictionary has no locking, so concurrent register and lookup calls need outside
-        /// synchronization.
+        /// A plain Dictionary has no locking, so every access below locks it for concurrent register
+        /// and lookup calls.
         /// </summary>
         private readonly Dictionary<Guid, Uri> _sessionToInstanceUri = new Dictionary<Guid, Uri>();
 
@@ -20,20 +20,20 @@ namespace Selmerel.ApiFramework.Services
         {
             // The indexer overwrites, so registering a session again moves it to the new instance
             // instead of throwing.
-            _sessionToInstanceUri[sessionId] = instanceUri;
+            lock (_sessionToInstanceUri) _sessionToInstanceUri[sessionId] = instanceUri;
         }
 
         public void UnregisterSession(Guid sessionId)
         {
             // Removing an unknown session does nothing and does not throw.
-            _sessionToInstanceUri.Remove(sessionId);
+            lock (_sessionToInstanceUri) _sessionToInstanceUri.Remove(sessionId);
         }
 
         public Uri GetInstanceUri(Guid sessionId)
         {
             // Throws KeyNotFoundException for a session that was never registered or was already
             // unregistered.
-            return _sessionToInstanceUri[sessionId];
+            lock (_sessionToInstanceUri) return _sessionToInstanceUri[sessionId];
         }
     }
 }
