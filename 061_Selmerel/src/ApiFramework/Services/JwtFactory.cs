@@ -76,8 +76,8 @@ namespace Selmerel.ApiFramework.Services
         /// <returns></returns>
         public override ClaimsIdentity GenerateClaimsIdentity(string userName, string id, string email)
         {
-            // The "default" tenant is passed on, but the four-argument overload does not put the
-            // tenant into any claim.
+            // The "default" tenant is passed on, and the four-argument overload puts it into the
+            // "Tenant" claim.
             return GenerateClaimsIdentity(userName, id, email, "default"); // Assuming "default" if tenant is not provided
         }
 
@@ -91,8 +91,7 @@ namespace Selmerel.ApiFramework.Services
         /// <returns></returns>
         public override ClaimsIdentity GenerateClaimsIdentity(string userName, string id, string email, string tenant)
         {
-            // No "Tenant" claim is added here, so an identity built this way fails in
-            // GenerateClaims, which requires exactly one.
+            // A single "Tenant" claim is added here, as GenerateClaims requires exactly one.
             return new ClaimsIdentity(new GenericIdentity(userName, Strings.Token), new[]
             {
                 new Claim(ClaimTypes.NameIdentifier, id),
@@ -100,6 +99,7 @@ namespace Selmerel.ApiFramework.Services
                 new Claim(ClaimTypes.Email, email),
                 new Claim("id", id),
                 new Claim("rol", "api_access"),
+                new Claim("Tenant", tenant),
             });
         }
 
