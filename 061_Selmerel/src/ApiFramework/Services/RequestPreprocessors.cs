@@ -53,7 +53,7 @@ namespace Selmerel.ApiFramework.Services
 
         /// <summary>
         /// Path validation comes first so a malformed path is rejected before authentication runs;
-        /// unlike the async variant, this chain has no general request authorizer.
+        /// as in the async variant, the caller is authorized before the request is built.
         /// </summary>
         public virtual RequestPreprocessorPipeline GetPublishingApiPreprocessors(
             IServerComponentHost host) =>
@@ -61,6 +61,7 @@ namespace Selmerel.ApiFramework.Services
                     [
                         new EndpointRequestPathValidator(host),
                         new EndpointRequestAuthenticator(host),
+                        new EndpointRequestAuthorizer(host),
                         new EndpointRequestBuilder(host),
                         new EndpointRequestProcessor(host),
                     ]
