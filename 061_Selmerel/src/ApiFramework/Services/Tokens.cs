@@ -40,7 +40,7 @@ public class Tokens
         IJwtFactory jwtFactory, string userName, long id, DateTime expiration, User user)
     {
         var endOfDay = EndOfDay(expiration);
-        var differenceInSeconds = endOfDay - EndOfDay(DateTime.UtcNow);
+        var differenceInSeconds = endOfDay - DateTime.UtcNow;
         var accessToken = await jwtFactory.GenerateEncodedToken(userName, identity, id, endOfDay);
 
         var newAuthModel = GetNewAuthModel(identity, user, accessToken, differenceInSeconds.TotalSeconds);
