@@ -27,6 +27,28 @@ namespace Selmerel.ApiFramework
 
         public void AddSwagger(IServiceCollection services)
         {
+            // Authentication is registered directly on the service collection, so it runs
+            // when AddSwagger is called.
+            services.AddAuthentication(option =>
+            {
+                option.DefaultAuthenticateScheme = "Bearer";
+                option.DefaultChallengeScheme = "Bearer";
+            }).AddJwtBearer(options =>
+            {
+                // The issuer doubles as the expected audience, so tokens must carry the same
+                // value in both claims.
+                options.TokenValidationParameters = new TokenValidationParameters
+                {
+                    ValidateIssuer = true,
+                    ValidateAudience = true,
+                    ValidateLifetime = true,
+                    ValidateIssuerSigningKey = true,
+                    ValidIssuer = Configuration["JwtToken:Issuer"],
+                    ValidAudience = Configuration["JwtToken:Issuer"],
+                    IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(Configuration["JwtToken:SecretKey"]))
+                };
+            });
+
             services.AddSwaggerGen(c =>
             {
                 c.SwaggerDoc("v1", new OpenApiInfo
@@ -44,7 +66,7 @@ namespace Selmerel.ApiFramework
                 {
                     In = ParameterLocation.Header,
                     Description = "Please enter into field the word 'Bearer' following by space and JWT",
-                    Name = "Bearer",
+                    Name = "Authorization",
                     Scheme = "bearer",
                     Type = SecuritySchemeType.ApiKey
                 });
@@ -62,28 +84,6 @@ namespace Selmerel.ApiFramework
                         Name="Bearer",
                         In=ParameterLocation.Header
                     },new List<string>() }
-                });
-
-                // Authentication is registered inside the Swagger setup callback, so it runs only
-                // when the Swagger options are built, not when AddSwagger is called.
-                services.AddAuthentication(option =>
-                {
-                    option.DefaultAuthenticateScheme = "Bearer";
-                    option.DefaultChallengeScheme = "Bearer";
-                }).AddJwtBearer(options =>
-                {
-                    // The issuer doubles as the expected audience, so tokens must carry the same
-                    // value in both claims.
-                    options.TokenValidationParameters = new TokenValidationParameters
-                    {
-                        ValidateIssuer = true,
-                        ValidateAudience = true,
-                        ValidateLifetime = true,
-                        ValidateIssuerSigningKey = true,
-                        ValidIssuer = Configuration["JwtToken:Issuer"],
-                        ValidAudience = Configuration["JwtToken:Issuer"],
-                        IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(Configuration["JwtToken:SecretKey"]))
-                    };
                 });
 
                 // Set the comments path for the Swagger JSON and UI.
