@@ -201,9 +201,9 @@ namespace Selmerel.ApiFramework
             new WebHostBuilder()
                 .UseKestrel(options =>
                 {
-                    // Port 0 is passed straight to Kestrel here. Only the Windows host maps 0 to
-                    // the default port.
-                    options.Listen(System.Net.IPAddress.Any, defaultPort, listenOptions =>
+                    // Zero means "not configured" and selects the default port, as on Windows.
+                    options.Listen(System.Net.IPAddress.Any,
+                        defaultPort == 0 ? ServerConstants.ListenerServiceDefaultPortNumber : defaultPort, listenOptions =>
                     {
                         listenOptions.UseHttps(certificate);
                     });
