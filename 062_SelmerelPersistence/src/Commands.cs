@@ -174,8 +174,8 @@ namespace Selmerel.Persistence
 
         public void ValueSet(CPTopObject sender, CPElementEventArgs args)
         {
-            PushSetValue(args.Instance, args.ElementIndex, args.Instance.Elements[args.ElementIndex].Value,
-                         args.PreviousValue);
+            PushSetValue(args.Instance, args.ElementIndex, args.PreviousValue,
+                         args.Instance.Elements[args.ElementIndex].Value);
         }
 
         public void DBValueSet(CPTopObject sender, CPElementEventArgs args)
@@ -199,6 +199,8 @@ namespace Selmerel.Persistence
             // While the flag is set, the Push methods ignore the change events that undoing
             // raises, so undo is never recorded as a new edit.
             _IsUndoing = true;
+            try
+            {
             if (_CurrentCommand != null)
             {
                 _CurrentCommand.Undo(obj);
@@ -225,8 +227,11 @@ namespace Selmerel.Persistence
                     throw new CPPersistenceException(Messages.InvalidUndoStackState_CannotCallUndo.Text);
                 }
             }
-
-            _IsUndoing = false;
+            }
+            finally
+            {
+                _IsUndoing = false;
+            }
         }
 
         /// <summary>
