@@ -91,7 +91,7 @@ namespace Selmerel.Persistence
         {
             try
             {
-                var provider = CPMetaModel.Instance.DataProvider;
+                var provider = Provider;
                 using (var cmd = provider.CreateCommand(selectStatement))
                 {
                     cmd.Connection = transaction.Connection;
