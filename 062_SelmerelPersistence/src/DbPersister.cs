@@ -90,6 +90,8 @@ namespace Selmerel.Persistence
 			}
 			finally
 			{
+				if (Transaction == null)
+					transaction.Dispose();
 				if (_OwnsConnection && connection != null && connection.State != ConnectionState.Closed)
 				{
 					connection.Close();
