@@ -293,10 +293,8 @@ public class LoadSqlBuilder : BaseSqlBuilder
         var dom = new SqlWhere();
         foreach (CPRelationshipField field in relationship.Fields)
         {
-            var element = container.Meta.Elements[field.ChildElementName];
-            // The value is looked up by column name in the container's elements, after resolving
-            // the child element name to its column.
-            dom.AddBinaryExpression(new SqlColumn(field.ParentColumnName, relationship.ParentTableName), container.Elements[element.ColumnName].Value, SqlBinaryOperatorType.Equal);
+            // The value is looked up by the child element name in the container's elements.
+            dom.AddBinaryExpression(new SqlColumn(field.ParentColumnName, relationship.ParentTableName), container.Elements[field.ChildElementName].Value, SqlBinaryOperatorType.Equal);
         }
         return dom;
     }
