@@ -129,7 +129,7 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         try
         {
             var provider = DbInfo.GetProvider();
-            var sql = BuildSql(additionalElements, whereClause, provider);
+            var sql = BuildSql(additionalElements, whereClause, provider, maxCount);
             using var command = provider.CreateCommand(sql, connection);
             using var reader = Provider.ExecuteReader(command);
             while (reader.Read())
@@ -237,6 +237,19 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
         foreach (PropertyInfo propertyInfo in properties)
         {
+            var attribs = propertyInfo.GetCustomAttributes(typeof(PersistableColumnAttribute), true);
+            if (attribs.Length == 0)
+            {
+                continue;
+            }
+
+            var dbType = ((PersistableColumnAttribute)attribs[0]).DbType;
+            if (dbType == CoreDbType.UByte
+                || dbType == CoreDbType.Blob)
+            {
+                continue;
+            }
+
             SetProperty(obj, reader, propertyInfo);
         }
 
@@ -751,7 +764,7 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         var whereClauseSql = string.Empty;
         if (maxCount != 0)
         {
-            whereClauseSql = $"TOP {maxCount}";
+            whereClauseSql = $"TOP {maxCount} ";
         }
 
         if (!string.IsNullOrEmpty(whereClause))
@@ -969,6 +982,11 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
             transaction = connection.BeginTransaction();
             Delete(id, connection, transaction);
             transaction.Commit();
+        }
+        catch (CPObjectPersistenceException)
+        {
+            transaction?.Rollback();
+            throw;
         }
         catch (DbException ex)
         {
@@ -1443,7 +1461,7 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
             throw new CPPersistenceException($"{XmlDataFieldName} for object <{ObjectName}> is empty.");
         }
 
-        xml = CompressXmlDataIfNeeded(xml);
+        xml = DecompressXmlDataIfNeeded(xml);
         new XmlPersister().SaveXml(xml, filePath);
     }
 
