@@ -18,6 +18,8 @@ public abstract class UniqueKeyBulkEntityWriter<T, TKey> : BulkEntityWriter<T>  
 
     private ConcurrentDictionary<TKey, T> _entityBuffer = new ConcurrentDictionary<TKey, T>();
 
+    private readonly object _bufferLock = new object();
+
     protected UniqueKeyBulkEntityWriter(IServerComponentHost host, DbPersister2<T> persister, 
         int capacity, int batchSize, int flushIntervalMs)
         : base(host, persister, capacity, batchSize, flushIntervalMs) { }
@@ -32,7 +34,10 @@ public abstract class UniqueKeyBulkEntityWriter<T, TKey> : BulkEntityWriter<T>  
     {
         var key = GetEntityKey(entity);
         // Last write wins for a key.
-        _entityBuffer[key] = entity;
+        lock (_bufferLock)
+        {
+            _entityBuffer[key] = entity;
+        }
     }
 
     /// <summary>
@@ -62,9 +67,13 @@ public abstract class UniqueKeyBulkEntityWriter<T, TKey> : BulkEntityWriter<T>  
         if (_entityBuffer.IsEmpty)
             return null;
 
-        // The swap hands the filled buffer to the flush while new writes go into a fresh one; a
-        // write racing the swap can still land in the old dictionary after the snapshot is taken.
-        var snapshot = Interlocked.Exchange(ref _entityBuffer, new ConcurrentDictionary<TKey, T>());
+        // The swap hands the filled buffer to the flush while new writes go into a fresh one; the
+        // lock keeps a write from landing in the old dictionary after the swap.
+        ConcurrentDictionary<TKey, T> snapshot;
+        lock (_bufferLock)
+        {
+            snapshot = Interlocked.Exchange(ref _entityBuffer, new ConcurrentDictionary<TKey, T>());
+        }
         return snapshot.IsEmpty ? null : snapshot.Values.ToList();
     }
 }
