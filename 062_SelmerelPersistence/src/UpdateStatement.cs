@@ -89,6 +89,8 @@ namespace Selmerel.Persistence
             using (var cmd = Provider.CreateCommand(GetSql(StatementDom), transaction.Connection, transaction))
             {
                 var rowsAffected = Provider.ExecuteNonQuery(cmd);
+                if (rowsAffected == 0)
+                    return rowsAffected;
                 if (ReadBackQueryDom != null)
                     ExecuteReadBackStatement(transaction);
                 Instance.SetDBValueToCurrentValue();
