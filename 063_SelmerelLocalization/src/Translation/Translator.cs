@@ -135,6 +135,8 @@ public class Translator
                         xmlReader.Read();
                     }
 
+                    skip = false;
+
                     switch (xmlReader.NodeType)
                     {
                         case XmlNodeType.Element:
@@ -192,15 +194,18 @@ public class Translator
             using (XmlReader xmlReader = XmlReader.Create(fs))
             {
                 var elementStack = new Stack<string>();
+                bool skipped = false;
 
-                while (xmlReader.Read())
+                while (skipped || xmlReader.Read())
                 {
+                    skipped = false;
                     switch (xmlReader.NodeType)
                     {
                         case XmlNodeType.Element:
                             if (xmlReader.Name.Contains("NoLoc"))
                             {
                                 xmlReader.Skip();
+                                skipped = true;
                             }
                             else
                             {
