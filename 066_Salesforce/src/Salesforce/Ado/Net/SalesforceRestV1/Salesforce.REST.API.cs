@@ -82,6 +82,25 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             }
             return message;
         }
+        private static void ReadRecordErrors(string result, string[] keys, Dictionary<string, BatchResult> lists)
+        {
+            JArray items = JArray.Parse(result);
+            for (int i = 0; i < items.Count && i < keys.Length; i++)
+            {
+                if ((bool?)items[i]["success"] != false) continue;
+                JToken error = items[i]["errors"]?.FirstOrDefault();
+                BatchResult batchResult = new BatchResult() { Id = keys[i], Success = false, Created = false, Errors = new BatchResultErrors() };
+                batchResult.Errors.Fields = new List<string>();
+                if (error != null)
+                {
+                    batchResult.Errors.Message = error.Value<string>("message");
+                    batchResult.Errors.StatusCode = error.Value<string>("statusCode");
+                    if (error["fields"] != null)
+                        batchResult.Errors.Fields = error["fields"].Values<string>().ToList();
+                }
+                lists[keys[i]] = batchResult;
+            }
+        }
         /// <summary>
         /// Describes one object. After a failure it reopens the connection and tries one more time
         /// before it throws.
@@ -135,7 +154,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         /// </summary>
         public static List<BatchResultList> Create(SObject[] objects, SfConnection con, string TableName) 
         {
-            return CreateAsync(objects, con, TableName).Result;
+            return Task.Run(() => CreateAsync(objects, con, TableName)).Result;
         }
         /// <summary>
         /// The caller's objects array is changed in place: each entry is replaced by a copy that
@@ -155,8 +174,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                 string guid = intpr.ToString();
                 att.Add(Localizable.Strings.type, TableName);
                 att.Add(Localizable.Strings.referenceId, guid );
-                // Every record starts out as a success. Only records named in an error response
-                // are replaced.
+                // Every record starts out as a success. A failed response marks every record as
+                // not created, and records named in an error response get the error details.
                 lists.Add(guid, new BatchResult() { Success =true , Created = true});
                 mainsobject.Add(Localizable.Strings.attributes, att);
                 foreach (var kv in objects[i])
@@ -175,6 +194,10 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             var result = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
             {
+                foreach (string pendingKey in lists.Keys.ToList())
+                {
+                    lists[pendingKey] = new BatchResult() { Success = false, Created = false };
+                }
                 try
                 {
                     // Each result is matched back through its referenceId. Key takes the value of
@@ -233,7 +256,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         }
         public static List<BatchResultList> Update(SObject[] objects, SfConnection con, string TableName)
         {
-            return UpdateAsync(objects, con, TableName).Result;
+            return Task.Run(() => UpdateAsync(objects, con, TableName)).Result;
         }
         /// <summary>
         /// Each record must carry an "Id" entry. A missing Id throws, and a repeated Id makes
@@ -266,6 +289,10 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             // attributes tells the server which object it is.
             var response = await SendRequest(con, GetTableRouteCompositeUpdate, new System.Net.Http.HttpMethod(Localizable.Strings.PATCH), sObject);
             var result = await response.Content.ReadAsStringAsync();
+            if (response.IsSuccessStatusCode)
+            {
+                ReadRecordErrors(result, objects.Select(o => o["Id"].ToString()).ToArray(), lists);
+            }
             if (!response.IsSuccessStatusCode)
             {
                 try
@@ -315,7 +342,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         }
         public static List<BatchResultList> Upsert(string externalIdField,SObject[] objects, SfConnection con, string TableName)
         {
-            return UpsertAsync(externalIdField,objects, con, TableName).Result;
+            return Task.Run(() => UpsertAsync(externalIdField,objects, con, TableName)).Result;
         }
         /// <summary>
         /// Builds the same payload and route as UpdateAsync, so every record needs an "Id" entry.
@@ -346,6 +373,10 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             // This sends a PATCH to the same route as an update.
             var response = await SendRequest(con, GetTableRouteCompositeUpdate, new System.Net.Http.HttpMethod(Localizable.Strings.PATCH), sObject);
             var result = await response.Content.ReadAsStringAsync();
+            if (response.IsSuccessStatusCode)
+            {
+                ReadRecordErrors(result, objects.Select(o => o["Id"].ToString()).ToArray(), lists);
+            }
             if (!response.IsSuccessStatusCode)
             {
                 try
@@ -393,7 +424,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         }
         public static List<BatchResultList> Delete(string[] ids, SfConnection con, string TableName)
         {
-            return DeleteAsync(ids, con, TableName).Result;
+            return Task.Run(() => DeleteAsync(ids, con, TableName)).Result;
         }
         /// <summary>
         /// ids must hold at least one entry. With an empty array, strids stays empty and Remove(-1)
@@ -418,6 +449,10 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             // is the JSON literal null.
             var response = await SendRequest(con, GetTableRouteCompositeUpdate+ Localizable.Strings.ids + strids + Localizable.Strings.allOrNonefalse, System.Net.Http.HttpMethod.Delete, null);
             var result = await response.Content.ReadAsStringAsync();
+            if (response.IsSuccessStatusCode)
+            {
+                ReadRecordErrors(result, ids, lists);
+            }
             if (!response.IsSuccessStatusCode)
             {
                 try
