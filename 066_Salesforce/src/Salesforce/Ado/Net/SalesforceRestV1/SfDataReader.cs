@@ -80,7 +80,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public override int FieldCount { get { return this._RestResult == null ? 0 : this._PathHash.Count; } }
 
-        public override bool HasRows { get { return !this._Eof; } }
+        public override bool HasRows { get { return this._RestResult != null && this._RestResult.Rows.Count > 0; } }
 
         public override bool IsClosed { get { return this._IsClosed; } }
 
@@ -471,8 +471,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         }
 
         /// <summary>
-        /// An empty string is returned as null, never as DBNull.Value, so IsDBNull is never true
-        /// for these values.
+        /// An empty string is returned as null, never as DBNull.Value; IsDBNull reports true for
+        /// these values.
         /// </summary>
         public override Object GetValue(int ordinal)
         {
@@ -498,7 +498,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public override bool IsDBNull(int ordinal)
         {
-            return this.GetValue(ordinal) is DBNull;
+            var value = this.GetValue(ordinal);
+            return value == null || value is DBNull;
         }
 
         public override bool NextResult()
