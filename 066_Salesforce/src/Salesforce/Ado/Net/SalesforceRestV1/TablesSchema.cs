@@ -18,12 +18,12 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         {
             // This unlocked read is a fast path; writes to the cache happen only under _Locker,
             // and the check is repeated inside the lock.
-            if (_Cache.ContainsKey(connection.ConnectionString))
+            if (_Cache.ContainsKey(connection.ConnectionString) && string.IsNullOrEmpty(restrictionValues[2]))
                 return _Cache[connection.ConnectionString];
 
             lock (_Locker)
             {
-                if (_Cache.ContainsKey(connection.ConnectionString))
+                if (_Cache.ContainsKey(connection.ConnectionString) && string.IsNullOrEmpty(restrictionValues[2]))
                     return _Cache[connection.ConnectionString];
 
                 // Task.Run keeps the async describe call off the caller's synchronization context,
@@ -32,8 +32,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
                 task.Wait();
 
-                // The full list is cached before the table-name filter is applied, so a later call
-                // returns the full list even when it passes a table name.
+                // The full list is cached before the table-name filter is applied; a call that
+                // passes a table name does not take the cached full list.
                 _Cache[connection.ConnectionString] = task.Result;
 
                 // restrictionValues must hold at least three entries; index 2 is TABLE_NAME.
