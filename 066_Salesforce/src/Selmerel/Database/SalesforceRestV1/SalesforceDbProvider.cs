@@ -291,7 +291,7 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
 
   private void SetErrors(RowResult result, BatchResultErrors errors)
   {
-    result.Status = RowStatus.OK;
+    result.Status = RowStatus.Failed;
     if (errors == null)
       return;
 
@@ -377,7 +377,7 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
   public override string GetDateString(DateTime dateTime)
   {
     // Date only, with no time or offset, in year-month-day order with zero padding.
-    return dateTime.ToUniversalTimeWithMinMaxCheck().ToString("yyyy-MM-dd");
+    return dateTime.ToString("yyyy-MM-dd");
   }
 
   public override void VerifyDatabaseInfo(DatabaseInfo info)
