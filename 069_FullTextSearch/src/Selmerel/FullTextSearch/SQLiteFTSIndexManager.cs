@@ -84,8 +84,8 @@ internal class SQLiteFTSIndexManager : IHasDbInfo
     }
 
     /// <summary>
-    /// Failures are recorded rather than thrown, so one bad row does not stop the rest of the file
-    /// from being indexed.
+    /// Failures other than a missing table are recorded rather than thrown, so one bad row does not
+    /// stop the rest of the file from being indexed.
     /// </summary>
     private void Index(FTSRecordInfo rowInfo)
     {
@@ -94,7 +94,7 @@ internal class SQLiteFTSIndexManager : IHasDbInfo
             if (!IsPresentInIndex(rowInfo))
                 ExecuteInsertQuery(rowInfo);
         }
-        catch
+        catch (Exception ex) when (ex.Message != $"SQL logic error\r\nno such table: {DbInfo.TableName}")
         {
             _exceptionFlag = true;
             _filesNotIndexed.Add(JaldaLinContext.ProjectController.GetRelativePath(rowInfo.FilePath));
