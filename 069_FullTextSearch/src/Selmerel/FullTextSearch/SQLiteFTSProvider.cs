@@ -17,6 +17,7 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
     private readonly SQLiteFTSIndexManager   _IndexManager;
     private readonly SQLiteFTSUpdateManager  _UpdateManager;
     private readonly SQLiteFTSSearchManager  _SearchManager;
+    private bool _IsRetryingSync;
 
     public SQLiteFTSProvider(string databasePath, string databaseName, string tableName, CancellationToken cancellationToken)
     {
@@ -190,12 +191,20 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
         }
         catch (Exception ex)
         {
-            // On this HResult the table is dropped and the sync retried; every later attempt that
-            // hits the same code repeats this.
-            if (ex.HResult == -2146233088)
+            // On this HResult the table is dropped and the sync retried once; a retry that
+            // hits the same code reports the error instead.
+            if (ex.HResult == -2146233088 && !_IsRetryingSync)
             {
-                DropIndex(DbInfo.TableName);
-                SynchronizeIndex(filePaths);
+                _IsRetryingSync = true;
+                try
+                {
+                    DropIndex(DbInfo.TableName);
+                    SynchronizeIndex(filePaths);
+                }
+                finally
+                {
+                    _IsRetryingSync = false;
+                }
                 return;
             }
             InfoBoxWPF.ShowError(Messages.AdvancedSearchCouldNotSynchonizeIndex.Text);
