@@ -14,11 +14,11 @@ internal class SQLiteFTSTableManager : IHasDbInfo
     }
 
     /// <summary>
-    /// Despite the name, this is true only for a blank separator, and only then is a separators
+    /// This is true only for a non-blank separator other than "default", and only then is a separators
     /// option added.
     /// </summary>
     static bool HasNonDefaultSeparator(string separator)
-        => separator != "default" && string.IsNullOrWhiteSpace(separator);
+        => separator != "default" && !string.IsNullOrWhiteSpace(separator);
 
     public void CreateFTSTable(string tableName, string tokenizer = "unicode61", string separator = "default")
     {
@@ -28,7 +28,7 @@ internal class SQLiteFTSTableManager : IHasDbInfo
         var provider = (SqliteDbProvider)DbInfo.GetProvider();
         // Double quotes inside the name are doubled so the name stays one quoted identifier.
         var quotedTableName = "\"" + tableName.Replace("\"", "\"\"") + "\"";
-        var createTableQuery = $"CREATE VIRTUAL TABLE IF NOT EXISTS {quotedTableName} USING FTS4(Name, Type, Parent, FilePath, Keywords, tokenize = \"{tokenizer}\")";
+        var createTableQuery = $"CREATE VIRTUAL TABLE IF NOT EXISTS {quotedTableName} USING FTS4(Name, Type, Parent, FilePath, Keywords, tokenize = {tokenizer})";
 
         using (var connection = DbInfo.CreateAndOpenConnection())
         using (var transaction = connection.BeginTransaction())
