@@ -61,13 +61,14 @@ namespace JaldaLin.Keypad
 
         private static async Task ExecuteLoad(ICommandExecutor executor, Command command)
         {
-            // Load expects exactly one argument, read as the store name.
-            if (command.Arguments.Count != 1)
+            // Load expects the store name as its last argument; for example, LOAD 3 ENTER compiles to
+            // the LOAD item's argument followed by the typed store number.
+            if (command.Arguments.Count < 1 || command.Arguments.Count > 2)
             {
                 throw new Exception("Wrong argument count");
             }
 
-            var storeName = command.Arguments[0].GetStringValue();
+            var storeName = command.Arguments[command.Arguments.Count - 1].GetStringValue();
             await executor.ExecuteLoad(storeName);
         }
 
