@@ -24,9 +24,9 @@ namespace JaldaLin.Keypad
 			);
 			KeypadTest.AssertArgumentOperations (command.Arguments[0],1);
 			CommandExecutorHelper.Execute (new CommandExecutorConsole (), command);
-			// ALL stores every fixture in FixtureNumber state: eighteen lights, with 4, 6 and 9
+			// ALL stores every fixture in FixtureNumber state: eighteen lights, with 6 and 9
 			// missing.
-			KeypadTest.AssertStore (storeName, 18, 1, 2, 3, 5, 7, 8, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20);
+			KeypadTest.AssertStore (storeName, 18, 1, 2, 3, 4, 5, 7, 8, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20);
 		}
 	}
 }
