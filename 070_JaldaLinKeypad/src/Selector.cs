@@ -108,8 +108,8 @@ namespace JaldaLin.Keypad
 			if (operation.Type == OperationType.All) {
 				// ALL takes only lights in FixtureNumber state; Free and New lights are left out.
 				_selection.AddRange (_lights.Where (l => l.State == State.FixtureNumber));
-			} else if (operation.Type != OperationType.Through) {
-				// Any other valueless operation adds every light after the last selected one, and
+			} else if (operation.Type == OperationType.Through) {
+				// A valueless THROUGH adds every light after the last selected one, and
 				// throws if nothing is selected yet.
 				var lastNumber = _selection.Last().FixtureNumber;
 				var toAdd = _lights.Where (l =>
