@@ -62,6 +62,7 @@ namespace Selmerel.WorkerServer.Services
                 PublishEvent(job.JobGroup, job.Id, $"Starting non-job {job.Id} via queue message");
                 host.StartJobViaQueueMessage(job);
                 PublishEvent(job.JobGroup, job.Id, $"Waiting for non-job {job.Id} to complete");
+                await tcs.Task;
             }
             catch (Exception ex)
             {
