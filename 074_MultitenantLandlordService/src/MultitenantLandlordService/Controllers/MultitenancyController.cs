@@ -180,7 +180,7 @@ using Microsoft.AspNetCore.Mvc;
                 catch (Exception ex)
                 {
                     JaldaLinContext.EventManager.RaiseEvent(new HandledExceptionEvent(ex, this));
-                    return ExceptionHandler.HandleExceptions(ex);
+                    ValidateActiveJobsForPodDeletion(podName, admissionResponse, cacheKey);
                 }
 
                 var kubernetesRequestEvent = new KubernetesRequestEvent(admissionResponse, podName);
@@ -1130,7 +1130,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="tenantName">The tenant name whose counter should be reset.</param>
             /// <returns></returns>
             [HttpGet("ResetCounter")]
-            [AllowAnonymous]
+            [Authorize(Policy = PortalPolicy.SuperAdmin)]
             public async Task<IActionResult> ResetCounter([FromQuery] string tenantName)
             {
                 if (string.IsNullOrWhiteSpace(tenantName))
