@@ -41,9 +41,9 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
         UpdateFilterQueryDom(query);
 
         var result = RunQuery(query, connection, transaction, startCount, recordCount);
-        // Each expired row is written back on the same connection, outside the caller's
+        // Each expired row is written back on the same connection, inside the caller's
         // transaction, so a read can also update rows.
-        result.ForEach(invitation => LazyExpireInvitation(invitation, connection));
+        result.ForEach(invitation => LazyExpireInvitation(invitation, connection, transaction));
 
         return result;
     }
@@ -65,8 +65,8 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
         };
 
         var sqlToDelete = DbInfo.GenerateSql(deleteQuery);
-        // The transaction argument is not passed on, so this delete runs outside it.
-        Provider.ExecuteNonQuery(sqlToDelete, connection);
+        // The transaction argument is passed on, so this delete runs inside it.
+        Provider.ExecuteNonQuery(sqlToDelete, connection, transaction);
     }
 
     /// <summary>
@@ -84,9 +84,9 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
             }
         };
 
-        // As with the email delete, this runs outside the given transaction.
+        // As with the email delete, this runs inside the given transaction.
         var sqlToDelete = DbInfo.GenerateSql(deleteQuery);
-        Provider.ExecuteNonQuery(sqlToDelete, connection);
+        Provider.ExecuteNonQuery(sqlToDelete, connection, transaction);
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
     /// An invitation with no expiry never expires, and one past its time is marked expired and
     /// saved as soon as it is read.
     /// </summary>
-    private void LazyExpireInvitation(Selmerel.DataContracts.Invitation invitation, IDbConnection connection)
+    private void LazyExpireInvitation(Selmerel.DataContracts.Invitation invitation, IDbConnection connection, IDbTransaction transaction)
     {
         if (invitation.ExpiresAt.HasValue)
         {
@@ -135,7 +135,7 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
                 invitation.Status = InvitationRequestStatus.Expired;
                 
                 // Update in database
-                Update(invitation, connection);
+                Update(invitation, connection, transaction);
             }
         }
     }
