@@ -33,7 +33,7 @@ public class AzureEmailService : IEmailService
         var template = await ReadTemplateAsync("MultitenantLandlordService.Resources.Email_Templates.accept-invitation.html");
         // The template uses composite format placeholders: {0} is the organization name and {1}
         // the link; any literal braces in the HTML must be doubled or formatting throws.
-        template = string.Format(template, organizationName, invitationLink);
+        template = string.Format(template, System.Net.WebUtility.HtmlEncode(organizationName), invitationLink);
 
         // Waits for the send operation to complete, so the invitation request does not return
         // until the mail service reports a final state.
