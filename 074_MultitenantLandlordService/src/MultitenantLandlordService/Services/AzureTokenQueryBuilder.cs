@@ -28,7 +28,7 @@ namespace MultitenantLandlordService.Services
             tokenRequestData.ScopesQuery,
             Uri.EscapeDataString(tokenRequestData.RedirectUri),
             tokenRequestData.ClientId
-        );
+        ) + (string.IsNullOrEmpty(tokenRequestData.ClientSecret) ? string.Empty : "&client_secret=" + tokenRequestData.ClientSecret);
 
         /// <summary>
         /// No invariant culture is passed here, unlike the access-token builder; every argument is
