@@ -196,9 +196,9 @@ public class InvitationService : IInvitationService
         if (user != null)
         {
             ValidateUserOrganization(user, invitation.OrganizationId);
-            // Role XML is rebuilt from the invitation alone; any roles the user already had are
-            // replaced, not merged.
-            user.XmlData = AddRolesToXml(string.Empty, invitation.Roles);
+            // A member of the organization keeps the roles it has and gains the invited ones; anyone
+            // else holds only the invited roles.
+            user.XmlData = AddRolesToXml(user.OrganizationId == invitation.OrganizationId ? user.XmlData : string.Empty, invitation.Roles);
             user.OrganizationId = invitation.OrganizationId;
 
             await _selmerelUserManager.UpdateAsync(user);
