@@ -77,7 +77,7 @@ namespace MultitenantLandlordService.Services
             using (var connection = JaldaLinContext.MultitenantConfig.TenantDbInfo.CreateAndOpenConnection())
             {
                 var filter = new UserQueryFilter() { Id = long.Parse(userId) };
-                var result = persister.Query(filter, connection).First();
+                var result = persister.Query(filter, connection).FirstOrDefault();
                 return Task.FromResult(result);
             }
         }
