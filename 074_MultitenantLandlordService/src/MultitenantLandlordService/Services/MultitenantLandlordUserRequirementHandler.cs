@@ -46,7 +46,7 @@ namespace MultitenantLandlordService.Services
             }
             else
             {
-                if (authenticationHeader != null && authenticationHeader.StartsWith("Basic"))
+                if (authenticationHeader != null && authenticationHeader.StartsWith("Basic") && httpContext.User.Identity.IsAuthenticated)
                 {
                     context.Succeed(requirement);
                     return;
