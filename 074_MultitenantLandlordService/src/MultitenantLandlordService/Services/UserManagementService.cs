@@ -405,7 +405,14 @@ namespace MultitenantLandlordService.Services
                 TableName = PersistableTableBaseExtensionMethods.GetTableName<User>()
             };
 
-            await ClearListenerCache(msg);
+            try
+            {
+                await ClearListenerCache(msg);
+            }
+            catch (Exception ex)
+            {
+                JaldaLinContext.EventManager.RaiseEvent(new Selmerel.Events.ErrorEvents.HandledExceptionEvent(ex, this));
+            }
             ClearLandlordCache(msg);
         }
         private async Task ClearListenerCache(PersistableItemChangeMessage msg)
