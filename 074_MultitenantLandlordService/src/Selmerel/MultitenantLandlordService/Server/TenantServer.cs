@@ -119,8 +119,8 @@ public class TenantServer : ProcessorBase, ITenantServer
 
     public void SetMultitenantConfig(MultitenantConfig multitenantConfig)
     {
-        DbInfo = JaldaLinContext.MultitenantConfig.TenantDbInfo;
-        Provider = JaldaLinContext.DbProvidersFreeToUse.GetRepositoryProvider();
+        DbInfo = multitenantConfig.TenantDbInfo;
+        Provider = DbInfo.GetProvider();
     }
 
     /// <summary>
