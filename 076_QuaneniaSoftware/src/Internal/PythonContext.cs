@@ -105,9 +105,8 @@ namespace QuaneniaSoftware.Internal
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// The hash uses the offset, not the range Equals compares, so two equal contexts at
-			// different offsets can hash differently.
-			return this.SnapshotOffset.GetHashCode();
+			// The hash uses the initialization range, which Equals compares, so equal contexts hash alike.
+			return this.InitializationSnapshotRange.GetHashCode();
 		}
 
 		/// <summary>
