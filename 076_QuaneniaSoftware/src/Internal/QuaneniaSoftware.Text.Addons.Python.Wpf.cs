@@ -620,6 +620,14 @@ namespace QuaneniaSoftware.Internal
         /// </summary>
         private static ITypeReference ReadTypeReference(BinaryReader reader, SerializationContext context)
         {
+            return ReadTypeReferenceResolver(reader, context)();
+        }
+
+        /// <summary>
+        /// Reads a type reference, returning a function that yields it once indexed types are available.
+        /// </summary>
+        private static Func<ITypeReference> ReadTypeReferenceResolver(BinaryReader reader, SerializationContext context)
+        {
             // Load the type index
             int typeIndex = reader.ReadInt32();
 
@@ -631,18 +639,22 @@ namespace QuaneniaSoftware.Internal
 
             // Check for an indexed type
             if (typeIndex != -1)
-                return context.GetTypeDefinition(typeIndex);
+                return () => context.GetTypeDefinition(typeIndex);
 
             // Check for a built-in type
             if (declaringModule != null && declaringModule.IsBuiltin)
-                return ModuleLoader.GetTypeFactory().GetBuiltinTypes()[name];
+            {
+                ITypeReference builtinType = ModuleLoader.GetTypeFactory().GetBuiltinTypes()[name];
+                return () => builtinType;
+            }
 
             // Create the type reference
-            return new QuaneniaSoftware.Text.Languages.Python.Reflection.Implementation.TypeReference()
+            ITypeReference reference = new QuaneniaSoftware.Text.Languages.Python.Reflection.Implementation.TypeReference()
             {
                 declaringModule = declaringModule,
                 name = name
             };
+            return () => reference;
         }
 
         /// <summary>
@@ -657,20 +669,30 @@ namespace QuaneniaSoftware.Internal
             {
                 // Create the list
                 list = new TypeReferenceCollection();
+                var resolvers = new List<Func<ITypeReference>>();
 
                 // For each item
                 while (count-- > 0)
                 {
                     // Read the item
-                    ITypeReference item = ReadTypeReference(reader, context);
-
-                    // Add the item
-                    if (item != null)
-                        list.Add(item);
+                    resolvers.Add(ReadTypeReferenceResolver(reader, context));
                 }
 
-                // Mark as read-only
-                list.SetReadOnlyFlag(true);
+                // Fill the list once all types are loaded
+                TypeReferenceCollection readList = list;
+                context.AddPostReadAction(() =>
+                {
+                    foreach (var resolver in resolvers)
+                    {
+                        // Add the item
+                        ITypeReference item = resolver();
+                        if (item != null)
+                            readList.Add(item);
+                    }
+
+                    // Mark as read-only
+                    readList.SetReadOnlyFlag(true);
+                });
             }
 
             // Return the list
