@@ -306,7 +306,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 
 			// Find the ancestor that starts on a line with less indentation
 			while (astNode != null) {
-				if ((astNode.Id == PythonAstNodeId.CompilationUnit) && (astNode.StartOffset.HasValue)) {
+				if ((astNode.Id != PythonAstNodeId.CompilationUnit) && (astNode.StartOffset.HasValue)) {
 					snapshotOffset = new TextSnapshotOffset(snapshotOffset.Snapshot, astNode.StartOffset.Value);
 					if (snapshotOffset.Line.IndentAmount < indentAmount)
 						break;
@@ -1066,7 +1066,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 				// argument is half typed.
 				if ((expressionNode == null) && argumentListOffset.HasValue && !string.IsNullOrEmpty(suffix)) {
 					// Retry with the argument list removed
-					expressionSource = expressionSource.Substring(0, Math.Max(0, argumentListOffset.Value - tokenStartOffset)) + suffix;
+					expressionSource = expressionSource.Substring(0, Math.Max(0, argumentListOffset.Value - tokenStartOffset)) + "(" + suffix;
 					expressionNode = PythonContextFactory.ParseToExpression(expressionSource);
 				}
 			}
