@@ -159,7 +159,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// If the character right after the name is '(', the marker moves one character
 				// past it. For example, with the name ending at offset 10 and '(' at offset 10,
 				// the one-character error range starts at offset 11.
-				int parenthesisLength = ((state.Snapshot[nameEndOffset] == '(') ? 1 : 0);
+				int parenthesisLength = (((nameEndOffset < state.Snapshot.Length) && (state.Snapshot[nameEndOffset] == '(')) ? 1 : 0);
 				TextPosition namePosition = state.Snapshot.OffsetToPosition((nameEndOffset + parenthesisLength));
 				TextPositionRange errorRange = new TextPositionRange(namePosition.Line, namePosition.Character, namePosition.Line, (namePosition.Character + 1));
 				// Class methods and other methods report different expected parameter names.
@@ -344,6 +344,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				}
 				InvocationExpression invocation = childNode.CreateNode(matches) as InvocationExpression;
 				if (((matches == null) 
+							|| (invocation == null) 
 							|| (!invocation.HasArguments 
 							|| (invocation.Arguments.Count != 1)))) {
 					return invocation;
@@ -727,15 +728,15 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 					if (!slice.HasItems) {
 						continue;
 					}
-					// A slice counts as a plain subscription only when no item has a colon with a
-					// lower bound other than token 14021.
+					// A slice counts as a plain subscription only when every item with a colon has
+					// a lower bound of token 14021.
 					bool isSubscription = true;
 					int indexCount = 0;
 					foreach (SliceItem item in slice.Items) {
 						if (((item != null) 
 									&& (item.HasFirstColon 
-									&& ((item.LowerBoundExpression != null) 
-									&& (item.LowerBoundExpression.Id != 14021))))) {
+									&& ((item.LowerBoundExpression == null) 
+									|| (item.LowerBoundExpression.Id != 14021))))) {
 							isSubscription = false;
 							break;
 						}
@@ -755,8 +756,8 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (((item != null) 
 										&& (item.LowerBoundExpression != null))) {
 								// A single index is used directly, while several indexes are
-								// wrapped in a tuple. The method returns at the first
-								// subscription, so trailers after it are not applied.
+								// wrapped in a tuple. Trailers after the subscription are
+								// applied to it.
 								if ((indexCount == 1)) {
 									subscription.IndexExpression = item.LowerBoundExpression;
 								}
@@ -765,7 +766,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								}
 							}
 						}
-						return subscription;
+						expression = subscription;
 					}
 				}
 				return expression;
