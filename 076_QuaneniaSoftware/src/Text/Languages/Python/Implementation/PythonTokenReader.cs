@@ -357,18 +357,24 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 					// Track opening characters that open a scope
 					case PythonTokenId.OpenCurlyBrace:
 						// Remember the expected closing token ID
-						this._state.PrependLookahead(PythonTokenId.CloseCurlyBrace);
-						return this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						token = this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						if (token.Id == PythonTokenId.OpenCurlyBrace)
+							this._state.PrependLookahead(PythonTokenId.CloseCurlyBrace);
+						return token;
 
 					case PythonTokenId.OpenParenthesis:
 						// Remember the expected closing token ID
-						this._state.PrependLookahead(PythonTokenId.CloseParenthesis);
-						return this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						token = this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						if (token.Id == PythonTokenId.OpenParenthesis)
+							this._state.PrependLookahead(PythonTokenId.CloseParenthesis);
+						return token;
 
 					case PythonTokenId.OpenSquareBrace:
 						// Remember the expected closing token ID
-						this._state.PrependLookahead(PythonTokenId.CloseSquareBrace);
-						return this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						token = this.ManglePendingTokenIDsOrBeginningOfLine(token);
+						if (token.Id == PythonTokenId.OpenSquareBrace)
+							this._state.PrependLookahead(PythonTokenId.CloseSquareBrace);
+						return token;
 
 
 					// Track closing characters that close a scope
