@@ -196,7 +196,7 @@ public class MainViewModel : INotifyPropertyChanged
     public RelayCommand CloseCommand { get; }
 
     private bool CanExecuteBeginUpgrade(object? parameter)
-        => CurrentState == AppState.Review && DatabaseInfo != null;
+        => (CurrentState == AppState.Review || CurrentState == AppState.Advisories) && DatabaseInfo != null;
 
     /// <summary>
     /// async void because it is a command handler; an exception thrown by RunUpgradeAsync would not
