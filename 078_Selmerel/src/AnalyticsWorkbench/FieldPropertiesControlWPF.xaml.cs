@@ -235,6 +235,7 @@ namespace Selmerel.AnalyticsWorkbench
         {
             bool HasIncludeFieldCheckbox()
             {
+                checkBoxIsIncluded.Visibility = System.Windows.Visibility.Collapsed;
                 if (SupportsFieldExclusion(CurrentModelWithLayout))
                 {
                     checkBoxIsIncluded.Visibility = System.Windows.Visibility.Visible;
@@ -246,6 +247,7 @@ namespace Selmerel.AnalyticsWorkbench
 
             bool HasCategoricalCheckbox()
             {
+                checkBoxCategorical.Visibility = System.Windows.Visibility.Collapsed;
                 if (CurrentModelWithLayout is not null && SupportsCategoricalToggle(CurrentModelWithLayout))
                 {
                     // A field marked dependent in the layout never shows the categorical checkbox,
