@@ -161,8 +161,7 @@ namespace Selmerel.Dataprep
 
         /// <summary>
         /// Tree changes must run on the UI thread, so a call from another thread re-runs itself
-        /// there synchronously. The node is removed from the top level of the tree, while found
-        /// entries sit under a parent node, so a nested entry stays in the tree.
+        /// there synchronously. The node is removed from whichever parent node holds it.
         /// </summary>
         public void RemoveSharedSourceNode(SharedItemInfo info)
         {
@@ -175,7 +174,7 @@ namespace Selmerel.Dataprep
 
             if (node != null)
             {
-                DataSourceTree.TreeItems.Remove(node);
+                node.Remove();
             }
         }
         
