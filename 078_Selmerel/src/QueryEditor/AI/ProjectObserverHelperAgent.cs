@@ -38,7 +38,7 @@ namespace Selmerel.QueryEditor.AI
         {
             foreach (var projectItem in items)
             {
-                if (projectItem is ProjectItemFile file && IsHelperAgentTemplate(file))
+                if (projectItem is ProjectItemFile file && file.Name.EndsWith(FileType.Agnt.GetExtention()))
                 {
                     DeleteFromDatabase(file);
                 }
