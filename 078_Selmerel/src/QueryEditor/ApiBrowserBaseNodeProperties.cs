@@ -37,8 +37,8 @@ namespace Selmerel.QueryEditor
 
             if (apiPropertiesForm.ShowDialog() == DialogResult.OK)
             {
-                // The connection is always taken from the form, but it is saved only when the name
-                // also changed.
+                // The connection is always taken from the form and saved whether or not the name
+                // changed.
                 apiSet.ApiSharedConnection = apiPropertiesForm.ApiConnection;
                 if (apiSet.Title != apiPropertiesForm.ApiName)
                 {
@@ -46,6 +46,10 @@ namespace Selmerel.QueryEditor
                     // A rename is persisted, then the tree is rebuilt so the new title shows.
                     JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
                     UpdateApiInBrowser(apiSet);
+                }
+                else
+                {
+                    JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
                 }
             }
         }
