@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -43,9 +44,9 @@ namespace Selmerel.QueryEditor
                 if (result == DialogResult.Yes)
                 {
 
-                    // This assigns the connection's own object, so clearing the fields below also
-                    // applies to whatever else holds it.
-                    parentApiSet.AuthInfo = sharedApiInfo.AuthenticationInfo;
+                    // This assigns a copy of the connection's object, so clearing the fields below
+                    // leaves the connection's own settings untouched.
+                    parentApiSet.AuthInfo = ShallowCopy(sharedApiInfo.AuthenticationInfo);
                     // Secrets are cleared so that only the non-secret settings are stored with the
                     // API set.
                     parentApiSet.AuthInfo.ClientId = null;
@@ -63,6 +64,14 @@ namespace Selmerel.QueryEditor
             {
                 InfoBox.ShowError(exception);
             }
+        }
+
+        private static T ShallowCopy<T>(T source) where T : class
+        {
+            if (source == null)
+                return null;
+            var clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (T)clone.Invoke(source, null);
         }
     }
 }
