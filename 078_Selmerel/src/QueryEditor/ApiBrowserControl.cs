@@ -280,8 +280,10 @@ namespace Selmerel.QueryEditor
         {
             // The task only marshals back with Invoke, so loading and adding the pane both run on
             // the UI thread after the current message completes.
+            var pathToLoad = ApiFilePathToLoad;
             Task.Factory.StartNew(() =>
                 this.Invoke((MethodInvoker)delegate {
+                    _apiFilePathToLoad = pathToLoad;
                     RestoreApiTree();
                 })
             );
