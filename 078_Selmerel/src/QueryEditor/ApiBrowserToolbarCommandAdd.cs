@@ -35,9 +35,9 @@ namespace Selmerel.QueryEditor
 			get
 			{
 				var apiBrowserControl = IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
-				// This has no null check, unlike the sibling commands, so it assumes the
-				// "RESTApiBrowser" panel exists whenever Enabled is read.
-				return apiBrowserControl.IsRemoveTreeCommandApplicable;
+				// Like the sibling commands, this reports disabled when the
+				// "RESTApiBrowser" panel does not exist.
+				return apiBrowserControl != null && apiBrowserControl.IsRemoveTreeCommandApplicable;
 			}
 		}
 
