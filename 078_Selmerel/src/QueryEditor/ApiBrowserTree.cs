@@ -294,7 +294,7 @@ namespace Selmerel.QueryEditor
 			// removing its parent instead, so empty path groups do not remain.
 			if (node.Parent is null || (parentNode is not null && parentNode.Items.Count > 1))
 			{
-				Items.Remove(node);
+				(parentNode?.Items ?? Items).Remove(node);
 				return;
 			}
 
