@@ -373,11 +373,16 @@ namespace Selmerel.QueryEditor
         /// Task.Factory.StartNew only hops off the UI thread to call Invoke, which blocks until
         /// RestoreApiTree has run back on the UI thread. The load and the pane creation therefore
         /// both happen on the UI thread, after the current setter call has returned.
-        /// ApiFilePathToLoad is read when the invoked method runs, not when it is queued.
+        /// ApiFilePathToLoad is captured when the load is queued and restored when it runs.
         /// </summary>
         private void RestoreApiTreeAsync()
         {
-            System.Threading.Tasks.Task.Factory.StartNew(() => Invoke(new MethodInvoker(RestoreApiTree)));
+            var pathToLoad = ApiFilePathToLoad;
+            System.Threading.Tasks.Task.Factory.StartNew(() => Invoke(new MethodInvoker(() =>
+            {
+                _apiFilePathToLoad = pathToLoad;
+                RestoreApiTree();
+            })));
         }
 
         private void RestoreApiTree()
@@ -484,10 +489,10 @@ namespace Selmerel.QueryEditor
             {
                 foreach (var sharedConnection in sharedConnectionFilePaths)
                 {
-                    // A connection matches when its file name equals the connection name plus "."
-                    // plus the shared-connection file type. Every match is opened, and the warning
+                    // A connection matches when its file name is the connection name with the
+                    // shared-connection file extension. Every match is opened, and the warning
                     // appears only when none matched.
-                    if (System.IO.Path.GetFileName(sharedConnection.Path).Equals(apiSharedConnection + "." + FileTypes.ApiSharedConnection.ToString()))
+                    if (System.IO.Path.GetFileNameWithoutExtension(sharedConnection.Path).Equals(apiSharedConnection))
                     {
                         result = true;
                         JaldaLinContext.ProjectController?.OpenFile(sharedConnection.Path);
