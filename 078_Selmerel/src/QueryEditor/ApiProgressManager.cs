@@ -110,7 +110,7 @@ namespace Selmerel.QueryEditor
             // holding literal braces can be passed without arguments.
             var formattedMessage = args.Length > 0 ? string.Format(message, args) : message;
             if (_totalTasks > 0)
-                formattedMessage = string.Format("{0} " + formattedMessage, _progressAppendInfo);
+                formattedMessage = _progressAppendInfo + " " + formattedMessage;
             WriteOutput(formattedMessage, output);
         }
 
