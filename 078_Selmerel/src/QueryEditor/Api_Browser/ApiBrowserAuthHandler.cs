@@ -140,8 +140,8 @@ namespace Selmerel.QueryEditor.Api_Browser
 
         private static bool AuthInfoDifferentFromConnectionInfo(RestApiConnectInfo connectionInfo, RestApiSet apiset)
         {
-            return apiset.AuthInfo.ApiSecuritySchemeType != connectionInfo.AuthenticationInfo.ApiSecuritySchemeType ||
-                   apiset.AuthInfo.oAuthFlowObjectType != connectionInfo.AuthenticationInfo.oAuthFlowObjectType;
+            return apiset.AuthInfo.ApiSecuritySchemeType != connectionInfo?.AuthenticationInfo?.ApiSecuritySchemeType ||
+                   apiset.AuthInfo.oAuthFlowObjectType != connectionInfo?.AuthenticationInfo?.oAuthFlowObjectType;
         }
         /// <summary>
         /// Clears only the stored secrets and keeps scheme and flow settings; does nothing when
