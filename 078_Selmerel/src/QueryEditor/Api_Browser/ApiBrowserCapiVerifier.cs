@@ -127,11 +127,15 @@ internal class ApiBrowserCapiVerifier
         
         var dialogResult = MessageBoxResult.OK;
 
-        // Only the result for the last set is returned. Earlier sets' results are overwritten, so
-        // a clash on an earlier set that is followed by a non-clashing set ends as Cancel.
+        // The first clashing set's result is returned; sets without a clash yield Cancel and the
+        // loop continues.
         foreach (var apiSet in ApiSets)
         {
             dialogResult = HandleApiSetDialogResult(connections, apiSet);
+            if (dialogResult != MessageBoxResult.Cancel)
+            {
+                break;
+            }
         }
 
         return dialogResult;
