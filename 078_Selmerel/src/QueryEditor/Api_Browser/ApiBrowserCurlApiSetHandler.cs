@@ -133,9 +133,22 @@ internal class ApiBrowserCurlApiSetHandler
 
     private void AddRequest(string command)
     {
+        var isNewSet = !_apiSetsWithBaseUrl.ContainsKey(BaseUrl);
         TryGetOrCreateRestApiSet(out var restApiSet);
 
-        ParseAndAddCommand(command, restApiSet);
+        try
+        {
+            ParseAndAddCommand(command, restApiSet);
+        }
+        catch (BaseUrlMismatchException)
+        {
+            if (isNewSet)
+            {
+                _apiSetsWithBaseUrl.Remove(restApiSet.BaseUrl);
+                _usedTitles.Remove(restApiSet.Title);
+            }
+            throw;
+        }
     }
 
     private void TryGetOrCreateRestApiSet(out RestApiSet existingRestApiSet)
