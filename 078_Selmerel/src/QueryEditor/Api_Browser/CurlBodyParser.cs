@@ -52,7 +52,8 @@ internal class CurlBodyParser : ICurlParser
 
     private string[] SplitAndTrimByIdentifier(string curlCommand, string identifier)
     {
-        return curlCommand.Split(identifier, StringSplitOptions.RemoveEmptyEntries)
+        return Regex.Split(curlCommand, $"{Regex.Escape(identifier)}(?=[\\s'\"])")
+          .Where(part => !string.IsNullOrEmpty(part))
           .Select(part => part.Trim()).ToArray();
     }
 
@@ -201,10 +202,10 @@ internal class CurlBodyParser : ICurlParser
 
     private string SeparateBody(string body)
     {
-        string regexPattern = "\"[^\"]*\"|'[^']*'";
+        string regexPattern = "\"(?:\\\\.|[^\"\\\\])*\"|'[^']*'";
         var matchCollection = Regex.Matches(body, regexPattern);
         // If there is more than one quoted section, only the first one is kept.
-        if (matchCollection.Count == 1)
+        if (matchCollection.Count <= 1)
         {
             return body;
         }
