@@ -23,10 +23,10 @@ namespace Selmerel.QueryEditor.Api_Browser
 
         private void SetCurlRequestIdentifierAndContentType(string curlCommand, CurlRequest curlRequest)
         {
-            // Matches only a Content-Type header whose value follows at least one whitespace
-            // character and sits inside double or single quotes; the two alternatives land in
-            // groups 1 and 2.
-            Regex regex = new Regex(@"(?:--header|-H|-h)\s+(?:""Content-Type:\s+(.*?)""|'Content-Type:\s+(.*?)')");
+            // Matches only a Content-Type header, in any letter case, whose value follows the colon
+            // with optional whitespace and sits inside double or single quotes; the two alternatives
+            // land in groups 1 and 2.
+            Regex regex = new Regex(@"(?:--header|-H|-h)\s+(?:""(?i:Content-Type):\s*(.*?)""|'(?i:Content-Type):\s*(.*?)')");
             Match contentTypeMatch = regex.Match(curlCommand);
 
             // The identifier must be set before GetCurlContent runs, because the fallback content
