@@ -18,9 +18,9 @@ namespace Selmerel.QueryEditor.Api_Browser
                 return;
             }
 
-            // Captures from the first "?" up to a double quote, so the rest of the command after a
-            // single-quoted or unquoted URL ends up in the query string.
-            Regex regex = new Regex(@"\?([^""]+)");
+            // Captures from the first "?" up to a quote or whitespace, so only the URL's query
+            // string is taken, whether the URL is double-quoted, single-quoted or unquoted.
+            Regex regex = new Regex(@"\?([^""'\s]+)");
 
             Match urlMatch = regex.Match(curlCommand);
 
