@@ -66,9 +66,11 @@ namespace Selmerel.QueryEditor.Api_Browser
 
             if (!string.IsNullOrWhiteSpace(basePath))
             {
-                // Replace removes every occurrence of the base path, not just the leading one;
+                // Only the leading occurrence of the base path is removed;
                 // e.g. base path "/api" and "/api/users" give "/users".
-                finalResource = uriPath.Replace(basePath, string.Empty);
+                finalResource = uriPath.StartsWith(basePath, StringComparison.Ordinal)
+                    ? uriPath.Substring(basePath.Length)
+                    : uriPath;
             }
             else
             {
