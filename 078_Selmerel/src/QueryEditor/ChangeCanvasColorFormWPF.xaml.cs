@@ -59,7 +59,7 @@ namespace Selmerel.QueryEditor
         private void SetUserSelectedColor(ChangeCanvasColorSectionWPF section)
         {
             // With no stored int value, the first colour is selected.
-            if (!(JaldaLinContext.UserContext.RetrieveAndDeserialize($"{section.ItemName}UserBackground", typeof(int)) is int background))
+            if (!(JaldaLinContext.UserContext.RetrieveAndDeserialize($"{section.ItemName}UserBackground{IdeForm.VisualColorSchemaType}", typeof(int)) is int background))
             {
                 section.SelectedIndex = 0;
                 return;
