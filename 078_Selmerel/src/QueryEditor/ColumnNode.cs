@@ -40,17 +40,17 @@ public class ColumnNode : BaseNode
 
     public override void HandleAfterEdit(RenameNodeEventArgs e)
     {
-        if (e.CancelEdit || e.Label == null)
+        if (e.CancelEdit || string.IsNullOrEmpty(e.Label))
         {
+            e.CancelEdit = true;
             HeaderText = ColumnStr;
         }
         else
         {
-            // An edit with empty text is dropped without resetting the header.
-            if (!string.IsNullOrEmpty(Text))
+            if (!string.IsNullOrEmpty(e.Label))
             {
                 var dbInfo = GetSelectedNodeDbInfo();
-                if (dbInfo == null || !dbInfo.GetProvider().IsColumnNameValid(Text))
+                if (dbInfo == null || !dbInfo.GetProvider().IsColumnNameValid(e.Label))
                 {
                     e.CancelEdit = true;
                     HeaderText = ColumnStr;
