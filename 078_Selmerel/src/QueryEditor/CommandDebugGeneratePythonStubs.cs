@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using Selmerel.Transfer.AiAgent;
@@ -38,8 +39,9 @@ class CommandDebugGeneratePythonStubs : DevCommandBase
         var output = sb.ToString();
 
 
-        FilePath.Combine( AssemblyExtensionMethods.GetDirectory(Assembly.GetExecutingAssembly()),
+        var path = FilePath.Combine( AssemblyExtensionMethods.GetDirectory(Assembly.GetExecutingAssembly()),
                        "PythonInterpreterScripts", "python_stubs", "selmerel", "ai_agent", "__init__.py");
+        File.WriteAllText(path, output);
 
     }
 
@@ -99,7 +101,7 @@ class CommandDebugGeneratePythonStubs : DevCommandBase
             if (returnType.Contains("[]") || returnType.Contains("&"))
                 continue;
 
-            List<string> parameters = new();
+            List<string> parameters = method.IsStatic ? new List<string>() : new List<string> { "self" };
             foreach (var attrib in method.GetParameters())
             {
                 var typeName = GetPythonTypeFromSystemType(sb, attrib.ParameterType);
@@ -119,7 +121,7 @@ class CommandDebugGeneratePythonStubs : DevCommandBase
             var typeName = GetPythonTypeFromSystemType(sb, prop.PropertyType);
             if (typeName.Contains("[]") || typeName.Contains("&"))
                 continue;
-            sb.AppendLine($"\tdef {prop.Name}() -> {typeName} : ...");
+            sb.AppendLine($"\tdef {prop.Name}({(prop.GetMethod?.IsStatic == true ? "" : "self")}) -> {typeName} : ...");
         }
     }
 
