@@ -12,9 +12,9 @@ namespace Selmerel.QueryEditor
 
 		{
 			Category = "Development";
-			// Name is set to nameof(CommandDebugResetLanguagePickerFlag), so it shares its name
-			// with that command.
-			Name = nameof(CommandDebugResetLanguagePickerFlag);
+			// Name is set to nameof(CommandDebugReadDataTypesFromExcel), so it has its own name
+			// and does not collide with other commands.
+			Name = nameof(CommandDebugReadDataTypesFromExcel);
 			Descriptor = new LocalizableCommand
 			{
 				MenuItemText = "Read data types from Excel Workbook",
