@@ -77,7 +77,14 @@ namespace Selmerel.QueryEditor
 		//=========================================
 		private void PerformTranslate()
 		{
-			TranslateXml("es", "es");
+			try
+			{
+				TranslateXml("es", "es");
+			}
+			catch (Exception ex)
+			{
+				_OutputWindow.Add(_OutputCategory, ex.Message, TraceSeverity.Error);
+			}
 		}
 		//=========================================
 		private void TranslateXml(string lang, string title)
