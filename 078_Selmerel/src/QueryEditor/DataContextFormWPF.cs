@@ -186,6 +186,10 @@ namespace Selmerel.QueryEditor
                 // A null result or cancelled dialog leaves the layout unchanged.
                 if (result is null || token.IsCancellationRequested)
                 {
+                    if (!token.IsCancellationRequested)
+                    {
+                        _ShowProgress?.SetDone();
+                    }
                     return;
                 }
 
@@ -196,6 +200,7 @@ namespace Selmerel.QueryEditor
 
                 if (result.fields == null)
                 {
+                    _ShowProgress?.SetDone();
                     return;
                 }
 
