@@ -21,10 +21,11 @@ namespace Selmerel.QueryEditor
 
         protected override void Perform()
         {
-            // A second, separate DbDataModel is assigned as the current instance after the window
-            // is created with the first one.
-            var documentWindow = (DocumentWindowDataModelWithContextMenu)IdeManager.CreateNewFileDocument(nameof(DocumentWindowDataModelWithContextMenu), new DbDataModel());
-            documentWindow.CurrentInstance = new DbDataModel();
+            // The same DbDataModel is assigned as the current instance after the window
+            // is created with it.
+            var dataModel = new DbDataModel();
+            var documentWindow = (DocumentWindowDataModelWithContextMenu)IdeManager.CreateNewFileDocument(nameof(DocumentWindowDataModelWithContextMenu), dataModel);
+            documentWindow.CurrentInstance = dataModel;
         }
     }
 }
