@@ -407,7 +407,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
         if (parentDirectory != null)
         {
-            await UploadFiles(new []{ folderToUpload }, parentDirectory.FullName);
+            await UploadFiles(new []{ folderToUpload }, GetSelectedDirectory());
         }
     }
 
@@ -609,8 +609,8 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
     private void InitializeOutputWindow(string category)
     {
         // The output window can be absent, so setup uses null-conditional calls;
-        // AddErrorLogToOutputWindow must run only after this method and calls it without that
-        // check.
+        // AddErrorLogToOutputWindow must run only after this method and skips logging when it is
+        // absent.
         _OutputWindow = IdeManager.Instance.OutputWindow;
         _errorCategory = category;
 
@@ -620,6 +620,8 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
     private void AddErrorLogToOutputWindow(Exception ex)
     {
+        if (_OutputWindow == null) return;
+
         _OutputWindow.MakeActive(_errorCategory);
         var traceItem = new TraceItem
         {
