@@ -57,12 +57,12 @@ namespace Selmerel.QueryEditor
         }
 
         /// <summary>
-        /// Raised on mouse-up over the header toggle; Click is invoked without a null check, so it
-        /// throws if nobody has subscribed.
+        /// Raised on mouse-up over the header toggle; Click is invoked only if someone has
+        /// subscribed.
         /// </summary>
         private void OnExpandedChanged(object sender, RoutedEventArgs e)
         {
-            Click.Invoke(sender, e);
+            Click?.Invoke(sender, e);
         }
 
         /// <summary>
