@@ -224,12 +224,13 @@ public class DataViewerImp : IDataViewer
     }
 
     /// <summary>
-    /// The browser window may be missing; the null-conditional then awaits a null task.
+    /// The browser window may be missing; nothing is shown then.
     /// </summary>
     public async Task ShowTableInDbBrowser(DatabaseInfo dbInfo, TableInfo tableInfo)
     {
-        await ((DataSourceBrowserControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("DataSourceBrowser"))
-            ?.ShowTable(dbInfo, tableInfo);
+        var browser = (DataSourceBrowserControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("DataSourceBrowser");
+        if (browser != null)
+            await browser.ShowTable(dbInfo, tableInfo);
     }
 
     public string CurrentlyOpenProject { get; set; }
