@@ -57,12 +57,16 @@ public class DbBrowserCommandGenerateCrud : DbBrowserCommandBase
         if (form.MessageBoxResult is System.Windows.MessageBoxResult.None)
             return;
 
-        using (var generator = new CrudFlowGenerator())
+        var generator = new CrudFlowGenerator();
         {
             generator.SetSession();
             // Generation runs in the background and is not awaited, so Generate returns right
             // away.
-            Task.Run(() => generator.Run(form.Endpoints));
+            Task.Run(() =>
+            {
+                using (generator)
+                    generator.Run(form.Endpoints);
+            });
         }
     }
 
