@@ -232,14 +232,12 @@ namespace Selmerel.QueryEditor
 
         public void AddDataSources(DatabaseInfo[] dbInfos)
         {
-            // Parallel.ForEach only spreads the loop; each AddDataSource is marshalled back to the
-            // UI thread with Invoke, so panes are still created one at a time on that thread, in
-            // no fixed order.
-            Parallel.ForEach(dbInfos, (item) =>
+            // Each AddDataSource runs on the UI thread through Invoke, so panes are created one at
+            // a time on that thread, in list order.
+            foreach (var item in dbInfos)
             {
                 Invoke((MethodInvoker)(() => AddDataSource(item)));
             }
-            );
         }
 
         public DatabaseInfo[] GetDataSources()
