@@ -334,9 +334,9 @@ namespace Selmerel.QueryEditor
 
 			// TopNode is the first visible root. Walking back through PrevNode makes the search
 			// start at the first root, and as a side effect scrolls the tree to the top.
-			while (TopNode != null && TopNode.PrevNode != null)
+			while (TopNode != null && (TopNode.PrevNode ?? TopNode.Parent) != null)
 			{
-				TopNode = TopNode.PrevNode;
+				TopNode = TopNode.PrevNode ?? TopNode.Parent;
 			}
 
 			TreeNode currentNode = TopNode;
@@ -366,7 +366,7 @@ namespace Selmerel.QueryEditor
 		{
 			//Database name is compared under each DatabaseNode to match that of specified DatabaseInfo object
 			if (node is DatabaseNode &&
-			    GetDbInfoForNode(node)
+			    ((DatabaseNode)node).GetSelectedNodeDbInfo()
 				    .GetDetail(true) != dbInfo.GetDetail(true))
 			{
 				return null;
@@ -495,7 +495,9 @@ namespace Selmerel.QueryEditor
 			{
 				// The opened connection is not kept. This call only proves that a connection can
 				// be opened.
-				dbInfo.CreateAndOpenConnection(usage: HostConnectionUsage.DesignTimeConnection);
+				using (dbInfo.CreateAndOpenConnection(usage: HostConnectionUsage.DesignTimeConnection))
+				{
+				}
 			}
 			catch (DbProviderException e)
 			{
