@@ -106,7 +106,7 @@ namespace Selmerel.QueryEditor
 			Text = title;
 
 			// Only the top 50 pixels, where the title is drawn, are repainted.
-			Rectangle rec = new Rectangle(Left, Top, Width,50);
+			Rectangle rec = new Rectangle(0, 0, Width,50);
 			Invalidate(rec);
 		}
 
