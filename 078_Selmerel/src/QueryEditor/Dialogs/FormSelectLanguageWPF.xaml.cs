@@ -9,8 +9,7 @@ namespace Selmerel.QueryEditor.Dialogs
     public partial class FormSelectLanguageWPF : BaseWindowWpf
     {
         /// <summary>
-        /// Stays null until the user changes the selection, and that null is still written back on
-        /// closing.
+        /// Stays null until the user changes the selection; a null is not written back on closing.
         /// </summary>
         public string LanguageSelected;
         #region Constructors
@@ -37,8 +36,9 @@ namespace Selmerel.QueryEditor.Dialogs
 
         private void FormSelectLanguage_Closing(object sender, CancelEventArgs e)
         {
-            // Runs on every close, including when the selection never changed.
-            JaldaLinContext.Client.UserContext.DepositDefault("CurrentLanguage", LanguageSelected);
+            // Runs on every close; stores only when the selection was changed.
+            if (LanguageSelected != null)
+                JaldaLinContext.Client.UserContext.DepositDefault("CurrentLanguage", LanguageSelected);
         }
 
         private void ComboBoxLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
