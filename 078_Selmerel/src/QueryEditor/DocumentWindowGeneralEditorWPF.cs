@@ -230,11 +230,14 @@ namespace Selmerel.QueryEditor
 			var chrOffset = Editor.SyntaxEditor.ActiveView.Selection.StartPosition.Character;
 			// The first 10 characters are the hex offset plus its separating spaces.
 			var offset = int.Parse(s.Substring(0, 10), System.Globalization.NumberStyles.HexNumber);
+			// A line of n bytes is 12 + Max(48, 3n) + n characters long; a short last line has fewer bytes.
+			var count = s.Length <= 76 ? s.Length - 60 : (s.Length - 12) / 4;
+			var charStart = 10 + Math.Max(48, count * 3) + 2;
 			if (chrOffset <= 10)
 			{
 				return offset;
 			}
-			else if (chrOffset < 60)
+			else if (chrOffset < charStart)
 			{
 				// Each byte takes 3 characters after column 10, e.g. column 16 gives (16-10)/3+1 =
 				// 3. The result is capped at LineWidth.
@@ -243,7 +246,7 @@ namespace Selmerel.QueryEditor
 			}
 			else
 			{
-				return offset + (chrOffset - 60);
+				return offset + (chrOffset - charStart);
 			}
 		}
 
