@@ -276,6 +276,7 @@ namespace Selmerel.QueryEditor
 						// as a query.
 						if (IsDml(commandText) || IsDdl(commandText))
 						{
+							ds = null;
 							rows = ExecuteNonQuery(connection, context, provider, commandText);
 						}
 						else
