@@ -120,6 +120,9 @@ namespace Selmerel.QueryEditor
         /// </summary>
         public override void Closed()
         {
+            Timer.Stop();
+            Timer.Tick -= Timer_Elapsed;
+            Timer.Dispose();
             if (ExecutionControl!=null)
             {
                 ExecutionControl.CloseConnection();
