@@ -49,26 +49,29 @@ namespace Selmerel.QueryEditor
 
 		private void SelmerelDataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
-			// Grid rows were added in array order, so the row index picks the matching entry;
-			// sorting the grid by Status would break that match.
+			if (e.RowIndex < 0)
+				return;
+
+			// Each grid row carries its entry in Tag, so sorting the grid by Status keeps the match.
+			var entry = (DataflowRegressionResults)selmerelDataGridView1.Rows[e.RowIndex].Tag;
 			if (e.ColumnIndex == ColumnStatus.Index || e.ColumnIndex == ColumDataflow.Index)
 			{
 				var docRegressionResults = (DocumentWindowFlowRegressionResults)IdeManager.CreateDocument(typeof(DocumentWindowFlowRegressionResults).Name, true);
-				docRegressionResults.FileName = RegressionProperties.GetResultFilePath(DataflowRegressionResultsList[e.RowIndex].DataflowFilePath);
-				docRegressionResults.DataflowRegressionResults = DataflowRegressionResultsList[e.RowIndex];
-				docRegressionResults.Text = string.Format(Localizable.Strings.RegressioinResultsP0, DataflowRegressionResultsList[e.RowIndex].DataflowFilePath);
+				docRegressionResults.FileName = RegressionProperties.GetResultFilePath(entry.DataflowFilePath);
+				docRegressionResults.DataflowRegressionResults = entry;
+				docRegressionResults.Text = string.Format(Localizable.Strings.RegressioinResultsP0, entry.DataflowFilePath);
 			}
 
 			// Both error-path columns read the stored path and show the parsed error in a dialog.
 			if (e.ColumnIndex == ColumnBaselineErrorPath.Index)
 			{
-				var errorInfo = ErrorInfo.Read(DataflowRegressionResultsList[e.RowIndex].BaselineErrorPath);
+				var errorInfo = ErrorInfo.Read(entry.BaselineErrorPath);
 				InfoBox.ShowError(this, errorInfo);
 			}
 
 			if (e.ColumnIndex == ColumnCurrentErrorPath.Index)
 			{
-				var errorInfo = ErrorInfo.Read(DataflowRegressionResultsList[e.RowIndex].CurrentErrorPath);
+				var errorInfo = ErrorInfo.Read(entry.CurrentErrorPath);
 				InfoBox.ShowError(this, errorInfo);
 			}
 		}
@@ -79,12 +82,13 @@ namespace Selmerel.QueryEditor
 			selmerelDataGridView1.Rows.Clear();
 			foreach (var item in DataflowRegressionResultsList)
 			{
-				selmerelDataGridView1.Rows.Add(
+				var index = selmerelDataGridView1.Rows.Add(
 					RegressionProperties.GetResultFilePath(item.DataflowFilePath),
 					item.ResultType.ToString(),
 					item.BaselineErrorPath,
 					item.CurrentErrorPath
 				);
+				selmerelDataGridView1.Rows[index].Tag = item;
 			}
 		}
 
