@@ -28,7 +28,7 @@ namespace Selmerel.QueryEditor
     public class DocumentWindowXmlEditor : DocumentWindowGeneralEditor
     {
         /// <summary>
-        /// Holds each schema's source path taken from Uri.AbsolutePath, with no duplicates. While
+        /// Holds each schema's source path taken from Uri.LocalPath, with no duplicates. While
         /// it is empty, the next schema replaces the resolver's schemas instead of being added to
         /// them.
         /// </summary>
@@ -303,7 +303,7 @@ namespace Selmerel.QueryEditor
         private string GetFilePath(XmlSchema schema)
         {
             var uri = new Uri(schema.SourceUri);
-            return uri.AbsolutePath;
+            return uri.LocalPath;
         }
 
         private XmlSchemaSet GetSchemaSet(string filePath)
