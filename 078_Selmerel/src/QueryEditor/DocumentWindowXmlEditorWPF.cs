@@ -247,7 +247,7 @@ namespace Selmerel.QueryEditor
             // SourceUri must be an absolute URI, otherwise the Uri constructor throws and the
             // surrounding catch reports the error.
             var uri = new Uri(schema.SourceUri);
-            return uri.AbsolutePath;
+            return uri.LocalPath;
         }
 
         private XmlSchemaSet GetSchemaSet(string filePath)
