@@ -11,7 +11,7 @@ namespace Selmerel.QueryEditor
     /// </summary>
     class EdiMaintenanceCommand : QueryEditorCommandBase
     {
-        private const string _DocumentKey = "DocumentWindowEdi";
+        private const string _DocumentKey = "DocumentWindowEdiWpf";
 
         public EdiMaintenanceCommand()
         {
