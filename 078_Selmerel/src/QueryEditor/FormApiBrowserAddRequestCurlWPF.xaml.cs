@@ -58,6 +58,8 @@ namespace Selmerel.QueryEditor
         {
             if(ValidateInput())
                 AddNewRequest();
+            else
+                IsValidationMessage = true;
             // Close runs even when validation fails. The Closing handler cancels it only while
             // IsValidationMessage is set.
             Close();
@@ -241,16 +243,19 @@ namespace Selmerel.QueryEditor
             {
                 InfoBoxWPF.ShowError(incompleteCurlException, Localizable.Messages.TheTextDoesNotMatchCurlSpecs.Text);
                 DialogResult = false;
+                IsValidationMessage = true;
             }
             catch (DublicateNodeException)
             {
                 InfoBoxWPF.ShowWarning(this, Localizable.Messages.DublicateApiOperation.Text);
                 DialogResult = false;
+                IsValidationMessage = true;
             }
             catch (Exception ex)
             {
                 InfoBoxWPF.ShowValidation(ex.Message);
                 DialogResult = false;
+                IsValidationMessage = true;
             }
         }
 
