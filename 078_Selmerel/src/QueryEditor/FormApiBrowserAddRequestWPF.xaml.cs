@@ -66,7 +66,7 @@ namespace Selmerel.QueryEditor
         }
 
         /// <summary>
-        /// Cancels a single close after a generic add failure, then clears the flag.
+        /// Cancels a single close after a failed add, then clears the flag.
         /// </summary>
         private void FormApiBrowserAddRequestWPF_Closing(object sender, CancelEventArgs e)
         {
@@ -110,7 +110,7 @@ namespace Selmerel.QueryEditor
             if (!valid)
                 return;
             AddNewRequest();
-            DialogResult = valid;
+            DialogResult = valid && !IsValidationMessage;
             Close();
         }
         public void AddNewRequest()
@@ -136,6 +136,7 @@ namespace Selmerel.QueryEditor
             catch (DublicateNodeException)
             {
                 InfoBoxWPF.ShowWarning(this, Localizable.Messages.DublicateApiOperation.Text);
+                IsValidationMessage = true;
             }
             catch (Exception ex)
             {
