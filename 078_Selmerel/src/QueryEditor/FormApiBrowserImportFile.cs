@@ -85,15 +85,21 @@ namespace Selmerel.QueryEditor
             } 
             else if(!string.IsNullOrEmpty(Path) && radioUrlButton.Checked)
             {
-                // Errors while opening the URL are not caught here; only failures inside
-                // BuildApiSet are shown to the user.
-                using (var webclient = new System.Net.WebClient())
+                // Errors while opening the URL are shown to the user and leave ApiSet null.
+                try
                 {
-                    using (var apiStream = webclient.OpenRead(Path))
-                    using (var apiStreamReader = new StreamReader(apiStream))
+                    using (var webclient = new System.Net.WebClient())
                     {
-                        GetApiSet(apiStreamReader.BaseStream, Path);
+                        using (var apiStream = webclient.OpenRead(Path))
+                        using (var apiStreamReader = new StreamReader(apiStream))
+                        {
+                            GetApiSet(apiStreamReader.BaseStream, Path);
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    InfoBox.ShowError(ex);
                 }
             }
 
