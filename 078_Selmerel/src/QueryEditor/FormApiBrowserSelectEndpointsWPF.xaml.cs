@@ -37,7 +37,6 @@ namespace Selmerel.QueryEditor
         {
             if (!ValidateInput())
             {
-                DialogResult = false;
                 return;
             }
 
