@@ -56,7 +56,18 @@ namespace Selmerel.QueryEditor
             var cancellationTokenSource = GetCancellationToken();
 
             // Start an async task to handle the API processing.
-            Task.Factory.StartNew(async () => await apiImportControl.ProcessApiSourceAsync(cancellationTokenSource), cancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.FromCurrentSynchronizationContext());
+            var uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+            Task.Factory.StartNew(async () => await apiImportControl.ProcessApiSourceAsync(cancellationTokenSource), cancellationTokenSource.Token, TaskCreationOptions.LongRunning, uiScheduler).Unwrap().ContinueWith(t =>
+            {
+                if (t.IsCanceled)
+                {
+                    ToastNotification.ShowSuccess(Localizable.Strings.CustomConnectorsApiCallCancelled);
+                }
+                else if (t.IsFaulted)
+                {
+                    InfoBoxWPF.ShowError(t.Exception.GetBaseException());
+                }
+            }, uiScheduler);
         }
 
         private CancellationTokenSource GetCancellationToken()
