@@ -103,6 +103,10 @@ namespace Selmerel.QueryEditor
                                .Wait();
 
                     }
+                    catch (AggregateException ex) when (ex.InnerException is OperationCanceledException)
+                    {
+                        throw ex.InnerException;
+                    }
                     catch (Exception ex)
                     {
                         InfoBoxWPF.ShowError(ex);
