@@ -26,6 +26,7 @@ public partial class FormModelValidationOptionsWPF : OKCancelDialogFormWPF
 	private void OnLoaded(object sender, RoutedEventArgs e)
 	{
 		ShowCustomButton = Visibility.Collapsed;
+		RefreshView();
 		// Handlers are hooked only after load, so the RefreshView call in the constructor cannot
 		// trigger them; they are removed again on unload.
 		datePickerMaxExpiryDate.SelectedDateChanged += DateTimePickerMaxExpiryDate_ValueChanged;
