@@ -60,7 +60,8 @@ namespace Selmerel.QueryEditor
 
             var pathMapping = GetPathMappings();
 
-            // The combo box shows file names without extensions, and the Tag keeps the mapping
+            // The combo box shows file names without extensions (or the full relative path when two
+            // share a name), and the Tag keeps the mapping
             // back to the full relative paths.
             sageMakerInstanceComboBox.ItemsSource = pathMapping.Keys.ToList();
             sageMakerInstanceComboBox.Tag = pathMapping;
@@ -71,9 +72,10 @@ namespace Selmerel.QueryEditor
         /// </summary>
         private IDictionary<string, string> GetPathMappings()
         {
-            // Names come from the file name without its extension. Two paths that share that name
-            // make ToDictionary throw.
-            return GetInstances(Archive).ToDictionary(path => Path.GetFileNameWithoutExtension(path), path => path);
+            // Names come from the file name without its extension. Paths that share that name are
+            // listed under their full relative path instead.
+            var paths = GetInstances(Archive).ToList();
+            return paths.ToDictionary(path => paths.Count(other => Path.GetFileNameWithoutExtension(other) == Path.GetFileNameWithoutExtension(path)) > 1 ? path : Path.GetFileNameWithoutExtension(path), path => path);
         }
 
         private IEnumerable<string> GetInstances(IArchive archive)
