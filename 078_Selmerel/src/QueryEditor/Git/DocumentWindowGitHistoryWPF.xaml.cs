@@ -100,8 +100,8 @@ namespace Selmerel.QueryEditor.Git
         }
 
         /// <summary>
-        /// Width times zero, so this always yields 0 whatever the window size.
+        /// One quarter of the window width.
         /// </summary>
-        private double GetOneFourthWidthOfDocument() => Width * 0;
+        private double GetOneFourthWidthOfDocument() => ActualWidth / 4;
     }
 }
