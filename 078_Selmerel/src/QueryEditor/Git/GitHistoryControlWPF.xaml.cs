@@ -67,6 +67,7 @@ namespace Selmerel.QueryEditor.Git
             var branchHistory = await GetBranchHistory(branchName, commitCount);
 
             Commits = new ObservableCollection<GitCommit>(branchHistory);
+            SelectedCommitSha = string.Empty;
             ListView.ItemsSource = Commits;
             IdeManager.Instance.RefreshEnabledDisabled(selmerelToolbar.CommandLinks);
         }
