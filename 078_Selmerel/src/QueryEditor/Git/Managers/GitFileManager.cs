@@ -90,7 +90,11 @@ namespace Selmerel.QueryEditor.Git.Managers
             }
             catch (Exception)
             {
+                file.SetLength(0);
                 writer.Write(currentContent);
+                writer.Flush();
+                file.Close();
+                throw;
             }
 
             return file;
