@@ -555,12 +555,12 @@ namespace Selmerel.QueryEditor.GitBookChatBot
         /// </summary>
         private void RemoveLoadingPanel()
         {
+            _isLoadingEnable = false;
             if (chatPanel.Children.Count == 0)
             {
                 return;
             }
 
-            _isLoadingEnable = false;
             chatPanel.Children.RemoveAt(chatPanel.Children.Count - 1);
         }
 
@@ -580,9 +580,9 @@ namespace Selmerel.QueryEditor.GitBookChatBot
 
         private string GetCurrentSelectedVersion()
         {
-            // The lookup uses this fixed title, not the combo box selection; if no space has this
+            // The lookup uses the title selected in the combo box; if no space has this
             // title, the result is an empty id.
-            string selectedValue = "Version 11.2";
+            string selectedValue = versionComboBox?.SelectedItem?.ToString();
             var spaceId = GitBookSpace?.FirstOrDefault(space => space.SpaceTitle == selectedValue)?.SpaceId ?? string.Empty;
             return spaceId;
         }
