@@ -16,8 +16,8 @@ namespace Selmerel.QueryEditor
     {
         private const int BatchSize = 500;
         /// <summary>
-        /// Lazy Skip chain over the array from the latest AddNodes call; each later call replaces
-        /// it.
+        /// Lazy Skip chain over the entries not yet shown; AddNodes calls made while entries are
+        /// still pending append to it.
         /// </summary>
         private IEnumerable<GitStatusEntry> _remainingEntries;
 
@@ -32,6 +32,14 @@ namespace Selmerel.QueryEditor
             // Materialised once so the Take and the Skip below walk the same snapshot. Example:
             // 1200 entries show 500 first, and 700 remain.
             var sortedEntries = entries as GitStatusEntry[] ?? entries.ToArray();
+            if (Items.Count > 0 && _remainingEntries != null && _remainingEntries.Any())
+            {
+                // The "Load More..." node is already last; queue these behind the pending entries.
+                // After a refresh has cleared Items, entries left from the earlier load are dropped.
+                _remainingEntries = _remainingEntries.Concat(sortedEntries);
+                return;
+            }
+
             _remainingEntries = sortedEntries.Skip(BatchSize);
 
             foreach (var entry in sortedEntries.Take(BatchSize))
