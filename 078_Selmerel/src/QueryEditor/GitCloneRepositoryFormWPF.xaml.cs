@@ -40,7 +40,9 @@ namespace Selmerel.QueryEditor
 				}
 
 				ValidateForm();
+				e.Cancel = true;
 				await _RepositoryManager.CloneRepository(WorkingDir, Remote);
+				Close();
 			}
 			catch (Exception exception)
 			{
