@@ -42,10 +42,10 @@ internal class GitCommandMergeBranch : GitBranchCommandBase
     {
         try
         {
-            // The dialog route is taken only while the source name is empty. After a successful
-            // merge _SourceBranchName keeps the chosen branch, so reusing this instance goes
-            // through the confirmation route instead.
-            if (string.IsNullOrEmpty(_SourceBranchName))
+            // The dialog route is taken only while the source name is empty. The branch chosen
+            // in the dialog is kept in a local, so reusing this instance shows the dialog again.
+            var sourceBranchName = _SourceBranchName;
+            if (string.IsNullOrEmpty(sourceBranchName))
             {
                 var form = new GitMergeBranchFormWPF { WindowStartupLocation = WindowStartupLocation.CenterOwner, Owner = Application.Current.MainWindow };
 
@@ -54,7 +54,7 @@ internal class GitCommandMergeBranch : GitBranchCommandBase
                     return;
                 }
 
-                _SourceBranchName = form.SelectedBranchName;
+                sourceBranchName = form.SelectedBranchName;
             }
             else
             {
@@ -69,7 +69,7 @@ internal class GitCommandMergeBranch : GitBranchCommandBase
             }
 
             // The merge runs on the UI thread.
-            GitController.MergeFromBranch(_SourceBranchName);
+            GitController.MergeFromBranch(sourceBranchName);
 
             await _BrowsersManager.RefreshGitDockWindows();
 
