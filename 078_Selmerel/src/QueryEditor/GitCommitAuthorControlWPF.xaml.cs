@@ -71,7 +71,7 @@ namespace Selmerel.QueryEditor
                 throw new Exception(Localizable.Messages.GitCommitterEmailEmptyExceptionMessage.Text);
             }
 
-            var emailPattern = new Regex("^[\\w-\\.]+@([\\w-]+\\.)+[\\w-]{2,4}$");
+            var emailPattern = new Regex("^[\\w-\\.]+@([\\w-]+\\.)+[\\w-]{2,}$");
             if(!emailPattern.IsMatch(CommitterEmail))
             {
                 // A format failure throws GitException, while empty fields throw a plain
