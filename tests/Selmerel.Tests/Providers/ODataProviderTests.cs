@@ -119,6 +119,21 @@ public class ODataProviderTests
     }
 
     [TestMethod]
+    public void FiltersWithAnInListOnTheRightOfAnAnd()
+    {
+        JaldaLinContext.Functions = new FunctionManager();
+        var dbInfo = Connect(_server, "shop.svc");
+        var provider = dbInfo.GetProvider();
+
+        using (var connection = dbInfo.CreateAndOpenConnection())
+        using (var command = provider.CreateCommand("select ProductID from Products where Products.UnitsInStock > 10 and Products.ProductID in (2, 3)", connection))
+        using (var reader = provider.ExecuteReader(command))
+            while (reader.Read()) { }
+
+        CollectionAssert.Contains(_requests, "/shop.svc/Products?$filter=UnitsInStock%20gt%2010%20and%20ProductID%20in%20%282%2C3%29&$select=ProductID");
+    }
+
+    [TestMethod]
     public void AServiceTheEndpointDoesNotHoldGivesTheProvidersError()
     {
         var dbInfo = Connect(_server, "missing.svc");
