@@ -48,7 +48,7 @@ namespace Selmerel.ApiFramework.Authorization
             {
                 context.Succeed(requirement);
             }
-            else if (Server.Status != ServerMonitoringStatus.Running) // as long as the server is monitoring, we are available to perform authorization checks
+            else if (Server?.Status != ServerMonitoringStatus.Running) // as long as the server is monitoring, we are available to perform authorization checks
             {
                 context.Succeed(requirement);
             }
