@@ -67,12 +67,13 @@ namespace Selmerel.ApiFramework.Services
             };
 
             var contentPayload = new StringContent(JsonConvert.SerializeObject(payload), Encoding.UTF8, "application/json");
-            _httpClient.DefaultRequestHeaders.Authorization =
+            var request = new HttpRequestMessage(HttpMethod.Post,
+                _teamsBaseUrl + "/v3/conversations/" + conversationId + "/activities") { Content = contentPayload };
+            request.Headers.Authorization =
                 new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
 
             HttpResponseMessage response =
-                await _httpClient.PostAsync(_teamsBaseUrl + "/v3/conversations/" + conversationId + "/activities",
-                    contentPayload, cancellationToken);
+                await _httpClient.SendAsync(request, cancellationToken);
 
             if (!response.IsSuccessStatusCode)
             {
