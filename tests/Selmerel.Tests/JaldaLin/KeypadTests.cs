@@ -50,4 +50,25 @@ public class KeypadTests
         Assert.IsFalse(pad.Tokens[Token.ENTER].IsEnabled);
         Assert.IsFalse(Type(Token.SELECT, Token.ENTER).Validate(strict: true));
     }
+
+    private sealed class LoadRecorder : ICommandExecutor
+    {
+        public string Loaded;
+        public void ExecuteSelect(List<KeypadLight> selection) { }
+        public void ExecuteClear() { }
+        public void ExecuteStore(List<KeypadLight> selection, string name) { }
+        public Task ExecuteLoad(string name) { Loaded = name; return Task.CompletedTask; }
+        public void ExecuteRuntime(List<KeypadLight> selection, int value) { }
+    }
+
+    [TestMethod]
+    public async Task LoadFollowedByAStoreNumberLoadsThatStore()
+    {
+        // LOAD 3 ENTER passes validation; it compiles to the LOAD key's (valueless) argument and the typed 3.
+        var input = Type(Token.LOAD, Token.Digit_3, Token.ENTER);
+        Assert.IsTrue(input.Validate(strict: true));
+        var executor = new LoadRecorder();
+        await CommandExecutorHelper.Execute(executor, InputCompiler.Compile(input));
+        Assert.AreEqual("3", executor.Loaded);
+    }
 }
