@@ -128,4 +128,19 @@ public class PersistenceTests
         Assert.AreEqual(1L, reader.GetInt64(1));
         Assert.AreEqual(3L, reader.GetInt64(2));
     }
+
+    [TestMethod]
+    public void UndoRestoresTheValueBeforeTheEdit()
+    {
+        var dbInfo = SqliteRepository.Create(_dir);
+        SqliteRepository.AddObject(dbInfo, "UndoNote", ("Color", DataType.String));
+        var note = new CPTopObject("UndoNote");
+        note.SetValue("Color", "red");
+        var undo = new UndoStack(note);
+
+        note.SetValue("Color", "blue");
+        undo.Undo(note);
+
+        Assert.AreEqual("red", note.GetValue("Color"));
+    }
 }
