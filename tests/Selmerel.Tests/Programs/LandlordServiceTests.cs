@@ -154,4 +154,11 @@ public class LandlordServiceTests
         var text = Read(Send(HttpMethod.Get, $"GetTrialDays?organizationId={Guid.NewGuid()}"), HttpStatusCode.Unauthorized, "GetTrialDays without a token");
         StringAssert.Contains(text, "SelmerelApiUnauthorizedException");
     }
+
+    [TestMethod]
+    public void ATenantsJobCounterIsNotResetWithoutAToken()
+    {
+        var tenant = ServerTests.DefaultTenant(ServerTests.ShippedConfig());
+        Read(Send(HttpMethod.Get, $"ResetCounter?tenantName={Uri.EscapeDataString(tenant.Name)}"), HttpStatusCode.Unauthorized, "ResetCounter without a token");
+    }
 }
