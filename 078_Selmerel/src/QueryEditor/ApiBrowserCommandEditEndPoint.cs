@@ -42,9 +42,8 @@ namespace Selmerel.QueryEditor {
 			get
 			{
 				var apiBrowserControl = IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
-				// This has no null check, so the "RESTApiBrowser" panel must exist whenever
-				// PopupEnabled is read.
-				return apiBrowserControl.IsRemoveTreeCommandApplicable;
+				// Returns false when the "RESTApiBrowser" panel is not open.
+				return apiBrowserControl != null && apiBrowserControl.IsRemoveTreeCommandApplicable;
 			}
 		}
 
