@@ -271,7 +271,7 @@ namespace Selmerel.TransferControls
             }
 
             // The stored value is read as an int and converted with ColorHelper.IntToColor.
-            var color = JaldaLinContext.UserContext.RetrieveAndDeserialize("Data ModelUserBackground", typeof(int));
+            var color = JaldaLinContext.UserContext.RetrieveAndDeserialize($"Data ModelUserBackground{IDE.WPF.IdeForm.VisualColorSchemaType}", typeof(int));
             if (color != null)
             {
                 DiagramViewComponent.PaperColor = new SolidColorBrush(ColorHelper.IntToColor((int)color));
