@@ -84,12 +84,11 @@ public class TableNode : CompositeNode
             return;
         }
 
-        // Text is checked against the provider's naming rules, but e.Label is the value passed on
-        // as the new name.
-        if (!string.IsNullOrEmpty(Text))
+        // The new name, e.Label, is checked against the provider's naming rules.
+        if (!string.IsNullOrEmpty(e.Label))
         {
             var dbInfo = GetSelectedNodeDbInfo();
-            if (dbInfo == null || !dbInfo.GetProvider().IsTableNameValid(Text))
+            if (dbInfo == null || !dbInfo.GetProvider().IsTableNameValid(e.Label))
             {
                 e.CancelEdit = true;
                 HeaderText = TableInfo.FullName;
