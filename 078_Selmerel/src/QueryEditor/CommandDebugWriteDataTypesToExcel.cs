@@ -12,9 +12,9 @@ namespace Selmerel.QueryEditor
 
 		{
 			Category = "Development";
-			// Name is set to nameof(CommandDebugResetLanguagePickerFlag), so it shares its name
-			// with that command.
-			Name = nameof(CommandDebugResetLanguagePickerFlag);
+			// Name is set to nameof(CommandDebugWriteDataTypesToExcel), so it has its own name
+			// and does not collide with other commands.
+			Name = nameof(CommandDebugWriteDataTypesToExcel);
 			Descriptor = new LocalizableCommand
 			{
 				MenuItemText = "Write data types to Excel Workbook",
