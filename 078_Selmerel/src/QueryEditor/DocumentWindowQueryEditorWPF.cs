@@ -298,6 +298,7 @@ namespace Selmerel.QueryEditor
                         // and gets a fresh DataSet.
                         if (IsDml(command) || IsDdl(command))
                         {
+                            result = null;
                             recordsAffected = ExecuteNonQuery(connection, context, provider, command);
                         }
                         else
