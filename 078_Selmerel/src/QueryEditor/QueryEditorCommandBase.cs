@@ -213,6 +213,7 @@ namespace Selmerel.QueryEditor
                         // anything not matched, such as a WITH or EXEC, is read as a query.
                         if (IsDml(command) || IsDdl(command))
                         {
+                            dataSet = null;
                             rowsAffected = ExecuteNonQuery(connection, context, provider, command);
                         }
                         else
