@@ -93,12 +93,11 @@ namespace Selmerel.ApiFramework.Services
 
             var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(payload), Encoding.UTF8, "application/json");
 
-            // The shared client's header is replaced per call, so concurrent sends to different
-            // workspaces can race on it.
-            _httpClient.DefaultRequestHeaders.Authorization =
+            var request = new HttpRequestMessage(HttpMethod.Post, "https://slack.com/api/chat.postMessage") { Content = content };
+            request.Headers.Authorization =
                 new AuthenticationHeaderValue("Bearer", slackConversation.BotToken);
 
-            var response = await _httpClient.PostAsync("https://slack.com/api/chat.postMessage", content, cancellationToken);
+            var response = await _httpClient.SendAsync(request, cancellationToken);
             // Only the HTTP status is checked; an error reported in Slack's JSON body with status
             // 200 does not throw.
             if (!response.IsSuccessStatusCode)
