@@ -120,6 +120,9 @@ namespace Selmerel.QueryEditor
         /// </summary>
         public override void Closed()
         {
+            Timer.Stop();
+            Timer.Tick -= Timer_Elapsed;
+            Timer.Dispose();
             if (ExecutionControl!=null)
             {
                 ExecutionControl.CloseConnection();
@@ -295,6 +298,7 @@ namespace Selmerel.QueryEditor
                         // and gets a fresh DataSet.
                         if (IsDml(command) || IsDdl(command))
                         {
+                            result = null;
                             recordsAffected = ExecuteNonQuery(connection, context, provider, command);
                         }
                         else
