@@ -70,7 +70,7 @@ namespace Selmerel.Persistence
 				// Only a business object of the same meta type may be swapped in, so element
 				// indexes keep meaning the same fields.
 				if (value == null || (_BusinessObject != null && value.Meta != this.Meta))
-					throw new CPException(string.Format(Localizable.Messages.InvalidBusinessObjectTypeP0_CanOnlySetCPObjectOfTheSameType.Text, _BusinessObject == null ? null : Meta.Name));
+					throw new CPException(string.Format(Localizable.Messages.InvalidBusinessObjectTypeP0_CanOnlySetCPObjectOfTheSameType.Text, _BusinessObject?.Meta.Name));
 
 				_BusinessObject = value;
 			}

@@ -223,7 +223,6 @@ namespace Selmerel.Persistence
                 }
                 else
                 {
-                    _IsUndoing = false;
                     throw new CPPersistenceException(Messages.InvalidUndoStackState_CannotCallUndo.Text);
                 }
             }

@@ -237,20 +237,11 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
         foreach (PropertyInfo propertyInfo in properties)
         {
-            var attribs = propertyInfo.GetCustomAttributes(typeof(PersistableColumnAttribute), true);
-            if (attribs.Length == 0)
+            // Only the columns BuildQuery selects are read back.
+            if (IsSelectColumn(propertyInfo))
             {
-                continue;
+                SetProperty(obj, reader, propertyInfo);
             }
-
-            var dbType = ((PersistableColumnAttribute)attribs[0]).DbType;
-            if (dbType == CoreDbType.UByte
-                || dbType == CoreDbType.Blob)
-            {
-                continue;
-            }
-
-            SetProperty(obj, reader, propertyInfo);
         }
 
         return obj;
@@ -268,19 +259,22 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         propInfo.SetValue(obj, convertedValue, null);
     }
 
-    private void AddSelectColumn(PropertyInfo propInfo, SqlQuery sql)
+    private static bool IsSelectColumn(PropertyInfo propInfo)
     {
         var attribs = propInfo.GetCustomAttributes(typeof(PersistableColumnAttribute), true);
         if (attribs.Length == 0)
         {
-            return;
+            return false;
         }
 
-        var pca = (PersistableColumnAttribute)attribs[0];
-        var dbType = pca.DbType;
+        var dbType = ((PersistableColumnAttribute)attribs[0]).DbType;
+        return dbType != CoreDbType.UByte
+            && dbType != CoreDbType.Blob;
+    }
 
-        if (dbType == CoreDbType.UByte
-            || dbType == CoreDbType.Blob)
+    private void AddSelectColumn(PropertyInfo propInfo, SqlQuery sql)
+    {
+        if (!IsSelectColumn(propInfo))
         {
             return;
         }

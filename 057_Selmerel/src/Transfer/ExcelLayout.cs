@@ -126,77 +126,55 @@ namespace Selmerel.Transfer
 
 		public static void SaveExcelFile(ExcelFile file, string filePath, IFileContext context = null)
 		{
-			try
-			{
-				var fileExtension = filePath.GetFileType();
+			var fileExtension = filePath.GetFileType();
 
-				var cpStreamOptions = new CPStreamOptions(filePath)
-				{
-					Mode = FileMode.Create,
-					Access = FileAccess.ReadWrite,
-					Share = FileShare.None,
-					FileContext = context
-				};
-
-				var stream = CPFileStream.Create(cpStreamOptions);
-
-				if (fileExtension == FileType.Xlsx)
-				{
-					file.Save(stream, SaveOptions.XlsxDefault);
-				}
-				else
-				{
-					file.Save(stream, SaveOptions.XlsDefault);
-				}
-				stream.Close();
-			}
-			catch (FSException)
+			var cpStreamOptions = new CPStreamOptions(filePath)
 			{
-				throw;
-			}
-			catch (LocalFileAccessException)
+				Mode = FileMode.Create,
+				Access = FileAccess.ReadWrite,
+				Share = FileShare.None,
+				FileContext = context
+			};
+
+			var stream = CPFileStream.Create(cpStreamOptions);
+
+			if (fileExtension == FileType.Xlsx)
 			{
-				throw;
+				file.Save(stream, SaveOptions.XlsxDefault);
 			}
+			else
+			{
+				file.Save(stream, SaveOptions.XlsDefault);
+			}
+			stream.Close();
 
 		}
 
 		public static async Task SaveExcelFileAsync(ExcelFile file, string filePath, IFileContext context = null)
 		{
-			try
+			var fileType = filePath.GetFileType();
+
+			var cpStreamOptions = new CPStreamOptions(filePath)
 			{
-				var fileType = filePath.GetFileType();
+				Mode = FileMode.Create,
+				Access = FileAccess.ReadWrite,
+				Share = FileShare.None,
+				FileContext = context
+			};
 
-				var cpStreamOptions = new CPStreamOptions(filePath)
-				{
-					Mode = FileMode.Create,
-					Access = FileAccess.ReadWrite,
-					Share = FileShare.None,
-					FileContext = context
-				};
+			var stream = await CPFileStream.CreateAsync(cpStreamOptions);
 
-				var stream = await CPFileStream.CreateAsync(cpStreamOptions);
-
-				if (fileType == FileType.Xlsx)
-				{
-					// Only the stream is opened asynchronously; the save itself blocks.
-					file.Save(stream, SaveOptions.XlsxDefault);
-				}
-				else
-				{
-					file.Save(stream, SaveOptions.XlsDefault);
-				}
-
-				stream.Close();
-			}
-			catch (FSException)
+			if (fileType == FileType.Xlsx)
 			{
-				throw;
+				// Only the stream is opened asynchronously; the save itself blocks.
+				file.Save(stream, SaveOptions.XlsxDefault);
 			}
-			catch (LocalFileAccessException)
+			else
 			{
-				throw;
+				file.Save(stream, SaveOptions.XlsDefault);
 			}
+
+			stream.Close();
 		}
 	}
 }

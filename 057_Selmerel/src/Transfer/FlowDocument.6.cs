@@ -216,9 +216,7 @@ namespace Selmerel.Transfer
                 // with the same name, so several variables do not overwrite each other's values.
                 for (int i = 0; i < dataSource.Meta.Elements.Count; i++)
                 {
-                    var target = dataSource.Meta.Elements[i] is IMetaElement element
-                        ? instance.Meta.GetElementIndex(element.Name)
-                        : -1;
+                    var target = instance.Meta.GetElementIndex(dataSource.Meta.Elements[i].Name);
                     if (target < 0) continue;
                     var val = dataSource.GetValue(i);
                     // Values are only set on a CDataObject; a DocumentInstance gets its values

@@ -89,10 +89,7 @@ namespace Selmerel.Transfer
 		}
 		void AddIntParameter(IDbCommand command, string name)
 		{
-			var parameter = command.CreateParameter();
-			parameter.ParameterName = Provider.GetParameterName(name);
-			parameter.DbType = DbType.Int32;
-			command.Parameters.Add(parameter);
+			command.Parameters.Add(Provider.CreateParameter(Provider.GetParameterName(name), CoreDbType.Int32));
 		}
 
 

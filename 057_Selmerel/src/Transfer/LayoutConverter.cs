@@ -858,22 +858,15 @@ namespace Selmerel.Transfer
                 fixedLayoutField.StartPosition = position;
 
                 // A non-zero length is taken as it is. A zero length falls back to the width
-                // measured during layout building, and -1 means no width was measured.
-                if (fixedLayoutField.Length != 0)
-                {
-                    position += (int)fixedLayoutField.Length;
-                }
-                else if (fixedLayoutField.MaxFieldLengthInLayoutBuilding != -1)
+                // measured during layout building, and -1 means no width was measured. With no
+                // explicit or measured length, the field takes no width and the running position
+                // stays where it is.
+                if (fixedLayoutField.Length == 0 && fixedLayoutField.MaxFieldLengthInLayoutBuilding != -1)
                 {
                     fixedLayoutField.Length = fixedLayoutField.MaxFieldLengthInLayoutBuilding;
-                    position += (int)fixedLayoutField.Length;
                 }
-                else
-                {
-                    // With no explicit or measured length, the field takes no width and the
-                    // running position stays where it is.
-                    position += (int)fixedLayoutField.Length;
-                }
+
+                position += (int)fixedLayoutField.Length;
 
                 // The record length adds every field's final Length, including a field of zero
                 // length.

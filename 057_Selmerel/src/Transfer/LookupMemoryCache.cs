@@ -29,6 +29,9 @@ namespace Selmerel.Transfer
 
         public int Count => Items.Count;
 
+        // A null key part becomes "__NULL__", so it stays apart from an empty string.
+        private static string GetCacheKey(object[] key) => GetDelimitedString(key, STR_DELIM, "__NULL__");
+
         public bool TryAdd(object[] key, object[] value)
         {
             if (IsReturnMultiple)
@@ -36,7 +39,7 @@ namespace Selmerel.Transfer
                 // In multiple-return mode each key holds a list of rows, and later rows for the
                 // same key are appended to it. This path never runs ManageCache, so it is not
                 // size-limited.
-                if (Items.TryGetValue(GetDelimitedString(key, STR_DELIM, "__NULL__"), out KeyValueData multipleData))
+                if (Items.TryGetValue(GetCacheKey(key), out KeyValueData multipleData))
                 {
                     var existingList = (List<object[]>)multipleData.Value;
                     existingList.Add(value);
@@ -46,7 +49,7 @@ namespace Selmerel.Transfer
                     var multipleData2 = new KeyValueData { Key = key };
                     var list = new List<object[]>() { value };
                     multipleData2.Value = list;
-                    Items.TryAdd(GetDelimitedString(key, STR_DELIM, "__NULL__"), multipleData2);
+                    Items.TryAdd(GetCacheKey(key), multipleData2);
                 }
 
                 return true;
@@ -57,7 +60,7 @@ namespace Selmerel.Transfer
             ManageCache();
             var data = new KeyValueData { Key = key, Value = value };
             // Returns false when the key already exists; the first row stored for a key is kept.
-            return Items.TryAdd(GetDelimitedString(key, STR_DELIM, "__NULL__"), data);
+            return Items.TryAdd(GetCacheKey(key), data);
         }
 		#region Cache Content Management
 		private void ManageCache()
@@ -86,9 +89,8 @@ namespace Selmerel.Transfer
         public bool TryGetValue(object[] key, out object value)
         {
             value = null;
-            // Lookups build the key the same way as TryAdd, so a null part is "__NULL__" in both
-            // and stays apart from an empty string.
-            var success = Items.TryGetValue(GetDelimitedString(key, STR_DELIM, "__NULL__"), out KeyValueData data);
+            // Lookups build the key the same way as TryAdd.
+            var success = Items.TryGetValue(GetCacheKey(key), out KeyValueData data);
             if (success)
             {
                 value = data.Value;

@@ -192,8 +192,7 @@ namespace Selmerel.Transfer
 		private FlowDocumentItemAction AddActionAndRerouteOutgoingMap(DataflowRouteCondition condition)
 		{
 			//Get the maps from the Route output to the following ChainItems for a specific route condition.
-			string conditionPath = ChainItem.Name + "." + condition.Description;
-			FlowDocumentItemMap[] maps = Document.Maps.Where(item => item.Start == conditionPath || item.Start.StartsWith(conditionPath + ".")).ToArray();
+			FlowDocumentItemMap[] maps = Document.Maps.GetAllOutgoingStartingWith(ChainItem.Name + "." + condition.Description, dataOnly: false).ToArray();
 
 			if (maps.Length == 0)
 			{

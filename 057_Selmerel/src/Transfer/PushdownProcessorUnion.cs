@@ -89,7 +89,7 @@ internal class PushdownProcessorUnion : PushdownActionProcessorBase
                 query = parser;
                 pivot = query;
             }
-            else if (pivot is not null)
+            else
             {
                 pivot.Union = new SqlUnion { UnionQuery = parser };
                 pivot = parser;

@@ -546,8 +546,7 @@ namespace Selmerel.Transfer
         /// </summary>
         private int FindStartLine(IReportReader reader, LayoutRange regionRange)
         {
-            int index = 0;
-            while (reader.PeekLine(index) != null)
+            while (reader.PeekLine(0) != null)
             {
                 if (regionRange.Layout.MatchesPattern(reader, -1))
                 {
@@ -557,7 +556,7 @@ namespace Selmerel.Transfer
                 reader.ReadLine();
             }
 
-            return index;
+            return 0;
         }
 
         private int FindEndLine(IReportReader reader, LayoutRange regionRange, int startLine)

@@ -8,7 +8,6 @@ using Selmerel.Transfer.Server;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 namespace Selmerel.Transfer
 {
@@ -204,23 +203,8 @@ namespace Selmerel.Transfer
         /// </summary>
         private string CreateFilterExpression(CatalogArtifactFilter filter)
         {
-            var expressionBuilder = new StringBuilder();
-
-            var resourceCatalogArtifactFilter = filter.BuildCatalogArtifactFilter();
-
-            foreach (var predicate in resourceCatalogArtifactFilter)
-            {
-                if (expressionBuilder.Length > 0)
-                {
-                    expressionBuilder.Append(" AND ");
-                }
-
-                expressionBuilder.Append($"{predicate.Key} = {predicate.Value}");
-            }
-
-            var expression = expressionBuilder.ToString();
-
-            return expression;
+            return string.Join(" AND ", filter.BuildCatalogArtifactFilter()
+                .Select(predicate => $"{predicate.Key} = {predicate.Value}"));
         }
 
         /// <summary>

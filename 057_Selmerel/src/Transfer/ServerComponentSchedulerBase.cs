@@ -99,13 +99,13 @@ namespace Selmerel.Transfer
             if (server == null) return 0;
             TenantContext.TenantName = scheduledItem.TenantSubdomain;
             TenantContext.User =
-                ((IAuthPersister?)server?.Auth)?.LoadUsers(new UserQueryFilter
+                ((IAuthPersister?)server.Auth)?.LoadUsers(new UserQueryFilter
                     { UserName = scheduledItem.UserInfo?.UserName })?.FirstOrDefault();
 
             var job = new Job(scheduledItem, server);
 
             // Blocks on the task so the id is known before the schedule row is changed.
-            var id = server!.JobManager.StartJob(job, scheduledItem.UserInfo).Result;
+            var id = server.JobManager.StartJob(job, scheduledItem.UserInfo).Result;
 
             return id;
         }

@@ -163,8 +163,6 @@ public class SubflowInliner
                         outMap.Start = containerMap.Start;
                         Transaction.Items.Add(outMap, TransactionActionType.Add);
                     }
-
-                    continue;
                 }
 
                 // If no parent map reads this output, the map is dropped, as its end does not

@@ -206,10 +206,11 @@ namespace Selmerel.Transfer
             if (schemaLocationAttributeValue.Contains(" "))
             {
                 var locations = ParseLocationPairs(schemaLocationAttributeValue);
+                var baseUri = new UriBuilder(xmlFilePath).Uri.AbsoluteUri;
 
                 foreach (var location in locations)
                 {
-                    var schema = GetSchemaFromUri(new UriBuilder(xmlFilePath).Uri.AbsoluteUri, location.Value);
+                    var schema = GetSchemaFromUri(baseUri, location.Value);
                     if (GetStartElement(schema, rootNode) != null)
                     {
                         return schema;

@@ -56,11 +56,8 @@ internal class XmlRecordWriterImp
         var ancestorPaths = GetAncestorPaths();
         foreach (var ancestor in ancestorPaths)
         {
-            WriteStartElement(_XmlWriter, ancestor.Name, ancestor.Namespace, isLeaf: true);
-            if (IsJson)
-            {
-                _XmlWriter.WriteAttributeString("type", "object");
-            }
+            // In JSON mode WriteStartElement also writes the "object" type attribute.
+            WriteStartElement(_XmlWriter, ancestor.Name, ancestor.Namespace);
             AddNamespacesIfNecessary();
         }
     }

@@ -43,7 +43,7 @@ public class ODataQueryCache
         if (_ODataCachedItemNodes.TryGetValue(id, out var node))
         {
             if (node.Value.CurrentPosition == currentPosition
-                && _ODataCachedItemNodes.TryRemove(new KeyValuePair<long, LinkedListNode<ODataQueryCacheItem>>(id, node)))
+                && _ODataCachedItemNodes.TryRemove(KeyValuePair.Create(id, node)))
             {
                 RemoveNode(node);
                 readerItem = node.Value;

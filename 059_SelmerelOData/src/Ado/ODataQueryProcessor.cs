@@ -174,7 +174,7 @@ namespace Selmerel.OData.Ado
 				yield return reader.CurrentRecord;
 			}
 
-			// Note: counter is incremented after read is on last record
+			// A page shorter than the limit means the reader has no more records.
 			if (count < maxCount)
 			{
 				IsEof = true;

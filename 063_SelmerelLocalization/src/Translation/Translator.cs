@@ -155,8 +155,6 @@ public class Translator
                                 {
                                     elementStack.Push(xmlReader.LocalName);
                                 }
-
-                                skip = false;
                             }
 
                             break;
@@ -170,14 +168,12 @@ public class Translator
                                              + "/"
                                              + xmlReader.Value.Replace(".", "_");
                                 dict[key] = new TranslationText { SourceText = xmlReader.Value };
-                                skip = false;
                             }
 
                             break;
 
                         case XmlNodeType.EndElement:
                             elementStack.Pop();
-                            skip = false;
                             break;
                     }
                 }

@@ -679,7 +679,6 @@ namespace QuaneniaSoftware.Internal
                 }
 
                 // Fill the list once all types are loaded
-                TypeReferenceCollection readList = list;
                 context.AddPostReadAction(() =>
                 {
                     foreach (var resolver in resolvers)
@@ -687,11 +686,11 @@ namespace QuaneniaSoftware.Internal
                         // Add the item
                         ITypeReference item = resolver();
                         if (item != null)
-                            readList.Add(item);
+                            list.Add(item);
                     }
 
                     // Mark as read-only
-                    readList.SetReadOnlyFlag(true);
+                    list.SetReadOnlyFlag(true);
                 });
             }
 

@@ -40,17 +40,13 @@ namespace Selmerel.QueryEditor
                 // The connection is always taken from the form and saved whether or not the name
                 // changed.
                 apiSet.ApiSharedConnection = apiPropertiesForm.ApiConnection;
-                if (apiSet.Title != apiPropertiesForm.ApiName)
-                {
+                bool renamed = apiSet.Title != apiPropertiesForm.ApiName;
+                if (renamed)
                     apiSet.Title = apiPropertiesForm.ApiName;
-                    // A rename is persisted, then the tree is rebuilt so the new title shows.
-                    JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
+                JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
+                // After a rename the tree is rebuilt so the new title shows.
+                if (renamed)
                     UpdateApiInBrowser(apiSet);
-                }
-                else
-                {
-                    JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
-                }
             }
         }
 

@@ -47,21 +47,18 @@ public class ColumnNode : BaseNode
         }
         else
         {
-            if (!string.IsNullOrEmpty(e.Label))
+            var dbInfo = GetSelectedNodeDbInfo();
+            if (dbInfo == null || !dbInfo.GetProvider().IsColumnNameValid(e.Label))
             {
-                var dbInfo = GetSelectedNodeDbInfo();
-                if (dbInfo == null || !dbInfo.GetProvider().IsColumnNameValid(e.Label))
-                {
-                    e.CancelEdit = true;
-                    HeaderText = ColumnStr;
-                    return;
-                }
-
-                RenameColumn(TableInfo, e.Label);
-                // Edits are always cancelled; RenameColumn rebuilds the header from the column
-                // data.
                 e.CancelEdit = true;
+                HeaderText = ColumnStr;
+                return;
             }
+
+            RenameColumn(TableInfo, e.Label);
+            // Edits are always cancelled; RenameColumn rebuilds the header from the column
+            // data.
+            e.CancelEdit = true;
         }
     }
 

@@ -58,16 +58,14 @@ public class DbBrowserCommandGenerateCrud : DbBrowserCommandBase
             return;
 
         var generator = new CrudFlowGenerator();
+        generator.SetSession();
+        // Generation runs in the background and is not awaited, so Generate returns right
+        // away.
+        Task.Run(() =>
         {
-            generator.SetSession();
-            // Generation runs in the background and is not awaited, so Generate returns right
-            // away.
-            Task.Run(() =>
-            {
-                using (generator)
-                    generator.Run(form.Endpoints);
-            });
-        }
+            using (generator)
+                generator.Run(form.Endpoints);
+        });
     }
 
     /// <summary>

@@ -332,8 +332,8 @@ namespace Selmerel.QueryEditor
 				await RefreshViewAsync(XmlConverter.CloneObject<DatabaseInfo>(dbInfo));
 			}
 
-			// TopNode is the first visible root. Walking back through PrevNode makes the search
-			// start at the first root, and as a side effect scrolls the tree to the top.
+			// TopNode is the first visible node. Walking back through PrevNode and Parent makes the
+			// search start at the first root, and as a side effect scrolls the tree to the top.
 			while (TopNode != null && (TopNode.PrevNode ?? TopNode.Parent) != null)
 			{
 				TopNode = TopNode.PrevNode ?? TopNode.Parent;

@@ -120,8 +120,7 @@ namespace Selmerel.QueryEditor
         /// </summary>
         public override void Closed()
         {
-            Timer.Stop();
-            Timer.Tick -= Timer_Elapsed;
+            // Dispose also stops the timer.
             Timer.Dispose();
             if (ExecutionControl!=null)
             {

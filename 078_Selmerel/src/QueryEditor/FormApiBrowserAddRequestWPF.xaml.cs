@@ -106,11 +106,10 @@ namespace Selmerel.QueryEditor
         /// </summary>
         protected override void bitmapButtonOK_Click(object sender, EventArgs e)
         {
-            var valid = ValidateInput();
-            if (!valid)
+            if (!ValidateInput())
                 return;
             AddNewRequest();
-            DialogResult = valid && !IsValidationMessage;
+            DialogResult = !IsValidationMessage;
             Close();
         }
         public void AddNewRequest()

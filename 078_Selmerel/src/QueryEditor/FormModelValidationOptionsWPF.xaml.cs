@@ -27,8 +27,8 @@ public partial class FormModelValidationOptionsWPF : OKCancelDialogFormWPF
 	{
 		ShowCustomButton = Visibility.Collapsed;
 		RefreshView();
-		// Handlers are hooked only after load, so the RefreshView call in the constructor cannot
-		// trigger them; they are removed again on unload.
+		// Handlers are hooked only after load, so the RefreshView calls above and in the constructor
+		// cannot trigger them; they are removed again on unload.
 		datePickerMaxExpiryDate.SelectedDateChanged += DateTimePickerMaxExpiryDate_ValueChanged;
 		datePickerMinEffectiveDate.SelectedDateChanged += DateTimePickerMinEffectiveDate_ValueChanged;
 		checkBoxCheckReferentialIntegrity.Click += CheckBoxCheckReferentialIntegrity_CheckedChanged;

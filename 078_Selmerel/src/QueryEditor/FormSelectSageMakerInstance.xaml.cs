@@ -61,8 +61,7 @@ namespace Selmerel.QueryEditor
             var pathMapping = GetPathMappings();
 
             // The combo box shows file names without extensions (or the full relative path when two
-            // share a name), and the Tag keeps the mapping
-            // back to the full relative paths.
+            // share a name), and the Tag keeps the mapping back to the full relative paths.
             sageMakerInstanceComboBox.ItemsSource = pathMapping.Keys.ToList();
             sageMakerInstanceComboBox.Tag = pathMapping;
         }

@@ -14,7 +14,7 @@ namespace Selmerel.QueryEditor;
 internal class GitCommandMergeBranch : GitBranchCommandBase
 {
     private readonly bool _IsEnabled;
-    private string _SourceBranchName;
+    private readonly string _SourceBranchName;
 
     public GitCommandMergeBranch(string? sourceBranchName)
     {

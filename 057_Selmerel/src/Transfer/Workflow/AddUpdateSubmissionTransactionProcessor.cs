@@ -52,8 +52,6 @@ internal class AddUpdateSubmissionTransactionProcessor : TaskProcessorBase
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token.access_token);
                 }
 
-                HttpResponseMessage response = null;
-
                 // An Id of 0 means a new transaction and selects the add route; any other value
                 // selects update.
                 if (transaction.Id == 0)
@@ -65,7 +63,7 @@ internal class AddUpdateSubmissionTransactionProcessor : TaskProcessorBase
                     url += Selmerel.Localization.Localizable.Strings.Update;
                    
                 }
-                response = client.PostAsJsonAsync(url, transaction).GetAwaiter().GetResult();
+                var response = client.PostAsJsonAsync(url, transaction).GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode)
                 {
                     throw new Exception(Messages.ErrorConnectingApi_StatusCodeP0.FormatWith(response.StatusCode));

@@ -83,10 +83,8 @@ internal class EdiAckProcessor : TaskProcessorBase
             builder.Build(ediAckOptions, InputFile,
                 AcknowledgementFilePath, Context, RaiseUnhandledException);
 
-            var uncPath = AcknowledgementFilePath;
-
             TaskMonitoringInfo.TraceHelper.Add(
-                $"{Localizable.Messages.AcknowledgementFile.Text}  {FilePath.ToClientTrace(Context.Host, uncPath)}",
+                $"{Localizable.Messages.AcknowledgementFile.Text}  {FilePath.ToClientTrace(Context.Host, AcknowledgementFilePath)}",
                 TraceSeverity.Info, TraceEvent.AckGenerated);
         }
         catch (Exception ex)

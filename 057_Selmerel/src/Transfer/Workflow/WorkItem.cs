@@ -219,7 +219,7 @@ internal class WorkItem : Processor, INamed
         var info = SetProcessErrorInfo(process, e.ErrorInfo);
 
         // Only a processor that is still running is terminated.
-        if (process is not null && wasRunning)
+        if (wasRunning)
             process.Terminate();
 
         TaskMonitoringInfo = info;

@@ -137,7 +137,7 @@ namespace Selmerel.Transfer.Workflow
             // connects and is returned without a Login call.
             if (string.IsNullOrWhiteSpace(EmailConnection.Password.Value))
             {
-               return GetDefaultCredentialClient(client);
+               return GetDefaultCredentialClient(client, sslMode);
             }
                       
             // Connect must come before Login; Login on an unconnected client fails.
@@ -151,9 +151,9 @@ namespace Selmerel.Transfer.Workflow
         /// Only this path applies EmailConnection.Timeout; the password path keeps the client's
         /// default timeout.
         /// </summary>
-        private RebexCore GetDefaultCredentialClient(RebexCore client)
+        private RebexCore GetDefaultCredentialClient(RebexCore client, SslMode sslMode)
         {
-            client.Connect(EmailConnection.Url, EmailConnection.Port, EmailConnection.RequireSSL ? SslMode.Implicit : SslMode.None);
+            client.Connect(EmailConnection.Url, EmailConnection.Port, sslMode);
             client.Timeout = EmailConnection.Timeout;
             
             return client;
@@ -270,15 +270,8 @@ namespace Selmerel.Transfer.Workflow
                 return;
             }
 
-            if (CloudPath.IsCloudPath(filePath))
-            {
-                var cloudFilePath = GetCloudFilePath(filePath, context);
-                filePath = !string.IsNullOrWhiteSpace(cloudFilePath.Path) ? cloudFilePath.Path : cloudFilePath.UncPath;
-            }
-
-            // The resolved path is always written into AttachmentPath, the first slot, whichever
-            // slot was passed in.
-            AddFilePathToAttachments(filePath, updateUnc: true);
+            // The resolved path is always written into AttachmentPath, the first slot.
+            AddFilePathToAttachments(GetLocalFilePath(filePath, context), updateUnc: true);
         }
 
         private void AddFileToAttachment(FilePath attachmentPath, FlowDocumentContext context)
@@ -288,14 +281,18 @@ namespace Selmerel.Transfer.Workflow
                 return;
             }
 
-            var filePath = attachmentPath.Path;
-            if (CloudPath.IsCloudPath(filePath))
+            attachmentPath.SetPath(GetLocalFilePath(attachmentPath.Path, context), updateUnc: true);
+        }
+
+        private string GetLocalFilePath(string filePath, FlowDocumentContext context)
+        {
+            if (!CloudPath.IsCloudPath(filePath))
             {
-                var cloudFilePath = GetCloudFilePath(filePath, context);
-                filePath = !string.IsNullOrWhiteSpace(cloudFilePath.Path) ? cloudFilePath.Path : cloudFilePath.UncPath;
+                return filePath;
             }
 
-            attachmentPath.SetPath(filePath, updateUnc: true);
+            var cloudFilePath = GetCloudFilePath(filePath, context);
+            return !string.IsNullOrWhiteSpace(cloudFilePath.Path) ? cloudFilePath.Path : cloudFilePath.UncPath;
         }
 
         private FilePath GetCloudFilePath(string filePath, FlowDocumentContext context)

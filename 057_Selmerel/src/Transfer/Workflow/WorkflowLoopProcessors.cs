@@ -349,20 +349,21 @@ namespace Selmerel.Transfer.Workflow
             return true;
         }
 
-        protected IDataObject GetCurrentDataObject()
+        protected IDataObject GetCurrentDataObject(DocumentInstance instance = null)
         {
-            if (Instance.IsReferencedNull(LoopSourceReferencedIndex))
+            instance ??= Instance;
+            if (instance.IsReferencedNull(LoopSourceReferencedIndex))
             {
                 return null;
             }
             
-            var dataObject = Instance.GetReferenced(LoopSourceReferencedIndex);
+            var dataObject = instance.GetReferenced(LoopSourceReferencedIndex);
             return dataObject;
         }
 
-        protected object GetCurrentValue()
+        protected object GetCurrentValue(DocumentInstance instance = null)
         {
-            var dataObject = GetCurrentDataObject();
+            var dataObject = GetCurrentDataObject(instance);
 
             // Gives the first element of the current record, or null when no record is referenced
             // or it has no elements.
@@ -585,17 +586,6 @@ namespace Selmerel.Transfer.Workflow
             base.Dispose(disposing);
         }
 
-        private object GetInstanceValue(DocumentInstance instance)
-        {
-            if (instance.IsReferencedNull(LoopSourceReferencedIndex))
-            {
-                return null;
-            }
-
-            var dataObject = instance.GetReferenced(LoopSourceReferencedIndex);
-            return dataObject is null || dataObject.Meta.Elements.Count == 0 ? null : dataObject.GetValue(0);
-        }
-
         protected override bool MoveToNextRecord()
         {
             object currentValue;
@@ -626,7 +616,7 @@ namespace Selmerel.Transfer.Workflow
                     childInstance = Instance;
                 }
                 childInstance.SetReferenced(record, LoopSourceReferencedIndex);
-                currentValue = GetInstanceValue(childInstance);
+                currentValue = GetCurrentValue(childInstance);
                 
             } while (SkipThisItem(currentValue));
 

@@ -122,7 +122,7 @@ public class CloudResourceSaga : MassTransitStateMachine<CloudResourceSagaState>
                     await context.Publish(new DeleteResourceGroupQueueMessage
                     {
                         CorrelationId = context.Saga.CorrelationId,
-                        ResourceGroupName = context.Saga.ResourceGroupName ?? context.Message.Message.ResourceGroupName,
+                        ResourceGroupName = context.Message.Message.ResourceGroupName,
                     });
                 })
                 .TransitionTo(Failed)

@@ -13,7 +13,7 @@ namespace Selmerel.ApiFramework.Services;
 /// Cleans up orphaned Azure Service Bus entities.
 /// Deletes queues of consumer types with IsInstanceSpecificEndpoint = true
 /// whose instance GUID belongs to a service reported as dead, and deletes
-/// topic subscriptions whose ForwardTo queue no longer exists.
+/// topic subscriptions whose ForwardTo queue or topic no longer exists.
 /// </summary>
 [MultiTenantServerComponentType(MultiTenantServerComponentType.AzureServiceBusQueueCleanup, true)]
 public class AzureServiceBusQueueCleanupComponent : MultiTenantServerComponentBase

@@ -94,7 +94,7 @@ namespace Selmerel.ApiFramework.Services
             {
                 // A generic error text is sent to the user before the exception is rethrown.
                 // The exception text itself is not shown to chat users.
-                await SendGenericErrorResponseAsync(turnContext, ex.Message, cancellationToken);
+                await SendGenericErrorResponseAsync(turnContext, cancellationToken);
                 throw new CPException("Error processing message activity " + ex.Message);
             }
         }
@@ -160,7 +160,7 @@ namespace Selmerel.ApiFramework.Services
             await turnContext.SendActivityAsync(MessageFactory.Text(replyText), cancellationToken);
         }
 
-        private async Task SendGenericErrorResponseAsync(ITurnContext turnContext, string errorDetails, CancellationToken cancellationToken)
+        private async Task SendGenericErrorResponseAsync(ITurnContext turnContext, CancellationToken cancellationToken)
         {
             var replyText =
                 "I'm sorry, but there was an error processing your message. Please try again later or contact support.";

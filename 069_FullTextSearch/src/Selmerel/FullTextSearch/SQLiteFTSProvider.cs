@@ -17,7 +17,6 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
     private readonly SQLiteFTSIndexManager   _IndexManager;
     private readonly SQLiteFTSUpdateManager  _UpdateManager;
     private readonly SQLiteFTSSearchManager  _SearchManager;
-    private bool _IsRetryingSync;
 
     public SQLiteFTSProvider(string databasePath, string databaseName, string tableName, CancellationToken cancellationToken)
     {
@@ -179,7 +178,9 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
     /// Creates the table if absent, deletes rows for paths no longer in the project, then adds the
     /// current files.
     /// </summary>
-    public void SynchronizeIndex(string[] filePaths)
+    public void SynchronizeIndex(string[] filePaths) => SynchronizeIndex(filePaths, true);
+
+    private void SynchronizeIndex(string[] filePaths, bool retryOnError)
     {
         try
         {
@@ -193,18 +194,10 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
         {
             // On this HResult the table is dropped and the sync retried once; a retry that
             // hits the same code reports the error instead.
-            if (ex.HResult == -2146233088 && !_IsRetryingSync)
+            if (ex.HResult == -2146233088 && retryOnError)
             {
-                _IsRetryingSync = true;
-                try
-                {
-                    DropIndex(DbInfo.TableName);
-                    SynchronizeIndex(filePaths);
-                }
-                finally
-                {
-                    _IsRetryingSync = false;
-                }
+                DropIndex(DbInfo.TableName);
+                SynchronizeIndex(filePaths, false);
                 return;
             }
             InfoBoxWPF.ShowError(Messages.AdvancedSearchCouldNotSynchonizeIndex.Text);

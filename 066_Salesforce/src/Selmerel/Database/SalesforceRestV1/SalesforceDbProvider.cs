@@ -291,7 +291,6 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
 
   private void SetErrors(RowResult result, BatchResultErrors errors)
   {
-    result.Status = RowStatus.Failed;
     if (errors == null)
       return;
 

@@ -201,30 +201,25 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 		/// </returns>
 		private static bool IsWithinOpenBracket(ITextSnapshotReader reader, int offset) {
 			ITextSnapshotReader lineReader = reader.Snapshot.GetReader(offset);
-			if ((lineReader == null) || (!lineReader.GoToPreviousToken()))
+			if (lineReader == null)
 				return false;
 
 			int depth = 0;
-			for (IToken token = lineReader.Token; token != null; token = lineReader.ReadTokenReverse()) {
+			return IterateToNextReverseToken(lineReader, token => {
 				switch (token.Id) {
-					case NewLineId:
-						return false;
 					case RightCurlyBraceId:
 					case RightParenthesisId:
 					case RightSquareBraceId:
 						depth++;
-						break;
+						return false;
 					case LeftCurlyBraceId:
 					case LeftParenthesisId:
 					case LeftSquareBraceId:
-						if (depth == 0)
-							return true;
-						depth--;
-						break;
+						return depth-- == 0;
+					default:
+						return false;
 				}
-			}
-
-			return false;
+			});
 		}
 
 		/// <summary>

@@ -293,7 +293,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             {
                 ReadRecordErrors(result, objects.Select(o => o["Id"].ToString()).ToArray(), lists);
             }
-            if (!response.IsSuccessStatusCode)
+            else
             {
                 try
                 {
@@ -377,7 +377,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             {
                 ReadRecordErrors(result, objects.Select(o => o["Id"].ToString()).ToArray(), lists);
             }
-            if (!response.IsSuccessStatusCode)
+            else
             {
                 try
                 {
@@ -453,7 +453,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             {
                 ReadRecordErrors(result, ids, lists);
             }
-            if (!response.IsSuccessStatusCode)
+            else
             {
                 try
                 {
