@@ -111,10 +111,9 @@ namespace Selmerel.QueryEditor
 
             foreach (var node in nodes)
             {
-                // Matches only among the root's direct children by HeaderText, while previousNode
-                // is never searched. For "a/b/x" after "a/b/y", "a" is reused but "b" is not found
-                // at the root, so a second "b" is added under "a".
-                var matchedNode = rootNode.Nodes.FirstOrDefault(prevNode => prevNode.HeaderText == node.HeaderText);
+                // Matches by HeaderText among the direct children of the previous node, or of the
+                // root for the first segment.
+                var matchedNode = (previousNode ?? rootNode).Nodes.FirstOrDefault(prevNode => prevNode.HeaderText == node.HeaderText);
 
                 if (matchedNode == null)
                 {
