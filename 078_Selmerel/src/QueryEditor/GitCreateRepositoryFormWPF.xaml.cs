@@ -9,6 +9,7 @@ namespace Selmerel.QueryEditor
 	public partial class GitCreateRepositoryFormWPF : OKCancelDialogFormWPF
 	{
 		private readonly GitRepositoryManager _RepositoryManager;
+		private bool _RepositoryCreated;
 		public GitCreateRepositoryFormWPF()
 		{
 			InitializeComponent();
@@ -27,19 +28,21 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		private async void FormGitCreateRepository_FormClosing(object sender, CancelEventArgs e)
 		{
-			if ((sender as GitCreateRepositoryFormWPF)?.DialogResult != true)
+			if ((sender as GitCreateRepositoryFormWPF)?.DialogResult != true || _RepositoryCreated)
 			{
 				return;
 			}
 
+			e.Cancel = true;
 			try
 			{
 				ValidateForm();
 				await _RepositoryManager.CreateRepository(WorkingDir);
+				_RepositoryCreated = true;
+				DialogResult = true;
 			}
 			catch (Exception exception)
 			{
-				e.Cancel = true;
 				ToastNotification.ShowError(exception);
 			}
 		}
