@@ -241,22 +241,20 @@ namespace Selmerel.QueryEditor
             try
             {
                 var paths = new List<string>();
-                var reportPath = string.Empty;
+                var reportPaths = new List<string>();
                 // Only checked items count; selected items that are not checked are ignored.
                 foreach (var item in listViewAllItems.CheckedItems)
                 {
                     var element = ((VcPendingChange)((ListViewItem)item).Tag).ItemLocalPath;
-                    // A report path is held back and added after all other paths, so reports are
-                    // checked in last. If more than one report is checked, only the last one
-                    // survives.
+                    // Report paths are held back and added after all other paths, so reports are
+                    // checked in last.
                     if (element.GetFileType() == FileTypes.Report)
-                        reportPath = element;
+                        reportPaths.Add(element);
                     else
                         paths.Add(element);
                 }
 
-                if (!string.IsNullOrWhiteSpace(reportPath))
-                    paths.Add(reportPath);
+                paths.AddRange(reportPaths);
 
                 if (paths.Count == 0)
                     InfoBox.ShowValidation(Localizable.Messages.ThereAreNoItemsToCheckIn.Text);
@@ -290,20 +288,18 @@ namespace Selmerel.QueryEditor
             try
             {
                 var paths = new List<string>();
-                var reportPath = string.Empty;
+                var reportPaths = new List<string>();
                 foreach (var item in listViewAllItems.CheckedItems)
                 {
                     var element = ((VcPendingChange)((ListViewItem)item).Tag).ItemLocalPath;
-                    // Same ordering as Checkin: a report goes last, and only one report path is
-                    // kept.
+                    // Same ordering as Checkin: reports go last.
                     if (element.GetFileType() == FileTypes.Report)
-                        reportPath = element;
+                        reportPaths.Add(element);
                     else
                         paths.Add(element);
                 }
 
-                if (!string.IsNullOrWhiteSpace(reportPath))
-                    paths.Add(reportPath);
+                paths.AddRange(reportPaths);
 
                 if (paths.Count == 0)
                     InfoBox.ShowValidation(Localizable.Messages.ThereAreNoPendingChangesToUndo.Text);
