@@ -177,13 +177,13 @@ namespace Selmerel.QueryEditor
 
         private void MoveItem(ProjectItem item) => PerformSharedItemManagerAction(item, itemFile => SharedItemsManager?.MoveAtlItem(itemFile), itemFolder => itemFolder.Members.ForEach(MoveItem));
         /// <summary>
-        /// The same oldFilePath is passed to every member of a renamed folder.
+        /// Each member of a renamed folder gets its old path under the folder's old path.
         /// </summary>
         private void RenameItem(ProjectItem item, string oldFilePath) => PerformSharedItemManagerAction(item, itemFile =>
         {
             SharedItemsManager?.RenameAtlInfo(itemFile);
             SharedItemsManager?.RenameFile(itemFile, oldFilePath);
-        }, itemFolder => itemFolder.Members.ForEach(projectFolderMember => RenameItem(projectFolderMember, oldFilePath)));
+        }, itemFolder => itemFolder.Members.ForEach(projectFolderMember => RenameItem(projectFolderMember, Path.Combine(oldFilePath, projectFolderMember.Name))));
 
         private void UpdateItem(ProjectItem item) => PerformSharedItemManagerAction(item, ModifyItem, itemFolder => itemFolder.Members.ForEach(UpdateItem));
         private void ModifyItem(ProjectItemFile itemFile)
@@ -201,30 +201,22 @@ namespace Selmerel.QueryEditor
         
         private void RemoveAtlItems(ProjectItem[] items)
         {
-            // When the array holds a folder, only the first folder's direct file members are
-            // removed. Loose files in the same array and files in nested subfolders are not
-            // touched on that path.
-            var folderToDelete = items.OfType<ProjectItemFolder>().FirstOrDefault();
+            // Every folder in the array is walked recursively, and loose files in the same
+            // array are removed as well.
             var itemsToDelete = items.OfType<ProjectItemFile>().Where(IsItemSharedSource);
 
-            if (folderToDelete is not null)
+            foreach (var folderToDelete in items.OfType<ProjectItemFolder>())
             {
-                folderToDelete.Members.OfType<ProjectItemFile>().Where(IsItemSharedSource).ForEach(item =>
-                {
-                    // The key is the text before the first dot, so "Orders.v2.spt" removes
-                    // "Orders".
-                    SharedItemsManager?.RemoveItem(item.Name.Split('.')[0]);
-                    SharedItemsManager?.RemoveAtlInfo(item);
-                });
+                RemoveAtlItems(folderToDelete.Members.ToArray());
             }
-            else
+
+            itemsToDelete.ForEach(item =>
             {
-                itemsToDelete.ForEach(item =>
-                {
-                    SharedItemsManager?.RemoveItem(item.Name.Split('.')[0]);
-                    SharedItemsManager?.RemoveAtlInfo(item);
-                });
-            }
+                // The key is the text before the first dot, so "Orders.v2.spt" removes
+                // "Orders".
+                SharedItemsManager?.RemoveItem(item.Name.Split('.')[0]);
+                SharedItemsManager?.RemoveAtlInfo(item);
+            });
         }
 
         private async Task UpdateSharedItemsInfosAsync()
