@@ -49,7 +49,7 @@ internal class QueryContext
         {
             // Takes the "query" value from the JSON answer and unescapes quotes; when no match is
             // found, the whole reply is used as the command.
-            var match = Regex.Match(commandSql, "\"query\":\\s*\"(.*?)\"", RegexOptions.IgnoreCase);
+            var match = Regex.Match(commandSql, "\"query\":\\s*\"((?:[^\"\\\\]|\\\\.)*)\"", RegexOptions.IgnoreCase);
             if (match.Success && match.Groups.Count > 1)
             {
                 commandSql = match.Groups[1].Value;
