@@ -249,12 +249,12 @@ namespace Selmerel.QueryEditor
         {
             using (IDbCommand command = provider.CreateCommand(commandText, connection))
             {
-                // The open editor's timeout wins over the context's; 90 seconds is used only when
+                // The context's timeout wins over the open editor's; 90 seconds is used only when
                 // neither supplies one.
-                if (this.ExecutionControl != null)
-                    command.CommandTimeout = this.ExecutionControl.DbInfo.CommandTimeOut;
-                else if (context.DbInfo != null)
+                if (context.DbInfo != null)
                     command.CommandTimeout = context.DbInfo.CommandTimeOut;
+                else if (this.ExecutionControl?.DbInfo != null)
+                    command.CommandTimeout = this.ExecutionControl.DbInfo.CommandTimeOut;
                 else
                     command.CommandTimeout = 90;
 
@@ -298,17 +298,17 @@ namespace Selmerel.QueryEditor
         {
             using (IDbCommand command = provider.CreateCommand(commandText, connection))
             {
-                if (this.ExecutionControl != null)
-                    command.CommandTimeout = this.ExecutionControl.DbInfo.CommandTimeOut;
-                else if (context.DbInfo != null)
+                if (context.DbInfo != null)
                     command.CommandTimeout = context.DbInfo.CommandTimeOut;
+                else if (this.ExecutionControl?.DbInfo != null)
+                    command.CommandTimeout = this.ExecutionControl.DbInfo.CommandTimeOut;
                 else
                     command.CommandTimeout = 90;
 
                 context.Controller.RaiseCommandStarted(command);
 
                 // Only readers that also expose records take the hierarchical path; any other
-                // reader is disposed and the command runs again through an adapter.
+                // reader fills the DataSet as the adapter path does, without a second run.
                 if (provider.SupportsHierarchicalQuery)
                 {
                     using (IDataReader reader = provider.ExecuteReader(command))
@@ -317,6 +317,7 @@ namespace Selmerel.QueryEditor
                         {
                             return FillDataSetRecordReader(reader, recordReader, ref dataSet);
                         }
+                        return new ReaderDataAdapter().Fill(dataSet, reader);
                     }
                 }
 
@@ -347,6 +348,16 @@ namespace Selmerel.QueryEditor
             da.SelectCommand = (DbCommand)command;
             // Loads at most MaxResultRows rows into a table named "Results", starting at record 0.
             return da.Fill(dataSet, 0, UserOptions.Instance.MaxResultRows, "Results");
+        }
+
+        /// <summary>
+        /// Fills from a reader that is already open, with the same row cap and table name as
+        /// FillDataSetAdapter.
+        /// </summary>
+        private sealed class ReaderDataAdapter : DataAdapter
+        {
+            public int Fill(DataSet dataSet, IDataReader reader) =>
+                Fill(dataSet, "Results", reader, 0, UserOptions.Instance.MaxResultRows);
         }
 
         #endregion
