@@ -28,8 +28,10 @@ namespace Selmerel.QueryEditor
 
 			if (!string.IsNullOrWhiteSpace(ProjectPath))
 			{
-				// When the project controller is null, awaiting the null task throws.
-				await JaldaLinContext.Client.ProjectController?.OpenProjectAsync(ProjectPath,fileContext);
+				// When the project controller is null, the project is not opened.
+				var projectController = JaldaLinContext.Client.ProjectController;
+				if (projectController != null)
+					await projectController.OpenProjectAsync(ProjectPath,fileContext);
 			}
 
 			// Reconnects only when the opened document is a query window and connection settings
