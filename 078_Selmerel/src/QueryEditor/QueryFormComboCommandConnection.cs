@@ -48,9 +48,9 @@ namespace Selmerel.QueryEditor
                 Items.Clear();
                 var path = JaldaLinContext.Client?.ProjectController?.CurrentProjectPath;
                 var project = JaldaLinContext.Client.ArchiveCache.Get(path, false, false) as IProjectContext;
-                // Throws when the project or its shared items provider is missing, since the
-                // member is read on a possibly null value.
-                var names = (project?.SharedItemsProvider).SharedConnectionNames;
+                // Leaves the combo empty when the project or its shared items provider is missing.
+                var names = project?.SharedItemsProvider?.SharedConnectionNames;
+                if (names == null) return;
                 foreach (var connectionName in names)
                 {
                     Items.Add(connectionName);
