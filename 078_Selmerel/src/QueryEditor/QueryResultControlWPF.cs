@@ -240,7 +240,7 @@ public partial class QueryResultControlWPF : BaseUserControlWPF
                     {
                         // The bytes are not shown: each cell becomes "[null]" or "[binary data]".
                         // A failing row is skipped and left empty.
-                        dr["temporary^@^"] = (Convert.IsDBNull(dr[columnname])) ? "[null]" : "[binary data]";
+                        dr[dc] = (Convert.IsDBNull(dr[columnname])) ? "[null]" : "[binary data]";
                     }
                     catch
                     {
