@@ -34,6 +34,8 @@ namespace Selmerel.QueryEditor
 			}
 			// Runs after all cases, even when some threw.
 			ProjectController.Instance.CloseProject(false);
+			if (exceptions.Count > 0)
+				throw new AggregateException(exceptions);
 		}
 	}
 }
