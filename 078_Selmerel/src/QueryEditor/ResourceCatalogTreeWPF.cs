@@ -141,11 +141,13 @@ public class ResourceCatalogTreeWPF : TreeViewWPF, IDataSourceTree
     /// </summary>
     public async Task RefreshAsync(bool isRefreshFromToolbar = false)
     {
+        var ownsBuild = false;
         try
         {
             if (!Dispatcher.CheckAccess())
             {
                 Dispatcher.Invoke(new ResourceCatalogTreeBuilderDelegate(RefreshAsync), isRefreshFromToolbar);
+                return;
             }
 
             // A refresh that arrives while a build is running returns at once and is not queued.
@@ -155,6 +157,7 @@ public class ResourceCatalogTreeWPF : TreeViewWPF, IDataSourceTree
             }
 
             IsTreeBuilding = true;
+            ownsBuild = true;
             Dispatcher.Invoke(() =>
             {
                 Items.Clear();
@@ -173,7 +176,10 @@ public class ResourceCatalogTreeWPF : TreeViewWPF, IDataSourceTree
         }
         finally
         {
-            IsTreeBuilding = false;
+            if (ownsBuild)
+            {
+                IsTreeBuilding = false;
+            }
         }
     }
 
