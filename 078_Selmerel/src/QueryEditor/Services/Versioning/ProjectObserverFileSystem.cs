@@ -126,6 +126,7 @@ internal class ProjectObserverFileSystem(): ProjectObserverBase
 		}
 		catch (Exception ex)
 		{
+			if (_DoNotProcess) return;
 			_DoNotProcess = true;
 			IdeManager.Instance.OutputWindow?.Add(Strings.FileSystem, ex.Message, new TraceItem(ex.Message, TraceSeverity.Error), TraceSeverity.Error);
 			InfoBoxWPF.ShowError(ex);
