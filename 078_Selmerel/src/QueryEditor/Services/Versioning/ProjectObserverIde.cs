@@ -66,12 +66,6 @@ internal class ProjectObserverIde(): ProjectObserverBase
 			var containerPath = Project.GetPath(folder);
 			var oldPath = FilePath.Combine(containerPath,previousName);
 			var newPath = FilePath.Combine(containerPath, item.Name);
-			// A project file lives in a folder of the same name, so its path gets the name twice,
-			// e.g. Sales becomes Sales/Sales.
-			if (item.IsProjectFile)
-			{
-				newPath = FilePath.Combine(newPath, item.Name);
-			}
 
 			ReplaceOpenDocumentPaths(oldPath, newPath);
 
