@@ -92,9 +92,9 @@ namespace Selmerel.QueryEditor
             {
                 _EditorDbInfo = value;
 
-                // This dereferences value before the null check below, so assigning null throws
-                // here.
-                ProviderType = value.DataProvider;
+                // The provider type is updated only when a value is given.
+                if (value != null)
+                    ProviderType = value.DataProvider;
 
                 if (EditorDbInfo != null)
                 {
