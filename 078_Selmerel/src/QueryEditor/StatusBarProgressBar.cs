@@ -57,6 +57,9 @@ public class StatusBarProgressBar : StatusBarItem, IMonitorListener
             return;
         }
 
+        _progressBar.IsEnabled = true;
+        _progressBar.Visibility = Visibility.Visible;
+
         if (info.CanProvidePercentage)
         {
             _progressBar.IsIndeterminate = false;
