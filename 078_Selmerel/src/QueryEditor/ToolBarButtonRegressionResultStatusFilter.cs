@@ -123,7 +123,7 @@ namespace Selmerel.QueryEditor
             }
             finally
             {
-                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                System.Windows.Input.Mouse.OverrideCursor = null;
             }
         }
 
