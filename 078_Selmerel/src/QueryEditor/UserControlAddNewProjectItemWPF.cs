@@ -444,9 +444,14 @@ namespace Selmerel.QueryEditor
             {
                 if (CreateMode)
                 {
-                    // In create mode only the chosen type is recorded; validation is skipped, but
-                    // CreateDocument still writes the file.
+                    // In create mode the chosen type is recorded and the name is validated before
+                    // CreateDocument writes the file.
                     DocumentType = _CurrentDocumentTemplate.FileType;
+                    if (!await VerifyFilePathAsync())
+                    {
+                        DialogResult = null;
+                        return;
+                    }
                     DialogResult = true;
                 }
                 else
