@@ -190,8 +190,12 @@ namespace Selmerel.TransferControls
             // Index of the new node in Nodes, used to return the node that was just added.
             var key = 0;
 
-            // A file under a FolderOnly node goes to the else branch, where the "as" cast to
-            // ProjectItemFolder gives null.
+            // A file under a FolderOnly node is not shown, so no node is added for it.
+            if (item is ProjectItemFile && FolderOnly)
+            {
+                return null;
+            }
+
             if (item is ProjectItemFile && !FolderOnly)
             {
                 var isExpandable = ExpandableFileTypes.HasFlag(item.Name.GetFileType());
