@@ -3,6 +3,7 @@ using Selmerel.Localization;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Selmerel.TransferControls
@@ -57,7 +58,7 @@ namespace Selmerel.TransferControls
         private async Task DeleteCatalogFilesFromProject(ProjectItemFolder project)
         {
             // Folders are recursed into; only file items are checked.
-            foreach (ProjectItem item in project.Members)
+            foreach (ProjectItem item in project.Members.Cast<ProjectItem>().ToList())
             {
                 if (item is ProjectItemFolder projectItemFolder)
                 {
