@@ -21,8 +21,8 @@ namespace Selmerel.TransferControls
 
         ResourceCatalogClientController _CatalogController;
         /// <summary>
-        /// This list is never cleared, so pairs from earlier runs of the same command instance are
-        /// added again.
+        /// This list is cleared at the start of each run, so it holds only pairs from the current
+        /// run.
         /// </summary>
         List<KeyValuePair<string, string>> _ItemsAdded;
 
@@ -47,6 +47,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
+                _ItemsAdded.Clear();
                 await EnableFolderItemsForCatalog(SelectedFolder);
                 // Registration waits until every file has been enabled, so a failure during the
                 // walk leaves nothing registered.
