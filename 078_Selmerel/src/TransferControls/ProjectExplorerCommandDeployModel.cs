@@ -114,8 +114,8 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Throws when the model needs cache database info and the deployment has none. An archive
-        /// on a local path while the server disallows local files only prompts the user; the answer
-        /// is not used and deployment continues.
+        /// on a local path while the server disallows local files prompts the user; answering No
+        /// throws and stops the deployment.
         /// </summary>
         protected void ValidateDeployment(VirtualDataModelInfo deployment, DataModelDocument document)
         {
@@ -128,7 +128,10 @@ namespace Selmerel.TransferControls
             // if this is a local path and local files are disallowed by server, prompt user to make connection
             if (deployment.ArchiveFilePath.IsLocalPath && !Server.ClusterSettings.AllowLocalFiles)
             {
-                InfoBoxWPF.ShowYesNo(Localizable.Messages.DeploymentArchiveFolderMustBeAvailableToServer.Text);
+                if (InfoBoxWPF.ShowYesNo(Localizable.Messages.DeploymentArchiveFolderMustBeAvailableToServer.Text) != System.Windows.MessageBoxResult.Yes)
+                {
+                    throw new VirtualModelDeploymentException(Localizable.Messages.DeploymentArchiveFolderMustBeAvailableToServer.Text);
+                }
             }
 
             return;
