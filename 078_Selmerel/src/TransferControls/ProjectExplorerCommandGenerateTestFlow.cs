@@ -47,8 +47,15 @@ namespace Selmerel.TransferControls
                 // needed if it creates WPF objects.
                 var thread = new Thread(() =>
                 {
-                    var generator = new RestTestFlowGenerator(CurrentApiFile);
-                    generator.Process();
+                    try
+                    {
+                        var generator = new RestTestFlowGenerator(CurrentApiFile);
+                        generator.Process();
+                    }
+                    catch (Exception ex)
+                    {
+                        InfoBoxWPF.ShowError(ex);
+                    }
                 });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
