@@ -32,8 +32,9 @@ namespace Selmerel.TransferControls
 
             using (var writer = new StreamWriter(System.IO.Path.Join(location, fullpath)))
             {
-                // Console output is redirected to the log for the whole process and is not
-                // restored afterwards.
+                // Console output is redirected to the log for the whole process while the tests
+                // run and is restored afterwards.
+                var originalOut = Console.Out;
                 Console.SetOut(writer);
                 // The tests run on a separate thread that the caller joins, so the command blocks
                 // until they finish.
@@ -53,6 +54,7 @@ namespace Selmerel.TransferControls
                 });
                 thread.Start();
                 thread.Join();
+                Console.SetOut(originalOut);
                 writer.Flush();
                 writer.Close();
             }
