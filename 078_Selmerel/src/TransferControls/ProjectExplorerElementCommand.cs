@@ -13,19 +13,17 @@ namespace Selmerel.TransferControls;
 /// </summary>
 internal abstract class ProjectExplorerElementCommandBase : ProjectExplorerCommandBase
 {
-    private ActionNodeWPF _ActionNode;
-
     protected BaseControls.ElementNode ElementNode => ProjectTree.SelectedNode as BaseControls.ElementNode;
     /// <summary>
-    /// Cached after first use, so the value stays tied to the element that was selected at that
-    /// moment.
+    /// Looked up again on each use, so the value follows the element that is currently
+    /// selected.
     /// </summary>
-    protected ActionNodeWPF ActionNode => _ActionNode ??= GetActionNode(ElementNode);
+    protected ActionNodeWPF ActionNode => GetActionNode(ElementNode);
     protected string FilePath => ActionNode.FilePath;
     protected string ActionName => ActionNode.Text;
     /// <summary>
     /// The format is "ActionName||dotted.path". For example, element C under B under action X gives
-    /// "X||B.C". Unlike ActionNode, this value is recomputed each time.
+    /// "X||B.C". Like ActionNode, this value is recomputed each time.
     /// </summary>
     protected string ElementName => $"{GetActionNode(ElementNode).Text}||{BuildPath(ElementNode)}";
 
