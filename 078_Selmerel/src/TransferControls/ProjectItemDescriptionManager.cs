@@ -62,7 +62,7 @@ namespace Selmerel.TransferControls
                     description = Localizable.Messages.SqlQueryDescription.Text;
                     break;
                 case FileType.ReportMinerFileLegacy:
-                    description = Localizable.Messages.SchedulerDescription.Text;
+                    description = Localizable.Messages.ReportModelDescription.Text;
                     break;
                 case FileType.Scheduler:
                     description = Localizable.Messages.SchedulerDescription.Text;
