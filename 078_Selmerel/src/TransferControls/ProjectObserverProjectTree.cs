@@ -34,7 +34,17 @@ namespace Selmerel.TransferControls
                     // Items whose parent has no folder node in the tree are skipped without error.
                     if (ProjectTree.GetNode(item.Parent) is FolderNodeWPF folderNodeWPF)
                     {
-                        AddMember(folderNodeWPF, item);
+                        if (!ProjectTree.Dispatcher.CheckAccess())
+                        {
+                            ProjectTree.Dispatcher.Invoke(() =>
+                            {
+                                AddMember(folderNodeWPF, item);
+                            });
+                        }
+                        else
+                        {
+                            AddMember(folderNodeWPF, item);
+                        }
                     }
                 }
 
