@@ -86,11 +86,13 @@ namespace Selmerel.TransferControls
         /// </summary>
         private async void AddFilesToIndex(string[] filePaths)
         {
+            bool acquired = false;
             try
             {
                 // The order of queued operations is not guaranteed; the semaphore only stops them
                 // from overlapping.
                 await _semaphore.WaitAsync(_cts.Token);
+                acquired = true;
                 await Task.Run(() =>
                 {
                     FTSSearch.PopulateIndex(filePaths);
@@ -106,9 +108,11 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                // If WaitAsync is cancelled, Release still runs without the semaphore having been
-                // acquired, and after Dispose it can throw from the async void.
-                _semaphore.Release();
+                // Release runs only when WaitAsync has acquired the semaphore.
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
@@ -144,9 +148,11 @@ namespace Selmerel.TransferControls
 
         private async void DeleteFilesFromIndex(string[] filePaths)
         {
+            bool acquired = false;
             try
             {
                 await _semaphore.WaitAsync(_cts.Token);
+                acquired = true;
                 await Task.Run(() =>
                 {
                     FTSSearch.DeleteFromIndex(filePaths);
@@ -162,7 +168,10 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
@@ -197,9 +206,11 @@ namespace Selmerel.TransferControls
 
         private async void RenameItemInIndex(string newFilePath, string previousFilePath)
         {
+            bool acquired = false;
             try
             {
                 await _semaphore.WaitAsync(_cts.Token);
+                acquired = true;
                 // The path is updated before the file name, and the file name is the last segment
                 // after a backslash, for example "a\\b\\c.sql" gives "c.sql".
                 await Task.Run(async () =>
@@ -225,7 +236,10 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
@@ -259,9 +273,11 @@ namespace Selmerel.TransferControls
 
         private async void MoveItemInIndex(string newFilePath, string previousFilePath)
         {
+            bool acquired = false;
             try
             {
                 await _semaphore.WaitAsync(_cts.Token);
+                acquired = true;
                 await Task.Run(() =>
                 {
                     FTSSearch.UpdateFilePathInIndex(newFilePath, previousFilePath);
@@ -277,7 +293,10 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
@@ -313,9 +332,11 @@ namespace Selmerel.TransferControls
         /// </summary>
         private async void ReindexItems(string[] filePaths)
         {
+            bool acquired = false;
             try
             {
                 await _semaphore.WaitAsync(_cts.Token);
+                acquired = true;
                 await Task.Run(async () =>
                 {
                     await Task.Run(() =>
@@ -339,7 +360,10 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
@@ -354,7 +378,8 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Cancels any waiting index tasks before disposing the token and the semaphore.
+        /// Cancels any waiting index tasks before disposing the token. The semaphore is not
+        /// disposed, because a running index task still releases it when it ends.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -362,7 +387,6 @@ namespace Selmerel.TransferControls
             {
                 _cts.Cancel();
                 _cts.Dispose();
-                _semaphore.Dispose();
             }
 
             base.Dispose(disposing);
