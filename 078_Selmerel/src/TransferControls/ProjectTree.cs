@@ -221,6 +221,7 @@ namespace Selmerel.TransferControls
 
             // A drop on a file lands in the file's parent folder.
             FolderNode targetFolder = (targetNode as FolderNode) ?? targetNode.Parent as FolderNode;
+            if (targetFolder == null) return;
 
             // Formats are checked in this order, so a drag carrying a tree packet is always
             // handled as a move within the project.
