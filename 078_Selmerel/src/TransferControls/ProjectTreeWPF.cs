@@ -290,9 +290,8 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// A model document first gets an actions node. The entities and relationships nodes are
-        /// added only when that leaves the list empty, so if the actions node is always added they
-        /// never appear.
+        /// A model document first gets an actions node. When that node holds no actions it is
+        /// removed again and the entities and relationships nodes are added instead.
         /// </summary>
         private void FillDataModel()
         {
@@ -300,11 +299,12 @@ namespace Selmerel.TransferControls
             {
                 TreeItems.Clear();
                 InsertActionsNode();
-                if (TreeItems.Count != 0)
+                if (TreeItems.OfType<FlowActionsNodeWPF>().Any(node => node.TreeItems.Count != 0))
                 {
                     return;
                 }
 
+                TreeItems.Clear();
                 Add(new DataModelEntitiesNode(TreeView));
                 Add(new DataModelRelationshipsNode(TreeView));
             });
