@@ -341,9 +341,6 @@ namespace Selmerel.TransferControls
 			string oldPath = FilePath.Combine(containerPath, previousName);
 			string newPath = FilePath.Combine(containerPath, item.Name);
 
-			if (item.IsProjectFile)
-				newPath = FilePath.Combine(newPath, item.Name);
-
 			ReplaceOpenDocumentPaths(oldPath, newPath);
 
 			return true;
@@ -485,7 +482,10 @@ namespace Selmerel.TransferControls
 
 		private bool RenameFolder(Versioning.ProjectItemFolder projectItemFolder, string newName, string previousName)
 		{
-			return RenameInDocuments(newName, previousName, true);
+			string newPath = FilePath.Combine(Project.GetPath(projectItemFolder.Parent), newName);
+			string currentPath = FilePath.Combine(Project.GetPath(projectItemFolder.Parent), previousName);
+
+			return RenameInDocuments(newPath, currentPath, true);
 		}
 	}
 
