@@ -20,13 +20,12 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-                if (CurrentItem == null)
+                if (CurrentItem == null || Provider == null)
                 {
                     return false;
                 }
 
-                // For folders, or when the base check fails, the entry shows whenever the item has
-                // a local path.
+                // For folders, the entry shows whenever the item has a local path.
                 if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemLocalPath); 
 				
