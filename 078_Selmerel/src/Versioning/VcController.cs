@@ -210,9 +210,8 @@ namespace Selmerel.Versioning
 
 			foreach (var path in paths)
 			{
-				// A path that resolves to a non-file item makes this cast throw
-				// InvalidCastException.
-				var item = (ProjectItemFile)Project.FindItem(path);
+				// Any kind of item, file or folder, is accepted here.
+				var item = (ProjectItem)Project.FindItem(path);
 				UpdateStatus(item);
 			}
 		}
