@@ -51,7 +51,7 @@ namespace Selmerel.AnalyticsInstallManager
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    return;
+                    throw new HttpRequestException($"Download of {fileName} failed with status code {(int)response.StatusCode} ({response.StatusCode}).");
                 }
 
                 // Try to get content length from response headers
