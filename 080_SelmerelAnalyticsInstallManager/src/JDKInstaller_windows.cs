@@ -27,7 +27,7 @@ namespace Selmerel.AnalyticsInstallManager
         {
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JAVA_HOME")))
             {
-                Environment.SetEnvironmentVariable("JAVA_HOME", InstalledPaths.JdkEnv, EnvironmentVariableTarget.Machine);
+                Environment.SetEnvironmentVariable("JAVA_HOME", Path.GetDirectoryName(InstalledPaths.JdkEnv), EnvironmentVariableTarget.Machine);
             }
         }
     }
