@@ -22,8 +22,7 @@ namespace Selmerel.AnalyticsInstallManager
 
         public List<string> EnvironmentPaths => new List<string>()
         {
-             @"C:\Program Files\Selmerel Software\Softwares\ffmpeg-7.0.2-essentials_build\bin\ffmpeg.exe",
-             @"C:\Program Files\Selmerel Software\Softwares\ffmpeg-7.0.2-essentials_build\bin\ffprobe.exe"
+             @"C:\Program Files\Selmerel Software\Softwares\ffmpeg-7.0.2-essentials_build\bin"
         };
 
         public bool LibrariesRequired { get; set; }
