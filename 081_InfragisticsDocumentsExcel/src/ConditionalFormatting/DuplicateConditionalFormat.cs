@@ -32,7 +32,7 @@ namespace Infragistics.Documents.Excel.ConditionalFormatting
 
         internal override bool TestsNumbers
         {
-            get { return false; }
+            get { return true; }
         }
 
         internal override bool TestsStrings
