@@ -87,7 +87,7 @@ namespace Infragistics.Documents.Excel.ConditionalFormatting
 		/// </summary>
 		private static string DateTimeToExcelDateString(DateTime value, Workbook wb)
 		{
-			double? excelSerial = ExcelCalcValue.DateTimeToExcelDate(wb, value);
+			double? excelSerial = ExcelCalcValue.DateTimeToExcelDate(wb, value.Date);
 			if (!excelSerial.HasValue)
 				throw new ArgumentOutOfRangeException("value");
 
