@@ -360,6 +360,7 @@ namespace Selmerel.Lorlavia.WPF
 
              // Clear before AddRange, or the chosen links would be appended after the existing
              // ones.
+             Array.Resize(ref list, i);
              newExpander.CommandLinks.Clear();
              newExpander.CommandLinks.AddRange(list);
         }
