@@ -411,8 +411,8 @@ namespace Selmerel.QueryEditor
 				}
 				context.Controller.RaiseCommandStarted(command);
 				// Hierarchical providers return record objects turned into a tree DataSet. If the
-				// reader is not an IRecordReader, it is disposed and the command is run a second
-				// time through a data adapter.
+				// reader is not an IRecordReader, it fills the DataSet as the adapter path does,
+				// without a second run.
 				if (provider.SupportsHierarchicalQuery)
 				{
 					using (var reader = provider.ExecuteReader(command))
@@ -421,6 +421,7 @@ namespace Selmerel.QueryEditor
 						{
 							return FillDataSetRecordReader(reader, recordReader, ref dataSet);
 						}
+						return new ReaderDataAdapter().Fill(dataSet, reader);
 					}
 				}
 
@@ -452,6 +453,16 @@ namespace Selmerel.QueryEditor
 			// The adapter path loads at most MaxResultRows rows into a table named Results,
 			// starting at row 0.
 			return adapter.Fill(dataSet, 0, UserOptions.Instance.MaxResultRows, "Results");
+		}
+
+		/// <summary>
+		/// Fills from a reader that is already open, with the same row cap and table name as
+		/// FillDataSetAdapter.
+		/// </summary>
+		private sealed class ReaderDataAdapter : DataAdapter
+		{
+			public int Fill(DataSet dataSet, IDataReader reader) =>
+				Fill(dataSet, "Results", reader, 0, UserOptions.Instance.MaxResultRows);
 		}
 
 		protected DataSet BuildDataTable(IMetaObject meta, List<IDataObject> records)
