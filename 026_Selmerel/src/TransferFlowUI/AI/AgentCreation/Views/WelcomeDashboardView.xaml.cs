@@ -52,7 +52,9 @@ namespace Selmerel.TransferFlowUI.AI.AgentCreation.Views
             // context; with no project info only the file is opened.
             if (!string.IsNullOrWhiteSpace(recentObject.AdditionalInfo))
             {
-                await JaldaLinContext.Client.ProjectController?.OpenProjectAsync(recentObject.AdditionalInfo, fileContext, true, true);
+                var projectController = JaldaLinContext.Client.ProjectController;
+                if (projectController != null)
+                    await projectController.OpenProjectAsync(recentObject.AdditionalInfo, fileContext, true, true);
             }
 
             await OpenFileAsync(recentObject.Name, fileContext);
