@@ -100,6 +100,9 @@ namespace Selmerel.TransferControls
 			}
 			catch (Exception ex)
 			{
+				if (_DoNotProcess)
+					return;
+
 				_DoNotProcess = true;
 				InfoBox.ShowError(ex);
 			}
