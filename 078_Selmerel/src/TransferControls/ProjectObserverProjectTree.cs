@@ -80,7 +80,7 @@ namespace Selmerel.TransferControls
 
         private static void AddMember(FolderNodeWPF folderNode, ProjectItem item)
         {
-            folderNode.AddMember(item).UpdateState(false);
+            folderNode.AddMember(item)?.UpdateState(false);
         }
 
         private void UpdateSelectedNode(ProjectItem[] items)

@@ -633,11 +633,16 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Appends the item at the end and returns the new node. A file passed in folder-only mode
-        /// goes to the folder branch, and that cast throws.
+        /// is not shown, so no node is added and null is returned.
         /// </summary>
         public ProjectBaseNodeWPF AddMember(ProjectItem item, bool select = false)
         {
             var index = 0;
+            if (item is ProjectItemFile && FolderOnly)
+            {
+                return null;
+            }
+
             if (item is ProjectItemFile file && !FolderOnly)
             {
 				var isExpandable = ExpandableFileTypes.Contains(file.Name.GetFileType());
