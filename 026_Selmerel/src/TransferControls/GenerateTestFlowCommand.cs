@@ -42,10 +42,17 @@ namespace Selmerel.TransferControls
                 var thread = new Thread(
                     () =>
                     {
-                        // Throws an invalid cast unless the current document is an API flow
-                        // document.
-                        var generator = new RestTestFlowGenerator((RDataflowDocument)GetDocument());
-                        generator.Process();
+                        try
+                        {
+                            // Throws an invalid cast unless the current document is an API flow
+                            // document.
+                            var generator = new RestTestFlowGenerator((RDataflowDocument)GetDocument());
+                            generator.Process();
+                        }
+                        catch (Exception ex)
+                        {
+                            InfoBoxWPF.ShowError(ex);
+                        }
                     }
                 );
 
