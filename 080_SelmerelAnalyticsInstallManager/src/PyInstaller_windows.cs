@@ -65,7 +65,7 @@ namespace Selmerel.AnalyticsInstallManager
             var startInfo = new ProcessStartInfo
             {
                 FileName = Path.Combine(StaticFilePaths.PyDirectory, StaticFilePaths.PyExecuter),
-                Arguments = requirementsFilePath,
+                Arguments = "\"" + requirementsFilePath + "\"",
                 UseShellExecute = false,
                 CreateNoWindow = true
             };
