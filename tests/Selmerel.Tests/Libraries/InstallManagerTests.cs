@@ -134,6 +134,17 @@ public class InstallManagerTests
     }
 
     [TestMethod]
+    public void APackageTheServerDoesNotHaveFailsTheInstallBeforeItIsInstalled()
+    {
+        // Nothing is served: the package's download is answered 404.
+        var (exitCode, output, error) = Run("--install");
+
+        Assert.AreEqual(1, exitCode, output + error);
+        StringAssert.Contains(error, "404");
+        Assert.IsFalse(output.Contains("Step: Installation"), output);
+    }
+
+    [TestMethod]
     public void TheOcrComponentsFfmpegKeepsTheModeItsZipGivesIt()
     {
         // Tesseract is skipped: /usr/local/bin/tesseract is there. The libraries script and ImageMagick's installer are run.
