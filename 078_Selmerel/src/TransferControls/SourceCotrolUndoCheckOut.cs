@@ -22,13 +22,12 @@ namespace Selmerel.TransferControls
 			get
             {
                 // Guards against null here because this check runs before the base check.
-                if (CurrentItem == null)
+                if (CurrentItem == null || Provider == null)
                 {
                     return false;
                 }
 
-                // For folders, or when the base check fails, the entry shows whenever the item has
-                // a server path.
+                // For folders, the entry shows whenever the item has a server path.
                 if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemServerPath); 
 				
