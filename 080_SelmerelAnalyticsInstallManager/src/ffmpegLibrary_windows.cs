@@ -22,7 +22,7 @@ namespace Selmerel.AnalyticsInstallManager
 
         public List<string> EnvironmentPaths => new List<string>()
         {
-             @"C:\Program Files\Selmerel Software\Softwares\ffmpeg-7.0.2-essentials_build\bin"
+             Path.Combine(StaticFilePaths.FfmpegDirectory, "bin")
         };
 
         public bool LibrariesRequired { get; set; }

@@ -358,9 +358,9 @@ namespace Selmerel.Lorlavia.WPF
             // NewFiles is always present, always last, and starts its own group.
             list[i++] = GetLink(newExpander, "NewFiles", true);
 
+             Array.Resize(ref list, i);
              // Clear before AddRange, or the chosen links would be appended after the existing
              // ones.
-             Array.Resize(ref list, i);
              newExpander.CommandLinks.Clear();
              newExpander.CommandLinks.AddRange(list);
         }

@@ -154,9 +154,10 @@ namespace Selmerel.Transfer
                         dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, consumptionAction.Name, MapType.UserAnchor));
                         return;
                     }
-                    // Only the leading request name in the path is replaced, so field names that
-                    // contain the same text keep their names.
-                    dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, incoming.End.StartsWith(RequestAction.Name, StringComparison.Ordinal) ? consumptionAction.Name + ".Input" + incoming.End.Substring(RequestAction.Name.Length) : incoming.End));
+                    // The map ends at the request, so its path starts with the request name; only
+                    // that leading name is replaced, so field names that contain the same text keep
+                    // their names.
+                    dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start, consumptionAction.Name + ".Input" + incoming.End.Substring(RequestAction.Name.Length)));
                 });
             
             // Maps leaving the OK response are re-sourced from the client's Output; maps from the
@@ -181,9 +182,10 @@ namespace Selmerel.Transfer
                         return;
                     }
 
-                    // Only the leading response name in the path is replaced, so field names that
-                    // contain the same text keep their names.
-                    dataflow.Maps.Add(new FlowDocumentItemMap(outgoing.Start.StartsWith(OkResponseAction.Name, StringComparison.Ordinal) ? consumptionAction.Name + ".Output" + outgoing.Start.Substring(OkResponseAction.Name.Length) : outgoing.Start, outgoing.End));
+                    // The map starts at the OK response, so its path starts with the response name;
+                    // only that leading name is replaced, so field names that contain the same text
+                    // keep their names.
+                    dataflow.Maps.Add(new FlowDocumentItemMap(consumptionAction.Name + ".Output" + outgoing.Start.Substring(OkResponseAction.Name.Length), outgoing.End));
                 });
 
             // The deletions apply to the loaded document itself, so they must come after the maps

@@ -40,8 +40,8 @@ namespace Selmerel.Transfer
 
             // Keys compare case-insensitively, so "Order.Id" and "order.id" collapse to one entry;
             // only the first spelling is kept as the value reported back.
-            var leftDictionary = leftPaths.DistinctBy(item => item, GetComparer()).ToDictionary(item => item, item => item, GetComparer());
-            var rightDictionary = rightPaths.DistinctBy(item => item, GetComparer()).ToDictionary(item => item, item => item, GetComparer());
+            var leftDictionary = leftPaths.Distinct(GetComparer()).ToDictionary(item => item, item => item, GetComparer());
+            var rightDictionary = rightPaths.Distinct(GetComparer()).ToDictionary(item => item, item => item, GetComparer());
 
             var result = new List<Mapper>();
 
@@ -156,9 +156,6 @@ namespace Selmerel.Transfer
                             var results = new AiSemanticMatchProcessor(template, FlowContext).GetAiSemanticMatches(left, right)
                                 .Where(item => item.Target != "(no match)").ToList();
 
-                            var sourcesToBeRemoved = new List<string>();
-                            var targetsToBeRemoved = new List<string>();
-
                             results.ForEach(item =>
                             {
                                 // A suggestion is added only when neither its source nor its
@@ -167,15 +164,12 @@ namespace Selmerel.Transfer
                                 if (!result.Any(r => r.Source == item.Source || r.Target == item.Target))
                                 {
                                     result.Add(new Mapper(item.Source, item.Target, SmartMatchType.AiSemanticMatch.ToString()));
-                                    sourcesToBeRemoved.Add(item.Source);
-                                    targetsToBeRemoved.Add(item.Target);
+                                    // Only the fields of an added pair are removed, so fields of a
+                                    // skipped suggestion stay in the remaining lists.
+                                    leftDictionary.Remove(item.Source);
+                                    rightDictionary.Remove(item.Target);
                                 }
                             });
-
-                            // Only sources and targets of added pairs are removed, so fields of a
-                            // skipped suggestion stay in the remaining lists.
-                            sourcesToBeRemoved.ForEach(item => leftDictionary.Remove(item));
-                            targetsToBeRemoved.ForEach(item => rightDictionary.Remove(item));
 
                             break;
                         }

@@ -129,7 +129,7 @@ internal static class XmlSchemaExtensionMethods
 
     private static void AcceptAttributes(XmlSchemaObjectCollection node, XmlSchemaVisitor visitor)
     {
-        foreach (XmlSchemaAttribute attr in node.OfType<XmlSchemaAttribute>())
+        foreach (var attr in node.OfType<XmlSchemaAttribute>())
             attr.Accept(visitor);
     }
 

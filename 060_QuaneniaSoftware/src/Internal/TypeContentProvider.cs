@@ -58,14 +58,12 @@ namespace QuaneniaSoftware.Internal {
 			builder.Append("</span>");
 
 			// The docstring follows the name directly with no separator; AppendDocstring adds
-			// nothing when it is empty.
-			if (typeResult.Type != null)
-				AppendDocstring(builder, typeResult.Type.Docstring, this.docstringDisplayMode);
+			// nothing when it is null or empty, as for an unknown type.
+			AppendDocstring(builder, typeResult.Type?.Docstring, this.docstringDisplayMode);
 
 			// The module path is added at the end when the type is known, not controlled by
 			// includeDeclaringModuleReference.
-			if (typeResult.Type != null)
-				AppendModulePath(builder, typeResult.Type.DeclaringModule);
+			AppendModulePath(builder, typeResult.Type?.DeclaringModule);
 		
 			return builder.ToString();
 		}

@@ -616,17 +616,9 @@ namespace QuaneniaSoftware.Internal
         }
 
         /// <summary>
-        /// Reads a type reference.
-        /// </summary>
-        private static ITypeReference ReadTypeReference(BinaryReader reader, SerializationContext context)
-        {
-            return ReadTypeReferenceResolver(reader, context)();
-        }
-
-        /// <summary>
         /// Reads a type reference, returning a function that yields it once indexed types are available.
         /// </summary>
-        private static Func<ITypeReference> ReadTypeReferenceResolver(BinaryReader reader, SerializationContext context)
+        private static Func<ITypeReference> ReadTypeReference(BinaryReader reader, SerializationContext context)
         {
             // Load the type index
             int typeIndex = reader.ReadInt32();
@@ -675,7 +667,7 @@ namespace QuaneniaSoftware.Internal
                 while (count-- > 0)
                 {
                     // Read the item
-                    resolvers.Add(ReadTypeReferenceResolver(reader, context));
+                    resolvers.Add(ReadTypeReference(reader, context));
                 }
 
                 // Fill the list once all types are loaded

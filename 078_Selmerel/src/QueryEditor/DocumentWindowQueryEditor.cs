@@ -421,7 +421,7 @@ namespace Selmerel.QueryEditor
 						{
 							return FillDataSetRecordReader(reader, recordReader, ref dataSet);
 						}
-						return new ReaderDataAdapter().Fill(dataSet, reader);
+						return new ReaderDataAdapter().Fill(dataSet, "Results", reader);
 					}
 				}
 
@@ -453,16 +453,6 @@ namespace Selmerel.QueryEditor
 			// The adapter path loads at most MaxResultRows rows into a table named Results,
 			// starting at row 0.
 			return adapter.Fill(dataSet, 0, UserOptions.Instance.MaxResultRows, "Results");
-		}
-
-		/// <summary>
-		/// Fills from a reader that is already open, with the same row cap and table name as
-		/// FillDataSetAdapter.
-		/// </summary>
-		private sealed class ReaderDataAdapter : DataAdapter
-		{
-			public int Fill(DataSet dataSet, IDataReader reader) =>
-				Fill(dataSet, "Results", reader, 0, UserOptions.Instance.MaxResultRows);
 		}
 
 		protected DataSet BuildDataTable(IMetaObject meta, List<IDataObject> records)

@@ -400,7 +400,7 @@ namespace Selmerel.QueryEditor
                         {
                             return FillDataSetRecordReader(reader, recordReader, ref dataSet);
                         }
-                        return new ReaderDataAdapter().Fill(dataSet, reader);
+                        return new ReaderDataAdapter().Fill(dataSet, Localizable.Strings.Results12, reader);
                     }
                 }
                 return FillDataSetAdapter(provider, command, ref dataSet);
@@ -426,16 +426,6 @@ namespace Selmerel.QueryEditor
             // Fill is capped at the user's maximum result rows, and the returned count is the
             // number of rows loaded, not the total the query could return.
             return adapter.Fill(dataSet, 0, UserOptions.Instance.MaxResultRows, Localizable.Strings.Results12);
-        }
-
-        /// <summary>
-        /// Fills from a reader that is already open, with the same row cap and table name as
-        /// FillDataSetAdapter.
-        /// </summary>
-        private sealed class ReaderDataAdapter : System.Data.Common.DataAdapter
-        {
-            public int Fill(DataSet dataSet, IDataReader reader) =>
-                Fill(dataSet, Localizable.Strings.Results12, reader, 0, UserOptions.Instance.MaxResultRows);
         }
 
         private DataSet BuildDataTable(IMetaObject meta, List<IDataObject> records)

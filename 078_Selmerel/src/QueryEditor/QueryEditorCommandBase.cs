@@ -317,7 +317,7 @@ namespace Selmerel.QueryEditor
                         {
                             return FillDataSetRecordReader(reader, recordReader, ref dataSet);
                         }
-                        return new ReaderDataAdapter().Fill(dataSet, reader);
+                        return new ReaderDataAdapter().Fill(dataSet, "Results", reader);
                     }
                 }
 
@@ -348,16 +348,6 @@ namespace Selmerel.QueryEditor
             da.SelectCommand = (DbCommand)command;
             // Loads at most MaxResultRows rows into a table named "Results", starting at record 0.
             return da.Fill(dataSet, 0, UserOptions.Instance.MaxResultRows, "Results");
-        }
-
-        /// <summary>
-        /// Fills from a reader that is already open, with the same row cap and table name as
-        /// FillDataSetAdapter.
-        /// </summary>
-        private sealed class ReaderDataAdapter : DataAdapter
-        {
-            public int Fill(DataSet dataSet, IDataReader reader) =>
-                Fill(dataSet, "Results", reader, 0, UserOptions.Instance.MaxResultRows);
         }
 
         #endregion

@@ -92,12 +92,9 @@ namespace Selmerel.QueryEditor
             {
                 _EditorDbInfo = value;
 
-                // The provider type is updated only when a value is given.
-                if (value != null)
-                    ProviderType = value.DataProvider;
-
                 if (EditorDbInfo != null)
                 {
+                    ProviderType = value.DataProvider;
                     var provider = EditorDbInfo.GetProvider();
                     // Must come before LoadLanguage so the loaded language matches the provider's
                     // OQL mode.

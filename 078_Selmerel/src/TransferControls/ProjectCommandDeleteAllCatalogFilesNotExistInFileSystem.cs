@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
         private async Task DeleteCatalogFilesFromProject(ProjectItemFolder project)
         {
             // Folders are recursed into; only file items are checked.
-            foreach (ProjectItem item in project.Members.Cast<ProjectItem>().ToList())
+            foreach (ProjectItem item in project.Members.ToList())
             {
                 if (item is ProjectItemFolder projectItemFolder)
                 {

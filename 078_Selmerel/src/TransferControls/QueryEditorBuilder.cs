@@ -485,10 +485,9 @@ namespace Selmerel.TransferControls
 
 		private bool RenameFolder(Versioning.ProjectItemFolder projectItemFolder, string newName, string previousName)
 		{
-			string newPath = FilePath.Combine(Project.GetPath(projectItemFolder.Parent), newName);
-			string currentPath = FilePath.Combine(Project.GetPath(projectItemFolder.Parent), previousName);
+			string parentPath = Project.GetPath(projectItemFolder.Parent);
 
-			return RenameInDocuments(newPath, currentPath, true);
+			return RenameInDocuments(FilePath.Combine(parentPath, newName), FilePath.Combine(parentPath, previousName), true);
 		}
 	}
 

@@ -211,7 +211,7 @@ namespace Selmerel.Versioning
 			foreach (var path in paths)
 			{
 				// Any kind of item, file or folder, is accepted here.
-				var item = (ProjectItem)Project.FindItem(path);
+				var item = Project.FindItem(path);
 				UpdateStatus(item);
 			}
 		}

@@ -1,5 +1,4 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Selmerel.Core;
 using Selmerel.DataContracts.PythonServer;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;

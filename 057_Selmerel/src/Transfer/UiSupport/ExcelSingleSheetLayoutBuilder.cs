@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.UiSupport;
             // The writer's path is updated and passed on to the reader built from the writer options,
             // which otherwise copies just the record count and sheet name.
             options.FilePathResolved.SetPath(options.FilePathResolved.UncPath ?? filePath);
-            ReaderOptions.FilePathResolved.SetPath(options.FilePathResolved.UncPath ?? filePath);
+            ReaderOptions.FilePathResolved.SetPath(options.FilePathResolved.UncPath);
             
             if (_Reader == null)
             {

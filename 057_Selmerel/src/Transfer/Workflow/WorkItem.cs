@@ -136,8 +136,8 @@ internal class WorkItem : Processor, INamed
     }
 
     /// <summary>
-    /// Records a skipped result and runs the normal completion path, so following tasks are still
-    /// notified.
+    /// Records a skipped result and raises completion without taking the processor's monitoring
+    /// info, so the Skipped status is kept and following tasks are still notified.
     /// </summary>
     public void ProcessSkipped()
     {

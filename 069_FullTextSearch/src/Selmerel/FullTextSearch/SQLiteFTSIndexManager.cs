@@ -94,7 +94,7 @@ internal class SQLiteFTSIndexManager : IHasDbInfo
             if (!IsPresentInIndex(rowInfo))
                 ExecuteInsertQuery(rowInfo);
         }
-        catch (Exception ex) when (ex.Message != $"SQL logic error\r\nno such table: {DbInfo.TableName}")
+        catch (Exception ex) when (ex.Message != AdvancedSearchConstants.STR_SQLNoTableException + DbInfo.TableName)
         {
             _exceptionFlag = true;
             _filesNotIndexed.Add(JaldaLinContext.ProjectController.GetRelativePath(rowInfo.FilePath));

@@ -498,8 +498,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public override bool IsDBNull(int ordinal)
         {
-            var value = this.GetValue(ordinal);
-            return value == null || value is DBNull;
+            return this.GetValue(ordinal) is null or DBNull;
         }
 
         public override bool NextResult()
