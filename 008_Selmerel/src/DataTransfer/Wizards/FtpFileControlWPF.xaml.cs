@@ -351,7 +351,8 @@ namespace Selmerel.DataTransfer.Wizards
 					labelDirectory.Text = Selmerel.Localization.Localizable.Strings.Connecting;
 				});
 
-				// Each call creates a new wrapper without disposing the previous one.
+				// Each call closes any previous wrapper before creating a new one.
+				Disconnect();
 				_ftp = new RemoteFileWrapperFactory(null).GetWrapper(ConnectionInfo);
 				_ftp.Connect(ConnectionInfo);
 				_ftp.Login(ConnectionInfo);
