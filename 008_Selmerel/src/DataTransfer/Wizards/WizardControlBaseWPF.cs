@@ -303,8 +303,11 @@ namespace Selmerel.DataTransfer.Wizards
                 try
                 {
                     IsLoading = true;
+                    CleanCurrentPage();
+                    _selectedWizardPageIndex = WizardPages.Length - 1;
                     CurrentPage = await ConstructWizardPage(WizardPages[WizardPages.Length - 1].PageType);
                     ShowPage(CurrentPage);
+                    RaiseSelectedIndexChanged();
                 }
                 finally
                 {
@@ -556,7 +559,7 @@ namespace Selmerel.DataTransfer.Wizards
         /// <returns></returns>
         private async Task<IEditorPage> GetNextPage(bool showInvisible)
         {
-            if (IsLastPage)
+            if (IsLastPage || (!showInvisible && GetNextVisibleIndex() < 0))
             {
                 return null;
             }
@@ -618,7 +621,7 @@ namespace Selmerel.DataTransfer.Wizards
         /// <param name="showInvisible">if set to <c>true</c> [show invisible] pages.</param>
         private async Task<IEditorPage> GetPrevPage(bool showInvisible)
         {
-            if (IsFirstPage)
+            if (IsFirstPage || (!showInvisible && GetPrevVisibleIndex() < 0))
             {
                 return null;
             }
