@@ -194,7 +194,7 @@ namespace Selmerel.DataTransfer.Wizards
             var tbb = new ToolBarBuilderBase();
             foreach (var command in commands)
             {
-                ToolBarBuilderBase.MakeLink(command);
+                links.Add(ToolBarBuilderBase.MakeLink(command));
             }
 
             return [.. links];
