@@ -147,7 +147,8 @@ namespace Selmerel.Transfer.Wizards
 
 		/// <summary>
 		/// Only the handlers whose checkbox drives other controls call RefreshEnabledControls.
-		/// These are find/replace, run expression, all whitespaces and specified characters.
+		/// These are find/replace, run expression, all whitespaces, specified characters and the
+		/// Normal search mode radio button.
 		/// </summary>
 		private void checkBoxFindReplaceString_CheckedChanged(object sender, EventArgs e)
 		{
@@ -328,6 +329,8 @@ namespace Selmerel.Transfer.Wizards
 			}
 
 			_ItemData.FindAndReplaceSearchMode = SearchMode.Normal;
+
+			RefreshEnabledControls();
 		}
 
 		/// <summary>
