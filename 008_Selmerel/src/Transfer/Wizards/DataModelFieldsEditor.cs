@@ -137,6 +137,8 @@ namespace Selmerel.Transfer.Wizards
         /// </summary>
         protected override void UpdateExistingField(BaseField field, string headertext, object newValue, DataGridViewRow currentRow)
         {
+            var previousField = field as DbLayoutField;
+            var previousDataType = previousField != null ? previousField.DataType : default(DataType);
             base.UpdateExistingField(field, headertext, newValue, currentRow);
 
             if (_AggregateFunctionIndex < 0)
@@ -153,7 +155,7 @@ namespace Selmerel.Transfer.Wizards
                 // The Data Type cell text is parsed as an enum name, so newValue must not be null
                 // here.
                 var newDataType = (DataType)EnumProcessor.Parse(typeof(DataType), newValue.ToString());
-                if (dbField.DataType != newDataType)
+                if (previousDataType != newDataType)
                 {
                     // The combo gets the list for the new type, and its first entry becomes the
                     // field's function. The list for every data type must therefore hold at least
@@ -162,7 +164,7 @@ namespace Selmerel.Transfer.Wizards
                     var aggregateCell = currentRow.Cells[_AggregateFunctionIndex] as DataGridViewComboBoxCell;
                     aggregateCell.DataSource = functions;
                     dbField.AggregateFunction = (AggregateMapFunctionType)EnumProcessor.GetValueForDescription(typeof(AggregateMapFunctionType), functions[0]);
-                    aggregateCell.Value = EnumProcessor.GetName(typeof(AggregateMapFunctionType), dbField.AggregateFunction);
+                    aggregateCell.Value = EnumProcessor.GetDescription(typeof(AggregateMapFunctionType), dbField.AggregateFunction);
                 }
             }
         }
