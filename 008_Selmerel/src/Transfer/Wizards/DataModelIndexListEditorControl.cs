@@ -470,6 +470,10 @@ namespace Selmerel.Transfer.Wizards
 				{
 					CheckBoxColumnStore.Visible = true;
 				}
+				else
+				{
+					CheckBoxColumnStore.Visible = false;
+				}
 
 				groupBoxIndexProperties.Visible = groupBoxIndexProperties.Enabled = true;
 				groupBoxIndexColumns.Visible = groupBoxIndexColumns.Enabled = true;
