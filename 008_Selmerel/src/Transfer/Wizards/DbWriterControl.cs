@@ -199,11 +199,12 @@ namespace Selmerel.Transfer.Wizards
 			else
 			{
 				// None and Insert only are skipped. Each pass in new-table mode saves the current
-				// ports, so after the first pass the saved value is the forced Insert itself.
+				// ports, and the saved value is cleared once it has been restored.
 				if (_PrevWritePorts != WritePorts.None && 
 					_PrevWritePorts != WritePorts.Insert)
 				{
 					DataflowItemDataDestinationDatabase.WritePorts = _PrevWritePorts;
+					_PrevWritePorts = WritePorts.None;
 				}
 
 				groupBoxActions.Enabled = true;
