@@ -431,14 +431,14 @@ namespace Selmerel.Transfer.Wizards
         {
             if (_Refreshing) return;
 
-            Options.BulkInsertBatchSize = Convert.ToInt32(numericUpDownBulkInsertBatchSize.Value);
+            Options.BulkInsertBatchSize = Convert.ToInt32(Math.Min(numericUpDownBulkInsertBatchSize.Value, int.MaxValue - 1));
         }
 
         private void NumericUpDownSqlLoaderBatchSize_ValueChanged(object sender, EventArgs e)
         {
             if (_Refreshing) return;
 
-            Options.SQLLoaderBatchSize = Convert.ToInt32(numericUpDownSqlLoaderBatchSize.Value);
+            Options.SQLLoaderBatchSize = Convert.ToInt32(Math.Min(numericUpDownSqlLoaderBatchSize.Value, int.MaxValue));
         }
 
         private void CheckBoxOracleDirectLoad_CheckedChanged(object sender, EventArgs e)
@@ -453,7 +453,7 @@ namespace Selmerel.Transfer.Wizards
             if (_Refreshing) return;
 
             // Writes the same BulkInsertBatchSize that bulk insert uses.
-            Options.BulkInsertBatchSize = Convert.ToInt32(numericUpDownArrayInsertBatchSize.Value);
+            Options.BulkInsertBatchSize = Convert.ToInt32(Math.Min(numericUpDownArrayInsertBatchSize.Value, int.MaxValue));
         }
 
         private void checkBoxConstraintBasedWrite_CheckedChanged(object sender, EventArgs e)
@@ -584,7 +584,8 @@ namespace Selmerel.Transfer.Wizards
         private void RadioButtonSqlLoader_CheckedChanged(object sender, EventArgs e)
         {
             if (_Refreshing) return;
-            // Unchecking also raises CheckedChanged, and only the checked state acts here.
+            // Unchecking also raises CheckedChanged. Only the checked state shows the warning, and
+            // both states update Options.
             if (this.radioButtonSqlLoader.Checked)
             {
                 // The loader path check runs only when a current server URI is set.
@@ -596,8 +597,8 @@ namespace Selmerel.Transfer.Wizards
                     if(string.IsNullOrEmpty(JaldaLinContext.Servers.Current?.LoadServerConnectProperties()?.SQLLoaderPath.UncPath))
                         InfoBox.ShowWarning(this, Localizable.Messages.OracleSQLLoaderPathMissing.Text);
                 }
-                this.HandleUserChangedLoadOption();
             }
+            this.HandleUserChangedLoadOption();
         }
 
         private void checkBoxGenerateStats_CheckedChanged(object sender, EventArgs e)
