@@ -25,8 +25,8 @@ namespace Selmerel.Transfer.Wizards
         /// <summary>
         /// Raised while the SourceType or DestinationType setter checks a button. Every
         /// CheckedChanged handler returns at once while this is set. Checking a button from code
-        /// therefore changes neither the stored type nor the visibility of the provider combo
-        /// boxes.
+        /// therefore does not change the stored type. The setters sync the visibility of the
+        /// provider combo boxes themselves.
         /// </summary>
         private bool _ChangeByProgram = false;
         private DataProviderType _DestinationProviderType;
@@ -543,6 +543,8 @@ namespace Selmerel.Transfer.Wizards
                     break;
             }
 
+            sourceDatabasecomboBox.Visible = radioButtonDbTableSource.Checked;
+            sqlQueryComboBox.Visible = radioButtonSqlQuerySource.Checked;
             _ChangeByProgram = false;
         }
 
@@ -580,6 +582,7 @@ namespace Selmerel.Transfer.Wizards
                     break;
             }
 
+            destinationDatabasecomboBox.Visible = radioButtonDbTableDestination.Checked;
             _ChangeByProgram = false;
         }
 
