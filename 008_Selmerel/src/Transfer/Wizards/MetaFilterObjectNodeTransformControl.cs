@@ -472,10 +472,11 @@ namespace Selmerel.Transfer.Wizards
             // entries.
             _Refresh = true;
 
-            // Flatten, Route and Merge are offered only for non-reference nodes that allow them.
+            // Flatten, Route, RouteMultiple and Merge are offered only for non-reference nodes that allow them.
             // Hide and Show depend only on AllowedTransformations.
             this.radioButtonFlatten.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.Flatten);
 			this.radioButtonRoute.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.Route);
+			this.radioButtonRouteMultiple.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.RouteMultiple);
 			this.radioButtonMerge.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.Merge);
 			this.radioButtonHide.Enabled = IsTransformTypeAllowed(MetaObjectTransformType.Hide);
 			this.radioButtonShow.Enabled = IsTransformTypeAllowed(MetaObjectTransformType.None);
