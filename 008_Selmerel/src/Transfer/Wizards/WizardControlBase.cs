@@ -204,6 +204,7 @@ namespace Selmerel.Transfer.Wizards
 			if (this.WizardPages.Length != 0 && this.WizardPages[this.WizardPages.Length - 1] != null)
 			{
 				CurrentPage = ConstructWizardPage(this.WizardPages[this.WizardPages.Length - 1].PageType);
+				_SelectedWizardPageIndex = this.WizardPages.Length - 1;
 				ShowPage(CurrentPage);
 			}
 		}
@@ -334,7 +335,7 @@ namespace Selmerel.Transfer.Wizards
 		public event EventHandler PageChanged;
 		private IEditorPage GetNextPage(bool showInvisible)
 		{
-			if (IsLastPage)
+			if (IsLastPage || (!showInvisible && GetNextVisibleIndex() < 0))
 			{
 				return null;
 			}
@@ -393,12 +394,12 @@ namespace Selmerel.Transfer.Wizards
 
 		private IEditorPage GetPrevPage(bool showInvisible)
 		{
-			if (IsFirstPage)
+			if (IsFirstPage || (!showInvisible && GetPrevVisibleIndex() < 0))
 			{
 				return null;
 			}
 			CleanCurrentPage();
-			while (_SelectedWizardPageIndex + 1 >= 0)
+			while (_SelectedWizardPageIndex - 1 >= 0)
 			{
 				--_SelectedWizardPageIndex;
 				if (showInvisible || IsPageVisible(_WizardPages[_SelectedWizardPageIndex].PageType))
@@ -529,7 +530,7 @@ namespace Selmerel.Transfer.Wizards
 
 			foreach (ICommand cmnd in commands)
 			{
-				ToolBarBuilderBase.MakeLink(cmnd);
+				links.Add(ToolBarBuilderBase.MakeLink(cmnd));
 			}
 			return links.ToArray();
 		}
