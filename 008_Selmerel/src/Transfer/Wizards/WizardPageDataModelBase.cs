@@ -191,8 +191,8 @@ namespace Selmerel.Transfer.Wizards
 
                 checkBoxShowCollections.Checked = DataflowItemDataSourceDataModel.AllowCollections;
 
-				// DbInfo must be non-null here.
-				textBoxModelConnectionDetails.Text = DataModelLayout.DbInfo.ToString();
+				// DbInfo may be null here until a connection is chosen.
+				textBoxModelConnectionDetails.Text = DataModelLayout.DbInfo?.ToString();
                 
                 RefreshBaseObjectEntitiesCombo();
 
@@ -405,10 +405,10 @@ namespace Selmerel.Transfer.Wizards
             // A null result from the connection dialog leaves everything unchanged.
             if ( databaseInfo == null ) return;
 
-            // This is computed before DbInfo is replaced, and DbInfo must be non-null. Only a
+            // This is computed before DbInfo is replaced. Only a missing DbInfo or a
             // change of server or service name reloads the model; other connection changes keep
             // it.
-            var refreshDataModel = DataModelLayout.DbInfo.Server != databaseInfo.Server || DataModelLayout.DbInfo.ServiceName != databaseInfo.ServiceName;
+            var refreshDataModel = DataModelLayout.DbInfo == null || DataModelLayout.DbInfo.Server != databaseInfo.Server || DataModelLayout.DbInfo.ServiceName != databaseInfo.ServiceName;
 
             DataModelLayout.DbInfo = databaseInfo;
 
