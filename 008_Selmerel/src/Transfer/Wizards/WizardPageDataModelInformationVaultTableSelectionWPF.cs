@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -56,13 +57,13 @@ namespace Selmerel.Transfer.Wizards
 		}
 
 		/// <summary>
-		/// Clears the hubs to denormalize, then appends the tree selection to the selected facts;
-		/// SetOptions runs last.
+		/// Clears the hubs to denormalize, then appends to the selected facts the tree selection
+		/// that is not already there, so repeated calls add no duplicates; SetOptions runs last.
 		/// </summary>
 		private void SetData()
 		{
 			ItemData.HubsToDenormalize.Clear();
-			ItemData.SelectedEntitiesAsFacts.AddRange(TableSelectionControl.SelectedObjects);
+			ItemData.SelectedEntitiesAsFacts.AddRange(TableSelectionControl.SelectedObjects.Except(ItemData.SelectedEntitiesAsFacts).ToList());
 			TableSelectionControl.SetOptions();
 		}
 	}
