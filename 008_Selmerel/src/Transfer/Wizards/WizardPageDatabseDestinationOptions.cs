@@ -94,6 +94,7 @@ namespace Selmerel.Transfer.Wizards
 
             // The strategy is adjusted before the strategy control is handed Setting, so the
             // control receives the adjusted value.
+            (Setting.Destination.WriterOptions as DbWriterOptions).CreateNewTable = tableInfoControl.CurrentInstance.DatabaseInfo.CreateNewTable;
             UpdateWriteStrategy();
             
             dbWriteStrategy.Setting = Setting;
