@@ -51,6 +51,9 @@ namespace Selmerel.Transfer.Wizards
 
 			ShowMessage();
 
+			selmerelDataGridView.Rows.Clear();
+			selmerelDataGridView.Columns.Clear();
+
 			// Append needs no matching keys, so only the message is shown and no grid is built.
 			if (Batch.DbWriteStrategyType == DbWriteStrategyType.AlwaysInsert)
 			{
@@ -106,6 +109,7 @@ namespace Selmerel.Transfer.Wizards
 			columnColumn3.Name = "Key 3";
 			selmerelDataGridView.Columns.Add(columnColumn3);
 
+			selmerelDataGridView.CellValueChanged -= selmerelDataGridView_CellValueChanged;
 			selmerelDataGridView.CellValueChanged += selmerelDataGridView_CellValueChanged;
 		}
 
