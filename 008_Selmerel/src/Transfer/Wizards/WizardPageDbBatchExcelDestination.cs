@@ -59,11 +59,7 @@ namespace Selmerel.Transfer.Wizards
 					Batch.ApplyOptionsToTransfers();
 				}
 
-				if (Batch.DestinationDirectory == null || string.IsNullOrEmpty(Batch.DestinationDirectory.UncPath.Trim()))
-				{
-					return false;
-				}
-
+				// A missing directory blocks only Next; the user can always go back.
 				return true;
 			}
 		}
