@@ -76,9 +76,9 @@ namespace Selmerel.Transfer.Wizards
                 }
                 catch (Exception exception)
                 {
-                    // Only the inner exception is shown, so the message comes from the wrapped
-                    // failure.
-                    InfoBoxWPF.ShowError(exception.InnerException);
+                    // The inner exception is shown when there is one, so the message comes from
+                    // the wrapped failure.
+                    InfoBoxWPF.ShowError(exception.InnerException ?? exception);
                     return false;
                 }
             }
