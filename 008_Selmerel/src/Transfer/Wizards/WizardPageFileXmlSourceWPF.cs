@@ -62,6 +62,11 @@ namespace Selmerel.Transfer.Wizards
                 var message = new VerificationMessage { Message = ex.Message, MessageType = MessageType.Error, ErrorInfo = new ErrorInfo(ex) };
                 context.Errors.Add(message);
             }
+            catch (Exception ex)
+            {
+                var message = new VerificationMessage { Message = ex.Message, MessageType = MessageType.Error };
+                context.Errors.Add(message);
+            }
 
             // Verification runs even when metadata was not built, so missing paths are still
             // reported.
@@ -76,22 +81,15 @@ namespace Selmerel.Transfer.Wizards
         }
 
         /// <summary>
-        /// Rebuilds metadata only when the control flags it or none exists yet; failures are shown
-        /// here and not rethrown.
+        /// Rebuilds metadata only when the control flags it or none exists yet; failures are passed
+        /// on to the caller.
         /// </summary>
         private void CreateXmlMetaObject(XmlLayout XmlLayout)
         {
-            try
-            {
-                PageFileXmlSourceControlWPF xmlSourceControl = this.editorControl as PageFileXmlSourceControlWPF;
+            PageFileXmlSourceControlWPF xmlSourceControl = this.editorControl as PageFileXmlSourceControlWPF;
 
-                if (xmlSourceControl._MetaNeedsRebuild || XmlLayout.Meta == null)
-                    XmlLayout.BuildMetaObject(xmlSourceControl.DesignerContext.DocumentContext);
-            }
-            catch (Exception exception)
-            {
-                InfoBoxWPF.ShowError(exception);
-            }
+            if (xmlSourceControl._MetaNeedsRebuild || XmlLayout.Meta == null)
+                XmlLayout.BuildMetaObject(xmlSourceControl.DesignerContext.DocumentContext);
         }
     }
 }
