@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Wizards
 				// cleared so it is not rebuilt again.
 				if ((ItemData as DataflowItemDataDimLookup).NeedsRebuildingLayout)
 				{
-					(ItemData as DataflowItemDataDimLookup).Layout =(ItemData as DataflowItemDataDimLookup).BuildLayout((editorControl as DatabaseLookupControl).DesignerContext);
+					(ItemData as DataflowItemDataDimLookup).Layout =(ItemData as DataflowItemDataDimLookup).BuildLayout((editorControl as DimLookupControl).DesignerContext);
 					(ItemData as DataflowItemDataDimLookup).NeedsRebuildingLayout = false;
 				}
 
