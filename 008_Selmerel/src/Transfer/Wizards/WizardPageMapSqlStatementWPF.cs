@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Wizards
                     {
                         // The user is asked only when fields already exist; an empty layout is
                         // always rebuilt without a prompt.
-                        if (data.Layout.Fields.Count != 0 && InfoBoxWPF.ShowYesNoWithCaption(Localizable.Messages.DoYouWantToRebuildYourLookupFieldsLayout.Text, Localizable.Messages.LookupFields.Text) == MessageBoxResult.No)
+                        if (data.Layout != null && data.Layout.Fields.Count != 0 && InfoBoxWPF.ShowYesNoWithCaption(Localizable.Messages.DoYouWantToRebuildYourLookupFieldsLayout.Text, Localizable.Messages.LookupFields.Text) == MessageBoxResult.No)
                         {
                             // Answering No keeps the current fields and only updates the
                             // parameterization, and NeedsRebuildingLayout stays true, so the
