@@ -170,9 +170,10 @@ namespace Selmerel.Transfer.Wizards
 			{
 				if (InfoBox.ShowYesNo(this, Localizable.Messages.TablesAreBeingAddedToBatch_ThisWillStopTheProcess_DoYouWishToContinue.Text) == DialogResult.Yes)
 				{
-					// Answering yes only sets the stop flag. The worker stops before its next
-					// table, so the add may keep running briefly.
+					// Answering yes sets the stop flag, then waits until the worker ends after its
+					// current table, pumping messages so its calls to the UI thread can complete.
 					StopTableAdd();
+					while (_AddThread != null && !_AddThread.Join(10)) Application.DoEvents();
 				}
 				else return false;
 			}
@@ -224,6 +225,7 @@ namespace Selmerel.Transfer.Wizards
 			SetProgressBar(list.Count - 1);
 
 			var tempVar = new Thread(AddNewTables);
+			_AddThread = tempVar;
 			tempVar.Start(list);
 		}
 
@@ -363,6 +365,7 @@ namespace Selmerel.Transfer.Wizards
 		private Selmerel.Transfer.TransferBatchTableCopy _Batch;
 		private bool _IsRunning;
 		private bool _StopRequested;
+		private Thread _AddThread;
 
 		private IContainer components;
 		private Button buttonStop;
