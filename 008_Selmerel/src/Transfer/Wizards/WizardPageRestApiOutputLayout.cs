@@ -46,6 +46,9 @@ namespace Selmerel.Transfer.Wizards
             // This matches the subscription in the constructor, so the control no longer calls
             // back into a cleaned page.
             LayoutBuilderControl.OnLayoutGenerateOptionSelected -= layoutBuilderControl_OnLayoutGenerateOptionSelected;
+            LayoutBuilderControl.PopupMenuRequested -= NoActionPopupMenuForGrid;
+            LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
+            LayoutBuilderControl.PopupMenuRequested -= LayoutBuilderControl_PopupMenuRequested;
         }
 
         /// <summary>
@@ -138,7 +141,7 @@ namespace Selmerel.Transfer.Wizards
             var OpenApiLayout = layout as RestOpenApiLayoutInfo;
             if (OpenApiLayout != null && _restOpenApi != null)
             {
-                 if (_restOpenApi.RestApiResponses?[0] != null)
+                 if (_restOpenApi.RestApiResponses?.Count > 0 && _restOpenApi.RestApiResponses[0] != null)
                 {
                     var response = OpenApiLayout.Layout.Meta.ToSchema();
                     response.name = "JSON_Body";
