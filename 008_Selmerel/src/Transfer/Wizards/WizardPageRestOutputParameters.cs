@@ -58,12 +58,11 @@ namespace Selmerel.Transfer.Wizards
 		{
 			var serviceRspDataGridView = sender as SelmerelDataGridView;
 
-			// Deliberately building this menu on the first request for it
-			if(!IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName))
-				BuildMenu(serviceRspDataGridView);
+			// Deliberately filling this menu on each request for it
+			BuildMenu(serviceRspDataGridView);
 
-			// The menu name is shared with the input page, so whichever page builds it first
-			// supplies the menu both pages show.
+			// The menu name is shared with the input page, so the menu is refilled for this
+			// page's grid before it is shown.
 			var menu = IdeManager.Instance.BarManager.PopupMenus[_GridMenuName];
 
 			menu.Show(serviceRspDataGridView);
@@ -72,7 +71,11 @@ namespace Selmerel.Transfer.Wizards
 		private void BuildMenu(SelmerelDataGridView dataGridView)
 		{
 			var defaultMenu = dataGridView.GetPopupMenu();
-			var menu = new PopupMenuBase(_GridMenuName, IdeManager.Instance);
+			var isRegistered = IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName);
+			var menu = isRegistered
+				? (PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_GridMenuName]
+				: new PopupMenuBase(_GridMenuName, IdeManager.Instance);
+			menu.CommandLinks.Clear();
 
 			foreach (var link in defaultMenu.CommandLinks)
 			{
@@ -87,7 +90,8 @@ namespace Selmerel.Transfer.Wizards
 			if (commands != null && commands.Count > 0)
 				menu.CommandLinks.AddRange(commands.ToArray());
 
-			IdeManager.Instance.BarManager.PopupMenus.Add(menu);
+			if (!isRegistered)
+				IdeManager.Instance.BarManager.PopupMenus.Add(menu);
 		}
 		/// <summary>
 		/// The getter writes the grid back into the item before answering; navigation is never
