@@ -25,6 +25,7 @@ namespace Selmerel.Transfer.Wizards
         /// built once and then reused.
         /// </summary>
         const string _GridMenuName = "FunctionLayoutGridPopupMenu";
+        private PopupMenuBase _gridMenu;
         private Label labelHint;
         protected LayoutEditorControl MetaObjectBuilderControl;
 
@@ -208,11 +209,11 @@ namespace Selmerel.Transfer.Wizards
         private void MetaObjectBuilderControl_PopupMenuRequested(object sender, MouseEventArgs e)
         {
             var dataGridView = sender as SelmerelDataGridView;
-            if (!IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName))
+            if (_gridMenu == null)
             {
                 BuildMenu(dataGridView);
             }
-            ((PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_GridMenuName]).Show(dataGridView);
+            _gridMenu.Show(dataGridView);
         }
 
         /// <summary>
@@ -237,7 +238,9 @@ namespace Selmerel.Transfer.Wizards
                 popUpMenu.CommandLinks.AddRange(newCommands.ToArray());
             }
 
-            IdeManager.Instance.BarManager.PopupMenus.Add(popUpMenu);
+            _gridMenu = popUpMenu;
+            if (!IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName))
+                IdeManager.Instance.BarManager.PopupMenus.Add(popUpMenu);
         }
 
         private void InitializeComponent()
