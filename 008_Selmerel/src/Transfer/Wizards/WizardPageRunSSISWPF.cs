@@ -34,7 +34,7 @@ public class WizardPageRunSSISWPF : WizardPageFlowBaseWPF
                 InfoBoxWPF.ShowError(Messages.DTExecNotFound.Text);
                 return false;
             }
-            return true;
+            return base.CanMoveNext;
         }
     }
 }
