@@ -299,8 +299,9 @@ namespace Selmerel.Transfer.Wizards
 				{
 					tableNameCell.ReadOnly = false;
 
+					var parentFieldName = param.ParentFieldName;
 					tableNameCell.Value = param.ParentTableParameterName;
-					parentFieldNameCell.Value = param.ParentFieldName;
+					parentFieldNameCell.Value = parentFieldName;
 					childFieldNameCell.Value = param.ChildFieldName;
 
 					// Cardinality is shown only for a parameter that already has a parent table.
@@ -457,7 +458,7 @@ namespace Selmerel.Transfer.Wizards
 
 		private void ddlFunctionType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (SapSource == null)
+			if (SapSource == null || SapSource.BapiFunction == null)
 			{
 				return;
 			}
@@ -528,6 +529,10 @@ namespace Selmerel.Transfer.Wizards
 
 			if (value == null)
 			{
+				if (e.ColumnIndex == ParentFieldNameIndex)
+				{
+					UpdateWritableColumnValues(e.RowIndex, e.ColumnIndex, null);
+				}
 				return;
 			}
 
