@@ -70,10 +70,10 @@ namespace Selmerel.Transfer.Wizards
 			{
 				return;
 			}
-			// The comparison ignores case, so an edit that only changes letter case keeps the
-			// stored statement and fields. Any other edit clears the fields so that BuildLayout
+			// The comparison is case-sensitive, so any edit, including one that only changes
+			// letter case, stores the statement and clears the fields so that BuildLayout
 			// recreates them.
-			if (string.Compare(this.QueryLayout.SqlStatement, this.sqlEditor.Text, true) != 0)
+			if (string.Compare(this.QueryLayout.SqlStatement, this.sqlEditor.Text, false) != 0)
 			{
 				this.QueryLayout.SqlStatement = this.sqlEditor.Text;
 				this.QueryLayout.Fields.Clear();
