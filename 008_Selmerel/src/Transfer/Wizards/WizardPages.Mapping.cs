@@ -150,7 +150,7 @@ namespace Selmerel.Transfer.Wizards
             if (!Visible || _CompensatedForOnLayout || (EditorControl.CurrentMapEditorControl is LineMapEditorControl))
                 return;
 
-            if (e.AffectedProperty.Equals("Bounds"))
+            if (string.Equals(e.AffectedProperty, "Bounds"))
             {
                 RestoreLayout();
                 _CompensatedForOnLayout = true;
