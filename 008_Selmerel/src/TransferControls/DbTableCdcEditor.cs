@@ -30,6 +30,7 @@ namespace Selmerel.TransferControls
             tableInfoControlCdc.TableInfoChanged += tableInfoControlCdc_TableInfoChanged;
 
             dataGridViewCdcColumns.CellValueChanged += dataGridViewCdcColumns_CellValueChanged;
+            dataGridViewCdcColumns.RowsRemoved += (sender, e) => { if (!_ModifiedByRefresh) FillCdcColumnValues(); };
         }
 
         #endregion
