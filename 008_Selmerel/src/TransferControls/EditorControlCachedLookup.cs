@@ -61,10 +61,10 @@ namespace Selmerel.TransferControls
             numericUpDownCacheCommitStatic.ValueChanged += numericUpDownStaticCacheCommit_ValueChanged;
             numericUpDownCacheCommitDynamic.ValueChanged += numericUpDownDynamicCacheCommit_ValueChanged;
             // TextChanged is wired as well so that typed digits reach the lookup before the
-            // control validates and raises ValueChanged. The handler still reads Value, which may
-            // lag behind the text.
-            numericUpDownCacheCommitStatic.TextChanged += numericUpDownStaticCacheCommit_ValueChanged;
-            numericUpDownCacheCommitDynamic.TextChanged += numericUpDownDynamicCacheCommit_ValueChanged;
+            // control validates and raises ValueChanged. The handler parses the text itself, since
+            // reading Value mid-edit would validate and rewrite the text.
+            numericUpDownCacheCommitStatic.TextChanged += numericUpDownCacheCommit_TextChanged;
+            numericUpDownCacheCommitDynamic.TextChanged += numericUpDownCacheCommit_TextChanged;
             textBoxCacheFileName.TextChanged += textBoxCacheFileName_TextChanged;
         }
 
@@ -337,6 +337,21 @@ namespace Selmerel.TransferControls
             // Both commit boxes write the same CacheCommitCount, so the static and dynamic
             // settings share one value.
             CachedLookup.CacheCommitCount = (int)numericUpDownCacheCommitDynamic.Value;
+        }
+
+        private void numericUpDownCacheCommit_TextChanged(object sender, EventArgs e)
+        {
+            if (_ModifiedByRefresh)
+            {
+                return;
+            }
+
+            var box = (NumericUpDown)sender;
+            int count;
+            if (int.TryParse(box.Text, out count) && count >= box.Minimum && count <= box.Maximum)
+            {
+                CachedLookup.CacheCommitCount = count;
+            }
         }
 
         private void checkBoxRebuildPersistentCacheOnNextRun_CheckedChanged(object sender, EventArgs e)
