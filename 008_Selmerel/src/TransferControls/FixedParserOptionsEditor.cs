@@ -90,7 +90,10 @@ namespace Selmerel.TransferControls
 			// resets RecordLength to 0, and the length box is enabled only when no delimiter is
 			// selected.
 			if (comboBoxRecordDelimiter1.Delimiter != null)
+			{
 				(ParserObject.Layout as FixedLayout).RecordLength = 0;
+				textBoxFieldLength.Text = "0";
+			}
 			UpdateFieldControls();
 		}
 
