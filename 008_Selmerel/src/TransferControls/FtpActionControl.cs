@@ -51,9 +51,12 @@ namespace Selmerel.TransferControls
             comboBox1.CurrentEnumValue = Action.FileAction;
             // Each refresh forces the connection's provider type to FTP, whatever the connection
             // dialog returned.
-            Action.Connection.ProviderType = Core.Files.FSProviderType.Ftp;
+            if (Action.Connection != null)
+            {
+                Action.Connection.ProviderType = Core.Files.FSProviderType.Ftp;
+            }
 
-            textBoxConnectionInfo.Text = Action.Connection != null || !string.IsNullOrEmpty(Action.Connection.Url)
+            textBoxConnectionInfo.Text = Action.Connection != null && !string.IsNullOrEmpty(Action.Connection.Url)
                 ? Action.Connection.Url
                 : string.Empty;
 
