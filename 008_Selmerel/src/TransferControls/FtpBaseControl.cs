@@ -95,11 +95,15 @@ namespace Selmerel.TransferControls
 
         private void textBoxPassword_TextChanged(object sender, EventArgs e)
         {
+            if (Action.Connection.Password == null)
+                Action.Connection.Password = new EncryptedString();
             Action.Connection.Password.Value = textBoxPassword.Text;
         }
 
         private void textBoxLogin_TextChanged(object sender, EventArgs e)
         {
+            if (Action.Connection.UserName == null)
+                Action.Connection.UserName = new EncryptedString();
             Action.Connection.UserName.Value = textBoxLogin.Text;
         }
 
