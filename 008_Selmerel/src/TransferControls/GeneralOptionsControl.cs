@@ -43,6 +43,7 @@ namespace Selmerel.TransferControls
             if (Action is ISupportRecordErrorOptions)
             {
                 checkBoxClearErrors.Enabled = true;
+                checkBoxDoNotOverwriteDefaultValuesWithNulls.Enabled = true;
                 checkBoxClearErrors.Checked = (Action as ISupportRecordErrorOptions).ClearIncomingRecordErrors;
                 checkBoxClearErrors.CheckedChanged -= checkBoxClearErrors_CheckedChanged;
                 checkBoxClearErrors.CheckedChanged += checkBoxClearErrors_CheckedChanged;
@@ -74,8 +75,8 @@ namespace Selmerel.TransferControls
                 // The check box is shown only for loops, and its handler returns early when IsLoop
                 // is false, so a non-loop step never has this flag written.
                 checkBoxIteratorContinueOnError.Visible = ((ActionProperties)DesignerContext.Action).IsLoop;
-                // No CheckedChanged handler is attached in this file, so toggling this box changes
-                // the action only if the handler is wired elsewhere.
+                flowLayoutPanel1.Visible = true;
+                // The CheckedChanged handler is attached once in InitializeComponent.
                 checkBoxIteratorContinueOnError.Checked = ((ISupportsIteratorOptions)Action).ContinueIterationOnError;
             }
             else
@@ -260,6 +261,7 @@ namespace Selmerel.TransferControls
             checkBoxIteratorContinueOnError.TabIndex = 2;
             checkBoxIteratorContinueOnError.Text = "Continue Loop On Error";
             checkBoxIteratorContinueOnError.UseVisualStyleBackColor = false;
+            checkBoxIteratorContinueOnError.CheckedChanged += checkBoxIteratorContinueOnError_CheckedChanged;
             checkBoxIteratorContinueOnError.Visible = false;
             //
             // groupBox1
