@@ -68,6 +68,7 @@ namespace Selmerel.TransferControls
             flagEnumListBox.Name = "flagEnumListBox";
             flagEnumListBox.Size = new System.Drawing.Size(196, 124);
             flagEnumListBox.TabIndex = 4;
+            flagEnumListBox.ItemCheck += new ItemCheckEventHandler(flagEnumListBox_ItemCheck);
             // 
             // panel1
             // 
