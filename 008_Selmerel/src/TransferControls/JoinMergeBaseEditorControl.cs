@@ -27,6 +27,7 @@ namespace Selmerel.TransferControls
         private Label label1;
         protected string _LeftField = Localizable.Strings.LeftField;
         protected string _RightField = Localizable.Strings.RightField;
+        private int _groupBoxFullHeight;
 
         /// <summary>
         /// Handlers are attached after InitializeComponent so the designer's initial property
@@ -35,6 +36,7 @@ namespace Selmerel.TransferControls
         public JoinMergeBaseEditorControl()
         {
             InitializeComponent();
+            _groupBoxFullHeight = groupBox.Height;
             checkBoxCaseSensitive.CheckedChanged += checkBoxCaseSensitive_CheckedChanged;
             checkBoxSortLeft.CheckedChanged += checkBoxSortLeft_CheckedChanged;
             checkBoxSortRight.CheckedChanged += checkBoxSortRight_CheckedChanged;
@@ -313,6 +315,7 @@ namespace Selmerel.TransferControls
             panelJoinType.Visible = CurrentInstance is DataflowItemDataRelationalJoin;
             panelSort.Visible = IsSortingApplicable;
 
+            groupBox.Height = _groupBoxFullHeight;
             if (!panelJoinInDatabase.Visible)
             {
                 groupBox.Height -= panelJoinInDatabase.Height;
