@@ -43,6 +43,7 @@ namespace Selmerel.TransferControls
 			InitializeComponent();
 			// Must follow InitializeComponent, which creates comboBoxProvider.
 			FillCombos();
+			comboBoxProvider.SelectedIndexChanged += new System.EventHandler(comboBoxProvider_SelectedIndexChanged);
 		}
 
 		private void FillCombos()
@@ -113,6 +114,7 @@ namespace Selmerel.TransferControls
 			textBoxChannel.Name = "textBoxChannel";
 			textBoxChannel.Size = new System.Drawing.Size(361, 22);
 			textBoxChannel.TabIndex = 3;
+			textBoxChannel.TextChanged += new System.EventHandler(textBoxChannel_TextChanged);
 			comboBoxProvider.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.SuggestAppend;
 			comboBoxProvider.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.ListItems;
 			comboBoxProvider.BackColor = System.Drawing.SystemColors.Window;
