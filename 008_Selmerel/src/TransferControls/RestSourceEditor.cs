@@ -37,6 +37,8 @@ namespace Selmerel.TransferControls
         public RestSourceEditor()
         {
             InitializeComponent();
+            numericUpDownFirstPageOrItem.Maximum = int.MaxValue;
+            numericUpDownLastPageOrItem.Maximum  = int.MaxValue;
             enumComboBoxPagingPattern.SelectedIndexChanged += enumComboBoxPagingPattern_SelectedIndexChanged;
             numericUpDownFirstPageOrItem.ValueChanged      += numericUpDownFirstPageOrItem_ValueChanged;
             numericUpDownLastPageOrItem.ValueChanged       += numericUpDownLastPageOrItem_ValueChanged;
