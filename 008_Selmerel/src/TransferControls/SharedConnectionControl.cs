@@ -223,6 +223,7 @@ namespace Selmerel.TransferControls
             this.comboBoxSharedConnections.Name = "comboBoxSharedConnections";
             this.comboBoxSharedConnections.Size = new System.Drawing.Size(293, 21);
             this.comboBoxSharedConnections.TabIndex = 2;
+            this.comboBoxSharedConnections.SelectedIndexChanged += new System.EventHandler(this.comboBoxSharedConnections_SelectedIndexChanged);
             // 
             // radioButtonDbInfo
             // 
@@ -235,6 +236,7 @@ namespace Selmerel.TransferControls
             this.radioButtonDbInfo.TabStop = true;
             this.radioButtonDbInfo.Text = "Specify Database Information";
             this.radioButtonDbInfo.UseVisualStyleBackColor = false;
+            this.radioButtonDbInfo.CheckedChanged += new System.EventHandler(this.radioButtonDbInfo_CheckedChanged);
             // 
             // radioButtonSharedConn
             // 
@@ -247,6 +249,7 @@ namespace Selmerel.TransferControls
             this.radioButtonSharedConn.TabStop = true;
             this.radioButtonSharedConn.Text = "Use Shared Connection";
             this.radioButtonSharedConn.UseVisualStyleBackColor = false;
+            this.radioButtonSharedConn.CheckedChanged += new System.EventHandler(this.radioButtonSharedConn_CheckedChanged);
             // 
             // connectionInfoCollControl
             // 
