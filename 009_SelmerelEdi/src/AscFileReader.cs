@@ -225,7 +225,7 @@ namespace Selmerel.Edi
         protected EdiComposite AddMember(EdiComposite container, System.IO.StreamReader reader, string[] record)
         {
 
-            var loopIdentifier = record[LoopIdentifier];
+            var loopIdentifier = record.Length > LoopIdentifier ? record[LoopIdentifier] : null;
             var item = new EdiSegmentRef
             {
                 ID = record[SegmentId],
@@ -387,7 +387,7 @@ namespace Selmerel.Edi
                     {
                         ((EdiElement)version.Elements[record[0]]).Description = record[1];
                     }
-                    else
+                    else if (System.Diagnostics.Debugger.IsAttached)
                     {
                         System.Diagnostics.Debugger.Break();
                     }
