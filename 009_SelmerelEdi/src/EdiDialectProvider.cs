@@ -15,10 +15,10 @@ namespace Selmerel.Edi;
 public abstract class EdiDialectProvider : IEdiDialectProvider
 {
     /// <summary>
-    /// Picked by field length in GetDateFormat: 6 chars gives yyMMdd, 14 gives yyyyMMddhhmmss, any
+    /// Picked by field length in GetDateFormat: 6 chars gives yyMMdd, 14 gives yyyyMMddHHmmss, any
     /// other length falls back to yyyyMMdd.
     /// </summary>
-    private static readonly string[] _DateFormats = { "yyyyMMdd", "yyMMdd", "yyyyMMddhhmmss" };
+    private static readonly string[] _DateFormats = { "yyyyMMdd", "yyMMdd", "yyyyMMddHHmmss" };
     /// <summary>
     /// Picked by field length in GetTimeFormat: 6 gives hhmmss, 4 gives hhmm, any other length
     /// falls back to hhmmssff.
