@@ -98,7 +98,7 @@ namespace Selmerel.Edi
 			Version = info.Version;
 		}
 
-		[XmlAnyAttribute]
+		[XmlAttribute]
 		public string Version { get; set; }
 
 		[XmlAttribute]
