@@ -1,9 +1,9 @@
 using Selmerel.Oql;
 namespace Selmerel.Edi;
 /// <summary>
-/// Persister typed on EdiFileInfo rather than on the EdiFile record.
+/// Persister typed on the EdiFile record.
 /// </summary>
-public class EdiFilePersister : DbPersister2<EdiFileInfo>
+public class EdiFilePersister : DbPersister2<EdiFile>
 {
 	public EdiFilePersister() : base(null, true)
 	{
