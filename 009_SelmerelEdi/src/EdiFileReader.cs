@@ -620,9 +620,8 @@ namespace Selmerel.Edi
 			// Text before the requirement marker is the maximum occurrence count; "!" is assumed
 			// when no "?" is present.
 			var maxLength = parts[1].GetLeftOf(parts[1].Contains('?') ? '?' : '!');
-			// The requirement marker is read at fixed index 1, so this assumes a one-character
-			// count before it.
-			var mlr = parts[1][1];
+			// The requirement marker is read right after the count text before it.
+			var mlr = parts[1][maxLength.Length];
 			var annot = parts[1].GetRightOf(parts[1].Contains('?') ? '?' : '!');
 			if (annot.Contains(':'))
 			{
@@ -691,7 +690,7 @@ namespace Selmerel.Edi
 				var posInt = Convert.ToInt32(cleanStr.Substring(0, 2));
 				// A position beyond the node count drops the whole rule, including positions
 				// already collected.
-				if (posInt >= segment.Nodes.Count)
+				if (posInt > segment.Nodes.Count)
 				{
 					return;
 				}
