@@ -36,6 +36,7 @@ namespace Selmerel.Edi
 			set
 			{
 				_CustomRepositoryPath = value;
+				_Persister = null;
 				RaiseCustomRepositoryPathChanged();
 			}
 		}
@@ -102,7 +103,7 @@ namespace Selmerel.Edi
 				return GetInboundMessage(txnId, version, repositoryType);
 			}
 
-			return map != null ? Persister.LoadMessage(map.GetLocalTxnId(), map.GetLocalVersion(), map.LocalEdiRepositoryType, false) : null;
+			return map != null ? Persister.LoadMessage(map.GetLocalTxnId(), map.GetLocalVersion(), map.GetLocalEdiRepositoryType(), false) : null;
 		}
 
 		public EdiMessage GetOutboundMessage(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
