@@ -100,7 +100,7 @@ public class EdiReaderWriterOptions : EdiSeparators
 	{
 		get
 		{
-			return Encoding.GetEncoding(EncodingName);
+			return EncodingName == null ? null : Encoding.GetEncoding(EncodingName);
 		}
 	}
 
