@@ -16,7 +16,7 @@ namespace Selmerel.Edi
 		public string DictionaryItemName { get; set; }
 
 		/// <summary>
-		/// Reads one line of the form level|name|dictionary name|required flag|min|max; a blank
+		/// Reads one line of the form level|prefix|name|dictionary name|required flag|min|max; a blank
 		/// line leaves defaults in place.
 		/// </summary>
 		protected EdiRefNodeMeta(TextReader reader)
@@ -30,17 +30,17 @@ namespace Selmerel.Edi
 			string[] fields = line.Split('|');
 
 			SerializeLevel = Convert.ToInt32(fields[0]);
-			Name = fields[1];
-			DictionaryItemName = fields[2];
+			Name = fields[2];
+			DictionaryItemName = fields[3];
 			// Only "1" means required; any other text is read as false.
-			IsRequired = fields[3] == "1";
-			MinOccurs = Convert.ToInt32(fields[4]);
-			MaxOccurs = Convert.ToInt32(fields[5]);
+			IsRequired = fields[4] == "1";
+			MinOccurs = Convert.ToInt32(fields[5]);
+			MaxOccurs = Convert.ToInt32(fields[6]);
 		}
 
 		/// <summary>
-		/// Writes level and prefix before the name, so this output has one more leading field than
-		/// the reader above consumes.
+		/// Writes level and prefix before the name, in the same layout that the reader above
+		/// consumes.
 		/// </summary>
 		public override void Serialize(TextWriter writer, int level)
 		{
