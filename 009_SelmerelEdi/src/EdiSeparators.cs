@@ -55,6 +55,7 @@ public class EdiSeparators
 		SegmentTerminator = source.SegmentTerminator;
 		ReleaseIndicator = source.ReleaseIndicator;
 		SubComponentSeparator = source.SubComponentSeparator;
+		UsingSuffixAsTerminator = source.UsingSuffixAsTerminator;
 	}
 
 	public string EdifactUnaString => null;
