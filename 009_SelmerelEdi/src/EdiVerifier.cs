@@ -187,7 +187,7 @@ namespace Selmerel.Edi
 				{
 					context.AddMessage(Localizable.Messages.ConditionP0OfSegmentP1RefersToElementP2WhichDoesNotExistInTheSegment.Text, index, segment.Name, elementName);
 				}
-				else if (!(segment.Nodes[index] is EdiElementRef))
+				else if (!(segment.Nodes[elementName] is EdiElementRef))
 				{
 					context.AddMessage(Localizable.Messages.ConditionP0OfSegmentP1RefersToACompositeElementP2WhichIsNotAllowed.Text, index, segment.Name, elementName);
 				}
