@@ -99,7 +99,7 @@ namespace Selmerel.Edi
 		{
 			// Rejects a header whose name or element count differs from the stored defaults, so
 			// values line up by index.
-			if (obj.Meta.Name != Provider.EnvelopeSegments[0] || InterchangeHeaderValues.Length != obj.Meta.Elements.Count)
+			if (obj.Meta.Name != Provider.EnvelopeSegments[0] || (InterchangeHeaderValues != null && InterchangeHeaderValues.Length != obj.Meta.Elements.Count))
 				throw new CPException(string.Format(Localizable.Messages.EDIInterchangeSegmentP0IsDifferentFromRepository.Text, obj.Meta.Name));
 
 			for (int i = 0; i < obj.Meta.Elements.Count; i ++)
@@ -127,7 +127,7 @@ namespace Selmerel.Edi
 		{
 			// Same name and count check as the interchange header, against the second envelope
 			// segment.
-			if (Provider.EnvelopeSegments[1] != obj.Meta.Name || FunctionGroupHeaderValues.Length != obj.Meta.Elements.Count)
+			if (Provider.EnvelopeSegments[1] != obj.Meta.Name || (FunctionGroupHeaderValues != null && FunctionGroupHeaderValues.Length != obj.Meta.Elements.Count))
 				throw new CPException(string.Format(Localizable.Messages.EDIFunctionGroupSegmentP0IsDifferentFromRepository.Text, obj.Meta.Name));
 
 			for (int i = 0; i < obj.Meta.Elements.Count; i ++)
