@@ -46,8 +46,10 @@ namespace Selmerel.Login
 		{
 			ImagePersister imagePersister = new ImagePersister(DbInfo, connection, transaction);
 			string where = GetIdWhere(id);
-			System.IO.BinaryReader reader = GetReader(filePath);
-			imagePersister.WriteImage(where, "AppSettings", reader, columnName);
+			using (System.IO.BinaryReader reader = GetReader(filePath))
+			{
+				imagePersister.WriteImage(where, "AppSettings", reader, columnName);
+			}
 		}
 
 		private System.IO.BinaryReader GetReader(string filePath)
@@ -83,8 +85,10 @@ namespace Selmerel.Login
 		{
 			ImagePersister imagePersister = new ImagePersister(DbInfo, connection, transaction);
 			string where = GetIdWhere(id);
-			System.IO.BinaryWriter writer = GetWriter(filePath);
-			imagePersister.ReadImage(where, "AppSettings", writer, columnName);
+			using (System.IO.BinaryWriter writer = GetWriter(filePath))
+			{
+				imagePersister.ReadImage(where, "AppSettings", writer, columnName);
+			}
 		}
 
 		public void GetMetadataFromDatabase(long id, string filePath, IDbConnection connection, IDbTransaction transaction)
