@@ -83,9 +83,9 @@ namespace Selmerel.Oql.Ado
             dataTable.Columns.Add(SCHEMA_COLLECTION, typeof(string));
             dataTable.Columns.Add(RESTRICTIONS, typeof(int));
             dataTable.Rows.Add(DATATYPES, 0);
-            dataTable.Rows.Add(TABLES, 0);
+            dataTable.Rows.Add(TABLES, 3);
             dataTable.Rows.Add(COLUMNS, 3);
-            dataTable.Rows.Add(FOREIGNKEYS, 3);
+            dataTable.Rows.Add(FOREIGNKEYS, 4);
             return dataTable;
         }
 
