@@ -77,7 +77,7 @@ namespace Selmerel.Oql.Ado
 
         }
 
-        public override bool IsClosed => false;
+        public override bool IsClosed => _IsClosed;
 
         protected virtual void ExecuteQuery(OqlQuery query) => throw new NotSupportedException();
 
@@ -176,9 +176,10 @@ namespace Selmerel.Oql.Ado
 
                 if (Type == typeof(DateTime))
                 {
-                    // The current culture is used. If parsing fails, d keeps its default value.
-                    DateTimeOffset.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.RoundtripKind, out var d);
-                    return d.ToLocalTime();
+                    // The current culture is used. Text that does not parse throws.
+                    if (!DateTimeOffset.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.RoundtripKind, out var d))
+                        throw connection.CreateException($"Cannot parse date <{value}>.");
+                    return d.LocalDateTime;
                 }
 
                 if (Type == typeof(bool))
