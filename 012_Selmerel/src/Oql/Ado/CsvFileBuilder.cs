@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Selmerel.Core;
@@ -105,14 +106,14 @@ namespace Selmerel.Oql.Ado
                 // A null value leaves an empty field between the commas.
                 if (value != null)
                 {
-                    // Embedded quotes are doubled, but the value is wrapped in quotes only when it
-                    // contains a comma. For example, a"b is written as a""b with no surrounding
-                    // quotes.
+                    // Embedded quotes are doubled, and the value is wrapped in quotes when it
+                    // contains a comma, a quote or a line break. For example, a"b is written as
+                    // "a""b".
                     value = value.Replace("\"", "\"\"");
 
-                    if (value.IndexOf(",") >= 0)
+                    if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
                     {
-                        // string contains a comma so we need to quote it
+                        // string contains a special character so we need to quote it
                         builder.Append("\"");
                         builder.Append(value);
                         builder.Append("\"");
@@ -187,7 +188,7 @@ namespace Selmerel.Oql.Ado
                 return (bool)value ? BooleanTrue : BooleanFalse;
             }
 
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
