@@ -70,8 +70,8 @@ namespace Selmerel.Oql.Ado
 
         private int PerformUpdate(OqlUpdate update)
         {
-            // Unlike a delete, an update here reads Where without a null check.
-            if (update.Where.IsConditionKeyEqualityOnly)
+            // As with a delete, an update with no where clause goes to the bulk path.
+            if (update.Where != null && update.Where.IsConditionKeyEqualityOnly)
                 return PerformSingleUpdate(update);
             
             return PerformBulkUpdate(update);
