@@ -110,7 +110,7 @@ namespace Selmerel.Oql
         public string AddTimeZoneOffset(string dateStatement, float timeZoneOffset)
         {
             //Convert form UTC to destination timezone
-            return string.Format(" DATEADD(hh, {0},{1}) ", dateStatement, timeZoneOffset);
+            return string.Format(" DATEADD(hh, {1},{0}) ", dateStatement, timeZoneOffset);
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace Selmerel.Oql
 
         public override string StartOfFiscalYear(int offset)
         {
-            string value = string.Format("IIF(DATEPART(GetDate(), mm) < {0}, DATEADD(mm, {1},-(12-{2})), {3})", FiscalYearFirstMonth, 3, FiscalYearFirstMonth, StartOfYear(0));
+            string value = string.Format("IIF(DATEPART(mm, GetDate()) < {0}, DATEADD(mm, {1}, {3}), DATEADD(mm, {2}, {3}))", FiscalYearFirstMonth, FiscalYearFirstMonth - 13, FiscalYearFirstMonth - 1, StartOfYear(0));
 
             // An offset of zero returns the bare expression, with no extra DATEADD wrapper.
             if (offset != 0)
@@ -205,12 +205,12 @@ namespace Selmerel.Oql
 
         public override string Hours(int number)
         {
-            return string.Format("DATEADD(hh, GETDATE(), {0})", number);
+            return string.Format("DATEADD(hh, {0}, GETDATE())", number);
         }
 
         public override string Days(int number)
         {
-            return string.Format("DATEADD(dd, GETDATE(), {0})", number);
+            return string.Format("DATEADD(dd, {0}, GETDATE())", number);
         }
     }
 }
