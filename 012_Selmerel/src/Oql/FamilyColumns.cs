@@ -66,7 +66,7 @@ namespace Selmerel.Oql
 		{
 			foreach (var c in this)
 			{
-				if ((c as Column).Equal(this))
+				if ((c as Column).Equal(toAdd))
 					return;
 			}
 
