@@ -95,7 +95,7 @@ namespace Selmerel.Oql
 					if (tojoin.JoinType == toAdd.JoinType)
 						return;
 
-					if (JoinTypeHigher(toAdd.JoinType, tojoin.JoinType))
+					if (JoinTypeHigher(tojoin.JoinType, toAdd.JoinType))
 						return;
 
 					tojoin.JoinType = toAdd.JoinType;
