@@ -244,7 +244,7 @@ namespace Selmerel.Oql
 			string FilterValue)
 		{
 			this.AddToFamily(path, startNode, previous, QueryElementType.Filter,
-				"", null);
+				FilterValue, null);
 		}
 		public void AddToFamily(OqlPath path, int startNode, FamilyTree previous,
 			QueryElementType elementType)
@@ -280,8 +280,8 @@ namespace Selmerel.Oql
 							ft.ElementType |= elementType;
 						ft.OutputSequence = path.OutputSequence;
 
-						// The filter value is stored only when it is empty.
-						if (strFilterValue.Length == 0 && ft.IsFilterElement == true)
+						// The filter value is stored only when it is not empty.
+						if (strFilterValue.Length != 0 && ft.IsFilterElement == true)
 						{
 							ft.FilterValue = strFilterValue;
 							if (type != null)
@@ -377,7 +377,7 @@ namespace Selmerel.Oql
 			}
 			// This recurses only into object nodes, since elements have no relatives. Keys added
 			// at this level are themselves elements, so they are not walked.
-			foreach (FamilyTree ft in this.Relatives)
+			foreach (FamilyTree ft in new ArrayList(this.Relatives))
 			{
 				if (ft.IsElement == false)
 					ft.AddMissingForeigKeys();
@@ -461,7 +461,7 @@ namespace Selmerel.Oql
 			else
 				relations = this.Previous;
 
-			FamilyTree elementTree = relations.FindElement(((IDbRelationshipField)this.Relationship.Fields[index]).ChildColumnName);
+			FamilyTree elementTree = relations.FindElement(((IDbRelationshipField)this.Relationship.Fields[index]).ChildElementName);
 			if (elementTree != null)
 				return elementTree.GetColumn(level);
 			else
@@ -475,7 +475,7 @@ namespace Selmerel.Oql
 			else
 				relations = this.Previous;
 
-			FamilyTree elementTree = relations.FindElement(((IDbRelationshipField)this.Relationship.Fields[index]).ParentColumnName);
+			FamilyTree elementTree = relations.FindElement(((IDbRelationshipField)this.Relationship.Fields[index]).ParentElementName);
 			if (elementTree != null)
 				return elementTree.GetColumn(level);
 			else
