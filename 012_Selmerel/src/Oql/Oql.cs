@@ -121,9 +121,10 @@ namespace Selmerel.Oql
                     var pathElement = new PathElement();
 
                     pathElement.ElementName = oqlId.Path[oqlId.Path.Count - 1].Name;
-                    // Assumes every path has at least two nodes. A single-node path makes Count-2
-                    // negative, and the indexer throws.
-                    pathElement.ObjectName = oqlId.Path[oqlId.Path.Count-2].Name;
+                    // A single-node path names an element of the base object in the from clause.
+                    pathElement.ObjectName = oqlId.Path.Count > 1
+                        ? oqlId.Path[oqlId.Path.Count-2].Name
+                        : topNode.From.ObjectName;
                     pathElement.Path = oqlId.Path.ToString();
 
                     elements.Add(pathElement);
@@ -351,7 +352,7 @@ namespace Selmerel.Oql
 		private static void BuildWhere(System.Text.StringBuilder builder, string[] whereClauses)
 		{
 			// The first clause opens with "where" and later ones are joined with "and"; each
-			// clause is appended verbatim, without parentheses.
+			// clause is wrapped in parentheses.
 			var thisIsFirstWhereClause = true;
 			var WHERE_ELEMENT = " \nwhere ";
 			const string AND_ELEMENT  = " \nand ";
@@ -367,7 +368,9 @@ namespace Selmerel.Oql
 				{
 					builder.Append(AND_ELEMENT);
 				}
+				builder.Append("(");
 				builder.Append(whereClause);
+				builder.Append(")");
 			}
 		}
 
