@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Data;
 using System.Data.Common;
 using Selmerel.Core;
@@ -96,8 +98,8 @@ namespace Selmerel.Oql
             for (int i = 0; i < keyIndexes.Length; i++)
             {
                 // Reader columns follow key order, as BuildKeyRetrievalQuery selects them;
-                // non-string keys come through as null.
-                data.SetValue(keyIndexes[i], reader[i] as string);
+                // non-string keys are converted to their invariant string form.
+                data.SetValue(keyIndexes[i], reader.IsDBNull(i) ? null : Convert.ToString(reader[i], CultureInfo.InvariantCulture));
             }
         }
 
