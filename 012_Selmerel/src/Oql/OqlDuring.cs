@@ -40,10 +40,9 @@ namespace Selmerel.Oql
             // The last whitespace-free token of the identifier SQL is taken as the column path.
             // The text before it, such as join or prefix text, is kept.
             var element = GetElementPath(identifierSQL);
-            // This assumes identifierSQL ends with element; the substring removes it from the
-            // front. This only matches when the element is the whole string, otherwise the
-            // leftover text is misaligned.
-            identifierSQL = identifierSQL.Substring(element.Length);
+            // identifierSQL ends with element; the substring removes it from the end, keeping
+            // the preceding text.
+            identifierSQL = identifierSQL.Substring(0, identifierSQL.Length - element.Length);
 
             var format = TimePeriod.GetSQL(oql);
 
