@@ -52,7 +52,7 @@ namespace Selmerel.Oql
 
             // A token is unquoted only when it both starts and ends with a double quote, so "abc
             // yields itself unchanged.
-            if (token[0] != '"' || token[token.Length - 1] != '"')
+            if (token.Length < 2 || token[0] != '"' || token[token.Length - 1] != '"')
                 return token;
 
             return token.Substring(1, token.Length - 2);
