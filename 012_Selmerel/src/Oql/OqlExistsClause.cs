@@ -125,7 +125,7 @@ namespace Selmerel.Oql
             var existsCondition = new SqlExists
             {
                 IsNot = this.NotExists,
-                ExistsQuery = (SqlQuery)this.Query.GetSqlDom(oql)
+                ExistsQuery = (SqlQuery)this.Query.GetSqlDom(this.Query.OqlDom)
             };
 
             return existsCondition;
