@@ -118,9 +118,9 @@ namespace Selmerel.Oql
             }
             else if (sql.ToLower() == "count")
             {
-                // Any COUNT becomes count(*), whatever arguments were given, so a COUNT over a
-                // column counts rows, including NULLs.
-                sql = "count(*)";
+                // A COUNT with no arguments becomes count(*). Otherwise the given arguments are kept.
+                string countArgs = Args?.GetSQL(oql);
+                sql = "count(" + (string.IsNullOrEmpty(countArgs) ? "*" : countArgs) + ")";
             }
             else
             {
