@@ -30,8 +30,8 @@ namespace Selmerel.Oql
         public override object GetSqlDom(OqlDom oql)
         {
             SqlQuery query = new SqlQuery {Select = (SqlSelect) Select.GetSqlDom(oql)};
-            // query.From is never set before this check, so From is not added to the tree here.
-            if (query.From != null)
+            // From is added to the tree when this query has one.
+            if (From != null)
                 query.From = (SqlFrom) From.GetSqlDom(oql);
             if (Where != null)
                 query.Where = (SqlWhere)Where.GetSqlDom(oql);
