@@ -64,10 +64,10 @@ namespace Selmerel.Oql
 
         public override object GetSqlDom(OqlDom oql)
         {
-            // This always sets Distinct to true, whatever IsDistinct holds.
+            // Distinct follows the IsDistinct flag.
             return new SqlSelect
                        {
-                           Distinct = new SqlDistinct {IsDistinct = true},
+                           Distinct = new SqlDistinct {IsDistinct = IsDistinct},
                            SelectItems = (SqlSelectItemList)Elements.GetSqlDom(oql)
                        };
         }
