@@ -153,9 +153,13 @@ namespace Selmerel.Oql
 			{
 				//   q = w
 
-				var left = (OqlIdentifier)cond.Left;
-				// This assumes the left side of = is an identifier and the right side a constant.
-				// Any other shape throws InvalidCastException instead of returning false.
+				var left = cond.Left as OqlIdentifier;
+				if (left == null)
+				{
+					return false;
+				}
+				// This requires the left side of = to be an identifier and the right side a constant.
+				// Any other shape returns false.
 				var element = (IDbMetaElement)left.Path.MetaElement;
 				if (!((IMetaElementWithKey)element).IsPrimaryKey)
 				{
@@ -163,7 +167,11 @@ namespace Selmerel.Oql
 				}
 				keysFound.Add((IMetaElement)element);
 
-				var right = (OqlConstant)cond.Right;
+				var right = cond.Right as OqlConstant;
+				if (right == null)
+				{
+					return false;
+				}
 				var value = right.Token;
 
 				// This is filled as a side effect of the check, and entries stay even when the
