@@ -83,7 +83,8 @@ namespace Selmerel.Oql
                 Table = GetTable(type),
             };
             BuildPrimaryKeyConditionWithParams(type, deleteStatement.Where, command);
-            BuildLastUpatedCheckWithParams(type, deleteStatement.Where, command);
+            if (AddUpdateDtTmToWhereClause)
+                BuildLastUpatedCheckWithParams(type, deleteStatement.Where, command);
 
             command.CommandText = GenerateSqlText(deleteStatement);
             return command;
@@ -113,7 +114,7 @@ namespace Selmerel.Oql
 
             var param = Provider.CreateParameter(xmlDataField, CoreDbType.Xml);
             param.DbType = DbType.String;
-            command.Parameters.Add(param);
+            command?.Parameters.Add(param);
             cv.Add(new SqlColumnValue(xmlDataField, new SqlCommandParameter(xmlDataField)));
         }
 
@@ -590,9 +591,8 @@ namespace Selmerel.Oql
         public void BuildPrimaryKeyConditionWithParams(Type dataObjType, SqlWhere where, IDbCommand command)
         {
             // find primary key
-            PropertyInfo info = GetPrimaryKey(dataObjType);
-
-            AddCondition(where, command, info);
+            foreach (PropertyInfo info in GetColumns(dataObjType).Where(item => GetColumnAttribute(item).IsPrimaryKey))
+                AddCondition(where, command, info);
         }
 
         private void AddCondition(SqlWhere where, IDbCommand command, PropertyInfo field,
@@ -1421,7 +1421,7 @@ namespace Selmerel.Oql
             }
 
             if (DoNotSaveInitValueForValueTypes(info, value))
-                return null; // don't save init value for value types (ints, bools)
+                return null; // never: a property type is never the open Nullable<>, so 0 and false are saved (NOT NULL columns need them)
 
             if (value is DateTime)
             {
@@ -1484,7 +1484,8 @@ namespace Selmerel.Oql
             if (filterAtt == null)
                 return false;
 
-            var colAtt = GetColumnAttribute(Type.GetProperty(filterAtt.ColumnName ?? info.Name));
+            var colProperty = Type.GetProperty(filterAtt.ColumnName ?? info.Name);
+            var colAtt = colProperty == null ? null : GetColumnAttribute(colProperty);
             
             // handle non-filter properties
             if (colAtt == null)
