@@ -58,6 +58,7 @@ namespace Selmerel.Oql
 		private QueryDataObject(IMetaObject meta, ObjectPath[] dependencies, string[] objectPath)
 		{
 			_ObjectPath = objectPath;
+			DependencyList = dependencies;
 			Init(meta, dependencies);
 		}
 
