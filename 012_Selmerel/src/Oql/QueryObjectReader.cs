@@ -15,7 +15,6 @@ namespace Selmerel.Oql
         readonly IDbConnection _Connection;
         readonly QueryDataObject _DataObject;
         readonly bool _OwnsConnection;
-        private bool Terminating;
         IDbCommand _Command;
         bool _IsClosed;
         QueryDataObject _LastPeeked;
@@ -40,7 +39,13 @@ namespace Selmerel.Oql
             }
             catch (System.Data.Common.DbException ex)
             {
+                Close();
                 throw new RuleQueryException(ex.Message, ex);
+            }
+            catch
+            {
+                Close();
+                throw;
             }
         }
 
@@ -98,9 +103,8 @@ namespace Selmerel.Oql
                     return temp;
                 }
 
-                // Once Terminate has been called, a failed Read does not end with null; a clone
-                // built from the current reader state is still returned.
-                if (!_Reader.Read() && !Terminating)
+                // A failed Read ends with null, also after Terminate has been called.
+                if (!_Reader.Read())
                     return null;
 
                 var newDataObject = _DataObject.Clone();
@@ -166,7 +170,6 @@ namespace Selmerel.Oql
         {
             try
             {
-                Terminating = true;
                 _Command?.Cancel();
             }
             catch (Exception)
