@@ -642,6 +642,10 @@ namespace Selmerel.Oql
 			if(aDatabaseType == DataProviderType.FoxPro && Joins.Count != 0)
 				addWhere = false;
 
+			// Outside FoxPro, a super query join has likewise already written WHERE.
+			if(IsWhereClauseAdded())
+				addWhere = false;
+
 			//iterate through each subquery
 			for (int subQueryCount = 0; subQueryCount < Subqueries.Count; subQueryCount++)
 			{
@@ -728,8 +732,8 @@ namespace Selmerel.Oql
 
 		private static SqlSelectItem GetSelectItem(Column column, int level)
 		{
-			// The column alias is stored as Name and the column name as TableAlias.
-			SqlColumn codeDomColumn = new SqlColumn() {Name = column.GetColumnAlias(level), TableAlias = column.GetColumn(level)};
+			// The column name is stored as Name and the table alias as TableAlias.
+			SqlColumn codeDomColumn = new SqlColumn() {Name = column.GetColumn(level), TableAlias = column.GetTableAlias(level)};
 			SqlSelectItemColumn selectItem = new SqlSelectItemColumn() {Column = codeDomColumn, Level = level};
 			return selectItem;
 		}
