@@ -79,14 +79,22 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             schema: DbInfo.Schema);
 
         // Built before the heartbeat runs but executed after it, so the row has already been set
-        // to IsActive = 1; an instance that was itself the inactive primary then counts as active
-        // again and keeps the role.
+        // to IsActive = 1; an instance that was declared inactive has its primary flag cleared
+        // first, so it takes the role again only if no other active primary exists.
         var markServiceAsPrimaryPollerQuery = BuildMarkServiceAsPrimaryPoller(
             serviceName: JaldaLinContext.ServiceName,
             serviceType: JaldaLinContext.ProductType,
             schema: DbInfo.Schema);
 
+        var clearInactivePrimaryQuery = BuildClearInactivePrimaryQuery(
+            serviceName: JaldaLinContext.ServiceName,
+            schema: DbInfo.Schema);
+
         using var connection = DbInfo.CreateAndOpenConnection();
+        RunSqlNonQuery(
+            codeDom: clearInactivePrimaryQuery,
+            connection: connection);
+
         // If no row with this name exists yet, this updates nothing, and the later claim also
         // matches no row; the row has to be inserted first by InsertServiceIntoRepository.
         RunSqlNonQuery(
@@ -353,6 +361,35 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         };
 
         return markServiceAsPrimary;
+    }
+
+    private static SqlUpdate BuildClearInactivePrimaryQuery(
+        string serviceName,
+        string? schema = null)
+    {
+        return new SqlUpdate
+        {
+            Table = new SqlTable(
+                tableName: _serviceInfoTableName,
+                schema: schema),
+            ColumnValues =
+            {
+                new SqlColumnValue(nameof(ServiceInfo.IsPrimaryPoller), false)
+            },
+            Where = new SqlWhere
+            {
+                Expression = new SqlBinaryOperator(
+                    left: new SqlBinaryOperator(
+                        left: new SqlColumn(nameof(ServiceInfo.Name)),
+                        right: new SqlConstant(serviceName),
+                        oper: SqlBinaryOperatorType.Equal),
+                    right: new SqlBinaryOperator(
+                        left: new SqlColumn(nameof(ServiceInfo.IsActive)),
+                        right: new SqlConstant(false),
+                        oper: SqlBinaryOperatorType.Equal),
+                    oper: SqlBinaryOperatorType.And)
+            }
+        };
     }
 
     private static SqlUpdate BuildHeartBeatUpdateQuery(
@@ -637,15 +674,16 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
 
         return GetItems(
             connection,
-            (SqlBinaryOperator)query.Where.Expression);
+            (SqlBinaryOperator)query.Where.Expression,
+            schema: DbInfo.Schema);
     }
 
     /// <summary>
     /// Retrieves information about an existing server or service, if it exists.
     /// </summary>
     /// <remarks>The method searches for a service entry that matches both the specified server name and the
-    /// current service type. If multiple entries match the criteria, only the last one returned by the query is
-    /// considered.</remarks>
+    /// current service type. If multiple entries match the criteria, this instance's row (by InstanceId) is used;
+    /// otherwise the last one returned by the query.</remarks>
     /// <param name="serverName">The name of the server for which to retrieve service information. This parameter cannot be null or empty.</param>
     /// <returns>A ServiceInfo object containing details about the specified server or service if found; otherwise, null if
     /// no matching entry exists.</returns>
@@ -663,9 +701,10 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             filter: infoFilter,
             connection: connection);
 
-        // The last matching row is used, so which of several rows for this name is picked depends
-        // on the order the query returns them in.
-        return existingServiceInfo?.LastOrDefault();
+        // Every start inserts its own row, and the start clears the primary flag of the earlier
+        // ones, so this instance's row is used; another row only when this instance has none.
+        return existingServiceInfo?.LastOrDefault(info => info.InstanceId == JaldaLinContext.InstanceId)
+               ?? existingServiceInfo?.LastOrDefault();
     }
 
     /// <summary>
