@@ -62,7 +62,7 @@ namespace Selmerel.Oql
             // Handling inheritance to return the type T
             var parentType = GetFirstNonAbstractParent(type);
 
-            if (parentType is null)
+            if (parentType is null || parentType == typeof(object))
             {
                 return (T)(object)XmlConverter.XmlToClassObject(xmlString, type);
             }
