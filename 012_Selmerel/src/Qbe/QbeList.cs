@@ -100,8 +100,8 @@ namespace Selmerel.Qbe
 		}
 
 		/// <summary>
-		/// The names are chosen by where % appears: "%x" returns "StartsWith" and "x%" returns
-		/// "EndsWith", and these names are passed as they are.
+		/// The names are chosen by where % appears: "%x" returns "EndsWith" and "x%" returns
+		/// "StartsWith", and these names are passed as they are.
 		/// </summary>
 		private string GetMatchingFunction(string literal)
 		{
@@ -109,9 +109,9 @@ namespace Selmerel.Qbe
 				return "Contains";
 
 			if (literal.StartsWith("%"))
-				return "StartsWith";
+				return "EndsWith";
 
-			return literal.EndsWith("%") ? "EndsWith" : null;
+			return literal.EndsWith("%") ? "StartsWith" : null;
 		}
 
 		private IEnumerable<QbeExpr> ItemsWithoutRangesAndWildcards => List.Where(expr => expr is not QbeRange && !IsLiteralWithPercentage(expr));
