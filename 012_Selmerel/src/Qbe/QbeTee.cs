@@ -24,11 +24,13 @@ namespace Selmerel.Qbe
 
 			if (isFinal)
 			{
+				// OQL has no cast; "during today" tests the whole day, from midnight to midnight.
 				str += field;
-				str += " = ";
+				str += " during today ";
+				return str;
 			}
 
-			// The trailing space comes out in the clause, for example "f = getdate() ".
+			// The trailing space comes out in the clause, for example "getdate() ".
 			str += "getdate() ";
 			return str;
 		}
