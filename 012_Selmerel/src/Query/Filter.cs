@@ -175,13 +175,13 @@ namespace Selmerel.Query
             if (!string.IsNullOrEmpty(AdditionalOQL))
             {
                 // The extra OQL is joined with "and" only when there are element conditions before
-                // it. It is appended verbatim, without parentheses.
+                // it. It is wrapped in parentheses so its operators stay grouped on their own.
                 if (sb.Length > 0)
                 {
                     sb.Append(" and ");
                 }
 
-                sb.Append(AdditionalOQL);
+                sb.Append("(" + AdditionalOQL + ")");
             }
 
             return sb.ToString();
