@@ -64,8 +64,8 @@ namespace Selmerel.Query
 	        _Operator = source._Operator;
 	        AccessType = source.AccessType;
 	        ErrorMessage = source.ErrorMessage;
-	        // This dereferences source.Path, so copying an element whose Path was never set fails.
-	        Path = new ObjectPath(source.Path);
+	        // An element whose Path was never set is copied with a null Path.
+	        Path = source.Path == null ? null : new ObjectPath(source.Path);
 	    }
 
 	    [XmlAttribute("Path")]
