@@ -111,7 +111,7 @@ namespace Selmerel.Query
         /// entry replaces an earlier one here while both stay in the list.
         /// </summary>
         private readonly Hashtable _CaptionHash = new Hashtable();
-        private static  QbeDateFilterList _Instance;
+        private static volatile QbeDateFilterList _Instance;
         /// <summary>
         /// These captions are read from the localized strings when the singleton is built. Changing
         /// the UI culture afterwards does not update them.
@@ -205,11 +205,11 @@ namespace Selmerel.Query
                     {
                         if (_Instance == null)
                         {
-                            // InitList runs after the assignment. Until it finishes, another
-                            // thread can see a non-null _Instance that is still empty or
-                            // half-filled.
-                            _Instance = new QbeDateFilterList();
-                            _Instance.InitList();
+                            // InitList runs before the assignment, so other threads only
+                            // see a fully filled _Instance.
+                            var instance = new QbeDateFilterList();
+                            instance.InitList();
+                            _Instance = instance;
                         }
                     }
                 }
