@@ -121,8 +121,13 @@ namespace Selmerel.Query
 
                     fromString = Common.GetDatabaseString(fromString);
                 }
-                // For an empty or non-string value, fromString stays empty, so the result is "path
-                // like " with no operand.
+                // For an empty or non-string value, fromString stays empty, so no condition is
+                // produced.
+                if (string.IsNullOrEmpty(fromString))
+                {
+                    return string.Empty;
+                }
+
                 return string.Format(OqlStatement, elementPath, fromString, toString);
             }
 
@@ -146,6 +151,12 @@ namespace Selmerel.Query
 
                     fromString = Common.GetDatabaseString(fromString);
                 }
+                // As for BeginsWith, an empty or non-string value produces no condition.
+                if (string.IsNullOrEmpty(fromString))
+                {
+                    return string.Empty;
+                }
+
                 return string.Format(OqlStatement, elementPath, fromString, toString);
             }
 		 
@@ -241,6 +252,11 @@ namespace Selmerel.Query
             {
                 if (InputType == InputType.List)
                 {
+                    if (fromValue == null)
+                    {
+                        return string.Empty;
+                    }
+
                     fromString = fromValue.ToString();
 				}
                 else
@@ -249,7 +265,7 @@ namespace Selmerel.Query
                 }
 
                 // The raw values are formatted here, so fromString is not used. A null fromValue
-                // in List mode still throws on ToString.
+                // in List mode yields no condition.
                 return string.Format(OqlStatement, elementPath, fromValue, toValue);
             }
             
@@ -269,9 +285,8 @@ namespace Selmerel.Query
 				    return string.Format(OqlStatement, element, fromValue);
 			    }
 			    
-			    // The unboxing cast throws if fromValue is not a bool, for example the string
-			    // "true".
-			    var boolean = (bool) fromValue ? 1 : 0;
+			    // The value is converted to a bool, so a string such as "true" is also accepted.
+			    var boolean = Convert.ToBoolean(fromValue) ? 1 : 0;
 				return string.Format(OqlStatement, elementPath, boolean);
 		    }
                 
