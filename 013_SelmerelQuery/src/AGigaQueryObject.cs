@@ -68,7 +68,6 @@ namespace Selmerel.Query
         private readonly CPOrderByList _OrderElements = new CPOrderByList();
         private CPFilterElementList _FilterElements;
         protected CPMetaQueryObject _Meta;
-        private string _OQLCountStatement = String.Empty;
         private string _OQLStatement = String.Empty;
         private DataTable _Result;
         private StringCollection _ValueElementNames;
@@ -159,7 +158,7 @@ namespace Selmerel.Query
             {
                 if (_OQLStatement.Trim() == String.Empty)
                 {
-                    _OQLStatement = BuildOQL();
+                    return BuildOQL();
                 }
 
                 return _OQLStatement;
@@ -333,15 +332,11 @@ namespace Selmerel.Query
 
         private string BuildCountOQL()
         {
-            if (_OQLCountStatement.Trim() == String.Empty)
-            {
-                var query = new StringBuilder();
-                query.Append("select count(*) ");
-                BuildCQLFrom(query);
-                BuildCQLWhere(query);
-                _OQLCountStatement = query.ToString();
-            }
-            return _OQLCountStatement;
+            var query = new StringBuilder();
+            query.Append("select count(*) ");
+            BuildCQLFrom(query);
+            BuildCQLWhere(query);
+            return query.ToString();
         }
 
         /// <summary>
@@ -615,8 +610,7 @@ namespace Selmerel.Query
             get { return _Value; }
             set
             {
-                _Value = value;
-                _Value += ";";
+                _Value = value == null ? null : value + ";";
             }
         }
 
