@@ -136,8 +136,8 @@ internal class ForeignKeySchema
             {
                 var childRow = SfHelper.TabletoDataTable(child);
                 // Matches the relationship whose child object and field are this table and field;
-                // these comparisons are case-sensitive, and the last match wins.
-                if (childRow.Rows[0]["childSObject"].ToString().Equals(tableName)
+                // the child object ignores case, the field is case-sensitive, and the last match wins.
+                if (childRow.Rows[0]["childSObject"].ToString().Equals(tableName, System.StringComparison.OrdinalIgnoreCase)
                     && childRow.Rows[0]["field"].ToString().Equals(field["name"]))
                 {
                     parentKey = childRow.Rows[0];
