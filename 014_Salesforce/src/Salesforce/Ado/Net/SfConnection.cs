@@ -239,6 +239,8 @@ namespace Salesforce.Ado.Net
 		{
 			SfConnectionStringBuilder builder = new SfConnectionStringBuilder(ConnectionString);
 
+			lock (_Locker)
+			{
 			// Keeps object metadata already cached for this connection string and only overwrites
 			// the token entry.
 			if (!ExistInCache())
@@ -251,6 +253,7 @@ namespace Salesforce.Ado.Net
 
 			_sObjectCache[ConnectionString][Token] = jsonObj;
 			SetAccessToken(builder, finalResult, jsonObj);
+			}
 			if (JaldaLinContext.ConfigParameters.InstrumentationOn)
 				JaldaLinContext.Host.RaiseServerEvent(new ServerEvent {Severity = ServerEventSeverity.Info,Message = Localizable.Messages.SalesforceTokenRefreshed.Text});
 		}
@@ -332,17 +335,18 @@ namespace Salesforce.Ado.Net
 		}
 
 		/// <summary>
-		/// Loads only names not already cached, under the shared lock so concurrent callers do not
-		/// fetch the same object twice.
+		/// Loads only names not already cached. The load runs outside the shared lock, because a
+		/// token refresh during it takes that lock on another thread.
 		/// </summary>
 		private void UpdateCache(string[] tableNames)
 		{
 			try
 			{
 				
+				Dictionary<string, JObject> cache;
+				List<string> tablesToLoad = new List<string>();
 				lock (_Locker)
 				{
-					Dictionary<string, JObject> cache;
 					if (!_sObjectCache.ContainsKey(ConnectionString))
 					{
 						cache = _sObjectCache[ConnectionString] = new Dictionary<string, JObject>();
@@ -352,7 +356,6 @@ namespace Salesforce.Ado.Net
 						cache = _sObjectCache[ConnectionString];
 					}
 
-					List<string> tablesToLoad = new List<string>();
 					foreach (string table in tableNames)
 					{
 						// The lookup uses the name as given while entries are stored lowercased,
@@ -362,13 +365,16 @@ namespace Salesforce.Ado.Net
 							tablesToLoad.Add(table);
 						}
 					}
+				}
 
-					if (tablesToLoad.Count == 0)
-					{
-						return;
-					}
+				if (tablesToLoad.Count == 0)
+				{
+					return;
+				}
 
-					JObject[] results = LoadObjects(tablesToLoad.ToArray());
+				JObject[] results = LoadObjects(tablesToLoad.ToArray());
+				lock (_Locker)
+				{
 					AddObjectToCache(cache, results);
 				}
 			}
@@ -422,7 +428,7 @@ namespace Salesforce.Ado.Net
 			Schemas.Rows.Add(new object[] { "DATATYPES", 0 });
 			Schemas.Rows.Add(new object[] { "TABLES", 0 });
 			Schemas.Rows.Add(new object[] { "COLUMNS", 3 });
-			Schemas.Rows.Add(new object[] { "FOREIGNKEYS", 3 });
+			Schemas.Rows.Add(new object[] { "FOREIGNKEYS", 4 });
 
 			return Schemas;
 		}
