@@ -19,10 +19,9 @@ namespace Salesforce.Ado.Net
         const string _RetrieveDeletedProp = "RetrieveDeleted";
         const string _ConnectionTimeoutProp = "ConnectionTimeout";
         /// <summary>
-        /// Shares its key with ConnectionTimeout, so ResetCache reads and writes the same value as
-        /// the timeout.
+        /// Stored under its own key, separate from ConnectionTimeout.
         /// </summary>
-        const string _ResetCacheProp = "ConnectionTimeout";
+        const string _ResetCacheProp = "ResetCache";
         const string _LoginUrlProp = "LoginUrl";
 
         public SfConnectionStringBuilder()
@@ -95,13 +94,13 @@ namespace Salesforce.Ado.Net
         }
 
         /// <summary>
-        /// A missing key returns an empty string, and Convert.ToBoolean throws FormatException on
-        /// it.
+        /// A missing key returns an empty string, which reads as false.
         /// </summary>
         public bool UseSandbox
         {
             get { 
-                return Convert.ToBoolean(GetString(_UseSandboxProp)); 
+                string value = GetString(_UseSandboxProp);
+                return !string.IsNullOrEmpty(value) && Convert.ToBoolean(value); 
             }
             set { 
                 SetString(_UseSandboxProp, value); 
@@ -125,7 +124,8 @@ namespace Salesforce.Ado.Net
         {
             get
             {
-                return Convert.ToInt32(GetString(_ConnectionTimeoutProp));
+                string value = GetString(_ConnectionTimeoutProp);
+                return string.IsNullOrEmpty(value) ? 0 : Convert.ToInt32(value);
             }
             set
             {
@@ -134,13 +134,13 @@ namespace Salesforce.Ado.Net
         }
 
         /// <summary>
-        /// Reads the ConnectionTimeout value, so a numeric timeout such as 30 makes this getter
-        /// throw FormatException.
+        /// Reads its own value, independent of the ConnectionTimeout value.
         /// </summary>
         public bool ResetCache
         {
             get { 
-                return Convert.ToBoolean(GetString(_ResetCacheProp)); 
+                string value = GetString(_ResetCacheProp);
+                return !string.IsNullOrEmpty(value) && Convert.ToBoolean(value); 
             }
             set { 
                 SetString(_ResetCacheProp, value); 
