@@ -104,7 +104,7 @@ namespace Salesforce.Ado.Net
         /// The <see cref="HasRows"/> property enables you to determine whether or not the query returned any records without
         /// having to invoke the <see cref="Read"/> method.
         /// </remarks>
-        public override bool HasRows => !_Eof;
+        public override bool HasRows => _RestResult != null && _RestResult.Rows.Count > 0;
 
         /// <summary>
         /// Gets a value indicating whether the <see cref="SfDataReader"/> is closed.
@@ -732,8 +732,8 @@ namespace Salesforce.Ado.Net
         /// <returns>True if the value is DBNull; false otherwise.</returns>
         public override bool IsDBNull(int ordinal)
         {
-            // GetValue never returns DBNull, so this is always false.
-            return GetValue(ordinal) is DBNull;
+            // GetValue returns null for empty or missing values, which count as DBNull here.
+            return GetValue(ordinal) == null;
         }
 
         /// <summary>
