@@ -17,18 +17,15 @@ public class TablesSchema
 
     public static DataTable GetTables(SfConnection connection, string[] restrictionValues)
     {
-        // Unlocked fast path; the check is repeated under the lock so only one caller loads a
-        // given connection string.
-        if (_Cache.ContainsKey(connection.ConnectionString))
-            return _Cache[connection.ConnectionString];
         lock (_Locker)
         {
-            if (_Cache.ContainsKey(connection.ConnectionString))
-                return _Cache[connection.ConnectionString];
-            // The async load is run on the thread pool and waited on synchronously.
-            var task = Task.Run(async () => await GetTables(connection));
-            task.Wait();
-            _Cache[connection.ConnectionString] = task.Result;
+            if (!_Cache.ContainsKey(connection.ConnectionString))
+            {
+                // The async load is run on the thread pool and waited on synchronously.
+                var task = Task.Run(async () => await GetTables(connection));
+                task.Wait();
+                _Cache[connection.ConnectionString] = task.Result;
+            }
 
             // restrictionValues must have at least three entries; the third, when set, returns
             // only that table's row instead of the cached list, and is fetched fresh each time.
@@ -61,7 +58,8 @@ public class TablesSchema
         try
         {
             // Clears every connection's cached list, so the next call reloads from the service.
-            _Cache.Clear();
+            lock (_Locker)
+                _Cache.Clear();
         }
         catch (Exception ex)
         {
