@@ -16,7 +16,7 @@ namespace Selmerel.Salesforce
 
         public string Operation { get; set; }
 
-        [JsonProperty("@object")]
+        [JsonProperty("object")]
 
         public string Object { get; set; }
 
