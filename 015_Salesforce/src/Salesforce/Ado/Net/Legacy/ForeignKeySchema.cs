@@ -119,14 +119,14 @@ namespace Salesforce.Ado.Net.Legacy
             {
                 var table = Find(referenced, referencedObject);
                 if (table == null || table.childRelationships == null)
-                    return;
+                    continue;
 
                 // The child object is compared with tableName using exact, case-sensitive
                 // equality, unlike the lookup in Find.
                 var cr = table.childRelationships.FirstOrDefault(childRelationship => 
                     childRelationship.childSObject == tableName && childRelationship.field == field.name);
                 if (cr == null) 
-                    return;
+                    continue;
 
                 DataRow row = dataTable.NewRow();
                 row["FK_NAME"] = field.relationshipName;
