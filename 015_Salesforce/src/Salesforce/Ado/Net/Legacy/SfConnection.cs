@@ -124,7 +124,9 @@ namespace Salesforce.Ado.Net.Legacy
 
         protected override DbCommand CreateDbCommand()
         {
-            return new SfCommand();
+            var command = new SfCommand();
+            command.Connection = this;
+            return command;
         }
 
         /// <summary>
@@ -195,7 +197,11 @@ namespace Salesforce.Ado.Net.Legacy
         internal DescribeSObjectResult GetsObject(string name)
         {
             UpdateCache(new string[] { name });
-            var objResult = _sObjectCache[this.ConnectionString][name];
+            DescribeSObjectResult objResult;
+            lock (_Locker)
+            {
+                objResult = _sObjectCache[this.ConnectionString][name];
+            }
             return objResult;
         }
 
@@ -207,18 +213,21 @@ namespace Salesforce.Ado.Net.Legacy
         {
             UpdateCache(names);
             var sObjects = new List<DescribeSObjectResult>();
-            var cache = _sObjectCache[this.ConnectionString];
-
-            foreach (var name in names)
+            lock (_Locker)
             {
-                DescribeSObjectResult sObject;
-                if (cache.TryGetValue(name, out sObject))
+                var cache = _sObjectCache[this.ConnectionString];
+
+                foreach (var name in names)
                 {
-                    sObjects.Add(sObject);
-                }
-                else
-                {
-                    throw new DbProviderException(String.Format(Localizable.Messages.ObjectP0NotFound1.Text, name));
+                    DescribeSObjectResult sObject;
+                    if (cache.TryGetValue(name, out sObject))
+                    {
+                        sObjects.Add(sObject);
+                    }
+                    else
+                    {
+                        throw new DbProviderException(String.Format(Localizable.Messages.ObjectP0NotFound1.Text, name));
+                    }
                 }
             }
 
