@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -222,6 +223,7 @@ namespace Salesforce.Ado.Net.Legacy
             sObject record = _Result.records[_CurrentRecordIndex];
             // A null record leaves the previous values in place.
             if (null == record) return;
+            Array.Clear(_Values, 0, _Values.Length);
             foreach (XmlElement node in record.Any)
             {
                 ReadValues(node);
@@ -229,12 +231,17 @@ namespace Salesforce.Ado.Net.Legacy
         }
 
         /// <summary>
-        /// Matches elements by local name only, ignoring case. Unmatched elements are searched
-        /// depth-first, so any nested element named like a selected column fills that column.
+        /// Matches elements by their dotted path from the record, ignoring case. Unmatched elements
+        /// are searched depth-first, extending the path with each element's local name.
         /// </summary>
         private void ReadValues(XmlElement element)
         {
-            var name = element.LocalName;
+            ReadValues(element, string.Empty);
+        }
+
+        private void ReadValues(XmlElement element, string prefix)
+        {
+            var name = prefix + element.LocalName;
             int index;
             if (_PathHash.TryGetValue(name.ToUpper(), out index))
             {
@@ -242,16 +249,10 @@ namespace Salesforce.Ado.Net.Legacy
             }
             else if (element.HasChildNodes)
             {
-                ReadValues(element.ChildNodes);
-            }
-        }
-
-        private void ReadValues(XmlNodeList nodeList)
-        {
-            var elements = nodeList.OfType<XmlElement>();
-            foreach (var element in elements)
-            {
-                ReadValues(element);
+                foreach (var child in element.ChildNodes.OfType<XmlElement>())
+                {
+                    ReadValues(child, name + ".");
+                }
             }
         }
 
@@ -403,7 +404,7 @@ namespace Salesforce.Ado.Net.Legacy
 
         /// <summary>
         /// Empty or unset text is returned without conversion. Other text goes through
-        /// Convert.ChangeType with the current culture, so "12.5" becomes 12.5m for decimal.
+        /// Convert.ChangeType with the invariant culture, so "12.5" becomes 12.5m for decimal.
         /// </summary>
         private object GetValue(int ordinal, Type type)
         {
@@ -413,7 +414,7 @@ namespace Salesforce.Ado.Net.Legacy
             {
                 return s;
             }
-            return Convert.ChangeType(s, type);
+            return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -438,7 +439,8 @@ namespace Salesforce.Ado.Net.Legacy
 
         public override bool IsDBNull(int ordinal)
         {
-            return GetValue(ordinal) is DBNull;
+            var value = GetValue(ordinal);
+            return value == null || value is DBNull;
         }
 
         public override bool NextResult()
