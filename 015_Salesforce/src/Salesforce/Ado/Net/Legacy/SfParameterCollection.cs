@@ -50,7 +50,7 @@ namespace Salesforce.Ado.Net.Legacy
 
         public override bool Contains(string value)
         {
-            return _List.Contains(value);
+            return this.IndexOf(value) != -1;
         }
 
         public override bool Contains(object value)
