@@ -18,25 +18,16 @@ namespace Salesforce.Ado.Net.Legacy
 
         public static DataTable GetTables(SfConnection connection, string[] restrictionValues)
         {
-            // Repeated inside the lock so that only one waiting thread rebuilds the entry.
-            if (_Cache.ContainsKey(connection.ConnectionString) &&
-                !CacheNeedsUpdate(connection.ConnectionString, connection))
-            {
-                return _Cache[connection.ConnectionString];
-            }
-
             lock (_Locker)
             {
-                if (_Cache.ContainsKey(connection.ConnectionString) &&
-                    !CacheNeedsUpdate(connection.ConnectionString, connection))
+                if (!_Cache.ContainsKey(connection.ConnectionString) ||
+                    CacheNeedsUpdate(connection.ConnectionString, connection))
                 {
-                    return _Cache[connection.ConnectionString];
+                    // The cache always holds the unrestricted list, stored before any restriction is
+                    // applied.
+                    _Cache[connection.ConnectionString] = GetTables(connection, restrictionValues, true);
+                    _LastCached[connection.ConnectionString] = DateTime.Now;
                 }
-
-                // The cache always holds the unrestricted list, stored before any restriction is
-                // applied.
-                _Cache[connection.ConnectionString] = GetTables(connection, restrictionValues, true);
-                _LastCached[connection.ConnectionString] = DateTime.Now;
                 // restrictionValues needs at least three entries; index 2 is the table name. Null
                 // or empty returns the full list.
                 if (string.IsNullOrEmpty(restrictionValues[2]))
