@@ -371,9 +371,9 @@ namespace Selmerel.Database.Salesforce.Legacy
             DatabaseInfo dbInfo, bool isView)
         {
             // add cache entry for the connection string if it does not exist
-            if (!_Cached.ContainsKey(connection.ConnectionString))
+            lock (_Locker)
             {
-                lock (_Locker)
+                if (!_Cached.ContainsKey(connection.ConnectionString))
                 {
                     _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
                     _LastCached[connection.ConnectionString] = new Dictionary<string, DateTime>();
@@ -382,12 +382,6 @@ namespace Selmerel.Database.Salesforce.Legacy
 
             // check if table schema exists in cache for the given connection string,
             // if it does, use the saved schema
-            if (_Cached[connection.ConnectionString].Contains(tableInfo.Name) &&
-                !CacheNeedsUpdate(connection.ConnectionString, (SfConnection)connection, tableInfo.Name))
-            {
-                return _Cached[connection.ConnectionString][tableInfo.Name];
-            }
-
             lock (_Locker)
             {
                 if (_Cached[connection.ConnectionString].Contains(tableInfo.Name) &&
