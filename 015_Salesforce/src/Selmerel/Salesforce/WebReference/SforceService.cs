@@ -67,9 +67,9 @@ namespace Selmerel.Salesforce.WebReference
 
         private void SetNewAddress(string value)
         {
-            // A faulted WCF communication object cannot be used again, so it is replaced before
-            // the new address is set.
-            if (_RealClient.State == CommunicationState.Faulted)
+            // An opened or faulted WCF client keeps its channel's old address, so it is replaced
+            // before the new address is set.
+            if (_RealClient.State != CommunicationState.Created)
             {
                 _RealClient.Close();
                 _RealClient = new SoapClient();
