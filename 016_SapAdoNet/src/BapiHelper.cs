@@ -125,9 +125,9 @@ namespace Sap.Ado.Net
                     MaxDepth = 8,
                 });
 
-                // ASCII turns every non-ASCII character, such as one in a password or description,
-                // into '?' before it is sent.
-                var data = Encoding.ASCII.GetBytes(jsonSerializer);
+                // UTF-8 keeps every character, such as one in a password or description, intact
+                // when it is sent.
+                var data = Encoding.UTF8.GetBytes(jsonSerializer);
 
                 httpWebRequest.ContentType = "application/json";
                 // ContentLength must match the byte count, not the string length, or the request
