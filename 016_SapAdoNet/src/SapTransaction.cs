@@ -23,6 +23,7 @@ namespace Sap.Ado.Net
         {
             this.connection = connection;
             IsolationLevel = isolationLevel;
+            open = true;
         }
 
         protected override DbConnection DbConnection => this.connection;
