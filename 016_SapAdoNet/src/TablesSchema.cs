@@ -16,11 +16,11 @@ namespace Sap.Ado.Net {
 			// This first check runs without the lock. The lock below is taken only when filling
 			// the cache, and the check is repeated inside it.
 			if (_Cache.ContainsKey(connection.ConnectionString)) {
-				return _Cache[connection.ConnectionString];
+				return String.IsNullOrEmpty(restrictionValues[2]) ? _Cache[connection.ConnectionString] : BuildDataTable();
 			}
 			lock (_Locker) {
 				if (_Cache.ContainsKey(connection.ConnectionString)) {
-					return _Cache[connection.ConnectionString];
+					return String.IsNullOrEmpty(restrictionValues[2]) ? _Cache[connection.ConnectionString] : BuildDataTable();
 				}
 				_Cache[connection.ConnectionString] = GetTables(connection, restrictionValues, true);
 				// Index 2 is the TABLE_NAME restriction, so restrictionValues must have at least
