@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Selmerel.Scheduler
 {
@@ -11,8 +12,8 @@ namespace Selmerel.Scheduler
 
 		public string GetCurrentTimeDatabaseString()
 		{
-			// Quotes DateTime.Now in the current culture's format, ready for SQL text.
-			return string.Format("'{0}'", DateTime.Now);
+			// Quotes DateTime.Now in an invariant ISO format, ready for SQL text.
+			return string.Format("'{0}'", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 		}
 	}
 }
