@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Selmerel.Core;
 
 namespace Selmerel.Scheduler
@@ -14,9 +15,9 @@ namespace Selmerel.Scheduler
         public string GetCurrentTimeDatabaseString()
         {
             var now = DateTime.Now;
-            // Formats with the current culture's local time and wraps the value in single quotes
+            // Formats the local time as a culture-independent ISO 8601 value and wraps it in single quotes
             // so it can be inlined into SQL text.
-            var nowString = $"'{now}'";
+            var nowString = $"'{now.ToString("s", CultureInfo.InvariantCulture)}'";
             return nowString;
         } 
     }
