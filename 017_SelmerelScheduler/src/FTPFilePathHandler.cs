@@ -18,9 +18,12 @@ namespace Selmerel.Scheduler
             var ftpWebRequest = new WebConnectInfo().BuidWebRequest(_FtpInfo.Path, FileDirection.FTPGetDir);
             try
             {
-                if (ftpWebRequest.GetResponse() != null)
+                using (var response = ftpWebRequest.GetResponse())
                 {
-                    return true;
+                    if (response != null)
+                    {
+                        return true;
+                    }
                 }
             }
             catch (Exception)
@@ -33,8 +36,9 @@ namespace Selmerel.Scheduler
 
         internal FtpItemCollection GetFiles()
         {
-            // Each call opens a new connection without SSL; the previous connection is replaced
-            // and not closed here.
+            // Each call opens a new connection without SSL; the previous connection is disposed
+            // before being replaced.
+            ftp?.Dispose();
             ftp = new Ftp();
             ftp.Connect(_FtpInfo.Host, _FtpInfo.port, SslMode.None);
             ftp.Login(_FtpInfo.Username, _FtpInfo.Password);
