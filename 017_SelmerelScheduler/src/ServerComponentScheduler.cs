@@ -179,7 +179,14 @@ namespace Selmerel.Scheduler
             // earlier runs end; the continuous run is guarded by a flag.
             Task.Run(() =>
             {
-                ProcessItems(TemporalQuery);
+                try
+                {
+                    ProcessItems(TemporalQuery);
+                }
+                catch (Exception ex)
+                {
+                    RaiseErrorEvent(ex);
+                }
 
             }
              , JaldaLinContext.MasterCancellationToken.Token);
