@@ -31,12 +31,14 @@ namespace Selmerel.Scheduler
         {
             get
             {
-                // The client is made and logged in on first use, then kept for the life of this
-                // persister; this getter takes no lock.
+                // The client is made and logged in on first use, and kept for the life of this
+                // persister only once its login succeeds; this getter takes no lock.
                 if (_Client == null)
                 {
-                    _Client = new SubmissionServiceClient(_schedule.Url);
-                    _Client.Connect(_schedule.UserName, _schedule.Password);
+                    var client = new SubmissionServiceClient(_schedule.Url);
+                    if (!client.Connect(_schedule.UserName, _schedule.Password))
+                        return client;
+                    _Client = client;
                 }
                 return _Client;
             }
