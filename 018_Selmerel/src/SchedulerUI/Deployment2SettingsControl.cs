@@ -68,6 +68,7 @@ namespace Selmerel.SchedulerUI
             _ModifiedByRefresh = true;
 
             textBoxDeploymentName.Text = CurrentInstance.Name;
+            filePathTextBoxAndButtonWithCloudControlArchive.FilePath = new FilePath { Path = CurrentInstance.ArchivePath };
             // An existing deployment's archive cannot be changed here. Only CreateNew re-enables
             // the picker.
             filePathTextBoxAndButtonWithCloudControlArchive.Enabled = false;
