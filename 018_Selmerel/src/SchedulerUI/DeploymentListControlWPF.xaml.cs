@@ -252,9 +252,8 @@ namespace Selmerel.SchedulerUI
 
 		private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
 		{
-			// The link opens the log of the current selection, not necessarily the row the link
-			// sits in.
-			DeploymenLogClicked(CurrentDeployment);
+			// The link opens the log of the row the link sits in.
+			DeploymenLogClicked((sender as FrameworkContentElement)?.DataContext as Deployment ?? CurrentDeployment);
 			e.Handled = true;
 		}
 
