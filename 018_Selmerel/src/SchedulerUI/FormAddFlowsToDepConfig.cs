@@ -105,19 +105,23 @@ namespace Selmerel.SchedulerUI
             }
         }
 
-        private void checkedListBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            var index = checkedListBox1.SelectedIndex;
-            // Negative index means nothing is selected.
-            if (_ModifiedByRefresh || index < 0) return;
-            // Relies on CheckOnClick, so the check state has already flipped when the selection
-            // event fires.
-            if (checkedListBox1.GetItemChecked(index))
+            // Fires for every check change (mouse or keyboard) before the state is applied.
+            if (_ModifiedByRefresh || e.Index < 0) return;
+            var flow = checkedListBox1.Items[e.Index].ToString();
+            if (e.NewValue == CheckState.Checked)
             {
-                CheckedFlows.Add(checkedListBox1.SelectedItem.ToString());
+                if (e.CurrentValue != CheckState.Checked)
+                {
+                    CheckedFlows.Add(flow);
+                }
                 return;
             }
-            CheckedFlows.Remove(checkedListBox1.SelectedItem.ToString());
+            if (e.CurrentValue == CheckState.Checked)
+            {
+                CheckedFlows.Remove(flow);
+            }
         }
 
         private RDataflowDocument GetDocument(string relativePath)
@@ -236,7 +240,7 @@ namespace Selmerel.SchedulerUI
             this.checkedListBox1.Name = "checkedListBox1";
             this.checkedListBox1.Size = new System.Drawing.Size(519, 297);
             this.checkedListBox1.TabIndex = 0;
-            this.checkedListBox1.SelectedIndexChanged += new System.EventHandler(this.checkedListBox1_SelectedIndexChanged);
+            this.checkedListBox1.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.checkedListBox1_ItemCheck);
             // 
             // FormAddFlowsToDepConfig
             // 
