@@ -95,6 +95,8 @@ namespace Selmerel.SchedulerUI
                 // exception and is caught below.
                 var task = Task.Run(() => ServerAsync.SavePartnerCertificate(_as2.ClientCertificate, _as2))
                                .Result;
+
+                DialogResult = true;
             }
             catch (Exception ex)
             {
@@ -138,9 +140,6 @@ namespace Selmerel.SchedulerUI
         {
             // Null, empty and whitespace-only values all count as missing.
             if (!string.IsNullOrWhiteSpace(fieldValue)) return true;
-
-            // Setting DialogResult to false reports a failed validation to the caller.
-            DialogResult = false;
 
             InfoBoxWPF.ShowValidation(errorMessage);
 
