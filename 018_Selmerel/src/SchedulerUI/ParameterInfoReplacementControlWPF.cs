@@ -80,6 +80,8 @@ public partial class ParameterInfoReplacementControlWPF : BaseDataFlowItemEditor
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
         AddDelegates();
+        if (_DocumentParameterInfo != null)
+            Timer.Start();
     }
 
     public FlowDocumentParameterInfo DocumentParameterInfo
