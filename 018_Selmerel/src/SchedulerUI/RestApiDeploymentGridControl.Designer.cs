@@ -132,6 +132,10 @@ namespace Selmerel.SchedulerUI
             var deployment = new RestApiDeployment();
             foreach (DataGridViewRow row in dataGridView1.Rows)
             {
+                if (!true.Equals(row.Cells[STR_DEPLOYED].Value))
+                {
+                    continue;
+                }
                 var deploymentInfo = new ApiDeploymentInfo { FlowName = row.Cells[STR_FULLPATH].Value.ToString() };
                 deployment.Deployments.Add(deploymentInfo);
             }
