@@ -90,8 +90,16 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 }
 
                 PopulateComboBox(partners);
-                // Always selects the first partner, not the one stored in the schedule.
+                // Selects the partner stored in the schedule when it is listed, otherwise the first.
                 SetSelectedPartner();
+                if (_Schedule.Partner != null)
+                {
+                    var domain = await _certificateControlManager.GetSelectedDomainFromAS2(_Schedule.Partner);
+                    if (comboBoxPartners.Items.Contains(domain))
+                    {
+                        comboBoxPartners.SelectedItem = domain;
+                    }
+                }
             }
             catch (Exception ex)
             {
