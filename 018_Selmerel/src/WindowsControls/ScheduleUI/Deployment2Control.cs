@@ -16,7 +16,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             deployment2SettingsControl.CreateNew();
         }
 
-        protected override void OnLoad(EventArgs e)
+        protected override async void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
 
@@ -24,8 +24,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // builder gets this control so its buttons can call the Command methods.
             BuildToolbars();
 
-            // This is not awaited, so OnLoad returns while the list is still loading.
-            Task.Run(() => deployment2ListControl.RefreshViewAsync());
+            // This runs on the UI thread; OnLoad returns to its caller while the list is still loading.
+            await deployment2ListControl.RefreshViewAsync();
         }
 
         private void ItemSelected(Deployment2 deployment)
