@@ -18,7 +18,7 @@ public class DeploymentCommandRefreshDeploymentList : DeploymentCommandBase
         {
             // Refresh is blocked while offline, deploying or already refreshing, so only one
             // refresh runs at a time.
-            if (IsServerDown() || DeploymentControl.IsDeploying || DeploymentControl.IsRefreshing)
+            if (IsServerDown() || DeploymentControl == null || DeploymentControl.IsDeploying || DeploymentControl.IsRefreshing)
             {
                 return false;
             }
