@@ -22,7 +22,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		{
 			get
 			{
-				return DeploymentControl.CanDeleteCurrentDeployment();
+				return DeploymentControl != null && DeploymentControl.CanDeleteCurrentDeployment();
 			}
 		}
 
