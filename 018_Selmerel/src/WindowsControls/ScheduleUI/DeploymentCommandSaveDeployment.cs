@@ -21,7 +21,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		{
 			get
 			{
-				if (DeploymentControl._CurrentDeployment == null)
+				if (DeploymentControl == null || DeploymentControl._CurrentDeployment == null)
 				{
 					return false;
 				}
