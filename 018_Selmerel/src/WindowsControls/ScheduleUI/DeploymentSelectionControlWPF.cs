@@ -118,7 +118,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // before the cast below would fail.
             if (comboBoxDeployment.SelectedItem == (object)Localizable.Strings.Loading1)
             {
+                _Refresh = true;
                 comboBoxDeployment.SelectedItem = null;
+                _Refresh = false;
                 return;
             }
 
