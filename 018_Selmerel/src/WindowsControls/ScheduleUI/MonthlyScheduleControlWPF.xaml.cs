@@ -311,8 +311,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         private void nudDayOfMonth_ValueChanged(object sender, EventArgs e)
         {
-            // Needs the box to hold a value. Value.Value on an empty box throws.
-            if (_Schedule.MonthlyScheduleBase is MonthlyScheduleDayOfMonth wdom)
+            // An empty box holds no value and is ignored.
+            if (_Schedule.MonthlyScheduleBase is MonthlyScheduleDayOfMonth wdom && nudDayOfMonth.Value.HasValue)
                 wdom.DayOfMonth = (int)nudDayOfMonth.Value.Value;
         }
 
