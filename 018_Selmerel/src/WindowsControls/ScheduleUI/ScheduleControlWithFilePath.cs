@@ -396,7 +396,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         /// <summary>
         /// Flattens every non-folder item in the project tree into the map as name to project path.
-        /// Names are the keys, so two items with the same name in different folders make Add throw.
+        /// Names are the keys; an item whose name is already taken is keyed by its project path.
         /// </summary>
         public void LoadProjectItems(LorlaviaArchiveProject archiveProject)
         {
@@ -410,7 +410,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
             for (int i = 0; i < this.ProjectItemList.Count; i++)
             {
                 path = archiveProject.ArchiveProject.GetPath(this.ProjectItemList[i]);
-                _ArchiveStartItemMap.Add(this.ProjectItemList[i].Name, path);
+                var name = this.ProjectItemList[i].Name;
+                if (_ArchiveStartItemMap.ContainsKey(name))
+                    name = path;
+                _ArchiveStartItemMap[name] = path;
             }
         }
 
@@ -449,6 +452,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         private void fileTextBoxWithButton_FilePathChanged(object sender, EventArgs e)
         {
+            if (_Refreshing)
+                return;
+
             // Paths that do not resolve to an existing file are ignored, so the job keeps its
             // previous target. The start item is cleared because it belonged to the old file.
             if (ScheduleItem != null && FilePath.FileExists(fileTextBoxFileLocation.FilePath.UncPath, null))
