@@ -623,9 +623,10 @@ public partial class ScheduleControlWithFilePathWPF : BaseUserControlWPF
         for (var i = 0; i < ProjectItemList.Count; i++)
         {
             displayName = archiveProject.ArchiveProject.GetPath(ProjectItemList[i]);
-            // Keys are item names, so `Dictionary.Add` throws when two items in different folders
-            // share a name.
-            _ArchiveStartItemMap.Add(ProjectItemList[i].Name, displayName);
+            // Keys are item names. When an item in another folder already uses the name, the
+            // item's path is used as its key instead.
+            var key = _ArchiveStartItemMap.ContainsKey(ProjectItemList[i].Name) ? displayName : ProjectItemList[i].Name;
+            _ArchiveStartItemMap[key] = displayName;
         }
     }
 
