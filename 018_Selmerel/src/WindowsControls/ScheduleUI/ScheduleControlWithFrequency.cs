@@ -75,7 +75,15 @@ namespace Selmerel.WindowsControls.ScheduleUI
 	    public void HideFileDroppedSchedule()
 	    {
 		    // The combo is bound through DataSource, so its item list is owned by that binding.
-		    comboBoxFrequency.Items.Remove(Strings.WhenFileIsDropped);
+		    var source = comboBoxFrequency.DataSource as string[];
+		    if (source == null) return;
+		    var remaining = new List<string>(source);
+		    remaining.Remove(Strings.WhenFileIsDropped);
+		    string current = comboBoxFrequency.Text;
+		    comboBoxFrequency.SelectedIndexChanged -= ComboBoxFrequency_SelectedIndexChanged;
+		    comboBoxFrequency.DataSource = remaining.ToArray();
+		    comboBoxFrequency.Text = current;
+		    comboBoxFrequency.SelectedIndexChanged += ComboBoxFrequency_SelectedIndexChanged;
 	    }
 
         void ComboBoxFrequency_SelectedIndexChanged(object sender, EventArgs e)
@@ -155,6 +163,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		void SetScheduleControl()
 		{
 			_ScheduleControl = GetControl(Schedule);
+			if (_ScheduleControl == null)
+			{
+				panelHost.Controls.Clear();
+				return;
+			}
 
             // The transfer flag is copied only to the file-drop editor, because no other editor
             // takes it.
@@ -209,6 +222,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 return new RunContinuouslyScheduleControl();
 
 
+            if (schedule == null) return null;
             InfoBox.ShowError(String.Format(Messages.Error_UnexpectedScheduleTypeP0Encountered.Text, schedule.GetType().Name));
             return null;
         }
