@@ -258,6 +258,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             {
                 _Refreshing = true;
                 _CurrentObject = null;
+                CurrentFlowDocumentParameterInfo = null;
                 scheduleControlWithFilePath.IsRealTimeMode = IsRealTimeMode;
                 scheduleControlWithFilePath.ScheduleItem = _CurrentTask;
                 SetText();
@@ -270,9 +271,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
                     AddAttachmentTokens();
                     textBoxPushdownHints.Text = _CurrentTask.JobOptions?.PushdownQueryHint;
                     checkboxEnableFlowOptimizations.IsEnabled = true;
-                    // The cast throws when JobOptions is null; the catch below shows that error,
-                    // and the remaining steps, including the parameters tab refresh, are skipped.
-                    checkboxEnableFlowOptimizations.IsChecked = (bool)_CurrentTask.JobOptions?.UseDataflowOptimizations;
+                    // A null JobOptions leaves the checkbox unchecked.
+                    checkboxEnableFlowOptimizations.IsChecked = _CurrentTask.JobOptions?.UseDataflowOptimizations == true;
                 }
                 else
                 {
@@ -1133,15 +1133,15 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
                 SaveParameters();
 
-                // ConfigureAwait(false) means the rest of this method may run off the UI thread,
-                // which is why SetCurrentTask marshals every grid call through the dispatcher.
-                var retval = await this.ServerAsync.SaveScheduledJobAsync(CurrentTask).ConfigureAwait(false);
+                // The awaits resume on the calling UI thread, so SetCurrentTask reads and writes
+                // Items there.
+                var retval = await this.ServerAsync.SaveScheduledJobAsync(CurrentTask);
                 if (retval == null)
                 {
                     throw new TransferException(Localizable.Messages.ErrorSavingScheduledJob.Text);
                 }
 
-                await SetCurrentTask(retval).ConfigureAwait(false);
+                await SetCurrentTask(retval);
             }
             catch (Exception e)
             {
@@ -1160,7 +1160,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             // The job is re-read from the server after a save, so values assigned by the server,
             // such as a new Id, replace the local copy.
-            this.CurrentTask = await this.ServerAsync.GetScheduledJobAsync(newJob.Id).ConfigureAwait(false);
+            this.CurrentTask = await this.ServerAsync.GetScheduledJobAsync(newJob.Id);
 
             // A job missing from Items (a new one) is appended to both the list and the grid; an
             // existing one is replaced at its index.
@@ -1257,10 +1257,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         public void ExportSchedules(string path)
         {
-            foreach (ScheduledJobTransfer task in SelectedTasks)
+            foreach (ScheduledJobTransfer selectedTask in SelectedTasks)
             {
                 // Punctuation is stripped from the name because it becomes part of a file name;
-                // this also renames the job object itself.
+                // only the exported copy is renamed.
+                var task = XmlConverter.CloneWithXmlSerialization(selectedTask, false);
                 task.Name = Regex.Replace(task.Name, @"[^\w\d\s]", "");
                 // The timestamp includes milliseconds so that several jobs with the same cleaned
                 // name still get separate files; hh is the 12-hour clock.
