@@ -36,9 +36,16 @@ public sealed class SchedulerCommandSearchTextBox : WPFBarTextBoxCommand, IToolb
     /// </summary>
     public override async void HandleEnterKey(KeyEventArgs e)
     {
-        base.HandleEnterKey(e);
-        SetSchedulesListSearchText();
-        await ScheduleFileControl.Search();
+        try
+        {
+            base.HandleEnterKey(e);
+            SetSchedulesListSearchText();
+            await ScheduleFileControl.Search();
+        }
+        catch (Exception exception)
+        {
+            SchedulerCommandBase.HandleServerException(exception);
+        }
     }
 
     /// <summary>
