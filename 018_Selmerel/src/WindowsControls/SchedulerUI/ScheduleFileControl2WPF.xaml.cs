@@ -301,8 +301,10 @@ namespace Selmerel.WindowsControls.SchedulerUI
                 }
                 catch (Exception ex)
                 {
-                    // A document that fails to load leaves the Parameters tab as it was, with no
-                    // error shown.
+                    // A document that fails to load clears the Parameters tab and shows the error.
+                    CurrentFlowDocumentParameterInfo = null;
+                    HideParameters();
+                    InfoBoxWPF.ShowError(ex);
                     return;
                 }
             }
