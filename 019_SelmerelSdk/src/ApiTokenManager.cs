@@ -74,17 +74,23 @@ namespace Selmerel.Sdk
                 return th.Token;
             }
 
-            th.Token = RefreshAndGetToken(th);
+            var newToken = RefreshAndGetToken(th);
+            if (newToken.RefreshToken != null && string.IsNullOrEmpty(newToken.RefreshToken.Value))
+                newToken.RefreshToken.Value = th.Token.RefreshToken.Value;
+            th.Token = newToken;
             StoreAuthInfo(th);
             return th.Token;
         }
 
         private OAuthTokenParam GetStoredAuthInfo(string url)
         {
-            // Read without the lock that StoreAuthInfo takes.
-            if (url != null && _storedTokens.ContainsKey(url))
+            // Read under the same lock that StoreAuthInfo takes.
+            lock (_Locker)
             {
-                return _storedTokens[url];
+                if (url != null && _storedTokens.ContainsKey(url))
+                {
+                    return _storedTokens[url];
+                }
             }
 
             return null;
