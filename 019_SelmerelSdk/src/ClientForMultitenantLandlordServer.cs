@@ -211,10 +211,10 @@ namespace Selmerel.Sdk
         public async Task<User> AuthenticateUserForPortalAsync(string accessToken, Platform platform,
             string username = null)
         {
-            // The access token and username go into the query unescaped; a null username is sent
+            // The access token and username are escaped into the query; a null username is sent
             // as an empty value.
-            string requestUri = $"{"AuthenticateAzureUser"}?accessToken={accessToken}&" +
-                $"platform={platform}&username={username}";
+            string requestUri = $"{"AuthenticateAzureUser"}?accessToken={Uri.EscapeDataString(accessToken ?? string.Empty)}&" +
+                $"platform={platform}&username={Uri.EscapeDataString(username ?? string.Empty)}";
             return await Helpers.GetAsync<User>(requestUri);
         }
 
