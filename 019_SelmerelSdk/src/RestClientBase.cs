@@ -21,7 +21,7 @@ namespace Selmerel.Sdk
         #region Static
 
         /// <summary>
-        /// Shared across all instances: clients with the same server, service, timeout and headers
+        /// Shared across instances without credentials: clients with the same server, service, timeout and headers
         /// reuse one HttpClient and its connections, matched case-insensitively.
         /// </summary>
         private static readonly ConcurrentDictionary<string, HttpClient> CachedClients = new ConcurrentDictionary<string, HttpClient>(StringComparer.OrdinalIgnoreCase);
@@ -35,10 +35,13 @@ namespace Selmerel.Sdk
 
         protected HttpClient Client { get; private set; }
 
+        private readonly HttpHeaderTypes _headers;
+        private bool _ownsClient;
+
         private void CreateClient(string serverUri, string serviceUri, int timeout, HttpHeaderTypes headers = HttpHeaderTypes.JsonFormat)
         {
             var key = string.Format("{0}_{1}_{2}_{3}", serverUri, serviceUri, timeout, headers);
-            if (CachedClients.TryGetValue(key, out var client))
+            if (!_ownsClient && CachedClients.TryGetValue(key, out var client))
             {
                 // On a cache hit the existing client is reused as is, headers included.
                 Client = client;
@@ -90,7 +93,10 @@ namespace Selmerel.Sdk
 
             // If another thread adds the same key first, this client stays in use by this instance
             // but is not cached.
-            CachedClients.TryAdd(key, Client);
+            if (!_ownsClient)
+            {
+                CachedClients.TryAdd(key, Client);
+            }
         }
 
         private static HttpHeaderTypes CreateHeader(bool compressed)
@@ -117,6 +123,7 @@ namespace Selmerel.Sdk
             ServerUri = serverUri;
             ServiceUri = serviceUri;
             Timeout = timeout;
+            _headers = headers;
 
             CreateClient(serverUri, serviceUri, timeout, headers);
 
@@ -134,6 +141,20 @@ namespace Selmerel.Sdk
         }
 
         protected RestClientHelpers Helpers;
+
+        /// <summary>
+        /// Only a client of this instance's own, made for its credentials, is disposed; cached
+        /// clients stay open for the other instances.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _ownsClient)
+            {
+                Client?.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
 
         public string Name => ServerUri;
 
@@ -193,6 +214,15 @@ namespace Selmerel.Sdk
         {
             if (AuthenticationInfo != null)
             {
+                // Credentials go into the client's default headers, so an instance with credentials
+                // uses a client of its own.
+                if (!_ownsClient)
+                {
+                    _ownsClient = true;
+                    CreateClient(ServerUri, ServiceUri, Timeout, _headers);
+                    Helpers.UseClient(Client);
+                }
+
                 // The authenticator is rebuilt on every call so that a refreshed token reaches the
                 // client's headers.
                 Helpers.AuthenticationAdder = new AuthenticationAdderFactory()

@@ -35,7 +35,7 @@ namespace Selmerel.Sdk
 
         protected readonly string BaseUri;
         private readonly double Timeout;
-        private readonly HttpClient _client;
+        private HttpClient _client;
 
         /// <summary>
         /// timeout is in seconds; see the CancelAfter extension.
@@ -46,6 +46,12 @@ namespace Selmerel.Sdk
             Timeout = timeout;
             _client = client;
         }
+
+        /// <summary>
+        /// Later requests go through the given client; RestClientBase gives an instance with
+        /// credentials a client of its own this way, keeping the helper and its settings.
+        /// </summary>
+        internal void UseClient(HttpClient client) => _client = client;
 
         public string AuthToken { get; set; }
 
