@@ -606,7 +606,7 @@ namespace Selmerel.Sdk
 
         public async Task<Dictionary<string, string>> LoadStartItemsInDeployment(long deploymentId, FileType[] fileTypes)
         {
-            return await Helpers.GetAsync<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, fileTypes));
+            return await Helpers.GetAsync<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, JobFileTypConverter.ToJobTypes(fileTypes)));
         }
 
         /// <summary>
@@ -2287,7 +2287,7 @@ namespace Selmerel.Sdk
         public Dictionary<string, string> LoadStartItemsForDeployment(long deploymentId, FileType[] fileTypes)
         {
             // The file types are converted with ToJobTypes before being placed in the path. The
-            // async variant passes the array as is.
+            // async variant does the same.
             return Helpers.Get<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, JobFileTypConverter.ToJobTypes(fileTypes)));
         }
 
@@ -3097,8 +3097,7 @@ namespace Selmerel.Sdk
 
         public async Task VerifyPasswordResetTokenAsync(UserTokenVerificationModel model)
         {
-            var queryString = $"forgotPassword";
-            await CloudUserHelpers.PostAsync<UserTokenVerificationModel>(queryString, model);
+            await CloudUserHelpers.PostAsync<UserTokenVerificationModel>("verifyForgotPasswordToken", model);
         }
 
         /// <summary>
