@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core;
@@ -22,6 +23,7 @@ public class CommonApplicationInsightService
     private readonly string PodName;
     private readonly IMetricsService _metricsService;
     private readonly object _syncLock = new();
+    private readonly HashSet<string> _runningJobIds = new();
     private IGauge? QueueOldestMessageAgeGauge;
     private IGauge? JobQueueMessageCountGauge;
     private ICounter? JobStatusTotal;
@@ -208,14 +210,20 @@ public class CommonApplicationInsightService
             //
             if (jobEvent.Status == JobStatus.Running)
             {
-                // Active jobs are counted purely from events: each Running event adds one and any
-                // terminal status removes one, so a missed or repeated event leaves the gauge off
-                // by one.
-                ActiveJobs?.Inc(1, jobType, priority, PodName);
+                // Active jobs are counted purely from events: a Running event adds one for a job
+                // not yet counted and a terminal status removes one only for a job counted as
+                // running, so a missed event leaves the gauge off by one.
+                if (_runningJobIds.Add($"{jobEvent.TenantName}/{jobEvent.JobId}"))
+                {
+                    ActiveJobs?.Inc(1, jobType, priority, PodName);
+                }
             }
             else if (IsTerminalJobStatus(jobEvent.Status))
             {
-                ActiveJobs?.Dec(1, jobType, priority, PodName);
+                if (_runningJobIds.Remove($"{jobEvent.TenantName}/{jobEvent.JobId}"))
+                {
+                    ActiveJobs?.Dec(1, jobType, priority, PodName);
+                }
             }
 
             //
