@@ -1016,10 +1016,14 @@ namespace Selmerel.Transfer.Server
 
         public Task<string> GetOpenApiSwaggerDefinition(long deploymentid)
         {
-			using (var converter = new EndpointSwaggerGenerator(Host))
+			var host = Host;
+			return Task.Run(() =>
 			{
-				return Task.Run(() => converter.Generate(deploymentid));
-			}
+				using (var converter = new EndpointSwaggerGenerator(host))
+				{
+					return converter.Generate(deploymentid);
+				}
+			});
         }
 
         public async Task<VisualizeResponse> GetVisualizeDataAsync(PreviewVisualizeRequest requestInfo)
@@ -1081,16 +1085,16 @@ namespace Selmerel.Transfer.Server
 	        return Task.Run(() => Server.GenerateAgentSwagger().Result);
         }
 
-        public Task<ClientCertificate> SaveClientCertificate(ClientCertificate clientCertificate)
+        public async Task<ClientCertificate> SaveClientCertificate(ClientCertificate clientCertificate)
         {
-	        var result = Task.Run(() => Admin.SaveClientCertificate(clientCertificate));
-	        return Task.FromResult(clientCertificate);
+	        await Task.Run(() => ServerResponseHandlers.Run(() => Admin.SaveClientCertificate(clientCertificate)));
+	        return clientCertificate;
         }
 
-        public Task<ClientCertificate> SavePartnerCertificate(ClientCertificate clientCertificate, AS2 as2)
+        public async Task<ClientCertificate> SavePartnerCertificate(ClientCertificate clientCertificate, AS2 as2)
         {
-	        var result = Task.Run(() => Admin.SavePartnerCertificate(clientCertificate, as2));
-	        return Task.FromResult(clientCertificate);
+	        await Task.Run(() => ServerResponseHandlers.Run(() => Admin.SavePartnerCertificate(clientCertificate, as2)));
+	        return clientCertificate;
         }
 
         public Task<ClientCertificateList> GetCertificates()
@@ -1155,6 +1159,11 @@ namespace Selmerel.Transfer.Server
 	        // the final path.
 	        fileUploadSettings.TargetFilePath = fileUploadSettings.GetDestinationPath(localDir);
 	        FilePath.Copy(fileUploadSettings.UserFilePath, fileUploadSettings.TargetFilePath, overwrite);
+
+	        if (fileUploadSettings.EncryptFile)
+	        {
+		        Encrypt.FileEncrypt(fileUploadSettings.TargetFilePath, fileUploadSettings.TargetFilePath);
+	        }
 
 	        return fileUploadSettings.TargetFilePath;
         }
@@ -1306,7 +1315,7 @@ namespace Selmerel.Transfer.Server
 
         public async Task<User> AuthenticateUserForPortalAsync(String accessToken, Platform platform, String username)
         {
-	        var url = $"{"AuthenticateAzureUser"}?accessToken={accessToken}&platform={platform}&username={username}";
+	        var url = $"{"AuthenticateAzureUser"}?accessToken={Uri.EscapeDataString(accessToken ?? string.Empty)}&platform={platform}&username={Uri.EscapeDataString(username ?? string.Empty)}";
 	        return await MultitenancyHelper.GetAsync<User>(url);
         }
 
