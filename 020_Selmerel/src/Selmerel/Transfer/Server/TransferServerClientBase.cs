@@ -208,9 +208,9 @@ namespace Selmerel.Transfer.Server
             {
                 var server = Server;
 
-                // Only remote servers are disconnected from remoting; the in-process name is left
-                // alone.
-                if (disposing && ServerUri != ServerConstants.InprocServerName)
+                // Only remote servers are disconnected from remoting; in-process servers and the
+                // in-process name are left alone.
+                if (disposing && !IsInprocServer && ServerUri != ServerConstants.InprocServerName)
                 {
                     RemotingServices.Disconnect(server);
                 }
