@@ -164,7 +164,7 @@ namespace Selmerel.Transfer.Server
         {
             _Channel = new TcpServerChannel(null, JaldaLinContext.ServerConnectPropertiesGeneral?.Port ?? Bootstrap.DefaultPortNumber, new BinaryServerFormatterSinkProvider
             {
-                TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full
+                TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low
             });
             ChannelServices.RegisterChannel(_Channel, true);
             RemotingConfiguration.CustomErrorsMode = CustomErrorsModes.Off;
