@@ -91,15 +91,16 @@ internal class BooleanProfileTable : FieldProfileTable
         var counts = new Dictionary<string, int>();
         for (var i = 0; i < values.Length; i++)
         {
-            // Using a null value as a dictionary key throws, so null entries in values would fail
-            // here.
-            if (counts.ContainsKey(values[i]))
+            // Using a null value as a dictionary key throws, so null entries in values are
+            // counted as empty ones.
+            var key = values[i] ?? string.Empty;
+            if (counts.ContainsKey(key))
             {
-                counts[values[i]]++;
+                counts[key]++;
             }
             else
             {
-                counts.Add(values[i], 1);
+                counts.Add(key, 1);
             }
         }
 
