@@ -656,9 +656,9 @@ namespace Selmerel.Controls
                 return;
             }
 
-            // Convert.ToInt32 turns a null Value into 0, so clearing the box stores a batch size
-            // of 0.
-            Options.BulkInsertBatchSize = Convert.ToInt32(numericUpDownBulkInsertBatchSize.Value);
+            // A null Value is stored as 0, so clearing the box stores a batch size of 0. A size
+            // above the int range is capped below int.MaxValue, which marks all-in-one-batch.
+            Options.BulkInsertBatchSize = Convert.ToInt32(Math.Min(numericUpDownBulkInsertBatchSize.Value ?? 0, int.MaxValue - 1));
         }
 
         void NumericUpDownSqlLoaderBatchSize_ValueChanged(object sender, EventArgs e)
@@ -668,7 +668,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            Options.SQLLoaderBatchSize = Convert.ToInt32(numericUpDownSqlLoaderBatchSize.Value);
+            Options.SQLLoaderBatchSize = Convert.ToInt32(Math.Min(numericUpDownSqlLoaderBatchSize.Value ?? 0, int.MaxValue));
         }
 
         void CheckBoxOracleDirectLoad_CheckedChanged(object sender, EventArgs e)
@@ -688,7 +688,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            Options.BulkInsertBatchSize = Convert.ToInt32(numericUpDownArrayInsertBatchSize.Value);
+            Options.BulkInsertBatchSize = Convert.ToInt32(Math.Min(numericUpDownArrayInsertBatchSize.Value ?? 0, int.MaxValue));
         }
 
         /// <summary>
