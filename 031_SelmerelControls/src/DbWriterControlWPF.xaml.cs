@@ -251,11 +251,12 @@ namespace Selmerel.Controls
             else
             {
                 // PrevWritePorts is only assigned when CreateNewTable forces Insert, and it holds
-                // the value from before that. While the field is still at its default, which is
-                // None, nothing is restored.
+                // the value from before that. While the field is at None, nothing is restored; it
+                // is set back to None once restored.
                 if (PrevWritePorts != WritePorts.None && PrevWritePorts != WritePorts.Insert)
                 {
                     DataflowItemDataDestinationDatabase.WritePorts = PrevWritePorts;
+                    PrevWritePorts = WritePorts.None;
                 }
 
                 groupBoxActions.IsEnabled = true;
