@@ -352,6 +352,10 @@ public partial class DataModelIndexListEditorControlWPF : BaseDataFlowItemEditor
 			{
 				CheckBoxColumnStore.Visibility = Visibility.Visible;
 			}
+			else
+			{
+				CheckBoxColumnStore.Visibility = Visibility.Collapsed;
+			}
 			GroupBoxIndexProperties.Visibility = Visibility.Visible;
 			GroupBoxIndexProperties.IsEnabled = true;
 			GroupBoxIndexColumns.Visibility = Visibility.Visible;
