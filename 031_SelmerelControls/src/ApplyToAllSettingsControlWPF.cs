@@ -341,6 +341,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
         // Only the chosen mode is stored. The other radio buttons in the SearchMode group clear
         // themselves.
         _ItemData.FindAndReplaceSearchMode = SearchMode.Normal;
+        RefreshEnabledControls();
     }
 
     private void radioButtonSearchExtended_CheckedChanged(object? sender, EventArgs e)
@@ -349,6 +350,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
             return;
 
         _ItemData.FindAndReplaceSearchMode = SearchMode.Extended;
+        RefreshEnabledControls();
     }
 
     private void radioButtonSearchRegex_CheckedChanged(object? sender, EventArgs e)
@@ -357,6 +359,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
             return;
 
         _ItemData.FindAndReplaceSearchMode = SearchMode.Regex;
+        RefreshEnabledControls();
     }
 
     private void ExpressionBox1_ExpressionChanged(object? sender, EventArgs e)
