@@ -76,16 +76,15 @@ namespace Selmerel.Transfer.Wizards
 			}
 		}
 		/// <summary>
-		/// The menu is kept by name in the shared bar manager, so it is built once and reused on
-		/// later requests.
+		/// The menu is kept by name in the shared bar manager and shared with the output page, so
+		/// it is refilled for this page's grid on each request.
 		/// </summary>
 		private void MetaObjectBuilderControl_PopupMenuRequested(object sender, MouseEventArgs e)
 		{
 			var serviceRspDataGridView = sender as SelmerelDataGridView;
 
-			// Deliberately building this menu on the first request for it
-			if(!IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName))
-				BuildMenu(serviceRspDataGridView);
+			// Deliberately filling this menu on each request for it
+			BuildMenu(serviceRspDataGridView);
 
 			var menu = IdeManager.Instance.BarManager.PopupMenus[_GridMenuName];
 
@@ -97,7 +96,11 @@ namespace Selmerel.Transfer.Wizards
 			// The grid's default commands are cloned first so the layout commands follow them in
 			// the menu.
 			var defaultMenu = dataGridView.GetPopupMenu();
-			var menu = new PopupMenuBase(_GridMenuName, IdeManager.Instance);
+			var isRegistered = IdeManager.Instance.BarManager.PopupMenus.Contains(_GridMenuName);
+			var menu = isRegistered
+				? (PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_GridMenuName]
+				: new PopupMenuBase(_GridMenuName, IdeManager.Instance);
+			menu.CommandLinks.Clear();
 
 			foreach (var link in defaultMenu.CommandLinks)
 			{
@@ -112,7 +115,8 @@ namespace Selmerel.Transfer.Wizards
 			if (commands != null && commands.Count > 0)
 				menu.CommandLinks.AddRange(commands.ToArray());
 
-			IdeManager.Instance.BarManager.PopupMenus.Add(menu);
+			if (!isRegistered)
+				IdeManager.Instance.BarManager.PopupMenus.Add(menu);
 		}
 		/// <summary>
 		/// Replaces all REST parameters with the current layout fields; does nothing when no layout
