@@ -75,16 +75,16 @@ namespace Selmerel.Controls
 		#region Event Handlers
 
 		/// <summary>
-		/// The statement and its fields are kept in step: when the text differs beyond letter case,
-		/// the cached fields are cleared so the layout is rebuilt from the new query.
+		/// The statement and its fields are kept in step: when the text differs, even only in letter
+		/// case, the cached fields are cleared so the layout is rebuilt from the new query.
 		/// </summary>
 		private void sqlEditor_TextChanged(object sender, EventArgs e)
 		{
 			if (this._ChangedProgrammatically)
 				return;
 
-			// Case-insensitive compare, so changing only letter case keeps the existing fields.
-			if (string.Compare(QueryLayout.SqlStatement, sqlEditor.Text, true) != 0)
+			// Case-sensitive compare, so an edit that changes only letter case is stored too.
+			if (string.Compare(QueryLayout.SqlStatement, sqlEditor.Text, false) != 0)
 			{
 				QueryLayout.SqlStatement = sqlEditor.Text;
                 QueryLayout.Fields.Clear();
