@@ -48,7 +48,7 @@ namespace Selmerel.Transfer.Wizards
                     {
                         // An empty field list is rebuilt without asking. Only an existing layout
                         // makes the user confirm that it should be replaced.
-                        if (map.Layout.Fields.Count != 0)
+                        if (map.Layout != null && map.Layout.Fields.Count != 0)
                         {
                             if (InfoBox.ShowYesNoWithCaption(Localizable.Messages.DoYouWantToRebuildYourLookupFieldsLayout.Text, Localizable.Messages.LookupFields.Text) 
                                 ==     
