@@ -44,6 +44,8 @@ public partial class GeneralOptionsControlWPF : BaseDataFlowItemEditorControlWPF
         checkBoxDoNotProcess.Unchecked += checkBoxDoNotProcess_CheckedChanged;
         checkBoxEnableSortOptimization.Checked += CheckBoxEnableSortOptimization_CheckedChanged;
         checkBoxEnableSortOptimization.Unchecked += CheckBoxEnableSortOptimization_CheckedChanged;
+        checkBoxIteratorContinueOnError.Checked += checkBoxIteratorContinueOnError_CheckedChanged;
+        checkBoxIteratorContinueOnError.Unchecked += checkBoxIteratorContinueOnError_CheckedChanged;
         numericUpDownDecimalPlaces.ValueChanged += NumericUpDownDecimalPlaces_ValueChanged;
     }
 
@@ -57,6 +59,8 @@ public partial class GeneralOptionsControlWPF : BaseDataFlowItemEditorControlWPF
         checkBoxDoNotProcess.Unchecked -= checkBoxDoNotProcess_CheckedChanged;
         checkBoxEnableSortOptimization.Checked -= CheckBoxEnableSortOptimization_CheckedChanged;
         checkBoxEnableSortOptimization.Unchecked -= CheckBoxEnableSortOptimization_CheckedChanged;
+        checkBoxIteratorContinueOnError.Checked -= checkBoxIteratorContinueOnError_CheckedChanged;
+        checkBoxIteratorContinueOnError.Unchecked -= checkBoxIteratorContinueOnError_CheckedChanged;
         numericUpDownDecimalPlaces.ValueChanged -= NumericUpDownDecimalPlaces_ValueChanged;
     }
 
@@ -70,6 +74,7 @@ public partial class GeneralOptionsControlWPF : BaseDataFlowItemEditorControlWPF
         if (Action is ISupportRecordErrorOptions supportsClearImportedRecordsErrors)
         {
             checkBoxClearErrors.IsEnabled = true;
+            checkBoxDoNotOverwriteDefaultValuesWithNulls.IsEnabled = true;
             checkBoxClearErrors.IsChecked = supportsClearImportedRecordsErrors.ClearIncomingRecordErrors;
             flowLayoutPanel1.Visibility = Visibility.Visible;
             checkBoxDoNotOverwriteDefaultValuesWithNulls.IsChecked = supportsClearImportedRecordsErrors.DoNotOverwriteDefaultsWithNullValues;
@@ -95,6 +100,7 @@ public partial class GeneralOptionsControlWPF : BaseDataFlowItemEditorControlWPF
             // when the designer's action is a loop. Everywhere else it stays collapsed.
             if (DesignerContext?.Document is WorkflowDocumentBase)
             {
+                flowLayoutPanel1.Visibility = Visibility.Visible;
                 checkBoxIteratorContinueOnError.Visibility = DesignerContext.Action.IsLoop ? Visibility.Visible : Visibility.Collapsed;
                 checkBoxIteratorContinueOnError.IsChecked = iteratorOptions.ContinueIterationOnError;
             }
