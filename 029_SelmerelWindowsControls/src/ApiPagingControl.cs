@@ -36,6 +36,8 @@ namespace Selmerel.WindowsControls
         public ApiPagingControl()
         {
             InitializeComponent();
+            numericUpDownFirstPageOrItem.Maximum = int.MaxValue;
+            numericUpDownLastPageOrItem.Maximum  = int.MaxValue;
 
             // Only these two patterns are offered. The handler is attached before the default is
             // set so that the panels get their visibility from NoPaging when the control is built.
@@ -87,8 +89,8 @@ namespace Selmerel.WindowsControls
 
             if (pagingInfo.PagingPattern != RestPagingPattern.NoPaging)
             {
-                // A NumericUpDown throws if Value is outside Minimum..Maximum, which is 0..100
-                // unless set elsewhere. A stored number of 250 would fail here.
+                // A NumericUpDown throws if Value is outside Minimum..Maximum. The constructor
+                // raises Maximum to int.MaxValue, so a stored number of 250 fits.
                 numericUpDownFirstPageOrItem.Value = pagingInfo.StartPageOrItemNumber;
                 numericUpDownLastPageOrItem.Value = pagingInfo.EndPageOrItemNumber;
                 // Both Value and Text are assigned, because GetPagingInfo reads the path back from
