@@ -130,6 +130,24 @@ public class PersistenceTests
     }
 
     [TestMethod]
+    public void MetadataExportedFromTheRepositoryCanBeOpenedRightAfterTheExport()
+    {
+        var dbInfo = SqliteRepository.Create(_dir);
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using (var command = connection.CreateCommand())
+        {
+            command.CommandText = "CREATE TABLE \"AppSettings\" (\"Id\" INTEGER PRIMARY KEY, \"MetadataImage\" BLOB); " +
+                "INSERT INTO \"AppSettings\" (\"Id\", \"MetadataImage\") VALUES (1, X'3C6D6574612F3E0A')";
+            command.ExecuteNonQuery();
+        }
+        var file = Path.Combine(_dir, "metadata.xml");
+
+        new Selmerel.Login.AppSettingPersister { DbInfo = dbInfo }.GetMetadataFromDatabase(1, file, connection, null);
+
+        Assert.IsTrue(File.ReadAllBytes(file).Length > 0);
+    }
+
+    [TestMethod]
     public void UndoRestoresTheValueBeforeTheEdit()
     {
         var dbInfo = SqliteRepository.Create(_dir);
