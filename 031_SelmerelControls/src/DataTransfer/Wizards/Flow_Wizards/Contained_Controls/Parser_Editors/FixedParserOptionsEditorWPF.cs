@@ -122,6 +122,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
             {
                 var fixedLayout = ParserObject.Layout as FixedLayout;
                 fixedLayout.RecordLength = 0;
+                textBoxFieldLength.Text = "0";
             }
 
             UpdateFieldControls();
