@@ -15,9 +15,8 @@ namespace Selmerel.Edi
             while ((line = reader.ReadLine()) != null)
             {
                 var record = line.SplitCsv().ToArray();
-                // The record is indexed without a length check, so each line needs at least nine
-                // fields.
-                if (!string.IsNullOrWhiteSpace(record[LoopIdentifier]))
+                // A line without the loop identifier column opens no loop.
+                if (record.Length > LoopIdentifier && !string.IsNullOrWhiteSpace(record[LoopIdentifier]))
                 {
                     // Consumes the next line, taking only its segment id into the loop record.
                     var tableFix = reader.ReadLine().SplitCsv().ToArray();
