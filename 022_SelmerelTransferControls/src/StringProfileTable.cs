@@ -132,14 +132,16 @@ internal class StringProfileTable : FieldProfileTable
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
 		for (int i = 0; i < values.Length; i++)
 		{
-			// A null key makes the Dictionary calls throw ArgumentNullException.
-			if (dictionary.ContainsKey(values[i]))
+			// A null key makes the Dictionary calls throw ArgumentNullException, so null entries
+			// are counted as empty ones.
+			string key = values[i] ?? string.Empty;
+			if (dictionary.ContainsKey(key))
 			{
-				dictionary[values[i]]++;
+				dictionary[key]++;
 			}
 			else
 			{
-				dictionary.Add(values[i], 1);
+				dictionary.Add(key, 1);
 			}
 		}
 		for (int j = 0; j < dictionary.Count; j++)
