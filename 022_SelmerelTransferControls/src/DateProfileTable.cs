@@ -114,13 +114,15 @@ internal class DateProfileTable : FieldProfileTable
         var valueCount = new Dictionary<string, int>();
         for (var i = 0; i < values.Length; i++)
         {
-            if (valueCount.ContainsKey(values[i]))
+            // Using a null value as a dictionary key throws, so null entries are counted as empty.
+            var key = values[i] ?? string.Empty;
+            if (valueCount.ContainsKey(key))
             {
-                valueCount[values[i]]++;
+                valueCount[key]++;
             }
             else
             {
-                valueCount.Add(values[i], 1);
+                valueCount.Add(key, 1);
             }
         }
 
