@@ -139,4 +139,14 @@ public class EdiTests
         Assert.AreEqual(1, context.Messages.Count);
         StringAssert.Contains(context.Messages[0].Message, "QQ");
     }
+
+    [TestMethod]
+    public void FourteenCharacterDateTimeWithAfternoonHourIsRead()
+    {
+        var converter = new EdiValueConverter((EdiDialectProvider)EdiDialectProvider.Create("X12"));
+        var element = new EdiElement { Name = "373", EdiDataType = "DT", DataType = DataType.Date, MinLength = 14, MaxLength = 14 };
+
+        Assert.IsTrue(converter.TryConvertDate(element, "20261213153000", out var value));
+        Assert.AreEqual(new DateTime(2026, 12, 13, 15, 30, 0), value);
+    }
 }
