@@ -272,7 +272,7 @@ namespace Selmerel.Query
                     where += "\nwhere ";
                 }
 
-                where += w;
+                where += "(" + w + ")";
             }
 
             if (_Meta.DefWhereClause != string.Empty)
@@ -286,7 +286,7 @@ namespace Selmerel.Query
                     where += "\nwhere ";
                 }
 
-                where += _Meta.DefWhereClause;
+                where += "(" + _Meta.DefWhereClause + ")";
             }
 
             query.Append(where);
