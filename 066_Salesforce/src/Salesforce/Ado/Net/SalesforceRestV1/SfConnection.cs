@@ -349,9 +349,9 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             result.Columns.Add("SCHEMA_COLLLECTION", typeof(string));
             result.Columns.Add("RESTRICTIONS", typeof(int));
             result.Rows.Add("DATATYPES", 0);
-            result.Rows.Add("TABLES", 0);
+            result.Rows.Add("TABLES", 3);
             result.Rows.Add("COLUMNS", 3);
-            result.Rows.Add("FOREIGNKEYS", 3);
+            result.Rows.Add("FOREIGNKEYS", 4);
             return result;
         }
 
