@@ -426,7 +426,7 @@ namespace Salesforce.Ado.Net
 			Schemas.Columns.Add("RESTRICTIONS", typeof(int));
 
 			Schemas.Rows.Add(new object[] { "DATATYPES", 0 });
-			Schemas.Rows.Add(new object[] { "TABLES", 0 });
+			Schemas.Rows.Add(new object[] { "TABLES", 3 });
 			Schemas.Rows.Add(new object[] { "COLUMNS", 3 });
 			Schemas.Rows.Add(new object[] { "FOREIGNKEYS", 4 });
 
