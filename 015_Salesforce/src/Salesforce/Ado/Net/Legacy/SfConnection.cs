@@ -366,9 +366,9 @@ namespace Salesforce.Ado.Net.Legacy
             dt.Columns.Add("SCHEMA_COLLLECTION", typeof(string));
             dt.Columns.Add("RESTRICTIONS", typeof(int));
             dt.Rows.Add(new object[] { "DATATYPES", 0 });
-            dt.Rows.Add(new object[] { "TABLES", 0 });
+            dt.Rows.Add(new object[] { "TABLES", 3 });
             dt.Rows.Add(new object[] { "COLUMNS", 3 });
-            dt.Rows.Add(new object[] { "FOREIGNKEYS", 3 });
+            dt.Rows.Add(new object[] { "FOREIGNKEYS", 4 });
             return dt;
         }
 
