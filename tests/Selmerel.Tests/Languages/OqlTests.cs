@@ -133,6 +133,25 @@ public class OqlTests
         Assert.AreEqual(2L, JobsWhere("JobInfo.QueuedTime", ">=01/31/2024").RowCount);
     }
 
+    [TestMethod]
+    public void WhereClausesWithAnOrAreEachKeptWhole()
+    {
+        UseAJobInfoTable();
+        var whereClauses = new[] { "JobInfo.RecordsRead = 1 or JobInfo.RecordsRead = 3", "JobInfo.Id = 3" };
+
+        var oql = Selmerel.Oql.Oql.GetOql("JobInfo", new[] { "JobInfo.Id" }, whereClauses, null);
+        using var connection = CPMetaModel.Instance.CreateConnection();
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = Selmerel.Oql.Oql.GetCountSQL(oql);
+        Assert.AreEqual(1L, Convert.ToInt64(command.ExecuteScalar()), command.CommandText);
+
+        var query = new CPQueryObject("JobInfo", "select JobInfo.Id from JobInfo");
+        foreach (var where in whereClauses)
+            query.WhereClauses.Add(where);
+        Assert.AreEqual(1L, query.RowCount);
+    }
+
     /// <summary>
     /// The providers of the drivers registered with [DbProvider], created as DbProviderRuntimeInfoServer creates
     /// them (DbProviderManager itself is not in the build yet); only the lookups the OQL code makes.
