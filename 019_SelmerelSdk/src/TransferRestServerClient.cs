@@ -3036,7 +3036,7 @@ namespace Selmerel.Sdk
         public async Task<User> AuthenticateUserForPortalAsync(string accessToken, Platform platform, string username = null)
         {
             string queryString = $"{"AuthenticateAzureUser"}" +
-                $"?accessToken={accessToken}&platform={platform}&username={username}";
+                $"?accessToken={Uri.EscapeDataString(accessToken ?? string.Empty)}&platform={platform}&username={Uri.EscapeDataString(username ?? string.Empty)}";
 
             return await MultitenancyHelper.GetAsync<User>(queryString);
         }
