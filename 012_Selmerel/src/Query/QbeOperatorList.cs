@@ -11,23 +11,23 @@ namespace Selmerel.Query
     {
         #region Singleton code
 
-        private static QbeOperatorList _Instance;
+        private static volatile QbeOperatorList _Instance;
 
         public static QbeOperatorList Instance
         {
             get
             {
-                // Double-checked lock on the type object. _Instance is assigned before
-                // InitializeOperatorList runs, so another thread can see a list that is not yet
-                // filled.
+                // Double-checked lock on the type object. _Instance is assigned after
+                // InitializeOperatorList has run, so other threads only see a filled list.
                 if (_Instance == null)
                 {
                     lock (typeof(QbeOperatorList))
                     {
                         if (_Instance == null)
                         {
-                            _Instance = new QbeOperatorList();
-                            _Instance.InitializeOperatorList();
+                            var instance = new QbeOperatorList();
+                            instance.InitializeOperatorList();
+                            _Instance = instance;
                         }
                     }
                 }
