@@ -152,6 +152,25 @@ public class OqlTests
         Assert.AreEqual(1L, query.RowCount);
     }
 
+    [TestMethod]
+    public void AQbeTeeSelectsTheRowsFromToday()
+    {
+        UseAJobInfoTable();
+        using (var connection = CPMetaModel.Instance.CreateConnection())
+        {
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "INSERT INTO JobInfo VALUES (4, 4, @noon, @noon)";
+            var parameter = command.CreateParameter();
+            parameter.ParameterName = "@noon";
+            parameter.Value = DateTime.Today.AddHours(12);
+            command.Parameters.Add(parameter);
+            command.ExecuteNonQuery();
+        }
+
+        Assert.AreEqual(1L, JobsWhere("JobInfo.QueuedTime", "T").RowCount);
+    }
+
     /// <summary>
     /// The providers of the drivers registered with [DbProvider], created as DbProviderRuntimeInfoServer creates
     /// them (DbProviderManager itself is not in the build yet); only the lookups the OQL code makes.
