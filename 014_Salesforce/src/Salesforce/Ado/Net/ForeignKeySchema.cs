@@ -126,10 +126,10 @@ internal class ForeignKeySchema
         {
             var parent = Find(referenced, reference.Value<string>());
 
-            // A parent that is missing or has no child relationships stops processing of the
-            // remaining references of this field.
+            // A parent that is missing or has no child relationships is skipped; the remaining
+            // references of this field are still processed.
             if (parent == null || string.IsNullOrEmpty(parent["childRelationships"].ToString()))
-                break;
+                continue;
 
             DataRow parentKey = null;
             foreach (var child in parent["childRelationships"] as Newtonsoft.Json.Linq.JToken[])
@@ -144,9 +144,9 @@ internal class ForeignKeySchema
                 }
             }
 
-            // If no matching relationship is found, the field contributes no further rows.
+            // If no matching relationship is found, this parent contributes no row.
             if (parentKey == null)
-                return;
+                continue;
 
             var row = dataTable.NewRow();
 
