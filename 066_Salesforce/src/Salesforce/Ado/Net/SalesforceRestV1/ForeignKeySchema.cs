@@ -119,7 +119,7 @@ internal class ForeignKeySchema
     {
       var refTable = Find(referenced, referencedTable.Value<string>());
       if (refTable == null || string.IsNullOrEmpty(refTable["childRelationships"].ToString()))
-        break;
+        continue;
       DataRow childRelationship = null;
       foreach (var master in refTable["childRelationships"] as JToken[])
       {
@@ -134,7 +134,7 @@ internal class ForeignKeySchema
       }
 
       if (childRelationship == null)
-        return;
+        continue;
       var newRow = dataTable.NewRow();
       newRow["FK_NAME"] = field["relationshipName"];
       newRow["PK_TABLE_SCHEMA"] = null;
