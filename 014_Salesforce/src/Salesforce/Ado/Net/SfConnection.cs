@@ -104,7 +104,9 @@ namespace Salesforce.Ado.Net
 
 		protected override System.Data.Common.DbCommand CreateDbCommand()
 		{
-			return new SfCommand();
+			var command = new SfCommand();
+			command.Connection = this;
+			return command;
 		}
 
 		/// <summary>
@@ -265,7 +267,8 @@ namespace Salesforce.Ado.Net
 		internal JObject GetsObject(string name)
 		{
 			UpdateCache(new string[] { name });
-			return _sObjectCache[ConnectionString][name.ToLower()];
+			lock (_Locker)
+				return _sObjectCache[ConnectionString][name.ToLower()];
 		}
 
 		/// <summary>
@@ -277,16 +280,19 @@ namespace Salesforce.Ado.Net
 			UpdateCache(names);
 
 			List<JObject> jObjects = new List<JObject>();
-			Dictionary<string, JObject> cache = _sObjectCache[ConnectionString];
-			foreach (string name in names)
+			lock (_Locker)
 			{
-				if (cache.TryGetValue(name.ToLower(), out JObject obj))
+				Dictionary<string, JObject> cache = _sObjectCache[ConnectionString];
+				foreach (string name in names)
 				{
-					jObjects.Add(obj);
-				}
-				else
-				{
-					throw new DbProviderException(string.Format(Localizable.Messages.ObjectP0NotFound1.Text, name));
+					if (cache.TryGetValue(name.ToLower(), out JObject obj))
+					{
+						jObjects.Add(obj);
+					}
+					else
+					{
+						throw new DbProviderException(string.Format(Localizable.Messages.ObjectP0NotFound1.Text, name));
+					}
 				}
 			}
 
