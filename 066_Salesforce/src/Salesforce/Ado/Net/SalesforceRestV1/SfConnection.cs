@@ -104,7 +104,9 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         protected override DbCommand CreateDbCommand()
         {
-            return new SfCommand();
+            var command = new SfCommand();
+            command.Connection = this;
+            return command;
         }
         
         private string GetValue(string ofwhat, string inwhat)
@@ -197,7 +199,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
             // The name must match the "name" field returned by describe exactly, or this lookup
             // throws KeyNotFoundException.
             UpdateCache(new string[] { name });
-            return _sObjectCache[ConnectionString][name];
+            lock (_Locker)
+                return _sObjectCache[ConnectionString][name];
         }
 
         /// <summary>
@@ -207,16 +210,19 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         {
             UpdateCache(names);
             var results = new List<JObject>();
-            var hash = _sObjectCache[ConnectionString];
-            foreach (var name in names)
+            lock (_Locker)
             {
-                if (hash.TryGetValue(name, out JObject value))
+                var hash = _sObjectCache[ConnectionString];
+                foreach (var name in names)
                 {
-                    results.Add(value);
-                }
-                else
-                {
-                    throw new DbProviderException(string.Format(Messages.ObjectP0NotFound1.Text, name));
+                    if (hash.TryGetValue(name, out JObject value))
+                    {
+                        results.Add(value);
+                    }
+                    else
+                    {
+                        throw new DbProviderException(string.Format(Messages.ObjectP0NotFound1.Text, name));
+                    }
                 }
             }
             return results.ToArray();
