@@ -91,8 +91,8 @@ namespace Salesforce.Ado.Net.Legacy
 
         public override bool HasRows
         {
-            // Reflects only whether Read has reached the end. It does not look ahead.
-            get { return !_Eof; }
+            // True when the current page holds records, whether or not Read has been called.
+            get { return _Result?.records != null && _Result.records.Length > 0; }
         }
 
         public override bool IsClosed
