@@ -16,11 +16,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public static DataTable GetTables(SfConnection connection, string[] restrictionValues)
         {
-            // This unlocked read is a fast path; writes to the cache happen only under _Locker,
-            // and the check is repeated inside the lock.
-            if (_Cache.ContainsKey(connection.ConnectionString) && string.IsNullOrEmpty(restrictionValues[2]))
-                return _Cache[connection.ConnectionString];
-
+            // The cache is read and written only under _Locker.
             lock (_Locker)
             {
                 if (_Cache.ContainsKey(connection.ConnectionString) && string.IsNullOrEmpty(restrictionValues[2]))
