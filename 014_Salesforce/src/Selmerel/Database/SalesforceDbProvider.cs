@@ -386,35 +386,15 @@ namespace Selmerel.Database
         protected override Table GetTableSchema(TableInfo tableInfo, IDbConnection connection, DatabaseInfo dbInfo,
             bool isView)
         {
-            // Creates the per-connection list before any lookup so the indexer reads below find a
-            // key.
-            if (_Cached.ContainsKey(connection.ConnectionString) == false)
-            {
-                var lockTaken = false;
-                try
-                {
-                    Monitor.Enter(_Locker, ref lockTaken);
-                    _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
-                }
-                finally
-                {
-                    if (lockTaken) Monitor.Exit(_Locker);
-                }
-            }
-
-            // Fast path without the lock for tables that are already cached.
-            if (_Cached[connection.ConnectionString].Contains(tableInfo.Name))
-            {
-                return _Cached[connection.ConnectionString][tableInfo.Name];
-            }
-
             var lockTakenLocker = false;
             try
             {
                 Monitor.Enter(_Locker, ref lockTakenLocker);
-                // Checks again under the lock. Another thread may have cached this table between
-                // the unlocked check and entering the lock, and without this check the schema
-                // would be fetched twice.
+                // The cache is read and written only under the lock. The per-connection list is
+                // created before any lookup so the indexer reads below find a key.
+                if (_Cached.ContainsKey(connection.ConnectionString) == false)
+                    _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
+
                 if (_Cached[connection.ConnectionString].Contains(tableInfo.Name))
                 {
                     return _Cached[connection.ConnectionString][tableInfo.Name];
