@@ -350,10 +350,7 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
         _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
     }
 
-    if (_Cached[connection.ConnectionString].Contains(tableInfo.Name))
-      return _Cached[connection.ConnectionString][tableInfo.Name];
-
-    // The name is checked again under the lock, so the base schema read runs once per table and
+    // The name is checked under the lock, so the base schema read runs once per table and
     // connection string; entries are never evicted.
     lock (_Locker)
     {
