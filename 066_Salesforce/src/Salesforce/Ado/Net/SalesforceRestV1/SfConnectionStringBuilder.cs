@@ -65,9 +65,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public bool UseSandbox
         {
-            // A missing UseSandbox key throws FormatException, because Convert.ToBoolean on an
-            // empty string does.
-            get { return Convert.ToBoolean(GetString(_UseSandboxProp)); }
+            // A missing UseSandbox key reads as an empty string, which counts as false.
+            get { return !string.IsNullOrEmpty(GetString(_UseSandboxProp)) && Convert.ToBoolean(GetString(_UseSandboxProp)); }
             set { SetString(_UseSandboxProp, value); }
         }
 
@@ -79,9 +78,8 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
 
         public int ConnectionTimeout
         {
-            // A missing ConnectionTimeout key throws FormatException, because Convert.ToInt32 on
-            // an empty string does.
-            get { return Convert.ToInt32(GetString(_ConnectionTimeoutProp)); }
+            // A missing ConnectionTimeout key reads as an empty string, which counts as 0.
+            get { return string.IsNullOrEmpty(GetString(_ConnectionTimeoutProp)) ? 0 : Convert.ToInt32(GetString(_ConnectionTimeoutProp)); }
             set { SetString(_ConnectionTimeoutProp, value); }
         }
 
