@@ -70,8 +70,8 @@ namespace Salesforce.Ado.Net.Legacy
         public bool UseSandbox
         {
             // Convert.ToBoolean accepts only "True" or "False", in any case. An unset key reads as
-            // an empty string, which it rejects with FormatException.
-            get { return Convert.ToBoolean(GetString(_UseSandboxProp)); }
+            // an empty string, which counts as false.
+            get { return !string.IsNullOrEmpty(GetString(_UseSandboxProp)) && Convert.ToBoolean(GetString(_UseSandboxProp)); }
             set { this.SetString(_UseSandboxProp, value); }
         }
 
@@ -83,9 +83,8 @@ namespace Salesforce.Ado.Net.Legacy
 
         public int ConnectionTimeout
         {
-            // Value in seconds. It must be set to an integer, because an unset key reads as an
-            // empty string, which Convert.ToInt32 rejects.
-            get { return Convert.ToInt32(GetString(_ConnectionTimeoutProp)); }
+            // Value in seconds. An unset key reads as an empty string, which counts as 0.
+            get { return string.IsNullOrEmpty(GetString(_ConnectionTimeoutProp)) ? 0 : Convert.ToInt32(GetString(_ConnectionTimeoutProp)); }
             set { this.SetString(_ConnectionTimeoutProp, value); }
         }
 
