@@ -185,6 +185,24 @@ public class SalesforceProviderTests
     }
 
     [TestMethod]
+    public void AnEmptyFieldReadsAsDBNull()
+    {
+        var dbInfo = Connect(Password);
+        var provider = dbInfo.GetProvider();
+
+        var industryIsNull = new List<bool>();
+        using (var connection = dbInfo.CreateAndOpenConnection())
+        using (var command = provider.CreateCommand("SELECT Id, Name, Industry FROM Account ORDER BY Name", connection))
+        using (var reader = provider.ExecuteReader(command))
+        {
+            while (reader.Read())
+                industryIsNull.Add(reader.IsDBNull(2));
+        }
+
+        CollectionAssert.AreEqual(new[] { false, true, false }, industryIsNull);
+    }
+
+    [TestMethod]
     public void AWrongPasswordGivesTheProvidersError()
     {
         var dbInfo = Connect("wrong");
