@@ -231,6 +231,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                     _Refreshing = true;
                     _CurrentTask = value;
                     _CurrentObject = null;
+                    CurrentFlowDocumentParameterInfo = null;
 
                     scheduleControlWithFilePath.IsRealTimeMode = IsRealTimeMode;
                     scheduleControlWithFilePath.ScheduleItem = _CurrentTask;
@@ -860,12 +861,12 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 // Parameter edits must be written into JobParametersXml before the job is sent, or
                 // they are lost.
                 SaveParameters();
-                var job = await ServerAsync.SaveScheduledJobAsync(CurrentTask).ConfigureAwait(false);
-                var item = await ServerAsync.GetScheduledJobAsync(job.Id).ConfigureAwait(false);
+                var job = await ServerAsync.SaveScheduledJobAsync(CurrentTask);
+                var item = await ServerAsync.GetScheduledJobAsync(job.Id);
 
-                // After the awaits with ConfigureAwait(false) this may run off the UI thread. The
-                // backing field is assigned directly so the CurrentTask setter, which touches
-                // controls, is not run; UI work below is marshalled with Invoke.
+                // The awaits resume on the calling UI thread, so Items is read and written there.
+                // The backing field is assigned directly so the CurrentTask setter, which touches
+                // controls, is not run.
                 _CurrentTask = item;
 
                 int itemIndex = GetItemIndex(CurrentTask);
@@ -945,10 +946,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         public void ExportSchedules(string path)
         {
-            foreach (var selectedTask in SelectedTasks)
+            foreach (var liveTask in SelectedTasks)
             {
                 // Strips characters outside word, digit and whitespace from the name so it can be
-                // used as a file name. This changes the job's own Name, not a copy.
+                // used as a file name. Only the exported copy is renamed, not the job itself.
+                var selectedTask = XmlConverter.CloneWithXmlSerialization(liveTask, false);
                 selectedTask.Name = Regex.Replace(selectedTask.Name, @"[^\w\d\s]", "");
 
                 // The time stamp uses a 12-hour clock without AM/PM, so exports made 12 hours
