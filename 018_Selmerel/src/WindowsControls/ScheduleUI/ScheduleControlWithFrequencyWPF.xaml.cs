@@ -298,7 +298,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 fileDropControl.IsShowingTransfer = IsShowingTransfer;
             }
 
-            // A null control (NullSchedule, or an unexpected type) leaves the panel empty.
+            // A null control (no schedule, NullSchedule, or an unexpected type) leaves the panel empty.
             if (_ScheduleControl is not System.Windows.Controls.UserControl control)
             {
                 panelHost.Children.Clear();
@@ -339,8 +339,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
         /// <returns></returns>
         private IScheduleControl GetControl(Schedule schedule)
         {
-            // NullSchedule means no panel and no error; only types not listed below show an error.
-            if (schedule is NullSchedule)
+            // No schedule or a NullSchedule means no panel and no error; only types not listed
+            // below show an error.
+            if (schedule is null or NullSchedule)
             {
                 return null;
             }
