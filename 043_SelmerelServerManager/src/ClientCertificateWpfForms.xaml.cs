@@ -176,21 +176,18 @@ namespace Selmerel.ServerManager
             // Checked in order; only the first missing field is reported.
             if (string.IsNullOrWhiteSpace(ClientCertificate.Domain))
             {
-                DialogResult = false;
                 InfoBoxWPF.ShowValidation(Localizable.Strings.DomainCannotBeEmpty);
                 return false;
             }
 
             if (string.IsNullOrWhiteSpace(ClientCertificate.CertificateFilePath))
             {
-                DialogResult = false;
                 InfoBoxWPF.ShowValidation(Localizable.Strings.CrtFileCannotBeEmpty);
                 return false;
             }
             // The key file is required only for a certificate file; Pfx carries its key inside the bundle.
             if(string.IsNullOrWhiteSpace(ClientCertificate.CertificateKeyFilePath) && ClientCertificate.CertificateType == ClientCertificateType.cerFile)
             {
-                DialogResult = false;
                 InfoBoxWPF.ShowValidation(Localizable.Strings.KeyFileCannotBeEmpty);
                 return false;
             }
