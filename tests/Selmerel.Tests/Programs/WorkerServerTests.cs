@@ -178,4 +178,51 @@ public class WorkerServerTests
             }
         }), RabbitMq.Append(("AppConfig__QueueConcurrentMessageLimit", "1")).Append(("AppConfig__QueuePrefetchCount", "1")).ToArray());
     }
+
+    /// <summary>
+    /// The worker's active-jobs gauge (CommonApplicationInsightService): a job queued and then skipped never ran, so
+    /// its end does not lower the gauge; a job that ran and completed raises and lowers it once.
+    /// </summary>
+    [TestMethod]
+    public void AJobThatEndsWithoutRunningLeavesTheActiveJobsGaugeAlone()
+    {
+        var metrics = new RecordingMetrics();
+        var service = new Selmerel.Services.MetricsServices.CommonApplicationInsightService(metrics);
+        void Send(long jobId, JobStatus status) => service.HandleJobManagementEvent(
+            new Selmerel.Events.ServerEvents.JobManagementEvent("worker", null, jobId, "job", null) { Status = status });
+
+        Send(1, JobStatus.Queued);
+        Send(1, JobStatus.Skipped);
+        Assert.AreEqual(0, metrics.Gauges["active_jobs"].Value);
+
+        Send(2, JobStatus.Running);
+        Assert.AreEqual(1, metrics.Gauges["active_jobs"].Value);
+        Send(2, JobStatus.Completed);
+        Assert.AreEqual(0, metrics.Gauges["active_jobs"].Value);
+    }
+
+    private sealed class RecordingMetrics : Selmerel.Services.MetricsServices.IMetricsService
+    {
+        public readonly Dictionary<string, RecordingGauge> Gauges = new();
+
+        public Selmerel.Services.MetricsServices.IGauge CreateGauge(string name, string description, string[] labelNames = null, double[] buckets = null) =>
+            Gauges[name] = new RecordingGauge();
+
+        public Selmerel.Services.MetricsServices.ICounter CreateCounter(string name, string description, string[] labelNames = null) =>
+            new RecordingGauge();
+
+        public Selmerel.Services.MetricsServices.IHistogram CreateHistogram(string name, string description, string[] labelNames = null, double[] buckets = null) =>
+            new RecordingGauge();
+    }
+
+    /// <summary>Sums every change, whatever its labels.</summary>
+    private sealed class RecordingGauge : Selmerel.Services.MetricsServices.IGauge, Selmerel.Services.MetricsServices.ICounter,
+        Selmerel.Services.MetricsServices.IHistogram
+    {
+        public double Value;
+        public void Set(double value, params string[] labels) => Value = value;
+        public void Inc(double increment = 1, params string[] labels) => Value += increment;
+        public void Dec(double decrement = 1, params string[] labels) => Value -= decrement;
+        public void Observe(double value, params string[] labels) { }
+    }
 }
