@@ -126,27 +126,27 @@ internal class ForeignKeySchema
         {
             var parent = Find(referenced, reference.Value<string>());
 
-            // A parent that is missing or has no child relationships stops processing of the
-            // remaining references of this field.
+            // A parent that is missing or has no child relationships is skipped; the remaining
+            // references of this field are still processed.
             if (parent == null || string.IsNullOrEmpty(parent["childRelationships"].ToString()))
-                break;
+                continue;
 
             DataRow parentKey = null;
             foreach (var child in parent["childRelationships"] as Newtonsoft.Json.Linq.JToken[])
             {
                 var childRow = SfHelper.TabletoDataTable(child);
                 // Matches the relationship whose child object and field are this table and field;
-                // these comparisons are case-sensitive, and the last match wins.
-                if (childRow.Rows[0]["childSObject"].ToString().Equals(tableName)
+                // the child object ignores case, the field is case-sensitive, and the last match wins.
+                if (childRow.Rows[0]["childSObject"].ToString().Equals(tableName, System.StringComparison.OrdinalIgnoreCase)
                     && childRow.Rows[0]["field"].ToString().Equals(field["name"]))
                 {
                     parentKey = childRow.Rows[0];
                 }
             }
 
-            // If no matching relationship is found, the field contributes no further rows.
+            // If no matching relationship is found, this parent contributes no row.
             if (parentKey == null)
-                return;
+                continue;
 
             var row = dataTable.NewRow();
 
