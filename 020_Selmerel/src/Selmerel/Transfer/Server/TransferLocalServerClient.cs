@@ -1087,13 +1087,13 @@ namespace Selmerel.Transfer.Server
 
         public async Task<ClientCertificate> SaveClientCertificate(ClientCertificate clientCertificate)
         {
-	        await Task.Run(() => ServerResponseHandlers.Run(() => Admin.SaveClientCertificate(clientCertificate)));
+	        await Task.Run(() => Admin.SaveClientCertificate(clientCertificate).HandleServerErrorResponse());
 	        return clientCertificate;
         }
 
         public async Task<ClientCertificate> SavePartnerCertificate(ClientCertificate clientCertificate, AS2 as2)
         {
-	        await Task.Run(() => ServerResponseHandlers.Run(() => Admin.SavePartnerCertificate(clientCertificate, as2)));
+	        await Task.Run(() => Admin.SavePartnerCertificate(clientCertificate, as2).HandleServerErrorResponse());
 	        return clientCertificate;
         }
 
