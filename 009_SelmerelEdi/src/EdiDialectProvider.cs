@@ -21,7 +21,7 @@ public abstract class EdiDialectProvider : IEdiDialectProvider
     private static readonly string[] _DateFormats = { "yyyyMMdd", "yyMMdd", "yyyyMMddHHmmss" };
     /// <summary>
     /// Picked by field length in GetTimeFormat: 6 gives hhmmss, 4 gives hhmm, any other length
-    /// falls back to hhmmssff.
+    /// falls back to hhmmssff. Times are TimeSpans, where hh is the hour of the day (0-23).
     /// </summary>
     private static readonly string[] _TimeFormats = { "hhmmssff", "hhmmss", "hhmm" };
 

@@ -75,7 +75,7 @@ namespace Selmerel.Sdk
             }
 
             var newToken = RefreshAndGetToken(th);
-            if (newToken.RefreshToken != null && string.IsNullOrEmpty(newToken.RefreshToken.Value))
+            if (string.IsNullOrEmpty(newToken.RefreshToken.Value))
                 newToken.RefreshToken.Value = th.Token.RefreshToken.Value;
             th.Token = newToken;
             StoreAuthInfo(th);

@@ -29,10 +29,7 @@ public static class ApiExampleUrlHelperDesignTime
 
     private static string GetResourceWithNsAsPlaceHolder(RDataflowDocument currentDocument, DataflowItemDataRestRequest itemData, string namespaceName, string apiVersion)
     {
-        var route = GetRoute(currentDocument, itemData);
-        var resource = route + AddBasePath("{Namespace}") + AddBasePath(apiVersion);
-
-        return resource;
+        return GetCompleteResource(currentDocument, itemData, "{Namespace}", apiVersion);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
         {
             InitializeComponent();
             numericUpDownFirstPageOrItem.Maximum = int.MaxValue;
-            numericUpDownLastPageOrItem.Maximum  = int.MaxValue;
+            numericUpDownLastPageOrItem.Maximum = int.MaxValue;
 
             // Only these two patterns are offered. The handler is attached before the default is
             // set so that the panels get their visibility from NoPaging when the control is built.

@@ -347,8 +347,7 @@ namespace Selmerel.TransferControls
             }
 
             var box = (NumericUpDown)sender;
-            int count;
-            if (int.TryParse(box.Text, out count) && count >= box.Minimum && count <= box.Maximum)
+            if (int.TryParse(box.Text, out int count) && count >= box.Minimum && count <= box.Maximum)
             {
                 CachedLookup.CacheCommitCount = count;
             }

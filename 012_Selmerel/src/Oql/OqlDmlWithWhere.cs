@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;

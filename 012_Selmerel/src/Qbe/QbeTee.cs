@@ -25,9 +25,7 @@ namespace Selmerel.Qbe
 			if (isFinal)
 			{
 				// OQL has no cast; "during today" tests the whole day, from midnight to midnight.
-				str += field;
-				str += " during today ";
-				return str;
+				return field + " during today ";
 			}
 
 			// The trailing space comes out in the clause, for example "getdate() ".

@@ -108,7 +108,7 @@ namespace Selmerel.SchedulerUI
         private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
         {
             // Fires for every check change (mouse or keyboard) before the state is applied.
-            if (_ModifiedByRefresh || e.Index < 0) return;
+            if (_ModifiedByRefresh) return;
             var flow = checkedListBox1.Items[e.Index].ToString();
             if (e.NewValue == CheckState.Checked)
             {

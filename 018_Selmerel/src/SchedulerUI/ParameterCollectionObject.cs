@@ -22,7 +22,7 @@ namespace Selmerel.SchedulerUI
             // Built fresh on every call, so later changes to the list show up on the next query;
             // an empty list gives an empty grid.
             var descriptorCollection = new PropertyDescriptorCollection(null);
-            for (var index = 0; _ParameterInfos != null && index < _ParameterInfos.Count; index++)
+            for (var index = 0; index < _ParameterInfos?.Count; index++)
             {
                 var parameterPropertyDescriptor = new ParameterPropertyDescriptor(_ParameterInfos[index]);
                 descriptorCollection.Add(parameterPropertyDescriptor);

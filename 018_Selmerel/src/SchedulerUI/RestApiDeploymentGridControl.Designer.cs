@@ -132,7 +132,7 @@ namespace Selmerel.SchedulerUI
             var deployment = new RestApiDeployment();
             foreach (DataGridViewRow row in dataGridView1.Rows)
             {
-                if (!true.Equals(row.Cells[STR_DEPLOYED].Value))
+                if (row.Cells[STR_DEPLOYED].Value is not true)
                 {
                     continue;
                 }

@@ -196,7 +196,7 @@ namespace Selmerel.TransferControls
                 return null;
             }
 
-            if (item is ProjectItemFile && !FolderOnly)
+            if (item is ProjectItemFile)
             {
                 var isExpandable = ExpandableFileTypes.HasFlag(item.Name.GetFileType());
                 key = Nodes.Add(new FileNode(item as ProjectItemFile, isExpandable));

@@ -643,7 +643,7 @@ namespace Selmerel.TransferControls
                 return null;
             }
 
-            if (item is ProjectItemFile file && !FolderOnly)
+            if (item is ProjectItemFile file)
             {
 				var isExpandable = ExpandableFileTypes.Contains(file.Name.GetFileType());
 				Add(new FileNodeWPF(file, TreeView, isExpandable));

@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
                 }
 
                 // For folders, the entry shows whenever the item has a local path.
-                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
+                if (CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemLocalPath); 
 				
 				return CurrentItem.IsCheckedOut();

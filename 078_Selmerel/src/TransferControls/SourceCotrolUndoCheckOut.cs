@@ -21,14 +21,13 @@ namespace Selmerel.TransferControls
 		{
 			get
             {
-                // Guards against null here because this check runs before the base check.
                 if (CurrentItem == null || Provider == null)
                 {
                     return false;
                 }
 
                 // For folders, the entry shows whenever the item has a server path.
-                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
+                if (CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemServerPath); 
 				
 				// A file is offered only when it is checked out.

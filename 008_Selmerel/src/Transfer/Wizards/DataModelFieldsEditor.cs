@@ -137,8 +137,7 @@ namespace Selmerel.Transfer.Wizards
         /// </summary>
         protected override void UpdateExistingField(BaseField field, string headertext, object newValue, DataGridViewRow currentRow)
         {
-            var previousField = field as DbLayoutField;
-            var previousDataType = previousField != null ? previousField.DataType : default(DataType);
+            var previousDataType = (field as DbLayoutField)?.DataType ?? default(DataType);
             base.UpdateExistingField(field, headertext, newValue, currentRow);
 
             if (_AggregateFunctionIndex < 0)

@@ -464,16 +464,9 @@ namespace Selmerel.Transfer.Wizards
 				}
 
 				// Column store is offered only for SQL Server data tables.
-				if(CurrentInstance is DataModelItemDataEntityTable entityTable
+				CheckBoxColumnStore.Visible = CurrentInstance is DataModelItemDataEntityTable entityTable
 					&& entityTable.EntityType == DataModelEntityType.DataTable
-					&& entityTable.DbInfo.DataProvider == DataProviderType.SqlServer)
-				{
-					CheckBoxColumnStore.Visible = true;
-				}
-				else
-				{
-					CheckBoxColumnStore.Visible = false;
-				}
+					&& entityTable.DbInfo.DataProvider == DataProviderType.SqlServer;
 
 				groupBoxIndexProperties.Visible = groupBoxIndexProperties.Enabled = true;
 				groupBoxIndexColumns.Visible = groupBoxIndexColumns.Enabled = true;

@@ -43,8 +43,8 @@ namespace Selmerel.Transfer.Wizards
         public override void Clean()
         {
             base.Clean();
-            // This matches the subscription in the constructor, so the control no longer calls
-            // back into a cleaned page.
+            // These match the subscriptions in the constructor and OnActionChanged, so the control
+            // no longer calls back into a cleaned page.
             LayoutBuilderControl.OnLayoutGenerateOptionSelected -= layoutBuilderControl_OnLayoutGenerateOptionSelected;
             LayoutBuilderControl.PopupMenuRequested -= NoActionPopupMenuForGrid;
             LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;

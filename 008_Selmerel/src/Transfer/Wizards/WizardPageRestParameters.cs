@@ -21,8 +21,8 @@ namespace Selmerel.Transfer.Wizards
     public class WizardPageRestParameters : WizardPageBase
     {
         /// <summary>
-        /// Key under which the grid popup menu is registered with the IDE bar manager; the menu is
-        /// built once and then reused.
+        /// Name of the grid popup menu, shared with other pages. Each page builds its menu once and
+        /// keeps it in _gridMenu; it is registered with the IDE bar manager only if the name is free.
         /// </summary>
         const string _GridMenuName = "FunctionLayoutGridPopupMenu";
         private PopupMenuBase _gridMenu;

@@ -299,6 +299,8 @@ namespace Selmerel.Transfer.Wizards
 				{
 					tableNameCell.ReadOnly = false;
 
+					// Read first: setting the table cell clears the parent field cell and, through
+					// gv_CellValueChanged, param.ParentFieldName.
 					var parentFieldName = param.ParentFieldName;
 					tableNameCell.Value = param.ParentTableParameterName;
 					parentFieldNameCell.Value = parentFieldName;

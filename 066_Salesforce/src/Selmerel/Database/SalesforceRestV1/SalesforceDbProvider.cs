@@ -343,17 +343,13 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
     DatabaseInfo dbInfo, bool isView = false)
   {
     // Creating the per-connection list under the lock keeps two threads from adding the same
-    // connection-string key.
+    // connection-string key. The name is checked under the same lock, so the base schema read
+    // runs once per table and connection string; entries are never evicted.
     lock (_Locker)
     {
       if (!_Cached.ContainsKey(connection.ConnectionString))
         _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
-    }
 
-    // The name is checked under the lock, so the base schema read runs once per table and
-    // connection string; entries are never evicted.
-    lock (_Locker)
-    {
       if (_Cached[connection.ConnectionString].Contains(tableInfo.Name))
         return _Cached[connection.ConnectionString][tableInfo.Name];
 

@@ -197,12 +197,10 @@ namespace Salesforce.Ado.Net.Legacy
         internal DescribeSObjectResult GetsObject(string name)
         {
             UpdateCache(new string[] { name });
-            DescribeSObjectResult objResult;
             lock (_Locker)
             {
-                objResult = _sObjectCache[this.ConnectionString][name];
+                return _sObjectCache[this.ConnectionString][name];
             }
-            return objResult;
         }
 
         /// <summary>

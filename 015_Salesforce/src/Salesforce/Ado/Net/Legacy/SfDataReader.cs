@@ -439,8 +439,7 @@ namespace Salesforce.Ado.Net.Legacy
 
         public override bool IsDBNull(int ordinal)
         {
-            var value = GetValue(ordinal);
-            return value == null || value is DBNull;
+            return GetValue(ordinal) == null;
         }
 
         public override bool NextResult()

@@ -378,12 +378,9 @@ namespace Selmerel.Database.Salesforce.Legacy
                     _Cached[connection.ConnectionString] = new NamedObjectList<Table>();
                     _LastCached[connection.ConnectionString] = new Dictionary<string, DateTime>();
                 }
-            }
 
-            // check if table schema exists in cache for the given connection string,
-            // if it does, use the saved schema
-            lock (_Locker)
-            {
+                // check if table schema exists in cache for the given connection string,
+                // if it does, use the saved schema
                 if (_Cached[connection.ConnectionString].Contains(tableInfo.Name) &&
                     !CacheNeedsUpdate(connection.ConnectionString, (SfConnection)connection, tableInfo.Name))
                 {
