@@ -12,7 +12,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// A null text yields no body at all; non-JSON text makes DeserializeObject throw.
+        /// A null text yields no body at all; non-JSON text is emitted as it is.
         /// </summary>
         protected override void OnInitialize(StringBuilder curlInfo)
         {
@@ -21,10 +21,18 @@ namespace Selmerel.TransferControls
                 return;
             }
 
-            var jsonObject = JsonConvert.DeserializeObject(RawInfo?.Text);
-            // Reserializing compacts the JSON onto one line, then double quotes are escaped as \"
-            // so the body can sit inside the shell quoting.
-            var body = JsonConvert.SerializeObject(jsonObject).Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+            string body;
+            try
+            {
+                var jsonObject = JsonConvert.DeserializeObject(RawInfo?.Text);
+                // Reserializing compacts the JSON onto one line, then double quotes are escaped as \"
+                // so the body can sit inside the shell quoting.
+                body = JsonConvert.SerializeObject(jsonObject).Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+            }
+            catch (JsonReaderException)
+            {
+                body = RawInfo.Text.Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+            }
 
             AppendToCurlInfo(curlInfo, body);
         }
