@@ -38,9 +38,14 @@ namespace Selmerel.TransferControls
 
         private void WriteAdditionalInfo(StringBuilder curlInfo)
         {
-            // Throws if Info is null, because foreach over a null source fails; rows with blank
+            // Nothing is written if Info is null; rows with blank
             // values are skipped.
-            foreach (System.Data.DataRow item in RawInfo?.Info?.Rows)
+            if (RawInfo?.Info?.Rows == null)
+            {
+                return;
+            }
+
+            foreach (System.Data.DataRow item in RawInfo.Info.Rows)
             {
                 var name = GetHeaderName(item);
                 var value = GetHeaderValue(item);
