@@ -176,21 +176,22 @@ namespace Selmerel.TransferControls
         }
         /// <summary>
         /// Copies grid selection back onto the matching _actionSelections entries by UniqueId. Grid
-        /// items that are not ItemActionSelection give null, and reading UniqueId then throws.
+        /// items are DataRowView rows of the bound table; any other item is skipped.
         /// </summary>
         protected override bool UpdateData()
         {
             for (int i = 0; i < entitySelectGrid.Items.Count; i++)
             {
-                var itemSelection = entitySelectGrid.Items[i] as ItemActionSelection;
+                var rowView = entitySelectGrid.Items[i] as DataRowView;
+                if (rowView == null) continue;
 
-                Guid actionId = itemSelection.UniqueId;
+                Guid actionId = Guid.Parse(rowView[IDFIELD].ToString());
 
                 ItemActionSelection actionSelection = GetActionSelectionWithId(actionId);
 
                 if (actionSelection!= null)
                 {
-                    actionSelection.Selected = itemSelection.Selected;
+                    actionSelection.Selected = (bool) rowView[SELECTFIELD];
                 }
             }
           
