@@ -41,6 +41,7 @@ namespace Selmerel.TransferControls
             var plotProvider = new EChartsPlotProvider(helper.PlotProperties, num: "1");
             htmlWriter.Open();
             AddHtmlRenderer(htmlWriter, plotProvider, helper.PlotProperties);
+            RenderHeatMap(records, meta, htmlWriter);
             htmlWriter.Close();
 
             // The control keeps this path in GlobalHTMLFilePath and is told to load it only after
