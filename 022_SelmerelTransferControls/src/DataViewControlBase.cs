@@ -482,9 +482,10 @@ namespace Selmerel.TransferControls
 
             // When the engine collected trace items, those are listed instead of the single error
             // line, and they are not persisted.
-            if(DataViewEngine.TraceItems.Count > 0)
+            var dvEngine = DataViewEngine;
+            if(dvEngine != null && dvEngine.TraceItems.Count > 0)
             {
-                foreach (var trace in DataViewEngine.TraceItems)
+                foreach (var trace in dvEngine.TraceItems)
                 {
                     dataViewLogControl1.AddLine(trace.Message, trace.Severity, true, trace, persistOnTrace: false);
                 }
