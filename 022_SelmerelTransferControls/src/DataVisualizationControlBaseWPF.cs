@@ -78,7 +78,7 @@ public class DataVisualizationControlBaseWPF : VisualizationControlBaseWPF, INot
         labelError.Name = "labelError";
         labelError.Content = string.Empty;
         timer1.Interval = TimeSpan.FromSeconds(1);
-        Content = new StackPanel();
+        Content = new StackPanel { Children = { panelError } };
         // The constructor sets up the timer and toolbar first, then assigns new panelError,
         // labelError and timer1 instances, so later code works on these replacements.
         Name = "DataVisualizationControlBase";
