@@ -252,17 +252,27 @@ namespace Selmerel.TransferControls.Data_Preview
             {
                 IsVisualizeRunning = true;
                 SetHtml();
-                // The actual visualization runs on its own thread, so the finally block clears the
-                // running flag and raises PreviewCompleted as soon as that thread starts, not when
-                // it finishes. Exceptions from that thread are not caught here.
+                // The actual visualization runs on its own thread, which clears the running flag
+                // and raises PreviewCompleted when it finishes.
                 DataPrepVisualization = new DataPrepGlobalVisualization();
-                var visualizeDataThread = new System.Threading.Thread(() => DataPrepVisualization.VisualizeData(_rows)) { Name = "preview" };
+                var visualizeDataThread = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        DataPrepVisualization.VisualizeData(_rows);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        IsVisualizeRunning = false;
+                        RaiseCompletedEvent();
+                    }
+                }) { Name = "preview" };
                 visualizeDataThread.Start();
             }
             catch (Exception)
-            {
-            }
-            finally
             {
                 IsVisualizeRunning = false;
                 RaiseCompletedEvent();
