@@ -111,7 +111,8 @@ namespace Selmerel.TransferControls
         {
             paragraph.Inlines.Add(new Run(lineText.Substring(0, errorTextIndex)));
             var hyperlink = new Hyperlink(new Run(ProviderDiagnosticInfoEntry.GetShortErrorMessage(provider.Error.Message)));
-            hyperlink.RequestNavigate += LinkLabelLinkClickedEventHandler;
+            hyperlink.Tag = DiagnosticInfo.ProviderInfos.IndexOf(provider).ToString();
+            hyperlink.Click += LinkLabelLinkClickedEventHandler;
             paragraph.Inlines.Add(hyperlink);
         }
 
