@@ -186,10 +186,14 @@ namespace Selmerel.TransferControls
             // Watching is paused so that writing the catalog file does not show up as an outside
             // change to the project.
             IdeManager.Instance.FileMonitor.DisableAll();
-            
-            resourceCatalogDoc.Save(catalogFile, JaldaLinContext.ProjectController?.GetProjectContext());
-            
-            IdeManager.Instance.FileMonitor.EnableAll();
+            try
+            {
+                resourceCatalogDoc.Save(catalogFile, JaldaLinContext.ProjectController?.GetProjectContext());
+            }
+            finally
+            {
+                IdeManager.Instance.FileMonitor.EnableAll();
+            }
         }
 
         public void AddVersionToNamespace(KeyedListDictionary namespaceVersionDict, 
