@@ -66,7 +66,7 @@ namespace Selmerel.TransferControls
 			Pen frameColor = Pens.Black;
 
 			g.DrawRectangles(frameColor, frameRects);
-			g.DrawRectangle(Pens.Black, 0, 0, 200, 200);
+			g.DrawRectangle(frameColor, clientRect);
 		}
 
 		static public Corner InCorner(System.Drawing.Graphics g, Point point, Rectangle clientRect)
