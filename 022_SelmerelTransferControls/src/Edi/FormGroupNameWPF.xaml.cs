@@ -48,8 +48,8 @@ namespace Selmerel.TransferControls.Edi
 
         #endregion
         /// <summary>
-        /// An empty or invalid name shows a validation message. Setting DialogResult to false then
-        /// closes the dialog, so the caller receives false.
+        /// An empty or invalid name shows a validation message. The dialog then stays open
+        /// so the name can be corrected.
         /// </summary>
         protected override void bitmapButtonOK_Click(object sender, EventArgs e)
         {
@@ -60,7 +60,7 @@ namespace Selmerel.TransferControls.Edi
             }
 
             InfoBoxWPF.ShowValidation(Messages.PleaseProvideAValidName.Text);
-            DialogResult = false;
+            textBox.Focus();
         }
 
         protected override void LocalizeStrings()
