@@ -48,7 +48,7 @@ namespace Selmerel.TransferControls.Edi
         
         /// <summary>
         /// EdiItem is set only after a selection or SetCurrentItem. Without it a message is shown,
-        /// and DialogResult false closes the dialog as cancelled.
+        /// and the dialog stays open so an item can be picked.
         /// </summary>
         protected override void bitmapButtonOK_Click(object sender, EventArgs e)
         {
@@ -59,7 +59,6 @@ namespace Selmerel.TransferControls.Edi
             }
 
             InfoBoxWPF.ShowValidation(Messages.PleasePickAnItem.Text);
-            DialogResult = false;
         }
 
         protected override void LocalizeStrings()
