@@ -164,6 +164,7 @@ namespace Selmerel.TransferControls.Edi
         {
             if (_ModifiedByRefresh) return;
             CurrentItemInfo = (EdiItemInfo)ComboBoxEdiItem.SelectedItem;
+            if (CurrentItemInfo is null) return;
             switch (ItemType)
             {
                 case "Segment":
