@@ -133,6 +133,8 @@ namespace Selmerel.TransferControls
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
+            Unloaded -= OnUnloaded;
+            Loaded += OnReloaded;
             ComboBoxDialects.SelectionChanged -= comboBoxDialects_SelectedIndexChanged;
             ComboBoxVersions.SelectionChanged -= comboBoxVersions_SelectedIndexChanged;
             TabControl.SelectionChanged -= tabControl_TabIndexChanged;
@@ -140,6 +142,12 @@ namespace Selmerel.TransferControls
             ListBoxSegments.SelectionChanged -= listBoxSegments_SelectedValueChanged;
             ListBoxCompositeElements.SelectionChanged -= listBoxCompositeElements_SelectedValueChanged;
             ListBoxElements.SelectionChanged -= listBoxElements_SelectedValueChanged;
+        }
+
+        private void OnReloaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnReloaded;
+            AddEventHandlers();
         }
 
         private void listBoxElements_SelectedValueChanged(object sender, EventArgs e)
