@@ -620,7 +620,7 @@ namespace Selmerel.TransferControls
 					}
 				}
 			}
-			else if (listBoxElements.Items.Count == 0)
+			if (listBoxElements.Items.Count == 0)
 				return;
 
 			// If there was no match, or nothing was selected, the first entry is chosen.
@@ -664,7 +664,7 @@ namespace Selmerel.TransferControls
 					}
 				}
 			}
-			else if (listBoxCompositeElements.Items.Count == 0)
+			if (listBoxCompositeElements.Items.Count == 0)
 				return;
 
 			_CurrentItemInfo = null;
@@ -705,7 +705,7 @@ namespace Selmerel.TransferControls
 					}
 				}
 			}
-			else if (listBoxSegments.Items.Count == 0)
+			if (listBoxSegments.Items.Count == 0)
 				return;
 
 			_CurrentItemInfo = null;
@@ -741,7 +741,7 @@ namespace Selmerel.TransferControls
 					}
 				}
 			}
-			else if (listBoxMessages.Items.Count == 0)
+			if (listBoxMessages.Items.Count == 0)
 				return;
 
 			_CurrentItemInfo = null;
