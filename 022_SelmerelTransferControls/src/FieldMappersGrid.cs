@@ -296,6 +296,7 @@ namespace Selmerel.TransferControls
 
 			this.SuspendLayout();
 			this.Rows.Clear();
+			_LastSelectedRow = -1;
 
 			if (this.MapViewManager.Mapper.DestinationPath != null)
 				AddObject(this.MapViewManager.Mapper.DestinationPath.Meta);
@@ -478,7 +479,7 @@ namespace Selmerel.TransferControls
 
 		private Icon GetStatusImageIcon(DataGridViewRow row)
 		{
-			var cell = row.Cells["Map Type"];
+			var cell = row.Cells[_MapType];
 
 			if ((string)cell.Value == "Field-to-Field")
 			{
@@ -510,7 +511,7 @@ namespace Selmerel.TransferControls
 
 		private string GetStatusText(DataGridViewRow row)
 		{
-			var cell = row.Cells["Map Type"];
+			var cell = row.Cells[_MapType];
 
 			if (cell.Value == null)
 				return "";
