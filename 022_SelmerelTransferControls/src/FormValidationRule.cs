@@ -51,6 +51,21 @@ namespace Selmerel.TransferControls
 			IdeManager.Instance.RefreshEnabledDisabled(selmerelToolbar.CommandLinks);
 		}
 
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			timer1.Enabled = Visible;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		private void BuildToolbar()
 		{
 			EdiMenuBuilder menuBuilder = new EdiMenuBuilder(this);
