@@ -94,13 +94,7 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
 
     protected override void SetInstance()
     {
-        // The grid is filled only for the first instance; a later CurrentInstance assignment does
-        // not reload the rows.
-        if (dataGridView.ItemsSource != null)
-        {
-            return;
-        }
-
+        // The grid is refilled whenever CurrentInstance is assigned.
         FillGrid();
     }
 
@@ -174,7 +168,7 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
         // first occurrence.
         var fmts = CurrentInstance.GetDataFormatList(DataType);
         fmts.Clear();
-        foreach (var item in dataGridView.Items)
+        foreach (var item in _items)
         {
             var rowModel = item as FormatMaintainenceViewModel;
             var fmt = rowModel?.Format;
