@@ -94,14 +94,14 @@ namespace Selmerel.TransferControls
             // jitter near the end does not flip the state back and forth.
             _isUserAtBottom = _dataGridScrollViewer.VerticalOffset >= (_dataGridScrollViewer.ScrollableHeight - BOTTOM_THRESHOLD);
             
-            // Raises pause only on the transition from bottom to not-bottom while moving down, and
-            // resume only on the reverse transition while moving up; staying in one state raises
+            // Raises pause only on the transition from bottom to not-bottom while moving up, and
+            // resume only on the reverse transition while moving down; staying in one state raises
             // nothing.
-            if (wasAtBottom && !_isUserAtBottom && e.VerticalChange > 0)
+            if (wasAtBottom && !_isUserAtBottom && e.VerticalChange < 0)
             {
                 PauseLiveFeedRequested?.Invoke(this, EventArgs.Empty);
             }
-            else if (!wasAtBottom && _isUserAtBottom && e.VerticalChange < 0)
+            else if (!wasAtBottom && _isUserAtBottom && e.VerticalChange > 0)
             {
                 ResumeLiveFeedRequested?.Invoke(this, EventArgs.Empty);
             }
