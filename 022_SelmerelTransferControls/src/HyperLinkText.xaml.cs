@@ -25,13 +25,13 @@ public partial class HyperLinkText : UserControl
                                         FrameworkPropertyMetadataOptions.Inherits, LinkTextChanged ));
 
     /// <summary>
-    /// Runs on every Text change and rebuilds the inlines from scratch; a null new value would
-    /// throw at ToString.
+    /// Runs on every Text change and rebuilds the inlines from scratch; a null new value is
+    /// treated as empty text.
     /// </summary>
     private static void LinkTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         var hyperLinkText = (d as HyperLinkText);
-        hyperLinkText?.InitializeLinkText(e.NewValue.ToString());
+        hyperLinkText?.InitializeLinkText(e.NewValue?.ToString() ?? string.Empty);
     }
 
     private void InitializeLinkText(string linkText)
