@@ -732,12 +732,12 @@ namespace Selmerel.TransferControls
 						   layout.IsRelationshipFieldsChanged = true;
 					   }));
 
-				// Child column names are rewritten only for foreign-key fields. The parent action
+				// Child column names are rewritten only for foreign-key fields. The child action
 				// name of the relationship must equal this layout's name.
 				layout.Relationships.ForEach(rel =>
 					rel.Elements.Where(col => col.ChildDbColumnName == currentDbField.ColumnName
 											  && currentDbField.IsForeignKey &&
-											  layout.Name == rel.ParentActionName)
+											  layout.Name == rel.ChildActionName)
 					   .ForEach(col =>
 					   {
 						   col.ChildDbColumnName = value.ToString();
