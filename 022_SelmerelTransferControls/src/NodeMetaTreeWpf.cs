@@ -54,7 +54,10 @@ namespace Selmerel.TransferControls
             if (mouseEventArgs.LeftButton != MouseButtonState.Pressed)
                 return;
 
-            var treeViewItem = sender as TreeViewItem;
+            var source = mouseEventArgs.OriginalSource as DependencyObject;
+            while (source != null && !(source is TreeViewItem))
+                source = source is Visual ? VisualTreeHelper.GetParent(source) : LogicalTreeHelper.GetParent(source);
+            var treeViewItem = source as TreeViewItem;
 
             if (treeViewItem == null)
                 return;
