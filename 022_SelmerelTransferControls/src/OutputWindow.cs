@@ -119,7 +119,7 @@ public class GridLogTraceWriter
     }
 
     /// <summary>
-    /// The Item.Id dedupe needs Item to be non-null, and [0] needs a non-empty list; any exception
+    /// The Item.Id dedupe keeps every row without an Item, and [0] needs a non-empty list; any exception
     /// goes to the output window instead of being thrown. Only the first row's AtBottom and
     /// LiveFeed are read, so the batch must be uniform, as SplitInfos ensures.
     /// </summary>
@@ -134,7 +134,7 @@ public class GridLogTraceWriter
             }
 
             // Remove duplicate items
-            traceWritingInfos = traceWritingInfos.DistinctBy(info => info.Item.Id).ToList();
+            traceWritingInfos = traceWritingInfos.DistinctBy(info => info.Item == null ? (object)info : info.Item.Id).ToList();
 
             List<TraceWritingInfo> logRowsToWrite = traceWritingInfos;
 
