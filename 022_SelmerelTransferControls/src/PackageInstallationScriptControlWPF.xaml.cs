@@ -60,6 +60,7 @@ namespace Selmerel.TransferControls
         private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
         {
             UnsubscribeEvents();
+            _timer1?.Stop();
         }
 
         private void SubscribeEvents()
@@ -71,7 +72,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Unloaded only detaches the handlers; the timer is left running.
+        /// Unloaded detaches the handlers and stops the timer; the next Loaded starts a new one.
         /// </summary>
         private void UnsubscribeEvents()
         {
