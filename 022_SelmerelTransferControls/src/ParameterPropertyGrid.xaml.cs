@@ -203,7 +203,7 @@ public sealed partial class ParameterPropertyGrid : BaseDataFlowItemEditorContro
 
 			var separator = Editor as IHasItemSeparators;
 			if (separator != null)
-				form.SelectedItems = GetSelectedItems(separator.GetItems((model.Value).ToString() ?? string.Empty));
+				form.SelectedItems = GetSelectedItems(separator.GetItems(model.Value?.ToString() ?? string.Empty));
 
 			if (form.ShowDialog() != true) return;
 
