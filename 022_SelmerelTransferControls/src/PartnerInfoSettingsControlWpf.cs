@@ -33,9 +33,19 @@ namespace Selmerel.TransferControls
             // The handlers are detached on Unload. The checkbox handlers are not detached in
             // OnUnloaded.
             Unloaded += OnUnloaded;
+            Loaded += OnLoaded;
 
             FilePathRepository.FileTypes = new FileType[] { FileType.ACProgram };
             FilePathRepository.FileTextBoxControl.Margin = new System.Windows.Thickness(4, 4, 4, 0);
+        }
+
+        private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            OnUnloaded(sender, e);
+            TextBoxPartnerName.TextChanged += TextBoxPartnerName_TextChanged;
+            TextBoxDate.TextChanged += TextBoxDate_TextChanged;
+            TextBoxTime.TextChanged += TextBoxTime_TextChanged;
+            FilePathRepository.FilePathChanged += FilePathRepository_FilePathChanged;
         }
 
         private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
