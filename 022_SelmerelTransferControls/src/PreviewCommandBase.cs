@@ -281,7 +281,7 @@ namespace Selmerel.TransferControls
 				// This check does not call base.Enabled, so it repeats the null test on Setting
 				// itself; only a one-to-one mapper over a non-tree source layout can preview a
 				// single field, and a field must be selected.
-				return previewControl != null && !previewControl.IsPreviewRunning && !string.IsNullOrEmpty(previewControl.CurrentFieldName) && Setting != null && Setting.Mapper is OneToOneMapper && !Setting.Source.IsTreeLayout;
+				return previewControl != null && !previewControl.IsPreviewRunning && !string.IsNullOrEmpty(previewControl.CurrentFieldName) && Setting != null && Setting.Mapper is OneToOneMapper && LayoutOK(Setting.Source) && !Setting.Source.IsTreeLayout;
 			}
 		}
 
