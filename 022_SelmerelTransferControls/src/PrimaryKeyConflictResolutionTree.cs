@@ -174,6 +174,13 @@ public class PrimaryKeyConflictResolutionTree : TreeViewWPF
             return;
         }
 
+        // If an earlier filter removed nodes, the tree is rebuilt so the filter starts from every
+        // entity.
+        if (IsFilterApplied)
+        {
+            BuildNodes();
+        }
+
         // Tag holds the ProfileEntity set by the ProfileEntityNode constructor.
         var nodesToBeRemoved = FindNodesToBeRemoved(node => GetPrimaryKeyConflictType(node.Tag as ProfileEntity) != type);
         RemoveNodes(nodesToBeRemoved);
