@@ -48,9 +48,10 @@ internal class PropertyGridAdapter : IRefreshable
 		}
 
 		SetCategoryModelExpandedStates();
+		_restoreAttempts = 0;
 
 		// Selection and focus are restored only while the grid has keyboard focus, so a refresh
-		// never takes focus from another control. The count is not reset on this path.
+		// never takes focus from another control. The count is already reset at this point.
 		if (!IsFocused) return;
 
 		if (PreviousSelection == CurrentSelection) return;
