@@ -59,9 +59,10 @@ namespace Selmerel.TransferControls
         /// <param name="target">The target that owns the property being wrapped by this data model.</param>
         /// <param name="propertyInfo">Gets the parameter information with respect to which this instance operates.</param>
         /// <param name="editor">Gets the editor that manages the interaction.</param>
+        /// <param name="propertyDescriptor">The descriptor of the wrapped property.</param>
         public ParameterInfoDataModel(object target, PropertyGridParameterPropertyInfo propertyInfo,
-            IPropertyEditorHelper editor)
-                : base(target ?? string.Empty, propertyInfo.PropertyDescriptor)
+            IPropertyEditorHelper editor, System.ComponentModel.PropertyDescriptor propertyDescriptor)
+                : base(target ?? string.Empty, propertyDescriptor)
         {
             Info = propertyInfo;
             Editor = editor;

@@ -68,7 +68,7 @@ internal class PropertyModelFactory : TypeDescriptorFactory
 			var dataItem = editor.GetValue(parameter);
 			try
 			{
-				var model = new ParameterInfoDataModel(dataItem, parameter, editor);
+				var model = new ParameterInfoDataModel(dataItem, parameter, editor, propertyDescriptor);
 				models.Add(model);
 			}
 			catch (ArgumentException)
