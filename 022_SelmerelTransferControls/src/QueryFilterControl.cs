@@ -191,14 +191,16 @@ namespace Selmerel.TransferControls
 			{
 				treeComboElement.TreeDropDown.Nodes.Clear();
 
+				if (QueryLayout == null)
+					return;
+
 				var metaObject = QueryLayout.DataModel.GetMetaObjectTree(QueryLayout.BaseObjectName);
 
-				// The name is set before the null check, so a null tree throws here rather than
-				// returning.
-				metaObject.Name = QueryLayout.BaseObjectName;
-
+				// A null tree returns before the name is set.
 				if(metaObject == null)
 					return;
+
+				metaObject.Name = QueryLayout.BaseObjectName;
 
 				// The root, its direct children and its referenced objects are expanded so the
 				// drop-down can show them; deeper levels are filled on demand in SelectNodeByText.
@@ -463,16 +465,20 @@ namespace Selmerel.TransferControls
 		private void RefreshView()
 		{
 			_Refreshing = true;
-			// Filter is null when no layout is set, but Items is still read below, so a null
-			// layout throws at that point.
-			Enabled = Filter != null;
-			filterElementGrid.Filter = Filter;
-			if (Items.Count == 0)
-				CurrentTask = null;
+			try
+			{
+				// Filter is null when no layout is set; Items is then not read.
+				Enabled = Filter != null;
+				filterElementGrid.Filter = Filter;
+				if (Filter == null || Items.Count == 0)
+					CurrentTask = null;
 
-			else CurrentTask = Items[0];
-
-			_Refreshing = false;
+				else CurrentTask = Items[0];
+			}
+			finally
+			{
+				_Refreshing = false;
+			}
 		}
 
 		/// <summary>
