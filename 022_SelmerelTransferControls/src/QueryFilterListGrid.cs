@@ -72,20 +72,32 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// The menu is built once and shared by name through the bar manager. Its builder stays
-        /// tied to the filter control found on first use.
+        /// The menu is shared by name through the bar manager. Its commands are rebuilt whenever
+        /// a grid in a different filter control shows it.
         /// </summary>
         protected override void ShowPopupMenu()
         {
+            var filterControl = GetQueryFilterControl(Parent);
             if (!IdeManager.Instance.BarManager.PopupMenus.Contains(_MenuName))
             {
                 var menu = new PopupMenuBase(_MenuName, IdeManager.Instance);
                 IdeManager.Instance.BarManager.PopupMenus.Add(menu);
-                var builder = new FilterToolbarBuilder(IdeManager.Instance, GetQueryFilterControl(Parent));
+                var builder = new FilterToolbarBuilder(IdeManager.Instance, filterControl);
                 builder.BuildFilterListPopupMenu(menu.CommandLinks);
+                _MenuFilterControl = filterControl;
             }
-            ((PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_MenuName]).Show(this);
+            var popup = (PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_MenuName];
+            if (_MenuFilterControl != filterControl)
+            {
+                popup.CommandLinks.Clear();
+                var builder = new FilterToolbarBuilder(IdeManager.Instance, filterControl);
+                builder.BuildFilterListPopupMenu(popup.CommandLinks);
+                _MenuFilterControl = filterControl;
+            }
+            popup.Show(this);
         }
+
+        private static QueryFilterControl _MenuFilterControl;
 
         /// <summary>
         /// Rebuilds all rows from Filter.Elements, so row i always stands for element i.
