@@ -313,10 +313,9 @@ namespace Selmerel.TransferControls
         private RawTextInfo RawInfo;
         private DateTime StartTime;
         /// <summary>
-        /// Static, so this flag is shared by every instance of the control, and the last
-        /// ShowRawData call on any instance decides it.
+        /// Per instance, so the last ShowRawData call on this instance decides it.
         /// </summary>
-        private static bool _IsRestOpenApiResponse;
+        private bool _IsRestOpenApiResponse;
         
         private string Name;
         private RecordLayout Params;
