@@ -83,6 +83,9 @@ public class RawPacketBuilder: DisposableBase
 
     private IEnumerable<RecordField> GetHeaders()
     {
+        if (Info.Parameters?.Fields == null)
+            return Enumerable.Empty<RecordField>();
+
         return Info.Parameters.Fields.OfType<RecordField>()
             .Where(x => x.ParameterType == RestParameterLocationType.Header);
     }
