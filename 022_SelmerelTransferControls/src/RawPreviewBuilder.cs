@@ -254,7 +254,7 @@ public class RawPreviewBuilder : IRawPreview
             ValueConverter.TryConvertIncomingData(value.value, typeof(byte[]), out convertedValue);
         }
 
-        return (string)convertedValue;
+        return convertedValue as string;
     }
 
     /// <summary>
