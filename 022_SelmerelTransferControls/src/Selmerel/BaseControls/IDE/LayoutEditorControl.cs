@@ -713,6 +713,17 @@ namespace Selmerel.BaseControls.IDE
             catch (Exception ex)
             {
                 // After a failure the grid is rebuilt from the layout through RefreshView.
+                for (var i = 0; i < _SelectedLayout.Fields.Count; i++)
+                {
+                    if (ReferenceEquals(_SelectedLayout.Fields[i], field))
+                    {
+                        _SelectedLayout.Fields.RemoveAt(i);
+                        // Insert does not set the field's Layout, so the clone takes the original's.
+                        clone.Layout = field.Layout;
+                        _SelectedLayout.Fields.Insert(i, clone);
+                        break;
+                    }
+                }
                 field = clone;
                 InfoBox.ShowError(ex);
                 RefreshView();
@@ -1109,8 +1120,6 @@ namespace Selmerel.BaseControls.IDE
                         {
                             dbField.DbDataTypeName = combo.Items[0].ToString();
                         }
-
-                        _ModifedByRefresh = false;
                     }
                     else
                     {
