@@ -32,7 +32,7 @@ public class DataModelGPTStringConverter
     {
         StringBuilder stringBuilder = new();
         
-        foreach (var table in SelectedTables)
+        foreach (var table in SelectedTables.Where(t => t != null))
         {
             stringBuilder.Append(table.Name);
             stringBuilder.AppendLine();
