@@ -49,8 +49,7 @@ namespace Selmerel.DataModelUI.Diagram
             comboBoxRelationshipType.EnumType = typeof(RelationshipType);
             this.comboBoxRelationshipType.SelectionChanged += comboBoxRelationshipType_SelectedIndexChanged;
             // BuildGrid reads DataModel and Relationship, which are both unset in a freshly
-            // constructed control.
-            BuildGrid();
+            // constructed control, so columns are built when Relationship is set.
         }
         #endregion
 
@@ -65,6 +64,7 @@ namespace Selmerel.DataModelUI.Diagram
                 // Works on a copy so that Cancel leaves the caller's relationship untouched.
                 _Relationship = new DbRelationship(value);
                 _Original = value;
+                BuildGrid();
                 RefreshView();
             }
         }
@@ -162,6 +162,8 @@ namespace Selmerel.DataModelUI.Diagram
             DbMetaObject child = DataModel.MetaObjects[Relationship.ChildObjectName];
             DbMetaObject parent = DataModel.MetaObjects[Relationship.ParentObjectName];
 
+            dataGridViewRelationshipFields.Columns.Clear();
+
             dataGridViewRelationshipFields.AddComboBoxColumn("Parent Field", parent.Elements, "Name", false, null);
             dataGridViewRelationshipFields.AddComboBoxColumn("Child Field", child.Elements, "Name", false, null);
         }
@@ -187,8 +189,9 @@ namespace Selmerel.DataModelUI.Diagram
             Relationship.ParentAlias = textBoxParentAlias.Text;
             // Rows with an empty parent or child field are dropped; at least one complete pair is
             // required.
+            var rows = ((System.Collections.IEnumerable)dataGridViewRelationshipFields.ItemsSource).Cast<object>().ToList();
             Relationship.Fields.Clear();
-            foreach (object item in (System.Collections.IEnumerable)dataGridViewRelationshipFields.ItemsSource)
+            foreach (object item in rows)
             {
                 var fields = item as DbRelationshipField;
 
