@@ -36,13 +36,15 @@ namespace Selmerel.Transfer.Server
 				tbl.Columns.Add(DbAction).Caption = Strings.DatabaseAction;
 			}
 
+			int position = 0;
 			foreach (IMetaElement item in layout.Elements)
 			{
-				// The element index is appended so two elements with the same name still get
+				// The element's position is appended so two elements with the same name still get
 				// distinct column names; the caption keeps the plain name for display.
-				var col = new DataColumn(item.Name + "_" + layout.GetElementIndex(item.Name));
+				var col = new DataColumn(item.Name + "_" + position);
 				col.Caption = item.Name;
 				tbl.Columns.Add(col);
+				position++;
 			}
 
 			// DestinationId is the primary key and the parent column of the message relation, so
