@@ -98,9 +98,6 @@ namespace Selmerel.Transfer
             // The name is passed through MakeValidName, so the written table name can differ from
             // tableInfo.Name.
             destinationLayout.WriterOptions.DbInfo.TableName = tableInfo.Name.MakeValidName();
-            // CreateNewTable is forced to true on both objects whichever branch built the layout.
-            destinationLayout.WriterOptions.DbInfo.CreateNewTable = true;
-            destinationLayout.WriterOptions.CreateNewTable = true;
             destinationLayout.WriterOptions.UseTransactions = false;
             destinationLayout.WriterOptions.PreserveSystemGeneratedIds = preserveIdentity;
         }
