@@ -300,8 +300,11 @@ namespace Selmerel.TransferControls
         {
             // Matching by Id means a new sequence with Id 0 can also match another unsaved row.
             var tempRow = observableSequenceList.FirstOrDefault(i => i.Id == row.Id);
-            observableSequenceList.Remove(tempRow);
-            observableSequenceList.Add(rule);
+            var rowIndex = observableSequenceList.IndexOf(tempRow);
+            if (rowIndex >= 0)
+                observableSequenceList[rowIndex] = rule;
+            else
+                observableSequenceList.Add(rule);
             sequencesGrid.SelectedItem = rule;
             CurrentSequence = rule;
         }
@@ -485,6 +488,9 @@ namespace Selmerel.TransferControls
                 InfoBoxWPF.ShowError(tex);
 
                 SequenceList = null;
+                observableSequenceList?.Clear();
+                sequenceDetailsControl.Clear();
+                CurrentSequence = null;
                 sequenceDetailsControl.IsEnabled = false;
             }
         }
