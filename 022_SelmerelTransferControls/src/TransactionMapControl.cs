@@ -162,13 +162,15 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Items are appended, not replaced, so calling this on every refresh adds the versions
-        /// again each time. Partner must be set before the first refresh or this throws.
+        /// Items are replaced on each call, so every refresh lists each version once.
+        /// Partner must be set before the first refresh or this throws.
         /// </summary>
         private void FillVersions()
         {
             var versions = EdiPersister.GetDialectInfo(Partner.EdiDialectType.ToString()).Versions.ToArray();
 
+            comboBoxLocalVersion.Items.Clear();
+            comboBoxExtVersion.Items.Clear();
             comboBoxLocalVersion.Items.AddRange(versions);
             comboBoxExtVersion.Items.AddRange(versions);
         }
@@ -221,6 +223,7 @@ namespace Selmerel.TransferControls
             // belong to the previous version.
             TransactionMap.ExtTxnVersion = comboBoxExtVersion.SelectedItem?.ToString();
             FillTransactionCombo(comboBoxExtTransaction, TransactionMap.ExtTxnVersion, false);
+            _CurrenExtVersion = TransactionMap.ExtTxnVersion;
 
             TransactionMap.ExtTxnId = "";
             TransactionMap.ExtTxnDescription = "";
@@ -254,14 +257,30 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Fires for typed text as well as selection, so ExtTxnId can hold free text that is not in
-        /// the list; ExtTxnDescription is left unchanged here.
+        /// the list; free text clears ExtTxnDescription, a listed item sets id and description.
         /// </summary>
         private void comboBoxExtTransaction_TextChanged(object sender, EventArgs e)
         {
             if (_ModifiedByRefresh)
                 return;
 
-            TransactionMap.ExtTxnId = comboBoxExtTransaction.Text;
+            var text = comboBoxExtTransaction.Text;
+            if (comboBoxExtTransaction.Items.Contains(text))
+            {
+                var name = string.Empty;
+                var tag = string.Empty;
+                EdiRepositoryType repositoryType = EdiRepositoryType.Default;
+
+                EdiItemInfo.GetNameAndRepository(text, out name, out tag, out repositoryType);
+
+                TransactionMap.ExtTxnDescription = tag;
+                TransactionMap.ExtTxnId = name;
+            }
+            else
+            {
+                TransactionMap.ExtTxnId = text;
+                TransactionMap.ExtTxnDescription = "";
+            }
 
             RaiseItemModified();
         }
@@ -277,6 +296,7 @@ namespace Selmerel.TransferControls
 
             TransactionMap.ExtTxnVersion = comboBoxExtVersion.Text;
             FillTransactionCombo(comboBoxExtTransaction, TransactionMap.ExtTxnVersion, false);
+            _CurrenExtVersion = TransactionMap.ExtTxnVersion;
 
             RaiseItemModified();
         }
@@ -288,10 +308,11 @@ namespace Selmerel.TransferControls
                 return;
             }
 
-            // The local transaction list is refilled without custom entries here, while
-            // RefreshView includes them for the same combo.
+            // The local transaction list is refilled with custom entries here, as RefreshView
+            // does for the same combo.
             TransactionMap.LocalTxnVersion = comboBoxLocalVersion.SelectedItem.ToString();
-            FillTransactionCombo(comboBoxLocalTransaction, TransactionMap.LocalTxnVersion, false);
+            FillTransactionCombo(comboBoxLocalTransaction, TransactionMap.LocalTxnVersion, true);
+            _CurrenLocalVersion = TransactionMap.LocalTxnVersion;
 
             TransactionMap.LocalTxnId = "";
             TransactionMap.LocalTxnDescription = "";
