@@ -40,6 +40,10 @@ namespace Selmerel.TransferControls
             groupBoxAggregateOptions = new System.Windows.Controls.GroupBox { Visibility = Visibility.Collapsed };
             radioButtonDestination = new System.Windows.Controls.RadioButton();
             radioButtonSource = new System.Windows.Controls.RadioButton();
+            var aggregateOptionsPanel = new StackPanel();
+            aggregateOptionsPanel.Children.Add(radioButtonSource);
+            aggregateOptionsPanel.Children.Add(radioButtonDestination);
+            groupBoxAggregateOptions.Content = aggregateOptionsPanel;
             AddDelegates();
             FillComboBoxes();
         }
@@ -211,12 +215,12 @@ namespace Selmerel.TransferControls
             }
 
             logDataGrid.Visibility = areaBottom.Visibility = GetVisibility();
-            // Also read when no tables came back; the null check covers only a null DataSet, so an
-            // empty Tables collection here would throw.
-            buttonNext.IsEnabled = _DatasetObject?.Tables[0].Rows.Count > _PageSize;
+            // Also read when no tables came back; a null DataSet or an empty Tables collection
+            // leaves the button disabled.
+            buttonNext.IsEnabled = _DatasetObject != null && _DatasetObject.Tables.Count > 0 && _DatasetObject.Tables[0].Rows.Count > _PageSize;
             // "No errors" shows only when the first page is empty, not when paging past the last
             // row.
-            labelNoErrors.Visibility = ((CurrentStartIndex == 0) && (_DatasetObject?.Tables[0].Rows.Count == 0))
+            labelNoErrors.Visibility = ((CurrentStartIndex == 0) && _DatasetObject != null && _DatasetObject.Tables.Count > 0 && (_DatasetObject.Tables[0].Rows.Count == 0))
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 
@@ -224,7 +228,7 @@ namespace Selmerel.TransferControls
 
         private Visibility GetVisibility()
         {
-            if (_DatasetObject.Tables[0].Rows.Count > 0)
+            if (_DatasetObject != null && _DatasetObject.Tables.Count > 0 && _DatasetObject.Tables[0].Rows.Count > 0)
                 return Visibility.Visible;
             return Visibility.Collapsed;
         }
@@ -304,6 +308,7 @@ namespace Selmerel.TransferControls
             // Only tree formatters keep LogItemsDictionary; the cast gives null for other
             // formatters, and the lookup throws if the id is not in the dictionary.
             var treeLogDataFormatter = _LogFormatter as TreeTransferLogDataFormatter;
+            if (treeLogDataFormatter == null) return;
             var logItemRecord = treeLogDataFormatter.LogItemsDictionary[logId];
             RaiseRecordDetailsRequested(logItemRecord,iLogIdDestination);
 
@@ -514,7 +519,7 @@ namespace Selmerel.TransferControls
 
         private void ButtonPrev_Clicked(object sender, RoutedEventArgs e)
         {
-            if (_Worker.IsBusy)
+            if (_Worker != null && _Worker.IsBusy)
                 return;
             // _LastPopulatedRow holds the last index requested, one past the shown page because of
             // the extra row. With start 40 and a page of 20, GetDataSet sets it to 40 + 21 - 1 =
@@ -526,7 +531,7 @@ namespace Selmerel.TransferControls
 
         private void ButtonNext_Clicked(object sender, RoutedEventArgs e)
         {
-            if (_Worker.IsBusy)
+            if (_Worker != null && _Worker.IsBusy)
                 return;
             // Continues from the index after the last one requested; that row was read only to
             // detect a further page and is shown first on the next page.
@@ -596,10 +601,11 @@ namespace Selmerel.TransferControls
         {
             if (IsAggregateLog)
             {
-                // The group box is created in code and added to the main area each time an
+                // The group box is created in code and added to the main area the first time an
                 // aggregate log is loaded.
                 groupBoxAggregateOptions.Visibility = Visibility.Visible;
-                areaMainBody.Children.Add(groupBoxAggregateOptions);
+                if (groupBoxAggregateOptions.Parent == null)
+                    areaMainBody.Children.Add(groupBoxAggregateOptions);
                 if (LogFilter != null)
                     radioButtonSource.IsChecked = LogFilter.IsSource;
             }
