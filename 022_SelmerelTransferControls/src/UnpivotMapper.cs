@@ -39,17 +39,11 @@ namespace Selmerel.TransferControls
         private OneToManyMapper CurrentInstance => RecordMapper as OneToManyMapper;
         private void UnpivotMapper_SelectedMappingSetChanged(object sender, EventArgs e)
         {
+            // Column 0 holds each row's set index; a set without a driver field has no row.
             foreach (DataGridViewRow row in dataGridViewMappingGroups.Rows)
             {
-                row.Selected = false;
+                row.Selected = Equals(row.Cells[0].Value, CurrentInstance.SelectedMappingSetIndex);
             }
-
-            // The selected index may point past the shown rows because sets without a driver field
-            // are skipped, so leave nothing selected then.
-            if (dataGridViewMappingGroups.Rows.Count <= CurrentInstance.SelectedMappingSetIndex)
-                return;
-
-            dataGridViewMappingGroups.Rows[CurrentInstance.SelectedMappingSetIndex].Selected = true;
         }
 
         private void dataGridViewPivotGroups_CurrentCellChanged(object sender, EventArgs e)
@@ -57,12 +51,13 @@ namespace Selmerel.TransferControls
             if (_Refreshing)
                 return;
 
-            // Row 0 and rows beyond the mapping set count both fall back to set 0, so a click on
-            // the first row and an out-of-range row act alike.
-            if (dataGridViewMappingGroups.CurrentRow.Index > 0 &&
-                dataGridViewMappingGroups.CurrentRow.Index < RecordMapper.MappingSets.Count)
+            // Set 0 and indexes beyond the mapping set count both fall back to set 0, so a click on
+            // the first set and an out-of-range index act alike.
+            var setIndex = Convert.ToInt32(dataGridViewMappingGroups.CurrentRow.Cells[0].Value);
+            if (setIndex > 0 &&
+                setIndex < RecordMapper.MappingSets.Count)
             {
-                CurrentInstance.SelectedMappingSetIndex = dataGridViewMappingGroups.CurrentRow.Index;
+                CurrentInstance.SelectedMappingSetIndex = setIndex;
             }
             else
             {
@@ -82,9 +77,7 @@ namespace Selmerel.TransferControls
             // column is display only.
             if(dataGridViewMappingGroups.CurrentCell.ColumnIndex == 1)
             {
-                // Uses the grid row index as the mapping set index, which matches only when no set
-                // before it was skipped for an empty driver field.
-                RecordMapper.MappingSets[dataGridViewMappingGroups.CurrentCell.RowIndex].DriverFieldName = Convert.ToString(dataGridViewMappingGroups.CurrentCell.Value);
+                RecordMapper.MappingSets[Convert.ToInt32(dataGridViewMappingGroups.CurrentRow.Cells[0].Value)].DriverFieldName = Convert.ToString(dataGridViewMappingGroups.CurrentCell.Value);
                 RecordMapper.RaiseMapperModified();
             }
         }
