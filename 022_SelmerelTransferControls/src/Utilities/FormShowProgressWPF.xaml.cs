@@ -176,8 +176,15 @@ namespace Selmerel.TransferControls.Utilities
         private void PerformSetDone()
         {
             // Setting DialogResult requires the window to have been opened with ShowDialog. After
-            // a plain Show, as in ShowForm, WPF throws InvalidOperationException here.
-            DialogResult = true;
+            // a plain Show, as in ShowForm, WPF throws InvalidOperationException, which is ignored
+            // so that the window still closes.
+            try
+            {
+                DialogResult = true;
+            }
+            catch (InvalidOperationException)
+            {
+            }
             Close();
         }
 
