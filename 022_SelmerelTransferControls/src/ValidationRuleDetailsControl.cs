@@ -213,15 +213,20 @@ namespace Selmerel.TransferControls
 		void comboBoxField_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			// This handler is wired to both DropDownHided and ValueChanged, so one pick can run it
-			// twice; the assignment is idempotent and, unlike the other handlers, it raises no
-			// RuleModified.
+			// twice; the assignment is idempotent and RuleModified is raised only when the stored
+			// field actually changes.
 			if ( ValidationRule == null || _ModifiedByRefresh ) return;
+
+			var previousFieldName = ValidationRule.FieldName;
 
 			// A null selection is stored as an empty string, so FieldName is never set to null
 			// here.
 			if ( comboBoxField.Value != null )
 				ValidationRule.FieldName = comboBoxField.Value;
 			else ValidationRule.FieldName = string.Empty;
+
+			if ( !Equals(previousFieldName, ValidationRule.FieldName) )
+				RaiseRulesModifiedEvent();
 		}
 
 		#endregion
