@@ -224,7 +224,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Stores an empty string when nothing is selected; this handler does not raise
+        /// Stores an empty string when nothing is selected; this handler then raises
         /// RuleModified.
         /// </summary>
         private void comboBoxField_SelectedIndexChanged(object sender, EventArgs e)
@@ -235,6 +235,7 @@ namespace Selmerel.TransferControls
                 ValidationRule.FieldName = comboBoxField.SelectedItemText.ToString();
             else
                 ValidationRule.FieldName = string.Empty;
+            RaiseRulesModifiedEvent();
 
         }
 
