@@ -175,6 +175,7 @@ namespace Selmerel.TransferControls
 
         private void VerifyProject(Project project, ProjectVerificationResult result)
         {
+            this.Result = result;
             var paths = project.GetPathItems((ProjectItem)null, true);
 
             ParallelOptions options = new ParallelOptions() { CancellationToken = JaldaLinContext.MasterCancellationToken.Token };
