@@ -43,7 +43,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             return ret;
         }
 
-        [HttpDelete("Dispose/{objectGuid}")]
+        [HttpDelete("Dispose/{serverObject}")]
         public async Task<ActionResult> Dispose(Guid serverObject)
         {
             var ret = await RunAsyncV(()=>Adm?.Dispose(serverObject));
@@ -61,7 +61,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             return ret;
         }
         
-        [HttpGet("Reader/{readerGuid}/{rowCount}")]
+        [HttpGet("Reader/{reader}/{count}")]
         public async Task<ActionResult<AdmServerDataObject[]>> FetchNext(Guid reader, int count)
         {
             var ret = await RunAsync(()=>Adm?.FetchNext(reader, count));
@@ -110,7 +110,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             var cols = await RunAsync(()=>Adm?.GetForeignKeys(databaseName, parentEntity).ToAObject());
             return cols;
         }
-        [HttpGet("Reader/{readerGuid}/Schema")]
+        [HttpGet("Reader/{reader}/Schema")]
         public async Task<ActionResult<AdmReaderMetadata>> GetReaderMetadata(Guid reader)
         {
             var mtd = await RunAsync(()=>Adm?.GetReaderMetadata(reader));
