@@ -230,7 +230,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             return await RunAsync (() => Server.SaveScheduledJob (ScheduledJob, user));
         }
 
-        [HttpPut ("Schedule/{scheduleId}/StartJob")]
+        [HttpPut ("Schedule/{scheduledJobId}/StartJob")]
         public async Task<ActionResult<long>> StartScheduledJob (long scheduledJobId)
         {
             return await StartScheduledJobInternal (scheduledJobId);
@@ -545,7 +545,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         }
 
         [HttpPut ("Preview/{jobId}/Terminate")]
-        public async Task TerminatePreviewJob ([FromQuery] long jobId)
+        public async Task TerminatePreviewJob (long jobId)
         {
             await RunAsync(() => Server.TerminatePreviewProcess(jobId, user));
         }
@@ -631,7 +631,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             return await RunAsync (() => Server.GetFunctionList ());
         }
 
-        [HttpGet ("Function/{functionSignature}")]
+        [HttpGet ("Function/{signature}")]
         [AllowAnonymous] // Can work without authentication
         public async Task<ActionResult<FunctionInfo>> GetFunction (string signature)
         {
@@ -714,7 +714,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
 
         #region Rest API Deployments
 
-        [HttpGet("RestApiDeployment/{deploymentId}")]
+        [HttpGet("RestApiDeployment/{id}")]
         public async Task<ActionResult<RestApiDeployment>> LoadRestApiDeployment(long id)
         {
             return await RunAsync (()=>Admin.LoadRestApiDeployment(id));
