@@ -16,9 +16,9 @@ namespace Selmerel.TransferServiceWebApi.Extensions
 		}
 		public static string ResetPasswordCallbackLink(this IUrlHelper urlHelper, string email, string code, string scheme)
 		{
-			// Builds a link with the controller name as action and "api" as controller, passing
+			// Builds a link to AccountController.ResetPassword, passing
 			// email and code as route values.
-			return urlHelper.Action(action: AccountController.ControllerName, controller: "api", values: new { email, code }, protocol: scheme);
+			return urlHelper.Action(action: nameof(AccountController.ResetPassword), controller: AccountController.ControllerName, values: new { email, code }, protocol: scheme);
 		}
 	}
 }
