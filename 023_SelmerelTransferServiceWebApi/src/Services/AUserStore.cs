@@ -106,10 +106,8 @@ namespace Selmerel.TransferServiceWebApi.Services
 		{
 			Task<string> task = new Task<string>(() =>
 			{
-				// The id is resolved by looking the user up by name in the back end, so a user not
-				// yet saved yields null. This blocks on a second started task.
-				var u = this.FindByNameAsync(user.UserName, cancellationToken).Result;
-				return u?.Id.ToString();
+				// The id is taken from the user object itself.
+				return user.Id.ToString();
 			});
 
 			task.Start();
