@@ -53,7 +53,7 @@ namespace Selmerel.TransferServiceWebApi
                             "Selmerel Software", "Selmerel Integration Server 8"
                         });
 
-                if (FilePath.DirectoryExists(JaldaLinContext.Paths.SystemFilePath))
+                if (!FilePath.DirectoryExists(JaldaLinContext.Paths.SystemFilePath))
                 {
                     JaldaLinContext.Paths.SystemFilePath = Program.pathToContentRoot;
                 }
@@ -315,8 +315,6 @@ namespace Selmerel.TransferServiceWebApi
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public void Configure(IApplicationBuilder app, IHostingEnvironment env)
         {
-            app.UseDeveloperExceptionPage();
-
             app.UseSwagger();
 
             app.UseSwaggerUI(c =>
