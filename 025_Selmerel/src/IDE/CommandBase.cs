@@ -554,7 +554,7 @@ namespace Selmerel.IDE
             get
             {
                 var result = IdeManager.Instance.ProjectController?.CurrentProjectPath != null &&
-                             IdeManager.Instance.SelectedDocument.FileName != null &&
+                             IdeManager.Instance.SelectedDocument?.FileName != null &&
                              IdeManager.Instance.ProjectController?.FileExists(IdeManager
                                  .Instance.SelectedDocument.FileName) != false;
 
