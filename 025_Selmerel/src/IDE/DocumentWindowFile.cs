@@ -164,6 +164,7 @@ namespace Selmerel.IDE
 		{
 			try
 			{
+				FileContext = context;
 				ChangingFile = true;
 				// The delegate has to be assigned before the task starts, because the background
 				// load posts it back to the UI thread.
@@ -216,7 +217,8 @@ namespace Selmerel.IDE
 			catch (Exception e)
 			{
 				LastLoadSuccessful = false;
-				InfoBox.ShowError(e);
+				BeginInvoke(new Action(() => InfoBox.ShowError(e)));
+				InvokeUIOperationsDelegate(filePath);
 			}
 		}
 
