@@ -202,6 +202,7 @@ namespace Selmerel.IDE
         {
             try
             {
+                FileContext = context;
                 ChangingFile = true;
                 // Must be assigned before the load starts, because LoadDataAsync hands this
                 // delegate to the dispatcher when it completes.
@@ -261,6 +262,7 @@ namespace Selmerel.IDE
                 LastLoadSuccessful = false;
                 PerformEmptyDiagramRefresh();
                 InfoBoxWPF.ShowError(ex);
+                InvokeUIOperationsDelegate(filePath);
             }
         }
 
