@@ -399,9 +399,9 @@ public class IdeManagerWpf : IIdeManager
     {
         foreach (QuaneniaSoftware.Windows.Controls.Docking.DockingWindow window in e.Windows)
         {
-            if (window is DocumentWindowHolder)
+            if (window is DocumentWindowHolder openedHolder)
             {
-                DocumentCreated?.Invoke(this, new DocumentWindowsEventArgs(window as IDocumentWindowContentControl));
+                DocumentCreated?.Invoke(this, new DocumentWindowsEventArgs(openedHolder.ContentControl));
             }
         }
     }
@@ -438,7 +438,7 @@ public class IdeManagerWpf : IIdeManager
             {
                 var documentWindow = documentHolder.ContentControl as DocumentWindowBaseWPF;
 
-                if (documentWindow.CanCloseWindow == false)
+                if (documentWindow?.CanCloseWindow == false)
                 {
                     e.Cancel = true;
                 }
