@@ -84,10 +84,16 @@ namespace Selmerel.IDE
 
             // Precedence makes this: no match, or (exactly one match and Before or After). A
             // single match is a top-level item, so its siblings are the toolbar's own links.
+            // A nested match's siblings are its direct parent's children, used for Before or After;
+            // the match comes first in foundAsLinks and its parent second.
             // Otherwise the links go among the children of the deepest match.
             if (foundAsLinks.Length == 0 || foundAsLinks.Length == 1 && addType is CommandAddType.Before or CommandAddType.After)
             {
                 collection = _toolBar.CommandLinks;
+            }
+            else if (addType is CommandAddType.Before or CommandAddType.After)
+            {
+                collection = ((IHasDefaultCommandLinks)foundAsLinks[1].CommandCore).DefaultCommandLinks;
             }
             else
             {
