@@ -46,12 +46,11 @@ namespace Selmerel.IDE
         }
        
         /// <summary>
-        /// The event's command is cast to ToolBarSplitButtonCommand, not to this class, so a click
-        /// from this button type throws InvalidCastException.
+        /// The event's command is cast to this class to obtain the attached command.
         /// </summary>
         private async void ToolBarSplitButtonCommand_Click(object sender, SelmerelBarCommandLinkEventArgs e)
         {
-            var command = ((ToolBarSplitButtonCommand)e.Command).Command;
+            var command = ((ResponsiveToolBarSplitButtonCommand)e.Command).Command;
 
             if (command is not null)
             {
