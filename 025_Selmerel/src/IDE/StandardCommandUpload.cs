@@ -54,7 +54,14 @@ namespace Selmerel.IDE
                 return;
 
             var itemsToUpload = filesToUpload.Select(file => new FSItem { FullName = file, IsDirectory = false });
-            await RunUpload(itemsToUpload);
+            try
+            {
+                await RunUpload(itemsToUpload);
+            }
+            catch (AuthenticationException)
+            {
+                // Already shown to the user by RunUpload.
+            }
         }
 
         
@@ -130,7 +137,8 @@ namespace Selmerel.IDE
                     InitializeOutPutWindow();
 
                 ShowError?.Invoke(ex);
-                AddErrorLogToOutputWindow(ex);
+                if (_OutputWindow != null)
+                    AddErrorLogToOutputWindow(ex);
                 
                 // Authentication failures show their full details and are rethrown to the caller,
                 // not swallowed.
