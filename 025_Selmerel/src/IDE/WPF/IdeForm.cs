@@ -242,9 +242,9 @@ public DockSite DockSite { get; set; }
             // each screen mode keeps a separate dock layout.
             SaveCurrentLayout(_ScreenMode.ToString());
             _ScreenMode = value;
-            // Window state is loaded after the switch so it reads the entry stored for the new
-            // mode; FullScreen then overrides the style and state for that mode.
-            LoadSaveWindowPosition(_ScreenMode.ToString());
+            // Dock layout and window state are loaded after the switch so they read the entries
+            // stored for the new mode; FullScreen then overrides the style and state for that mode.
+            RetrieveLayout(_ScreenMode.ToString());
             FullScreen(_ScreenMode == ScreenMode.FullScreen);
         }
     }
