@@ -15,7 +15,8 @@ namespace Selmerel.WindowsControls
         /// Drives incremental panning. Its ticks run on the UI thread, so each step can touch
         /// DefaultView directly.
         /// </summary>
-        private readonly Timer _PanTimer = new Timer();
+        [NonSerialized]
+        private Timer _PanTimer = new Timer();
         private const float diagramMovementIncrement = 50f;
         private const int diagramMovementInterval = 1;
 
@@ -99,6 +100,11 @@ namespace Selmerel.WindowsControls
 
                 // Detach before attaching so repeated calls leave exactly one handler on the
                 // timer.
+                if (this._PanTimer == null)
+                {
+                    this._PanTimer = new Timer();
+                }
+
                 this._PanTimer.Tick -= this._PanTimer_Tick;
                 this._PanTimer.Tick += this._PanTimer_Tick;
                 // A 1 ms interval asks for ticks as fast as the Windows Forms timer allows.
