@@ -203,12 +203,12 @@ namespace Selmerel.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transfor
 
         private void AddRowsToGridView()
         {
-            // With no stored fields, the grid's first item is given None as its function. This
-            // assumes the grid already shows at least one row, such as the new-item row typed as
-            // AggregateItemViewModel; if it shows none, Items[0] throws.
+            // With no stored fields, the grid's first item is given None as its function when it
+            // is an AggregateItemViewModel; otherwise, or when the grid shows no rows, nothing is set.
             if (AggregateItemData.Layout.Fields.Count == 0)
             {
-                ((AggregateItemViewModel)LayoutGrid.Items[0]).AggregateType = AggregateMapFunctionType.None.ToString();
+                if (LayoutGrid.Items.Count > 0 && LayoutGrid.Items[0] is AggregateItemViewModel firstItem)
+                    firstItem.AggregateType = AggregateMapFunctionType.None.ToString();
                 return;
             }
 
@@ -405,8 +405,8 @@ namespace Selmerel.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transfor
             {
                 // Example: with ActualWidth 614, zero margins and three columns, desiredGridWidth
                 // is 614 − 14 = 600, so each column is 600 / 3 − 14 = 186 wide. With a small
-                // ActualWidth this value can be negative.
-                double columnWidth = ( desiredGridWidth / columnCount) - GroupBoxWidth;
+                // ActualWidth this value is kept at zero rather than going negative.
+                double columnWidth = Math.Max(0, ( desiredGridWidth / columnCount) - GroupBoxWidth);
 
                 foreach (var column in LayoutGrid.Columns)
                 {
