@@ -39,7 +39,6 @@ namespace Selmerel.QueryEditor.IDE
         public McpTestingControl()
         {
             InitializeComponent();
-            DataContext = this;
 
             _availableFunctions = new ObservableCollection<FunctionDefinition>();
             _logEntries = new ObservableCollection<McpTestLogEntry>();
@@ -53,6 +52,7 @@ namespace Selmerel.QueryEditor.IDE
             // Grouping uses the Category property name as a string. Renaming that property on
             // FunctionDefinition silently removes the groups.
             _functionsView.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
+            DataContext = this;
 
             // Subscribe to execution engine events
             _executionEngine.ExecutionProgress += OnExecutionProgress;
@@ -679,8 +679,8 @@ namespace Selmerel.QueryEditor.IDE
                     foreach (var testCase in sequence.TestCases)
                     {
                             // Try to find matching function by name
-                        var matchingFunction = _availableFunctions.FirstOrDefault(f => 
-                            f.Name == testCase.Name.Split('_')[0]);
+                        var matchingFunction = _availableFunctions.OrderByDescending(f => f.Name.Length).FirstOrDefault(f => 
+                            testCase.Name != null && (testCase.Name == f.Name || testCase.Name.StartsWith(f.Name + "_", StringComparison.Ordinal)));
                         
                         if (matchingFunction != null)
                         {
