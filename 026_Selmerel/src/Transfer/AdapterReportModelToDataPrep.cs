@@ -78,10 +78,14 @@ public class AdapterReportModelToDataPrep
         if (string.IsNullOrWhiteSpace(LayoutPath)) return new AtlReadFromSource(new AeIdentifier(string.Empty), null);
 
         // Keeps the path from "Shared Sources" onward and removes spaces. If the folder name isn't
-        // there, LastIndexOf returns -1 and the range throws.
+        // there, this returns a read with an empty identifier and no query.
+        int sharedSourcesIndex = SharedActionPath.LastIndexOf(SharedSourcesFolderName, StringComparison.Ordinal);
+
+        if (sharedSourcesIndex < 0) return new AtlReadFromSource(new AeIdentifier(string.Empty), null);
+
         string inputLayoutPath =
             SharedActionPath[
-                    SharedActionPath.LastIndexOf(SharedSourcesFolderName, StringComparison.Ordinal)..]
+                    sharedSourcesIndex..]
                 .Replace(" ", string.Empty);
 
         AtlAqlQuery query = new AtlAqlQuery(new()
