@@ -13,9 +13,8 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			// Every derived event is listed under the Events toolbox category.
 			Category = Localizable.TemplateCategories.Events;
-			TemplateType = FlowActionTemplateType.Event | FlowActionTemplateType.BeginGroup;
+			TemplateType = FlowActionTemplateType.Event;
 			Image = IconManager.MissingIconImage;
-			TemplateType = FlowActionTemplateType.BeginGroup;
 		}
 	}
 }
