@@ -44,7 +44,11 @@ public static class UtilsReportModelToDataPrep
         var folderName = AddFolder(fileType);
 
         // splitting extension from name
-        var fileNameSplit = fileNameWithExtensionSplit[^1].Split(".");
+        var fileNameSplit = new[]
+        {
+            Path.GetFileNameWithoutExtension(fileNameWithExtensionSplit[^1]),
+            Path.GetExtension(fileNameWithExtensionSplit[^1]).TrimStart('.')
+        };
         var fileExtension = GetFileExtension(fileType, fileNameSplit[1]);
         string file;
         const string underscore = "_";
