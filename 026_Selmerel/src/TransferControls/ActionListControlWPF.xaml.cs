@@ -106,7 +106,8 @@ namespace Selmerel.TransferControls
 					}
 				}
 			}
-			bindingSource.Table.TableName = dt.TableName;
+			bindingSource.Table = dt;
+			adgvEntities.ItemsSource = bindingSource;
 		}
 
 		private void AddColumns()
