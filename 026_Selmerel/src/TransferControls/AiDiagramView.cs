@@ -202,6 +202,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected override async Task OnFlowLinkCreated(IDiagramLink? goLink)
         {
+            bool suspendedHere = false;
             try
             {
                 // While suspended, for example when a link is created by this handler itself, the
@@ -224,8 +225,9 @@ namespace Selmerel.TransferControls
                 var to = (IFlowNode)goLink.ToNode.TopLevelObject;
 
                 // Set before any document change so that links raised while applying the
-                // transaction are ignored; the finally block always clears it.
+                // transaction are ignored; the finally block of this call clears it.
                 _Suspend = true;
+                suspendedHere = true;
 
                 // Links touching tree nodes are not turned into flow links; they are only removed.
                 if (goLink.FromNode is not IFlowTreeNode && goLink.ToNode is not IFlowTreeNode)
@@ -339,7 +341,10 @@ namespace Selmerel.TransferControls
             }
             finally
             {
-                _Suspend = false;
+                if (suspendedHere)
+                {
+                    _Suspend = false;
+                }
             }
         }
     }
