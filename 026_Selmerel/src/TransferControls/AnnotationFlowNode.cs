@@ -74,9 +74,8 @@ namespace Selmerel.TransferControls
                 Location = value.Location;
                 // force the height of the node to be textbox height if none is set
                 var size = new SizeF();
-                // The height comes from the stored expanded size, not value: while none is stored
-                // the default annotation height is used, and after that value's height is taken.
-                if (ExpandedContainerSize.Height <= 0)
+                // The height comes from value: when it has none, the default annotation height is used.
+                if (value.Height <= 0)
                 {
                     size.Height = AnnotationNodeSize.Height;
                 }
@@ -123,7 +122,7 @@ namespace Selmerel.TransferControls
             // The text is edited in place only when the node is already selected, not on the first
             // click.
             textObj.EditableWhenSelected = true;
-            textObj.Editable = false;
+            textObj.Editable = true;
             textObj.Italic = false;
             textObj.TextColor = Color.FromArgb(255, 56, 55, 54);
             TitleLabel.Wrapping = true;
