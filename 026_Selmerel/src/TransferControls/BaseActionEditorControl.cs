@@ -160,6 +160,10 @@ namespace Selmerel.TransferControls
                     source.Layout = setting.Source;
                     break;
 
+                case DataflowItemDataStagingTable stagingTable:
+                    stagingTable.Layout = setting.Source;
+                    break;
+
                 case DataflowItemDataDestination destination:
                     destination.Layout = setting.Destination;
                     break;
