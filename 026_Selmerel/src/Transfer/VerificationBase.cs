@@ -46,6 +46,10 @@ namespace Selmerel.Transfer
         {
             var messages = new VerificationMessageList();
 
+            // A flow that could not be loaded or verified has no verifier, so it has no messages.
+            if (Verifier is null)
+                return messages;
+
             // Flattens every message bucket into one list and stamps each message with this
             // document's name before copying.
             var sortedMessages = Verifier.Messages.ToList().SelectMany(item => item.Value.ToList(),

@@ -73,6 +73,7 @@ namespace Selmerel.TransferControls
             }
             catch (Exception)
             {
+                SetErrorProperties(flowpath, null);
                 CancelVerification();
             }
         }
