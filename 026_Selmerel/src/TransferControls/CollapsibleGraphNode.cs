@@ -164,7 +164,9 @@ namespace Selmerel.TransferControls
         {
             if (Collapsible == false) return;
 
+            if (_ExpandingChildren) return;
             SetRightExpanded(true);
+            _ExpandingChildren = true;
 
             var items = ChildrenAreDestinations ? Destinations : Sources;
 
@@ -194,13 +196,16 @@ namespace Selmerel.TransferControls
                     }
                 }
             }
+            _ExpandingChildren = false;
         }
 
         public void ExpandParents()
         {
             if (Collapsible == false) return;
 
+            if (_ExpandingParents) return;
             SetLeftExpanded(true);
+            _ExpandingParents = true;
             var items = ChildrenAreDestinations ? Sources : Destinations;
 
             foreach (IGoNode node in items)
@@ -225,6 +230,7 @@ namespace Selmerel.TransferControls
                     }
                 }
             }
+            _ExpandingParents = false;
         }
 
         /// <summary>
@@ -258,6 +264,15 @@ namespace Selmerel.TransferControls
         private bool myCollapsible = true;
 
         private bool myParentsExpanded = true;
+
+        [NonSerialized]
+        private bool _ExpandingChildren;
+
+        [NonSerialized]
+        private bool _ExpandingParents;
+
+        [NonSerialized]
+        private bool _CollectingParents;
 
         // Shape and Port methods
 
@@ -400,13 +415,16 @@ namespace Selmerel.TransferControls
             // The foreach casts every source, so each source node must be a CollapsibleGraphNode.
             // A node reachable by two paths is listed twice, which only hides it twice. This walk
             // follows Sources whatever ChildrenAreDestinations says.
+            node._CollectingParents = true;
             foreach (CollapsibleGraphNode child in node.Sources)
             {
+                if (child._CollectingParents) continue;
                 GoCollection parents = GetParents(child);
                 icoll.AddRange(parents);
 
                 icoll.Add(child);
             }
+            node._CollectingParents = false;
 
             return icoll;
         }
@@ -462,7 +480,7 @@ namespace Selmerel.TransferControls
             if (old != e)
             {
                 myParentsExpanded = e;
-                Changed(ChangedExpanded, 0, old, NullRect, 0, e, NullRect);
+                Changed(ChangedExpanded, 1, old, NullRect, 1, e, NullRect);
                 UpdateHandles();
             }
         }
@@ -478,7 +496,8 @@ namespace Selmerel.TransferControls
                     Collapsible = (bool)e.GetValue(undo);
                     break;
                 case CollapsibleGraphNode.ChangedExpanded:
-                    SetRightExpanded((bool)e.GetValue(undo));
+                    if (e.OldInt == 1) SetLeftExpanded((bool)e.GetValue(undo));
+                    else SetRightExpanded((bool)e.GetValue(undo));
                     break;
                 default:
                     base.ChangeValue(e, undo);
