@@ -145,7 +145,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private DatabaseInfo DbInfo => (ItemData as IHasDbInfo)?.DbInfo;
         
-        private DataflowItemDataQueryVectorDatabase QueryVectorItemData => (DataflowItemDataQueryVectorDatabase)ItemData;
+        private DataflowItemDataQueryVectorDatabase QueryVectorItemData => ItemData as DataflowItemDataQueryVectorDatabase;
         
         public override bool PopupEnabled
         {
@@ -164,8 +164,7 @@ namespace Selmerel.TransferControls
 
         protected List<DbLayoutField> GetVectorFields()
         {
-            // The cast on QueryVectorItemData throws for any other item type, so this null check
-            // is reached only when ItemData itself is null.
+            // QueryVectorItemData is null for any other item type, or when ItemData itself is null.
             if (QueryVectorItemData == null)
                 return new List<DbLayoutField>();
 
@@ -732,7 +731,7 @@ namespace Selmerel.TransferControls
 
         private bool CanEnable()
         {
-            return GetDocument() is DataflowDocument;
+            return IdeManager.Instance.SelectedDocument is DocumentWindowDataflowWpf window && window.CurrentInstance is DataflowDocument;
         }
 
         protected override void Perform()
@@ -762,7 +761,9 @@ namespace Selmerel.TransferControls
 
         IPersistable GetDocument()
         {
-            var document = ((DocumentWindowPersistableBaseWPF)IdeManager.Instance.SelectedDocument as DocumentWindowDataflowWpf).CurrentInstance;
+            var document = (IdeManager.Instance.SelectedDocument as DocumentWindowDataflowWpf)?.CurrentInstance;
+            if (document == null)
+                return null;
             // This copies the window's file name onto the document before returning it, so the
             // deployment identifies the flow by its file.
             document.Name = IdeManager.Instance.SelectedDocument.FileName;
