@@ -137,6 +137,7 @@ namespace Selmerel.TransferControls
             if (_refresh) return;
 
             var comboControl = (ComboControl)sender;
+            _dataMart.FactTableName = comboControl.SelectedValue?.ToString();
             ClearControls();
             LoadEntities();
         }
