@@ -64,6 +64,10 @@ namespace Selmerel.TransferControls
             if (sourceNode.Renamable)
             {
                 sourceNode.HandleAfterEdit(e);
+                if (e.Label == null)
+                {
+                    return;
+                }
                 // The node text is normalized through MakeValidName, so the stored data mart name
                 // may differ from what the user typed.
                 sourceNode.Text = Common.MakeValidName(e.Label);
@@ -92,6 +96,7 @@ namespace Selmerel.TransferControls
 
             if (selectedNode.Renamable)
             {
+                _oldValue = selectedNode.Text;
                 BeginEdit();
             }
         }
