@@ -182,7 +182,8 @@ public abstract class DataModel2CommandBase : DocumentSpecificCommandBase
                 // the loop ends with no fact found.
                 if (notVisitedRelationship is null)
                 {
-                    if (stack.Count > 0) childName = stack.Pop();
+                    if (stack.Count == 0) break;
+                    childName = stack.Pop();
                 }
                 else
                 {
@@ -192,7 +193,7 @@ public abstract class DataModel2CommandBase : DocumentSpecificCommandBase
                     notVisitedRelationship.Visited = true;
                     childName                      = notVisitedRelationship.Relationship.ChildActionName;
                 }
-            } while (stack.Count > 0);
+            } while (true);
 
             if (!result) return false;
         }
