@@ -519,7 +519,7 @@ namespace Selmerel.TransferControls
 				var currentRelationship = DiagramViewDataModel.SelectedLink?.RelationshipConnector;
 
 				var relationship = FindRelationship(currentRelationship) 
-					?? throw new ArgumentNullException(Localizable.Messages.NoSelectedRelationshipFound.Text);
+					?? throw new ArgumentNullException(null, Localizable.Messages.NoSelectedRelationshipFound.Text);
 
 				var result = relationship.IsReferentialIntegrityOK(DbInfo)
 					? Localizable.Messages.ReferentialIntegrityVerified_NoOrphanRecordsWereFoundInTheChildTable.Text
@@ -528,6 +528,10 @@ namespace Selmerel.TransferControls
 				InfoBoxWPF.ShowMessage(string.Format(Localizable.Messages.RelationshipP0P1.Text, relationship.ParentAlias, result));
 			}
 			catch (CPException ex)
+			{
+				InfoBoxWPF.ShowError(ex);
+			}
+			catch (ArgumentNullException ex)
 			{
 				InfoBoxWPF.ShowError(ex);
 			}
