@@ -17,9 +17,9 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Null when nothing is selected; the cast throws if the item is not an entity table.
+        /// Null when nothing is selected or the item is not an entity table.
         /// </summary>
-        private DataModelItemDataEntityTable SelectedItemData => (DataModelItemDataEntityTable)SelectedAction?.ItemData;
+        private DataModelItemDataEntityTable SelectedItemData => SelectedAction?.ItemData as DataModelItemDataEntityTable;
         public override bool Enabled => PopupEnabled && SelectedActions.Length == 1
             && SelectedItemData is not null && IsExtractionAllowedForEntity();
 
