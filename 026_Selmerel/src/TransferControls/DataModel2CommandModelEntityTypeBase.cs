@@ -34,7 +34,8 @@ namespace Selmerel.TransferControls
 		/// Data Vault system entity types cannot be reassigned through these commands.
 		/// </summary>
 		public override bool Enabled
-			=> base.Enabled && !DataModelItemDataEntityTable.GetDataVaultSystemEntityTypes().Contains(SelectedEntityTable.EntityType);
+			=> base.Enabled && (SelectedEntityTable is null ||
+			                    !DataModelItemDataEntityTable.GetDataVaultSystemEntityTypes().Contains(SelectedEntityTable.EntityType));
 
         public abstract DataModelEntityType EntityType { get; }
 
