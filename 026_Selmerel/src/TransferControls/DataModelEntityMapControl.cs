@@ -161,11 +161,12 @@ namespace Selmerel.TransferControls
 
 
                 // A null source selects index 0, which throws if the combo box is empty; the
-                // handler does not run here because _Refresh is set, so the source tree is not
-                // rebuilt for a null source.
+                // handler does not run here because _Refresh is set, so the source tree is
+                // rebuilt directly for a null source.
                 if (Entity.SourceEntity == null)
                 {
                     comboBoxBaseEntity.SelectedIndex = 0;
+                    RefreshSourceTree();
                 }
                 else
                 {
