@@ -70,12 +70,14 @@ namespace Selmerel.TransferControls
 			string GetParentRelativeToProject() => System.IO.Path.GetDirectoryName(new UriPath(System.IO.Path.GetRelativePath(JaldaLinContext.ProjectController
 				.CurrentProjectPath, finalPath).Replace("..\\","")).Path);
 
+			// A fresh id keeps the new model from sharing the source document's identity.
+			var sourceId = DataModelDocument.UniqueId;
+			DataModelDocument.UniqueId=System.Guid.NewGuid();
 			Document.Save(tempPath, null);
+			DataModelDocument.UniqueId = sourceId;
 			JaldaLinContext.ProjectController.AddFile(tempPath, GetParentRelativeToProject());
 			JaldaLinContext.ProjectController.OpenFile(finalPath);
 
-			// A fresh id keeps the new model from sharing the source document's identity.
-			DataModelDocument.UniqueId=System.Guid.NewGuid();
 			Document.Views.Select(view => view.Name).ToList().ForEach(Document.RemoveView);
 
 			// The temp copy is removed only after the project has taken and opened the file.
