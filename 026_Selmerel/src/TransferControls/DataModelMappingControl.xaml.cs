@@ -436,7 +436,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
     /// Builds a fresh interpreter that declares the given source entity's layout under its output
     /// meta name. This lets direct and expression editing resolve that entity's fields. The
     /// interpreter is also kept in _currentInterpreter for ExpressionMap_ExpressionChanged. A null
-    /// action returns null, which the callers dereference without checking.
+    /// action returns null.
     /// </summary>
     private NetInterpreter GetNetInterpreter(FlowDocumentItemAction action)
     {
@@ -833,8 +833,11 @@ public partial class DataModelMappingControl : BaseUserControlWPF
     /// </summary>
     private void SyncWithSourceModel(DataModelDocument latestSourceModel)
     {
+        var previousMappingGroup = _currentMappingGroup;
         foreach (var mappingGroup in Document.EntityMappingGroups)
         {
+            // IsSystemGeneratedMapping judges against _currentMappingGroup, so it points at the group being checked.
+            _currentMappingGroup = mappingGroup;
             if (string.IsNullOrEmpty(mappingGroup.SourceEntity))
             {
                 continue; // Skip if no source entity assigned to this target group
@@ -947,6 +950,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
                 }
             }
         }
+        _currentMappingGroup = previousMappingGroup;
     }
 
     /// <summary>
@@ -1105,6 +1109,10 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             return; // No mapping group or no source entity assigned
         }
 
+        // IsSystemGeneratedMapping judges against _currentMappingGroup, so it points at the group being checked.
+        var previousMappingGroup = _currentMappingGroup;
+        _currentMappingGroup = mappingGroup;
+
         var sourceEntityExists = latestSourceModel.Entities.FirstOrDefault(e =>
             string.Equals(e.Name, mappingGroup.SourceEntity, StringComparison.OrdinalIgnoreCase));
 
@@ -1205,6 +1213,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
                 }
             }
         }
+        _currentMappingGroup = previousMappingGroup;
     }
 
     /// <summary>
@@ -2605,6 +2614,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             // Setting the type raises PropertyChanged, which clears the mapping data and calls
             // this method again, this time on the Direct path.
             mapping.MappingType = MappingType.Direct.ToString();
+            HideAllMappingGrids();
         }
 
         // Show appropriate grid based on mapping type
@@ -2679,7 +2689,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         var sourceActionForDirectMapping = _sourceMdl?.Actions?.FirstOrDefault(a =>
             a.Name == cboSourceEntity.Text);
 
-        cboDirectSourceField.NetContext = GetNetInterpreter(sourceActionForDirectMapping).Context;
+        cboDirectSourceField.NetContext = GetNetInterpreter(sourceActionForDirectMapping)?.Context;
         cboDirectSourceField.GetPathWithoutDefault = true;
 
         _directMappingHandler = (s, e) => UpdateDirectMapping(mapping);
@@ -2793,6 +2803,10 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             cboLookupOutputField.Text = lookup.LookupOutputField;
             // Writes the name of the selected element to the lookup. A removed handler is tracked
             // so HideAllMappingGrids can detach it.
+            if (_lookupOutputFieldHandler != null)
+            {
+                cboLookupOutputField.SelectionChanged -= _lookupOutputFieldHandler;
+            }
             _lookupOutputFieldHandler = (s, e) =>
             {
                 var selectedElement = cboLookupOutputField.SelectedItem as IMetaElement;
