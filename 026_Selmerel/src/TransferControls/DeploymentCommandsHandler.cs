@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.DataContracts;
@@ -110,8 +109,7 @@ namespace Selmerel.TransferControls
         
         /// <summary>
         /// Returns true only when the flow has no catalog file and the user declines to create one.
-        /// Choosing Yes starts creation in the background and returns false at once, without
-        /// waiting for it.
+        /// Choosing Yes creates the catalog file and returns false once it is created.
         /// </summary>
         public bool CheckEnabledForCatalog(string filePath)
         {
@@ -123,7 +121,7 @@ namespace Selmerel.TransferControls
             var result = InfoBoxWPF.ShowWarningYesNo(Localizable.Strings.FlowNotEnabledForCatalogEnableAndDeploy);
             if (result == MessageBoxResult.Yes)
             {
-                Task.Run(() => {EnableForCatalog(filePath); });
+                EnableForCatalog(filePath);
                 return false;
             }
             return true;
