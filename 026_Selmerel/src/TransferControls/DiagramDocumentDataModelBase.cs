@@ -338,7 +338,7 @@ namespace Selmerel.TransferControls
         private void PerformAddRelationshipToDiagram(FlowDocumentItemRelationship itemLink)
         {
             var link = RecreateLink(itemLink);
-            if (link is null)
+            if (link is null || DoesRelationshipExist(itemLink))
             {
                 return;
             }
