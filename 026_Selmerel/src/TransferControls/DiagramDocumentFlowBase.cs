@@ -565,7 +565,9 @@ namespace Selmerel.TransferControls
 							ProcessUpdateMetaTransaction(item.Value);
 							break;
 						case TransactionActionType.ElementRenamed:
-							RefreshDiagramItem(FindFlowNode(item.Current.Property.ActionName).Item);
+							IFlowNode renamedNode = FindFlowNode(item.Current.Property.ActionName);
+							if (renamedNode is object)
+								RefreshDiagramItem(renamedNode.Item);
 							break;
 
                         case TransactionActionType.SchedulerTaskAdded:
@@ -1371,11 +1373,11 @@ namespace Selmerel.TransferControls
 				}
 			}
 			// resizing and repositioning of a GoContainer
-			else if (evt.Hint == ChangedObjectHint && evt.SubHint == ChangedBoundsSubHint)
+			else if (evt.Hint == ChangedObjectHint && evt.SubHint == ChangedBoundsSubHint && evt.Object is IFlowNode)
 			{
 				RaiseBoundsChanged(evt.Object as IFlowNode);
 			}
-			else if (evt.Hint == ChangedObjectHint && evt.SubHint == ChangedChildrenSubHint)
+			else if (evt.Hint == ChangedObjectHint && evt.SubHint == ChangedChildrenSubHint && evt.Object is IFlowNode)
 			{
 				RaiseBoundsChanged(evt.Object as IFlowNode);
 			}
