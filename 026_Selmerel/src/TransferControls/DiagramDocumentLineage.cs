@@ -384,6 +384,8 @@ namespace Selmerel.TransferControls
                     OrthogonallinksDefault = true;
                     Clear();
                     DocumentNodes.Clear();
+                    _BFSList = null;
+                    _DFSList = null;
                     switch (Mode)
                     {
                         case LineageMode.Document:
@@ -646,7 +648,7 @@ namespace Selmerel.TransferControls
             var graphItem = GetLineageAction(Graph, item);
             // Database tables and file layouts end the walk unless they are the requested item
             // itself, so the diagram stops at storage boundaries.
-            if (item.Name != ItemPath && IsItemTemplateNonExpandable(graphItem.TemplateType))
+            if (item.Name != ItemPath && graphItem != null && IsItemTemplateNonExpandable(graphItem.TemplateType))
             {
                 // If user has requested an expansion of this node, let it go further with the iteration
                 return (LineageNodeControl)FindNode(data.Key);
@@ -773,7 +775,11 @@ namespace Selmerel.TransferControls
 
                 if (!HideServerAndDBInfo)
                 {
-                    fileName += System.Text.RegularExpressions.Regex.Match(dbConnectionString, Localizable.Strings.DB1).Groups[0].Value.Split(':')[1];
+                    string[] dbData = System.Text.RegularExpressions.Regex.Match(dbConnectionString, Localizable.Strings.DB1).Groups[0].Value.Split(':');
+                    if (dbData.Length > 1)
+                    {
+                        fileName += dbData[1];
+                    }
                 }
 
                 string[] tblData = System.Text.RegularExpressions.Regex.Match(dbConnectionString, Localizable.Strings.Table12).Groups?[0].Value.Split(':');
