@@ -156,9 +156,11 @@ namespace Selmerel.TransferControls
         {
             
             // this() runs first, so the document from AssignDocument has already received
-            // DefaultView and the replacement handler; this line then replaces Document with the
-            // one passed in.
+            // DefaultView and the replacement handler; both are moved to the one passed in.
+            ((DiagramDocumentDataModelBase)Document).FlowDocumentReplaced -= DiagramViewDataModel2_FlowDocumentReplaced;
             Document = document;
+            ((GoDocument)Document as DiagramDocumentBase).DefaultView = this;
+            ((DiagramDocumentDataModelBase)Document).FlowDocumentReplaced += DiagramViewDataModel2_FlowDocumentReplaced;
         }
 
         internal DiagramDocumentDataModelBase DataModel => Document as DiagramDocumentDataModelBase;
