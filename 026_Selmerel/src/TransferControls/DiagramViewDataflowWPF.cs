@@ -35,11 +35,10 @@ namespace Selmerel.TransferControls
 			DiagramDocument.DefaultView = this;
 			DiagramDocument.FlowDocumentReplaced += DiagramViewDataflow_FlowDocumentReplaced;		
 			
-			// Reads the key with a lowercase l, but the setter below stores it with a capital L,
-			// so the two spellings are different keys.
-			if (JaldaLinContext.Client.UserContext.ContainsDefault("OrthogonallinksDefault"))
+			// Reads the same key that the setter writes.
+			if (JaldaLinContext.Client.UserContext.ContainsDefault("OrthogonalLinksDefault"))
 			{
-				UseOrthogonalLinks = bool.Parse(JaldaLinContext.Client.UserContext["OrthogonallinksDefault"].Value);
+				UseOrthogonalLinks = bool.Parse(JaldaLinContext.Client.UserContext["OrthogonalLinksDefault"].Value);
 			}
 		}
 
@@ -103,22 +102,22 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected override async Task OnFlowLinkCreated(IDiagramLink goLink)
 		{
-			try
-            {
-				// While a map is still being added, or mapping is blocked, any new link is thrown
-				// away at once.
-				if (_Suspend)
+			// While a map is still being added, or mapping is blocked, any new link is thrown
+			// away at once.
+			if (_Suspend)
+			{
+				DiagramDocument.Remove(goLink);
+
+				if (!IsMappingAllowed)
 				{
-					DiagramDocument.Remove(goLink);
-
-					if (!IsMappingAllowed)
-					{
-						ToastNotification.ShowWarning(Localizable.Strings.MappingNotAllowed);
-					}
-
-                    return;
+					ToastNotification.ShowWarning(Localizable.Strings.MappingNotAllowed);
 				}
 
+                return;
+			}
+
+			try
+            {
 				var progressForm = SetProgressFormInfo();
 				var cancellationTokenSource = GetCancellationToken();
 
@@ -151,7 +150,7 @@ namespace Selmerel.TransferControls
 						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.FuzzyMatch;
 						var flowDocument = ((IContainsFlowDocument)DiagramDocument).FlowDocument;
 					// The map is added on a worker thread so that the modal progress dialog below
-					// does not block it. Errors other than AI mapping errors are ignored.
+					// does not block it. Errors other than AI mapping errors are passed on to the caller.
 					var addMapTask = Task.Run(async () =>
 					{
 						try
@@ -164,7 +163,7 @@ namespace Selmerel.TransferControls
 						}
 						catch (Exception)
 						{
-							// ignored
+							throw;
 						}
 						finally
 						{
