@@ -30,10 +30,10 @@ namespace Selmerel.TransferControls
         {
             _ControlMapType = Assest.ControlMapType.None;
 
-            // Reads the lowercase key, while the setter writes the key with a capital L.
-            if (JaldaLinContext.UserContext.ContainsDefault("OrthogonallinksDefault"))
+            // Reads the same key that the setter writes.
+            if (JaldaLinContext.UserContext.ContainsDefault("OrthogonalLinksDefault"))
             {
-                UseOrthogonalLinks = bool.Parse(JaldaLinContext.UserContext["OrthogonallinksDefault"].Value);
+                UseOrthogonalLinks = bool.Parse(JaldaLinContext.UserContext["OrthogonalLinksDefault"].Value);
             }
             BackgroundSingleClicked += DiagramViewRtFlow_BackgroundSingleClicked;
         }
