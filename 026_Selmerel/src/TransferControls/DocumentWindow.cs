@@ -89,9 +89,8 @@ namespace Selmerel.TransferControls
         {
             var tab = GetTabStripTab();
 
-            // The editor starts from Key, not Text, so once a page has been renamed the box shows
-            // the key rather than the current title.
-            Editor.Text = Key;
+            // The editor starts from the current title.
+            Editor.Text = Text;
 
             isEditMode = true;
             WatchFocus();
