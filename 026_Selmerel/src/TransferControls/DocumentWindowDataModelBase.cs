@@ -146,6 +146,7 @@ namespace Selmerel.TransferControls
                 // below needs views to be non-null.
                 var isViewModified = views?.Any() ?? false;
 
+                if (views != null)
                 foreach (var item in views)
                 {
                     switch (item.ActionType)
@@ -231,11 +232,16 @@ namespace Selmerel.TransferControls
                 ToolTipText = "Add New View"
             };
 
+            tabStripSubjectAreas.DoubleClick -= new EventHandler(TabStripSubjectAreas_DoubleClick);
             tabStripSubjectAreas.DoubleClick += new EventHandler(TabStripSubjectAreas_DoubleClick);
+            this.tabStripSubjectAreas.SelectionChanging -= new TabStripPageCancelEventHandler(tabStripSubjectAreas_SelectionChanging);
             this.tabStripSubjectAreas.SelectionChanging += new TabStripPageCancelEventHandler(tabStripSubjectAreas_SelectionChanging);
+            this.tabStripSubjectAreas.SelectionChanged -= new QuaneniaSoftware.UIStudio.TabStrip.TabStripPageEventHandler(this.TabStripSubjectAreas_SelectionChanged);
             this.tabStripSubjectAreas.SelectionChanged += new QuaneniaSoftware.UIStudio.TabStrip.TabStripPageEventHandler(this.TabStripSubjectAreas_SelectionChanged);
             tabStripSubjectAreas.ContextMenu = new ContextMenu(); ;
+            tabStripSubjectAreas.TabStripPageTabContextMenu -= tabStripSubjectAreas_TabStripPageTabContextMenu;
             tabStripSubjectAreas.TabStripPageTabContextMenu += tabStripSubjectAreas_TabStripPageTabContextMenu;
+            tabStripSubjectAreas.TabStripPageTabMoved -= tabStripSubjectAreas_TabStripPageTabMoved;
             tabStripSubjectAreas.TabStripPageTabMoved += tabStripSubjectAreas_TabStripPageTabMoved;
 
             this.tabStripSubjectAreas.Pages.Add(page);
@@ -741,15 +747,15 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Renames the tab and the diagram of the view shown now. The page Key is updated along
+        /// Renames the tab and the diagram of the view named oldViewName. The page Key is updated along
         /// with the Text, so lookups by name keep working.
         /// </summary>
         public void RenameView(string oldViewName, string newViewName)
         {
-            var tab = GetViewTab(DiagramView.Name);
+            var tab = GetViewTab(oldViewName);
 
             tab.Text = tab.Key = newViewName;
-            DiagramView.Name = newViewName;
+            tab.Controls[0].Name = newViewName;
         }
 		
         #endregion
