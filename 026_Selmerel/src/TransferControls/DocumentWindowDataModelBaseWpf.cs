@@ -68,10 +68,17 @@ namespace Selmerel.TransferControls
             // The manager is only created outside design mode, so members that reach
             // SubjectAreaManager throw a null reference in the designer.
             SubjectAreaManager = new SubjectAreaManager(this);
-            // These subscriptions are never removed here, so the static IdeManager and
-            // ThemeManager keep this window reachable after it closes.
+            // These subscriptions are removed in Closed, so the static IdeManager and
+            // ThemeManager do not keep this window reachable after it closes.
             IdeManager.Instance.SelectedDocumentChanged += InstanceOnSelectedDocumentChanged;
             ThemeManager.CurrentThemeChanged += ThemeManager_CurrentThemeChanged;
+        }
+
+        public override void Closed()
+        {
+            IdeManager.Instance.SelectedDocumentChanged -= InstanceOnSelectedDocumentChanged;
+            ThemeManager.CurrentThemeChanged -= ThemeManager_CurrentThemeChanged;
+            base.Closed();
         }
 
         private void ThemeManager_CurrentThemeChanged(object sender, EventArgs e)
