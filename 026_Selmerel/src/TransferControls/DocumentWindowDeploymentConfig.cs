@@ -56,6 +56,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private void CreateEditorControl()
         {
+            var previousControl = EditorControl;
             switch (DeploymentConfig.Instance.ConfigType)
             {
                 case DeploymentConfigType.RestAPI:
@@ -66,6 +67,9 @@ namespace Selmerel.TransferControls
                 default:
                     throw new Exception();
             }
+            previousControl?.Dispose();
+            EditorControl.Dock = DockStyle.Fill;
+            groupBox1.Controls.Add(EditorControl);
         }
 
         private void RefreshView()
