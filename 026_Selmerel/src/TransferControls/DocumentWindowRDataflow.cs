@@ -53,13 +53,13 @@ namespace Selmerel.TransferControls
 
         protected override void OnCurrentInstanceChanged()
         {
-            // The as-cast gives null for any other document type, and the next line would then
-            // throw.
+            // The as-cast gives null for any other document type, and the next line then skips
+            // the cleanup.
             var dbSource = CurrentInstance as RDataflowDocument;
             
             // Invalid maps are removed before the base call, so the diagram is built only from
             // valid maps.
-            dbSource.RemoveInvalidMaps();
+            dbSource?.RemoveInvalidMaps();
 
             base.OnCurrentInstanceChanged();
         }
