@@ -24,8 +24,8 @@ namespace Selmerel.TransferControls
             this.FileTypes = FileTypes.Sched;
             this.FileType = Localizable.Strings.ScheduleFile;
             this.CurrentInstanceChanged += this.DocumentWindowSchedule_CurrentInstanceChanged;
-            // A static event subscription. No unsubscribe appears in Dispose, so this window stays
-            // referenced by IdeManager.
+            // A static event subscription. It is removed again in Dispose, so IdeManager does not
+            // keep this window referenced.
             IdeManager.Instance.SelectedDocumentChanged += IdeManager_SelectedDocumentChanged;
             this.MruTag = "&Schedule";
         }
@@ -75,6 +75,10 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                IdeManager.Instance.SelectedDocumentChanged -= IdeManager_SelectedDocumentChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
