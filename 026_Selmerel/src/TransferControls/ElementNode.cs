@@ -88,7 +88,7 @@ namespace Selmerel.TransferControls
 				
 				// Matches both PrimaryKey and PrimaryAndForeignKey. Renaming a key field changes
 				// relationships, so the diagram is redrawn.
-				if (e.Node.ImageKey.Contains("PrimaryKey"))
+				if (e.Node.ImageKey == "PrimaryKey" || e.Node.ImageKey == "PrimaryAndForeignKey")
 				{
 					var document = IdeManager.Instance.SelectedDocument;
 					if (document is DocumentWindowDataModelGeneral dm)
