@@ -70,8 +70,8 @@ namespace Selmerel.TransferControls
 
 			_Refreshing = true;
 
-			// Clicking the top node always checks every descendant and never clears them.
-			if (node == objectTreeSource.TopNode)
+			// Clicking a root node always checks every descendant and never clears them.
+			if (node.Parent == null)
 			{
 				e.Node.Checked = false;
 				isChecked = true;
