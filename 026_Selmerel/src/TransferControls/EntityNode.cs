@@ -25,7 +25,7 @@ namespace Selmerel.TransferControls
 		public EntityNode(IDbDataModel document, IDbMetaObject metaObject) : base(FilePath.GetFileName(metaObject.Name))
 		{
 			Table = metaObject;
-			Renamable = true;
+			Renamable = false;
 			AssignImages();
 		}
 
