@@ -172,7 +172,10 @@ namespace Selmerel.TransferControls
         {
             if (_Refresh) return;
 
-            Entity.TriggerActions = (ChangeTypes)flagEnumListBoxTriggerActions.EnumValue;
+            // ItemCheck fires before the checked state changes, so the value is read once the
+            // change has been applied.
+            BeginInvoke((MethodInvoker)(() =>
+                Entity.TriggerActions = (ChangeTypes)flagEnumListBoxTriggerActions.EnumValue));
         }
 
          void EnumComboBoxSyncType_SelectedIndexChanged(object sender, EventArgs e)
