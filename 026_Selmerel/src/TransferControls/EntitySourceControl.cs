@@ -115,9 +115,13 @@ namespace Selmerel.TransferControls
                 return;
             }
 
-            // EnumValue is read inside ItemCheck, before the pending check is applied, so it may
-            // not yet include the item being toggled.
-            this.Entity.TriggerActions = (ChangeTypes)this.flagEnumListBoxTriggerActions.EnumValue;
+            // EnumValue is read after ItemCheck returns, once the pending check is applied, so it
+            // includes the item being toggled.
+            DataModelEntitySource entity = this.Entity;
+            this.BeginInvoke((MethodInvoker)delegate
+            {
+                entity.TriggerActions = (ChangeTypes)this.flagEnumListBoxTriggerActions.EnumValue;
+            });
         }
 
         private void EnumComboBoxSyncType_SelectedIndexChanged(object sender, EventArgs e)
