@@ -15,8 +15,8 @@ public class FlowCommandBuildLayoutDelimited : FlowCommandBuildLayoutBase
 	{
 		var parser = (DataflowItemDataDelimitedParser)SelectedAction.ItemData;
 		var delimitedOptions = (DelimitedReaderOptions)parser.Layout.ReaderOptions;
-		// Headers are honoured only when the parser is multi-record with first-row headers set.
-		delimitedOptions.FirstRowContainsHeaders = parser.IsMultipleRecords && parser.FirstRowHasHeaders;
+		// Headers are honoured only when the parser is single-record with first-row headers set.
+		delimitedOptions.FirstRowContainsHeaders = !parser.IsMultipleRecords && parser.FirstRowHasHeaders;
 
 		return new DelimitedLayoutBuilder(lines, delimitedOptions);
 	}
