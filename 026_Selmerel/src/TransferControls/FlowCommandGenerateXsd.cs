@@ -24,7 +24,7 @@ public class FlowCommandGenerateXsd : FlowCommandViewBase, ICommandDocumentSpeci
 	/// <summary>
 	/// Actions without outbound metadata have no schema to export.
 	/// </summary>
-	public override bool Enabled => SelectedAction.OutboundMeta != null;
+	public override bool Enabled => SelectedAction?.OutboundMeta != null;
 
 	public bool IsApplicable(FlowDocument document) => document is Selmerel.Transfer.Dataflow.DataflowDocument;
 
