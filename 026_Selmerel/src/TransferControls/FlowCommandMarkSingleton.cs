@@ -18,6 +18,6 @@ public class FlowCommandMarkSingleton : FlowCommandActionRole
     /// <summary>
     /// Workflow documents use FlowCommandMarkWorkflowSingleton instead.
     /// </summary>
-    public override bool IsApplicable(FlowDocument document) => !(Document is WorkflowDocumentBase);
+    public override bool IsApplicable(FlowDocument document) => !(document is WorkflowDocumentBase);
 
 }
