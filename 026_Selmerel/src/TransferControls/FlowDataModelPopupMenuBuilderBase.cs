@@ -32,14 +32,15 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// This overload sets only _Action; _Actions keeps whatever an earlier call left in it, or
-        /// stays null, so methods that require _Actions skip their commands.
+        /// This overload sets only _Action; _Actions is set to null, so methods that require
+        /// _Actions skip their commands.
         /// </summary>
         public List<ICommand> GetEntityPopupCommands(FlowDocumentItemAction action)
         {
             // A fresh list on every call keeps commands from an earlier menu out of this one.
             _Commands = [];
             _Action = action;
+            _Actions = null;
             if (_Action == null)
             {
                 return _Commands;
@@ -340,14 +341,14 @@ namespace Selmerel.TransferControls
             if (_Action?.IsEntity != true)
                 return;
             // The date table generator is offered only when one item is selected; with the
-            // single-action overload _Actions is null and this check throws.
+            // single-action overload _Actions is null and counts as one item.
             if (_Action.ItemData is DataModelItemDataDateDimension or
                 DataModelItemDataDateWeekDimension or
                 DataModelItemDataDateMonthDimension or
                 DataModelItemDataDateQuarterDimension or
                 DataModelItemDataDateYearDimension)
             {
-                if (_Actions.Length == 1)
+                if (_Actions == null || _Actions.Length == 1)
                 {
                     _Commands.Add(new DwCommandDimGenerateDateDimTable());
                 }
