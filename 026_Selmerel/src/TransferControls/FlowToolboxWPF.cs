@@ -394,13 +394,12 @@ namespace Selmerel.TransferControls
 
         private void RemoveEmptyGroup()
         {
-            // A group counts as empty when it has no entries at all, or when every subgroup in it
-            // is itself empty, checked recursively.
+            // A group counts as empty when it has no entries at all, or when it holds only
+            // subgroups that are themselves empty, checked recursively.
             bool HasNoItemsOrEmptySubgroups(ToolboxGroup group)
             {
                 // A non-empty group with no subgroups holds real items and is kept. A group that
-                // has subgroups is judged only by them, so plain items mixed in beside empty
-                // subgroups do not keep it.
+                // has subgroups is kept when it also holds a plain item or a non-empty subgroup.
                 if (group.Count != 0 && !HasSubgroup(group))
                     return false;
 
@@ -411,6 +410,8 @@ namespace Selmerel.TransferControls
                         if (!HasNoItemsOrEmptySubgroups(toolboxGroup))
                             return false;
                     }
+                    else
+                        return false;
                 }
                 return true;
             }
