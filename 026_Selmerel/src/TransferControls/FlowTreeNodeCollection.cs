@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
 			//hide the tree node if the tree node collection does not contain any meta element, and the itemdata does not allows 
 			//expandablility
 			//hide tree node header
-			if (meta.Elements.Count == 0 && meta.Children.Count == 0 && meta.Referenced.Count == 0 && !flowDataDualMeta.CanAddRemoveElement(objPath))
+			if (meta.Elements.Count == 0 && meta.Children.Count == 0 && meta.Referenced.Count == 0 && (flowDataDualMeta == null || !flowDataDualMeta.CanAddRemoveElement(objPath)))
 			{
 				collection.Header.Handle.Visible = false;
 			}
