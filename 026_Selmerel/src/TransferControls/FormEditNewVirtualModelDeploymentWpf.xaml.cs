@@ -190,9 +190,8 @@ namespace Selmerel.TransferControls
                 return false;
             }
 
-            // The check is made on DataModelName, which the constructor always sets to a non-empty
-            // value, not on the edited DeploymentName.
-            if (string.IsNullOrWhiteSpace(CurrentInstance.DataModelName))
+            // The check is made on the edited DeploymentName.
+            if (string.IsNullOrWhiteSpace(CurrentInstance.DeploymentName))
             {
                 InfoBoxWPF.ShowError(Localizable.Messages.PleaseProvideADeploymentName.Text);
                 return false;
