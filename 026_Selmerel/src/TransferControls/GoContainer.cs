@@ -109,13 +109,16 @@ namespace Selmerel.TransferControls
             get { return _ControlNode; }
             set
             {
-                _ControlNode = value;
-
                 if(_ControlNode != null)
                     Remove(_ControlNode);
 
-                _ControlNode.Selectable = false;
-                Add(_ControlNode);
+                _ControlNode = value;
+
+                if (_ControlNode != null)
+                {
+                    _ControlNode.Selectable = false;
+                    Add(_ControlNode);
+                }
                 LayoutChildren(null);
             }
         }
@@ -781,6 +784,7 @@ namespace Selmerel.TransferControls
             // This second tree is registered as the left tree. PortDirection.InComing makes its
             // field ports accept links.
             rightTree = CreateTree();
+            rightTree.HideMappingPorts = HideMappingPorts;
             rightTree.IsSorted = IsSorted;
 
             rightTree.TreeRenderer = this.TreeRenderer;
