@@ -461,7 +461,7 @@ namespace Selmerel.TransferControls
             topNode.ResizesRealtime = true;
             topNode.Resizable = false;
 
-            topNode.Header.Initializing = true;
+            topNode.Header.Initializing = false;
             topNode.Initializing = false;
 
             return topNode;
