@@ -499,7 +499,7 @@ namespace Selmerel.TransferControls
         private void CalculateIndentation()
         {
             // Each level indents by 12. Depth 3 gives 36.
-            Indentation = Depth * 12f;
+            Indentation = _Depth * 12f;
         }
 
         private int GetDepth(GoTreeNodeCollection parentList)
