@@ -301,6 +301,7 @@ namespace Selmerel.TransferControls
             }
 
             Graph = LineageController.GetGraph(value);
+            _FilteredGraph = null;
         }
 
         /// <summary>
