@@ -101,7 +101,8 @@ namespace Selmerel.TransferControls
         {
             if (SelectedNode is not LineageImpactItemTreeNode)
                 return;
-            ((TreeViewItem)SelectedNode).IsExpanded = _preventExpand;
+            if (_preventExpand)
+                ((TreeViewItem)SelectedNode).IsExpanded = false;
             _preventExpand = false;
         }
 
@@ -133,6 +134,7 @@ namespace Selmerel.TransferControls
             set
             {
                 _ItemPath = value;
+                _FilteredGraph = null;
                 SetLineageGraph(value);
             }
         }
@@ -222,8 +224,7 @@ namespace Selmerel.TransferControls
 
         LineageGraph _FilteredGraph;
         /// <summary>
-        /// Built lazily from Graph and cached until a filter setter clears it. Note that setting
-        /// ItemPath does not clear it.
+        /// Built lazily from Graph and cached until a filter setter or setting ItemPath clears it.
         /// </summary>
         public LineageGraph FilteredGraph
         {
