@@ -59,7 +59,10 @@ namespace Selmerel.TransferControls
                 j--;
 
             if (actionName == null)
+            {
+                parts[1] = elementPath;
                 j--;
+            }
 
             ItemPath = string.Join(SplitCharcters, parts, i, j - i);
         }
