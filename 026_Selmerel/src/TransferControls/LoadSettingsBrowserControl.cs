@@ -319,6 +319,7 @@ namespace Selmerel.TransferControls
         private string GetMappedEntity(DrawTreeNodeEventArgs e, string nText, bool canWrite)
         {
             string mappedEntity = null;
+            if (_Entities == null) return null;
             if (e.Node is ElementNode)
             {
 
