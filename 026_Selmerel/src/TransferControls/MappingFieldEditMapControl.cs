@@ -68,15 +68,15 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Does nothing while Map is unset, so setting Entity before Map leaves the controller null
-        /// and later refreshes that reach it will fail.
+        /// and later refreshes show no map editor.
         /// </summary>
         private void CreateMapUiController()
         {
             if (Map==null)
                 return;
 
-            // Any failure building the trees leaves the previous controller in place; callers
-            // still read _UiController afterwards.
+            // Any failure building the trees clears the controller, so no map editor is shown
+            // for that entity.
             try
             {
                 _UiController = new MapUiController(Map.SourceDataModel.GetMetaObjectTree(Entity.SourceEntity),
@@ -85,6 +85,7 @@ namespace Selmerel.TransferControls
             }
             catch (Exception exc)
             {
+                _UiController = null;
             }
         }
 
@@ -150,13 +151,15 @@ namespace Selmerel.TransferControls
 
 
             // The panel is emptied even when the guards below return, so a missing entity, source
-            // entity or field leaves no stale editor shown.
+            // entity, field or controller leaves no stale editor shown.
             panelFieldMapControl.Controls.Clear();
             if (Entity == null)
                 return;
             if (Entity.SourceEntity == null)
                 return;
             if (FieldsData == null)
+                return;
+            if (_UiController == null)
                 return;
 
             _FieldMapControl = null;
