@@ -650,7 +650,7 @@ namespace Selmerel.TransferControls
             var nodes = new List<TreeNode>();
             if (NodesGroupBy == GroupBy.Alphabetical)
             {
-                nodes = TopNodeEnabled ? FindNodeOnTree(_entitiesTopNode, name).ToList() : FindNodeOnBaseTree(name, FilterType.Exact).ToList();
+                nodes = TopNodeEnabled ? FindNodeOnTree(GetEntityTopNode(), name).ToList() : FindNodeOnBaseTree(name, FilterType.Exact).ToList();
             }
             else if (NodesGroupBy == GroupBy.EntityType)
             {
