@@ -288,12 +288,13 @@ namespace Selmerel.TransferControls
             public MultiGroupControlNode ControlNode { get; private set; }
 
             /// <summary>
-            /// Only text changes are handled here; other changes go to the base class.
+            /// Every change goes to the base class; text changes are also handled here.
             /// </summary>
             public override void Changed(int subhint, int oldI, object oldVal, RectangleF oldRect, int newI, object newVal, RectangleF newRect)
             {
                 if (subhint == GoText.ChangedText)
                 {
+                    base.Changed(subhint, oldI, oldVal, oldRect, newI, newVal, newRect);
                     int index;
                     // Non-numeric input such as "abc" or an empty string is undone by putting back
                     // the old text and nothing is sent to the node. Any value that parses,
