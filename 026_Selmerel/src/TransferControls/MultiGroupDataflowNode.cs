@@ -52,7 +52,7 @@ namespace Selmerel.TransferControls
 
         public void SetMappingGroupIndex(int index)
         {
-            if (index >= 0 && index <= MultiGroupTransformation.MappingGroupCount)
+            if (index >= 0 && index < MultiGroupTransformation.MappingGroupCount)
             {
                 new FlowCommandShowMappingGroupItem(index.ToString())
                 {
