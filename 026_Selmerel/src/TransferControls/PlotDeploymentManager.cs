@@ -48,7 +48,7 @@ namespace Selmerel.TransferControls
                     Message = msg,
                     ErrorInfo = new ErrorInfo(ex),
                     Severity = TraceSeverity.Error,
-                    TraceSessionId = Deployment.TraceSessionId
+                    TraceSessionId = Deployment != null ? Deployment.TraceSessionId : default
                 });
             }
         }
