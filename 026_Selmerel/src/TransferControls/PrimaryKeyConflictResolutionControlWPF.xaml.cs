@@ -554,16 +554,16 @@ namespace Selmerel.TransferControls
                 k.IsPrimaryMarked = false;
             }));
 
-            // Only the first candidate key with a matching field is marked. Names match by
-            // substring, so a chosen field "Id" also matches a key field "CustomerId".
+            // Only the first candidate key with a matching field is marked. Names must match
+            // exactly, so a chosen field "Id" does not match a key field "CustomerId".
             var candidateKey =
-                profileEntity.CandidatePrimaryKeys.FirstOrDefault(can => can.KeyFields.Any(key => profileAttributes.Any(p => key.Name.Contains(p.Name))));
+                profileEntity.CandidatePrimaryKeys.FirstOrDefault(can => can.KeyFields.Any(key => profileAttributes.Any(p => key.Name == p.Name)));
             if (candidateKey == null)
             {
                 return;
             }
 
-            var attributesToUpdate = candidateKey.KeyFields.Where(key => profileAttributes.Any(p => key.Name.Contains(p.Name))).ToList();
+            var attributesToUpdate = candidateKey.KeyFields.Where(key => profileAttributes.Any(p => key.Name == p.Name)).ToList();
             if (!attributesToUpdate.Any())
             {
                 return;
@@ -583,9 +583,9 @@ namespace Selmerel.TransferControls
                 return;
             }
 
-            // Uses the same substring match as the candidate key update, so attributes whose names
-            // contain a chosen name are marked too.
-            var attributesToUpdate = profileEntity.ProfileAttributes.Where(pa => profileAttribute.Any(p => pa.Name.Contains(p.Name))).ToList();
+            // Uses the same exact name match as the candidate key update, so only attributes with
+            // a chosen name are marked.
+            var attributesToUpdate = profileEntity.ProfileAttributes.Where(pa => profileAttribute.Any(p => pa.Name == p.Name)).ToList();
             if (attributesToUpdate == null)
             {
                 return;
