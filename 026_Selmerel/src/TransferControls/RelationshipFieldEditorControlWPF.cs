@@ -266,8 +266,8 @@ namespace Selmerel.TransferControls
             FillParentObjectComboBox();
             FillChildObjectComboBox(DataType.Unknown);
 
-            // The grid edits a copy of the Elements list; rows added or removed in the grid change
-            // DataGridSource, not _relationship.Elements.
+            // The grid edits a copy of the Elements list; rows added or removed in the grid are
+            // copied back to _relationship.Elements by DataGridSource_CollectionChanged.
             DataGridSource =
                     new ObservableCollection<FlowDocumentRelationshipElement>(_relationship.Elements);
             dataGridViewRelationshipFields.ItemsSource = DataGridSource;
@@ -278,6 +278,14 @@ namespace Selmerel.TransferControls
 
         private void DataGridSource_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            if (!_refreshing && sender == DataGridSource)
+            {
+                _relationship.Elements.Clear();
+                foreach (var element in DataGridSource)
+                {
+                    _relationship.Elements.Add(element);
+                }
+            }
             UpdateElements();
         }
 
