@@ -292,12 +292,12 @@ namespace Selmerel.TransferControls
             {
                 var x = new FlowDocumentRelationshipElement();
 
-                // Stops at the first row missing a value, which includes the grid's trailing new
-                // row; rows after such a gap are dropped.
+                // Skips any row missing a value, which includes the grid's trailing new row;
+                // rows after such a gap are still read.
                 if (item.Cells[0] == null || item.Cells[1] == null || item.Cells[0].Value == null)
-                    break;
+                    continue;
                 if (item.Cells[1].Value == null)
-                    break;
+                    continue;
 
                 x.ParentElement = item.Cells[0].Value.ToString();
                 x.ChildElement = item.Cells[1].Value.ToString();
@@ -358,15 +358,14 @@ namespace Selmerel.TransferControls
                 return false;
             }
 
-            // Written before the lookup so the search and IndexByAlias both use the text just
-            // entered.
+            // Written before the lookup so both searches use the text just entered.
             Relationship.ChildAlias = textBoxChildAlias.Text;
 
             // Child aliases only have to be unique under the same parent object; the child object
             // is not part of this match.
             var found = DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName);
             if (!found) return true;
-            if (!DataModel.Relationships[DataModel.Relationships.IndexByAlias(Relationship.ChildAlias, false)].Equals(_Original))
+            if (DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName && !o.Equals(_Original)))
             {
                 InfoBox.Show(string.Format(Localizable.Messages.AnotherChildAliasBetweenTheseTwoObjectsAlreadyExistsInTheDataModel_ThereforePleaseProvideP0AliasForThisRelationship.Text, string.IsNullOrEmpty(textBoxChildAlias.Text) ? "an" : "a different"));
                 return false;
