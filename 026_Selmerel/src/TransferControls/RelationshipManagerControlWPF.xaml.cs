@@ -308,7 +308,7 @@ namespace Selmerel.TransferControls
                     return false;
                 }
 
-                var original = Relationships[index];
+                var original = Original.FirstOrDefault(r => r.UniqueId == edited.UniqueId) ?? Relationships[index];
 
                 if (!CheckForeignKeyCollision(original, edited))
                 {
@@ -355,6 +355,14 @@ namespace Selmerel.TransferControls
                                           (DataModelItemDataEntityTable)Document.Actions[original.ChildActionName].ItemData);
 
             if (ffk == null)
+            {
+                return true;
+            }
+
+            // A collision already accepted for this relationship with the same fields is not
+            // asked again on later edits.
+            var resolved = FkCollisions.Find(ffk);
+            if (resolved != null && resolved.CollisionFields.Select(f => f.EntityField.Name).SequenceEqual(ffk.CollisionFields.Select(f => f.EntityField.Name)))
             {
                 return true;
             }
