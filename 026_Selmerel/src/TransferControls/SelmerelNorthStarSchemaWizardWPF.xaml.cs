@@ -178,14 +178,15 @@ namespace Selmerel.TransferControls
         {
             var dataGrid = sender as SelmerelDataGridWpf;
 
-            // When the sender is not a data grid and the menu was never built, the lookup below
-            // has no entry to show.
+            // When the sender is not a data grid and the menu was never built, there is no menu
+            // to show.
             if (!IdeManager.Instance.BarManager.PopupMenus.Contains(_gridMenuName) && dataGrid != null)
             {
                 BuildMenu(dataGrid);
             }
 
-            ((PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_gridMenuName]).Show(dataGrid);
+            if (IdeManager.Instance.BarManager.PopupMenus.Contains(_gridMenuName))
+                ((PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_gridMenuName]).Show(dataGrid);
         }
 
         /// <summary>
