@@ -107,13 +107,13 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// The editor starts with Name, the key, not the displayed Header.
+        /// The editor starts with the displayed Header.
         /// </summary>
         public void BeginEdit()
         {
             var tabControl = GetTabStripTab();
 
-            Editor.Text = Name;
+            Editor.Text = Header?.ToString();
             isEditMode = true;
             WatchFocus();
             EditorHousingControl.Children.Add(Editor);
