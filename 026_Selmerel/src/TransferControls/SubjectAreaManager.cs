@@ -97,7 +97,9 @@ namespace Selmerel.TransferControls
 
 				// Header and Name are kept equal, because lookups go by Name and edits are made on
 				// Header.
+				_modifiedByRefresh = true;
 				subjectAreaTab.Header = subjectAreaTab.Name = newViewName;
+				_modifiedByRefresh = false;
 				Window.DiagramView.Name = newViewName;
 				FlowDocument.SelectedView = newViewName;
 			}
