@@ -93,6 +93,7 @@ namespace Selmerel.TransferControls
                         }
                     }
                 }
+                _UiController = null;
                 ClearControls();
             }
             catch (DbModelException)
@@ -173,8 +174,10 @@ namespace Selmerel.TransferControls
                     _FieldMapControl = new MappingFieldMapExpressionControl();
                     break;
                 // Either means unmapped: any existing map is removed and the change is reported so
-                // the grid row updates.
+                // the grid row updates. Without a controller the map is left as it is.
                 case DataModelMapType.Either:
+                    if (_UiController == null)
+                        break;
                     if (FieldsData.FieldMap != null)
                         _UiController?.RemoveMap(this.FieldsData.FieldMap);
                     FieldsData.FieldMap = null;
