@@ -182,8 +182,8 @@ namespace Selmerel.TransferControls
 
         protected override void RefreshControls()
         {
-            // The early return leaves _Refresh set to true. Later SelectionChanged events are then
-            // ignored until a path reaches the final assignment.
+            // While _Refresh is true, SelectionChanged events are ignored. Every path clears it
+            // before returning.
             _Refresh = true;
             if (_Entity != null)
             {
@@ -195,6 +195,7 @@ namespace Selmerel.TransferControls
                     {
                         FillDestinationFieldsAsReadOnly();
                     }
+                    _Refresh = false;
                     return;
                 }
 
