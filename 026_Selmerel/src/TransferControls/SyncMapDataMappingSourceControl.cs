@@ -163,8 +163,8 @@ namespace Selmerel.TransferControls
             {
                 if (_Entity.SourceEntity == null)
                 {
-                    // Index 0 is the placeholder, which marks that no source is chosen.
-                    comboBoxBaseEntity.SelectedIndex = 0;
+                    // The placeholder marks that no source is chosen.
+                    comboBoxBaseEntity.SelectedIndex = comboBoxBaseEntity.Items.IndexOf(Localizable.Strings.SelectAnEntity);
                 }
                 else
                 {
@@ -180,7 +180,7 @@ namespace Selmerel.TransferControls
             // items exist.
             if (comboBoxBaseEntity.SelectedIndex != -1)
             {
-                comboBoxBaseEntity.SelectedIndex = 0;
+                comboBoxBaseEntity.SelectedIndex = comboBoxBaseEntity.Items.IndexOf(Localizable.Strings.SelectAnEntity);
             }
         }
 
