@@ -80,7 +80,7 @@ namespace Selmerel.TransferControls
         {
             comboBoxEntity.Items.Clear();
             comboBoxEntity.Items.Add(Localization.Localizable.Strings.SelectAnEntity);
-            foreach (var action in GetSourceActions())
+            foreach (var action in GetSourceActions() ?? Enumerable.Empty<string>())
             {
                 comboBoxEntity.Items.Add(action);
             }
