@@ -47,6 +47,7 @@ namespace Selmerel.TransferControls
 			flagEnumListBoxTriggerActions.ItemCheck += flagEnumListBoxTriggerActions_ItemCheck;
 			checkedListBoxKeyFields.ItemCheck += checkedListBoxKeyFields_ItemCheck;
 			comboBoxCdcAuditFieldName.SelectedIndexChanged += comboBoxCdcAuditFieldName_SelectedIndexChanged;
+			comboBoxCdcAuditFieldName.TextChanged += comboBoxCdcAuditFieldName_SelectedIndexChanged;
 			enumComboBoxDestinationType.SelectedIndexChanged += enumComboBoxDestinationType_SelectedIndexChanged;
 
 			// These override the DropDownList style set in InitializeComponent, so the boxes
