@@ -45,6 +45,8 @@ namespace Selmerel.TransferControls
             }
             catch (TransferException ex)
             {
+                SyncSetting.Name = Text;
+                e.CancelEdit = true;
                 InfoBox.ShowError(ex);
             }
 
