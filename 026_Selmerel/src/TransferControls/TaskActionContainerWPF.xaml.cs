@@ -53,6 +53,7 @@ namespace Selmerel.TransferControls
             _timer.Tick += Timer_Tick;
 
             Loaded += TaskActionContainerWPF_Loaded;
+            Unloaded += TaskActionContainerWPF_Unloaded;
             if (!JaldaLinContext.Client.ShowWizardAsPopups)
             {
                 BottomPanel.Visibility = Visibility.Collapsed;
@@ -396,6 +397,11 @@ namespace Selmerel.TransferControls
             _timer.Start();
         }
 
+        private void TaskActionContainerWPF_Unloaded(object sender, RoutedEventArgs e)
+        {
+            _timer.Stop();
+        }
+
         void FillToolbar()
         {
             // The navigation toolbar is rebuilt from scratch on every call, so commands from the
@@ -481,7 +487,7 @@ namespace Selmerel.TransferControls
 
         private void SetComboItem()
         {
-            _combo.SetSelectedView(TaskItem);
+            _combo?.SetSelectedView(TaskItem);
         }
 
         /// <summary>
