@@ -108,6 +108,8 @@ namespace Selmerel.TransferControls.TextReport
 			var dlg = new ReportOptionsEditor();
 			var editedOptions = Report.Options.CloneWithXmlSerialization();
 			dlg.ReportMiningOptions = editedOptions;
+			if (dlg.ShowDialog() != DialogResult.OK)
+				return;
 
 			try
 			{
