@@ -34,6 +34,8 @@ namespace Selmerel.TransferControls.TextReport
 				// twice.
 				if(this._Report == value)
 					return;
+				if(this._Report?.UndoManager != null)
+					this._Report.UndoManager.UndoRedoStackChanged -= UndoManager_UndoRedoStackChanged;
 				// The field is assigned before SetReport runs, so SetReport finds the new document
 				// in _Report and not the old one.
 				this._Report = value;
@@ -124,14 +126,22 @@ namespace Selmerel.TransferControls.TextReport
 		public void EditReportOptions()
 		{
 			var optionsEditor = new ReportOptionsEditorWPF();
-			// A cloned copy of the options goes to Report.EditOptions, so the current options
-			// object is not modified in place.
+			// The editor works on a cloned copy and, with Report set, applies each change through
+			// Report.EditOptions, so the current options object is not modified in place.
 			var options = XmlConverter.CloneWithXmlSerialization(Report.Options, false);
 			optionsEditor.ReportMiningOptions = options;
+			optionsEditor.Report = Report;
 
 			try
 			{
-				Report.EditOptions(options);
+				new System.Windows.Window
+				{
+					Content = optionsEditor,
+					Width = 600,
+					Height = 600,
+					WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner,
+					Owner = System.Windows.Window.GetWindow(this)
+				}.ShowDialog();
 			}
 			catch (TransferException ex)
 			{
@@ -537,9 +547,8 @@ namespace Selmerel.TransferControls.TextReport
 			if(_Report?.UndoManager != null)
 			{
 				_Report.UndoManager.UndoRedoStackChanged -= UndoManager_UndoRedoStackChanged;
+				_Report.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
 			}
-			// A null document, or one without an UndoManager, throws here.
-			_Report.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
 		}
 
 		protected void UndoManager_UndoRedoStackChanged(object sender, EventArgs e)
