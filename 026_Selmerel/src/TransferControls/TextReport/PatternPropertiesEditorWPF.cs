@@ -52,13 +52,14 @@ namespace Selmerel.TransferControls.TextReport
             set
             {
                 // The handler is detached from the old window first so that switching windows does
-                // not leave two subscriptions. The new value must be non-null.
+                // not leave two subscriptions. A null value leaves no subscription.
                 if (CurrentDocumentWindow != null)
                 {
                     CurrentDocumentWindow.CurrentPatternLineChanged -= CurrentDocumentWindow_CurrentPatternLineChanged;
                 }
                 _CurrentDocumentWindow = value;
-                CurrentDocumentWindow.CurrentPatternLineChanged += CurrentDocumentWindow_CurrentPatternLineChanged;
+                if (CurrentDocumentWindow != null)
+                    CurrentDocumentWindow.CurrentPatternLineChanged += CurrentDocumentWindow_CurrentPatternLineChanged;
             }
         }
 
@@ -618,12 +619,13 @@ namespace Selmerel.TransferControls.TextReport
         }
 
         /// <summary>
-        /// An index of -1 is also below the pattern count, so this returns true whenever the
-        /// current editor is not a registered line.
+        /// An index of -1 means the current editor is not a registered line, so this returns
+        /// false for it.
         /// </summary>
         public bool IsPatternSelected()
         {
-            if (GetPatternIndex() < CurrentLayout.Patterns.Count)
+            var index = GetPatternIndex();
+            if (index >= 0 && index < CurrentLayout.Patterns.Count)
                 return true;
             return false;
         }
