@@ -78,11 +78,13 @@ namespace Selmerel.Transfer.Server
 
 		private static void AddFieldColumns(DataTable tbl, MetaObject layout)
 		{
+			int position = 0;
 			foreach (IMetaElement item in layout.Elements)
 			{
-				var col = new DataColumn(item.Name + "_" + layout.GetElementIndex(item.Name));
+				var col = new DataColumn(item.Name + "_" + position);
 				col.Caption = item.Name;
 				tbl.Columns.Add(col);
+				position++;
 			}
 		}
 
@@ -190,7 +192,7 @@ namespace Selmerel.Transfer.Server
 			for (var i = 0; i < layout.Elements.Count && i < values.Length; i++)
 			{
 				var name = layout.Elements[i].Name;
-				var column = name + "_" + layout.GetElementIndex(name);
+				var column = name + "_" + i;
 				if (row.Table.Columns.Contains(column))
 				{
 					row[column] = values[i];
