@@ -50,12 +50,7 @@ public class AdmAPis : ApiControllerBaseWithTenant
     public async Task<ActionResult<AdmServerConnection>> CreateConnection() =>
         await RunAsync(() => Adm?.CreateConnection());
 
-    /// <summary>
-    /// The route segment is named objectGuid but the parameter is serverObject, so the route value
-    /// does not bind to it; the value must come from the query string, otherwise it stays
-    /// Guid.Empty.
-    /// </summary>
-    [HttpDelete("Dispose/{objectGuid}")]
+    [HttpDelete("Dispose/{serverObject}")]
     public async Task<ActionResult> Dispose(Guid serverObject) =>
         await RunAsyncV(() => Adm?.Dispose(serverObject));
 
@@ -63,11 +58,7 @@ public class AdmAPis : ApiControllerBaseWithTenant
     public async Task<ActionResult<Guid>> ExecuteReader(VirtualQuery query) =>
         await RunAsync(() => Adm.ExecuteReader(query));
 
-    /// <summary>
-    /// As with Dispose, the route names readerGuid and rowCount differ from the parameters reader
-    /// and count, so those values only bind from the query string.
-    /// </summary>
-    [HttpGet("Reader/{readerGuid}/{rowCount}")]
+    [HttpGet("Reader/{reader}/{count}")]
     public async Task<ActionResult<AdmServerDataObject[]>> FetchNext(Guid reader, int count) =>
         await RunAsync(() => Adm?.FetchNext(reader, count));
 
@@ -102,7 +93,7 @@ public class AdmAPis : ApiControllerBaseWithTenant
     public async Task<ActionResult<AObject>> GetForeignKeys(string databaseName, string parentEntity, string childEntity) =>
         await RunAsync(() => Adm?.GetForeignKeys(databaseName, parentEntity).ToAObject());
 
-    [HttpGet("Reader/{readerGuid}/Schema")]
+    [HttpGet("Reader/{reader}/Schema")]
     public async Task<ActionResult<AdmReaderMetadata>> GetReaderMetadata(Guid reader) =>
         await RunAsync(() => Adm?.GetReaderMetadata(reader));
 
