@@ -87,9 +87,12 @@ public class LineageNodePathResolver
         var dbTable = connectionStringTokens[1]; // This is the DB and Table
         if (Filter.HideServerAndDBInfo == false)
         {
-            // Takes the text after the first ':' in the DB pattern match; a match without ':'
-            // throws IndexOutOfRange.
-            resultStr += (Regex.Match(dbTable, Localizable.Strings.DB1)).Groups[0].Value.Split(':')[1];
+            // Takes the text after the first ':' in the DB pattern match; no match adds nothing.
+            var dbTokens = (Regex.Match(dbTable, Localizable.Strings.DB1)).Groups[0].Value.Split(':');
+            if (dbTokens.Length > 1)
+            {
+                resultStr += dbTokens[1];
+            }
         }
 
         var table = Regex.Match(dbTable, Localizable.Strings.Table12).Groups?[0].Value;
