@@ -254,8 +254,8 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Token 0 is the start of the result. Then the text after the first ':' of the first match
-        /// of the Strings.DB1 pattern in token 1 is appended. The table part is added only when its
-        /// match holds a ':'.
+        /// of the Strings.DB1 pattern in token 1 is appended, then the table part; each is added
+        /// only when its match holds a ':'.
         /// </summary>
         string GetDBIbfoDotNotation(string[] connectionStringTokens)
         {
@@ -264,7 +264,9 @@ namespace Selmerel.TransferControls
             var unParsedConnectionString = connectionStringTokens[1];
 
             Match firstDBSection = Regex.Match(unParsedConnectionString, Strings.DB1);
-            dbInfoText += firstDBSection.Groups[0].Value.Split(':')[1];
+            string[] dbData = firstDBSection.Groups[0].Value.Split(':');
+            if (dbData.Length > 1)
+                dbInfoText += dbData[1];
 
             Match tableSection = Regex.Match(unParsedConnectionString, Strings.Table);
 
