@@ -117,9 +117,12 @@ namespace Selmerel.TransferFlowUI
                 List<string> dbInfoDotNotation = new List<string>();
                 dbInfoDotNotation.Add(connectionStringTokens[0]);
                 var dbMaching = connectionStringTokens[1];
-                // Takes the text after the first ':' in the DB1 match, so a match without ':'
-                // throws IndexOutOfRange.
-                dbInfoDotNotation.Add(Regex.Match(dbMaching, Strings.DB1).Groups[0].Value.Split(':')[1]);
+                // Takes the text after the first ':' in the DB1 match; no match adds nothing.
+                string[] db = Regex.Match(dbMaching, Strings.DB1).Groups[0].Value.Split(':');
+                if (db.Length > 1)
+                {
+                    dbInfoDotNotation.Add(db[1]);
+                }
                 string[] table = (Regex.Match(dbMaching, Strings.Table).Groups?[0].Value).Split(':');
                 if (table.Length > 1)
                 {
