@@ -2380,17 +2380,17 @@ namespace Selmerel.TransferControls
 		/// </summary>
 		protected virtual async Task OnFlowLinkCreated(IDiagramLink goLink)
 		{
+			if (_Suspend)
+			{
+				DiagramDocument.Remove(goLink);
+				if (!IsMappingAllowed)
+					ToastNotification.ShowWarning(Strings.MappingNotAllowed);
+
+				return;
+			}
+
 			try
 			{
-				if (_Suspend)
-				{
-					DiagramDocument.Remove(goLink);
-					if (!IsMappingAllowed)
-						ToastNotification.ShowWarning(Strings.MappingNotAllowed);
-
-					return;
-				}
-				
 				FormShowProgressWPF progressForm = SetProgressFormInfo();
 				var cancellationTokenSource = GetCancellationToken();
 
