@@ -252,7 +252,10 @@ namespace Selmerel.TransferControls
 		internal DiagramViewDataModelBaseWpf(DiagramDocumentDataModelBase document)
 			: this()
 		{
+			((DiagramDocumentFlowModel)base.DiagramDocument).FlowDocumentReplaced -= DiagramViewDataModel2_FlowDocumentReplaced;
 			base.DiagramDocument = document;
+			document.DefaultView = this;
+			document.FlowDocumentReplaced += DiagramViewDataModel2_FlowDocumentReplaced;
 		}
 
 		private void DiagramViewDataflow_FlowDocumentReplaced(object sender, EventArgs e)
