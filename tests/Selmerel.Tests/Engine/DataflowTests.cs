@@ -887,6 +887,18 @@ public class DataflowTests
 
         CollectionAssert.AreEquivalent(new[] { "Record.Code", "Record.Qty" }, response.Mappers.Select(m => m.Target).ToArray());
     }
+
+    [TestMethod]
+    public void AConsolidatedSourceWhoseConnectionNamesNoDatabaseStillGetsItsLineageLabel()
+    {
+        // As FieldLineageManager names a consolidated source: prefix, data source, element path.
+        var filter = new Selmerel.DataTransfer.LineageDataFilter { HideServerAndDBInfo = false };
+        var node = new LineageItem { Name = "Consolidated Data Source||Server=localhost;Table:Orders||Qty" };
+
+        var label = new Selmerel.DataTransfer.LineageNodePathResolver(filter).GetNodeName(node);
+
+        StringAssert.Contains(label, "Orders.Qty");
+    }
 }
 
 internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>
