@@ -37,11 +37,10 @@ namespace Selmerel.ApiFramework.Services
             return Task.FromResult(user.UserName.ToUpper());
         }
 
-        public virtual async Task<string> GetUserIdAsync(User user, CancellationToken cancellationToken)
+        public virtual Task<string> GetUserIdAsync(User user, CancellationToken cancellationToken)
         {
-            // The id is resolved by looking the user up by name, so a user not yet saved yields null.
-            var found = await FindByNameAsync(user.UserName, cancellationToken);
-            return found?.Id.ToString();
+            // The id is taken from the user object itself.
+            return Task.FromResult(user.Id.ToString());
         }
 
         public virtual Task<string> GetUserNameAsync(User user, CancellationToken cancellationToken)
