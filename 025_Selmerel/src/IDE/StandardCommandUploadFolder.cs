@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Security.Authentication;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.Files;
@@ -42,7 +43,15 @@ namespace Selmerel.IDE
                     {
                         new FSItem { FullName = directory, IsDirectory = true }
                     };
-                await RunUpload(directories);
+                try
+                {
+                    await RunUpload(directories);
+                }
+                catch (AuthenticationException)
+                {
+                    // Already shown to the user by RunUpload; the remaining folders are not tried.
+                    return;
+                }
             }
         }
     }
