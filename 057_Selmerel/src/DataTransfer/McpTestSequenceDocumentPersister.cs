@@ -52,12 +52,13 @@ public class McpTestSequenceDocumentPersister : ObjectPersister<McpTestSequenceD
 		{
 			foreach (var testCase in obj.TestSequence.TestCases)
 			{
-				// Links are restored only for cases that lack a definition; the function name is
-				// the text before the first underscore, so "search_basic" looks up "search".
+				// Links are restored only for cases that lack a definition; the function is the
+				// longest name that the case name equals or starts with before an underscore, so
+				// "search_documents_Test_1" looks up "search_documents".
 				if (testCase.FunctionDefinition == null && !string.IsNullOrEmpty(testCase.Name))
 				{
-					var functionName = testCase.Name.Split('_')[0]; 
-					testCase.FunctionDefinition = obj.GetFunctionDefinition(functionName);
+					testCase.FunctionDefinition = obj.AvailableFunctions.OrderByDescending(f => f.Name.Length).FirstOrDefault(f =>
+						testCase.Name == f.Name || testCase.Name.StartsWith(f.Name + "_", StringComparison.Ordinal));
 				}
 			}
 		}
