@@ -1,9 +1,12 @@
 using System.IdentityModel.Tokens.Jwt;
 using System.Text;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.ApiFramework.Services;
+using Selmerel.Core;
 
 namespace Selmerel.Tests.Core;
 
@@ -31,5 +34,40 @@ public class JwtFactoryTests
         var jwt = new JwtSecurityTokenHandler().ReadJwtToken(token);
         Assert.AreEqual("default", jwt.Claims.Single(c => c.Type == "Tenant").Value);
         Assert.AreEqual("42", jwt.Claims.Single(c => c.Type == "AccessTokenId").Value);
+    }
+
+    /// <summary>
+    /// Identity's user validator refuses a new user whose user name a stored user already has.
+    /// </summary>
+    [TestMethod]
+    public async Task ANewUserCannotTakeTheNameOfAStoredUser()
+    {
+        var store = new OneUserStore(new User { Id = 7, UserName = "ann" });
+        var manager = new UserManager<User>(store, null, null, null, null, new UpperInvariantLookupNormalizer(),
+            new IdentityErrorDescriber(), null, NullLogger<UserManager<User>>.Instance);
+
+        var result = await new UserValidator<User>().ValidateAsync(manager, new User { UserName = "ann" });
+
+        Assert.IsTrue(result.Errors.Any(e => e.Code == "DuplicateUserName"));
+    }
+
+    private class OneUserStore(User stored) : AUserStoreBase
+    {
+        public override IQueryable<User> Users => new[] { stored }.AsQueryable();
+
+        public override Task<User> FindByNameAsync(string normalizedUserName, CancellationToken cancellationToken) =>
+            Task.FromResult(string.Equals(normalizedUserName, stored.UserName, StringComparison.OrdinalIgnoreCase) ? stored : null);
+
+        public override Task<User> FindByIdAsync(string userId, CancellationToken cancellationToken) =>
+            Task.FromResult(userId == stored.Id.ToString() ? stored : null);
+
+        public override Task<User> FindByEmailAsync(string normalizedEmail, CancellationToken cancellationToken) =>
+            Task.FromResult<User>(null);
+
+        public override Task<IdentityResult> CreateAsync(User user, CancellationToken cancellationToken) => throw new NotSupportedException();
+
+        public override Task<IdentityResult> UpdateAsync(User user, CancellationToken cancellationToken) => throw new NotSupportedException();
+
+        public override Task<IdentityResult> DeleteAsync(User user, CancellationToken cancellationToken) => throw new NotSupportedException();
     }
 }
