@@ -31,11 +31,17 @@ public partial class DocumentWindowScheduleFileWPF : DocumentWindowPersistableBa
         FileType = Strings.ScheduleFile;
         CurrentInstanceChanged += DocumentWindowSchedule_CurrentInstanceChanged;
 
-        // Subscribes to a global event with no unsubscribe in this class, so the manager keeps the
+        // Subscribes to a global event; Closed removes it again, so the manager does not keep the
         // window alive.
         IdeManager.Instance.SelectedDocumentChanged += IdeManager_SelectedDocumentChanged;
 
         MruTag = "&Schedule";
+    }
+
+    public override void Closed()
+    {
+        IdeManager.Instance.SelectedDocumentChanged -= IdeManager_SelectedDocumentChanged;
+        base.Closed();
     }
 
     private void IdeManager_SelectedDocumentChanged(object sender, DocumentWindowsEventArgs e)
