@@ -138,7 +138,7 @@ namespace Selmerel.TransferFlowUI
                     Document.RenameElement(Action.Name, e.Label, Text);
                     // Primary-key attributes, including ones that are also foreign keys, trigger a
                     // diagram refresh, but only when a general data model window is selected.
-                    if (e.Node.ImageKey.Contains("PrimaryKey"))
+                    if (e.Node.ImageKey == "PrimaryKey" || e.Node.ImageKey == "PrimaryAndForeignKey")
                     {
                         if (IdeManager.Instance.SelectedDocument is DocumentWindowDataModelGeneralWpf documentWindow)
                         {
