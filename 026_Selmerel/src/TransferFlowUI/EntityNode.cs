@@ -38,14 +38,14 @@ namespace Selmerel.TransferFlowUI
             Document = document;
         }
         /// <summary>
-        /// Document stays null here, so removal and rename go through Document and need it set
-        /// afterwards.
+        /// Document stays null here, so removal goes through Document and needs it set
+        /// afterwards; the node is not renamable.
         /// </summary>
         public EntityNode(IDbDataModel document, IDbMetaObject metaObject)
             : base(FilePath.GetFileName(metaObject.Name))
         {
             Table = metaObject;
-            Renamable = true;
+            Renamable = false;
             UpdateToolTipText();
             AssignImages();
         }
