@@ -879,12 +879,12 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
     {
         var nodes = new List<TreeViewNode>();
 
-        // In Alphabetical mode with the top node enabled, the search runs under the entities
-        // settings node, not under the top node.
+        // In Alphabetical mode with the top node enabled, the search runs under the node that
+        // holds the entities: the settings node when it is enabled, otherwise the top node.
         if (NodesGroupBy == GroupBy.Alphabetical)
         {
             nodes = TopNodeEnabled
-                        ? FindNodeOnTree(_entitiesTopNode, name).ToList()
+                        ? FindNodeOnTree(GetEntityTopNode(), name).ToList()
                         : FindNodeOnBaseTree(name, FilterType.Equals).ToList();
         }
         else if (NodesGroupBy == GroupBy.EntityType)
