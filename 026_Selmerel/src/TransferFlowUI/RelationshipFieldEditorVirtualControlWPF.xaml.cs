@@ -347,7 +347,7 @@ namespace Selmerel.TransferFlowUI
 			{
 				return true;
 			}
-            if (!this.DataModel.Relationships[this.DataModel.Relationships.IndexByAlias(Relationship.ChildAlias, false)].Equals(_Original))
+            if (this.DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName && !o.Equals(_Original)))
             {
 					// The wording placeholder takes "an" when the box is empty and "a different"
 					// otherwise.
