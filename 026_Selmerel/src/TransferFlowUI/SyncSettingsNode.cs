@@ -41,6 +41,8 @@ namespace Selmerel.TransferFlowUI
             }
             catch (TransferException exception)
             {
+                SyncSetting.Name = Text;
+                e.CancelEdit = true;
                 InfoBoxWPF.ShowError(exception);
             }
         }
