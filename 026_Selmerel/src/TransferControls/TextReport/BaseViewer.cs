@@ -30,6 +30,8 @@ namespace Selmerel.TransferControls.TextReport
 				// Assigning the same document again skips SetReport, so handlers are not
 				// re-subscribed.
 				if (_Report == value) return;
+				if (_Report != null && _Report.UndoManager != null)
+					_Report.UndoManager.UndoRedoStackChanged -= UndoManager_UndoRedoStackChanged;
 				_Report = value;
                 SetReport(value);
 			}
@@ -410,10 +412,8 @@ namespace Selmerel.TransferControls.TextReport
             if (_Report != null && _Report.UndoManager != null)
             {
                 _Report.UndoManager.UndoRedoStackChanged -= UndoManager_UndoRedoStackChanged;
+                _Report.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
             }
-
-            // Throws if the report or its undo manager is null.
-            _Report.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
 		}
 
 		#endregion
