@@ -12,7 +12,8 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// A null text yields no body at all; non-JSON text is emitted as it is.
+        /// A null text yields no body at all; non-JSON text is emitted as it is, with only its double
+        /// quotes escaped.
         /// </summary>
         protected override void OnInitialize(StringBuilder curlInfo)
         {

@@ -38,8 +38,7 @@ namespace Selmerel.TransferControls
 
         private void WriteAdditionalInfo(StringBuilder curlInfo)
         {
-            // Nothing is written if Info is null; rows with blank
-            // values are skipped.
+            // Nothing is written if Info is null; rows with blank values are skipped.
             if (RawInfo?.Info?.Rows == null)
             {
                 return;

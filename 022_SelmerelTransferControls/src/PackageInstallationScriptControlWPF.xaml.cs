@@ -72,7 +72,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Unloaded detaches the handlers and stops the timer; the next Loaded starts a new one.
+        /// Called on Unloaded, which also stops the timer; the next Loaded starts a new one.
         /// </summary>
         private void UnsubscribeEvents()
         {

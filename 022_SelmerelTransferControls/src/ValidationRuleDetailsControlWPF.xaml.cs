@@ -224,8 +224,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Stores an empty string when nothing is selected; this handler then raises
-        /// RuleModified.
+        /// Stores an empty string when nothing is selected; RuleModified is raised either way.
         /// </summary>
         private void comboBoxField_SelectedIndexChanged(object sender, EventArgs e)
         {

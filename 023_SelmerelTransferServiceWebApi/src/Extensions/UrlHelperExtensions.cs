@@ -16,8 +16,7 @@ namespace Selmerel.TransferServiceWebApi.Extensions
 		}
 		public static string ResetPasswordCallbackLink(this IUrlHelper urlHelper, string email, string code, string scheme)
 		{
-			// Builds a link to AccountController.ResetPassword, passing
-			// email and code as route values.
+			// Builds a link to AccountController.ResetPassword, passing email and code as route values.
 			return urlHelper.Action(action: nameof(AccountController.ResetPassword), controller: AccountController.ControllerName, values: new { email, code }, protocol: scheme);
 		}
 	}

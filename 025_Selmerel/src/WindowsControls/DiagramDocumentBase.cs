@@ -98,13 +98,14 @@ namespace Selmerel.WindowsControls
                 // the glide.
                 this._GoingRight = _DesiredPoint.X > _OriginalPoint.X;
 
-                // Detach before attaching so repeated calls leave exactly one handler on the
-                // timer.
+                // The timer is not serialized, so a deserialized document creates it here.
                 if (this._PanTimer == null)
                 {
                     this._PanTimer = new Timer();
                 }
 
+                // Detach before attaching so repeated calls leave exactly one handler on the
+                // timer.
                 this._PanTimer.Tick -= this._PanTimer_Tick;
                 this._PanTimer.Tick += this._PanTimer_Tick;
                 // A 1 ms interval asks for ticks as fast as the Windows Forms timer allows.

@@ -72,7 +72,7 @@ namespace Selmerel.TransferControls
 
 			// A fresh id keeps the new model from sharing the source document's identity.
 			var sourceId = DataModelDocument.UniqueId;
-			DataModelDocument.UniqueId=System.Guid.NewGuid();
+			DataModelDocument.UniqueId = System.Guid.NewGuid();
 			Document.Save(tempPath, null);
 			DataModelDocument.UniqueId = sourceId;
 			JaldaLinContext.ProjectController.AddFile(tempPath, GetParentRelativeToProject());

@@ -2801,12 +2801,12 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             }
 
             cboLookupOutputField.Text = lookup.LookupOutputField;
-            // Writes the name of the selected element to the lookup. A removed handler is tracked
-            // so HideAllMappingGrids can detach it.
             if (_lookupOutputFieldHandler != null)
             {
                 cboLookupOutputField.SelectionChanged -= _lookupOutputFieldHandler;
             }
+            // Writes the name of the selected element to the lookup. A removed handler is tracked
+            // so HideAllMappingGrids can detach it.
             _lookupOutputFieldHandler = (s, e) =>
             {
                 var selectedElement = cboLookupOutputField.SelectedItem as IMetaElement;

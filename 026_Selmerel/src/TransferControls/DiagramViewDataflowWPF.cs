@@ -113,7 +113,7 @@ namespace Selmerel.TransferControls
 					ToastNotification.ShowWarning(Localizable.Strings.MappingNotAllowed);
 				}
 
-                return;
+				return;
 			}
 
 			try
@@ -150,7 +150,7 @@ namespace Selmerel.TransferControls
 						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.FuzzyMatch;
 						var flowDocument = ((IContainsFlowDocument)DiagramDocument).FlowDocument;
 					// The map is added on a worker thread so that the modal progress dialog below
-					// does not block it. Errors other than AI mapping errors are passed on to the caller.
+					// does not block it. AI mapping errors are shown here; others surface at the await.
 					var addMapTask = Task.Run(async () =>
 					{
 						try
@@ -160,10 +160,6 @@ namespace Selmerel.TransferControls
 						catch (AiAutoMapException ex)
 						{
 							InfoBoxWPF.ShowError(ex);
-						}
-						catch (Exception)
-						{
-							throw;
 						}
 						finally
 						{

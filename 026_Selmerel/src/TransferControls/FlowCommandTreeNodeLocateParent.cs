@@ -55,7 +55,7 @@ internal class FlowCommandTreeNodeLocateParent : FlowCommandTreeNodeBase
         // Only the final occurrence of the last segment is removed, so a repeated name in an
         // earlier segment stays intact.
         var lastIndex = string.IsNullOrEmpty(lastNode) ? -1 : node.ObjectPath.LastIndexOf(lastNode, System.StringComparison.Ordinal);
-        var parentNodePath = (lastIndex >= 0 ? node.ObjectPath.Remove(lastIndex, (lastNode ?? "").Length) : node.ObjectPath).TrimEnd('.');
+        var parentNodePath = (lastIndex >= 0 ? node.ObjectPath.Remove(lastIndex, lastNode.Length) : node.ObjectPath).TrimEnd('.');
 
         // A top-level path leaves nothing after trimming, and then there is no parent node to
         // find.

@@ -186,7 +186,9 @@ namespace Selmerel.TransferControls
             }
 
             if (IdeManager.Instance.BarManager.PopupMenus.Contains(_gridMenuName))
+            {
                 ((PopupMenuBase)IdeManager.Instance.BarManager.PopupMenus[_gridMenuName]).Show(dataGrid);
+            }
         }
 
         /// <summary>
