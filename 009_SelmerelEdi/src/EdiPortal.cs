@@ -103,7 +103,7 @@ namespace Selmerel.Edi
 				return GetInboundMessage(txnId, version, repositoryType);
 			}
 
-			return map != null ? Persister.LoadMessage(map.GetLocalTxnId(), map.GetLocalVersion(), map.GetLocalEdiRepositoryType(), false) : null;
+			return Persister.LoadMessage(map.GetLocalTxnId(), map.GetLocalVersion(), map.GetLocalEdiRepositoryType(), false);
 		}
 
 		public EdiMessage GetOutboundMessage(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)

@@ -25,17 +25,16 @@ namespace Selmerel.TransferControls
             string body;
             try
             {
-                var jsonObject = JsonConvert.DeserializeObject(RawInfo?.Text);
-                // Reserializing compacts the JSON onto one line, then double quotes are escaped as \"
-                // so the body can sit inside the shell quoting.
-                body = JsonConvert.SerializeObject(jsonObject).Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+                // Reserializing compacts the JSON onto one line.
+                body = JsonConvert.SerializeObject(JsonConvert.DeserializeObject(RawInfo.Text));
             }
             catch (JsonReaderException)
             {
-                body = RawInfo.Text.Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+                body = RawInfo.Text;
             }
 
-            AppendToCurlInfo(curlInfo, body);
+            // Double quotes are escaped as \" so the body can sit inside the shell quoting.
+            AppendToCurlInfo(curlInfo, body.Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\""));
         }
 
     }

@@ -76,7 +76,6 @@ namespace Selmerel.TransferControls
                 IdeManager.Instance.OutputWindow.Add(Localizable.Strings.TPPEditor, e.Message, TraceSeverity.Error);
             }
             ComboBoxVersion.ItemsSource = null;
-            ComboBoxVersion.Items.Clear();
             ComboBoxVersion.ItemsSource = versions;
         }
 

@@ -168,9 +168,8 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
         // first occurrence.
         var fmts = CurrentInstance.GetDataFormatList(DataType);
         fmts.Clear();
-        foreach (var item in _items)
+        foreach (var rowModel in _items)
         {
-            var rowModel = item as FormatMaintainenceViewModel;
             var fmt = rowModel?.Format;
             if (fmt != null)
             {

@@ -60,7 +60,6 @@ internal class PropertyGridAdapter : IRefreshable
 
 		var prop = GetPropertyModel<ParameterInfoDataModel>(CurrentSelection.Name);
 		FocusModel(prop);
-		_restoreAttempts = 0;
 	}
 
 	private void SetCategoryModelExpandedStates()

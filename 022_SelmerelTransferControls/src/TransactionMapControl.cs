@@ -267,11 +267,7 @@ namespace Selmerel.TransferControls
             var text = comboBoxExtTransaction.Text;
             if (comboBoxExtTransaction.Items.Contains(text))
             {
-                var name = string.Empty;
-                var tag = string.Empty;
-                EdiRepositoryType repositoryType = EdiRepositoryType.Default;
-
-                EdiItemInfo.GetNameAndRepository(text, out name, out tag, out repositoryType);
+                EdiItemInfo.GetNameAndRepository(text, out var name, out var tag, out _);
 
                 TransactionMap.ExtTxnDescription = tag;
                 TransactionMap.ExtTxnId = name;

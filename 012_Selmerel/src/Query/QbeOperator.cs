@@ -121,10 +121,9 @@ namespace Selmerel.Query
 
                     fromString = Common.GetDatabaseString(fromString);
                 }
-                // For an empty or non-string value, fromString stays empty, so no condition is
-                // produced.
-                if (string.IsNullOrEmpty(fromString))
+                else
                 {
+                    // An empty or non-string value produces no condition.
                     return string.Empty;
                 }
 
@@ -151,9 +150,9 @@ namespace Selmerel.Query
 
                     fromString = Common.GetDatabaseString(fromString);
                 }
-                // As for BeginsWith, an empty or non-string value produces no condition.
-                if (string.IsNullOrEmpty(fromString))
+                else
                 {
+                    // As for BeginsWith, an empty or non-string value produces no condition.
                     return string.Empty;
                 }
 

@@ -112,10 +112,7 @@ namespace Selmerel.SchedulerUI
             var flow = checkedListBox1.Items[e.Index].ToString();
             if (e.NewValue == CheckState.Checked)
             {
-                if (e.CurrentValue != CheckState.Checked)
-                {
-                    CheckedFlows.Add(flow);
-                }
+                CheckedFlows.Add(flow);
                 return;
             }
             if (e.CurrentValue == CheckState.Checked)

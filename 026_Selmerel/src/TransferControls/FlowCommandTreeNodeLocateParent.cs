@@ -51,11 +51,9 @@ internal class FlowCommandTreeNodeLocateParent : FlowCommandTreeNodeBase
 
         // The parent path is the object path with its last segment removed, e.g. "A.B.C" gives
         // "A.B" once the trailing dot is trimmed.
-        var lastNode = node.ObjectPath.GetLastNode();
         // Only the final occurrence of the last segment is removed, so a repeated name in an
         // earlier segment stays intact.
-        var lastIndex = string.IsNullOrEmpty(lastNode) ? -1 : node.ObjectPath.LastIndexOf(lastNode, System.StringComparison.Ordinal);
-        var parentNodePath = (lastIndex >= 0 ? node.ObjectPath.Remove(lastIndex, lastNode.Length) : node.ObjectPath).TrimEnd('.');
+        var parentNodePath = node.ObjectPath.RemoveLastNode().TrimEnd('.');
 
         // A top-level path leaves nothing after trimming, and then there is no parent node to
         // find.

@@ -32,7 +32,7 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// This overload sets only _Action; _Actions is set to null, so methods that require
+        /// This overload sets _Action and clears _Actions to null, so methods that require
         /// _Actions skip their commands.
         /// </summary>
         public List<ICommand> GetEntityPopupCommands(FlowDocumentItemAction action)

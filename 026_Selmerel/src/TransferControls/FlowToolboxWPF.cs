@@ -398,11 +398,7 @@ namespace Selmerel.TransferControls
             // subgroups that are themselves empty, checked recursively.
             bool HasNoItemsOrEmptySubgroups(ToolboxGroup group)
             {
-                // A non-empty group with no subgroups holds real items and is kept. A group that
-                // has subgroups is kept when it also holds a plain item or a non-empty subgroup.
-                if (group.Count != 0 && !HasSubgroup(group))
-                    return false;
-
+                // A group is kept when it holds a plain item or a non-empty subgroup.
                 foreach (var item in group.Items)
                 {
                     if (item is ToolboxGroup toolboxGroup)
@@ -414,11 +410,6 @@ namespace Selmerel.TransferControls
                         return false;
                 }
                 return true;
-            }
-
-            bool HasSubgroup(ToolboxGroup group)
-            {
-                return group.Items.OfType<ToolboxGroup>().Any();
             }
 
             // Iterates over a copy because groups are removed from the dictionary in the loop.

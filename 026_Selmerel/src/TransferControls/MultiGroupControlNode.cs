@@ -292,9 +292,9 @@ namespace Selmerel.TransferControls
             /// </summary>
             public override void Changed(int subhint, int oldI, object oldVal, RectangleF oldRect, int newI, object newVal, RectangleF newRect)
             {
+                base.Changed(subhint, oldI, oldVal, oldRect, newI, newVal, newRect);
                 if (subhint == GoText.ChangedText)
                 {
-                    base.Changed(subhint, oldI, oldVal, oldRect, newI, newVal, newRect);
                     int index;
                     // Non-numeric input such as "abc" or an empty string is undone by putting back
                     // the old text and nothing is sent to the node. Any value that parses,
@@ -309,8 +309,6 @@ namespace Selmerel.TransferControls
 
                     ControlNode.SetMappingGroupIndex(index);   
                 }
-                else
-                    base.Changed(subhint, oldI, oldVal, oldRect, newI, newVal, newRect);
             }
         }
     }

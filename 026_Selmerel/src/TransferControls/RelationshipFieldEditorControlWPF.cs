@@ -281,10 +281,7 @@ namespace Selmerel.TransferControls
             if (!_refreshing && sender == DataGridSource)
             {
                 _relationship.Elements.Clear();
-                foreach (var element in DataGridSource)
-                {
-                    _relationship.Elements.Add(element);
-                }
+                _relationship.Elements.AddRange(DataGridSource);
             }
             UpdateElements();
         }

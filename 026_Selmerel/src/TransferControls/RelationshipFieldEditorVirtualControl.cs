@@ -358,13 +358,11 @@ namespace Selmerel.TransferControls
                 return false;
             }
 
-            // Written before the lookup so both searches use the text just entered.
+            // Written before the lookup so the search uses the text just entered.
             Relationship.ChildAlias = textBoxChildAlias.Text;
 
             // Child aliases only have to be unique under the same parent object; the child object
             // is not part of this match.
-            var found = DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName);
-            if (!found) return true;
             if (DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName && !o.Equals(_Original)))
             {
                 InfoBox.Show(string.Format(Localizable.Messages.AnotherChildAliasBetweenTheseTwoObjectsAlreadyExistsInTheDataModel_ThereforePleaseProvideP0AliasForThisRelationship.Text, string.IsNullOrEmpty(textBoxChildAlias.Text) ? "an" : "a different"));

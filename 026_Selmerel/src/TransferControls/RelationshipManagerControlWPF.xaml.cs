@@ -308,7 +308,7 @@ namespace Selmerel.TransferControls
                     return false;
                 }
 
-                var original = Original.FirstOrDefault(r => r.UniqueId == edited.UniqueId) ?? Relationships[index];
+                var original = Original.Find(edited.UniqueId) ?? Relationships[index];
 
                 if (!CheckForeignKeyCollision(original, edited))
                 {

@@ -343,10 +343,6 @@ namespace Selmerel.TransferFlowUI
 			this.Relationship.ChildAlias = this.textBoxChildAlias.Text;
 			// Child aliases clash per parent action. The child action is not part of this match,
 			// unlike the parent alias check.
-			if (!this.DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName))
-			{
-				return true;
-			}
             if (this.DataModel.Relationships.Any(o => o.ChildAlias == Relationship.ChildAlias && o.ParentActionName == Relationship.ParentActionName && !o.Equals(_Original)))
             {
 					// The wording placeholder takes "an" when the box is empty and "a different"

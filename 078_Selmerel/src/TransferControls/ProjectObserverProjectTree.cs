@@ -34,17 +34,7 @@ namespace Selmerel.TransferControls
                     // Items whose parent has no folder node in the tree are skipped without error.
                     if (ProjectTree.GetNode(item.Parent) is FolderNodeWPF folderNodeWPF)
                     {
-                        if (!ProjectTree.Dispatcher.CheckAccess())
-                        {
-                            ProjectTree.Dispatcher.Invoke(() =>
-                            {
-                                AddMember(folderNodeWPF, item);
-                            });
-                        }
-                        else
-                        {
-                            AddMember(folderNodeWPF, item);
-                        }
+                        BaseControls.ControlExtensions.InvokeOnUiThreadIfRequired(ProjectTree, () => AddMember(folderNodeWPF, item));
                     }
                 }
 

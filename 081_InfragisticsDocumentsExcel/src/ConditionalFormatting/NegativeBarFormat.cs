@@ -199,9 +199,9 @@ namespace Infragistics.Documents.Excel.ConditionalFormatting
             NegativeBarFormat newBar = new NegativeBarFormat(targetOwner, targetOwner.OnNegativeBarFormatPropertyChanged);
             // With keepSourceFormatting the color is resolved against the source workbook so it
             // keeps its look in another workbook; a null field is copied as null.
-            newBar._barBorderColor = keepSourceFormatting && this._barBorderColor != null ? this._barBorderColor.ToResolved(this._owner.Workbook) : this._barBorderColor;
+            newBar._barBorderColor = keepSourceFormatting ? this._barBorderColor?.ToResolved(this._owner.Workbook) : this._barBorderColor;
             newBar._barBorderColorType = this._barBorderColorType;
-            newBar._barColor = keepSourceFormatting && this._barColor != null ? this._barColor.ToResolved(this._owner.Workbook) : this._barColor;
+            newBar._barColor = keepSourceFormatting ? this._barColor?.ToResolved(this._owner.Workbook) : this._barColor;
             newBar._barColorType = this._barColorType;
 
             return newBar;

@@ -269,7 +269,7 @@ namespace Selmerel.TransferControls.TextReport
         /// </summary>
         private void Editor_KeyTyping(object sender, KeyTypingEventArgs e)
         {
-            if ((e.KeyData & Keys.KeyCode) == Keys.Tab)
+            if (e.KeyCode == Keys.Tab)
             {
                 if (e.KeyData.HasFlag(Keys.Shift))
                 {

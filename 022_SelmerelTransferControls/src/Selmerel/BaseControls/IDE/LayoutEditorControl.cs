@@ -724,7 +724,6 @@ namespace Selmerel.BaseControls.IDE
                         break;
                     }
                 }
-                field = clone;
                 InfoBox.ShowError(ex);
                 RefreshView();
             }
