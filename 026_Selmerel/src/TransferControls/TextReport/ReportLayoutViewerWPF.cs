@@ -516,7 +516,30 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         SetCancellationToken(cancellationToken);
         AGLInstance.SetLines(ReportViewer.Lines);
         var actualReport = Report;
-        Task.Run(() => { CallAglTable(actualReport, regionLayoutExist, before, startLine, endLine); },
+        Task.Run(() =>
+            {
+                var cloneReportLayout = XmlConverter.CloneWithXmlSerialization(Report.ReportLayout);
+                string previousValue = ObjectPath.GetPathForObject(Report.ReportLayout, Report.CurrentLayout)?.ToString();
+                try
+                {
+                    CallAglTable(actualReport, regionLayoutExist, before, startLine, endLine);
+                }
+                catch (Exception ex)
+                {
+                    Report = actualReport;
+                    Report.ReportLayout = cloneReportLayout;
+                    ReportWindow.ReportMiningBrowser.RefreshTreeForLayout(Report.ReportLayout);
+                    if (!string.IsNullOrWhiteSpace(previousValue))
+                    {
+                        var previousLayout =
+                            Report.ReportLayout.GetMetaFromPath(previousValue) as ReportLayout;
+                        Report.SetCurrentLayoutAndBroadcast(previousLayout);
+                    }
+
+                    InfoBoxWPF.ShowError(ex, Messages.AglUnexpectedFailureErrorMessage.Text);
+                    ProgressWindow?.SetDone();
+                }
+            },
             cancellationToken.Token);
         ShowProgressWindow(cancellationToken, AGLInstance);
     }
