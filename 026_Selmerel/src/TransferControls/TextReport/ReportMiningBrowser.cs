@@ -778,6 +778,8 @@ namespace Selmerel.TransferControls.TextReport
 					InfoBox.ShowValidation(Localizable.Messages.YouMustSaveTheReportModelBeforeRunningTheExport1.Text);
 				}
 				_CurrentDocumentWindow.Save();
+				if (string.IsNullOrEmpty(_CurrentDocumentWindow.FilePath))
+					return;
 			}
 
 			// The job gets a serialized copy, so setting ExportSettingNameForJob does not change
