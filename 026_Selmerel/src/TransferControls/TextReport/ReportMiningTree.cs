@@ -199,11 +199,12 @@ namespace Selmerel.TransferControls.TextReport
         }
 
         /// <summary>
-        /// Left empty so the base class handling is skipped; edit vetoes are made in
-        /// ReportMiningTree_BeforeLabelEdit instead.
+        /// The base class handling is skipped; edit vetoes are made in
+        /// ReportMiningTree_BeforeLabelEdit, which is called from here.
         /// </summary>
         protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
         {
+            ReportMiningTree_BeforeLabelEdit(this, e);
         }
 
         protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
