@@ -262,8 +262,8 @@ namespace Selmerel.TransferControls.TextReport
         {
             get
             {
-                // Only the file-exists case creates an instance. If the file is missing, this
-                // returns null and callers such as FillFormats dereference it.
+                // If the file is missing, an empty Formats is used, as for a file that fails to
+                // load.
                 if (_Formats == null)
                 {
                     var persister = new FormatsPersister();
@@ -279,6 +279,10 @@ namespace Selmerel.TransferControls.TextReport
                             // rethrown.
                             _Formats = new Formats();
                         }
+                    }
+                    else
+                    {
+                        _Formats = new Formats();
                     }
                 }
                 return _Formats;
