@@ -420,10 +420,12 @@ namespace Selmerel.TransferControls.TextReport
                     // Only the call marshalled to the UI thread passes the OCR error text on; the
                     // direct call passes null, so no errors are shown on that path.
                     Invoke(new ReadFileDelegate(ReadFile), e.ConvertedFile, GetExceptionMessages(e.Exceptions));
+                    Invoke(new MethodInvoker(RefreshSpans));
                 }
                 else
                 {
                     ReadFile(e.ConvertedFile, null);
+                    RefreshSpans();
                 }
             }
             else
