@@ -486,7 +486,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 		{
 			int startPos = SelectionStartLine;
 			int endPos = SelectionEndLine;
-			return Lines.SubArray(startPos, endPos - startPos);
+			return Lines.SubArray(startPos, endPos - startPos + 1);
 		}
 	}
 
@@ -704,7 +704,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 				UpdateSpans(ranges);
 				UpdatePageBreakSpans();
 				ViewFieldVerificationSpan();
-				ShowMultiColumnGuide(CurrentLayout.RegionColumnStarts);
+				ShowMultiColumnGuide(CurrentLayout?.RegionColumnStarts ?? new List<int>());
 			}
 		}
 	}
@@ -1454,8 +1454,9 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 
 	public void Dispose()
 	{
-		// Only the event handlers are detached here. The theme-change subscription is not removed.
+		// The event handlers and the theme-change subscription are detached here.
 		UnSubscribeEvents();
+		ThemeManager.CurrentThemeChanged -= ThemeManager_CurrentThemeChanged;
 	}
 
 	internal static bool TouchesAnyRange(IEnumerable<LayoutRange> viewRanges, LayoutRange range)
