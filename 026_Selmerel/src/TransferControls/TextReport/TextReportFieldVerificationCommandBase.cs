@@ -31,9 +31,9 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			get
 			{
-				// Assumes the viewer is a ReportLayoutViewerWPF; another IUdLayoutViewer makes
-				// this cast null and the call throws.
-				return (UdLayoutViewer as ReportLayoutViewerWPF).CheckForEnableFieldVerification();
+				// Only a ReportLayoutViewerWPF can enable this; a missing or other IUdLayoutViewer
+				// leaves the command disabled.
+				return (UdLayoutViewer as ReportLayoutViewerWPF)?.CheckForEnableFieldVerification() ?? false;
 			}
 		}
 
