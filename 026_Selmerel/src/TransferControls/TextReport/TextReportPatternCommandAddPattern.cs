@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls.TextReport
         /// Overrides the base check, which is tied to pattern visibility, and asks the pattern
         /// control instead.
         /// </summary>
-        public override bool Enabled => PatternControl.IsAddPatternActive();
+        public override bool Enabled => PatternControl != null && PatternControl.IsAddPatternActive();
 
         public override bool PopupEnabled => Enabled;
 
