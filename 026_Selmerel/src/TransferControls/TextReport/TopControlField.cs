@@ -191,7 +191,7 @@ namespace Selmerel.TransferControls.TextReport
 		/// </summary>
 		private void FillFormats()
 		{
-			List<string> dataFormatList = Formats.GetDataFormatList(Field.DataType);
+			List<string> dataFormatList = Formats?.GetDataFormatList(Field.DataType);
 			comboBoxFormats.Items.Clear();
 			if (dataFormatList == null)
 			{
@@ -333,9 +333,8 @@ namespace Selmerel.TransferControls.TextReport
 			{
 				ReportLayoutField reportLayoutField = Field.CloneWithXmlSerialization();
 				reportLayoutField.ValueIfNull = (FieldValueIfNullType)comboBoxValueIfNull.CurrentEnumValue;
-				// Visibility follows the field as it is before this edit, since the new value is
-				// only on the clone.
-				HandleEnablingOfDefaultValue();
+				// Visibility follows the value just chosen, which so far is only on the clone.
+				textBoxDefaultValue.Visible = (labelDefaultValue.Visible = reportLayoutField.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault);
 				RaiseFieldChanged(reportLayoutField);
 			}
 		}
