@@ -192,7 +192,7 @@ namespace Selmerel.TransferControls
             document.Save(tempPath);
 
             // Add to project
-            IdeManager.Instance.ProjectController.AddFile(tempPath, FactLoadFolder);
+            IdeManager.Instance.ProjectController.AddFile(tempPath, projectSubdirectory);
         }
 
         protected virtual bool VerifyProjectOpenAndProviderSupported()
