@@ -53,6 +53,9 @@ namespace Selmerel.TransferControls
             }
             catch (TransferException ex)
             {
+                e.CancelEdit = true;
+                Transformation.Name = Name;
+                Text = Name;
                 InfoBox.ShowError(ex);
             }
         }
