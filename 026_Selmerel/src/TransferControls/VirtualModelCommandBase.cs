@@ -62,9 +62,8 @@ namespace Selmerel.TransferControls
         protected bool GenerateAndAddTableScript(List<FlowDocumentItemAction> actions)
         {
             var flowDocumentName = Path.GetFileNameWithoutExtension(Document.Name);
-            // This is a fresh DatabaseInfo, not the dialog's connection, so only the schema set
-            // below is carried into the scripts.
-            var dbInfo = new DatabaseInfo();
+            // The dialog's connection sets the dialect; the schema set below overrides its own.
+            var dbInfo = GetDbInfo();
             
             if (dbInfo == null || actions == null || actions.Count < 1)
                 return false; 
