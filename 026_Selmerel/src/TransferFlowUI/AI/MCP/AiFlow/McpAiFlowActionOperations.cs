@@ -618,7 +618,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                         new
                         {
                             name = action.Name, description = action.Description,
-                            properties = GetActionProperties(aiFlowPath, action)
+                            properties = GetActionProperties(aiFlowPath, action).GetAwaiter().GetResult()
                         })
                     .ToList(),
                 links = document.Links.Select(link => new
@@ -1609,6 +1609,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                             // Check if field already exists
                             if (layout.Fields.Contains(fieldName))
                             {
+                                processedFields.Add(fieldName);
                                 result.SkippedFields.Add(fieldName);
                             }
                             else
