@@ -279,9 +279,9 @@ public class ModelMappings : AiClientContext, IModelMappings
             {
                 break;
             }
-            // When lastUnderscore is 0, LastIndexOf is called with a start index of -1, which on a
-            // non-empty string returns -1 and ends the loop.
-            lastUnderscore = fieldName.LastIndexOf('_', lastUnderscore - 1);
+            // When lastUnderscore is 0, no earlier underscore can exist, so -1 is set and the loop
+            // ends.
+            lastUnderscore = lastUnderscore > 0 ? fieldName.LastIndexOf('_', lastUnderscore - 1) : -1;
         }
 
         if (lastUnderscore == -1)
@@ -958,8 +958,8 @@ public class ModelMappings : AiClientContext, IModelMappings
             var resolvedPath = ResolveSourceFieldPath(sourceModel, sourceEntity, targetFieldName);
 
             // Unresolved fields keep the entry from Step 1, with an empty source column and type
-            // Direct, or "N/A" if system-generated.
-            if (resolvedPath == null)
+            // Direct, or "N/A" if system-generated; entries not of type Direct are kept as they are.
+            if (resolvedPath == null || existingMapping.MappingType != "Direct")
             {
                 continue;
             }
