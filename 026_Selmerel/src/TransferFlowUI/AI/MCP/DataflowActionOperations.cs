@@ -1244,6 +1244,9 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
             // Configure later in ConfigureJoinActionProperties
         }).Result;
         
+        // Record the actual join name, which may have been generated, for the later lookups
+        config.ActionName = joinResult.ActionName;
+
         // Auto-map right source to join
         AutomapRightSource(config.RightNodePath, joinResult.ActionName);
         
