@@ -190,8 +190,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
             }
 
             // Prevent infinite recursion
-            if (visited.Contains(current)) return;
-            visited.Add(current);
+            if (!(current is string) && !current.GetType().IsValueType && !visited.Add(current)) return;
 
             var type = current.GetType();
             if (type != expected.GetType())
