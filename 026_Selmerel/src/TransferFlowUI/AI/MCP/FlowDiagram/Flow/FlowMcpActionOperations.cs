@@ -726,8 +726,8 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                 actionPortTrees[action.Name] = actionTree;
             }
 
-            // Built once from the maps already in the document. It backs the rule that a primitive
-            // target port takes only one incoming map.
+            // Starts from the maps already in the document and grows with each map added. It backs
+            // the rule that a primitive target port takes only one incoming map.
             var mappedTargets = new HashSet<string>(document.Maps.Select(m => m.End));
 
             foreach (var map in maps)
@@ -812,6 +812,7 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                 // The map is added with no transaction. The single NotifyObservers call after the
                 // loop refreshes observers for the whole batch.
                 await document.AddMap(mapObj, null);
+                mappedTargets.Add(map.EndPath);
                 createdMaps.Add(new
                 {
                     map.StartPath,
@@ -1658,6 +1659,11 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                     break;
                 default:
                     throw new ArgumentException("Invalid file type. Use .df extension for Dataflow or .wfs extension for Workflow. or .AiTool for AiToolFlow");
+            }
+
+            if (File.Exists(flowPath))
+            {
+                throw new InvalidOperationException($"A file already exists at '{flowPath}'.");
             }
 
             // The new file is written before it is opened, so the IDE loads it from disk.
