@@ -1,5 +1,6 @@
 using System.IO;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text.Json.Serialization;
 using System.Text.Json;
@@ -308,6 +309,11 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
 
     protected FlowDocumentItemAction CreateAction(string actionTemplateName, string actionName)
     {
+        return CreateAction(actionTemplateName, actionName, null);
+    }
+
+    private FlowDocumentItemAction CreateAction(string actionTemplateName, string actionName, FlowDocument flowDocument)
+    {
         if (string.IsNullOrWhiteSpace(actionTemplateName))
         {
             throw new ArgumentException("Action template name cannot be empty");
@@ -315,9 +321,9 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
 
         // The resolved template's own Name is stored, not the string that was passed in.
         var template = FlowTemplateLoader.Instance.Get(actionTemplateName);
-        // This lookup is given no path, so it resolves the selected or first open flow window. The
-        // default action name is computed against that document.
-        var flowDocument = GetDocument();
+        // Without a given document, this lookup is given no path, so it resolves the selected or
+        // first open flow window. The default action name is computed against that document.
+        flowDocument ??= GetDocument();
 
         return new FlowDocumentItemAction
         {
@@ -481,7 +487,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         try
         {
             var (document, transaction) = GetDocumentAndTransactionForAddingAction(flowDocumentPath);
-            var action = CreateAction(actionTemplateName, actionName);
+            var action = CreateAction(actionTemplateName, actionName, document);
             
             document.AddAction(action, transaction);
             CompleteTransaction(document, transaction);
@@ -570,7 +576,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         try
         {
             var (document, transaction) = GetDocumentAndTransactionForAddingAction(dataflowPath);
-            var action = CreateAction(actionTemplateName, actionName);
+            var action = CreateAction(actionTemplateName, actionName, document);
 
             var result = PositionAndInsertAction(action, nextActionLayoutTreePath, DropAction.InsertBefore, document, transaction);
             CompleteTransaction(document, transaction);
@@ -595,7 +601,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         try
         {
             var (document, transaction) = GetDocumentAndTransactionForAddingAction(dataflowPath);
-            var action = CreateAction(actionTemplateName, actionName);
+            var action = CreateAction(actionTemplateName, actionName, document);
 
             var result = PositionAndInsertAction(action, previousActionLayoutTreePath, DropAction.InsertAfter, document, transaction);
             CompleteTransaction(document, transaction);
@@ -1291,6 +1297,8 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
             return null;
         }
 
+        targetType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+
         // Try primitive types first
         if (targetType == typeof(string))
             return value;
@@ -1308,13 +1316,13 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         if (targetType == typeof(long))
             return long.Parse(value);
         
-        // double, decimal and DateTime are parsed with the current culture, so whether "1.5" or
-        // "1,5" is accepted depends on the machine's culture.
+        // double and decimal are read with a dot as the decimal mark first, then with the current
+        // culture. DateTime is parsed with the current culture.
         if (targetType == typeof(double))
-            return double.Parse(value);
+            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue) ? doubleValue : double.Parse(value);
         
         if (targetType == typeof(decimal))
-            return decimal.Parse(value);
+            return decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var decimalValue) ? decimalValue : decimal.Parse(value);
         
         if (targetType == typeof(DateTime))
             return DateTime.Parse(value);
@@ -1326,6 +1334,12 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         // general string-constructor lookup below.
         if (targetType == typeof(FilePath))
             return new FilePath(value, true);
+
+        if (targetType == typeof(TimeSpan))
+            return TimeSpan.Parse(value);
+
+        if (targetType.IsPrimitive)
+            return Convert.ChangeType(value, targetType, CultureInfo.InvariantCulture);
 
         try
         {
