@@ -431,9 +431,9 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
                 // Get all mappings between the source and destination actions
                 var mapsBetweenActions = document.Maps
-                    .GetMapsBySource(s => s.Start.StartsWith(sourceAction))
+                    .GetMapsBySource(s => s.Start == sourceAction || s.Start.StartsWith(sourceAction + "."))
                     .SelectMany(kv => kv.Value)
-                    .Where(m => m.End.StartsWith(destinationAction));
+                    .Where(m => m.End == destinationAction || m.End.StartsWith(destinationAction + "."));
 
                 return Task.FromResult(new McpToolResponse
                 {
