@@ -77,8 +77,8 @@ public class PreBuiltTemplateService
             }
 
             var response = await server.GetToolByArtifactPath(artifactPath);
-            var template = response.Result;
-                if (response != null)
+            var template = response?.Result;
+                if (template != null)
                 {
                     var preBuildTool = new TemplateItemModel
                     {
