@@ -306,7 +306,12 @@ namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
 
                             var toolPersister = new AiToolFlowPersister();
                             var aiToolFlowDocument = toolPersister.LoadXmlFromFile(newToolFlowFilePath);
-                            // A tool file that fails to load gives null here and throws.
+                            // A tool file that fails to load is skipped, like a function with no tool template.
+                            if (aiToolFlowDocument == null)
+                            {
+                                continue;
+                            }
+
                             aiToolFlowDocument.Name = newToolFlowFilePath;
                             aiToolFlowDocument.Save(newToolFlowFilePath);
 
