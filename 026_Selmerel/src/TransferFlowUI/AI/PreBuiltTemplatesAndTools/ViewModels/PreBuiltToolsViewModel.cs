@@ -242,8 +242,8 @@ public class PreBuiltToolsViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// async void because it is a command handler; exceptions thrown after an await are not caught
-    /// here.
+    /// async void because it is a command handler; exceptions thrown after an await are caught
+    /// here and shown as an error.
     /// </summary>
     private async void OnAddToProject(ToolItemModel? tool)
     {
@@ -258,33 +258,40 @@ public class PreBuiltToolsViewModel : ViewModelBase
             return;
         }
         
-        // The catalog path is checked before anything is written into the project.
-        var isFileExist = await FilePath.FileExistsAsync(tool.Path, null);
-
-        if (!isFileExist)
+        try
         {
-            InfoBoxWPF.ShowError($"File: {tool.Path} does not exist");
-            return;
-        }
+            // The catalog path is checked before anything is written into the project.
+            var isFileExist = await FilePath.FileExistsAsync(tool.Path, null);
 
-        var projectDirectory = FilePath.GetDirectoryName(IdeManager.Instance.ProjectController?.CurrentProjectPath, true);
+            if (!isFileExist)
+            {
+                InfoBoxWPF.ShowError($"File: {tool.Path} does not exist");
+                return;
+            }
 
-        var name = FilePath.GetFileName(tool.Path);
-        var toolPath = FilePath.Combine(projectDirectory, name);
+            var projectDirectory = FilePath.GetDirectoryName(IdeManager.Instance.ProjectController?.CurrentProjectPath, true);
+
+            var name = FilePath.GetFileName(tool.Path);
+            var toolPath = FilePath.Combine(projectDirectory, name);
 
 
-        // Copies the catalog file into the project folder under its original file name, which is
-        // the toolPath read below.
-        CloudPath.Download(tool.Path, projectDirectory, name);
+            // Copies the catalog file into the project folder under its original file name, which is
+            // the toolPath read below.
+            CloudPath.Download(tool.Path, projectDirectory, name);
 
-        var persister = new AiToolFlowPersister();
-        var model = persister.LoadXmlFromFile(toolPath);
+            var persister = new AiToolFlowPersister();
+            var model = persister.LoadXmlFromFile(toolPath);
         
-        // The flow's name is set to its full path in the project before saving back over the copy.
-        model.Name = toolPath;
-        model.Save(toolPath);
+            // The flow's name is set to its full path in the project before saving back over the copy.
+            model.Name = toolPath;
+            model.Save(toolPath);
 
-        // Registers the copied file with the open project.
-        IdeManager.Instance.ProjectController?.AddExisting(projectDirectory, null, new string[] { toolPath }, true);
+            // Registers the copied file with the open project.
+            IdeManager.Instance.ProjectController?.AddExisting(projectDirectory, null, new string[] { toolPath }, true);
+        }
+        catch (Exception ex)
+        {
+            InfoBoxWPF.ShowError($"Failed to add tool: {ex.Message}");
+        }
     }
 }
