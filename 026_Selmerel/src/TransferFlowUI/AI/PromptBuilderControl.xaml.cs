@@ -53,8 +53,9 @@ public partial class PromptBuilderControl
                 Description = "Recommended: Temperature: 0.5"
             };
 
-            // Options are appended on every refresh and never cleared first, so each refresh adds
-            // another set of four.
+            // Options are cleared and appended again on every refresh, so each refresh leaves one
+            // set of four.
+            PromptBuilder.LlmPickerViewModel.LlmOptionsViewModel.LlmOptions.Clear();
             PromptBuilder.LlmPickerViewModel.LlmOptionsViewModel.LlmOptions.Add(temperatureOption);
 
             var topPOption = new AiLlmOptionViewModel
