@@ -49,8 +49,9 @@ public partial class PromptExecutionSettingsControl
                 Description = "Recommended: Temperature: 0.5"
             };
 
-            // Options are appended on every refresh and never cleared first, so each refresh adds
-            // another set of three.
+            // Options are cleared and rebuilt on every refresh, so each refresh leaves one set of
+            // three.
+            PromptExecutionSettings.LlmPickerViewModel.LlmOptionsViewModel.LlmOptions.Clear();
             PromptExecutionSettings.LlmPickerViewModel.LlmOptionsViewModel.LlmOptions.Add(temperatureOption);
 
             var topPOption = new AiLlmOptionViewModel
