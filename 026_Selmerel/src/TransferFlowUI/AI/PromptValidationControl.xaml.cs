@@ -64,7 +64,8 @@ namespace Selmerel.TransferFlowUI.AI
         protected override async void RefreshView()
         {
             base.RefreshView();
-            var generalConfiguraitons = await JaldaLinContext.Client.Servers?.CurrentAsync?.LoadGeneralConfigurationsAsync();
+            var loadTask = JaldaLinContext.Client.Servers?.CurrentAsync?.LoadGeneralConfigurationsAsync();
+            var generalConfiguraitons = loadTask != null ? await loadTask : null;
             // Cleared before the await result is used so repeated refreshes do not duplicate
             // names; with no configurations the list stays empty.
             Llms.Clear();
