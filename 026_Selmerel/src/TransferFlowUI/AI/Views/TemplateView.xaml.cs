@@ -72,12 +72,8 @@ namespace Selmerel.TransferFlowUI.AI.Views
             // editor contents from the model does not write them back.
             _modifiedByRefresh = true;
 
-            // Versions are shown read-only. The flag is never reset here, so once a version is
-            // shown the editor stays read-only for later documents as well.
-            if (CurrentInstance is PromptVersion)
-            {
-                TemplateEditor.IsReadOnlyMode = true;
-            }
+            // Versions are shown read-only; any other instance makes the editor editable again.
+            TemplateEditor.IsReadOnlyMode = CurrentInstance is PromptVersion;
 
             TemplateEditor.CurrentInstance = CurrentInstance;
             // The system prompt editor follows the main editor's read-only state, so both lock
