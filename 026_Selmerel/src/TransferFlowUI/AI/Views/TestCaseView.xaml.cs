@@ -19,8 +19,9 @@ namespace Selmerel.TransferFlowUI.AI.Views
             if (_isModifiedByRefresh)
                 return;
 
-            // Assumes a TestMessage is loaded; a null instance throws here.
-            currentInstance.ExpectedResponse = TestResponse.Text;
+            // Writes to the loaded TestMessage; nothing is written when none is loaded.
+            if (currentInstance != null)
+                currentInstance.ExpectedResponse = TestResponse.Text;
         }
 
         public TestMessage currentInstance => (TestMessage)CurrentInstance;
