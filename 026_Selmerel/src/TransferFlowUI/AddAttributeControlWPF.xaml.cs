@@ -130,9 +130,10 @@ namespace Selmerel.TransferFlowUI
             var scale = string.IsNullOrEmpty(NumericUpDownScale.Value?.ToString()) ? 0 : Convert.ToInt32(NumericUpDownScale.Value);
 
             var controlMetaData = DbProvider?.DbTypeProcessor.GetDbDataTypes(currentDatatype);
-            // The lookup is by name, so if no db type matches, CoreDbType falls back to the enum
+            // The lookup is by display name, so if no db type matches, CoreDbType falls back to the enum
             // default.
-            var coreDbType = controlMetaData?.FirstOrDefault(x => x.Name == dbDataTypeName)?.CoreDbType ?? default(CoreDbType);
+            var selectedDbType = controlMetaData?.FirstOrDefault(x => x.DisplayName == dbDataTypeName);
+            var coreDbType = selectedDbType?.CoreDbType ?? default(CoreDbType);
 
             context.Field = new DbLayoutField()
             {
@@ -140,7 +141,7 @@ namespace Selmerel.TransferFlowUI
                 Length = length,
                 DecimalLength = scale,
                 DataType = currentDatatype,
-                DbDataTypeName = dbDataTypeName,
+                DbDataTypeName = selectedDbType?.Name ?? dbDataTypeName,
                 CoreDbType = coreDbType,
                 Description = textBoxDescription.Text, 
                 DefaultValue = textBoxDefaultValue.Text
