@@ -299,6 +299,7 @@ namespace Selmerel.TransferFlowUI
         {
             var (newChat, hasCreateError) = await CreateChatWithSessionId(sessionId).ConfigureAwait(false);
             if (hasCreateError || newChat == null) return Guid.Empty;
+            this.AddOrMoveToTop(newChat);
             this.SelectChat(newChat.ChatId, newChat.IsDeployedAgentChat);
             this.NotifyChatUpdated(newChat);
             return newChat.ChatId;
@@ -443,7 +444,7 @@ namespace Selmerel.TransferFlowUI
 
         /// <summary>
         /// The new chat is never selected at this point, so the else branch always runs: the chat
-        /// is selected, added at the top, and a list refresh is raised.
+        /// is added at the top, selected, and a list refresh is raised.
         /// </summary>
         private Task ProcessNewChatMessage(AiAgentMessage message)
         {
@@ -470,6 +471,7 @@ namespace Selmerel.TransferFlowUI
             }
             else
             {
+                this.AddOrMoveToTop(newChat);
                 this.SelectChat(newChat.ChatId, newChat.IsDeployedAgentChat);
                 this.NotifyChatUpdated(newChat);
             }
