@@ -111,11 +111,15 @@ public class AiClientContext: McpServiceBase, IClientContext
                 }
             }
             object result = null;
-            // The method runs only when a selected document is a UserControl and the caller is off
-            // its UI thread. Otherwise result stays null and the payload is null.
+            // The method runs through the selected document's dispatcher when the caller is off its
+            // UI thread, and directly otherwise.
             if (SelectedDocument is UserControl windowControl && !windowControl.Dispatcher.CheckAccess())
             {
                 result = windowControl.Dispatcher?.Invoke(() => method.Invoke(instance, parameters.ToArray()));
+            }
+            else
+            {
+                result = method.Invoke(instance, parameters.ToArray());
             }
 
             var responseText = result != null
