@@ -112,6 +112,7 @@ namespace Selmerel.TransferFlowUI
         /// </summary>
         private async void GenerateButton_Click(object sender, ExecuteRoutedEventArgs executeRoutedEventArgs)
         {
+            var previousText = RuleEditor.Text;
             try
             {
                 var user_prompt = TextBoxAiPrompt.Text;
@@ -131,8 +132,8 @@ namespace Selmerel.TransferFlowUI
 
                 var response = await GenerateExpressionAsync(user_prompt);
 
-                // The inputs are unlocked only on success; if the call throws, they stay disabled
-                // and the editor keeps showing "Loading...".
+                // The inputs are unlocked here on success; if the call throws, the catch unlocks
+                // them and restores the previous expression.
                 RuleEditor.IsEnabled = true;
                 TextBoxAiPrompt.IsEnabled = true;
 
@@ -140,6 +141,9 @@ namespace Selmerel.TransferFlowUI
             }
             catch (Exception ex)
             {
+                RuleEditor.IsEnabled = true;
+                TextBoxAiPrompt.IsEnabled = true;
+                RuleEditor.Text = previousText;
                 InfoBoxWPF.ShowError(ex);
             }
         }
