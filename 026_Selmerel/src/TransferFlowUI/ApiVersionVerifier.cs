@@ -44,7 +44,7 @@ namespace Selmerel.TransferFlowUI
             var clientFilePath =
                 FilePath.ToClientTrace(JaldaLinContext.GetInstance(TenantContext.TenantName), filePath);
             var eMessage = string.Format(Strings.File0HasInvalidNamespace1, clientFilePath, errorMessage);
-            _BulkDeploymentBase.AddTrace(eMessage, TraceSeverity.Warning);
+            _BulkDeploymentBase?.AddTrace(eMessage, TraceSeverity.Warning);
         }
     }
 }
