@@ -108,15 +108,19 @@ namespace Selmerel.TransferFlowUI.Atl
             commandsToolbar.BuildDocumentWindowToolbar(atlGridToolbar);
         }
 
+        private DispatcherTimer _timer;
+
         /// <summary>
         /// this timer periodically refreshes the enabled state of the toolbar buttons.
         /// </summary>
         private void InitializeTimer()
         {
-            // The timer is kept only by its Tick subscription and runs for the life of the
-            // dispatcher; the interval is set after Start.
-            DispatcherTimer _timer = new();
+            // The timer runs while the control is loaded and stops when it is unloaded; the
+            // interval is set after Start.
+            _timer = new();
             _timer.Start();
+            Loaded += (s, e) => _timer.Start();
+            Unloaded += (s, e) => _timer.Stop();
             _timer.Tick += Timer_Tick;
             _timer.Interval = TimeSpan.FromMilliseconds(100);
         }
