@@ -39,6 +39,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
             // Columns are added again on each start, so the table must not already hold them when
             // the task is started a second time.
             FunctionOuput.Clear();
+            FunctionOuput.Columns.Clear();
             Columns.ForEach(column => FunctionOuput.Columns.Add(new System.Data.DataColumn(column, typeof(string))));
             var selectedDirectory = JaldaLinContext.ProjectController.CurrentProjectPath;
             var fileName = selectedDirectory.GetFileNameWithoutExtension();
