@@ -80,7 +80,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepCleanseComm
                 Name = findReplaceCommand.CommandName,
                 Layout = new RecordLayout(commandInfo.Meta),
                 IsFindCaseSensitive = findReplaceCommand.MatchCase,
-                FindString = findStringWithoutQuotes.StartsWith("@") ? findStringWithoutQuotes.Substring(2, findStringWithoutQuotes.Length - 3) : findStringWithoutQuotes,
+                FindString = findStringWithoutQuotes.Length >= 3 && (findStringWithoutQuotes.StartsWith("@\"") && findStringWithoutQuotes.EndsWith("\"") || findStringWithoutQuotes.StartsWith("@'") && findStringWithoutQuotes.EndsWith("'")) ? findStringWithoutQuotes.Substring(2, findStringWithoutQuotes.Length - 3) : findStringWithoutQuotes,
                 ReplaceString = CoalescedSpecifiedStringCharactersToRemove(findReplaceCommand.ReplaceString)
             };
 
