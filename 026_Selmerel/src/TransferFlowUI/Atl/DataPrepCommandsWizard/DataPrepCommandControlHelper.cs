@@ -7,14 +7,12 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 public class DataPrepCommandControlHelper
 {
     /// <summary>
-    /// Shared by every caller through a static property, so a failed parse can return an expression
-    /// parsed for some other panel.
+    /// Shared by every caller through a static property; holds the last successfully parsed expression.
     /// </summary>
     private static AeExpression? LastValidExpression { get; set; }
 
     /// <summary>
-    /// On a parse failure this returns the last successfully parsed expression, or null if none has
-    /// parsed yet.
+    /// On a parse failure this returns null.
     /// </summary>
     public static AeExpression? ParseExpression(string expressionText)
     {
@@ -29,7 +27,7 @@ public class DataPrepCommandControlHelper
         }
         catch (Exception)
         {
-            return LastValidExpression;
+            return null;
         }
     }
 

@@ -56,13 +56,12 @@ public class DataPrepFilterCommandControl : DataPrepBaseControlWPF
 
     private static AtlFilter BuildAtlFilterCommand(string filterExpressionText)
     {
-        // If parsing fails, the helper returns the last expression that parsed, possibly from
-        // another panel, or null, so the filter may not match the text typed here.
+        // If parsing fails, the helper returns null and the command has no filter expression.
         var filterExpression = DataPrepCommandControlHelper.ParseExpression(filterExpressionText);
 
         var atlFilterCommand = new AtlFilter
         {
-            FilterExpression = new AtlExpression(filterExpression)
+            FilterExpression = filterExpression == null ? null : new AtlExpression(filterExpression)
         };
 
         return atlFilterCommand;
