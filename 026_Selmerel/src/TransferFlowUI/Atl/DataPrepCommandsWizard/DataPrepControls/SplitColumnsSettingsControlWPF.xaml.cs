@@ -253,7 +253,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             DelimiterComboBox.Delimiter = symDelim;
 
             // An empty node list, or a single node with an empty name, is treated as "no new
-            // columns". Items is then left as it is rather than showing one blank row.
+            // columns". Items is then left empty rather than showing one blank row.
+            Items.Clear();
             if (IsThereOnlyOneAtlColumnWhichIsNullOrEmpty())
             {
                 return;
@@ -261,7 +262,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
 
             // Each view model is subscribed to PropertyChanged here directly. The Add handler that
             // would normally subscribe is skipped while _ModifiedByRefresh is true.
-            Items.Clear();
             foreach (var atlColumn in SplitColumnProperties.NewColumns.Nodes)
             {
                 var newVm = new DataPrepControlsWPF.DataGridViewModels.NameViewModel
@@ -335,7 +335,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             bool hasDoubleQuotes = newString.StartsWith("\"") && newString.EndsWith("\"");
             bool hasSingleQuotes = newString.StartsWith("'") && newString.EndsWith("'");
 
-            if (hasDoubleQuotes || hasSingleQuotes )
+            if ((hasDoubleQuotes || hasSingleQuotes) && newString.Length >= 2)
             {
                 // A two-character value such as "''" becomes an empty string.
                 newString = newString.Substring(1, newString.Length - 2);
