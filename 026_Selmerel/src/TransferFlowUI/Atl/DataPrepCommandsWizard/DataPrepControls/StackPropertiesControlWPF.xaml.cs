@@ -208,7 +208,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             // A cell that has not been realized yet is scrolled into view and looked up once more,
             // so this can still return null.
             var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
-            if (cell == null)
+            if (cell == null && column < grid.Columns.Count)
             {
                 grid.ScrollIntoView(row, grid.Columns[column]);
                 cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
@@ -342,15 +342,15 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                             if (viewModel.StackingOption.ToLower() == "Stack".ToLower())
                             {
                                 viewModel.Category = viewModel.Name;
-                                grid.CurrentColumn.IsReadOnly = false;
+                                grid.Columns.Last().IsReadOnly = false;
                             }
                             else if (viewModel.StackingOption.ToLower() == "Repeat".ToLower())
                             {
                                 // A Repeat row keeps no category, and its category column is made
-                                // read-only. Note that IsReadOnly is set on the current column,
-                                // which is the option column.
+                                // read-only. IsReadOnly is set on the category column, which is
+                                // the last column.
                                 viewModel.Category = string.Empty;
-                                grid.CurrentColumn.IsReadOnly = true;
+                                grid.Columns.Last().IsReadOnly = true;
                             }
                         }
                     }
