@@ -98,8 +98,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         private List<AtlColumn> _CurrentlyCheckedAtlColumnNodes = new List<AtlColumn>();
 
         /// <summary>
-        /// A null assignment is ignored. A non-null value replaces ItemsSource through
-        /// MarkColumnsAsChecked, so the dropdown then offers only these columns.
+        /// A null assignment is ignored. A non-null value becomes the dropdown selection through
+        /// MarkColumnsAsChecked, and the listed columns stay as they are.
         /// </summary>
         public List<AtlColumn> CurrentlyCheckedAtlColumnNodes
         {
@@ -145,10 +145,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             // also arrives during programmatic changes.
             if (ApplyToEntireDatasetRadioButton.IsChecked != null && !(bool)ApplyToEntireDatasetRadioButton.IsChecked) return;
             SpecificColumnsMultiSelectDropDown.IsEnabled = false;
-            // The selection is saved before the dropdown is cleared. Because the setter also
-            // replaces ItemsSource with the saved columns, the dropdown lists just those columns
-            // afterwards.
-            CurrentlyCheckedAtlColumnNodes = ExtractStringsAsAtlColumns(SpecificColumnsMultiSelectDropDown.SelectedItems);
+            // The stored selection is emptied so that a later refresh keeps the entire-dataset
+            // mode, and then the dropdown selection is cleared.
+            CurrentlyCheckedAtlColumnNodes = new List<AtlColumn>();
             SpecificColumnsMultiSelectDropDown.SelectedItems = new List<string>();
         }
 
@@ -257,7 +256,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
         private void MarkColumnsAsChecked(List<AtlColumn> value)
         {
-            SpecificColumnsMultiSelectDropDown.ItemsSource = ExtractStringsFromAtlList(value);
+            SpecificColumnsMultiSelectDropDown.SelectedItems = ExtractStringsFromAtlList(value);
         }
 
         #endregion
