@@ -106,6 +106,8 @@ public partial class DataPrepReadFromDatasetWPF : DataPrepReadControlBaseWPF
         // Entries named with the localized Null string are left out of the choices.
         var atlDatasetInfoList = DatasetInfoList?.Where(dataset => !dataset.Name.Equals(Localizable.Strings.Null));
 
+        DatasetComboBox.Items.Clear();
+
         if (atlDatasetInfoList == null) return;
 
         foreach (var dataset in atlDatasetInfoList)
