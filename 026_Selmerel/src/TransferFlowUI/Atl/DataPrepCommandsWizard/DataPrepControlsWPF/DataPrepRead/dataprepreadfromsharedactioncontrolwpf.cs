@@ -253,6 +253,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
             if (string.IsNullOrEmpty(token))
             {
+                _ModifiedByRefresh = false;
                 return;
             }
             
