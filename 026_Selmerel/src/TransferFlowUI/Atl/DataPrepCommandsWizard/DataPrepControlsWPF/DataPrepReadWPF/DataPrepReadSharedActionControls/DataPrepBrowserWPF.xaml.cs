@@ -50,7 +50,7 @@ public partial class DataPrepBrowserWPF : BaseUserControlWPF
     }
 
     /// <summary>
-    /// Only object nodes reach SetCurrentItem; element nodes fail the cast and are ignored here.
+    /// Any selected tree node, object or element, is passed on to SetCurrentItem.
     /// </summary>
     private void ReportTreeOnAfterSelect(object? sender, RoutedEventArgs e)
     {
@@ -59,7 +59,7 @@ public partial class DataPrepBrowserWPF : BaseUserControlWPF
             return;
         }
 
-        var selectedNode = ReportTree.SelectedNode as ObjectNode;
+        var selectedNode = ReportTree.SelectedNode as TreeViewNodeViewModel;
         if (selectedNode == null)
         {
             return;
@@ -296,7 +296,7 @@ public partial class DataPrepBrowserWPF : BaseUserControlWPF
 
         // Prefers the field at the same index in the layout resolved from the root meta; falls
         // back to the node's own field when that layout has too few fields.
-        if (ObjectPath.GetPathForObject(rootLayout, layout.Meta).Meta is ReportLayout layoutInMeta
+        if (ObjectPath.GetPathForObject(rootLayout, layout.Meta)?.Meta is ReportLayout layoutInMeta
             && layoutInMeta.Fields.Count > fieldNode.Index)
         {
             return (ReportLayoutField)layoutInMeta.GetElementAt(fieldNode.Index);
