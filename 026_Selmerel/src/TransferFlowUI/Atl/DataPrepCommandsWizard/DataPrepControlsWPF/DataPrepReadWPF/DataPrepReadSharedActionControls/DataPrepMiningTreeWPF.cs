@@ -195,7 +195,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			// ever set or clear the shared flag. A stale true value would block the next click.
 			IsNodeCheckingNotAllowed = false;
 			IsNodeClickedTwice = false;
-			var treeNode = ((FrameworkElement)GetNodeAt(this, Mouse.GetPosition(this)))?.DataContext as TreeViewNodeViewModel;
+			var treeNode = TreeViewItemFromChild(mouseEventArgs.OriginalSource as UIElement)?.DataContext as TreeViewNodeViewModel;
 
 			if (treeNode == null) {
 				return;}
@@ -257,9 +257,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 		{
 			TreeViewItem targetItem = GetNodeAt(this, e.GetPosition(this));
 
-			// GetNodeAt may return null when the pointer is over empty space, and this cast does
-			// not guard against that.
-			if (!(((FrameworkElement)targetItem).DataContext is ObjectNode) && !(((FrameworkElement)targetItem).DataContext is ElementNode))
+			// GetNodeAt may return null when the pointer is over empty space, which is treated
+			// as no drop target.
+			if (!(targetItem?.DataContext is ObjectNode) && !(targetItem?.DataContext is ElementNode))
 			{
 				e.Effects = DragDropEffects.None;
 				return;
@@ -877,10 +877,13 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			}
 
 			// The target index comes from the layout's field order, not from the tree position, so
-			// the moved node lands where the destination field sits in the layout. Only the tree
-			// is reordered here, and FieldMoved is not raised.
+			// the moved node lands where the destination field sits in the layout. The tree is
+			// reordered here, and FieldMoved lets listeners reorder the layout.
 			int destinationIndex = container.Fields.IndexOf(destinationElementNode.Meta.Name);
+			int sourceIndex = container.Fields.IndexOf(draggedNode.Meta.Name);
 			MoveNode(draggedNode, destinationIndex);
+			RaiseFieldMovedEvent(ObjectPath.GetPathForObject(((ObjectNode)TreeItems[0]).Meta, container), destinationIndex, sourceIndex);
+			UpdateSelectedQuery();
 		}
 
 		private bool CanDropElement(ElementNode draggedNode, TreeViewNodeViewModel destinationNode)
@@ -1544,12 +1547,12 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			}
 			var query = TempQuery;
 			var itemsInOrder = SetItemsInOrder();
-			// The same TempQuery instance is reused each time, so the SelectedQuery setter sees an
-			// equal reference after the first call and raises SelectQueryChanged only once, even
-			// when the items change.
+			// The same TempQuery instance is reused each time, so the stored reference is cleared
+			// first to let the SelectedQuery setter raise SelectQueryChanged on every update.
 			query.Query.Select.Items = itemsInOrder;
 
 			IsUpdating = true;
+			_selectQuery = null;
 			SelectedQuery = query;
 			IsUpdating = false;
 		}
@@ -1829,8 +1832,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 				Tag = tag,
 				VerticalAlignment = VerticalAlignment.Center,
 			};
-			node.IsCheckable = true;
-			node.IsChecked = isChecked;
 
 			var image = GetNodeImage(node.ImageKey);
 
@@ -1863,6 +1864,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 				newNode.Tag = tag;
 			}
 			newNode.TreeItems.Clear();
+			newNode.IsCheckable = true;
+			newNode.IsChecked = isChecked;
 			if (parentNode != null)
 			{
 				parentNode.Add(newNode);
