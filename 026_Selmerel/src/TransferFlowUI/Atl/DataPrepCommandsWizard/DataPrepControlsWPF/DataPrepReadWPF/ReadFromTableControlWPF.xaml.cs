@@ -98,10 +98,10 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                 return;
             }
 
-            // Text without a dot gives a single part, so indexing the second part throws here.
-            CurrentTableInfo = new TableInfo(source[1], source[0]);
+            // Text without a dot gives a single part, which is taken as the table name alone.
+            CurrentTableInfo = source.Length > 1 ? new TableInfo(source[1], source[0]) : new TableInfo(source[0]);
 
-            UpdateDatasetName(source[1]);
+            UpdateDatasetName(source.Length > 1 ? source[1] : source[0]);
             OnReadSourceChanged();
         }
 
@@ -122,10 +122,13 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             {
                 var sharedConnection = GetSharedConnection();
 
-                // An unknown or non-connection item leaves the table list untouched; the finally
-                // block still reports success and revalidates.
+                // An unknown or non-connection item empties the table list and is reported as a
+                // failed connection; the finally block still revalidates.
                 if (sharedConnection?.ItemData is not DataflowItemDataSharedConnection itemData)
                 {
+                    TableComboControl.SelectedIndex = -1;
+                    TableComboControl.Items.Clear();
+                    shouldInvoke = false;
                     return;
                 }
 
