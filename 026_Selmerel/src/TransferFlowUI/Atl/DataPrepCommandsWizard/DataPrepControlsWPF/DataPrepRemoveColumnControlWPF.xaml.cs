@@ -92,7 +92,7 @@ public partial class DataPrepRemoveColumnControlWPF
         LayoutGrid.ItemsSource = null;
         LayoutGrid.ItemsSource = removeColumns;
         AddRowsToGridView(_ColumnGridWPF.PreviousSelectedColumns);
-        // Each call adds one more rule, so repeated updates stack several copies on the grid.
+        // Each call replaces any earlier rule, so only one copy stays on the grid.
         AddAllRowsSelectedValidationRule();
     }
 
@@ -127,8 +127,8 @@ public partial class DataPrepRemoveColumnControlWPF
     {
         var columnNames = new List<string>();
 
-        // Only rows the user has highlighted are returned, not every row in the grid.
-        foreach (NameViewModel viewModel in _ColumnGridWPF.LayoutGrid.SelectedItems)
+        // Every row in the grid is returned, not only the rows the user has highlighted.
+        foreach (var viewModel in removeColumns)
         {
             columnNames.Add(viewModel.Name);
         }
@@ -150,6 +150,15 @@ public partial class DataPrepRemoveColumnControlWPF
             ColumnMeta = _ColumnGridWPF.ColumnMeta,
             LayoutGrid = _ColumnGridWPF.LayoutGrid
         };
+
+        var rules = _ColumnGridWPF.LayoutGrid.RowValidationRules;
+        for (var i = rules.Count - 1; i >= 0; i--)
+        {
+            if (rules[i] is AllRowsSelectedValidationRule<NameViewModel>)
+            {
+                rules.RemoveAt(i);
+            }
+        }
 
         _ColumnGridWPF.LayoutGrid.RowValidationRules.Add(allRowsSelectedValidationRule);
     }
