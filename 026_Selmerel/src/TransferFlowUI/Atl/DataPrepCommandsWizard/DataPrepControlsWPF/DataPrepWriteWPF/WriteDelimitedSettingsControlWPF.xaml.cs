@@ -202,6 +202,11 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         {
             var writerOptions = DelimitedItemDataWriterOptions;
             var filePath = writerOptions.FilePathResolved;
+            if (filePath == null)
+            {
+                filePath = new FilePath(string.Empty, true);
+                writerOptions.FilePathResolved = filePath;
+            }
 
             // A destination with no path is seeded with the default export directory, or C:\ when
             // none is configured, so the file control always opens on a folder.
