@@ -262,11 +262,13 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
         private void SetEnumComboBox()
         {
+            _ChangingProgrammatically = true;
             LogLevelTypeEnumComboBox.EnumType = typeof(LogLevelType);
             LogLevelTypeEnumComboBox.EnumFilter = new List<object> { LogLevelType.Debug, LogLevelType.Information, LogLevelType.Warning, LogLevelType.Error };
             // Information is the initial selection until RefreshView loads the item's actual
             // level.
             LogLevelTypeEnumComboBox.SelectedValue = LogLevelType.Information;
+            _ChangingProgrammatically = false;
         }
 
         public void SetCloudContext(DesignerContext designerContext)
