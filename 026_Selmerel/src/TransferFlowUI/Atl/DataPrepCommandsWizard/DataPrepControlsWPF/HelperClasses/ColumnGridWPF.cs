@@ -99,7 +99,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
 		private IEnumerable<string> GetCurrentRows()
 		{ 
-			return LayoutGrid.Items.Cast<DataGridRow>().Select(currentRow => Convert.ToString(currentRow)).ToList();
+			return LayoutGrid.Items.OfType<string>().ToList();
 		}
 
 		/// <summary>
