@@ -376,7 +376,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         return currentFilePath;
 
       // This flag stays set until AddInterpolationToString consumes it, so that method re-wraps
-      // the path in @"...".
+      // the path in @"...", or until BuiltFileInfo clears it after the metadata path.
       WasStringVerbatim = true;
       currentFilePath = currentFilePath.Substring(2, (currentFilePath.Length - 3));
 
@@ -496,6 +496,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
       if (useParsedFilePath)
       {
         correctDriveLetterFormat = GetComputedValue(FilePathForMeta());
+        WasStringVerbatim = false;
+        WasDriveLetterLowercase = false;
       }
 
       // A browsed path (cloud control) is stored as a string constant. A variable path is stored
