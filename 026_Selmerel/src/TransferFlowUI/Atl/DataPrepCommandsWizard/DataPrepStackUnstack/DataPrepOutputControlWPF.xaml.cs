@@ -109,7 +109,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
                 Items.Add(outputRow);
 
                 // setting two properties in sync as last property might not fire event
-                Items[^2].Datatype = datatype.ToString();
+                Items[^1].Datatype = datatype.ToString();
             }
         }
 
