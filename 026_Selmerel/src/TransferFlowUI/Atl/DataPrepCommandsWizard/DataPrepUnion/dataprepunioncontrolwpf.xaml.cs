@@ -123,6 +123,11 @@ public partial class DataPrepUnionControlWPF : ISupportVariableData
 
     private void PerformCustomizationOnReadControl()
     {
+        if (CurrentReadControl is null)
+        {
+            return;
+        }
+
         CurrentReadControl.DatasetLabel = Localizable.Controls.UnionDataset;
     }
 
