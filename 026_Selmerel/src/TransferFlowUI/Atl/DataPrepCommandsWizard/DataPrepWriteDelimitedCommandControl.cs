@@ -273,7 +273,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
         private static AeConstant CoalesceColumnDelimiter(AeConstant newColumnDelimiter)
         {
             // The flag is true when no expression is present, and in that case a comma is used.
-            var isThereExpression = newColumnDelimiter.Expression == null;
+            var isThereExpression = string.IsNullOrEmpty(newColumnDelimiter.Expression);
             var commaDelimiter = BuildAeConstant(",");
             return isThereExpression ? commaDelimiter : newColumnDelimiter;
         }
