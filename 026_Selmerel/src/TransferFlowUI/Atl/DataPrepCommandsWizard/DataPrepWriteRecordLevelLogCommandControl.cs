@@ -177,8 +177,22 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 		var numberOfCharactersToSkipAtTheBeggining = isVerbatim ? 2 : 1;
 		var numberOfCharactersToSubtract = isVerbatim ? 3 : 2;
 		filePath = fullFilePath.Substring(numberOfCharactersToSkipAtTheBeggining, fullFilePath.Length - numberOfCharactersToSubtract);
+		if (!isVerbatim)
+			filePath = UnescapeRegularStringLiteral(filePath);
 
 		return new SharedResourceFilePath(filePath);
+	}
+
+	private static string UnescapeRegularStringLiteral(string value)
+	{
+		var builder = new System.Text.StringBuilder(value.Length);
+		for (var i = 0; i < value.Length; i++)
+		{
+			if (value[i] == '\\' && i + 1 < value.Length && (value[i + 1] == '\\' || value[i + 1] == '"'))
+				i++;
+			builder.Append(value[i]);
+		}
+		return builder.ToString();
 	}
 
     private static DataflowItemDataRecordLevelLog BuildRecordLevelLogItemDataFromFileInfo(AtlCommand writeToRecordLevelLogCommand, AtlRecordLevelLogFileInfo atlFileInfo)
