@@ -215,11 +215,15 @@ namespace Selmerel.TransferFlowUI.Atl
         private void SetErrorIndicators(AtlCommand? atlCommand)
         {
             // Sets HasError first so the header's error-colour trigger also clears when a command
-            // has no messages; only the tooltip step is skipped after that.
+            // has no messages; the tooltip is then cleared instead of rebuilt.
             var hasError = atlCommand.Messages.Count != 0;
             HasError = hasError;
 
-            if (!hasError) return;
+            if (!hasError)
+            {
+                ClearValue(ToolTipService.ToolTipProperty);
+                return;
+            }
 
             var errorText = new StringBuilder();
 
