@@ -325,11 +325,13 @@ public partial class DataPrepMainPanelWPF : IDocumentObserver
         }
 
         bool panelStateIsTheSameAsCommand = control.isPanelValid();
+
+        var compiledCommand = script.Commands.ElementAtOrDefault(commandIndex);
         
         return new AreSemanticErrorsAbsentDto(
-            panelStateIsTheSameAsCommand && commandHasNoErrors,
+            panelStateIsTheSameAsCommand && commandHasNoErrors && compiledCommand is not null,
             script.Messages,
-            script.Commands[commandIndex].Messages);
+            compiledCommand?.Messages);
     }
     
     private static AtlScript BuildScriptParser(
@@ -403,7 +405,11 @@ public partial class DataPrepMainPanelWPF : IDocumentObserver
         PropertiesControl.DocumentModified(dataPrepTransaction);
 
         // Checked against the auxiliary controller, which holds the step being added.
+        Controller.IsCommandBeingAdded = false;
+
         bool commandIsValid = DoesNewCommandHaveNoSemanticErrors(new NoSemanticErrorsDto(AuxController, current));
+
+        Controller.IsCommandBeingAdded = true;
 
         if (commandIsValid)
         {
