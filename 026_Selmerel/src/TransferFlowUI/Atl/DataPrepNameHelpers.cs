@@ -9,8 +9,8 @@ public static class DataPrepNameHelpers
 {
     /// <summary>
     /// A trailing number is used as the counter start, so "Sales3" with "Sales3" taken gives
-    /// "Sales4". Runs of more than five digits start from 0. Cleanup runs after the uniqueness
-    /// check, so the cleaned name can still clash.
+    /// "Sales4". Runs of more than five digits start from 0. Each candidate is checked in its
+    /// cleaned form, so the cleaned name returned is not already taken.
     /// </summary>
     public static string GetUniqueDatasetName(string DatasetName, AtlDatasetInfoList NamedDatasets)
     {
@@ -19,7 +19,7 @@ public static class DataPrepNameHelpers
 
         string GenerateUniqueDatasetName(string prefix)
         {
-            while (NamedDatasets.Contains(uniqueDatasetName))
+            while (NamedDatasets.Contains(CleanUpString(uniqueDatasetName)))
             {
                 uniqueDatasetName = $"{prefix}{++counter}";
             }
@@ -63,7 +63,7 @@ public static class DataPrepNameHelpers
 
         string GenerateUniqueDatasetName(string prefix)
         {
-            while (variables.Contains(uniqueDatasetName))
+            while (variables.Contains(CleanUpString(uniqueDatasetName)))
             {
                 uniqueDatasetName = $"{prefix}{++counter}";
             }
