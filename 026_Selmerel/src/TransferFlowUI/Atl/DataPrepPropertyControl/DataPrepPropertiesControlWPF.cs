@@ -698,10 +698,10 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl
 
         private SendTransactionDto ShouldProceedWithTransaction()
         {
-            if (IsRefreshingOrInfosAreNull())
+            if (IsRefreshingOrInfosAreNull() || MainPanel == null || AuxController == null)
             {
-                // Missing infos yield a DTO built with all-false flags and empty text, so callers
-                // take the cannot-send path.
+                // Missing infos, or no data-prep panel and controller, yield a DTO built with
+                // all-false flags and empty text, so callers take the cannot-send path.
                 return new SendTransactionDto(false, false, false, "", null, true);
             }
 
