@@ -95,11 +95,11 @@ namespace Selmerel.TransferFlowUI.Atl.Toolbar
 			int SetIndexOfPct()
 			{
 				ChangedProgrammatically = true;
-				// Appends "%" to typed input such as "80". indexOfPct is searched again in the
-				// original selectedItem, which does not gain the sign.
+				// Appends "%" to typed input such as "80". The original selectedItem does not gain
+				// the sign, so the whole of it is taken as the number.
 				command.ControlValue += DefaultSize.Substring(DefaultSize.Length - 1);
 				ChangedProgrammatically = false;
-				indexOfPct = selectedItem.IndexOf(DefaultSize.Substring(DefaultSize.Length - 1), caseSensitiveStringComparison);
+				indexOfPct = selectedItem.Length;
 				return indexOfPct;
 			}
 
