@@ -20,10 +20,10 @@ public abstract class AtlRecordPreviewer : AtlToolbarPreviewCommandBase
         // full name.
         var name = FullName;
         var buttons = AtlGridToolbar
-            .CommandLinks.OfType<Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarSplitButtonLink>();
+            ?.CommandLinks.OfType<Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarSplitButtonLink>();
         // The preview toggles live as links under the split button whose command name equals the
         // localized execute-query drop-down string.
-        var executeButton = buttons.FirstOrDefault(item =>
+        var executeButton = buttons?.FirstOrDefault(item =>
             item.Command.FullName.Equals(Selmerel.Localization.Localizable.Strings.ExecuteQueryDropDown));
 
         // Without that drop-down on the grid toolbar there is nothing to uncheck, so the call does
