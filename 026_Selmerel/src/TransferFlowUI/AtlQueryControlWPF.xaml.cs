@@ -64,6 +64,23 @@ namespace Selmerel.TransferFlowUI
             Editor.EditorManager.CodeFormatWarningInfoModified += EditorManager_CodeFormatWarningInfoModified;
             Editor.SyntaxEditor.ActiveView.SelectionChanged += ActiveView_SelectionChanged;
             SourceRecordCountBox.TextChanged += SourceRecordCountBox_TextChanged;
+            Loaded += AtlQueryControlWPF_Loaded;
+            Unloaded += AtlQueryControlWPF_Unloaded;
+        }
+
+        private void AtlQueryControlWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            QueryTimer.Start();
+        }
+
+        private void AtlQueryControlWPF_Unloaded(object sender, RoutedEventArgs e)
+        {
+            QueryTimer.Stop();
+        }
+
+        internal void Unsubscribe()
+        {
+            IdeManager.Instance.SelectedDocumentChanged -= Instance_SelectedDocumentChanged;
         }
 
         private void TransactionCannotBeProcessed(object sender, bool transactionCanBeProcessed)

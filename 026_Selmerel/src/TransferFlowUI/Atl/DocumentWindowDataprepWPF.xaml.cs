@@ -344,6 +344,7 @@ public partial class DocumentWindowDataprepWPF : DocumentWindowPersistableBaseWP
     {
         IdeManager.Instance.SelectedDocumentChanged -= OnSelectedDocumentChanged;
         AtlResultGridControl.Unsubscribe();
+        AtlControl.Unsubscribe();
         AtlCommandEditorController = null;
         AtlEditor.CommandEditorController = null;
         AtlControl.CommandEditorController = null;
