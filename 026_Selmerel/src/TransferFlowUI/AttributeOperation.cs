@@ -218,10 +218,12 @@ namespace Selmerel.TransferFlowUI
                         if (!string.IsNullOrEmpty(modification.NewName) && modification.NewName != attributeName)
                         {
                             // The rename goes through the document using the original action's
-                            // name, so the clone's field is looked up again afterwards; if the
-                            // document rename does not reach the clone, that indexer lookup can
-                            // fail and end in the outer catch.
+                            // name, which replaces the document's action, so the clone is taken
+                            // again from the document to carry the new name before its field is
+                            // looked up.
                             currentDataModelDocument.RenameElement(action.Name, modification.NewName, attributeName);
+                            clonedAction = currentDataModelDocument.Actions[action.Name].Clone();
+                            entityTable = (DataModelItemDataEntityTable)clonedAction.ItemData!;
                             field = entityTable.DbLayout.Fields[modification.NewName, true]; // Update field reference after rename
                         }
 
