@@ -358,7 +358,7 @@ namespace Selmerel.TransferFlowUI
             // Map and link ends hold dotted paths whose first segment is the action name. For
             // example, "Orders.Id" belongs to the action "Orders".
             var maps = ((DiagramDocumentFlowModel)Document).FlowDocument.Maps.Where(currentLink => currentLink.Start.Split(".")[0] == Item.Name || currentLink.End.Split(".")[0] == Item.Name).ToArray();
-            var links = ((DiagramDocumentFlowModel)Document).FlowDocument.Links.Where(currentLink => currentLink.Start == Item.Name || currentLink.End == Item.Name).ToArray();
+            var links = ((DiagramDocumentFlowModel)Document).FlowDocument.Links.Where(currentLink => currentLink.Start.Split(".")[0] == Item.Name || currentLink.End.Split(".")[0] == Item.Name).ToArray();
 			var relationships = ((DiagramDocumentFlowModel)Document).FlowDocument.Relationships.Where(currentLink => currentLink.ParentActionName == Item.Name || currentLink.ChildActionName == Item.Name).ToArray();
 
 			// Every link on this node is removed before the flow document's connectors are added
