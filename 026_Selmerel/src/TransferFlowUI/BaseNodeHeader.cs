@@ -148,9 +148,9 @@ namespace Selmerel.TransferFlowUI
         {
             System.Windows.Controls.Border border = (e.OriginalSource as DependencyObject)?.FindVisualParent<System.Windows.Controls.Border>();
 
-            // FindVisualParent can give null when no Border encloses the click source, and reading
-            // Name then throws.
-            if (border.Name != "ExpandCollapseNodeButton")
+            // FindVisualParent can give null when no Border encloses the click source; that
+            // release is ignored too.
+            if (border?.Name != "ExpandCollapseNodeButton")
                 return;
 
             if (((BaseNodeData)DataContext).IsNodeExpanded)
