@@ -284,7 +284,8 @@ public class SetScdTypeOperationStrategy : BulkOperationStrategy
     {
         // A non-table entity is returned unchanged, not null, so SyncActions gets the original
         // object back.
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -295,14 +296,13 @@ public class SetScdTypeOperationStrategy : BulkOperationStrategy
             var field = tableInfo.DbFields.FirstOrDefault(f => f.Name == fieldName);
             if (field != null)
             {
-                // This edits the original entity's fields in place, then clones them. Both lists
-                // in Execute then hold the new value.
+                // This edits the clone's fields only, so the original entity keeps the old
+                // value for Execute.
                 field.ScdFieldType = Context.ScdType;
             }
         }
 
-        // The clone is taken after the edits, so the returned copy includes them.
-        var editedEntity = entity.CloneWithXmlSerialization();
+        // The clone is taken before the edits, so only the returned copy includes them.
         return editedEntity;
     }
 }
