@@ -169,9 +169,9 @@ namespace Selmerel.TransferFlowUI
                 entityNode.Items.Clear();
                 entityNode.Items.Add(new TreeViewNode { Header = "Loading..." });
 
+                var entity = _pendingNodes[entityNode];
                 await Task.Run(() =>
                 {
-                    var entity = _pendingNodes[entityNode];
                     var elements = entity.OutboundMeta?.Elements.OfType<IMetaElementWithKey>().ToList()
                                    ?? new List<IMetaElementWithKey>();
 
@@ -571,9 +571,12 @@ namespace Selmerel.TransferFlowUI
                 return;
             }
 
+            AddCheckBoxToNode(entityNode);
+
             foreach (var elementName in elements)
             {
                 var elementNode = GetOrCreateElementNode(entityNode, elementName);
+                AddCheckBoxToNode(elementNode);
                 entityNode.Items.Add(elementNode);
             }
         }
