@@ -276,10 +276,10 @@ namespace Selmerel.TransferFlowUI.Chat
                                 jobStatus = JobStatus.Unknown;
                             }
 
-                            // End Chat is enabled only when the job is in none of the four waiting
+                            // End Chat is enabled only while the job is in one of the four waiting
                             // or running states. A failed status lookup maps to Unknown and so
-                            // enables it.
-                            IsEndChatEnable = jobStatus is not (JobStatus.Running or JobStatus.WaitingInQueue or JobStatus.ResourcesUnavailable or JobStatus.WaitingOnResource);
+                            // disables it.
+                            IsEndChatEnable = jobStatus is (JobStatus.Running or JobStatus.WaitingInQueue or JobStatus.ResourcesUnavailable or JobStatus.WaitingOnResource);
                         }
                         else
                         {
