@@ -40,6 +40,7 @@ namespace Selmerel.TransferFlowUI.Chat
         /// and ten seconds afterwards.
         /// </summary>
         private TimeSpan? _refreshInterval = null; 
+        private DeployedFlowItem? _selectionBeforeLoad;
 
         private async Task LoadAgents()
         {
@@ -74,6 +75,7 @@ namespace Selmerel.TransferFlowUI.Chat
                 // Show loading indicator on UI thread
                 System.Windows.Application.Current?.Dispatcher.Invoke(() =>
                 {
+                    _selectionBeforeLoad = SelectedItem as DeployedFlowItem;
                     Clear();
                     Add(new DeployedFlowItem() { ArtifactName = "Loading agents..." });
                 });
@@ -156,8 +158,8 @@ namespace Selmerel.TransferFlowUI.Chat
             // Update UI on main thread
             System.Windows.Application.Current?.Dispatcher.Invoke(() =>
             {
-                // Store the currently selected item before clearing
-                var previousSelectedItem = SelectedItem as DeployedFlowItem;
+                // Use the item that was selected before the list was cleared
+                var previousSelectedItem = _selectionBeforeLoad;
 
                 Clear();
                 foreach (var item in newItems)
