@@ -21,11 +21,13 @@ public class ClientProjectTemplateHandler :MessageHandlerBase<AiClientProjectTem
         // instead of an empty list.
         if (string.IsNullOrEmpty(IdeManager.Instance.ProjectController.CurrentProjectPath))
         {
-            return new AiClientProjectTemplateResponse
+            var failure = new AiClientProjectTemplateResponse
             {
                 Success = false,
                 ErrorMessage = "No project is currently open."
             };
+            failure.SetAiRequestPacket(request);
+            return failure;
         }
 
         var templates = IdeManager.Instance.ProjectController.FindFilesForExtension(FileType.Agnt.GetExtention()).Select(path =>
@@ -53,8 +55,7 @@ public class ClientProjectTemplateHandler :MessageHandlerBase<AiClientProjectTem
         }).Where(t=>t!=null).ToArray();
 
         var response = new AiClientProjectTemplateResponse { Success = true, Templates = templates.Select(t => XmlConverter.ClassObjectToXml(t)).ToArray() };
-        // Only the success response is linked to the request; the no-project response above is
-        // returned unlinked.
+        // Both the success response and the no-project response above are linked to the request.
         response.SetAiRequestPacket(request);
         return response;
     }
