@@ -136,9 +136,9 @@ namespace Selmerel.TransferFlowUI
             var nodeControl = node.FindFirstVisualChild<BaseNodeControl>();
 
             // When TreeScrollViewer is null the code falls back to the first ScrollViewer inside
-            // the TreeView; nodeControl itself must not be null.
+            // the TreeView; a missing nodeControl yields no scroll viewer.
             var scrollViewer = nodeControl?.TreeScrollViewer ??
-                               nodeControl.TreeView?.FindFirstVisualChild<ScrollViewer>();
+                               nodeControl?.TreeView?.FindFirstVisualChild<ScrollViewer>();
 
             if (scrollViewer == null) return false;
 
