@@ -167,11 +167,15 @@ namespace Selmerel.TransferFlowUI
                 comboBox4.SelectedItem = _field?.RelatedScdFieldName;
             }
 
-            // Date and time dimensions never show the related-field picker.
-            if (isDateTimeEntity)
+            // Otherwise, including for date and time dimensions, the related-field picker is
+            // hidden, disabled and emptied.
+            else
             {
                 label4.Visibility = Visibility.Collapsed;
                 comboBox4.Visibility = Visibility.Collapsed;
+                label4.IsEnabled = false;
+                comboBox4.IsEnabled = false;
+                comboBox4.Items.Clear();
             }
         }
 
