@@ -78,9 +78,10 @@ namespace Selmerel.TransferFlowUI
                 return generalDataModelDocument.DiagramView as DiagramViewDataModelBaseWpf;
             }
 
-            // This lookup has no null check on GetDocuments, unlike GetCurrentDataModelDocument.
+            // GetDocuments may return null here; the null-conditional keeps this method from
+            // throwing in that case, as in GetCurrentDataModelDocument.
             var documentWindowDataModelGeneral = IdeManager.Instance.GetDocuments()
-                .OfType<DocumentWindowDataModelGeneralWpf>()
+                ?.OfType<DocumentWindowDataModelGeneralWpf>()
                 .FirstOrDefault();
 
             return documentWindowDataModelGeneral?.DiagramView as DiagramViewDataModelBaseWpf;
