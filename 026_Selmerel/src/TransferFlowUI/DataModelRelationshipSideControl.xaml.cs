@@ -194,9 +194,8 @@ namespace Selmerel.TransferFlowUI
             constraintNameTextBox.Text = Relationship.ConstraintName;
             childToParentTextBox.Text = Relationship.ChildVerbName;
             mandatoryCheckBox.IsChecked = Relationship.IsMandatory;
-            // Runs after the enable rules above and overrides them: for many-to-many every editor
-            // is disabled, otherwise type and mandatory are re-enabled even for a self
-            // relationship or one-to-one.
+            // Runs after the enable rules above: for many-to-many every editor is disabled,
+            // otherwise the self-relationship lock and the one-to-many rule for mandatory are kept.
             ToggleEnableDisable();
 
             _modifiedByRefresh = false;
@@ -205,13 +204,13 @@ namespace Selmerel.TransferFlowUI
         private void ToggleEnableDisable()
         {
             var isManyToMany = Relationship.RelationshipType == RelationshipType.ManyToMany;
-            relTypeComboBox.IsEnabled = !isManyToMany;
+            relTypeComboBox.IsEnabled = !isManyToMany && !Relationship.IsSelfRelationship;
             parentAliasTextBox.IsEnabled = !isManyToMany;
             childAliasTextBox.IsEnabled = !isManyToMany;
             constraintNameTextBox.IsEnabled = !isManyToMany;
             parentToChildTextBox.IsEnabled = !isManyToMany;
             childToParentTextBox.IsEnabled = !isManyToMany;
-            mandatoryCheckBox.IsEnabled = !isManyToMany;
+            mandatoryCheckBox.IsEnabled = Relationship.RelationshipType == RelationshipType.OneToMany && !Relationship.IsSelfRelationship;
             // Hit testing is turned off rather than disabling the grid, so its rows stay readable.
             dataGridViewRelationshipFields.IsHitTestVisible = !isManyToMany;
         }
