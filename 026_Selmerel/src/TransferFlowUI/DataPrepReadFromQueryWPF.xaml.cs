@@ -28,20 +28,32 @@ namespace Selmerel.TransferFlowUI
             }
 
             var query = SqlEditorControl.Text;
-            // Only the SQL query kind carries the edited text; any other query kind becomes an
-            // empty AtlAqlQuery.
-            AtlQuery = this.AtlQuery is AtlSqlQuery 
-                ? new AtlSqlQuery
+            // An AQL query is parsed from the edited text and stays empty while the text does not
+            // parse; any other or missing query becomes an SQL query carrying the text.
+            AtlQuery = this.AtlQuery is AtlAqlQuery
+                ? ParseAqlQuery(query)
+                : new AtlSqlQuery
                 {
                     SqlStatement = new AtlExpression(new AeIdentifier(query))
                     {
                         ComputedValue = query
                     }
-                }
-                : new AtlAqlQuery();
+                };
 
             UpdateDatasetName(query);
             OnReadSourceChanged();
+        }
+
+        private static AtlAqlQuery ParseAqlQuery(string query)
+        {
+            try
+            {
+                return new AtlAqlQuery(Selmerel.Parsers.Aql.LangProcessor.ParseQuery(query));
+            }
+            catch (Selmerel.Parser.LangException)
+            {
+                return new AtlAqlQuery();
+            }
         }
 
         public override void BuildReadControl(AtlCommandInfo updatedCommandInfo)
@@ -137,9 +149,10 @@ namespace Selmerel.TransferFlowUI
 
         private void ResetConnectionSelection()
         {
+            var wasModifiedByRefresh = _ModifiedByRefresh;
             _ModifiedByRefresh = true;
             ProjectSourceComboBox.CurrentValue = LruConnectionName ?? string.Empty;
-            _ModifiedByRefresh = false;
+            _ModifiedByRefresh = wasModifiedByRefresh;
         }
 
         public override AtlRead GetUpdatedReadCommand()
