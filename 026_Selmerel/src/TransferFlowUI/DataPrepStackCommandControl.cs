@@ -515,9 +515,11 @@ namespace Selmerel.TransferFlowUI
                 {
                     foreach (var expressions in ValueGroups.Nodes[i].Nodes)
                     {
-                        // A three-node group is read as repeat column, category, value. Any other
-                        // shape goes through the repeat count and then the remaining nodes.
-                        if (expressions.Nodes.Count == 3)
+                        // A three-node group led by an unquoted node is read as repeat column,
+                        // category, value. Any other shape goes through the repeat count and then
+                        // the remaining nodes.
+                        if (expressions.Nodes.Count == 3
+                            && !expressions.Nodes[0].RawExpressionText.ToString().Contains("\""))
                         {
                             ConvertValueGroupIntoRows(expressions);
                         }
