@@ -71,7 +71,7 @@ namespace Selmerel.TransferFlowUI
         }
         public override void AddIncomingMaps(FlowDocumentItemAction source, FlowDocumentItemAction destination, RDataflowDocument doc)
         {
-            var metaObject = GetFields(source, false);
+            var metaObject = GetFields(destination, true);
             var sourceBase = source.Name + ".Parameters";
 
             // Database targets take parameters under QueryParams when a transformation, other
