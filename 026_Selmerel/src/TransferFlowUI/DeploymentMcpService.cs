@@ -74,7 +74,7 @@ public class DeploymentMcpService : McpServiceBase, IDeploymentMcpService
         string name = null,
         string archiveFilePath = null,
         string configFilePath = null,
-        string comment = "",
+        string comment = null,
         bool encryptFiles = false)
     {
         try
