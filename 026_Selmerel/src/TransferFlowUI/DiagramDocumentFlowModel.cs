@@ -72,9 +72,9 @@ internal class DiagramDocumentFlowModel : DiagramDocumentModelBase
     /// </summary>
     protected bool EnsureUIThread()
     {
-        if (!Dispatcher.CurrentDispatcher.CheckAccess())
+        if (!DiagramControl.Dispatcher.CheckAccess())
         {
-            Dispatcher.CurrentDispatcher.Invoke(() => RefreshDiagram(false));
+            DiagramControl.Dispatcher.Invoke(() => RefreshDiagram(false));
             return false;
         }
         return true;
