@@ -180,7 +180,7 @@ namespace Selmerel.TransferFlowUI
             BaseLinkData newLink = CreateLink((FlowDocumentItemLink)itemLink);
             var link = (FlowDocumentItemLink)itemLink;
             newLink.Connector = link;
-            var fromNode = SearchNodeByKey(link.Start);
+            var fromNode = SearchNodeByKey(link.Start.Split('.')[0]);
             var toNode = SearchNodeByKey(link.End);
             // Unlike the dataflow model, a missing end node stops the load with a localized error.
             if (fromNode == null) throw new TransferException(string.Format(Selmerel.Localization.Localizable.Messages.ActionP0DoesNotExistInTheDiagramForLinkP1ToOccur.Text, link.Start, link));
