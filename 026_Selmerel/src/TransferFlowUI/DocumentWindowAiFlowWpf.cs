@@ -204,6 +204,7 @@ public class DocumentWindowAiFlowWpf : DocumentWindowDiagramWpf, ISupportsVerify
         // reach this window.
         base.Close(reason);
 
+        IdeManager.Instance.SelectedDocumentChanged -= Instance_SelectedDocumentChanged;
         if (JaldaLinContext.ProductType is ProductType.ManagedServer && JaldaLinContext.Client.Servers is not null)
         {
             JaldaLinContext.Client.Servers.CurrentServerChanged -= Servers_CurrentServerChanged;
