@@ -83,6 +83,7 @@ public class DocumentWindowAiTemplate : DocumentWindowPersistableBaseWPF, ISuppo
     /// </summary>
     private void DocumentWindowAiTemplate_CurrentInstanceChanged(object sender, EventArgs e)
     {
+        var previousDocument = AiTemplateDocument;
         if (AiTemplateDocument != null)
         {
             foreach (var view in Views.Values)
@@ -104,8 +105,8 @@ public class DocumentWindowAiTemplate : DocumentWindowPersistableBaseWPF, ISuppo
 
         if (CurrentView != null)
         {
-            // A missing context falls back to the whole document.
-            if (CurrentContext == null)
+            // A missing context, or one left from a replaced document, falls back to the whole document.
+            if (CurrentContext == null || !ReferenceEquals(previousDocument, AiTemplateDocument))
             {
                 CurrentContext = AiTemplateDocument;
             }
