@@ -85,14 +85,8 @@ namespace Selmerel.TransferFlowUI
 				return;
 			}
 
-			// Validation runs on a worker thread, and SetErrorMessage marshals the label update
-			// back to the UI thread.
-			Task.Run(
-				() =>
-				{
-					UpdatePrefixAndSetError(textBoxApiPathPrefix.Text);
-				}
-			);
+			// Validation runs on the UI thread, so each change is applied in the order typed.
+			UpdatePrefixAndSetError(textBoxApiPathPrefix.Text);
 		}
 
 		public delegate void ApiPathChanged(string path);
@@ -100,7 +94,7 @@ namespace Selmerel.TransferFlowUI
 		private void enumComboBoxRestMethod_SelectedIndexChanged(object sender, EventArgs e)
 		{
 
-			if (_ModifiedByRefresh)
+			if (_ModifiedByRefresh || CurrentInstance == null)
 			{
 				return;
 			}
