@@ -219,11 +219,11 @@ namespace Selmerel.TransferFlowUI
 				}
 				int num = 0;
 				string[] array2 = entityNames;
-				// Unlike the filter variant, there is no check for existing entries here, so a
-				// name already in the view, or listed twice, is added again.
+				// As in the filter variant, entries already in the view are skipped, so a name
+				// already in the view, or listed twice, is not added again.
 				foreach (string name2 in array2)
 				{
-					if (document.Actions.TryGet(name2, out FlowDocumentItemAction action))
+					if (document.Actions.TryGet(name2, out FlowDocumentItemAction action) && !currentView.Actions.Contains(action.Name))
 					{
 						ActionViewInfo viewAction = new ActionViewInfo
 						{
