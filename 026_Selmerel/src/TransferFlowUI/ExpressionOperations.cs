@@ -67,7 +67,7 @@ Properties represent the filterable fields or metadata attributes available in a
 
 ## Examples
 - Simple Expression: EntityName = 'Customer'
-- Function Expression: Contains(EntityName, 'Cust')
+- Function Expression: Contains('Cust', EntityName)
 - Complex Expression: (EntityType = 'Dimension' AND ContainsPrimaryKey = true) OR  !(FieldName = 'ID')
 
 ## Instructions
@@ -87,7 +87,7 @@ Properties represent the filterable fields or metadata attributes available in a
 ## Invalid Examples (DO NOT GENERATE THESE)
 - Product IN ('Phone', 'Tablet')  // INCORRECT use Product = 'Phone' OR Product = 'Tablet' instead
 - Price BETWEEN 100 AND 500   // INCORRECT use Price >= 100 AND Price <= 500 instead
-- CustomerName ~ 'John'   // INCORRECT use Contains(CustomerName, 'John') instead
+- CustomerName ~ 'John'   // INCORRECT use Contains('John', CustomerName) instead
 - Shipping = 'US' // INCORRECT use ShippingAddress = 'US' or another specific property
 - Address LIKE '123 Main%'    // INCORRECT use StartsWith(Address, '123 Main') instead
 - Contains(ContactName, 'John') // INCORRECT use: Contains('John', ContactName)
