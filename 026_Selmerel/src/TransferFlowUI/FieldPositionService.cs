@@ -123,8 +123,8 @@ namespace Selmerel.TransferFlowUI
             var precedingEnd = precedingTokenInfo.Position.ColumnIndex + precedingTokenInfo.Length;
             var valueStart = valueTokenInfo.Position.ColumnIndex;
 
-            // If the value touches the end of the label, there is no gap to absorb.
-            if (valueStart == precedingEnd)
+            // If the value touches or overlaps the end of the label, there is no gap to absorb.
+            if (valueStart <= precedingEnd)
             {
                 return valueTokenInfo;
             }
