@@ -34,10 +34,10 @@ namespace Selmerel.TransferFlowUI
             {
                 var dbLayoutField = dataModelItemDataEntity.DbFields.FirstOrDefault(f => f.Name == fieldName);
 
-                // The first missing name ends the loop, so the names after it are not prefixed.
+                // A missing name is skipped, so the names after it are still prefixed.
                 if (dbLayoutField == null)
                 {
-                    return copyEntity;
+                    continue;
                 }
 
                 if (Context.ApplyType == ApplyType.Physical ||
