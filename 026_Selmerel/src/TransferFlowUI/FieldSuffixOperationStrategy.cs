@@ -33,10 +33,10 @@ namespace Selmerel.TransferFlowUI
             {
                 var dbLayoutField = dataModelItemDataEntity.DbFields.FirstOrDefault(f => f.Name == fieldName);
 
-                // The first missing name ends the loop, so the names after it get no suffix.
+                // A missing name is skipped, so the names after it still get the suffix.
                 if (dbLayoutField == null)
                 {
-                    return copyEntity;
+                    continue;
                 }
 
                 if (Context.ApplyType == ApplyType.Physical ||
