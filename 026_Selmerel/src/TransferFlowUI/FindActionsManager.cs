@@ -130,19 +130,22 @@ public class FindManager
     }
 
     /// <summary>
-    /// Match case takes precedence. Whole word splits only on spaces and is case sensitive. Without
-    /// match case, the final branch matches any substring ignoring case, so whole word never
-    /// narrows a case-insensitive search.
+    /// Whole word takes precedence and splits only on spaces, honouring match case. Otherwise
+    /// match case selects a case-sensitive or case-insensitive substring match.
     /// </summary>
     private void ValidateMatchCase(string SearchFor, string itemText, LineageItem item, LineageMode mode, ObservableCollection<SearchResultItem> resultDataGridview)
     {
-        if (_findProperties.IsMatchCase && itemText.Contains(SearchFor))
+        if (_findProperties.IsMatchWholeWord)
+        {
+            var comparison = _findProperties.IsMatchCase ? StringComparison.Ordinal : StringComparison.CurrentCultureIgnoreCase;
+            if (itemText.Split(' ').Any(i => string.Equals(i, SearchFor, comparison)))
+            {
+                AddToResult(item, mode, resultDataGridview);
+            }
+        }
+        else if (_findProperties.IsMatchCase && itemText.Contains(SearchFor))
         {
            AddToResult(item,mode, resultDataGridview);
-        }
-        else if (_findProperties.IsMatchWholeWord && itemText.Split(' ').Any(i => i == SearchFor))
-        {
-            AddToResult(item, mode, resultDataGridview);
         }
         else if (!_findProperties.IsMatchCase && itemText.ToLower().Contains(SearchFor.ToLower()))
         {
