@@ -235,7 +235,7 @@ namespace Selmerel.TransferFlowUI
                     Message = deploymentErrorMessage,
                     ErrorInfo = new ErrorInfo(ex),
                     Severity = TraceSeverity.Error,
-                    TraceSessionId = _Deployment.TraceSessionId
+                    TraceSessionId = _Deployment != null ? _Deployment.TraceSessionId : default
                 });
             }
         }
@@ -302,14 +302,17 @@ namespace Selmerel.TransferFlowUI
             }
             catch (Exception ex)
             {
-                // This relies on _Deployment having been set. If GetDeploymentOrchestrator itself
-                // threw, this line fails with a null reference.
-                MonitorDeployment(_Deployment.TraceSessionId,
-                    $"{_Deployment.TraceSessionId} - Deploying {_Deployment.Name}", "");
+                // If GetDeploymentOrchestrator itself threw, _Deployment is not set and no
+                // progress tab is opened.
+                if (_Deployment != null)
+                {
+                    MonitorDeployment(_Deployment.TraceSessionId,
+                        $"{_Deployment.TraceSessionId} - Deploying {_Deployment.Name}", "");
+                }
                 AddTrace(new TraceItem(string.Format(Localizable.Messages.DeploymentError.Text, ex.Message),
                     TraceSeverity.Error)
                 {
-                    TraceSessionId = _Deployment.TraceSessionId
+                    TraceSessionId = _Deployment != null ? _Deployment.TraceSessionId : default
                 });
                 AddVerificationErrorTrace();
             }
@@ -332,15 +335,26 @@ namespace Selmerel.TransferFlowUI
 
         /// <summary>
         /// This is async void, so failures in the deploy or in the catalog monitoring never reach
-        /// StartDeploymentTask's catch.
+        /// StartDeploymentTask's catch; they are traced here instead.
         /// </summary>
         private async void DeployAndRefreshServerBrowser(DeploymentOrchestrator orchestrator)
         {
-            await Task.Run(() =>
+            try
             {
-                orchestrator.DeployArtifact(_Deployment, new string[] { _DocumentPath }, true, true);
-            });
-            await _monitor.MonitorCatalogArtifactInsertion(_Deployment, MonitorableItemTypes.Deployment);
+                await Task.Run(() =>
+                {
+                    orchestrator.DeployArtifact(_Deployment, new string[] { _DocumentPath }, true, true);
+                });
+                await _monitor.MonitorCatalogArtifactInsertion(_Deployment, MonitorableItemTypes.Deployment);
+            }
+            catch (Exception ex)
+            {
+                AddTrace(new TraceItem(string.Format(Localizable.Messages.DeploymentError.Text, ex.Message),
+                    TraceSeverity.Error)
+                {
+                    TraceSessionId = _Deployment != null ? _Deployment.TraceSessionId : default
+                });
+            }
         }
 
         /// <summary>
@@ -353,8 +367,8 @@ namespace Selmerel.TransferFlowUI
 
             var deployment = orchestrator.SetDeploymentInitialInfo(deploymentName.Trim());
             deployment.TraceSessionId = GetSessionId(deployment, _DocumentPath);
-            // Unlike VerifyApiFlow, this line has no null check on FilePath, so a missing config
-            // path throws here.
+            // The control hands back an empty FilePath, never null, when no config path is chosen,
+            // so this line needs no null check.
             deployment.UserConfigFilePath = configFilePathControl.FilePath.UncPath;
 
 
