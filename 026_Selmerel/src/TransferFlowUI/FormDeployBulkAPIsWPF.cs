@@ -110,7 +110,6 @@ namespace Selmerel.TransferFlowUI
 
                 if (!nameValidator.VerifyForm())
                 {
-                    DialogResult = false;
                     return;
                 }
 
