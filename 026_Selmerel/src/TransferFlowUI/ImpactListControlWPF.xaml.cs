@@ -185,8 +185,8 @@ namespace Selmerel.TransferFlowUI
 
         /// <summary>
         /// Depth-limited forward walk over Dependents, adding each reached document to
-        /// ImpactedDocuments. With Level 2 a root and its direct dependents are walked, and their
-        /// dependents are added but not expanded. walkBack is not read.
+        /// ImpactedDocuments. With Level 2 a root and its direct dependents are added, and their
+        /// dependents are not reached. walkBack is not read.
         /// </summary>
         private LineageDocument GetDocumentGraphItems(LineageDocument item, bool walkBack, bool walkForward)
         {
@@ -195,9 +195,14 @@ namespace Selmerel.TransferFlowUI
             if (CurrentLevel == Level)
                 return null;
 
-            // CurrentLevel is shared and never decremented, so siblings visited later see the
-            // depth already used by earlier branches.
+            // CurrentLevel is shared and decremented on return, so siblings visited later see
+            // only the depth of their own branch.
             CurrentLevel += 1;
+
+            if (!ImpactedDocuments.ContainsKey(item.Name))
+            {
+                ImpactedDocuments.Add(item.Name, item);
+            }
 
             if (walkForward == true)
             {
@@ -229,6 +234,7 @@ namespace Selmerel.TransferFlowUI
                 }
             }
 
+            CurrentLevel -= 1;
             return item;
         }
 
