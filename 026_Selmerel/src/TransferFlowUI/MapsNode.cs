@@ -31,6 +31,7 @@ namespace Selmerel.TransferFlowUI
                 return;
             }
 
+            string oldMapName = Map.Name;
             try
             {
                 Map.Name = e.Label;
@@ -39,6 +40,7 @@ namespace Selmerel.TransferFlowUI
             }
             catch (TransferException exception)
             {
+                Map.Name = oldMapName;
                 InfoBoxWPF.ShowError(exception);
             }
         }
