@@ -1620,7 +1620,7 @@ namespace Selmerel.TransferFlowUI
                         }
 
                         // Extract folder name from path for tracking
-                        var folderName = FilePath.GetFileNameWithoutExtension(folderRequest.FolderPath);
+                        var folderName = FilePath.GetFileName(folderRequest.FolderPath);
 
                         // Add the existing folder to the project
                         ProjectController.AddExistingDirectory(folderRequest.ParentFolderPath, folderName);
