@@ -25,15 +25,15 @@ public class ModifyTransactionFieldRoleControlWpf : BaseModificationControlWPF
     public override BulkOperationContext GetBulkOperationContext()
     {
         var context = base.GetBulkOperationContext();
-        // The role is always Key, whatever the check box shows.
-        context.FactFieldRole = FactFieldType.Key;
+        // The role is Key when the check box is checked, and None otherwise.
+        context.FactFieldRole = _checkBox.IsChecked == true ? FactFieldType.Key : FactFieldType.None;
         return context;
     }
     
     public override void Reset()
     {
         base.Reset();
-        // Clears the check box only; the role sent stays Key.
+        // Clears the check box, so the role is no longer sent as Key.
         _checkBox.IsChecked = false;
     }
 }
