@@ -449,13 +449,13 @@ public class RegionService
       // The key properties are changed on a copy, then applied through the report together with
       // the region's metadata path.
       var properties = region.GetKeyProperties();
-      properties.IsCollection = !properties.IsCollection;
+      properties.IsCollection = isCollection;
       var regionPath1 = ObjectPath.GetPathForObject(report.ReportLayout.Meta, region.Meta);
       report.ChangeRegionKeyProperties(properties, regionPath1.ToString());
 
       return RmAgentServiceResponse.Success(
         $"Region '{regionPath}' collection type updated to {(isCollection ? "Collection" : "Non-Collection")} successfully.",
-        new { RegionPath = regionPath, IsCollection = !isCollection });
+        new { RegionPath = regionPath, IsCollection = isCollection });
     }
     catch (Exception ex)
     {
