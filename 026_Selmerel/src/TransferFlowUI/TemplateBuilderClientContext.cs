@@ -937,7 +937,7 @@ public class TemplateBuilderClientContext : AiClientContext, ITemplateBuilderCli
             }
 
             // Run the evaluation
-            await CurrentWindow.AiTemplateDocument.EvaluatePromptVersions(
+            await template.EvaluatePromptVersions(
                 versionNames.ToList(), 
                 testNames.ToList(), 
                 llmNames.ToList());
