@@ -43,6 +43,10 @@ namespace Selmerel.TransferFlowUI
 			{
 				filePathTextBoxRegressionDirectory.FilePath = new FilePath(ItemData.RegressionDirectory);
 			}
+			else
+			{
+				filePathTextBoxRegressionDirectory.FilePath = null;
+			}
 
 			checkBoxUseRandomData.Checked = ItemData.UseRandomInputData;
 
