@@ -455,7 +455,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 else if (!string.IsNullOrWhiteSpace(Lines[lineindex].Text) && Viewer.Report.CurrentLayout.LineCount >= 1)
                 {
                     // Skip multi-line key
-                    lineNo += Viewer.Report.CurrentLayout.LineCount;
+                    lineNo += Viewer.Report.CurrentLayout.LineCount - 1;
                 }
             }
         }
