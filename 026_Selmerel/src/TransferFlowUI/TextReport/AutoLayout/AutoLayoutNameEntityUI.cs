@@ -329,8 +329,7 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
 
         var str = lineText;
 
-        // Matching restarts at the current character on a mismatch without backtracking, so a word
-        // whose prefix repeats inside the line can be missed.
+        // On a mismatch, matching restarts one character after where the partial match began.
         for (int i = 0; i < str.Length; positionCounter++, i++)
         {
             // An empty word makes word[position] throw here whenever the line is not empty.
@@ -346,6 +345,8 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
                 break;
             }
 
+            i -= position;
+            positionCounter -= position;
             position = 0;
         }
 
