@@ -113,6 +113,8 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
             int additionalLines = 0;
             int missLineCount = 0;
             int partialMatchLines = 0;
+            // Lines recorded up to this table's last matched row are kept.
+            int keptLineCount = TabularLines[tableNo].Count;
             int tablelineIndex = GetAGLTableHeaderLineNumber(table) + 1;
 
             while (tablelineIndex < table.Length)
@@ -137,6 +139,8 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 if (isMatch)
                 {
                     MarkTableRegionLines(tablelineIndex, headerSpan, table, lineNumber);
+                    // The Add below records this row too.
+                    keptLineCount = TabularLines[tableNo].Count + 1;
                     tablelineIndex++;
                 }
                 else if (tablelineIndex == 1)
@@ -152,6 +156,10 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 // both read it.
                 TabularLines[tableNo].Add(lineNumber);
             }
+
+            // Lines visited after the last matched row are not the table's; a row that never
+            // matches would otherwise record every line to the end of the report.
+            TabularLines[tableNo].RemoveRange(keptLineCount, TabularLines[tableNo].Count - keptLineCount);
 
             // Clearing Header means the lines after this table are marked negative until another
             // header line is found.
@@ -272,7 +280,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 return;
             }
         // If a new table yields no records or no lines, its region is removed. During an update,
-        // the code falls through and keeps the region.
+        // the region is kept, and the code falls through only when lines were recorded.
         if (TotalRecords == 0 || TabularLines[tableNo].Count == 0)
         {
             if (!isUpdate)
@@ -280,6 +288,8 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 Report.DeleteAGLRegion(CurrentLayout, IsAGLRunningInnerMethods);
                 return;
             }
+            if (TabularLines[tableNo].Count == 0)
+                return;
         }
 
         // The first table is never dropped for overlap. Later tables are dropped when they begin
@@ -292,7 +302,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 
         Report.CurrentLayout.autoLayoutFields.RegionNumber = tableNo;
         // This is the first line recorded for the table, either its header or its first row. The
-        // empty case has already returned unless this is an update.
+        // empty case has already returned.
         Report.CurrentLayout.autoLayoutFields.StartingLineNumber = TabularLines[tableNo][0];
         AddTableFieldsIntoTableCollection();
         RegionName = CurrentLayout.Name;
