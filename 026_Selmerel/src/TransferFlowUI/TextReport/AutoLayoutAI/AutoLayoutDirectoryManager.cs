@@ -118,6 +118,7 @@ public class AutoLayoutDirectoryManager
 
 	public void DeleteFileFromFolder(bool erroneousFolder, string fileName)
 	{
+		if (Project is null) return;
 		var folderName = erroneousFolder ? ErroneousReportModelsDirectoryName : ReportModelsDirectoryName;
 		var folder = CreateFolderIfDoesntExist(folderName);
 		if (folder.Contains(fileName))
