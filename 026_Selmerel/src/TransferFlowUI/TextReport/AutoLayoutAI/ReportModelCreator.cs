@@ -92,7 +92,7 @@ public class ReportModelCreator
 				Report.Name = name;
 				if (Successful)
 				{
-					ApplyChangesToOriginalLayout(Report.SampleFilePath.UncPath, layout);
+					ApplyChangesToOriginalLayout(Report.SampleFilePath.UncPath, OriginalReport.ReportLayout);
 					return ReportModelCreationResponse.Success;
 				}
 				return ReportModelCreationResponse.Failed;
