@@ -40,6 +40,7 @@ namespace Selmerel.TransferFlowUI
                 return;
             }
 
+            string oldName = Transformation.Name;
             try
             {
                 Transformation.Name = e.Label;
@@ -48,6 +49,7 @@ namespace Selmerel.TransferFlowUI
             }
             catch (TransferException exception)
             {
+                Transformation.Name = oldName;
                 InfoBoxWPF.ShowError(exception);
             }
         }
