@@ -41,11 +41,11 @@ namespace Selmerel.TransferFlowUI
         }
 
         /// <summary>
-        /// The null default in the metadata is not a valid double, so WPF rejects this
-        /// registration; give it a default such as 0.0 if the property is ever used.
+        /// The default in the metadata is 0.0, which is a valid double for this
+        /// registration.
         /// </summary>
         public static readonly DependencyProperty NodeHeightProperty = DependencyProperty.Register(
-       nameof(NodeHeight), typeof(double), typeof(TreeViewControl), new PropertyMetadata(null));
+       nameof(NodeHeight), typeof(double), typeof(TreeViewControl), new PropertyMetadata(0.0));
 
         public double NodeHeight
         {
