@@ -230,10 +230,11 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode, IDiagramTreeNodeW
         if (!(parent is Northwoods.GoXam.Diagram diagram))
             return Enumerable.Empty<IDiagramLink>();
         
-        // A link counts when this row is either end of it. Each match is wrapped anew on every
-        // enumeration.
+        // A link counts when either of this row's ports is an end of it. Each match is wrapped anew
+        // on every enumeration.
+        var ports = new[] { LeftPort, RightPort }.OfType<FrameworkElement>().ToList();
         return diagram.Links
-            .Where(link => link.FromPort == this || link.ToPort == this)
+            .Where(link => ports.Contains(link.FromPort) || ports.Contains(link.ToPort))
             .Select(link => BaseLinkControl.CreateDiagramLink(link));
     }
 
