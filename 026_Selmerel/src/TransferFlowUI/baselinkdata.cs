@@ -67,7 +67,7 @@ namespace Selmerel.TransferFlowUI
 
 		public string ToPortPath => Map?.End ?? Connector?.End ?? RelationshipConnector?.ChildActionName;
 
-		private string _LinkLabel = "White";
+		private string _LinkLabel = string.Empty;
 		public string LinkLabel
 		{
 			get 
