@@ -39,9 +39,9 @@ namespace Selmerel.TransferFlowUI
 				{
                     minY = node.Bounds.Top + 80;
                 }
-				// Math.Max keeps maxY at least one above the map minimum even for very short
+				// Math.Max keeps maxY at least one above minY even for very short
 				// nodes.
-				var maxY = node.Bounds.Top + Math.Max(56, node.SelectionElement.ActualHeight - 10);
+				var maxY = Math.Max(minY + 1, node.Bounds.Top + node.SelectionElement.ActualHeight - 10);
 
 				// An expanded port control pins the point to the bottom limit instead of clamping.
 				if (port is BaseNodeControl bnc && bnc.IsExpanded)
