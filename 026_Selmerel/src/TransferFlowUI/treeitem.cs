@@ -48,7 +48,7 @@ namespace Selmerel.TransferFlowUI
             HierarchicalIndex = hierarchyIdx;
             // Pre-increment makes the first item created get Index 1.
             Index = ++Count;
-            Items = items;
+            Items = items ?? new ObservableCollection<TreeItem>();
             View = view;
         }
 
@@ -513,9 +513,9 @@ namespace Selmerel.TransferFlowUI
                 IsExpanded = false,
                 ShowHeader = true
             };
-            // The port direction is recomputed from path usage once ObjectPath is available
-            // through Parent and Id, overriding the inherited direction given to the constructor.
-            TreeItemUtility.SetPortdirection(item.ItemData, item, item.ObjectPath, item.PortDirection, subObject);
+            // The port direction is set once ObjectPath is available through Parent and Id: from
+            // path usage for meta-driven item data, else inherited from this row.
+            TreeItemUtility.SetPortdirection(item.ItemData, item, item.ObjectPath, PortDirection, subObject);
             Items.Add(item);
             // Recurses depth-first, so building a row builds its whole subtree before the next
             // sibling is added.
@@ -619,7 +619,7 @@ namespace Selmerel.TransferFlowUI
         {
             // Applies only when the meta references itself. Every expansion then adds another row
             // built from the first referenced object, which AddNode would otherwise filter out.
-            if (Meta == null || !Meta.Referenced.Contains(Meta)) return;
+            if (Meta == null || Meta.Referenced == null || !Meta.Referenced.Contains(Meta)) return;
             
             var firstItem = Meta.Referenced[0] as IMetaObject;
             AddNodeFromMetaObject(firstItem, MemberType.Referenced);
