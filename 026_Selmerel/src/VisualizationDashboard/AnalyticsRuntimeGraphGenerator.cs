@@ -70,20 +70,31 @@ namespace Selmerel.VisualizationDashboard
 
             // Both the render and PostProcessing use the token, so cancelling before they start
             // skips them and no completed event comes from PostProcessing; Cancel raises its own.
-            Task.Run(() => ShowGraph(_graphInvoker.GetHtml()),
+            var graphInvoker = _graphInvoker;
+            Task.Run(() => ShowGraph(graphInvoker.GetHtml()),
                     cancellationTokenSource.Token)
-                .ContinueWith(_ => PostProcessing(), cancellationTokenSource.Token);
+                .ContinueWith(_ =>
+                {
+                    // A later run replaces the shared fields; only the current run reports.
+                    if (cancellationTokenSource == _cancellationTokenSource)
+                    {
+                        PostProcessing();
+                    }
+                }, cancellationTokenSource.Token);
 
             _startTime = DateTime.Now;
         }
 
         /// <summary>
-        /// A new timer is created per run; the earlier one is not stopped or unhooked here.
+        /// A new timer is created per run; the earlier one is stopped, unhooked and disposed here.
         /// </summary>
         private void StartTimer()
         {
             // Windows Forms timer ticks on the UI thread, so Progress from ticks is raised there;
             // 1000 ms gives a once-a-second update.
+            _timer.Stop();
+            _timer.Tick -= TimerOnTick;
+            _timer.Dispose();
             _timer = new Timer()
             {
                 Interval = 1000
