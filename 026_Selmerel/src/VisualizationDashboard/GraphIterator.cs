@@ -56,9 +56,9 @@ namespace Selmerel.VisualizationDashboard
 
         public string GetCurrentGraph()
         {
-            // An index past the end is not checked here, so Reset must be given an index that the
-            // later-filled list will cover.
-            return Graphs.Count < 1 || _currentGraph < 0 ? string.Empty : Graphs[_currentGraph];
+            // An index past the end returns empty, as does an index that the later-filled list
+            // does not cover.
+            return Graphs.Count < 1 || _currentGraph < 0 || _currentGraph >= Graphs.Count ? string.Empty : Graphs[_currentGraph];
         }
 
         public int GetCurrentGraphIndex()
