@@ -745,7 +745,7 @@ public class GitWrapperLibGit2Sharp : GitWrapperBase
 
             // The remote-tracking ref has already been removed from the local repository before
             // the server is asked to delete the branch.
-            var localBranchName = branchName.Split("/").LastOrDefault();
+            var localBranchName = branchName.Split("/", 2).LastOrDefault();
 
             if (string.IsNullOrEmpty(localBranchName))
             {
