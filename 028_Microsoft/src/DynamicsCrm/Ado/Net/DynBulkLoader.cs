@@ -123,8 +123,8 @@ namespace DynamicsCrm.Ado.Net
         }
 
         /// <summary>
-        /// Parse, transform and import must run in this order on the same import. Only the final
-        /// step is asynchronous and has to be waited for.
+        /// Parse, transform and import must run in this order on the same import. Each step is
+        /// asynchronous and has to be waited for.
         /// </summary>
         private void ExecuteImport(Guid importId)
         {
@@ -132,14 +132,16 @@ namespace DynamicsCrm.Ado.Net
             {
                 ImportId = importId
             };
-            Service.Execute(request);
+            var parseResponse = (ParseImportResponse)Service.Execute(request);
+            WaitForCompletion(parseResponse.AsyncOperationId);
 
             // Execute the transform request.
             var transformImportRequest = new TransformImportRequest
             {
                 ImportId = importId
             };
-            Service.Execute(transformImportRequest);
+            var transformResponse = (TransformImportResponse)Service.Execute(transformImportRequest);
+            WaitForCompletion(transformResponse.AsyncOperationId);
 
             var fileImportTask = new ImportRecordsImportRequest { ImportId = importId };
             var response = (ImportRecordsImportResponse)Service.Execute(fileImportTask);
