@@ -42,9 +42,11 @@ namespace DynamicsCrm.Ado.Net
         {
             var builder = new StringBuilder();
 
-            // Every lookup value is written with the account entity name, whatever ReferencedTable
-            // holds. For example, id X becomes "account,{X}".
-            builder.Append("account"); //entity name of lookup table
+            // A lookup value is written with the entity name from ReferencedTable; customer columns,
+            // as in SingleLoad, and columns with none set use account. For example, id X of a
+            // contact lookup becomes "contact,{X}".
+            var lookupTable = Entity.Columns[index].DbDataTypeName.ToUpper().Equals("CUSTOMER") ? null : LookupTable(index);
+            builder.Append(string.IsNullOrEmpty(lookupTable) ? "account" : lookupTable); //entity name of lookup table
 
             builder.Append(",");
             builder.Append("{");
