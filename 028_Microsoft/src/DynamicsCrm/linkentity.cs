@@ -13,6 +13,9 @@ namespace DynamicsCrm {
         [System.Xml.Serialization.XmlElementAttribute("order")]
         public System.Collections.Generic.List<order> order = new System.Collections.Generic.List<order>();
         
+        [System.Xml.Serialization.XmlElementAttribute("link-entity")]
+        public System.Collections.Generic.List<linkentity> linkentity1 = new System.Collections.Generic.List<linkentity>();
+        
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string name;
         

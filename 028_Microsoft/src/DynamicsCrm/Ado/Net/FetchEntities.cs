@@ -87,6 +87,8 @@ namespace DynamicsCrm.Ado.Net
             link.attribute.AddRange(entity.attribute);
             link.filter.AddRange(entity.filter);
             link.order.AddRange(entity.order);
+            // The link shares the entity's link list, so deeper links added later stay attached.
+            link.linkentity1 = entity.linkentity;
             // A link that has filters becomes an inner join; a link without filters becomes an
             // outer join.
             link.linktype = link.filter.Count > 0 ? linkType.inner : linkType.outer;
