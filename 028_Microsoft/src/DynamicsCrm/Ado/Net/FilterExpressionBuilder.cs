@@ -24,7 +24,7 @@ namespace DynamicsCrm.Ado.Net
             }
 
             foreach (var link in fetch.linkentity)
-                query.LinkEntities.Add(BuildLinkEntity(link));
+                query.LinkEntities.Add(BuildLinkEntity(link, fetch.name));
 
             foreach (var order in fetch.order)
                 query.Orders.Add(BUildOrder(order));
@@ -46,14 +46,31 @@ namespace DynamicsCrm.Ado.Net
             };
         }
 
-        private LinkEntity BuildLinkEntity(linkentity entity)
+        private LinkEntity BuildLinkEntity(linkentity entity, string fromEntityName)
         {
-            return new LinkEntity()
+            var link = new LinkEntity()
             {
                 JoinOperator = GetJoinOperator(entity.linktype),
-                LinkToAttributeName = entity.to,
+                LinkFromEntityName = fromEntityName,
+                LinkFromAttributeName = entity.to,
+                LinkToAttributeName = entity.from,
                 LinkToEntityName = entity.name,
+                EntityAlias = entity.alias,
             };
+
+            foreach (var attribute in entity.attribute)
+                link.Columns.AddColumn(attribute.name);
+
+            foreach (var nested in entity.linkentity1)
+                link.LinkEntities.Add(BuildLinkEntity(nested, entity.name));
+
+            foreach (var order in entity.order)
+                link.Orders.Add(BUildOrder(order));
+
+            foreach (var filter in entity.filter)
+                link.LinkCriteria.AddFilter(BuildFilterExpression(filter));
+
+            return link;
         }
 
         /// <summary>
