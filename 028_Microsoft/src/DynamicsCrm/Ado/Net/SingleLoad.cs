@@ -141,7 +141,7 @@ namespace DynamicsCrm.Ado.Net
 
             for (var i = 0; i < dataObject.Meta.Elements.Count; i++)
 	        {
-	            if (elementsUpdated[i])
+	            if (elementsUpdated == null || elementsUpdated[i])
 	            {
 	                var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
                     var column = Table.Columns[metaElement.Name];
@@ -193,7 +193,7 @@ namespace DynamicsCrm.Ado.Net
 	        var isAssignment = false;
 	        for (var i = 0; i < dataObject.Meta.Elements.Count; i++)
 	        {
-	            if (elementsUpdated[i])
+	            if (elementsUpdated == null || elementsUpdated[i])
 	            {
 	               
 	                var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
