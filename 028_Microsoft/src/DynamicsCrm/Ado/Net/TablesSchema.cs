@@ -228,7 +228,7 @@ namespace DynamicsCrm.Ado.Net
 			column.Type = DynDataTypeSchema.DataTypes[column.DbDataTypeName].SystemType;
 			column.IsPrimaryKey = attribute.LogicalName == keyFieldName;
 			// Required at either application or system level makes the column non-nullable.
-			column.AllowsNull = !attribute.RequiredLevel.Value.HasFlag(AttributeRequiredLevel.ApplicationRequired) && !attribute.RequiredLevel.Value.HasFlag(AttributeRequiredLevel.SystemRequired);
+			column.AllowsNull = attribute.RequiredLevel.Value != AttributeRequiredLevel.ApplicationRequired && attribute.RequiredLevel.Value != AttributeRequiredLevel.SystemRequired;
 
 			// Special case to handle intersect entities where the Id column is not updatable but the other columns are.
 			if (isIntersect)
