@@ -1056,7 +1056,7 @@ namespace Selmerel.WindowsControls
                                         {
                                             foreach (DateTime d in m)
                                             {
-                                                monthNode.Nodes.Add(TripleTreeNode.CreateMSecNode(DateTimeToNodeText(d, dateTimeGrouping, msecInUse), d, true));
+                                                monthNode.Nodes.Add(TripleTreeNode.CreateMSecNode(DateTimeToNodeText(d, ADGVFilterMenuDateTimeGrouping.Month, msecInUse), d, true));
                                             }
                                         }
                                         else
