@@ -193,7 +193,10 @@ namespace Selmerel.WindowsControls
                {"client_id", tokenParams.ClientId }
             };
 
-            if (!string.IsNullOrWhiteSpace(tokenParams.ClientSecret?.Value))
+            var isInteractive = tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.Implicit ||
+                                tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.authorization_code;
+
+            if (!isInteractive && !string.IsNullOrWhiteSpace(tokenParams.ClientSecret?.Value))
             {
                 paramDictionary.Add("client_secret", tokenParams.ClientSecret.Value);
             }
@@ -216,8 +219,8 @@ namespace Selmerel.WindowsControls
             }
 
             // Unlike ClientSecret, Password is read without a null check, so a null Password
-            // throws here.
-            if (!string.IsNullOrWhiteSpace(tokenParams.Password.Value))
+            // throws here for non-interactive flows.
+            if (!isInteractive && !string.IsNullOrWhiteSpace(tokenParams.Password.Value))
             {
                 paramDictionary.Add("password", tokenParams.Password.Value);
             }
@@ -555,8 +558,9 @@ namespace Selmerel.WindowsControls
 
         private static void CheckandRaiseError(string status, string message)
         {
-            // A non-numeric status makes int.Parse throw a FormatException.
-            if (string.IsNullOrEmpty(status) || int.Parse(status) == 200)
+            // A status that is blank, not a number, or 200 is not reported.
+            int statusCode;
+            if (string.IsNullOrEmpty(status) || !int.TryParse(status, out statusCode) || statusCode == 200)
             {
                 return;
             }
