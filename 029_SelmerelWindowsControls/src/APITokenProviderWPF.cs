@@ -156,7 +156,8 @@ public static class APITokenProviderWPF
             parameters.Add("username", tokenParams.Username);
 
 
-        if (!string.IsNullOrWhiteSpace(tokenParams.Password.Value))
+        if (tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.password &&
+            !string.IsNullOrWhiteSpace(tokenParams.Password.Value))
             parameters.Add("password", tokenParams.Password.Value);
 
         if (!string.IsNullOrWhiteSpace(tokenParams.CallbackUrl))
@@ -452,7 +453,8 @@ public static class APITokenProviderWPF
         if (!string.IsNullOrWhiteSpace(status) || !string.IsNullOrWhiteSpace(message))
         {
             CheckandRaiseError(status, message);
-            return token;
+            if (int.TryParse(status, out var statusCode) && statusCode != 200)
+                return token;
         }
 
         if (string.IsNullOrWhiteSpace(token.RefreshToken?.Value) &&
