@@ -81,15 +81,17 @@ namespace Selmerel.WindowsControls
             {
                 return;
             }
-            // Unlike the other handlers, this one has no DbInfo null check. Typing a project ID
-            // with neither target set throws a NullReferenceException.
+            // Like the other handlers, typing a project ID with neither target set changes nothing.
             if (Connection != null)
             {
                 Connection.Authentication.ProjectId = textBoxProjectId.Text;
             }
             else
             {
-                DbInfo.WebAuthentication.ProjectId = textBoxProjectId.Text;
+                if (DbInfo != null)
+                {
+                    DbInfo.WebAuthentication.ProjectId = textBoxProjectId.Text;
+                }
             }
         }
 
