@@ -70,6 +70,10 @@ namespace Selmerel.WindowsControls.Ai_Prompt
             {
                 apiSecurityControl.SetAuthInfo(_mcpConnectInfo.AuthenticationInfo, true);
             }
+            else
+            {
+                apiSecurityControl.FillCombo(apiSecurityControl.GetCustomRestApiSecurities(), null);
+            }
 
             _modifiedByRefresh = false;
         }
