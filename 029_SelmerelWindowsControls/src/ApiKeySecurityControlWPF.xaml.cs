@@ -56,9 +56,11 @@ namespace Selmerel.WindowsControls
 
         private void TextBoxOrganizationId_TextChanged(object sender, EventArgs e)
         {
-            // OrganizationId must already be non-null on ApiKeyInfo; this handler does not create
-            // it.
-            ApiKeyInfo.OrganizationId.Value = textBoxOrganizationId.Text;
+            // This handler does not create OrganizationId; the text is stored only when it exists.
+            if (ApiKeyInfo?.OrganizationId != null)
+            {
+                ApiKeyInfo.OrganizationId.Value = textBoxOrganizationId.Text;
+            }
             // Called without an image, so only the result is computed and no error icon changes.
             ApplyValidtion(textBoxOrganizationId.Text);
 
