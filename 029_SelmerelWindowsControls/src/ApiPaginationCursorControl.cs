@@ -31,8 +31,9 @@ namespace Selmerel.WindowsControls
             _Refreshing = true;
             FillCursorFieldList();
 
-            // Throws if the stored count is outside the designer range of 1 to 10000.
-            numericUpDownCursorNoOfPages.Value = PaginationFields.TotalPagesToRequest;
+            // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
+            numericUpDownCursorNoOfPages.Value = Math.Min(numericUpDownCursorNoOfPages.Maximum,
+                Math.Max(numericUpDownCursorNoOfPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
 
             checkBoxCursorReadTillEnd.Checked = PaginationFields.ReadTillEnd;
 
