@@ -90,7 +90,10 @@ namespace Selmerel.WindowsControls
                 radioButtonNextUrlBody.Checked = false;
                 PaginationFields.FieldLocation = FieldLocation.Header;
                 // Switching to header drops any body path chosen before.
-                PaginationFields.NextUrlReceivedParameterPath = null;
+                if (!_Refreshing)
+                {
+                    PaginationFields.NextUrlReceivedParameterPath = null;
+                }
                 comboBoxNextUrlField.Items.Clear();
             }
         }
