@@ -14,7 +14,7 @@ namespace Selmerel.TransferControls.TextReport
         /// <summary>
         /// Enabled only when the pattern control allows removing the current line.
         /// </summary>
-        public override bool Enabled => PatternControl.IsRemovePatternActive();
+        public override bool Enabled => PatternControl != null && PatternControl.IsRemovePatternActive();
 
         public override bool PopupEnabled => Enabled;
 
