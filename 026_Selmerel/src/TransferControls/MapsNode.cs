@@ -40,6 +40,8 @@ namespace Selmerel.TransferControls
 			}
 			catch (TransferException ex)
 			{
+				e.CancelEdit = true;
+				Map.Name = Name;
 				InfoBox.ShowError(ex);
 			}
 		
