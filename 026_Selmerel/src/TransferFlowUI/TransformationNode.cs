@@ -50,6 +50,7 @@ namespace Selmerel.TransferFlowUI
             catch (TransferException exception)
             {
                 Transformation.Name = oldName;
+                e.CancelEdit = true;
                 InfoBoxWPF.ShowError(exception);
             }
         }
