@@ -41,6 +41,7 @@ namespace Selmerel.TransferFlowUI
             catch (TransferException exception)
             {
                 Map.Name = oldMapName;
+                e.CancelEdit = true;
                 InfoBoxWPF.ShowError(exception);
             }
         }
