@@ -536,7 +536,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
             // Get all mappings between the source and destination actions
             var mappingsBetweenActions = document.Maps
-                .Where(m => m.Start.StartsWith(sourceActionName) && m.End.StartsWith(destActionName))
+                .Where(m => (m.Start == sourceActionName || m.Start.StartsWith(sourceActionName + ".")) && (m.End == destActionName || m.End.StartsWith(destActionName + ".")))
                 .ToArray();
 
             // Create condensed summary of mapping count
