@@ -692,13 +692,13 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
             document.AddAction(action, transaction);
         }
 
-        // Maps are matched by a prefix test on End. After an insert, the maps run from the target
+        // Maps are matched by the first segment of End. After an insert, the maps run from the target
         // to the new action. Before an insert, they run from the new action to the target.
         int numberOfMaps = insertType == DropAction.InsertAfter ? 
             document.Maps.GetAllForAction(targetAction.Name, true)
-                .Where(m => m.End.StartsWith(action.Name)).Count() :
+                .Where(m => m.End == action.Name || m.End.StartsWith(action.Name + ".")).Count() :
             document.Maps.GetAllForAction(action.Name, true)
-                .Where(m => m.End.StartsWith(targetAction.Name)).Count();
+                .Where(m => m.End == targetAction.Name || m.End.StartsWith(targetAction.Name + ".")).Count();
 
         var mappingInfo = insertType == DropAction.InsertAfter ?
             $"Number of mappings between {targetAction.Name} and {action.Name}: {numberOfMaps}" :
