@@ -242,101 +242,108 @@ namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
         }
 
         /// <summary>
-        /// Async void; an exception after an await is not caught here and reaches the dispatcher.
+        /// Async void; an exception after an await is caught here and shown as an error.
         /// </summary>
         private async void OnAddToProject(TemplateItemModel template) 
         {
             if (template != null)
             {
-                // Without an open project there is nowhere to copy the files, so stop before any
-                // download.
-                var isProjectInstanceAvailable = IdeManager.Instance.ProjectController?.GetProjectContext();
-                if (isProjectInstanceAvailable == null)
+                try
                 {
-                    InfoBoxWPF.ShowError("Please open project to generate pre-build template");
-                    return;
-                }
-
-                var isFileExists = await FilePath.FileExistsAsync(template.TemplatePath);
-                if (!isFileExists)
-                {
-                    InfoBoxWPF.ShowError($"File: {template.TemplatePath} does not exist");
-                    return;
-                }
-
-                var currentProjectPath = IdeManager.Instance.ProjectController?.CurrentProjectPath;
-                // The flow and its tools are placed next to the project file, overwriting any
-                // files with the same name.
-                var projectDir = FilePath.GetDirectoryName(currentProjectPath);
-                var fileName = FilePath.GetFileName(template.TemplatePath);
-                var newFlowFilePath = FilePath.Combine(projectDir, fileName);
-
-                // Download must complete before the load below reads the local copy.
-                CloudPath.Download(template.TemplatePath , projectDir , fileName);
-
-                var flowPersister = new AiFlowPersister();
-                var flowDocument = flowPersister.LoadXmlFromFile(newFlowFilePath);
-
-                if (flowDocument == null)
-                {
-                    return;
-                }
-
-                // The name is set to the local path so the saved document refers to its project
-                // copy.
-                flowDocument.Name = newFlowFilePath;
-
-                var updatedFunctionName = new List<string>();
-                // Only the first LLM call item has its functions copied and renamed; later ones
-                // keep their original names.
-                var llmCallItem = flowDocument.ItemDatas.OfType<AiFlowItemDataLlmCall>().FirstOrDefault();
-
-                if (llmCallItem?.Template != null)
-                {
-                    foreach (var function in llmCallItem.Template.Functions)
+                    // Without an open project there is nowhere to copy the files, so stop before any
+                    // download.
+                    var isProjectInstanceAvailable = IdeManager.Instance.ProjectController?.GetProjectContext();
+                    if (isProjectInstanceAvailable == null)
                     {
-                        // Functions that do not resolve to a tool template are dropped, since the
-                        // list is replaced by the renamed ones below.
-                        var functionTemplate = await _templateService.LoadTemplateToolByArtifactPathAsync(function);
-                        if(functionTemplate != null)
+                        InfoBoxWPF.ShowError("Please open project to generate pre-build template");
+                        return;
+                    }
+
+                    var isFileExists = await FilePath.FileExistsAsync(template.TemplatePath);
+                    if (!isFileExists)
+                    {
+                        InfoBoxWPF.ShowError($"File: {template.TemplatePath} does not exist");
+                        return;
+                    }
+
+                    var currentProjectPath = IdeManager.Instance.ProjectController?.CurrentProjectPath;
+                    // The flow and its tools are placed next to the project file, overwriting any
+                    // files with the same name.
+                    var projectDir = FilePath.GetDirectoryName(currentProjectPath);
+                    var fileName = FilePath.GetFileName(template.TemplatePath);
+                    var newFlowFilePath = FilePath.Combine(projectDir, fileName);
+
+                    // Download must complete before the load below reads the local copy.
+                    CloudPath.Download(template.TemplatePath , projectDir , fileName);
+
+                    var flowPersister = new AiFlowPersister();
+                    var flowDocument = flowPersister.LoadXmlFromFile(newFlowFilePath);
+
+                    if (flowDocument == null)
+                    {
+                        return;
+                    }
+
+                    // The name is set to the local path so the saved document refers to its project
+                    // copy.
+                    flowDocument.Name = newFlowFilePath;
+
+                    var updatedFunctionName = new List<string>();
+                    // Only the first LLM call item has its functions copied and renamed; later ones
+                    // keep their original names.
+                    var llmCallItem = flowDocument.ItemDatas.OfType<AiFlowItemDataLlmCall>().FirstOrDefault();
+
+                    if (llmCallItem?.Template != null)
+                    {
+                        foreach (var function in llmCallItem.Template.Functions)
                         {
-                            var toolFileName = FilePath.GetFileName(functionTemplate.TemplatePath);
-                            var newToolFlowFilePath = FilePath.Combine(projectDir, toolFileName);
-                            CloudPath.Download(functionTemplate.TemplatePath, projectDir, toolFileName);
-
-                            var toolPersister = new AiToolFlowPersister();
-                            var aiToolFlowDocument = toolPersister.LoadXmlFromFile(newToolFlowFilePath);
-                            // A tool file that fails to load is skipped, like a function with no tool template.
-                            if (aiToolFlowDocument == null)
+                            // Functions that do not resolve to a tool template are dropped, since the
+                            // list is replaced by the renamed ones below.
+                            var functionTemplate = await _templateService.LoadTemplateToolByArtifactPathAsync(function);
+                            if(functionTemplate != null)
                             {
-                                continue;
+                                var toolFileName = FilePath.GetFileName(functionTemplate.TemplatePath);
+                                var newToolFlowFilePath = FilePath.Combine(projectDir, toolFileName);
+                                CloudPath.Download(functionTemplate.TemplatePath, projectDir, toolFileName);
+
+                                var toolPersister = new AiToolFlowPersister();
+                                var aiToolFlowDocument = toolPersister.LoadXmlFromFile(newToolFlowFilePath);
+                                // A tool file that fails to load is skipped, like a function with no tool template.
+                                if (aiToolFlowDocument == null)
+                                {
+                                    continue;
+                                }
+
+                                aiToolFlowDocument.Name = newToolFlowFilePath;
+                                aiToolFlowDocument.Save(newToolFlowFilePath);
+
+                                // Renames the function to the catalog path of the local copy, so the
+                                // call targets the project's tool.
+                                updatedFunctionName.Add(GetUpdatedFunctionName(newToolFlowFilePath));
+                                IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newToolFlowFilePath });
                             }
-
-                            aiToolFlowDocument.Name = newToolFlowFilePath;
-                            aiToolFlowDocument.Save(newToolFlowFilePath);
-
-                            // Renames the function to the catalog path of the local copy, so the
-                            // call targets the project's tool.
-                            updatedFunctionName.Add(GetUpdatedFunctionName(newToolFlowFilePath));
-                            IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newToolFlowFilePath });
                         }
                     }
-                }
 
-                if (llmCallItem?.Template != null)
+                    if (llmCallItem?.Template != null)
+                    {
+                        llmCallItem.Template.Functions.Clear();
+                        // Replaces the original names with the project-local ones, in the same order
+                        // the resolved tools were found.
+                        llmCallItem.Template.Functions.AddRange(updatedFunctionName);
+                    }
+
+                    // Saved after the function rewrite, so the project file holds the local names.
+                    flowDocument.Save(newFlowFilePath);
+
+                    IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newFlowFilePath });
+                    // Added to the project before opening so the editor sees it as a project item.
+                    IdeManager.Instance.ProjectController?.OpenFile(newFlowFilePath);
+                }
+                catch (Exception ex)
                 {
-                    llmCallItem.Template.Functions.Clear();
-                    // Replaces the original names with the project-local ones, in the same order
-                    // the resolved tools were found.
-                    llmCallItem.Template.Functions.AddRange(updatedFunctionName);
+                    InfoBoxWPF.ShowError($"Failed to add template: {ex.Message}");
                 }
-
-                // Saved after the function rewrite, so the project file holds the local names.
-                flowDocument.Save(newFlowFilePath);
-
-                IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newFlowFilePath });
-                // Added to the project before opening so the editor sees it as a project item.
-                IdeManager.Instance.ProjectController?.OpenFile(newFlowFilePath);
             }
         }
 
