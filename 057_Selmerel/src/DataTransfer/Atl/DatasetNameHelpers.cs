@@ -11,8 +11,8 @@ public static class DatasetNameHelpers
 {
     /// <summary>
     /// A trailing number is used as the counter seed. For example, with "Sales2" taken, the result
-    /// is "Sales3". Numbers with more than five digits restart at 0, and the cleanup step runs only
-    /// after the uniqueness check.
+    /// is "Sales3". Numbers with more than five digits restart at 0, and each candidate is checked
+    /// in its cleaned form, so the cleaned name returned is not already taken.
     /// </summary>
     public static string GetUniqueDatasetName(string DatasetName, AtlDatasetInfoList NamedDatasets)
     {
@@ -21,7 +21,7 @@ public static class DatasetNameHelpers
 
         string GenerateUniqueDatasetName(string prefix)
         {
-            while (NamedDatasets.Contains(uniqueDatasetName))
+            while (NamedDatasets.Contains(CleanUpString(uniqueDatasetName)))
             {
                 uniqueDatasetName = $"{prefix}{++counter}";
             }
@@ -66,7 +66,7 @@ public static class DatasetNameHelpers
 
         string GenerateUniqueDatasetName(string prefix)
         {
-            while (variables.Contains(uniqueDatasetName))
+            while (variables.Contains(CleanUpString(uniqueDatasetName)))
             {
                 uniqueDatasetName = $"{prefix}{++counter}";
             }
