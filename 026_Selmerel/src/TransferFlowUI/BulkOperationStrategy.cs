@@ -314,7 +314,7 @@ public class SetActiveRowIdentifierOperationStrategy : BulkOperationStrategy
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
         // This strategy clones first and edits only the clone, so the original stays untouched,
-        // unlike its sibling field strategies.
+        // like its sibling field strategies.
         var editedEntity = entity.CloneWithXmlSerialization();
 
         if (editedEntity.ItemData is not DataModelItemDataEntityTable tableInfo ||
@@ -358,7 +358,8 @@ public class MarkAsTransactionKeyOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -373,7 +374,6 @@ public class MarkAsTransactionKeyOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 }
@@ -384,7 +384,8 @@ public class MarkAsBusinessKeyOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -402,7 +403,6 @@ public class MarkAsBusinessKeyOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 
@@ -418,7 +418,8 @@ public class MarkAsPrimaryKeyOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -435,7 +436,6 @@ public class MarkAsPrimaryKeyOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 }
@@ -446,7 +446,8 @@ public class AllowsNullOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -461,7 +462,6 @@ public class AllowsNullOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 }
@@ -472,7 +472,8 @@ public class SetDefaultValueOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -487,7 +488,6 @@ public class SetDefaultValueOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 }
@@ -498,7 +498,8 @@ public class SetScaleOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
-        var tableInfo = entity.ItemData as DataModelItemDataEntityTable;
+        var editedEntity = entity.CloneWithXmlSerialization();
+        var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {
             return entity;
@@ -515,7 +516,6 @@ public class SetScaleOperationStrategy : BulkOperationStrategy
             }
         }
 
-        var editedEntity = entity.CloneWithXmlSerialization();
         return editedEntity;
     }
 }
