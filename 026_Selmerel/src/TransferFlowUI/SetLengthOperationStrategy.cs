@@ -7,7 +7,7 @@ using Selmerel.Transfer;
 namespace Selmerel.TransferFlowUI
 {
     /// <summary>
-    /// Sets the length from Context on each named field of a table entity, in place.
+    /// Sets the length from Context on each named field of a copy of a table entity.
     /// </summary>
     public class SetLengthOperationStrategy : BulkOperationStrategy
     {
@@ -15,8 +15,9 @@ namespace Selmerel.TransferFlowUI
 
         protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
         {
-            // Anything other than a table entity comes back unchanged and is not cloned.
-            if (entity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
+            // Anything other than a table entity comes back unchanged.
+            var editedEntity = entity.CloneWithXmlSerialization();
+            if (editedEntity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
             {
                 return entity;
             }
@@ -34,9 +35,8 @@ namespace Selmerel.TransferFlowUI
                 dbLayoutField.Length = Context.Length;
             }
 
-            // The edits are made on the passed entity itself, and the value returned is a copy
-            // serialized after those edits.
-            return entity.CloneWithXmlSerialization();
+            // The edits are made on the copy only, so the passed entity keeps the old values.
+            return editedEntity;
         }
     }
 }
