@@ -16,8 +16,9 @@ namespace Selmerel.TransferFlowUI
 
         protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
         {
-            // Non-table entities come back unchanged and are not cloned.
-            if (entity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
+            // Non-table entities come back unchanged.
+            var editedEntity = entity.CloneWithXmlSerialization();
+            if (editedEntity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
             {
                 return entity;
             }
@@ -38,7 +39,7 @@ namespace Selmerel.TransferFlowUI
                 dbLayoutField.DbDataTypeName = Context.DbTypeName;
             }
 
-            return entity.CloneWithXmlSerialization();
+            return editedEntity;
         }
     }
 }
