@@ -419,11 +419,10 @@ namespace Selmerel.TransferControls
                 entityNode.Items.Clear();
                 entityNode.Items.Add(new TreeViewNode { Header = "Loading..." });
 
+                // The pending entry is read on the UI thread, before the worker starts.
+                var action = _pendingNodes[entityNode];
                 await Task.Run(() =>
                 {
-                    // The pending entry is read on the worker. This works because it is removed
-                    // only after the await finishes.
-                    var action = _pendingNodes[entityNode];
                     var meta = action.OutboundMeta;
 
                     // Populate the element nodes on the UI thread
