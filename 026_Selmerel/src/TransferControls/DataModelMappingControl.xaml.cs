@@ -2324,11 +2324,11 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             entityNode.Items.Clear();
             entityNode.Items.Add(new TreeViewNode { Header = "Loading..." });
 
+            var action = _pendingNodes[entityNode];
+
             // Run building tree off-UI if needed
             await System.Threading.Tasks.Task.Run(() =>
             {
-                var action = _pendingNodes[entityNode];
-
                 var meta = action.OutboundMeta;
 
                 // Pass data to the UI thread using Dispatcher
