@@ -198,7 +198,7 @@ internal class AiDiagramDocument : DiagramDocumentFlowModel
         BaseLinkData baseLinkData = CreateLink((FlowDocumentItemLink)itemLink);
         FlowDocumentItemLink link = (FlowDocumentItemLink)itemLink;
         baseLinkData.Connector = link;
-        BaseNodeData baseNodeData = SearchNodeByKey(link.Start);
+        BaseNodeData baseNodeData = SearchNodeByKey(link.Start.Split(".")[0]);
         BaseNodeData baseNodeData2 = SearchNodeByKey(link.End);
         if (baseNodeData == null)
         {
