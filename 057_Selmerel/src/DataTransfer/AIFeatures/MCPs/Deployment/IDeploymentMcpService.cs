@@ -23,7 +23,7 @@ namespace Selmerel.DataTransfer.AIFeatures.MCPs.Deployment
         /// Deployments are addressed by their numeric id. Null path and name arguments are
         /// optional.
         /// </summary>
-        Task<McpToolResponse> UpdateDeployment(long deploymentId, string name = null, string archiveFilePath = null, string configFilePath = null, string comment = "", bool encryptFiles = false);
+        Task<McpToolResponse> UpdateDeployment(long deploymentId, string name = null, string archiveFilePath = null, string configFilePath = null, string comment = null, bool encryptFiles = false);
 
         Task<McpToolResponse> DeleteDeployment(long deploymentId);
 
