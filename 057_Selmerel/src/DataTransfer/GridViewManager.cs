@@ -95,6 +95,11 @@ namespace Selmerel.DataTransfer
         private LineageDocument GetDocumentGraphItems(LineageDocument item,
             Dictionary<string, LineageDocument> impactedDocuments)
         {
+            if (!impactedDocuments.ContainsKey(item.Name))
+            {
+                impactedDocuments.Add(item.Name, item);
+            }
+
             foreach (string dependent in item.Dependents)
             {
                 // The indexer throws when a dependent name is not a document in the main graph.
