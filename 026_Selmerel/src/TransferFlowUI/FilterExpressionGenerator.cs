@@ -99,7 +99,7 @@ public class FilterExpressionGenerator : AiClientContext, IFilterExpressionGener
 
 ## Available Functions
 - Find entities whose name contains 'Shipper':
-  Contains(EntityName, 'Shipper')
+  Contains('Shipper', EntityName)
 
 - Find entities whose name starts with 'Cust':
   StartsWith(EntityName, 'Cust')
@@ -177,7 +177,7 @@ public class FilterExpressionGenerator : AiClientContext, IFilterExpressionGener
 7. Always use single quotes for string literals
 8. Return only the expression, without commentary
 9. For string pattern matching, use Contains(), StartsWith(), and EndsWith() functions
-10. These functions should follow the syntax: FunctionName(PropertyName, 'value')
+10. These functions should follow the syntax: FunctionName(PropertyName, 'value'), except Contains('value', PropertyName)
 
 ## Invalid Examples (DO NOT GENERATE THESE)
 - EntityName IN ('Customer', 'Order')  // INCORRECT - use OR instead
