@@ -248,7 +248,6 @@ namespace Selmerel.TransferFlowUI
         {
             if (HasErrors())
             {
-                DialogResult = false;
                 return false;
             }
 
