@@ -344,7 +344,10 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
                         return false;
                     }
 
-                    var node = (ElementNode)selectedItem;
+                    if (selectedItem is not ElementNode node)
+                    {
+                        return false;
+                    }
                     if (node.Action.ItemData is IDateTimeDimension)
                         return false;
                     if (!node.Action.ItemData.CanAddRemoveElement(node.FullPath))
