@@ -899,6 +899,32 @@ public class DataflowTests
 
         StringAssert.Contains(label, "Orders.Qty");
     }
+
+    [TestMethod]
+    public void AnImpactGridEndsWhenADependentDocumentDependsOnItself()
+    {
+        // Root.df feeds Loop.df, which also feeds itself: a cycle that does not include the root.
+        var graph = new LineageGraph();
+        graph.Documents.Get("Root.df").AddDependent("Loop.df");
+        graph.Documents.Get("Loop.df").AddDependent("Loop.df");
+        var saved = Selmerel.DataTransfer.LineageManagerBase.MainGraphSource;
+        Selmerel.DataTransfer.LineageManagerBase.MainGraphSource = graph;
+        try
+        {
+            var nodes = new Dictionary<string, Selmerel.DataTransfer.LineageGraphNode>
+            {
+                ["Root.df||Source"] = new(new LineageAction { Name = "Root.df||Source", DocumentName = "Root.df" }, "Source")
+            };
+
+            var grid = new Selmerel.DataTransfer.GridViewManager("Root.df||Source", nodes).BuildGrid();
+
+            CollectionAssert.AreEquivalent(new[] { "Root.df", "Loop.df" }, grid.Select(row => row.ImpactedDataAsset).ToArray());
+        }
+        finally
+        {
+            Selmerel.DataTransfer.LineageManagerBase.MainGraphSource = saved;
+        }
+    }
 }
 
 internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>
