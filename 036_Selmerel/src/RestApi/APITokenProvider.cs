@@ -325,8 +325,8 @@ namespace Selmerel.RestApi
 
         private static void CheckandRaiseError(string status, string message)
         {
-            // A non-numeric status makes int.Parse throw a FormatException.
-            if (string.IsNullOrEmpty(status) || int.Parse(status) == 200)
+            // A status that is blank, not a number, or 200 is not an error.
+            if (string.IsNullOrEmpty(status) || !int.TryParse(status, out var statusCode) || statusCode == 200)
                 return;
 
             var errorMsg = "(" + status + "): ";
