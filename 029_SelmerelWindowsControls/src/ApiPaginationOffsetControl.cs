@@ -31,10 +31,12 @@ namespace Selmerel.WindowsControls
             _Refreshing = true;
 
             // NumericUpDown throws if Value is outside its range, so stored values must be
-            // 0–300000 for the offset and 1–10000 for the limit and page count.
+            // 0–300000 for the offset and 1–10000 for the limit. A stored page count outside
+            // 1 to 10000 is shown at the nearest limit.
             numericUpDownInitialOffset.Value = PaginationFields.InitialOffset;
             numericUpDownLimit.Value = PaginationFields.Limit;
-            numericUpDownNoOfPages.Value = PaginationFields.TotalPagesToRequest;
+            numericUpDownNoOfPages.Value = Math.Min(numericUpDownNoOfPages.Maximum,
+                Math.Max(numericUpDownNoOfPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
 
             // Fill the lists before selecting, because setting SelectedItem to a name that is not
             // in Items does not select it.
