@@ -30,7 +30,9 @@ namespace Selmerel.WindowsControls
         {
             _Refreshing = true;
             FillNextUrlFieldList();
-            numericUpDownPages.Value = PaginationFields.TotalPagesToRequest;
+            // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
+            numericUpDownPages.Value = Math.Min(numericUpDownPages.Maximum,
+                Math.Max(numericUpDownPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
             checkBoxReadTillEnd.Checked = PaginationFields.ReadTillEnd;
 
             if (PaginationFields.FieldLocation == FieldLocation.Body)
