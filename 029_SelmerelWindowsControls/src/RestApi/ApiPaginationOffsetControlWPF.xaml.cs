@@ -29,7 +29,7 @@ namespace Selmerel.WindowsControls.RestApi
                 return;
 
             _refreshing = true;
-            numericUpDownInitialOffset.Value = PaginationFields.Offset;
+            numericUpDownInitialOffset.Value = PaginationFields.InitialOffset;
             numericUpDownLimit.Value = PaginationFields.Limit;
             numericUpDownNoOfPages.Value = PaginationFields.TotalPagesToRequest;
 
