@@ -96,10 +96,11 @@ namespace Selmerel.Controls
             checkBoxClientCertificates.IsChecked = apiConnectInfo.AddClientCertificates;
             checkBoxEnableLogging.IsChecked = apiConnectInfo.EnableLogging;
 
-            // A missing AuthenticationInfo leaves the security control showing whatever scheme it
-            // already had.
+            // A missing AuthenticationInfo resets the security control to its default scheme.
             if (apiConnectInfo.AuthenticationInfo != null)
                 apiSecurityControl.SetAuthInfo(apiConnectInfo.AuthenticationInfo, true);
+            else
+                apiSecurityControl.FillCombo(apiSecurityControl.GetCustomRestApiSecurities(), null);
         }
 
         /// <summary>
