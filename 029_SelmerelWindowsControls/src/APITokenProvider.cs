@@ -560,7 +560,7 @@ namespace Selmerel.WindowsControls
         {
             // A status that is blank, not a number, or 200 is not reported.
             int statusCode;
-            if (string.IsNullOrEmpty(status) || !int.TryParse(status, out statusCode) || statusCode == 200)
+            if (!int.TryParse(status, out statusCode) || statusCode == 200)
             {
                 return;
             }

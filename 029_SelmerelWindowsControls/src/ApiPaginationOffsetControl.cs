@@ -32,7 +32,7 @@ namespace Selmerel.WindowsControls
 
             // NumericUpDown throws if Value is outside its range, so stored values must be
             // 0–300000 for the offset and 1–10000 for the limit. A stored page count outside
-            // 1 to 10000 is shown at the nearest limit.
+            // 1–10000 is shown at the nearest limit.
             numericUpDownInitialOffset.Value = PaginationFields.InitialOffset;
             numericUpDownLimit.Value = PaginationFields.Limit;
             numericUpDownNoOfPages.Value = Math.Min(numericUpDownNoOfPages.Maximum,

@@ -25,7 +25,6 @@ namespace Selmerel.TransferControls
         protected const string TargetDbInfoTag = "TargetDatabaseTag";
         protected const string FactExportFolder = "Fact Exports";
         protected const string DimExportFolder = "Dimension Exports";
-        private const string FactLoadFolder = "Fact Load";
         protected const string DimLoadFolder = "Dimension Load";
         protected const string AggExportFolder = "Aggregate Export";
         protected const string AggLoadFolder = "Aggregate Load";

@@ -130,8 +130,8 @@ namespace Selmerel.TransferFlowUI
             var scale = string.IsNullOrEmpty(NumericUpDownScale.Value?.ToString()) ? 0 : Convert.ToInt32(NumericUpDownScale.Value);
 
             var controlMetaData = DbProvider?.DbTypeProcessor.GetDbDataTypes(currentDatatype);
-            // The lookup is by display name, so if no db type matches, CoreDbType falls back to the enum
-            // default.
+            // The lookup is by display name, so if no db type matches, CoreDbType falls back to the
+            // enum default.
             var selectedDbType = controlMetaData?.FirstOrDefault(x => x.DisplayName == dbDataTypeName);
             var coreDbType = selectedDbType?.CoreDbType ?? default(CoreDbType);
 

@@ -110,7 +110,7 @@ public class AiClientContext: McpServiceBase, IClientContext
                     parameters.Add(parameter.Value);
                 }
             }
-            object result = null;
+            object result;
             // The method runs through the selected document's dispatcher when the caller is off its
             // UI thread, and directly otherwise.
             if (SelectedDocument is UserControl windowControl && !windowControl.Dispatcher.CheckAccess())

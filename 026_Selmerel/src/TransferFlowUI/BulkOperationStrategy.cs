@@ -282,9 +282,9 @@ public class SetScdTypeOperationStrategy : BulkOperationStrategy
 
     protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
     {
+        var editedEntity = entity.CloneWithXmlSerialization();
         // A non-table entity is returned unchanged, not null, so SyncActions gets the original
         // object back.
-        var editedEntity = entity.CloneWithXmlSerialization();
         var tableInfo = editedEntity.ItemData as DataModelItemDataEntityTable;
         if (tableInfo == null)
         {

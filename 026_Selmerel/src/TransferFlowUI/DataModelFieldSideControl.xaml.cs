@@ -166,11 +166,10 @@ namespace Selmerel.TransferFlowUI
                 // This stays unselected if the stored name is not among the related fields.
                 comboBox4.SelectedItem = _field?.RelatedScdFieldName;
             }
-
-            // Otherwise, including for date and time dimensions, the related-field picker is
-            // hidden, disabled and emptied.
             else
             {
+                // Otherwise, including for date and time dimensions, the picker is hidden,
+                // disabled and emptied.
                 label4.Visibility = Visibility.Collapsed;
                 comboBox4.Visibility = Visibility.Collapsed;
                 label4.IsEnabled = false;

@@ -219,8 +219,7 @@ namespace Selmerel.TransferFlowUI
 				}
 				int num = 0;
 				string[] array2 = entityNames;
-				// As in the filter variant, entries already in the view are skipped, so a name
-				// already in the view, or listed twice, is not added again.
+				// As in the filter variant, names already in the view, or listed twice, are skipped.
 				foreach (string name2 in array2)
 				{
 					if (document.Actions.TryGet(name2, out FlowDocumentItemAction action) && !currentView.Actions.Contains(action.Name))

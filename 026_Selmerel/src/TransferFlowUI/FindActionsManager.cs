@@ -145,7 +145,7 @@ public class FindManager
         }
         else if (_findProperties.IsMatchCase && itemText.Contains(SearchFor))
         {
-           AddToResult(item,mode, resultDataGridview);
+            AddToResult(item, mode, resultDataGridview);
         }
         else if (!_findProperties.IsMatchCase && itemText.ToLower().Contains(SearchFor.ToLower()))
         {

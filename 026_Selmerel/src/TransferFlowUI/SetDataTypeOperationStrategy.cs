@@ -7,8 +7,8 @@ using Selmerel.Transfer;
 namespace Selmerel.TransferFlowUI
 {
     /// <summary>
-    /// Sets the data type and database type name from Context on each named field of a table
-    /// entity.
+    /// Sets the data type and database type name from Context on each named field of a copy of a
+    /// table entity.
     /// </summary>
     public class SetDataTypeOperationStrategy : BulkOperationStrategy
     {
@@ -16,8 +16,8 @@ namespace Selmerel.TransferFlowUI
 
         protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
         {
-            // Non-table entities come back unchanged.
             var editedEntity = entity.CloneWithXmlSerialization();
+            // Non-table entities come back unchanged.
             if (editedEntity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
             {
                 return entity;

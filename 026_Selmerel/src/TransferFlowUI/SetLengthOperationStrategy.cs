@@ -15,8 +15,8 @@ namespace Selmerel.TransferFlowUI
 
         protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
         {
-            // Anything other than a table entity comes back unchanged.
             var editedEntity = entity.CloneWithXmlSerialization();
+            // Anything other than a table entity comes back unchanged.
             if (editedEntity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
             {
                 return entity;

@@ -39,8 +39,7 @@ namespace Selmerel.TransferFlowUI
 				{
                     minY = node.Bounds.Top + 80;
                 }
-				// Math.Max keeps maxY at least one above minY even for very short
-				// nodes.
+				// Math.Max keeps maxY at least one above minY even for very short nodes.
 				var maxY = Math.Max(minY + 1, node.Bounds.Top + node.SelectionElement.ActualHeight - 10);
 
 				// An expanded port control pins the point to the bottom limit instead of clamping.

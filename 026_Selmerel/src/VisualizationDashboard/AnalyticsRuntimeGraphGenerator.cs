@@ -68,9 +68,9 @@ namespace Selmerel.VisualizationDashboard
             // Shows a rendering placeholder on the calling thread before the real HTML arrives.
             ShowGraph(PlotInvoker.ShowRendering());
 
+            var graphInvoker = _graphInvoker;
             // Both the render and PostProcessing use the token, so cancelling before they start
             // skips them and no completed event comes from PostProcessing; Cancel raises its own.
-            var graphInvoker = _graphInvoker;
             Task.Run(() => ShowGraph(graphInvoker.GetHtml()),
                     cancellationTokenSource.Token)
                 .ContinueWith(_ =>
@@ -90,11 +90,11 @@ namespace Selmerel.VisualizationDashboard
         /// </summary>
         private void StartTimer()
         {
-            // Windows Forms timer ticks on the UI thread, so Progress from ticks is raised there;
-            // 1000 ms gives a once-a-second update.
             _timer.Stop();
             _timer.Tick -= TimerOnTick;
             _timer.Dispose();
+            // Windows Forms timer ticks on the UI thread, so Progress from ticks is raised there;
+            // 1000 ms gives a once-a-second update.
             _timer = new Timer()
             {
                 Interval = 1000

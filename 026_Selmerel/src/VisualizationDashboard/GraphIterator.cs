@@ -56,9 +56,9 @@ namespace Selmerel.VisualizationDashboard
 
         public string GetCurrentGraph()
         {
-            // An index past the end returns empty, as does an index that the later-filled list
-            // does not cover.
-            return Graphs.Count < 1 || _currentGraph < 0 || _currentGraph >= Graphs.Count ? string.Empty : Graphs[_currentGraph];
+            // An index outside the list, such as one Reset set before the list is filled, returns
+            // empty.
+            return _currentGraph < 0 || _currentGraph >= Graphs.Count ? string.Empty : Graphs[_currentGraph];
         }
 
         public int GetCurrentGraphIndex()

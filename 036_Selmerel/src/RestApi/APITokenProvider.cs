@@ -326,7 +326,7 @@ namespace Selmerel.RestApi
         private static void CheckandRaiseError(string status, string message)
         {
             // A status that is blank, not a number, or 200 is not an error.
-            if (string.IsNullOrEmpty(status) || !int.TryParse(status, out var statusCode) || statusCode == 200)
+            if (!int.TryParse(status, out var statusCode) || statusCode == 200)
                 return;
 
             var errorMsg = "(" + status + "): ";

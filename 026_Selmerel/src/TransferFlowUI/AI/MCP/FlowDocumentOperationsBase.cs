@@ -692,8 +692,8 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
             document.AddAction(action, transaction);
         }
 
-        // Maps are matched by the first segment of End. After an insert, the maps run from the target
-        // to the new action. Before an insert, they run from the new action to the target.
+        // Maps are matched by the first segment of End. After an insert, the maps run from the
+        // target to the new action. Before an insert, they run from the new action to the target.
         int numberOfMaps = insertType == DropAction.InsertAfter ? 
             document.Maps.GetAllForAction(targetAction.Name, true)
                 .Where(m => m.End == action.Name || m.End.StartsWith(action.Name + ".")).Count() :

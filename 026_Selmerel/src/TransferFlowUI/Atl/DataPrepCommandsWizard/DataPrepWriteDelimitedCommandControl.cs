@@ -272,7 +272,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
 
         private static AeConstant CoalesceColumnDelimiter(AeConstant newColumnDelimiter)
         {
-            // The flag is true when no expression is present, and in that case a comma is used.
+            // The flag is true when the expression is missing or empty, and then a comma is used.
             var isThereExpression = string.IsNullOrEmpty(newColumnDelimiter.Expression);
             var commaDelimiter = BuildAeConstant(",");
             return isThereExpression ? commaDelimiter : newColumnDelimiter;

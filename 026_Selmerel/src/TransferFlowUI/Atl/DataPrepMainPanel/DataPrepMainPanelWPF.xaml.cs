@@ -404,7 +404,8 @@ public partial class DataPrepMainPanelWPF : IDocumentObserver
         
         PropertiesControl.DocumentModified(dataPrepTransaction);
 
-        // Checked against the auxiliary controller, which holds the step being added.
+        // Checked against the auxiliary controller, which holds the step being added. The check
+        // fails while the adding flag is set, so the flag is lowered for it.
         Controller.IsCommandBeingAdded = false;
 
         bool commandIsValid = DoesNewCommandHaveNoSemanticErrors(new NoSemanticErrorsDto(AuxController, current));

@@ -1606,16 +1606,15 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
 
                         if (!string.IsNullOrEmpty(fieldName) && !string.IsNullOrEmpty(fieldType))
                         {
+                            processedFields.Add(fieldName);
+
                             // Check if field already exists
                             if (layout.Fields.Contains(fieldName))
                             {
-                                processedFields.Add(fieldName);
                                 result.SkippedFields.Add(fieldName);
                             }
                             else
                             {
-                                processedFields.Add(fieldName);
-
                                 // Try to parse data type
                                 if (Enum.TryParse<DataType>(fieldType, true, out var dataType))
                                 {

@@ -958,7 +958,7 @@ public class ModelMappings : AiClientContext, IModelMappings
             var resolvedPath = ResolveSourceFieldPath(sourceModel, sourceEntity, targetFieldName);
 
             // Unresolved fields keep the entry from Step 1, with an empty source column and type
-            // Direct, or "N/A" if system-generated; entries not of type Direct are kept as they are.
+            // Direct, or "N/A" if system-generated; entries of another type are kept as they are.
             if (resolvedPath == null || existingMapping.MappingType != "Direct")
             {
                 continue;

@@ -308,7 +308,8 @@ namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
 
                                 var toolPersister = new AiToolFlowPersister();
                                 var aiToolFlowDocument = toolPersister.LoadXmlFromFile(newToolFlowFilePath);
-                                // A tool file that fails to load is skipped, like a function with no tool template.
+                                // A tool file that fails to load is skipped, like a function with
+                                // no tool template.
                                 if (aiToolFlowDocument == null)
                                 {
                                     continue;

@@ -346,9 +346,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                             }
                             else if (viewModel.StackingOption.ToLower() == "Repeat".ToLower())
                             {
-                                // A Repeat row keeps no category, and its category column is made
-                                // read-only. IsReadOnly is set on the category column, which is
-                                // the last column.
+                                // A Repeat row keeps no category, and the category column (the
+                                // last one) is made read-only.
                                 viewModel.Category = string.Empty;
                                 grid.Columns.Last().IsReadOnly = true;
                             }

@@ -51,9 +51,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         {
             if (_modifiedByRefresh) return;
             if (indexNumericUpDown == null) return;
+            if (!indexNumericUpDown.Value.HasValue) return;
             // The box value is one-based; decrementing stores it zero-based, e.g. showing 4 stores
             // 3.
-            if (!indexNumericUpDown.Value.HasValue) return;
             _movePropertiesBase.Index = (int)indexNumericUpDown.Value.Value;
             DecrementIndex();
         }

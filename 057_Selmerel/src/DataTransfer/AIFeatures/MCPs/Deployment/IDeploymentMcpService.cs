@@ -20,8 +20,8 @@ namespace Selmerel.DataTransfer.AIFeatures.MCPs.Deployment
         Task<McpToolResponse> CreateDeployment(string name, string archiveFilePath, string configFilePath = null, string comment = "", bool encryptFiles = false);
 
         /// <summary>
-        /// Deployments are addressed by their numeric id. Null path and name arguments are
-        /// optional.
+        /// Deployments are addressed by their numeric id. Null path, name and comment arguments
+        /// are optional.
         /// </summary>
         Task<McpToolResponse> UpdateDeployment(long deploymentId, string name = null, string archiveFilePath = null, string configFilePath = null, string comment = null, bool encryptFiles = false);
 

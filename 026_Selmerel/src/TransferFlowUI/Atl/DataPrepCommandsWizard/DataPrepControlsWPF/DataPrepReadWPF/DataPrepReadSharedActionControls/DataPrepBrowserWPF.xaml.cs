@@ -295,7 +295,7 @@ public partial class DataPrepBrowserWPF : BaseUserControlWPF
             return null;
 
         // Prefers the field at the same index in the layout resolved from the root meta; falls
-        // back to the node's own field when that layout has too few fields.
+        // back to the node's own field when that layout is not found or has too few fields.
         if (ObjectPath.GetPathForObject(rootLayout, layout.Meta)?.Meta is ReportLayout layoutInMeta
             && layoutInMeta.Fields.Count > fieldNode.Index)
         {

@@ -1547,11 +1547,11 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			}
 			var query = TempQuery;
 			var itemsInOrder = SetItemsInOrder();
-			// The same TempQuery instance is reused each time, so the stored reference is cleared
-			// first to let the SelectedQuery setter raise SelectQueryChanged on every update.
 			query.Query.Select.Items = itemsInOrder;
 
 			IsUpdating = true;
+			// The same TempQuery instance is reused each time, so the stored reference is cleared
+			// first to let the SelectedQuery setter raise SelectQueryChanged on every update.
 			_selectQuery = null;
 			SelectedQuery = query;
 			IsUpdating = false;
