@@ -452,8 +452,7 @@ public static class APITokenProviderWPF
 
         if (!string.IsNullOrWhiteSpace(status) || !string.IsNullOrWhiteSpace(message))
         {
-            CheckandRaiseError(status, message);
-            if (int.TryParse(status, out var statusCode) && statusCode != 200)
+            if (CheckandRaiseError(status, message))
                 return token;
         }
 
@@ -471,13 +470,16 @@ public static class APITokenProviderWPF
         InfoBoxWPF.ShowError(error + ": " + error_description + ".");
     }
 
-    private static void CheckandRaiseError(string status, string message)
+    /// <summary>
+    /// Shows the status as an error and returns true when it is a number other than 200.
+    /// </summary>
+    private static bool CheckandRaiseError(string status, string message)
     {
         var isNumber = int.TryParse(status, out var number);
 
         // A status that is blank, not a number, or equal to 200 is not treated as an error.
         if (string.IsNullOrEmpty(status) || !isNumber || number == 200)
-            return;
+            return false;
 
         var fullMessage = "(" + status + "): ";
 
@@ -485,6 +487,7 @@ public static class APITokenProviderWPF
             fullMessage += message;
 
         InfoBoxWPF.ShowError(fullMessage);
+        return true;
     }
 
     private static X509Certificate2 FetchCertificateFromServer(string uri)

@@ -32,8 +32,8 @@ namespace Selmerel.WindowsControls
             FillCursorFieldList();
 
             // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
-            numericUpDownCursorNoOfPages.Value = Math.Min(numericUpDownCursorNoOfPages.Maximum,
-                Math.Max(numericUpDownCursorNoOfPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
+            numericUpDownCursorNoOfPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownCursorNoOfPages.Minimum,
+                numericUpDownCursorNoOfPages.Maximum);
 
             checkBoxCursorReadTillEnd.Checked = PaginationFields.ReadTillEnd;
 

@@ -31,8 +31,8 @@ namespace Selmerel.WindowsControls
             _Refreshing = true;
             FillNextUrlFieldList();
             // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
-            numericUpDownPages.Value = Math.Min(numericUpDownPages.Maximum,
-                Math.Max(numericUpDownPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
+            numericUpDownPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownPages.Minimum,
+                numericUpDownPages.Maximum);
             checkBoxReadTillEnd.Checked = PaginationFields.ReadTillEnd;
 
             if (PaginationFields.FieldLocation == FieldLocation.Body)

@@ -35,8 +35,8 @@ namespace Selmerel.WindowsControls
             // 1–10000 is shown at the nearest limit.
             numericUpDownInitialOffset.Value = PaginationFields.InitialOffset;
             numericUpDownLimit.Value = PaginationFields.Limit;
-            numericUpDownNoOfPages.Value = Math.Min(numericUpDownNoOfPages.Maximum,
-                Math.Max(numericUpDownNoOfPages.Minimum, (decimal)PaginationFields.TotalPagesToRequest));
+            numericUpDownNoOfPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownNoOfPages.Minimum,
+                numericUpDownNoOfPages.Maximum);
 
             // Fill the lists before selecting, because setting SelectedItem to a name that is not
             // in Items does not select it.

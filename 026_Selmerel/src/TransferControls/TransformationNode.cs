@@ -55,7 +55,6 @@ namespace Selmerel.TransferControls
             {
                 e.CancelEdit = true;
                 Transformation.Name = Name;
-                Text = Name;
                 InfoBox.ShowError(ex);
             }
         }

@@ -301,7 +301,7 @@ namespace Selmerel.TransferFlowUI
             if (hasCreateError || newChat == null) return Guid.Empty;
             this.AddOrMoveToTop(newChat);
             this.SelectChat(newChat.ChatId, newChat.IsDeployedAgentChat);
-            this.NotifyChatUpdated(newChat);
+            this.NotifyChatUpdated();
             return newChat.ChatId;
         }
 
@@ -473,7 +473,7 @@ namespace Selmerel.TransferFlowUI
             {
                 this.AddOrMoveToTop(newChat);
                 this.SelectChat(newChat.ChatId, newChat.IsDeployedAgentChat);
-                this.NotifyChatUpdated(newChat);
+                this.NotifyChatUpdated();
             }
 
             return Task.CompletedTask;

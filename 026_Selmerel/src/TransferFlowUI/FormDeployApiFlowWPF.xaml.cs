@@ -351,7 +351,7 @@ namespace Selmerel.TransferFlowUI
                 AddTrace(new TraceItem(string.Format(Localizable.Messages.DeploymentError.Text, ex.Message),
                     TraceSeverity.Error)
                 {
-                    TraceSessionId = _Deployment != null ? _Deployment.TraceSessionId : default
+                    TraceSessionId = _Deployment.TraceSessionId
                 });
             }
         }

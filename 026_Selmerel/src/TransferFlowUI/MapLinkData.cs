@@ -31,12 +31,11 @@ namespace Selmerel.TransferFlowUI
 		public override void Refresh()
 		{
 			base.Refresh();
-			string description = Map != null ? EnumProcessor.GetDescription(typeof(MapValueType), Map.MapValueType) : string.Empty;
 			// A value-type label takes precedence over a dynamic-map label, and object maps never
 			// show the value type.
 			if (Map != null && Map.MapValueType != MapValueType.Value && Map.MapLinkType != MapType.Object)
 			{
-				FromLabel = description;
+				FromLabel = EnumProcessor.GetDescription(typeof(MapValueType), Map.MapValueType);
 			}
 			else if (Map?.HasDynamicMap ?? false)
 			{

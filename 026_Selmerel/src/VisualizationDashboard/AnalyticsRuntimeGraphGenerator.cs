@@ -86,12 +86,10 @@ namespace Selmerel.VisualizationDashboard
         }
 
         /// <summary>
-        /// A new timer is created per run; the earlier one is stopped, unhooked and disposed here.
+        /// A new timer is created per run; the earlier one is disposed here, which also stops it.
         /// </summary>
         private void StartTimer()
         {
-            _timer.Stop();
-            _timer.Tick -= TimerOnTick;
             _timer.Dispose();
             // Windows Forms timer ticks on the UI thread, so Progress from ticks is raised there;
             // 1000 ms gives a once-a-second update.

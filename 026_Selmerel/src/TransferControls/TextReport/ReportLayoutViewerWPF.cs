@@ -376,18 +376,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
             }
             catch (Exception ex)
             {
-                Report = actualReport;
-                Report.ReportLayout = cloneReportLayout;
-                ReportWindow.ReportMiningBrowser.RefreshTreeForLayout(Report.ReportLayout);
-                if (!string.IsNullOrWhiteSpace(previousValue))
-                {
-                    var previousLayout =
-                        Report.ReportLayout.GetMetaFromPath(previousValue) as ReportLayout;
-                    Report.SetCurrentLayoutAndBroadcast(previousLayout);
-                }
-
-                InfoBoxWPF.ShowError(ex, Messages.AglUnexpectedFailureErrorMessage.Text);
-                ProgressWindow?.SetDone();
+                RestoreAfterAglFailure(actualReport, cloneReportLayout, previousValue, ex);
             }
 
             finally
@@ -509,6 +498,27 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         return false;
     }
 
+    /// <summary>
+    /// Puts back the report and the layout tree from the restore point after generation threw,
+    /// selects the previously selected region again by its path, and shows the error.
+    /// </summary>
+    private void RestoreAfterAglFailure(UdDocument actualReport, ReportLayout cloneReportLayout, string previousValue,
+        Exception ex)
+    {
+        Report = actualReport;
+        Report.ReportLayout = cloneReportLayout;
+        ReportWindow.ReportMiningBrowser.RefreshTreeForLayout(Report.ReportLayout);
+        if (!string.IsNullOrWhiteSpace(previousValue))
+        {
+            var previousLayout =
+                Report.ReportLayout.GetMetaFromPath(previousValue) as ReportLayout;
+            Report.SetCurrentLayoutAndBroadcast(previousLayout);
+        }
+
+        InfoBoxWPF.ShowError(ex, Messages.AglUnexpectedFailureErrorMessage.Text);
+        ProgressWindow?.SetDone();
+    }
+
     public void StartAglTableGeneration(bool regionLayoutExist, ReportLayout before, int startLine,
         int endLine)
     {
@@ -526,18 +536,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
                 }
                 catch (Exception ex)
                 {
-                    Report = actualReport;
-                    Report.ReportLayout = cloneReportLayout;
-                    ReportWindow.ReportMiningBrowser.RefreshTreeForLayout(Report.ReportLayout);
-                    if (!string.IsNullOrWhiteSpace(previousValue))
-                    {
-                        var previousLayout =
-                            Report.ReportLayout.GetMetaFromPath(previousValue) as ReportLayout;
-                        Report.SetCurrentLayoutAndBroadcast(previousLayout);
-                    }
-
-                    InfoBoxWPF.ShowError(ex, Messages.AglUnexpectedFailureErrorMessage.Text);
-                    ProgressWindow?.SetDone();
+                    RestoreAfterAglFailure(actualReport, cloneReportLayout, previousValue, ex);
                 }
             },
             cancellationToken.Token);

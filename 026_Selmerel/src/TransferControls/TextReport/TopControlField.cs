@@ -147,7 +147,7 @@ namespace Selmerel.TransferControls.TextReport
 					FillFormats();
 				}
 				textBoxDefaultValue.Text = Field.DefaultValue;
-				HandleEnablingOfDefaultValue();
+				HandleEnablingOfDefaultValue(Field.ValueIfNull);
 				comboBoxFormats.SelectedItem = Field.Format;
 				numericUpDownFieldLength.Value = Field.Length;
 			}
@@ -160,11 +160,11 @@ namespace Selmerel.TransferControls.TextReport
 			comboBoxFormats.Enabled = Field.DataType == DataType.String;
 		}
 
-		private void HandleEnablingOfDefaultValue()
+		private void HandleEnablingOfDefaultValue(FieldValueIfNullType valueIfNull)
 		{
 			// The default value and its label are shown only when the null handling is set to use
 			// a default value.
-			textBoxDefaultValue.Visible = (labelDefaultValue.Visible = Field.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault);
+			textBoxDefaultValue.Visible = (labelDefaultValue.Visible = valueIfNull == FieldValueIfNullType.ApplySpecifiedDefault);
 		}
 
 		/// <summary>
@@ -334,7 +334,7 @@ namespace Selmerel.TransferControls.TextReport
 				ReportLayoutField reportLayoutField = Field.CloneWithXmlSerialization();
 				reportLayoutField.ValueIfNull = (FieldValueIfNullType)comboBoxValueIfNull.CurrentEnumValue;
 				// Visibility follows the value just chosen, which so far is only on the clone.
-				textBoxDefaultValue.Visible = (labelDefaultValue.Visible = reportLayoutField.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault);
+				HandleEnablingOfDefaultValue(reportLayoutField.ValueIfNull);
 				RaiseFieldChanged(reportLayoutField);
 			}
 		}

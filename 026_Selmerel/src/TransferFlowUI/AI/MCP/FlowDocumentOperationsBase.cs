@@ -307,12 +307,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         return action;
     }
 
-    protected FlowDocumentItemAction CreateAction(string actionTemplateName, string actionName)
-    {
-        return CreateAction(actionTemplateName, actionName, null);
-    }
-
-    private FlowDocumentItemAction CreateAction(string actionTemplateName, string actionName, FlowDocument flowDocument)
+    protected FlowDocumentItemAction CreateAction(string actionTemplateName, string actionName, FlowDocument flowDocument = null)
     {
         if (string.IsNullOrWhiteSpace(actionTemplateName))
         {

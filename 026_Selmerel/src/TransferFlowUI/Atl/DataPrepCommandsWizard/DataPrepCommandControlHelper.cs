@@ -7,11 +7,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 public class DataPrepCommandControlHelper
 {
     /// <summary>
-    /// Shared by every caller through a static property; holds the last successfully parsed expression.
-    /// </summary>
-    private static AeExpression? LastValidExpression { get; set; }
-
-    /// <summary>
     /// On a parse failure this returns null.
     /// </summary>
     public static AeExpression? ParseExpression(string expressionText)
@@ -19,11 +14,7 @@ public class DataPrepCommandControlHelper
         try
         {
             var expressionParser = new ExpressionParser(expressionText);
-            var parsedExpression = expressionParser.ParseExpression();
-
-            LastValidExpression = parsedExpression;
-
-            return parsedExpression;
+            return expressionParser.ParseExpression();
         }
         catch (Exception)
         {

@@ -201,12 +201,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         private void UpdateUncPathForWriter()
         {
             var writerOptions = DelimitedItemDataWriterOptions;
-            var filePath = writerOptions.FilePathResolved;
-            if (filePath == null)
-            {
-                filePath = new FilePath(string.Empty, true);
-                writerOptions.FilePathResolved = filePath;
-            }
+            var filePath = writerOptions.FilePathResolved ??= new FilePath(string.Empty, true);
 
             // A destination with no path is seeded with the default export directory, or C:\ when
             // none is configured, so the file control always opens on a folder.
