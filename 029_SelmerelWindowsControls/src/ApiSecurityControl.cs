@@ -117,7 +117,7 @@ namespace Selmerel.WindowsControls
             }
 
             // Relies on AuthList having been set by FillCombo or SetAuthInfo. A saved grant type
-            // missing from the list leaves nothing selected and so builds no grant panel.
+            // missing from the list falls back to the first grant type.
             if (AuthList != null)
             {
                 for (int i = 0; i < comboBoxGrantType.Items.Count; i++)
@@ -129,6 +129,8 @@ namespace Selmerel.WindowsControls
                         return;
                     }
                 }
+                if (comboBoxGrantType.Items.Count > 0)
+                    comboBoxGrantType.SelectedIndex = 0;
             }
             else
             {
@@ -215,6 +217,7 @@ namespace Selmerel.WindowsControls
             // stacking up.
             splitContainer1.Panel2.Controls.Clear();
             splitContainer1.Panel2.Controls.Add(_restApiSecurityControl);
+            _restApiSecurityControl.OnAuthListChanged -= ApiSecurityBaseControl_OnAuthListChanged;
             _restApiSecurityControl.OnAuthListChanged += new ApiSecurityBaseControl.AuthListChanged(ApiSecurityBaseControl_OnAuthListChanged);
 
             // Reports the new panel's settings at once, so listeners see the switch even before
