@@ -49,6 +49,9 @@ namespace Selmerel.WindowsControls
         
         private void ComboBox2_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (comboBox2.SelectedItem == null)
+                return;
+
             SetSecurityControls((RestApiSecurity) comboBox2.SelectedItem);
         }
         
@@ -287,9 +290,8 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Lists every AwsSignatureAuthType value and selects the saved one. AuthList and its
-        /// AwsSignature must be set before this is called. The selection raises the handler that
-        /// shows or hides the SageMaker inputs.
+        /// Lists every AwsSignatureAuthType value and selects the saved one, or Default when none
+        /// is saved. The selection raises the handler that shows or hides the SageMaker inputs.
         /// </summary>
         private void FillAwsSignatureTypeCombo()
         {
@@ -303,7 +305,7 @@ namespace Selmerel.WindowsControls
 
             for (int i = 0; i < comboBoxAwsSignatureAuthType.Items.Count; i++)
             {
-                if ((AwsSignatureAuthType)comboBoxAwsSignatureAuthType.Items[i] == AuthList.AwsSignature!.AuthType)
+                if ((AwsSignatureAuthType)comboBoxAwsSignatureAuthType.Items[i] == (AuthList?.AwsSignature?.AuthType ?? AwsSignatureAuthType.Default))
                 {
                     comboBoxAwsSignatureAuthType.SelectedIndex = i;
                     break;
@@ -323,7 +325,7 @@ namespace Selmerel.WindowsControls
 
             // Index 0 is chosen when no organization id was saved and index 1 otherwise. This
             // depends on the declaration order of AdditionalOption matching those two cases.
-            comboBoxAdditionalOptions.SelectedIndex = string.IsNullOrWhiteSpace(AuthList.OrganizationId?.Value) ? 0 : 1;
+            comboBoxAdditionalOptions.SelectedIndex = string.IsNullOrWhiteSpace(AuthList?.OrganizationId?.Value) ? 0 : 1;
         }
 
         private void HideGrantTypeControl()
