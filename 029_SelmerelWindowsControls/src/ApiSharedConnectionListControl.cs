@@ -188,6 +188,8 @@ namespace Selmerel.WindowsControls
                 _ApiSharedConnection = apiConnection.ConnectionName;
                 //Reload Connections for Shared Connections
                 _DesignerContext?.DocumentContext.ReloadConnections();
+                if (_DesignerContext == null)
+                    FillApiConnectionsList();
                 FillApiConnectionsListFromContext();
                 return apiConnection.ConnectionName;
             }
