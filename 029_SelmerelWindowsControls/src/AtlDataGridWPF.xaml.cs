@@ -83,6 +83,8 @@ public partial class AtlDataGridWPF : SelmerelUltraGridWPF
 
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
+        UnsubscribeFromEvents();
+        SubscribeToEvents();
         var initialColumnCount = data.Tables[0].Columns.Count;
         ItemsSource = data.Tables[0].DefaultView;
 
