@@ -432,6 +432,12 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
 
     public override void ToggleNavigation()
     {
+        if (this.IsNavigationOn)
+        {
+            this.TurnNavigationOff();
+            return;
+        }
+
         TurnNavigationOn();
     }
 
@@ -813,14 +819,16 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         {
             // When a command precedes the selected one, the text from just past the previous
             // command's end is kept and the new command goes in front of it. The kept tail is cut
-            // from a copy with carriage returns removed, so its offsets shift once any earlier
-            // line ends in "\r\n".
+            // from a copy with carriage returns removed, so the previous command's end is moved
+            // back by the carriage returns that come before it.
             var prevIndex = this.CurrentSelectedCommandIndex - 1;
             var prevCommandEnd = this.Commands[prevIndex].TextRange.EndOffset;
             var currentCommandStart = this._Editor.ActiveView.CurrentSnapshot.Text.Replace("\r", string.Empty);
+            var removedBeforeEnd = this._Editor.ActiveView.CurrentSnapshot.Text.Substring(0, prevCommandEnd).Count(c => c == '\r');
             // The +1 skips the single character after the previous command. For example, if that
-            // command ends at offset 40, the tail starts at 41 in the stripped text.
-            var checkLength = prevCommandEnd + 1;
+            // command ends at offset 40 with no carriage return before it, the tail starts at 41
+            // in the stripped text.
+            var checkLength = prevCommandEnd - removedBeforeEnd + 1;
             var remainingLength = currentCommandStart.Length - checkLength;
             var substringLength = Math.Max(0, remainingLength);
             var remainingString = substringLength > 0 ? currentCommandStart.Substring(checkLength, substringLength) : string.Empty;
