@@ -128,8 +128,8 @@ public partial class AzureProviderCloudConnectionControlWPF : BaseUserControlWPF
         // event; any other sender makes the cast throw.
         Connection.Authentication.ConsumerKey = ((FtpConnectInfo)sender).Authentication.ConsumerKey;
         Connection.Authentication.ConsumerSecret = ((FtpConnectInfo)sender).Authentication.ConsumerSecret;
-        // Raising this with no subscriber throws, because it is invoked without a null check.
-        OnAuthenticated.Invoke(this, e);
+        // Raising this with no subscriber does nothing.
+        OnAuthenticated?.Invoke(this, e);
     }
 
     private void AzureProviderCloudConnectionControl_Load(object sender, EventArgs e)
