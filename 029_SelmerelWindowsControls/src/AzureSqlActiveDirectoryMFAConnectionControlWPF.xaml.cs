@@ -81,8 +81,9 @@ public partial class AzureSqlActiveDirectoryMFAConnectionControlWPF : BaseUserCo
         // The source is not disposed after the await.
         var cancelToken = new CancellationTokenSource();
         // CommandTimeOut is taken as seconds; for example 30 becomes 30000 ms. A value of zero
-        // cancels at once, and a very large value can overflow the int multiplication.
-        cancelToken.CancelAfter(dbInfo.CommandTimeOut * 1000);
+        // sets no limit, and a very large value can overflow the int multiplication.
+        if (dbInfo.CommandTimeOut != 0)
+            cancelToken.CancelAfter(dbInfo.CommandTimeOut * 1000);
         // Opens the system browser rather than an embedded view. The login hint pre-fills the
         // account and Prompt.NoPrompt asks for no account picker; the call is cancelled when the
         // timeout elapses. If app is null the awaited task is null and awaiting it throws.
