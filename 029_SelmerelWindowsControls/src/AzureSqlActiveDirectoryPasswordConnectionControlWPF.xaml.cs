@@ -29,7 +29,7 @@ public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseU
         // effect once RefreshView has passed DbInfo down.
         azureSqlAuthentication.textBoxClientID.TextChanged += azureSqlAuthentication.TextBoxClientID_TextChanged;
         azureSqlAuthentication.textBoxUser.TextChanged += azureSqlAuthentication.TextBoxUser_TextChanged;
-        azureSqlAuthentication.textBoxPwd.Password += new Action<object, EventArgs>(azureSqlAuthentication.TextBoxPwd_TextChanged).ToString();
+        azureSqlAuthentication.textBoxPwd.PasswordChanged += azureSqlAuthentication.TextBoxPwd_TextChanged;
         azureSqlAuthentication.textBoxServer.TextChanged += azureSqlAuthentication.TextBoxServer_TextChanged;
         azureSqlAuthentication.textBoxRedirectURI.TextChanged += azureSqlAuthentication.TextBoxRedirectURI_TextChanged;
         azureSqlAuthentication.buttonRequestToken.Click += azureSqlAuthentication.buttonRequestToken_Click;
