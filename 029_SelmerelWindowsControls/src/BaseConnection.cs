@@ -65,11 +65,14 @@ namespace Selmerel.WindowsControls
 			set
 			{
 				_DbInfo = value;
-				// The checkbox is only ever disabled here, not enabled again, when the new
-				// provider lacks Windows sign-in.
+				// The checkbox is enabled only when the new provider supports Windows sign-in.
 				if(!_DbInfo.GetProvider().SupportsWinAuthentication)
 				{
 					checkBoxWinAuth.Enabled = false;
+				}
+				else
+				{
+					checkBoxWinAuth.Enabled = true;
 				}
 				RefreshView();
 			}
@@ -182,6 +185,11 @@ namespace Selmerel.WindowsControls
 					checkBoxWinAuth.Visible = true;
 					// but the db info may not have been created using win auth yet
                     checkBoxWinAuth.Checked = DbInfo.UseWindowsAuthentication;
+				}
+				else
+				{
+					checkBoxWinAuth.Visible = false;
+					checkBoxWinAuth.Checked = false;
 				}
 
 				// With Windows sign-in on, user and password are blanked in the view only. DbInfo
