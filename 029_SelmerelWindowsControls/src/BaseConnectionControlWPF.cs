@@ -64,11 +64,15 @@ namespace Selmerel.WindowsControls
             set
             {
                 _DbInfo = value;
-                // The checkbox is only ever disabled here. Assigning a DatabaseInfo whose provider
-                // supports Windows login does not enable it again.
+                // The checkbox is enabled only when the provider of the assigned DatabaseInfo
+                // supports Windows login.
                 if (!this._DbInfo.GetProvider().SupportsWinAuthentication)
                 {
                     this.checkBoxWinAuth.IsEnabled = false;
+                }
+                else
+                {
+                    this.checkBoxWinAuth.IsEnabled = true;
                 }
                 RefreshView();
             }
@@ -194,6 +198,10 @@ namespace Selmerel.WindowsControls
                 {
                     checkBoxWinAuth.Visibility = Visibility.Visible;
                     checkBoxWinAuth.IsChecked = DbInfo.UseWindowsAuthentication;
+                }
+                else
+                {
+                    checkBoxWinAuth.IsChecked = false;
                 }
 
                 textBoxUser.IsEnabled = !checkBoxWinAuth.IsChecked.GetValueOrDefault();
