@@ -141,6 +141,10 @@ namespace Selmerel.WindowsControls
             }
 
             var temp = filter.ToString();
+            if (temp.Length == 1)
+            {
+                return string.Empty;
+            }
             // Drops the trailing "OR " and closes the group, e.g. "(([a] like ('%x%')) or ([b]
             // like ('%x%')))".
             return ((temp.Remove(temp.Length - 3, 3) + ")").ToLower()).Trim();
