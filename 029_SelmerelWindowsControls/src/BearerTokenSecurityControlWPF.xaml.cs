@@ -381,7 +381,7 @@ public partial class BearerTokenSecurityControlWPF : ApiSecurityBaseControlWPF
         }
 
         if (string.IsNullOrEmpty(textBoxTokenUrl.Text.Trim())
-            && !Uri.IsWellFormedUriString(textBoxTokenUrl.Text, UriKind.Absolute))
+            || !Uri.IsWellFormedUriString(textBoxTokenUrl.Text, UriKind.Absolute))
         {
             ErrorHandlerWPF.SetError(textBoxTokenUrl, Strings.InvalidTokenUrl);
             isValidated = false;
