@@ -59,6 +59,7 @@ namespace Selmerel.WindowsControls
 		protected void RefreshView()
 		{
 			var val = FilterElement.GetValue();
+			_IsChangedProgrammatically = true;
 			// A value that is neither null nor bool leaves the buttons as they were.
 			if (val == null)
 			{
@@ -75,6 +76,7 @@ namespace Selmerel.WindowsControls
                     radioButtonFalse.Checked = true;
 				}
 			}
+			_IsChangedProgrammatically = false;
 		}
 
 		protected void RaiseFilterElementValueChanged()
