@@ -367,13 +367,13 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private void comboBoxCreateOrReplace_TextChanged(object sender, EventArgs e)
 		{
-			if (_ChangeByProgram || _DbInfo.FullTableName == comboBoxCreateOrReplace.Text)
+			if (_ChangeByProgram || _DbInfo == null || _DbInfo.FullTableName == comboBoxCreateOrReplace.Text)
 			{
 				return;
 			}
 			if (comboBoxCreateOrReplace.SelectedIndex <= 0 && _DbInfo != null)
 			{
-				if (_DbInfo.TableInfo == null)
+				if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo) || comboBoxUseExisting.Items.Contains(_DbInfo.TableInfo))
 				{
 					_DbInfo.TableInfo = new Selmerel.Core.TableInfo();
 				}
