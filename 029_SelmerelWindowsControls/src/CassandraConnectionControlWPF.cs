@@ -141,7 +141,7 @@ namespace Selmerel.WindowsControls
         private void AssignOldPortNumber()
         {
             _Refreshing = true;
-            textBoxPort.Text = _DbInfo.Port.ToString();
+            textBoxPort.Text = DbInfo.Port.ToString();
             _Refreshing = false;
         }
 
