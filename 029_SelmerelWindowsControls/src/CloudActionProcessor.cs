@@ -90,6 +90,7 @@ namespace Selmerel.WindowsControls
                 // The delegate is started without EndInvoke, so an exception is reported here or
                 // not at all.
                 InfoBox.ShowError(ex);
+                CloseWindow();
             }
         }
 
@@ -155,6 +156,7 @@ namespace Selmerel.WindowsControls
 
                 var list = CloudPath.GetList(options, FileContext);
 
+                var allCopied = true;
                 foreach (var item in list)
                 {
                     // Entries whose name starts with "$" are not copied.
@@ -162,7 +164,7 @@ namespace Selmerel.WindowsControls
                     {
                         // Child folders get a trailing backslash so the recursive call sees the
                         // same shape that the folder branch strips.
-                        RecursivePaste(
+                        allCopied &= RecursivePaste(
                             sourcePath + item.Name +
                             (item.IsDirectory
                                     ? CloudConstants.BackSlashString
@@ -171,9 +173,9 @@ namespace Selmerel.WindowsControls
                     }
                 }
 
-                // Reached once the folder exists and its listing has been walked; the results of
-                // the child copies are not combined.
-                return true;
+                // Reached once the folder exists and its listing has been walked; true only if
+                // every child was copied.
+                return allCopied;
 
             }
             else
@@ -205,7 +207,7 @@ namespace Selmerel.WindowsControls
                                   FilePath.GetFileName(sourcePath),
                                   ex.Message));
 
-                return result != DialogResult.OK;
+                return result == DialogResult.Yes && CopyFile(sourcePath, destinationFolder);
             }
 
             return true;
@@ -224,7 +226,12 @@ namespace Selmerel.WindowsControls
                                   FilePath.GetFileName(folderPath),
                                   ex.Message));
 
-                return result != DialogResult.OK;
+                if (result != DialogResult.Yes)
+                {
+                    throw new Exception(Localizable.Strings.ErrorCreatingDirectory);
+                }
+
+                return false;
             }
 
             return true;
