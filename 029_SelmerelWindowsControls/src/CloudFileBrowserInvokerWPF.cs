@@ -105,6 +105,10 @@ public class CloudFileBrowserInvokerWPF : IFileBrowserInvoker
 			if (dialog.ShowDialog() == true)
 			{
 				options.DirectoryPath = dialog.FilePathBrowserControl.CurrentDirectory;
+				if(dialog.FilePaths.Length == 0 && !string.IsNullOrWhiteSpace(dialog.FilePathString))
+				{
+					return [dialog.FilePathString];
+				}
 				return dialog.FilePaths;
 			}
 
