@@ -72,6 +72,7 @@ namespace Selmerel.WindowsControls
                 return;
             }
 
+            var sharedConnection = EmailSharedConnection;
             Items.Clear();
             var list = new List<string>();
             list.AddRange(connections);
@@ -81,6 +82,7 @@ namespace Selmerel.WindowsControls
             {
                 Items.Add(item);
             }
+            EmailSharedConnection = sharedConnection;
         }
 
         /// <summary>
