@@ -25,7 +25,7 @@ namespace Selmerel.WindowsControls
         private bool _AskForDatabaseName;
         protected List<DataProviderType> _DataProviderTypeFilter;
         private bool _DisableProviderTypeCombo;
-        private bool _ShowAdditonalInfo;
+        private bool _ShowAdditonalInfo = true;
         private bool _ShowSchema;
         private DatabaseInfo _CurrentInstance;
 
@@ -385,6 +385,7 @@ namespace Selmerel.WindowsControls
             // stay subscribed to this control.
             _CurrentDbConnectionControl.AskForDatabaseName = AskForDatabaseName;
             _CurrentDbConnectionControl.ShowSchema = ShowSchema;
+            _CurrentDbConnectionControl.ShowAdditionalInfo = ShowAdditionalInfo;
             if (_CurrentDbConnectionControl is BaseConnectionControlWPF control)
             {
                 control.ConnectionTester = ConnectionTester;
