@@ -38,10 +38,9 @@ namespace Selmerel.WindowsControls
 
             var p = info.GetProvider();
 
-            // Outside cloud deployment the schema fields are reset to the provider's default
-            // schema and the host name is set to the tenant name, overwriting what the user
-            // entered.
-            if (!JaldaLinContext.IsCloudDeployment)
+            // In a cloud deployment the schema fields are reset to the provider's default
+            // schema and the host name is set to the tenant name.
+            if (JaldaLinContext.IsCloudDeployment)
             {
                 info.Schema = info.TableSchema = p.GetDefaultSchema(null);
                 info.HostName = JaldaLinContext.Client.TenantName;
