@@ -65,13 +65,7 @@ namespace Selmerel.WindowsControls
             DataTemplate cellEditingTemplate = new DataTemplate();
             FrameworkElementFactory grid = new FrameworkElementFactory(typeof(Grid));
 
-            FrameworkElementFactory columnDefTextBox = new FrameworkElementFactory(typeof(ColumnDefinition));
-            columnDefTextBox.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
-            FrameworkElementFactory columnDefBtn = new FrameworkElementFactory(typeof(ColumnDefinition));
-            // A fixed 25 column for the button; the text box takes the remaining width.
-            columnDefBtn.SetValue(ColumnDefinition.WidthProperty, new GridLength(25));
-            grid.AppendChild(columnDefTextBox);
-            grid.AppendChild(columnDefBtn);
+            grid.AddHandler(FrameworkElement.LoadedEvent, new RoutedEventHandler(FileGrid_Loaded));
 
             FrameworkElementFactory textBox = new FrameworkElementFactory(typeof(TextBox));
             textBox.SetBinding(TextBox.TextProperty, new Binding(bindingPath)
@@ -106,6 +100,16 @@ namespace Selmerel.WindowsControls
 
             cellEditingTemplate.VisualTree = grid;
             return cellEditingTemplate;
+        }
+
+        private void FileGrid_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (sender is Grid fileGrid && fileGrid.ColumnDefinitions.Count == 0)
+            {
+                // A fixed 25 column for the button; the text box takes the remaining width.
+                fileGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                fileGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(25) });
+            }
         }
 
         private FileType _FileType = FileType.FileStorage;
