@@ -61,7 +61,8 @@ namespace Selmerel.WindowsControls
 
         private void DataGridConflicts_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            // disable editing of the entire grid
+            // disable editing of the grid, except for the endpoint choice
+            if (e.Column is DataGridTemplateColumn) return;
             e.Column.IsReadOnly = true;
         }
 
@@ -93,10 +94,10 @@ namespace Selmerel.WindowsControls
 
         private void UpdateNonConflictingEndpoints(ObservableFlowWithEndpoints flow)
         {
-            // The combo box items come from the first flow's endpoints, so the selection is looked
-            // up among the first flow's endpoints by DisplayObject equality. If nothing matches,
+            // The combo box items come from each flow's own endpoints, so the selection is looked
+            // up among that flow's endpoints by DisplayObject equality. If nothing matches,
             // nothing is recorded.
-            var selectedEndpoint = ConflictingEndpoints.FirstOrDefault()?.Endpoints
+            var selectedEndpoint = ConflictingEndpoints.FirstOrDefault(f => f.FlowName == flow.FlowName)?.Endpoints
                 .FirstOrDefault(ep => ep.DisplayObject.Equals(flow.SelectedEndpoint));
 
             if (selectedEndpoint == null)
@@ -115,7 +116,7 @@ namespace Selmerel.WindowsControls
 
         private void InitializeGrid()
         {
-            // The collection must exist before the columns are added, because the combo box items
+            // The collection must exist before the columns are added, because the grid items
             // are taken from it. Handlers are attached to these same instances, and the binding
             // source is set last.
             SetupObservableEndpoints();
@@ -142,10 +143,13 @@ namespace Selmerel.WindowsControls
 
         private void ConfigureDataGridColumns()
         {
+            dataGridConflicts.Columns.Clear();
             AddTextColumn("Flow Name", nameof(ObservableFlowWithEndpoints.FlowName), 220);
-            // With no flows the combo box gets a null item source.
-            AddComboBoxColumn("Endpoints", ObsConflictingEndpoints.FirstOrDefault()?.Endpoints,
-                              nameof(ObservableFlowWithEndpoints.SelectedEndpoint), 220);
+            // Each row's combo box takes its items from that row's own endpoints.
+            var endpointColumn = dataGridConflicts.AddDynamicComboBoxColumn(new ColumnHeaderWithTag("Endpoints"),
+                              nameof(ObservableFlowWithEndpoints.SelectedEndpoint), null,
+                              itemSourceBindingPath: nameof(ObservableFlowWithEndpoints.Endpoints));
+            endpointColumn.Width = 220;
 
             dataGridConflicts.ItemsSource = ObsConflictingEndpoints;
         }
@@ -161,15 +165,6 @@ namespace Selmerel.WindowsControls
         private DataGridTextColumn AddTextColumn(string header, string bindingPath, int width)
         {
             var result = dataGridConflicts.AddTextColumn(header, bindingPath, isReadOnly: false);
-            result.Width = width;
-            return result;
-        }
-
-        private DataGridComboBoxColumn AddComboBoxColumn(string header,
-                                                         System.Collections.IEnumerable itemsSource,
-                                                         string bindingPath, int width)
-        {
-            var result = dataGridConflicts.AddComboBoxColumn(header, itemsSource, bindingPath);
             result.Width = width;
             return result;
         }
