@@ -129,7 +129,7 @@ namespace Selmerel.WindowsControls
 			}
 			if (comboBoxCreateOrReplace.SelectedIndex < 0)
 			{
-				if (_DbInfo.TableInfo == null)
+				if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo))
 				{
 					_DbInfo.TableInfo = new Selmerel.Core.TableInfo();
 				}
@@ -181,7 +181,7 @@ namespace Selmerel.WindowsControls
 			comboBoxCreateOrReplace.SelectedItem = _DbInfo.TableInfo;
 			if (comboBoxCreateOrReplace.SelectedItem == null)
 			{
-				comboBoxCreateOrReplace.Text = _DbInfo.TableInfo.FullName;
+				comboBoxCreateOrReplace.Text = _DbInfo.TableInfo == null ? string.Empty : _DbInfo.TableInfo.FullName;
 			}
 			_ChangeByProgram = false;
 		}
