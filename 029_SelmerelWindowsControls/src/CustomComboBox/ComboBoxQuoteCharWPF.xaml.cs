@@ -18,9 +18,10 @@ namespace Selmerel.WindowsControls.CustomComboBox
         {
             get
             {
-                // Only the first character of the selected item is used. An empty or whitespace
-                // item, or no selection, gives '\0'.
-                return string.IsNullOrWhiteSpace(SelectedItem?.ToString()) ? '\0' : SelectedItem.ToString()[0];
+                // Only the first character of the selected item, or of the custom text when nothing is
+                // selected, is used. An empty or whitespace item, or no selection and no text, gives '\0'.
+                var current = SelectedItem?.ToString() ?? Text;
+                return string.IsNullOrWhiteSpace(current) ? '\0' : current[0];
             }
             set
             {
