@@ -88,8 +88,8 @@ namespace Selmerel.WindowsControls
                 className = "<span style=\"color: #2b91af;\">" + function.DeclaringType.Name + "</span>" + ".";
             }
 
-            // The panel background is always white, so white text on a dark theme sits on white.
-            content.Append("<div style=\"font-family: 'Consolas', 'Courier New', monospace; font-size: 12px; background-color: white; padding: 5px 0px; border-radius: 3px; border: 1px solid #cccccc; width: auto; max-width: 450px; box-shadow: 0 2px 4px rgba(0,0,0,0.1);\"><div>");
+            // The panel background is transparent, so the themed popup background shows through.
+            content.Append("<div style=\"font-family: 'Consolas', 'Courier New', monospace; font-size: 12px; background-color: transparent; padding: 5px 0px; border-radius: 3px; border: 1px solid #cccccc; width: auto; max-width: 450px; box-shadow: 0 2px 4px rgba(0,0,0,0.1);\"><div>");
             // The class prefix already ends with a dot, so the extra space shows as "Owner. name".
             content.Append($"<span style=\"color: {KeywordTextColor};\">def</span> {className} <span style=\"color: {NormalTextColor};\">{function.Name}</span>(");
 
