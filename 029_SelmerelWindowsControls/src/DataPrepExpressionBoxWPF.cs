@@ -117,13 +117,15 @@ public class DataPrepExpressionBoxWPF : ExpressionBoxWPF
     }
 
     /// <summary>
-    /// This constructor skips SetUpBinding and the ErrorInfoModified forwarding that the
+    /// This constructor performs SetUpBinding and the ErrorInfoModified forwarding that the
     /// parameterless one sets up.
     /// </summary>
     public DataPrepExpressionBoxWPF(NetInterpreter interpreter)
         : base(interpreter)
     {
+        SetUpBinding();
         buttonExpressionEditor.Click += CloseExpressionEditor;
+        ruleEditorText.ErrorInfoModified += RuleEditorText_ErrorInfoModified;
     }
 
     public bool IsExpressionSyntaxValid()
