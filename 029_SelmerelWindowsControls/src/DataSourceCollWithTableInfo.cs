@@ -91,9 +91,8 @@ namespace Selmerel.WindowsControls
             // The base test always runs with checkForDatabase false, so the caller's value is
             // ignored here; the table name is checked instead.
             bool result = base.TestConnection(out messages, false);
-            // Throws NullReferenceException if CurrentInstance is null, even though the base test
-            // handles that case.
-            var tableInfoOK = !string.IsNullOrEmpty(CurrentInstance.DatabaseInfo.TableInfo.Name);
+            // A null CurrentInstance counts as missing table information.
+            var tableInfoOK = !string.IsNullOrEmpty(CurrentInstance?.DatabaseInfo.TableInfo.Name);
             if (!tableInfoOK)
                 messages += Localizable.Strings.nNoTableInformationIsProvided;
             // Both checks always run, so a table error is reported even when the connection
