@@ -75,14 +75,15 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
             // given to both split buttons.
             splitButton.PopupContent = null;
             splitButton.PopupContent = menuItems;
-            // Click is added again each time this runs, and the selection handlers call this
-            // method on every user pick. Each call adds one more subscription, so one click can
-            // open the same view more than once.
+            // The selection handlers call this method on every user pick, so any earlier Click
+            // subscription is removed before it is added again.
+            splitButton.Click -= splitButton_ButtonClick;
             splitButton.Click += splitButton_ButtonClick;
             splitButton.ImageSourceSmall = IconManager.GetImage(Localization.Localizable.Images.PreviewDataField16);
 
             splitButtonCreate.PopupContent = null;
             splitButtonCreate.PopupContent = menuItems;
+            splitButtonCreate.Click -= splitButton_ButtonClick;
             splitButtonCreate.Click += splitButton_ButtonClick;
             splitButtonCreate.ImageSourceSmall = IconManager.GetImage(Localization.Localizable.Images.PreviewDataField16);
 
@@ -194,15 +195,15 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 
         public string PickTableText
         {
-            // The getter reads ContentStringFormat, but the setter writes Content, so a value that
-            // is set is not what the getter returns.
-            get { return radioButtonUseExisting.ContentStringFormat; }
+            // The getter and the setter both use Content, so a value that is set is what the
+            // getter returns.
+            get { return radioButtonUseExisting.Content as string; }
             set { radioButtonUseExisting.Content = value; }
         }
 
         public string CreateReplaceTableText
         {
-            get { return radioButtonCreateOrReplace.ContentStringFormat; }
+            get { return radioButtonCreateOrReplace.Content as string; }
             set { radioButtonCreateOrReplace.Content = value; }
         }
 
@@ -420,8 +421,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
                 splitButtonCreate.Visibility = Visibility.Visible;
                 splitButton.Visibility = Visibility.Collapsed;
 
-                // The dropdown is rebuilt here, which adds another pair of Click subscriptions
-                // each time.
+                // The dropdown is rebuilt here, which replaces the Click subscriptions each time.
                 ConfigureDropdown();
 
                 if (_DbInfo.GetProvider().SupportsTableTypes)
