@@ -92,7 +92,8 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 
         /// <summary>
         /// Selects the stored table when it is in the list and otherwise shows its full name as
-        /// text, with the change handlers suppressed. Needs DbInfo and TableInfo to be non-null.
+        /// text, with the change handlers suppressed. Needs DbInfo to be non-null; a null
+        /// TableInfo shows empty text.
         /// </summary>
         public void RefreshView()
         {
@@ -101,7 +102,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 
             if (comboBoxCreateOrReplace.SelectedItem == null)
             {
-                comboBoxCreateOrReplace.Text = _DbInfo.TableInfo.FullName;
+                comboBoxCreateOrReplace.Text = _DbInfo.TableInfo?.FullName ?? String.Empty;
             }
 
             _ChangeByProgram = false;
