@@ -16,8 +16,27 @@ namespace Selmerel.WindowsControls
 	internal class DateFilterElementControl : FilterElementDataTypeBaseControl
 	{
 		#region Properties
+		private bool _includeFiscals;
+
 		[Browsable(false)]
-		internal bool IncludeFiscals { get; set; }
+		internal bool IncludeFiscals
+		{
+			get { return _includeFiscals; }
+			set
+			{
+				if (_includeFiscals == value)
+					return;
+				_includeFiscals = value;
+				var selected = comboBoxRelativeDate.SelectedItem;
+				InitRelativeDateCombo();
+				if (selected != null && comboBoxRelativeDate.Items.Contains(selected))
+				{
+					_IsChangedProgrammatically = true;
+					comboBoxRelativeDate.SelectedItem = selected;
+					_IsChangedProgrammatically = false;
+				}
+			}
+		}
 		#endregion Properties
 
 		#region Constructors
@@ -205,8 +224,8 @@ namespace Selmerel.WindowsControls
             // touching the filter element.
             _IsChangedProgrammatically = true;
 
-			// IncludeFiscals is read only when this runs, so changing it later does not refill the
-			// list.
+			// IncludeFiscals is read each time this runs, and its setter runs this again to refill
+			// the list.
 			var filters = IncludeFiscals ? QbeDateFilterList.Instance.ToArray() : QbeDateFilterList.Instance.ListWithoutFiscals;
 			comboBoxRelativeDate.Items.Clear();
 			foreach (var filter in filters)
