@@ -103,6 +103,9 @@ namespace Selmerel.WindowsControls
 
             info = dataGridView.SelectedRows[0].Tag as DatabaseInfoMap;
 
+            if (info == null)
+                return;
+
             if (info.NewInfo != null)
             {
                 EditMap(info);
@@ -220,6 +223,8 @@ namespace Selmerel.WindowsControls
 
                 i++;
             }
+
+            PerformCellChangedAction();
         }
 
 		private void BuildGrid()
