@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
@@ -180,6 +181,7 @@ public partial class DbConnectionMapsControlWPF : BaseUserControlWPF, ICleanable
         var txtOriginalNameColumn = new DataGridTextColumn
         {
             Header = ORIGINAL,
+            Binding = new Binding { Mode = BindingMode.OneWay, Converter = new MapDetailConverter(false) },
             IsReadOnly = true,
             Width = 250
         };
@@ -187,12 +189,39 @@ public partial class DbConnectionMapsControlWPF : BaseUserControlWPF, ICleanable
         var txtReplacementNameColumn = new DataGridTextColumn
         {
             Header = REPLACEMENT,
+            Binding = new Binding { Mode = BindingMode.OneWay, Converter = new MapDetailConverter(true) },
             IsReadOnly = true,
             Width = 250
         };
 
         dataGridView.Columns.Add(txtOriginalNameColumn);
         dataGridView.Columns.Add(txtReplacementNameColumn);
+    }
+
+    /// <summary>
+    /// DatabaseInfoMap holds its connections in fields, which a binding cannot read, so each cell
+    /// takes the map itself and shows GetDetail(true) of the original or the replacement.
+    /// </summary>
+    private class MapDetailConverter : IValueConverter
+    {
+        private readonly bool _Replacement;
+
+        public MapDetailConverter(bool replacement)
+        {
+            _Replacement = replacement;
+        }
+
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var map = value as DatabaseInfoMap;
+            var info = _Replacement ? map?.NewInfo : map?.CurrentInfo;
+            return info != null ? info.GetDetail(true) : string.Empty;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 
     private void BuildToolbar()
