@@ -41,6 +41,7 @@ namespace Selmerel.WindowsControls
         private void AddDelegates()
         {
             comboBoxFilePath.TextChanged += comboBoxFilePath_TextChanged;
+            comboBoxFilePath.Leave += comboBoxFilePath_Leave;
             bitmapButtonBrowse.Click += bitmapButtonBrowse_Click;
         }
 
@@ -115,12 +116,21 @@ namespace Selmerel.WindowsControls
         #region "Events"
 
         /// <summary>
-        /// Every text change, typed or set through FilePath, raises FilePathChanged and then offers
-        /// the path to the MRU list.
+        /// Every text change, typed or set through FilePath, raises FilePathChanged. A path set while
+        /// the combo is not being edited is offered to the MRU list at once; an edited path is offered
+        /// when the combo loses focus.
         /// </summary>
         private void comboBoxFilePath_TextChanged(object sender, EventArgs e)
         {
             OnFilePathChanged(EventArgs.Empty);
+            if (!comboBoxFilePath.Focused)
+            {
+                OnAddingToMru(new CancelEventArgs());
+            }
+        }
+
+        private void comboBoxFilePath_Leave(object sender, EventArgs e)
+        {
             OnAddingToMru(new CancelEventArgs());
         }
 
