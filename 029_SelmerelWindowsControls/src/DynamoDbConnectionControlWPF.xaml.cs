@@ -168,6 +168,10 @@ namespace Selmerel.WindowsControls
                 comboBoxUserRegion.SelectedItem = DbInfo?.RegionEndpoint;
                 comboBoxUserRegion.Text = _DbInfo?.RegionEndpoint;
             }
+            else
+            {
+                comboBoxUserRegion.SelectedIndex = -1;
+            }
 
             if (_DbInfo.IsAssumeRole)
             {
@@ -279,7 +283,8 @@ namespace Selmerel.WindowsControls
         {
             if (DbInfo != null)
             {
-                VerifyCredentials(DbInfo);
+                if (!VerifyCredentials(DbInfo))
+                    return;
                 DynamoDbConnection table = new DynamoDbConnection(DbInfo);
 
                 // Ping contacts the service with the current DbInfo credentials and region.
