@@ -157,7 +157,7 @@ namespace Selmerel.WindowsControls
 			set
 			{
 				_LineLength = value;
-				// Changing the line length reloads the current file, appending it to whatever text
+				// Changing the line length reloads the current file, replacing whatever text
 				// the document already holds.
 				if (!string.IsNullOrEmpty(FilePath))
 				{
@@ -273,7 +273,8 @@ namespace Selmerel.WindowsControls
 					var reader = Encoding == null ? CPStreamReader.Create(stream) : CPStreamReader.Create(stream, Encoding);
 					// Each read fills at most LineLength characters, each turned into one editor
 					// line; with LineLength 80 and 200 characters, lines of 80, 80 and 40 result.
-					// Text is appended, not replacing the document.
+					// The document is cleared first, so the file replaces any existing text.
+					_Editor.Document.Text = string.Empty;
 					char[] data = new char[LineLength];
 
 					int rowsRead = reader.Read(data, 0, LineLength);
@@ -487,7 +488,7 @@ namespace Selmerel.WindowsControls
 				{
 					// Lines are written back with no terminators, so each editor line becomes one
 					// fixed-length record joined to the next.
-					SaveWithLineNumber(filePath);
+					SaveWithLineNumber(filePath, context);
 				}
 				else if (Encoding == null)
 				{
@@ -497,7 +498,7 @@ namespace Selmerel.WindowsControls
 				}
 				else
 				{
-					Stream stream = CPFileStream.CreateWrite(filePath);
+					Stream stream = CPFileStream.CreateWrite(filePath, context);
 					_Editor.Document.SaveFile(stream, Encoding, LineTerminator.CarriageReturnNewline);
 					stream.Close();
 				}
@@ -513,9 +514,9 @@ namespace Selmerel.WindowsControls
 			}
 		}
 
-		private void SaveWithLineNumber(string filePath)
+		private void SaveWithLineNumber(string filePath, IFileContext context = null)
 		{
-			using (Stream stream = CPFileStream.CreateWrite(filePath))
+			using (Stream stream = CPFileStream.CreateWrite(filePath, context))
 			using (StreamWriter writer = Encoding != null ? new StreamWriter(stream, Encoding) : new StreamWriter(stream))
 			{
 				foreach (string row in _Editor.Document.Lines)
