@@ -159,6 +159,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void dataGridView1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || e.ColumnIndex >= Columns.Count) return;
             var currentColumn = Columns[e.ColumnIndex];
             var currentRow = dataGridView1.Rows[e.RowIndex];
             var eventArgs = new EditGridRowEventArgs(currentColumn, currentRow, e.RowIndex);
