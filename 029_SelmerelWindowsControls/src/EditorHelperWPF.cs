@@ -22,10 +22,10 @@ namespace Selmerel.WindowsControls
         protected SyntaxEditor Editor => Manager.Editor;
 
         /// <summary>
-        /// The text is taken with CR LF line ends, so offsets into it can run past editor offsets
-        /// when a line break is stored as a single character.
+        /// The text is taken as the snapshot holds it, one character per line break, so offsets
+        /// into it match editor offsets.
         /// </summary>
-        protected string Text => Editor.Document.CurrentSnapshot.GetText(LineTerminator.CarriageReturnNewline);
+        protected string Text => Editor.Document.CurrentSnapshot.Text;
 
         /// <summary>
         /// This is the text from the start up to the caret, not the selection itself, and it throws
