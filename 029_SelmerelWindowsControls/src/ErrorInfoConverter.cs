@@ -34,6 +34,11 @@ namespace Selmerel.WindowsControls
 						string columnError = GetCleanError(columnRowError);
 						return GetErrorObject(parameter, columnError);
 					}
+
+					if (parameter?.ToString() == "Visibility")
+					{
+						return Visibility.Collapsed;
+					}
 				}
 			}
 
