@@ -35,17 +35,13 @@ namespace Selmerel.WindowsControls
             DependencyProperty.Register("ReturnType", typeof(Type),
             typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(null));
 
-        /// <summary>
-        /// PropertyMetadata(null) on a bool property leaves the default as null, so the bool
-        /// getters would fail on an unset value.
-        /// </summary>
         public static readonly DependencyProperty IsInterpolatedProperty =
             DependencyProperty.Register("IsInterpolated", typeof(bool),
-            typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(null));
+            typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(false));
 
         public static readonly DependencyProperty AggregateFunctionsProperty =
             DependencyProperty.Register("IncludeAggregateFunctions", typeof(bool),
-            typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(null));
+            typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(false));
 
         public bool IncludeAggregateFunctions
         {
@@ -80,7 +76,7 @@ namespace Selmerel.WindowsControls
 
         public static readonly DependencyProperty ExpressionSizeProperty =
         DependencyProperty.Register("IsExpressionBoxSize", typeof(bool),
-        typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(null));
+        typeof(ExpressionBoxEditingControlWPF), new PropertyMetadata(false));
 
         /// <summary>
         /// True stretches the editor horizontally; false uses a fixed width of 220.
