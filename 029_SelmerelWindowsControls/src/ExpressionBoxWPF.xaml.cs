@@ -166,9 +166,10 @@ public partial class ExpressionBoxWPF
         InitializeComponent();
         InitializeEditor();
 
-        // Unlike the property setter, this path does not pass the interpreter on to
+        // As with the property setter, this path passes the interpreter on to
         // ruleEditorText.
         _Interpreter = interpreter ?? throw new ArgumentNullException(nameof(interpreter));
+        ruleEditorText.Interpreter = _Interpreter;
 
         AddDelegates();
     }
@@ -369,8 +370,9 @@ public partial class ExpressionBoxWPF
 
     public bool HasFocusOnButton()
     {
-        // This reports whether the button can take focus, not whether it currently has it.
-        return buttonExpressionEditor.Focusable;
+        // This reports whether the button currently has keyboard focus; it takes it before the
+        // editor's LostFocus is raised, while IsFocused is set only after.
+        return buttonExpressionEditor.IsKeyboardFocused;
     }
 
     protected override void LocalizeStrings()
