@@ -137,11 +137,11 @@ namespace Selmerel.WindowsControls
 
 		private void TreeView1_AfterExpand(object sender, TreeViewEventArgs e)
 		{
-            // An expanded node with no children causes a loading placeholder to be added at the
-            // top level of the tree, not under the node itself.
+            // An expanded node with no children causes a loading placeholder to be added under
+            // the node itself.
             if (e.Node.Nodes.Count == 0)
             {
-                treeView1.Nodes.Add(new LocLiterals().PlaceHolderForLoading);
+                e.Node.Nodes.Add(new LocLiterals().PlaceHolderForLoading);
             }
 
             if (e.Node.Nodes.Count > 0)
@@ -349,7 +349,8 @@ namespace Selmerel.WindowsControls
 			// Root nodes get no file actions.
 			if (IsRootItem())
 			{
-				IsConnection();
+				if (IsConnection())
+					contextMenuStrip1.Items.Add(Localizable.Strings.Delete, null, DeleteConnection_Click);
 				return;
 			}
 
