@@ -569,13 +569,13 @@ namespace Selmerel.WindowsControls
             //Neither object is null, so we're ok to cast them to ListViewItems
             ListViewItem itemX = x as ListViewItem;
             ListViewItem itemY = y as ListViewItem;
-            // A folder compared with a file gives 0 and a file compared with a folder gives 1, so
+            // A folder compared with a file gives -1 and a file compared with a folder gives 1, so
             // the file side is placed later. This runs before the column type is checked, so
             // neither the clicked column nor the direction changes it. Every item reaching this
             // point must carry an FSItem in Tag.
             if ((itemX.Tag as FSItem).IsDirectory && !((itemY.Tag as FSItem).IsDirectory))
             {
-                return 0;
+                return -1;
             }
             else if (!(itemX.Tag as FSItem).IsDirectory && (itemY.Tag as FSItem).IsDirectory)
                 return 1;
