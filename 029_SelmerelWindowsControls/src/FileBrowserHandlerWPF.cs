@@ -246,7 +246,7 @@ namespace Selmerel.WindowsControls
             }
 
             //Process for each file/folder in results
-            foreach (var result in results)
+            foreach (var result in results ?? Enumerable.Empty<CloudClipboardObject>())
             {
                 if (token.IsCancellationRequested)
                     return;
