@@ -43,9 +43,20 @@ public class FileBrowserStackManagerWPF
 		}
 		else if (!IsPathSameAsPrevious(path))
 		{	
-			// Reached when the new path is no deeper and still adjacent in depth, treated as going
-			// back one level.
-			ForwardStack.Push(BackStack.Pop());
+			// Reached when the new path is no deeper and still adjacent in depth: a sibling replaces
+			// the current entry, otherwise it is treated as going back one level.
+			string previous = BackStack.Pop();
+			if (previous.Split(Path.DirectorySeparatorChar).Length == path.Split(Path.DirectorySeparatorChar).Length)
+			{
+				ForwardStack.Clear();
+				BackStack.Push(path);
+			}
+			else
+			{
+				ForwardStack.Push(previous);
+				if (BackStack.Count == 0 || !IsPathSameAsPrevious(path))
+					BackStack.Push(path);
+			}
 		}
 	}
 
