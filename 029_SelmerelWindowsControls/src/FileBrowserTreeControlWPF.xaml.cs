@@ -46,8 +46,8 @@ public partial class FileBrowserTreeControlWPF : BaseUserControlWPF
 	}
 
 	/// <summary>
-	/// async void because it is an event handler; exceptions thrown before the first await reach
-	/// the catch below.
+	/// async void because it is an event handler; exceptions, those of the queued initial browse
+	/// included, reach the catch below.
 	/// </summary>
 	protected virtual async void OnConnectionListRefreshed(IDictionary<string, FtpConnectInfo> infoList)
 	{
@@ -56,7 +56,7 @@ public partial class FileBrowserTreeControlWPF : BaseUserControlWPF
 			TreeView1.FillTree(infoList);
 			// The tree fill itself marshals to the UI thread, but the visibility switch and
 			// initial browse are also queued on the dispatcher so they run on the UI thread.
-			await Dispatcher.BeginInvoke(async () => {
+			await await Dispatcher.InvokeAsync(async () => {
 				LoadingTextBlock.Visibility = System.Windows.Visibility.Hidden;
 				TreeView1.Visibility = System.Windows.Visibility.Visible;
 				await BrowseToAsync(InitialDirectory);
