@@ -300,7 +300,7 @@ namespace Selmerel.WindowsControls
             {
                 try
                 {
-                    Provider.Delete(CurrentConnection.Connection, CloudPath.Join((node.Tag is FSItem fsItem && fsItem.IsDirectory), CurrentConnection.WebInfo.RootPath, GetPathWithoutRoot(CurrentNode.FullPath)), recursive: true);
+                    Provider.Delete(CurrentConnection.Connection, CloudPath.Join((node.Tag is FSItem fsItem && fsItem.IsDirectory), CurrentConnection.WebInfo.RootPath, GetPathWithoutRoot(node.FullPath)), recursive: true);
                 }
                 catch (Exception ex)
                 {
@@ -501,15 +501,15 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void RefreshValues(string currentPath, TreeNode currentNode)
         {
-            CurrentNode = currentNode;
-            if (CurrentNode != null)
+            if (currentNode != null)
             {
-                CurrentConnection = (GetNodeRoot(CurrentNode).Tag as CloudConnection);
+                CurrentConnection = (GetNodeRoot(currentNode).Tag as CloudConnection);
                 Provider = CurrentConnection?.GetProvider();
                 CurrentPath = CurrentConnection?.WebInfo.RootPath + (currentPath == string.Empty ? CloudConstants.BackSlashString : currentPath);
                 if (!CloudHelper.IsRoot(CurrentPath))
                     CurrentPath = CloudPath.Join(true, CurrentPath);
             }
+            CurrentNode = currentNode;
         }
 
         private string AppendSlash(string path)
@@ -1063,7 +1063,7 @@ namespace Selmerel.WindowsControls
             {
                 string newPath = AppendSlash(GetPathWithoutRoot(newFullPath));
                 string oldPath = AppendSlash(GetPathWithoutRoot(oldFullPath));
-                Provider.Rename(CurrentConnection.Connection, oldPath, newPath);
+                Provider.Rename(CurrentConnection.Connection, CloudPath.Join(true, CurrentConnection.WebInfo.RootPath, oldPath), CloudPath.Join(true, CurrentConnection.WebInfo.RootPath, newPath));
                 RefreshValues(newPath, CurrentNode);
                 Cursor.Current = Cursors.WaitCursor;
                 RefreshNodeAndFileList();
