@@ -227,7 +227,7 @@ namespace Selmerel.WindowsControls
             {
                 // From a worker thread, the whole command reruns on the dispatcher and this call
                 // returns once that run has finished.
-                await Dispatcher.InvokeAsync(() => DownloadCommand(downloadDir));
+                await await Dispatcher.InvokeAsync(() => DownloadCommand(downloadDir));
                 return;
             }
 
@@ -275,9 +275,9 @@ namespace Selmerel.WindowsControls
         {
             if (!Dispatcher.CheckAccess())
             {
-                // The inner await matters: InvokeAsync with an async lambda would otherwise
-                // complete when the upload starts rather than when it ends.
-                await Dispatcher.InvokeAsync(async () => await UploadFolderCommand(folderToUpload));
+                // The outer await matters: awaiting the dispatcher operation alone would complete
+                // when the upload starts rather than when it ends.
+                await await Dispatcher.InvokeAsync(async () => await UploadFolderCommand(folderToUpload));
                 return;
             }
 
@@ -320,7 +320,7 @@ namespace Selmerel.WindowsControls
         {
             if (!Dispatcher.CheckAccess())
             {
-                await Dispatcher.InvokeAsync(() => UploadCommand(filesToUpload));
+                await await Dispatcher.InvokeAsync(() => UploadCommand(filesToUpload));
                 return;
             }
 
@@ -708,7 +708,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void comboBoxFilePath_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (_Refreshing)
+            if (_Refreshing || comboBoxFilePath.SelectedItem == null)
             {
                 return;
             }
@@ -737,6 +737,10 @@ namespace Selmerel.WindowsControls
             catch (Exception e)
             {
                 InfoBoxWPF.ShowError(e);
+            }
+            finally
+            {
+                _Refreshing = false;
             }
         }
 
