@@ -364,7 +364,8 @@ namespace Selmerel.WindowsControls
 		{
 			if (_IsChangedProgrammatically == false)
 			{
-            	FilterElement.Operator = ((QbeOperator) comboBoxOtherOperator.SelectedItem).Operator;
+				if (comboBoxOtherOperator.SelectedIndex >= 0)
+					FilterElement.Operator = ((QbeOperator) comboBoxOtherOperator.SelectedItem).Operator;
 				SetValue(GetControlFromValue());
 				RaiseFilterElementValueChanged();
 			}
@@ -374,7 +375,8 @@ namespace Selmerel.WindowsControls
 		{
 			if (_IsChangedProgrammatically == false)
 			{
-				FilterElement.Operator = ((QbeOperator) comboBoxOtherOperator.SelectedItem).Operator;
+				if (comboBoxOtherOperator.SelectedIndex >= 0)
+					FilterElement.Operator = ((QbeOperator) comboBoxOtherOperator.SelectedItem).Operator;
 				SetTo(GetControlToValue());
 				RaiseFilterElementValueChanged();
 			}
