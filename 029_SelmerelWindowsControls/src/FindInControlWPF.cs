@@ -126,9 +126,9 @@ namespace Selmerel.WindowsControls
 
             for (int i = 0; i < vals.Length; i++)
             {
-                // Values that are not strings are treated as empty text, so numbers and DBNull
-                // never match a plain-text search.
-                string valueStr = vals[i] as string ?? "";
+                // Values are converted to text, and DBNull becomes empty text, so it never
+                // matches a plain-text search.
+                string valueStr = vals[i]?.ToString() ?? "";
 
                 if (IsMatch(valueStr))
                 {
@@ -174,7 +174,7 @@ namespace Selmerel.WindowsControls
             }
             else
             {
-                var matches = Regex.Matches(valueStr, Options.FindText);
+                var matches = Regex.Matches(valueStr, Options.FindText, Options.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
 
                 if (matches == null || matches.Count == 0)
                 {
