@@ -111,7 +111,6 @@ public class FormAddSharedActionCloudConnection : OKCancelDialogForm
 	{
 		JaldaLinContext.UserContext.DepositDefault("AddSharedActionWebConnectionDefaultWidth", base.Width.ToString());
 		JaldaLinContext.UserContext.DepositDefault("AddSharedActionWebConnectionDefaultHeight", base.Height.ToString());
-		OnHandleDestroyed(e);
 	}
 
 	protected override void Dispose(bool disposing)
