@@ -87,8 +87,7 @@ namespace Selmerel.WindowsControls
                 InfoBoxWPF.ShowError(string.Format(Localizable.Messages.P0ConnectionNameAlreadyExists.Text, webConnectionControl.Connection.sharedConnectionName));
                 return;
             }
-            // A failed test sets DialogResult to false, which closes the dialog without adding the
-            // connection.
+            // A failed test leaves the dialog open without adding the connection.
             if (ConnectionSuccessful)
             {
                 // If there is no project controller, nothing is added, yet the dialog still closes
@@ -102,7 +101,7 @@ namespace Selmerel.WindowsControls
             }
             else
             {
-                DialogResult = false;
+                return;
             }
         }
 
