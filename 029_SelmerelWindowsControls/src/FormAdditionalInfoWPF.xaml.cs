@@ -87,15 +87,15 @@ namespace Selmerel.WindowsControls
         void numericUpDownConnectionTimeOut_ValueChanged(object sender, EventArgs e)
         {
             if (_ModifiedByRefresh) return;
-            // The numeric value is nullable. Clearing the box throws here, and fractional values
+            // The numeric value is nullable. Clearing the box keeps the previous value, and fractional values
             // are truncated toward zero, e.g. 30.9 becomes 30.
-            CurrentInstance.ConnectionTimeOut = (int)(numericUpDownConnectionTimeOut.Value.Value);
+            CurrentInstance.ConnectionTimeOut = (int)(numericUpDownConnectionTimeOut.Value ?? CurrentInstance.ConnectionTimeOut);
         }
 
         void numericUpDownCommandTimeOut_ValueChanged(object sender, EventArgs e)
         {
             if (_ModifiedByRefresh) return;
-            CurrentInstance.CommandTimeOut = (int)(numericUpDownCommandTimeOut.Value.Value);
+            CurrentInstance.CommandTimeOut = (int)(numericUpDownCommandTimeOut.Value ?? CurrentInstance.CommandTimeOut);
         }
 
         #endregion
