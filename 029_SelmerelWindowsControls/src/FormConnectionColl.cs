@@ -332,6 +332,10 @@ namespace Selmerel.WindowsControls
                     }
                 }
             }
+            else if (ShowSharedConnections && radioButtonSharedConn.Checked && comboBoxSharedConnections.SelectedItem != null)
+            {
+                ConnectShared();
+            }
 
             // This runs only once any required test has passed, so a rejected connection is never
             // written to the recent list.
