@@ -312,7 +312,7 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                if (FileContextProvider == null)
+                if (DesignerContext == null)
                 {
                     return;
                 }
