@@ -303,6 +303,7 @@ namespace Selmerel.WindowsControls
 
         private void bitmapButtonTestConnection_Click(object sender, EventArgs e)
         {
+            if (CurrentInstance == null) return;
             DataSourceTesterForm dstf = new DataSourceTesterForm() { DatabaseInfo = CurrentInstance.DatabaseInfo };
             // Shown modally, unlike FormConnectionColl, so the data source cannot be edited while
             // the test window is open.
