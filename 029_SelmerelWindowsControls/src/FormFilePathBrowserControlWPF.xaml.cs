@@ -216,6 +216,7 @@ namespace Selmerel.WindowsControls
                 string directory = FilePath.GetDirectoryName(finalPath, true);
                 BaseControls.Common.DefaultManager.SetDefault(FilePathBrowserControl.DirectoryDefaultTag, directory);
             }
+            PreventClosing = false;
             DialogResult = true;
         }
 
