@@ -21,7 +21,7 @@ namespace Selmerel.WindowsControls
 		private FormRestUserExternalLoginWPF()
 		{
             InitializeComponent();
-			webBrowser1.ManipulationCompleted += webBrowser1_DocumentCompleted;
+			webBrowser1.LoadCompleted += (s, args) => webBrowser1_DocumentCompleted(s, null);
 		}
 
 		#endregion
@@ -44,6 +44,7 @@ namespace Selmerel.WindowsControls
 			{
 				InfoBoxWPF.ShowError(Localizable.Messages.YouAreNotAllowedToAccessThisPagePleaseContactTheAdmin.Text);
 				this.Close();
+				return;
 			}
 
 			if (!webBrowser1.Source.AbsoluteUri.Contains("GoogleLoginCallback")) return;
