@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Selmerel.BaseControls;
@@ -57,8 +58,8 @@ namespace Selmerel.WindowsControls
                 ValidateForm();
                 ResetPassword();
                 Cursor = null;
-                // The success message appears right after ResetPasswordAsync is called. The
-                // returned task is not awaited.
+                // The success message appears only after ResetPasswordAsync has completed
+                // without error.
                 InfoBoxWPF.ShowMessage(Localizable.Messages.PasswordResetSuccessful.Text);
             }
             catch (Exception ex)
@@ -87,9 +88,11 @@ namespace Selmerel.WindowsControls
 
         private void ResetPassword()
         {
-			// When MultiTenantServer is null, the null-conditional skips the call and no error is
-			// raised.
-			JaldaLinContext.MultiTenantServer?.ResetPasswordAsync(GetResetPasswordModel(), JaldaLinContext.Client.TenantName);
+			// When MultiTenantServer is null, an error is raised and the reset is not attempted.
+			var server = JaldaLinContext.MultiTenantServer ?? throw new InvalidOperationException("No multi-tenant server is configured.");
+			var model = GetResetPasswordModel();
+			var tenantName = JaldaLinContext.Client.TenantName;
+			Task.Run(() => server.ResetPasswordAsync(model, tenantName)).GetAwaiter().GetResult();
         }
 
         private ResetPasswordModel GetResetPasswordModel()
