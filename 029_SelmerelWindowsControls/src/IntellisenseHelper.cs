@@ -96,7 +96,7 @@ namespace Selmerel.WindowsControls
             // Walks backwards from the parser's current token. Tokens after where parsing stopped
             // are never examined, and it returns null if KeyTyped has not yet created a parser
             // with a current token.
-            var iterator = Parser.CurrentToken;
+            var iterator = Parser?.CurrentToken;
 
             while (iterator != null)
             {
