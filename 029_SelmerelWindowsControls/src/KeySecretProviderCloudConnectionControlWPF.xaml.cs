@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
 		{
 			get => _Connection;
 			// A null value is stored but the text boxes keep their old contents; the key and
-			// secret handlers then dereference the null connection.
+			// secret handlers then ignore edits until a connection is set.
 			set
 			{
 				_Connection = value;
@@ -59,7 +59,7 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private void TextBoxAppKey_TextChanged(object sender, EventArgs e)
 		{
-			if (_Suspended)
+			if (_Suspended || Connection == null)
 			{
 				return;
 			}
@@ -69,7 +69,7 @@ namespace Selmerel.WindowsControls
 
 		private void TextBoxAppSecret_TextChanged(object sender, EventArgs e)
 		{
-			if (_Suspended)
+			if (_Suspended || Connection == null)
 			{
 				return;
 			}
