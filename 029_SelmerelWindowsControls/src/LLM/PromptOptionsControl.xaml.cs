@@ -72,13 +72,13 @@ public partial class PromptOptionsControl : BaseUserControlWPF
     /// </summary>
     private void IsEnabledCheckBoxOnClick(object sender, System.Windows.RoutedEventArgs e)
     {
-        if (_ModifiedByRefresh) return;
+        if (_ModifiedByRefresh || Prompt == null) return;
         Prompt.IsEnabled = IsEnabledCheckBox.IsChecked ?? false;
     }
 
     private void OutputFilePathOnFilePathChanged(object sender, EventArgs e)
     {
-        if (_ModifiedByRefresh) return;
+        if (_ModifiedByRefresh || Prompt == null) return;
         Prompt.SetResultToPath = ResultFilePath.FilePath.Path;
     }
 
@@ -92,7 +92,7 @@ public partial class PromptOptionsControl : BaseUserControlWPF
 
     private void ConditionExpression_ExpressionChanged(object sender, System.EventArgs e)
     {
-        if (_ModifiedByRefresh) return;
+        if (_ModifiedByRefresh || Prompt == null) return;
         Prompt.ConditionExpression = conditionExpression.Text;
     }
 
@@ -108,13 +108,13 @@ public partial class PromptOptionsControl : BaseUserControlWPF
 
     private void GroupingField_TextChanged(object sender, TextChangedEventArgs e)
     {
-        if (_ModifiedByRefresh) return;
+        if (_ModifiedByRefresh || Prompt == null) return;
         Prompt.GroupingField = groupingField.Text;
     }
 
     private void RunStrategyType_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        if (_ModifiedByRefresh) return;
+        if (_ModifiedByRefresh || Prompt == null) return;
         if (runStrategyType.SelectedItem is null) return;
 
         // Items that are not PromptRunStrategyType values are ignored.
