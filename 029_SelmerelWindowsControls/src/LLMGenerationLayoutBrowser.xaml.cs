@@ -241,13 +241,13 @@ namespace Selmerel.WindowsControls
 
         /// <summary>
         /// Editors hide when the top meta is "LLM" or when the selected node is the top node
-        /// itself. This throws if the path has no Meta.
+        /// itself. They also hide when the path has no Meta.
         /// </summary>
         protected bool ShouldShowTemplateControls(ObjectPath objectPath)
         {
             var isTopNodeLLM = IsTopNodeLLM(objectPath);
             var metaObject = objectPath.Meta;
-            var isNameOfTopMetaAndSelectedNodeMetaSame = metaObject.GetTop().Name == metaObject?.Name;
+            var isNameOfTopMetaAndSelectedNodeMetaSame = metaObject?.GetTop().Name == metaObject?.Name;
 
             if (isTopNodeLLM || isNameOfTopMetaAndSelectedNodeMetaSame)
             {
