@@ -30,7 +30,7 @@ namespace Selmerel.WindowsControls
         private bool IsEnabled()
         {
             // The selectedNode variable is not used by the return value.
-            var selectedNode = ((LLMGenerationTree)layoutBrowser.LLMGenerationTree).SelectedNode;
+            var selectedNode = ((LLMGenerationTree)layoutBrowser.LLMGenerationTree)?.SelectedNode;
 
             return TreeHasSelectedNode() && CanDeleteSelectedLayoutNode();
         }
