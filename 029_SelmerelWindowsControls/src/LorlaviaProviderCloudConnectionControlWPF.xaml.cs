@@ -74,6 +74,8 @@ public partial class LorlaviaProviderCloudConnectionControlWPF : BaseUserControl
 
     private int GetPortFromUri(string Uri)
     {
+        if (System.Uri.TryCreate(Uri, UriKind.Absolute, out var parsed) && parsed.Port >= 0)
+            return parsed.Port;
         if (!int.TryParse(Uri.Split(":").Last(), out int port))
             throw new Exception(Strings.PortCanOnlyContainDigits);
         return port;
