@@ -108,8 +108,8 @@ namespace Selmerel.WindowsControls
 			// DbInfo while the view is refreshed.
 			_IsChangingProgrammatically = true;
 
-            // With no DbInfo the controls are reset to empty defaults; the change handlers still
-            // dereference DbInfo, so a user edit in this state throws.
+            // With no DbInfo the controls are reset to empty defaults; the change handlers ignore
+            // user edits until a DbInfo is assigned.
             if (DbInfo != null)
             {
 
@@ -138,7 +138,7 @@ namespace Selmerel.WindowsControls
 
         private void filePathTextBoxAndButtonWithCloudControl_FilePathChanged(object sender, EventArgs e)
         {
-            if (_IsChangingProgrammatically) return;
+            if (_IsChangingProgrammatically || _DbInfo == null) return;
 
             // A changed file path raises DatabaseSelected as valid, which lets the host react to
             // the newly chosen file.
@@ -173,7 +173,7 @@ namespace Selmerel.WindowsControls
 
 		private void textBoxPwd_TextChanged(object sender, System.EventArgs e)
 		{
-			if(this._IsChangingProgrammatically == true) return;
+			if(this._IsChangingProgrammatically == true || this.DbInfo == null) return;
 			// The password is stored on every keystroke, but the event is raised only when the box
 			// loses focus, so listeners are not notified on each character.
 			this.DbInfo.Password = this.textBoxPwd.Text;
@@ -186,7 +186,7 @@ namespace Selmerel.WindowsControls
 
 		private void checkBoxWorkgroup_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if(this._IsChangingProgrammatically == true) return;
+			if(this._IsChangingProgrammatically == true || this.DbInfo == null) return;
 
 			this.DbInfo.IsAccessWorkgroup = this.checkBoxWorkgroup.Checked;
 			// Workgroup and exclusive mode are kept mutually exclusive; the flag is held while the
@@ -202,7 +202,7 @@ namespace Selmerel.WindowsControls
 
 		private void checkBoxExclusive_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if(this._IsChangingProgrammatically == true) return;
+			if(this._IsChangingProgrammatically == true || this.DbInfo == null) return;
 
 			this.DbInfo.IsAccessExclusive = this.checkBoxExclusive.Checked;
 			if(this.DbInfo.IsAccessExclusive == true)
@@ -325,7 +325,7 @@ namespace Selmerel.WindowsControls
             // checkBoxExclusive
             // 
             this.checkBoxExclusive.AutoSize = true;
-            this.checkBoxExclusive.Location = new System.Drawing.Point(89, 134);
+            this.checkBoxExclusive.Location = new System.Drawing.Point(147, 140);
             this.checkBoxExclusive.Name = "checkBoxExclusive";
             this.checkBoxExclusive.Size = new System.Drawing.Size(71, 17);
             this.checkBoxExclusive.TabIndex = 5;
@@ -341,6 +341,7 @@ namespace Selmerel.WindowsControls
             this.groupBox.Controls.Add(this.buttonTestConnection);
             this.groupBox.Controls.Add(this.textBoxPwd);
             this.groupBox.Controls.Add(this.checkBoxWorkgroup);
+            this.groupBox.Controls.Add(this.checkBoxExclusive);
             this.groupBox.Controls.Add(this.label3);
             this.groupBox.Dock = System.Windows.Forms.DockStyle.Fill;
             this.groupBox.Location = new System.Drawing.Point(0, 0);
