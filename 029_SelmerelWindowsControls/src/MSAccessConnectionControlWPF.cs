@@ -87,10 +87,10 @@ namespace Selmerel.WindowsControls
         
         void filePathTextBoxAndButtonWithCloudControl_FilePathChanged(object sender, EventArgs e)
         {
-            if (_IsChangingProgrammatically)
+            if (_IsChangingProgrammatically || _DbInfo == null)
                 return;
-            // Assumes DbInfo has been assigned; unlike the BigQuery panel, DbInfo is never created
-            // on demand here.
+            // Ignored until DbInfo has been assigned; unlike the BigQuery panel, DbInfo is never
+            // created on demand here.
             _DbInfo.FilePathResolved = filePathTextBoxAndButtonWithCloudControl.FilePath;
             RaiseDatabaseInfoChangedEvent(true);
         }
@@ -121,7 +121,7 @@ namespace Selmerel.WindowsControls
 
         void textBoxPwd_TextChanged(object sender, EventArgs e)
         {
-            if (_IsChangingProgrammatically)
+            if (_IsChangingProgrammatically || DbInfo == null)
                 return;
 
             // Stores each keystroke without raising an event; listeners are told only when the box
@@ -136,7 +136,7 @@ namespace Selmerel.WindowsControls
 
         void checkBoxWorkgroup_CheckedChanged(object sender, EventArgs e)
         {
-            if (_IsChangingProgrammatically)
+            if (_IsChangingProgrammatically || DbInfo == null)
                 return;
 
             DbInfo.IsAccessWorkgroup = checkBoxWorkgroup.IsChecked.Value;
@@ -154,7 +154,7 @@ namespace Selmerel.WindowsControls
 
         void checkBoxExclusive_CheckedChanged(object sender, EventArgs e)
         {
-            if (_IsChangingProgrammatically)
+            if (_IsChangingProgrammatically || DbInfo == null)
                 return;
 
             DbInfo.IsAccessExclusive = checkBoxExclusive.IsChecked.Value;
