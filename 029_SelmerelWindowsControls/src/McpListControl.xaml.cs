@@ -52,6 +52,11 @@ namespace Selmerel.WindowsControls
         private bool ModifiedByRefresh;
 
         /// <summary>
+        /// Incremented on every refresh so only the most recent load fills the tree.
+        /// </summary>
+        private int RefreshGeneration;
+
+        /// <summary>
         /// Rebuilds the bound list from every currently checked leaf rather than applying the
         /// single change, so the stored selection always mirrors the tree.
         /// </summary>
@@ -200,6 +205,7 @@ namespace Selmerel.WindowsControls
         protected override void RefreshView()
         {
             ModifiedByRefresh = true;
+            RefreshGeneration++;
             base.RefreshView();
             ProgressContainer.Visibility = Visibility.Visible;
             FunctionsList.Visibility = Visibility.Collapsed;
@@ -215,6 +221,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private async Task LoadFunctionsAsync()
         {
+            var generation = RefreshGeneration;
             try
             {
                 var availableTools = await
@@ -224,6 +231,7 @@ namespace Selmerel.WindowsControls
                 // awaited call resumes on.
                 await Dispatcher.BeginInvoke(() =>
                 {
+                    if (generation != RefreshGeneration) return;
                     Functions = new ObservableCollection<FunctionDefinition>(availableTools);
                     LoadAllFunctionsAsync();
                 });
