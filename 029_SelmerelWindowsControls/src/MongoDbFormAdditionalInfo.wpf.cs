@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
             if (_ModifiedByRefresh)
                 return;
 
-            CurrentInstance.NumberOfRecordsToScan = (int) numericUpDownScanRecords.Value.Value;
+            CurrentInstance.NumberOfRecordsToScan = (int) numericUpDownScanRecords.Value.GetValueOrDefault();
         }
 
         private void NumericUpDownConnectionTimeOut_TextChanged(object sender, EventArgs e)
