@@ -67,9 +67,10 @@ namespace Selmerel.WindowsControls
         private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as MultiSelectComboBox;
-            // Rebuilding the nodes drops all checks, so SelectedItems must be applied after
-            // ItemsSource to show as checked.
+            // Rebuilding the nodes drops all checks, so SelectedItems is applied again afterwards.
             control.DisplayInControl();
+            control.SelectNodes();
+            control.SetText();
         }
 
         private static void OnSelectedItemsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -131,9 +132,14 @@ namespace Selmerel.WindowsControls
 
         private void SelectNodes()
         {
-            // Only adds checks; nodes already checked but missing from SelectedItems stay checked.
+            // Checks exactly the nodes listed in SelectedItems.
             if (SelectedItems == null)
                 return;
+
+            foreach (var node in _nodeList)
+            {
+                node.IsSelected = false;
+            }
 
             foreach (var item in SelectedItems)
             {
@@ -161,8 +167,8 @@ namespace Selmerel.WindowsControls
             if (SelectedItems == null)
             {
                 // Assigning a new list raises OnSelectedItemsChanged, which re-runs SelectNodes
-                // and SetText before the list is filled.
-                SelectedItems = new List<string>();
+                // and SetText, so the list is filled with the checked titles first.
+                SelectedItems = _nodeList.Where(n => n.IsSelected && n.Title != "All").Select(n => n.Title).ToList();
             }
             // The list is cleared and refilled in place, so holders of the same reference see the
             // new selection without a change notification.
@@ -182,9 +188,9 @@ namespace Selmerel.WindowsControls
             _nodeList.Clear();
             // "All" is only added for a non-empty source, so an empty source gives an empty
             // drop-down.
-            if (ItemsSource.Count > 0)
+            if (ItemsSource != null && ItemsSource.Count > 0)
                 _nodeList.Add(new Node("All"));
-            foreach (var item in ItemsSource)
+            foreach (var item in ItemsSource ?? new List<string>())
             {
                 Node node = new Node(item);
                 _nodeList.Add(node);
