@@ -59,10 +59,11 @@ namespace Selmerel.WindowsControls
             try
             {
                 // The cast assumes every item is a DataModelItemDataEntityTable. A
-                // TransferException stops the loop, keeping only the rows added before it, and the
-                // grid is still bound.
+                // TransferException skips only that entity's row, and the grid is still bound.
                 foreach (DataModelItemDataEntityTable dataEntity in _allItems)
                 {
+                    try
+                    {
                     var row = DtSource.NewRow();
                     row[(int)Columns.IsSelected] = false;
                     row[(int)Columns.Name] = dataEntity.Name;
@@ -71,6 +72,10 @@ namespace Selmerel.WindowsControls
 
                     DtSource.Rows.Add(row);
                     VisibleTablesInGrid.Add(dataEntity.ToString());
+                    }
+                    catch(TransferException e)
+                    {
+                    }
                 }
             }
             catch(TransferException e)
@@ -87,9 +92,9 @@ namespace Selmerel.WindowsControls
             if (string.IsNullOrEmpty(searchTextBox.Text))
                 return string.Empty;
             // Single quotes are removed so they cannot end the filter literal, and '[' is escaped
-            // as "[[]" so the LIKE pattern reads it literally. "a'b[" becomes "%ab[[]%".
-            var query = "%" + searchTextBox.Text.Replace("'", "") + "%";
-            query = query.Replace("[", "[[]");
+            // as "[[]" (and '%', '*' likewise) so the LIKE pattern reads it literally. "a'b[" becomes "%ab[[]%".
+            var query = searchTextBox.Text.Replace("'", "");
+            query = "%" + query.Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]") + "%";
 
             return $"(([EntityType] LIKE ('{query}')) OR ([{ColName}] LIKE ('{query}'))) ";
         }
