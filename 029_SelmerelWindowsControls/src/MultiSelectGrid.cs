@@ -309,8 +309,15 @@ namespace Selmerel.WindowsControls
             // Single quotes are removed because they would end the quoted LIKE literal. For
             // example, O'Brien becomes %OBrien%, matched anywhere in the Type, Schema or Name
             // columns.
-            var searchText = "%" + searchTextBox.Text.Replace("'", "") + "%";
+            var searchText = "%" + EscapeLikeValue(searchTextBox.Text.Replace("'", "")) + "%";
             return $@"(([{ColType}] LIKE ('{searchText}')) OR ([{ColSchema}] LIKE ('{searchText}')) OR ([{ColName}] LIKE ('{searchText}'))) ";
+        }
+
+        private static string EscapeLikeValue(string value)
+        {
+            return string.Concat(value.Select(c => c == '*' || c == '%' || c == '[' || c == ']'
+                                                       ? "[" + c + "]"
+                                                       : c.ToString()));
         }
 
         protected override void LocalizeStrings()
