@@ -96,11 +96,10 @@ public class MultiSelectGridWPF : MultiSelectGridBaseWPF
 				{
 					var row = DtSource.NewRow();
 
-					_selectedTables.Any(o => string.Equals(o.Name, info.Name, StringComparison.InvariantCultureIgnoreCase)
+					row[0] = _selectedTables.Any(o => string.Equals(o.Name, info.Name, StringComparison.InvariantCultureIgnoreCase)
 					                         && string.Equals(o.Schema, info.Schema, StringComparison.InvariantCultureIgnoreCase));
 
-					// Every row starts unticked.
-					row[0] = false;
+					// A row starts ticked when it is in the selected tables list.
 					row[1] = info.Name ?? string.Empty;
 					row[2] = info;
 					row[3] = info.Schema;
@@ -160,6 +159,7 @@ public class MultiSelectGridWPF : MultiSelectGridBaseWPF
 
         var searchString = "%" + searchTextBox.Text.Replace("'", "") + "%";
         searchString = searchString.Replace("[", "[[]");
+        searchString = "%" + searchString.Substring(1, searchString.Length - 2).Replace("*", "[*]").Replace("%", "[%]") + "%";
 
         // Matches the search text in either the schema or the table name.
         return $"(([{ColSchema}] LIKE ('{searchString}')) OR ([{ColName}] LIKE ('{searchString}'))) ";
