@@ -521,9 +521,9 @@ namespace Selmerel.WindowsControls
                     if (portStr[portStr.Length - 1].Equals('/'))
                     {
                         string portSubstring = split[2];
-                        return int.Parse(portSubstring.Substring(0, portSubstring.Length - 1));
+                        return int.TryParse(portSubstring.Substring(0, portSubstring.Length - 1), out int trimmedPort) ? trimmedPort : -1;
                     }
-                    return int.Parse(split[2]);
+                    return int.TryParse(split[2], out int port) ? port : -1;
                 }
             }
 
