@@ -139,8 +139,8 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Any exception here, from the cast, the exchange or the display, is swallowed. Labels
-        /// already updated before the failure stay as they are.
+        /// Any exception here, from the cast, the exchange or the display, is shown to the user,
+        /// and the token labels and the copied token are cleared.
         /// </summary>
         public override void AuthFormClosed(object sender, FormClosedEventArgs e)
         {
@@ -162,9 +162,14 @@ namespace Selmerel.WindowsControls
                 SetTokenVisibility(info.Token);
                 RaiseAuthListChanged();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Ignored
+                _AccessToken = null;
+                accessToken.Text = string.Empty;
+                refreshToken.Text = string.Empty;
+                expiresIn.Text = string.Empty;
+                SetLabelandTokens();
+                MessageBox.Show(this, ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
