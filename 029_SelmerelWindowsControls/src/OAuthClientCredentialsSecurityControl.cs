@@ -82,9 +82,16 @@ namespace Selmerel.WindowsControls
             }
         }
 
-        private void ButtonRequestToken_Click(object sender, EventArgs e)
+        private async void ButtonRequestToken_Click(object sender, EventArgs e)
         {
-            RequestTokenAsync();
+            try
+            {
+                await RequestTokenAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message);
+            }
         }
 
         private async Task RequestTokenAsync() 
@@ -125,8 +132,8 @@ namespace Selmerel.WindowsControls
             var tempToken = APITokenProvider.GetOAuth2Token(this, OAuthInfo);
 
             OAuthInfo.Token = tempToken;
-            SetTokenVisibility(OAuthInfo.Token);
             ShowAccessToken();
+            SetTokenVisibility(OAuthInfo.Token);
 
             // Listeners are notified only after the new token is stored in OAuthInfo.
             RaiseAuthListChanged();
