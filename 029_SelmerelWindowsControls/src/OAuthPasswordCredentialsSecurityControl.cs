@@ -99,11 +99,18 @@ namespace Selmerel.WindowsControls
             }
         }
         
-        private void ButtonRequestToken_Click(object sender, EventArgs e)
+        private async void ButtonRequestToken_Click(object sender, EventArgs e)
         {
             // The click returns at once and the request runs on a thread-pool thread, so the form
             // stays responsive while waiting for the token.
-            RequestTokenAsync();
+            try
+            {
+                await RequestTokenAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message);
+            }
         }
 
         private async Task RequestTokenAsync()
@@ -124,6 +131,7 @@ namespace Selmerel.WindowsControls
             }
             // These values are not in the text boxes. They are read here so the new
             // OAuthTokenParam below keeps them.
+            Invoke(new Action(() => {
             var resource = OAuthInfo.Resource;
             var scope = OAuthInfo.Scope;
             var state = OAuthInfo.State;
@@ -147,6 +155,7 @@ namespace Selmerel.WindowsControls
                 oAuthFlowObjectType = OAuthFlowObjectType.password
             };
             OAuthInfo.ClientSecret.Value = textBoxClientSecret.Text;
+            }));
             var token = APITokenProvider.GetOAuth2Token(this, OAuthInfo);
             OAuthInfo.Token = token;
             // If no access token came back, ShowAccessToken changes nothing and the earlier
@@ -236,7 +245,7 @@ namespace Selmerel.WindowsControls
             if (string.IsNullOrEmpty(textBoxUsername.Text))
             {
                 errorProvider1.SetError(textBoxUsername, "Please enter username.");
-                errorProvider1.SetError(textBoxUsername, string.Empty);
+                OAuthInfo.Username = textBoxUsername.Text;
                 isSuccess = false;
             }
             if (string.IsNullOrEmpty(textBoxPassword.Text))
