@@ -124,11 +124,18 @@ public partial class OAuthPasswordCredentialsSecurityControlWPF : ApiSecurityBas
         }
     }
 
-    private void ButtonRequestToken_Click(object sender, EventArgs e)
+    private async void ButtonRequestToken_Click(object sender, EventArgs e)
     {
-        // The returned task is not awaited, so an exception thrown by RequestToken is not seen by
-        // this handler.
-        RequestTokenAsync();
+        // The returned task is awaited, so an exception thrown by RequestToken is caught here and
+        // shown to the user.
+        try
+        {
+            await RequestTokenAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
     }
 
     private async Task RequestTokenAsync()
