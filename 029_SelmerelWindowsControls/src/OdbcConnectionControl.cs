@@ -19,6 +19,7 @@ namespace Selmerel.WindowsControls
         protected bool _ChangingProgrammatically;
 
         private bool _AskForDatabaseName = true;
+        private bool _ToolbarBuilt;
         private IContainer components;
 
         /// <summary>
@@ -67,9 +68,9 @@ namespace Selmerel.WindowsControls
             // load routine runs.
             ProviderType = DataProviderType.ODBC;
             InitializeComponent();
-            // The load routine runs both here and again on Load; only the combo fill is guarded
-            // against repeating, so the toolbar is built and added to the IDE's toolbar list on
-            // each call.
+            // The load routine runs both here and again on Load; the combo fill and the toolbar
+            // build are guarded against repeating, so the toolbar is built and added to the IDE's
+            // toolbar list only once.
             OdbcConnectionControlLoad();
             Load += OdbcConnectionControl_Load;
         }
@@ -186,14 +187,18 @@ namespace Selmerel.WindowsControls
 
                 var ide = IdeManager.Instance;
 
-                new OdbcConnectionControlToolbarBuilder
-                          {
-                              ShowOnlyConnectionString = ShowOnlyConnectionString,
-                              OdbcConnectionControl = this
-                          }.BuildToolbar(toolBar);
-                
-                toolBar.BarManager = ide.BarManager;
-                ide.ToolBars.Add(toolBar);
+                if (!_ToolbarBuilt)
+                {
+                    new OdbcConnectionControlToolbarBuilder
+                              {
+                                  ShowOnlyConnectionString = ShowOnlyConnectionString,
+                                  OdbcConnectionControl = this
+                              }.BuildToolbar(toolBar);
+
+                    toolBar.BarManager = ide.BarManager;
+                    ide.ToolBars.Add(toolBar);
+                    _ToolbarBuilt = true;
+                }
                 toolBar.Invalidate();
                 // This reset is skipped if an exception is thrown, leaving the flag set until the
                 // next programmatic change clears it.
@@ -488,7 +493,7 @@ namespace Selmerel.WindowsControls
             if (_ChangingProgrammatically) return;
             // Leading and trailing spaces are trimmed before storing, so the stored string can
             // differ from the text shown in the editor.
-            _DbInfo.ConnectionString = textBoxConnectionString.Text.Trim();
+            DbInfo.ConnectionString = textBoxConnectionString.Text.Trim();
         }
 
         /// <summary>
