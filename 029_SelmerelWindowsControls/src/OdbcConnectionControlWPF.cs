@@ -18,6 +18,7 @@ namespace Selmerel.WindowsControls
     {
         protected bool _ChangingProgrammatically;
         DatabaseInfo _DbInfo = new DatabaseInfo();
+        bool _toolbarBuilt;
 
         public bool ShowAdditionalInfo { get; set; } = true;
 
@@ -67,13 +68,18 @@ namespace Selmerel.WindowsControls
                     odbcConnectionControl = this
                 };
 
-                builder.BuildToolbar(_toolBar);
+                if (!_toolbarBuilt)
+                {
+                    builder.BuildToolbar(_toolBar);
+                    _toolbarBuilt = true;
+                }
 
                 _toolBar.Invalidate();
                 _ChangingProgrammatically = false;
             }
             catch (CPException ex)
             {
+                _ChangingProgrammatically = false;
                 FormShowErrorWPF.ShowError(ex);
             }
         }
@@ -131,6 +137,8 @@ namespace Selmerel.WindowsControls
                         var snippet = builder.BuildConnectionStringSnippet(connection);
                         this.textBoxConnectionString.SqlEditor.ActivateSnippet(snippet);
                     }
+                    else
+                        textBoxConnectionString.SqlEditor.Text = string.Empty;
                     MakeCOnnectionStringPanelVisible();
                 }
 
