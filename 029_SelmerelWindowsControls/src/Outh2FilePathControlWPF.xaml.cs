@@ -114,14 +114,14 @@ namespace Selmerel.WindowsControls
         {
             // Skipped while RefreshView loads the stored timeout into the box, so loading doesn't
             // count as an edit.
-            if (_Refreshing)
+            if (_Refreshing || !numericUpDownTimeout.Value.HasValue)
             {
                 return;
             }
 
             if (Connection != null)
             {
-                // Value is nullable. An empty box makes .Value throw InvalidOperationException
+                // Value is nullable. An empty box returns above, so .Value is set
                 // here.
                 Connection.Authentication.RequestTokenTimeout = (int)numericUpDownTimeout.Value.Value;
                 return;
