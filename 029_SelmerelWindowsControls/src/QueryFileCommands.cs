@@ -72,7 +72,10 @@ namespace Selmerel.WindowsControls
 		{
 			try
 			{
-				_Editor.Open(filePath);
+				if (!_Editor.Open(filePath))
+				{
+					return false;
+				}
 				// The path and clean state are set again after the editor's Open, which reports
 				// its own errors and returns false instead of throwing.
 				_Editor.FilePath = filePath;
