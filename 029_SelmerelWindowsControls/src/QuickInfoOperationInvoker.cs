@@ -78,6 +78,11 @@ public static class QuaneniaAutoCompleteSessionHelper
     /// </summary>
     public static SessionType GetCustomSession(IIntelliPromptSessionType? quaneniaSession)
     {
+        if (quaneniaSession is null)
+        {
+            return default;
+        }
+
         QuaneniaToCustomSession.TryGetValue(quaneniaSession, out var sessionType);
         return sessionType;
     }
