@@ -388,6 +388,8 @@ namespace Selmerel.WindowsControls
 			// 
 			// groupBoxServer
 			// 
+			this.groupBoxServer.Controls.Add(this.labelSchema);
+			this.groupBoxServer.Controls.Add(this.textBoxSchema);
 			this.groupBoxServer.Controls.Add(this.checkBoxSupportsS3);
 			this.groupBoxServer.Controls.Add(this.textBoxAmazonS3Key);
 			this.groupBoxServer.Controls.Add(this.labelS3Key);
@@ -442,17 +444,22 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxPort
 			// 
+			this.textBoxPort.Location = new System.Drawing.Point(147, 198);
 			this.textBoxPort.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
+			// 
+			// labelPort
+			// 
+			this.labelPort.Location = new System.Drawing.Point(13, 201);
 			// 
 			// buttonTestConnection
 			// 
-			this.buttonTestConnection.Location = new System.Drawing.Point(302, 194);
+			this.buttonTestConnection.Location = new System.Drawing.Point(302, 226);
 			this.buttonTestConnection.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
 			this.buttonTestConnection.Size = new System.Drawing.Size(140, 23);
 			// 
 			// buttonTestServerConnection
 			// 
-			this.buttonTestServerConnection.Location = new System.Drawing.Point(152, 194);
+			this.buttonTestServerConnection.Location = new System.Drawing.Point(152, 226);
 			this.buttonTestServerConnection.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
 			// 
 			// labelSchema
@@ -470,7 +477,7 @@ namespace Selmerel.WindowsControls
 			this.textBoxSchema.BackColor = System.Drawing.SystemColors.Window;
 			this.textBoxSchema.Location = new System.Drawing.Point(146, 168);
 			this.textBoxSchema.Name = "textBoxSchema";
-			this.textBoxSchema.Size = new System.Drawing.Size(315, 20);
+			this.textBoxSchema.Size = new System.Drawing.Size(293, 20);
 			this.textBoxSchema.TabIndex = 17;
 			this.textBoxSchema.TextChanged += new System.EventHandler(this.textBoxSchema_TextChanged);
 			// 
@@ -482,7 +489,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxAmazonS3Key
 			// 
-			this.textBoxAmazonS3Key.Location = new System.Drawing.Point(141, 261);
+			this.textBoxAmazonS3Key.Location = new System.Drawing.Point(141, 293);
 			this.textBoxAmazonS3Key.Name = "textBoxAmazonS3Key";
 			this.textBoxAmazonS3Key.Size = new System.Drawing.Size(293, 20);
 			this.textBoxAmazonS3Key.TabIndex = 31;
@@ -491,7 +498,7 @@ namespace Selmerel.WindowsControls
 			// labelS3Key
 			// 
 			this.labelS3Key.AutoSize = true;
-			this.labelS3Key.Location = new System.Drawing.Point(13, 263);
+			this.labelS3Key.Location = new System.Drawing.Point(13, 295);
 			this.labelS3Key.Name = "labelS3Key";
 			this.labelS3Key.Size = new System.Drawing.Size(44, 13);
 			this.labelS3Key.TabIndex = 32;
@@ -500,7 +507,7 @@ namespace Selmerel.WindowsControls
 			// labelS3Secret
 			// 
 			this.labelS3Secret.AutoSize = true;
-			this.labelS3Secret.Location = new System.Drawing.Point(13, 293);
+			this.labelS3Secret.Location = new System.Drawing.Point(13, 325);
 			this.labelS3Secret.Name = "labelS3Secret";
 			this.labelS3Secret.Size = new System.Drawing.Size(57, 13);
 			this.labelS3Secret.TabIndex = 33;
@@ -508,7 +515,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxAmazonS3Secret
 			// 
-			this.textBoxAmazonS3Secret.Location = new System.Drawing.Point(141, 290);
+			this.textBoxAmazonS3Secret.Location = new System.Drawing.Point(141, 322);
 			this.textBoxAmazonS3Secret.Name = "textBoxAmazonS3Secret";
 			this.textBoxAmazonS3Secret.PasswordChar = '*';
 			this.textBoxAmazonS3Secret.Size = new System.Drawing.Size(293, 20);
@@ -518,7 +525,7 @@ namespace Selmerel.WindowsControls
 			// labelBucket
 			// 
 			this.labelBucket.AutoSize = true;
-			this.labelBucket.Location = new System.Drawing.Point(13, 323);
+			this.labelBucket.Location = new System.Drawing.Point(13, 355);
 			this.labelBucket.Name = "labelBucket";
 			this.labelBucket.Size = new System.Drawing.Size(60, 13);
 			this.labelBucket.TabIndex = 35;
@@ -528,7 +535,7 @@ namespace Selmerel.WindowsControls
 			// 
 			this.s3BucketComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.s3BucketComboBox.FormattingEnabled = true;
-			this.s3BucketComboBox.Location = new System.Drawing.Point(141, 319);
+			this.s3BucketComboBox.Location = new System.Drawing.Point(141, 351);
 			this.s3BucketComboBox.Name = "s3BucketComboBox";
 			this.s3BucketComboBox.Size = new System.Drawing.Size(294, 21);
 			this.s3BucketComboBox.TabIndex = 36;
@@ -537,7 +544,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// buttonTestS3
 			// 
-			this.buttonTestS3.Location = new System.Drawing.Point(316, 349);
+			this.buttonTestS3.Location = new System.Drawing.Point(316, 381);
 			this.buttonTestS3.Name = "buttonTestS3";
 			this.buttonTestS3.Size = new System.Drawing.Size(120, 23);
 			this.buttonTestS3.TabIndex = 37;
@@ -548,7 +555,7 @@ namespace Selmerel.WindowsControls
 			// checkBoxSupportsS3
 			// 
 			this.checkBoxSupportsS3.AutoSize = true;
-			this.checkBoxSupportsS3.Location = new System.Drawing.Point(16, 228);
+			this.checkBoxSupportsS3.Location = new System.Drawing.Point(16, 260);
 			this.checkBoxSupportsS3.Name = "checkBoxSupportsS3";
 			this.checkBoxSupportsS3.Size = new System.Drawing.Size(190, 17);
 			this.checkBoxSupportsS3.TabIndex = 38;
