@@ -155,8 +155,8 @@ namespace Selmerel.WindowsControls
 			}
 
 			Cursor = Cursors.Wait;
-			// Clearing the list fires SelectionChanged with no selected item; that handler's
-			// ToString call then throws and is swallowed.
+			// Clearing the list fires SelectionChanged with no selected item, which that handler
+			// ignores.
 			s3BucketComboBox.Items.Clear();
 			try
 			{
@@ -228,11 +228,16 @@ namespace Selmerel.WindowsControls
 		}
 
 		/// <summary>
-		/// Stores the chosen bucket and its region; any error, including a cleared selection, is
-		/// swallowed so the choice stays.
+		/// Stores the chosen bucket and its region; a cleared selection is ignored, and an error is
+		/// shown while the choice stays.
 		/// </summary>
 		private void s3BucketComboBox_SelectionChanged(object sender, EventArgs e)
 		{
+			if (_ChangingProgrammatically || s3BucketComboBox.SelectedItem is null)
+			{
+				return;
+			}
+
 			try
 			{
 				DbInfo.S3Bucket = s3BucketComboBox.SelectedItem.ToString();
@@ -258,8 +263,10 @@ namespace Selmerel.WindowsControls
 
 				baseConnectionControl.RaiseDatabaseInfoModifiedEvent(true);
 			}
-			catch
+			catch (Exception exp)
 			{
+				baseConnectionControl.RaiseDatabaseInfoModifiedEvent(true);
+				InfoBoxWPF.ShowError(exp);
 			}
 		}
 
@@ -317,10 +324,9 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private void updateCheckBox()
 		{
-			// The test button is set before the box gets its stored value, so it follows the box's
-			// previous state; the other controls follow the new one.
-			buttonTestS3.IsEnabled = checkBoxSupportsS3.IsChecked == true;
+			// The box gets its stored value first, so every control follows the new state.
 			checkBoxSupportsS3.IsChecked = DbInfo.UseS3ForStaging;
+			buttonTestS3.IsEnabled = checkBoxSupportsS3.IsChecked == true;
 			textBoxAmazonS3Key.IsEnabled = checkBoxSupportsS3.IsChecked == true;
 			textBoxAmazonS3Secret.IsEnabled = checkBoxSupportsS3.IsChecked == true;
 			s3BucketComboBox.IsEnabled = checkBoxSupportsS3.IsChecked == true;
@@ -355,6 +361,8 @@ namespace Selmerel.WindowsControls
 			set 
 			{
 				baseConnectionControl.DbInfo = value;
+				_BucketsPopulated = false;
+				ftpInfo = null;
 				this.RefreshView();
 			}
 		}
