@@ -73,7 +73,7 @@ namespace Selmerel.WindowsControls.RestApi
                 }
             }
             _refreshing = false;
-            // This runs after _refreshing is reset, so if no cursor field was matched, the stored
+            // This runs after _refreshing is reset, so if no body cursor field was matched, the stored
             // path is cleared.
             ValidateCursorFields();
         }
@@ -92,7 +92,8 @@ namespace Selmerel.WindowsControls.RestApi
 
         private void ValidateCursorFields()
         {
-            if (comboBoxCursorField.SelectedItem == null && PaginationFields != null)
+            if (comboBoxCursorField.SelectedItem == null && PaginationFields != null
+                && PaginationFields.FieldLocation != FieldLocation.Header)
             {
                 PaginationFields.CursorRecievedParameterPath = null;
             }
