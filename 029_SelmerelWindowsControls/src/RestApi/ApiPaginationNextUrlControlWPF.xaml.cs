@@ -51,7 +51,7 @@ namespace Selmerel.WindowsControls.RestApi
                     radioButtonNextUrlHeader.IsChecked = true;
             }
 
-            // Clears the stored path whenever nothing in the list is selected, including when the
+            // In body mode, clears the stored path whenever nothing in the list is selected, including when the
             // stored path isn't among the listed element paths.
             ValidateNextUrlFields();
             _refreshing = false;
@@ -96,7 +96,8 @@ namespace Selmerel.WindowsControls.RestApi
 
         private void ValidateNextUrlFields()
         {
-            if (comboBoxNextUrlField.SelectedItem != null)
+            if (comboBoxNextUrlField.SelectedItem != null ||
+                PaginationFields is {FieldLocation: FieldLocation.Header})
                 return;
 
             if (PaginationFields != null)
