@@ -88,6 +88,8 @@ namespace Selmerel.WindowsControls.RestApi
 			if (string.IsNullOrEmpty(ApiSharedConnection) || FileContextProvider == null)
 			{
 				LabelBaseUrl.Content = string.Empty;
+				LabelBaseUrl.ToolTip = null;
+				_baseUrl = string.Empty;
 				return;
 			}
 				
