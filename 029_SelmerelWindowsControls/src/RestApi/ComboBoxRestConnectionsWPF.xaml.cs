@@ -153,8 +153,10 @@ namespace Selmerel.WindowsControls.RestApi
 
 			var selectedIndex = IndexOf(ApiSharedConnection);
 			// An unknown or empty name selects index 0, the new-connection entry when it was
-			// added, else the first connection.
-			SelectedIndex = selectedIndex > -1 ? selectedIndex : 0;
+			// added, else the first connection. With a file context that entry would open the
+			// dialog, so nothing is selected instead.
+			var openingEntryFirst = FileContextProvider != null && ComboBoxItems.FirstOrDefault()?.SelectedValue == STR_NEWCONNECTION;
+			SelectedIndex = selectedIndex > -1 ? selectedIndex : (openingEntryFirst ? -1 : 0);
 			
 		}
 
