@@ -119,10 +119,13 @@ public partial class FormRestApiConnPropertiesWPF : OKCancelDialogFormWPF
 
     private void AddewRestApiConnection()
     {
-        // If the project rejects the name, nothing is added to the list and MessageBoxResult keeps
-        // the value VerifyConnection gave it.
+        // If the project rejects the name, nothing is added to the list and MessageBoxResult is set
+        // to None so the dialog stays open.
         if(!RestNewConnectionHelper.AddToProject(_NewConnectionName, _NewConnectionUrl))
+        {
+            MessageBoxResult = MessageBoxResult.None;
             return;
+        }
         
         MessageBoxResult = MessageBoxResult.OK;
         apiSharedConnectionListControl.RestConnections.Items.Add(_NewConnectionName);
