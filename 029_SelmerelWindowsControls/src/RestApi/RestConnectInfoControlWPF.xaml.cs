@@ -39,8 +39,8 @@ public partial class RestConnectInfoControlWPF : BaseUserControlWPF
         // The URL is trimmed here, so the stored value never carries surrounding spaces.
         connectInfo.BaseUrl = textBoxBaseUrl.Text.Trim();
         connectInfo.AuthenticationInfo = apiSecurityControl.SaveAuthInfo();
-        // Value is nullable; an empty box throws InvalidOperationException.
-        connectInfo.Timeout = (int)numericUpDownTimeout.Value.Value;
+        // Value is nullable; an empty box keeps the current timeout.
+        connectInfo.Timeout = (int)(numericUpDownTimeout.Value ?? connectInfo.Timeout);
         return connectInfo;
     }
 
