@@ -63,15 +63,14 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// This handler stays subscribed while it invokes the same delegate, so the call re-enters
-        /// itself. Close comes first, and an exception from either step only becomes a toast.
+        /// This handler only closes the window; the delegate call that runs it also reaches the
+        /// other subscribers, so it is not invoked again here. An exception only becomes a toast.
         /// </summary>
         private void RestAuthenticationUserRegistrationComplete(IEnumerable<User> usersList)
         {
             try
             {
                 this.Close();
-                this.OnUserRegistrationCompleteAuthentication?.Invoke(usersList);
             }
             catch (Exception exc)
             {
@@ -253,10 +252,15 @@ namespace Selmerel.WindowsControls
                 CurrentUser.LastName = textBoxLastName.Text;
 
                 Server?.SaveUser(CurrentUser);
-                // GetAwaiter() is called but nothing waits on it, so this method returns true
-                // before the remote update finishes. Failures in that update never reach the catch
-                // below.
-                MultiTenantServer?.UpdateOnPremUserAsync(CurrentUser, JaldaLinContext.Client.TenantName).GetAwaiter();
+                // The remote update is waited on, so this method returns true only after it
+                // finishes. Failures in that update reach the catch below.
+                var multiTenantServer = MultiTenantServer;
+                if (multiTenantServer != null)
+                {
+                    var user = CurrentUser;
+                    var tenantName = JaldaLinContext.Client.TenantName;
+                    Task.Run(() => multiTenantServer.UpdateOnPremUserAsync(user, tenantName)).GetAwaiter().GetResult();
+                }
 
                 return true;
             }
