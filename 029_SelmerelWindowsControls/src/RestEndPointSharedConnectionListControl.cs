@@ -23,7 +23,7 @@ namespace Selmerel.WindowsControls
                     var connections = _DesignerContext?.DocumentContext?.RestEndpointConnections;
                     // The list is rebuilt from the document's connection keys, so the stored name
                     // is applied again afterwards.
-                    FillApiConnectionsList(connections?.Select(c => c.Key));
+                    FillApiConnectionsList(connections?.Select(c => c.Key) ?? Enumerable.Empty<string>());
                 }
                 SetSharedConnectionValue();
             }
@@ -83,7 +83,9 @@ namespace Selmerel.WindowsControls
         private void FillApiConnectionsList(IEnumerable<string> connections)
         {
             if (DesignMode) return;
+            var storedConnection = _RestEndPointSharedConnection;
             comboBoxSharedRestEndPointConnection.Items.Clear();
+            _RestEndPointSharedConnection = storedConnection;
             foreach (var fileName in connections)
             {
                 // Entries are bare file names, so a saved name matches only if it was stored
