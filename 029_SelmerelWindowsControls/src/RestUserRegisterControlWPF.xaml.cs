@@ -199,9 +199,11 @@ namespace Selmerel.WindowsControls
                     await JaldaLinContext.MultiTenantServer.RegisterOnPremUserAsync(user, JaldaLinContext.Client.TenantName);
                     SavedUser = new Core.User(user);
                 }
+                else
+                    return false;
 
-                // This overwrites the copy made just above, so SavedUser is always set and true is
-                // returned even when the server call was skipped because a proxy was null.
+                // This overwrites the copy made just above; it is reached only after the server
+                // call has been made.
                 SavedUser = new Core.User(user) { Name = user.UserName.ToUpper() };
                 return true;
             }
