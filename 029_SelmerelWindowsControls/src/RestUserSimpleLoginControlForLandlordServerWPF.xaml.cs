@@ -19,9 +19,7 @@ public class RestUserSimpleLoginControlForLandlordServerWPF : RestUserSimpleLogi
             RememberMe = checkBoxRememberMe.IsChecked ?? false
         };
 
-        // Unlike the base version, MultiTenantServer is called without a null check, and
-        // post-login steps always run with the remember flag set to true whatever the checkbox
-        // says.
+        // Unlike the base version, MultiTenantServer is called without a null check.
         var result = Selmerel.Core.JaldaLinContext.MultiTenantServer.LoginUser(model);
 
         if (result is null)
@@ -29,7 +27,7 @@ public class RestUserSimpleLoginControlForLandlordServerWPF : RestUserSimpleLogi
 
         JaldaLinContext.Client.UserContext.UserAuthenticationProvider = "Lorlavia";
 
-        LoginHelper.PerformPostLoginOperations(result,true);
+        LoginHelper.PerformPostLoginOperations(result,model.RememberMe);
 
         OnLoginComplete?.Invoke(System.Windows.MessageBoxResult.OK);
     }
