@@ -84,7 +84,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
 
     /// <summary>
     /// Skip, Loaded and Unloaded handlers are left attached, so they still fire if the control is
-    /// loaded again; the others are re-added only by the constructor.
+    /// loaded again; the others are re-added by the Loaded handler.
     /// </summary>
     private void OnUnloaded(object sender, RoutedEventArgs e)
     {
@@ -110,8 +110,21 @@ public abstract partial class RestUserSimpleLoginControlWPF
 
     #region Event Handling...
 
+    private void ReattachInputHandlers()
+    {
+        OnUnloaded(this, null);
+        buttonLogin.Click += ButtonLogin_Click;
+        checkBoxRememberMe.Checked += CheckBoxRememberMe_CheckedChanged;
+        checkBoxRememberMe.Unchecked += CheckBoxRememberMe_CheckedChanged;
+        comboBoxAuthentication.SelectionChanged += ComboBoxAuthentication_SelectedIndexChanged;
+        forgotPassLinkLabel.Click += ForgotPassLinkLabel_Click;
+        textBoxPassword.KeyDown += textBoxPassword_KeyDown;
+    }
+
     void RestUserSimpleLoginControl_Load(object sender, EventArgs e)
     {
+        ReattachInputHandlers();
+
         if (DesignMode)
         {
             return;
@@ -629,8 +642,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         try
         {
-            // When the server rejects Windows authentication, nothing happens: no error is shown
-            // and OnLoginComplete is not raised.
+            // When the server rejects Windows authentication, the login fails with an error.
             if (Server.AuthenticateUser(UserAuthenticationProvider.WindowsAuthentication))
             {
                 var username = WindowsUserAuthentication.GetUsernameWithoutDomain(WindowsIdentity.GetCurrent().Name);
@@ -641,6 +653,10 @@ public abstract partial class RestUserSimpleLoginControlWPF
 
                 JaldaLinContext.Client.UserContext.UserAuthenticationProvider = nameof(UserAuthenticationProvider.WindowsAuthentication);
                 HandleSuccessfulLogin(authModel, model);
+            }
+            else
+            {
+                throw new CPException(Localizable.Messages.UnableToAuthenticateUserLoginFailedMessage.Text);
             }
         }
         catch (Exception exception)
@@ -675,6 +691,8 @@ public abstract partial class RestUserSimpleLoginControlWPF
             // enum name used for the other providers.
             JaldaLinContext.Client.UserContext.UserAuthenticationProvider = "Lorlavia";
             LoginHelper.PerformPostLoginOperations(authModel, true);
+
+            OnLoginComplete?.Invoke(MessageBoxResult.OK);
         }
         catch (Exception exception)
         {
