@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
@@ -53,7 +54,7 @@ public class RichTextBoxWithLinksWpf : System.Windows.Controls.RichTextBox
         // is set here, so only the LinkClicked subscription reacts to it.
         var hyperlink = new Hyperlink(new Run(text), position);
         
-        hyperlink.RequestNavigate += (sender, e)=> LinkClicked?.Invoke(sender, e);
+        hyperlink.Click += (sender, e)=> LinkClicked?.Invoke(sender, new RequestNavigateEventArgs(hyperlink.NavigateUri, hyperlink.TargetName));
     }
 
     public void InsertLink(string text, string hyperlink)
@@ -84,14 +85,47 @@ public class RichTextBoxWithLinksWpf : System.Windows.Controls.RichTextBox
         if( link )
         {
             var hyperlink = new Hyperlink(range.Start, range.End);
-            hyperlink.RequestNavigate += (sender, e) 
-                 => LinkClicked?.Invoke(sender, e);
+            hyperlink.Click += (sender, e) 
+                 => LinkClicked?.Invoke(sender, new RequestNavigateEventArgs(hyperlink.NavigateUri, hyperlink.TargetName));
         }
         else
         {
             // Removes every formatting property in the selected range, not only a link.
             range.ClearAllProperties();
+
+            var hyperlinks = new List<Hyperlink>();
+            for (var position = range.Start; position != null && position.CompareTo(range.End) < 0; position = position.GetNextContextPosition(LogicalDirection.Forward))
+            {
+                var found = FindHyperlink(position.Parent);
+                if (found != null && !hyperlinks.Contains(found))
+                    hyperlinks.Add(found);
+            }
+
+            foreach (var found in hyperlinks)
+            {
+                var siblings = found.SiblingInlines;
+                if (siblings == null)
+                    continue;
+                while (found.Inlines.FirstInline != null)
+                {
+                    var inline = found.Inlines.FirstInline;
+                    found.Inlines.Remove(inline);
+                    siblings.InsertBefore(found, inline);
+                }
+                siblings.Remove(found);
+            }
         }
+    }
+
+    private static Hyperlink FindHyperlink(DependencyObject element)
+    {
+        while (element is TextElement textElement)
+        {
+            if (textElement is Hyperlink hyperlink)
+                return hyperlink;
+            element = textElement.Parent;
+        }
+        return null;
     }
 
     /// <summary>
@@ -110,11 +144,11 @@ public class RichTextBoxWithLinksWpf : System.Windows.Controls.RichTextBox
         if( startPoint.CompareTo(endPoint) == 0)
             return 0; // empty selection
            
-        // Checks each context position up to the selection end and stops at the first one whose
-        // parent is a Hyperlink.
+        // Checks each context position up to the selection end and stops at the first one that
+        // lies inside a Hyperlink.
         for (var position = startPoint; position != null && position.CompareTo(endPoint) < 0; position = position.GetNextContextPosition(LogicalDirection.Forward))
         {
-            if( position.Parent is Hyperlink )
+            if( FindHyperlink(position.Parent) != null )
                 return 1;
         }
         return 0;
