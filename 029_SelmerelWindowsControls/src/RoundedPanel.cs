@@ -98,7 +98,7 @@ namespace Selmerel.WindowsControls
             // The body starts at its own Y offset (28 as laid out) and stops 2 pixels short of the
             // bottom, so the header's border line stays visible below it; e.g. a 234-high panel
             // gives a body of 234 - 28 - 2 = 204.
-            roundedRectangle1.Height = Height - (roundedRectangle1.Location.Y - Location.Y) - 2;
+            roundedRectangle1.Height = Height - roundedRectangle1.Location.Y - 2;
         }
 
         private void RoundedPanel_Load(object sender, EventArgs e)
