@@ -37,8 +37,8 @@ namespace Selmerel.WindowsControls
 		{
 			Connection.Authentication.ConsumerKey = ((FtpConnectInfo)sender).Authentication.ConsumerKey;
 			Connection.Authentication.ConsumerSecret = ((FtpConnectInfo)sender).Authentication.ConsumerSecret;
-			// Invoked without a null check, so it throws when no handler is attached.
-			OnAuthenticated.Invoke(this, e);
+			// Invoked only when a handler is attached.
+			OnAuthenticated?.Invoke(this, e);
 		}
 
 		public event EventHandler OnAuthenticated;
