@@ -82,7 +82,15 @@ namespace Selmerel.WindowsControls
             textBoxPassword.Password = DbInfo?.Password;
             // The combo index and the enum value are treated as interchangeable, so the enum
             // members must stay in the order of the cases in Handle, starting at zero.
-            enumComboBox1.SelectedIndex = (int)DbInfo?.SqlAnywhereAction;
+            if (DbInfo != null)
+            {
+                enumComboBox1.SelectedIndex = (int)DbInfo.SqlAnywhereAction;
+                if (IsLoaded)
+                {
+                    HideControls();
+                    Handle();
+                }
+            }
             _Refreshing = false;
         }
 
