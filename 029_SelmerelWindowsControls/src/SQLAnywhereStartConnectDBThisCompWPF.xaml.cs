@@ -8,8 +8,8 @@ namespace Selmerel.WindowsControls
         #region Members
 
         /// <summary>
-        /// Null until a caller assigns DbInfo; the public getter hides that by returning a fresh
-        /// object instead.
+        /// Null until a caller assigns DbInfo; the public getter hides that by creating and
+        /// storing a fresh object instead.
         /// </summary>
         private Core.DatabaseInfo _DbInfo;
         /// <summary>
@@ -40,8 +40,8 @@ namespace Selmerel.WindowsControls
             if (_Refreshing)
                 return;
 
-            // With no DbInfo assigned, the getter hands back a new DatabaseInfo each time, so this
-            // edit lands on a throwaway object and is lost.
+            // With no DbInfo assigned, the getter creates and stores a new DatabaseInfo, so this
+            // edit is kept.
             DbInfo.StartLine = textBoxStartline.Text;
         }
 
@@ -117,9 +117,8 @@ namespace Selmerel.WindowsControls
 
         public DatabaseInfo DbInfo
         {
-            // Never returns null, but when no value was assigned the result is a new instance on
-            // each call and is not stored.
-            get { return _DbInfo ?? new DatabaseInfo(); }
+            // Never returns null; when no value was assigned a new instance is created and stored.
+            get { return _DbInfo ?? (_DbInfo = new DatabaseInfo()); }
             set
             {
                 _DbInfo = value;
