@@ -93,9 +93,9 @@ namespace Selmerel.QueryEditor
             set
             {
                  _imageSource = value;
-                // The notification carries the field name rather than "ImageSource", so a binding
-                // to ImageSource is not refreshed by this event.
-                PropertyChanged?.Invoke(this,new PropertyChangedEventArgs("_imageSource"));
+                // The notification carries the property name, so a binding to ImageSource is
+                // refreshed by this event.
+                PropertyChanged?.Invoke(this,new PropertyChangedEventArgs(nameof(ImageSource)));
             }
         }
 
