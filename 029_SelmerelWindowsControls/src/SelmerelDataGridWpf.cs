@@ -466,15 +466,16 @@ namespace Selmerel.WindowsControls
         /// </summary>
         public object GetCellValue(DataGridRow row, string columnName)
         {
-            int? columnIndex = Columns.FirstOrDefault(c => c.Header.ToString() == columnName)?.DisplayIndex;
+            var matchingColumn = Columns.FirstOrDefault(c => c.Header.ToString() == columnName);
+            int? columnIndex = matchingColumn == null ? (int?)null : Columns.IndexOf(matchingColumn);
             if (columnIndex == null)
             {
                 return null;
             }
 
             object rowItem = ItemContainerGenerator.ItemFromContainer(row);
-            // DisplayIndex is used as an index into Columns, so this lookup is correct only while
-            // the columns are in their original order.
+            // The collection index of the matched column is used, so the lookup does not depend
+            // on the order in which the columns are displayed.
             return rowItem.GetType().GetProperty(Columns[(int)columnIndex].SortMemberPath).GetValue(rowItem, null);
         }
 
@@ -1644,9 +1645,8 @@ namespace Selmerel.WindowsControls
                 {
                     return columnToReturn = column;
                 }
-                // Plain string headers are compared by reference, so only the same string
-                // instance, such as an interned literal, matches.
-                if (column.Header == (object)columnName)
+                // Plain string headers are compared by value.
+                if (Equals(column.Header, columnName))
                 {
                     return columnToReturn = column;
                 }
