@@ -47,7 +47,7 @@ namespace Selmerel.WindowsControls
             // Skips the marker plus one more character; with "URL = xhttp..." the URL starts at
             // "h".
             int index = fulltext.IndexOf("URL = ", StringComparison.InvariantCulture) + "URL = ".Length + 1;
-            string secondHalf = fulltext.Substring(index);
+            string secondHalf = fulltext.Substring(Math.Min(index, fulltext.Length));
             int nextspace = secondHalf.IndexOf(' ');
             // The URL ends at the first space after index 0, or runs to the end of the text.
             string url = secondHalf.Substring(0, nextspace > 0 ? nextspace : secondHalf.Length);
