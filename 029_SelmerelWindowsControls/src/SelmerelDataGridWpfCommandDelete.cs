@@ -58,9 +58,9 @@ namespace Selmerel.WindowsControls
 						return;
 					}
 
-					// The removal list is typed after the first item so that RemoveRange accepts
-					// it.
-					IList removeCollection = Activator.CreateInstance(typeof(List<>).MakeGenericType(itemsToRemove[0].GetType())) as IList;
+					// The removal list is typed after the collection's item type so that RemoveRange
+					// accepts it.
+					IList removeCollection = Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0])) as IList;
 					foreach (var removeItem in itemsToRemove)
 					{
 						// Skips the grid's new-item placeholder row.
