@@ -112,14 +112,14 @@ namespace Selmerel.WindowsControls
 			{
 				if (Grid.Columns[i].Visibility == System.Windows.Visibility.Visible)
 				{
-					// Hidden columns and empty headers are skipped, so header cells are packed
-					// without gaps.
-					string header = Grid.Columns[i].Header.ToString();
+					// Hidden columns are skipped; an empty header leaves its cell blank, so header
+					// cells line up with the data columns.
+					string header = Grid.Columns[i].Header?.ToString();
 					if (!string.IsNullOrEmpty(header))
 					{
 						worksheet.Cells[0, col].Value = header;
-						col++;
 					}
+					col++;
 				}
 			}
 
