@@ -242,7 +242,7 @@ namespace Selmerel.WindowsControls
 
 		private void comboBoxServer_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (!_IsChangingProgrammatically)
+			if (!_IsChangingProgrammatically && comboBoxServer.SelectedItem != null)
 			{
 				_DbInfo.Server = comboBoxServer.SelectedItem.ToString();
 				RaiseDatabaseInfoChangedEvent(isInfoValid: true);
