@@ -36,12 +36,12 @@ namespace Selmerel.WindowsControls
 		protected override void Perform()
 		{
 			var grid = ContextControl as EntityManagerGridWPF;
-			if (grid == null)
+			if (grid == null || grid.SelectedItems.Count == 0)
 			{
 				return;
 			}
 
-			// Relies on at least one selected row; an empty selection throws here.
+			// Uses the first selected row; an empty selection returns above.
 			var dataRowView = grid.SelectedItems[0] as DataRowView;
 			if (dataRowView != null)
 			{
