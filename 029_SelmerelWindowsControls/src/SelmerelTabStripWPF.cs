@@ -8,12 +8,14 @@ namespace Selmerel.WindowsControls
 		public SelmerelTabStripWPF()
             : base()
 		{
-            // Every instance is added and never removed, so the list keeps every strip alive.
+            // Every instance is added here; it leaves the list when unloaded and rejoins when loaded again.
             ListTabStrip.Add(this);
+            Loaded += (s, e) => { if (!ListTabStrip.Contains(this)) ListTabStrip.Add(this); };
+            Unloaded += (s, e) => ListTabStrip.Remove(this);
 		}
 
 		/// <summary>
-		/// Static list of every tab strip created.
+		/// Static list of the tab strips currently loaded, and of any created but never loaded.
 		/// </summary>
 		public static List<SelmerelTabStripWPF> ListTabStrip = new List<SelmerelTabStripWPF>();
 	}
