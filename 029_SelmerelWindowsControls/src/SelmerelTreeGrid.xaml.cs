@@ -325,9 +325,9 @@ namespace Selmerel.WindowsControls
             foreach (var item in selectedCells)
             {
                 var rowView = item.Item as DataRowView;
-                // DisplayIndex is used as the index into the row, so moving columns or hiding key
-                // columns changes which values are copied.
-                var columnIndex = item.Column.DisplayIndex;
+                // The column's position in Columns is used as the index into the row, so it
+                // follows the table's column order rather than the displayed order.
+                var columnIndex = grid.Columns.IndexOf(item.Column);
                 var rowValue = rowView?.Row[columnIndex];
                 if (rowView != prevRow && prevRow != null)
                 {
