@@ -145,7 +145,7 @@ namespace Selmerel.WindowsControls
 		
 		private void SelmerelUltraGrid_MouseClick(object sender, MouseButtonEventArgs e)
 		{
-			if (e.ClickCount != 1 || e.RightButton == MouseButtonState.Pressed || e.RightButton == MouseButtonState.Released)
+			if (e.ClickCount != 1 || e.ChangedButton != MouseButton.Right)
 			{
 				return;
 			}
