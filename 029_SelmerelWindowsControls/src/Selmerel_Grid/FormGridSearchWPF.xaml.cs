@@ -120,7 +120,7 @@ namespace Selmerel.WindowsControls.Selmerel_Grid
             var cellInfo = GetCellInfo(cellDetails);
             if (cellInfo == null) return;
 
-            Grid.ScrollIntoView(cellInfo);
+            Grid.ScrollIntoView(cellInfo.Value.Item, cellInfo.Value.Column);
 
             // Checked first so the same cell is not added to SelectedCells twice.
             if (!Grid.SelectedCells.Contains(cellInfo.Value))
