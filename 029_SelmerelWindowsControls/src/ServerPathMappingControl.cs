@@ -185,10 +185,11 @@ namespace Selmerel.WindowsControls
                                                });
                         row.Tag = _CurrentMapping;
                         // The old row mapping is removed before the edited one is added, so the
-                        // list keeps one entry for this row. If the client path or flag changed,
-                        // the match is made against the old values.
-                        RemoveMappingFromCurrentInstance(oldMapping);
+                        // list keeps one entry for this row. The match is made by reference to
+                        // the instance held in the row.
+                        CurrentInstance.Remove(oldMapping);
                         CurrentInstance.Add(CurrentMapping);
+                        _CurrentMapping = XmlConverter.CloneWithXmlSerialization(_CurrentMapping);
                         break;
                     }
                 }
