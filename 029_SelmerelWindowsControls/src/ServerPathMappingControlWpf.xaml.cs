@@ -30,7 +30,7 @@ namespace Selmerel.WindowsControls
         private ServerPathMappingList _currentInstance;
         private ServerPathMapping _currentMapping;
         /// <summary>
-        /// Index of the grid row being edited; -1 after a refresh and 0 for a new mapping, so
+        /// Index of the grid row being edited; -1 after a refresh and for a new mapping, so
         /// SaveMapping treats both of these as an add.
         /// </summary>
         private int _currentMappingIndex;
@@ -122,8 +122,8 @@ namespace Selmerel.WindowsControls
         {
             DataGridViewPathMappings.SelectedIndex = -1;
             CurrentMapping = new ServerPathMapping();
-            // Index 0 sends SaveMapping to the add branch with its duplicate prompt.
-            _currentMappingIndex = 0;
+            // Index -1 sends SaveMapping to the add branch with its duplicate prompt.
+            _currentMappingIndex = -1;
         }
 
         public void DeleteMapping()
@@ -165,9 +165,8 @@ namespace Selmerel.WindowsControls
             // already holds the edited values.
             VerifyCurrentMapping();
 
-            // Row 0 also lands in the add branch; there a same-key match is the row itself, so the
-            // prompt appears even if only the server path changed.
-            if (_currentMappingIndex > 0)
+            // Any selected row, including row 0, is replaced; only -1 lands in the add branch.
+            if (_currentMappingIndex >= 0)
             {
                 //replace modified mapping
                 for (var i = 0; i < DataGridViewPathMappings.Items.Count; i++)
@@ -216,7 +215,8 @@ namespace Selmerel.WindowsControls
             }
 
             // The grid is refilled in every case, so the direct add above only matters until this
-            // line.
+            // line. The index is reset first, so the row selected there is loaded as a fresh copy.
+            _currentMappingIndex = -1;
             PopulateGrid();
         }
 
