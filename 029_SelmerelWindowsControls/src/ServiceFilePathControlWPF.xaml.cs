@@ -67,6 +67,13 @@ namespace Selmerel.WindowsControls
 			filePathTextBoxAndButtonControlServicePath.SuspendFocusBasedNotification = false;
 			filePathTextBoxAndButtonControlServicePath.FilePathChanged += FilePathTextBoxAndButtonControlServicePath_FilePathChanged;
 			Unloaded += ServiceFilePathControlWPF_Unloaded;
+			Loaded += ServiceFilePathControlWPF_Loaded;
+		}
+
+		private void ServiceFilePathControlWPF_Loaded(object sender, RoutedEventArgs e)
+		{
+			filePathTextBoxAndButtonControlServicePath.FilePathChanged -= FilePathTextBoxAndButtonControlServicePath_FilePathChanged;
+			filePathTextBoxAndButtonControlServicePath.FilePathChanged += FilePathTextBoxAndButtonControlServicePath_FilePathChanged;
 		}
 
 		private void ServiceFilePathControlWPF_Unloaded(object sender, RoutedEventArgs e)
