@@ -417,6 +417,11 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void s3BucketComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+	        if (_ChangingProgrammatically)
+	        {
+		        return;
+	        }
+
 	        FSFileProviderAmazonS3 provider;
 	        FSConnectionAmazonS3 s3Connection;
 
