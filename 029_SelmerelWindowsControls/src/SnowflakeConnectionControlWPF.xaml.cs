@@ -414,10 +414,12 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void s3BucketComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Clearing the list leaves no item selected; the stored bucket is kept in that case.
+            if (s3BucketComboBox.SelectedItem == null)
+                return;
+
             try
             {
-                // Null when the list is cleared, so S3Bucket can become null here as well as
-                // empty.
                 DbInfo.S3Bucket = s3BucketComboBox.SelectedItem?.ToString();
 
                 // The cached connection info is built lazily when a bucket is selected before the
