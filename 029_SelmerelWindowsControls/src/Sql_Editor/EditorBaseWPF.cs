@@ -265,8 +265,8 @@ namespace Selmerel.WindowsControls.Sql_Editor
             set
             {
                 _LineLength = value;
-                // Setting a length with a path present reloads the file right away, and that
-                // append adds to whatever text the document already holds.
+                // Setting a length with a path present reloads the file right away, replacing
+                // whatever text the document already holds.
                 if (!string.IsNullOrEmpty(FilePath))
                 {
                     OpenWithLineLength(FilePath);
@@ -383,6 +383,7 @@ namespace Selmerel.WindowsControls.Sql_Editor
                 {
                     var reader = Encoding == null ? CPStreamReader.Create(stream) : CPStreamReader.Create(stream, Encoding);
 
+                    _Editor.Text = string.Empty;
                     // The buffer holds exactly one record, so each Read returns at most LineLength
                     // characters.
                     var count = new char[LineLength];
