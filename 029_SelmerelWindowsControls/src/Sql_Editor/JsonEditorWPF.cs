@@ -127,10 +127,10 @@ namespace Selmerel.WindowsControls.Sql_Editor
             _Editor.Focus();
 
             // Launch the IntelliPrompt CodeSnippet Template session to show editable text fields in the snippet
-            session = _Editor.IntelliPrompt.Sessions[IntelliPromptSessionTypes.CodeSnippetTemplate];
-            // Opens over an empty default range at the current view; the snippet argument is not
-            // used.
-            if (session != null) session.Open(_Editor.ActiveView, default(QuaneniaSoftware.Text.TextRange));
+            var templateSession = new CodeSnippetTemplateSession();
+            // Opens the given snippet at the current view.
+            templateSession.CodeSnippet = snippet;
+            templateSession.Open(_Editor.ActiveView);
         }
 
         public override void LoadLanguage()
