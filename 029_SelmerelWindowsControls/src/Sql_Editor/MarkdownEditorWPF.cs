@@ -120,9 +120,10 @@ namespace Selmerel.WindowsControls.Sql_Editor
             _Editor.Focus();
 
             // Launch the IntelliPrompt CodeSnippet Template session to show editable text fields in the snippet
-            session = _Editor.IntelliPrompt.Sessions[IntelliPromptSessionTypes.CodeSnippetTemplate];
-            // Opens at the active view with an empty range; the snippet parameter is ignored.
-            if (session != null) session.Open(_Editor.ActiveView, default(QuaneniaSoftware.Text.TextRange));
+            var templateSession = new CodeSnippetTemplateSession();
+            templateSession.CodeSnippet = snippet;
+            // Opens at the active view's selection.
+            templateSession.Open(_Editor.ActiveView);
         }
 
         public override void LoadLanguage()
