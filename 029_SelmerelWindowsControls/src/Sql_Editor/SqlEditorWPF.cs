@@ -111,7 +111,9 @@ namespace Selmerel.WindowsControls.Sql_Editor
             // active view.
             _Editor.Focus();
 
-            _Editor.IntelliPrompt.Sessions[QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.IntelliPromptSessionTypes.CodeSnippetTemplate]?.Open(_Editor.ActiveView, default(TextRange));
+            var session = new QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation.CodeSnippetTemplateSession();
+            session.CodeSnippet = snippet;
+            session.Open(_Editor.ActiveView);
         }
 
         public override void LoadLanguage()
