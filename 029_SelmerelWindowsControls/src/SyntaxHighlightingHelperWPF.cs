@@ -238,10 +238,15 @@ public class SyntaxHighlightingHelperWPF : EditorHelperWPF
         public CustomClassificationTagger(ICodeDocument document) :
             base(Highlighter, null, document, true)
         {
-            // Each instance subscribes and never unsubscribes, so the theme manager keeps the
-            // tagger alive.
+            // Each instance subscribes here and unsubscribes when it is closed.
             ThemeManager.CurrentThemeChanged += ThemeManager_CurrentThemeChanged;
             SetCustomTags();
+        }
+
+        protected override void OnClosed()
+        {
+            ThemeManager.CurrentThemeChanged -= ThemeManager_CurrentThemeChanged;
+            base.OnClosed();
         }
 
         private void SetCustomTags()
