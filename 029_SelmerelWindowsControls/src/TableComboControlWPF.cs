@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls
                     }
 
                     SelectedIndex = i;
-                    break;
+                    return true;
                 }
                 var schemaTableName = (Items[i] as TableInfo).SchemaTableName;
 
@@ -53,12 +53,11 @@ namespace Selmerel.WindowsControls
                 if (!string.IsNullOrEmpty(schemaTableName) && schemaTableName.ToUpper().Equals(tableName.ToUpper()))
                 {
                     SelectedIndex = i;
-                    break;
+                    return true;
                 }
             }
-            // If nothing matches, the previous selection is kept, so this may return true for an
-            // earlier table.
-            return SelectedIndex >= 0;
+            // If nothing matches, the previous selection is kept and false is returned.
+            return false;
         }
 
         public void FillTableTypes(TableInfo tableInfo)
