@@ -236,6 +236,7 @@ namespace Selmerel.WindowsControls
 
 		private void RememberCheckedTables()
 		{
+			_checkedTables.Clear();
 			for (int i = 0; i < tableSelectionTree.SelectedNodesCollection.Count; i++)
 			{
 				var tableInfo = tableSelectionTree.SelectedNodesCollection[i].Tag as TableInfo;
