@@ -51,9 +51,10 @@ namespace Selmerel.WindowsControls
             if (_IsChangingProgrammatically) { return; }
 
             // Stores the whole FilePath object, not a UNC string as the SQLite and SQL CE controls
-            // do. Throws if DbInfo is still null.
-            _DbInfo.FilePathResolved = fileTextBoxAndButton.FilePath;
-            RaiseDatabaseInfoChangedEvent(true);
+            // do. Nothing is stored while DbInfo is null.
+            if (_DbInfo != null)
+                _DbInfo.FilePathResolved = fileTextBoxAndButton.FilePath;
+            RaiseDatabaseInfoChangedEvent(_DbInfo != null);
         }
 
         /// <summary>
