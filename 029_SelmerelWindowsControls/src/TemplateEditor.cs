@@ -467,6 +467,8 @@ public partial class TemplateEditor : BaseUserControlWPF
 
     bool _ModifiedByRefresh;
 
+    private bool _readOnlyForCatalog;
+
     /// <summary>
     /// The flag is held for the whole refresh, so the combo box and checkbox changes made here do
     /// not feed back into the template.
@@ -498,17 +500,28 @@ public partial class TemplateEditor : BaseUserControlWPF
                     {
                         CurrentTemplate = deployedTemplate;
                         IsReadOnlyMode = true;
+                        _readOnlyForCatalog = true;
                     }
                 }
                 else
                 {
                     CurrentTemplate = _currentInstance.Template;
+                    if (_readOnlyForCatalog)
+                    {
+                        IsReadOnlyMode = false;
+                        _readOnlyForCatalog = false;
+                    }
                 }
             }
         }
         catch (Parser.LangException ex)
         {
             SetError(ex);
+        }
+        catch
+        {
+            _ModifiedByRefresh = false;
+            throw;
         }
 
         if (CurrentTemplate == null)
