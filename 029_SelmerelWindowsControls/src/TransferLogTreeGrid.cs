@@ -142,6 +142,11 @@ public class TransferLogTreeGrid : SelmerelTreeGrid
 
     private void AddSelectedItems(ItemCollection items, List<object> selectedItems)
     {
+        AddSelectedItems(items, selectedItems, this.treeGrid.ItemContainerGenerator);
+    }
+
+    private void AddSelectedItems(ItemCollection items, List<object> selectedItems, ItemContainerGenerator generator)
+    {
         foreach (var item in items)
         {
             if (item is TreeViewItem treeViewItem)
@@ -153,7 +158,7 @@ public class TransferLogTreeGrid : SelmerelTreeGrid
 
                 if (treeViewItem.Items.Count > 0)
                 {
-                    AddSelectedItems(treeViewItem.Items, selectedItems);
+                    AddSelectedItems(treeViewItem.Items, selectedItems, treeViewItem.ItemContainerGenerator);
                 }
             }
             else
@@ -163,10 +168,15 @@ public class TransferLogTreeGrid : SelmerelTreeGrid
                 // their children are not visited.
                 if (item is DataView dataView)
                 {
-                    var container = this.treeGrid.ItemContainerGenerator.ContainerFromItem(dataView) as TreeViewItem;
+                    var container = generator.ContainerFromItem(dataView) as TreeViewItem;
                     if (container is { IsSelected: true })
                     {
                         selectedItems.Add(dataView);
+                    }
+
+                    if (container is { Items.Count: > 0 })
+                    {
+                        AddSelectedItems(container.Items, selectedItems, container.ItemContainerGenerator);
                     }
                 }
             }
