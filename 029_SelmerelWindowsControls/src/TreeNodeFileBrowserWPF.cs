@@ -73,12 +73,17 @@ namespace Selmerel.WindowsControls
             
             Populating = true;
             
-            var items = FileBrowserHandler?.GetList(FullPath)?.ToList();
-            items ??= new List<FSItem>();
-            
-            Populate(items);
-            
-            Populating = false;
+            try
+            {
+                var items = FileBrowserHandler?.GetList(FullPath)?.ToList();
+                items ??= new List<FSItem>();
+                
+                Populate(items);
+            }
+            finally
+            {
+                Populating = false;
+            }
         }
 
 		public async Task PopulateAsync()
@@ -90,15 +95,21 @@ namespace Selmerel.WindowsControls
 
 			Populating = true;
 
-			if (FileBrowserHandler != null)
+			try
 			{
-				var items = await FileBrowserHandler.GetListAsync(FullPath);
+				if (FileBrowserHandler != null)
+				{
+					var items = await FileBrowserHandler.GetListAsync(FullPath);
 
-                items = items.ToList();
+					items = items.ToList();
 
-				Populate(items ?? new List<FSItem>());
+					Populate(items ?? new List<FSItem>());
+				}
 			}
-			Populating = false;
+			finally
+			{
+				Populating = false;
+			}
 		}
 
 		public void Populate(List<FSItem> items)
