@@ -103,6 +103,8 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private void GetObjectTree(string metaObjectName, TreeNode selectedNode)
 		{
+			if (_Context == null)
+				return;
 			TreeNode parentNode = GetParentNode(selectedNode);
 			NetContextEntry entry = GetContextEntry(parentNode);
 			IMetaObject meta = GetMeta(selectedNode, entry);
