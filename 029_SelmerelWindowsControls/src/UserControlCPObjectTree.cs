@@ -278,7 +278,7 @@ public class UserControlCPObjectTree : TreeView
 		// again on each selection.
 		if (nodeSelected.Nodes.Count == 0)
 		{
-			GetObjectTree(nodeSelected.Text, nodeSelected);
+			GetObjectTree(((MyTreeNode)nodeSelected).MetaObjectName, nodeSelected);
 		}
 	}
 }
