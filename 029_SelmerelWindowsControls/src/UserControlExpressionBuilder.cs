@@ -124,8 +124,8 @@ namespace Selmerel.WindowsControls
 
 		/// <summary>
 		/// Removes from Context every entry that some other entry names as its Meta.Parent, so only
-		/// child entries reach the object tree. RemoveAt shifts later entries down and the loop
-		/// bound is re-read each pass, so the order of entries decides which ones are visited.
+		/// child entries reach the object tree. RemoveAt shifts later entries down, so the loop
+		/// index steps back when an entry at or before it is removed.
 		/// </summary>
 		private void Init()
 		{
@@ -136,7 +136,11 @@ namespace Selmerel.WindowsControls
 				{
 					int index = Interpreter.Context.IndexOf(parent);
 					if (index >= 0)
+					{
 						Interpreter.Context.RemoveAt(index);
+						if (index <= i)
+							i--;
+					}
 				}
 			}
 
