@@ -41,10 +41,10 @@ namespace Selmerel.WindowsControls
 		    get { return _businessObject ?? base.DataObject; }
 		    set
 			{
-				// A null value keeps the last business object, so the getter still returns it
-				// afterwards.
+				// A null value clears the stored business object.
 				if (value == null)
 				{
+					_businessObject = null;
 					base.DataObject = null;
 					return;
 				}
@@ -59,6 +59,7 @@ namespace Selmerel.WindowsControls
 					return;
 				}
 
+				_businessObject = null;
 				base.DataObject = value;
 			}
 		}
