@@ -63,6 +63,9 @@ namespace Selmerel.Database
             var columnsString = new StringBuilder();
             string distributedColumnName = null;
             var isFirst = true;
+            // A key of one column is declared on that column; a key of several columns is added
+            // by a separate ALTER TABLE script, as CREATE TABLE takes no table-level key.
+            var inlinePrimaryKey = generatePrimaryKey && table.PrimaryKeyCount == 1;
             foreach (TableColumn col in table.Columns)
             {
                 if (isFirst)
@@ -70,7 +73,7 @@ namespace Selmerel.Database
                 else
                     columnsString.Append(",\n");
 
-                columnsString.Append(GetCreateColumnScript(col));
+                columnsString.Append(GetCreateColumnScript(col, inlinePrimaryKey));
 
                 // The last column that is non-null or a primary key, and not system generated,
                 // becomes the hash distribution key. Later matches overwrite earlier ones.
@@ -87,6 +90,8 @@ namespace Selmerel.Database
             {
                 sql =
                     $"CREATE TABLE {BuildTableName(table.Schema, table.Name)} \n( {columnsString} )\n {GetDistributionScript(distributedColumnName)}";
+                if (generatePrimaryKey && table.PrimaryKeyCount > 1)
+                    return new[] { sql, GetCreatePrimaryKeyScript(table) };
                 return new[] { sql };
             }
             else
@@ -149,6 +154,11 @@ namespace Selmerel.Database
 
         protected override string GetCreateColumnScript(TableColumn column)
         {
+            return GetCreateColumnScript(column, true);
+        }
+
+        private string GetCreateColumnScript(TableColumn column, bool includePrimaryKey)
+        {
             var sql = new StringBuilder();
             sql.Append($"\t{BuildColumnName(column.Name)} {GetColumnTypeString(column)}");
 
@@ -167,7 +177,7 @@ namespace Selmerel.Database
             {
                 sql.Append(GetDefaultScript(column.DBDefaultValue, column.DataType));
             }
-            else if(column.IsPrimaryKey)
+            else if(includePrimaryKey && column.IsPrimaryKey)
             {
                 sql.Append(" PRIMARY KEY NONCLUSTERED NOT ENFORCED");
             }
