@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using Selmerel.Localization;
 using Selmerel.Core;
@@ -119,7 +120,7 @@ namespace Selmerel.Database
         {
             // Fixed invariant format with no fractional seconds, e.g. 2020-01-05 13:07:09 in
             // single quotes.
-            return "'" + dateTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+            return "'" + dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
         }
 
         protected override void VerifyObjectName(VerificationContext context, string name, string objectType)
