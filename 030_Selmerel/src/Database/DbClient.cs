@@ -327,6 +327,15 @@ namespace Selmerel.Database
 				throw new DbClientException(ex);
 			}
 		}
+
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+			if (disposing)
+			{
+				Server.Dispose(AgentCommand);
+			}
+		}
 	}
 
 	/// <summary>
