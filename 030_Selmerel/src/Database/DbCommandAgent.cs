@@ -36,8 +36,8 @@ namespace Selmerel.Database
         }
 
         /// <summary>
-        /// Creates and registers a new command; this path does not set _provider, so only Cancel,
-        /// Prepare and GetCommand can be used on an instance built this way.
+        /// Creates and registers a new command; the provider is resolved from the client's
+        /// ProviderType.
         /// </summary>
         public DbCommandAgent(DbClientInfo client, IServerComponentHost host) : this(host)
         {
@@ -46,6 +46,8 @@ namespace Selmerel.Database
             Guid = DbAgentServer.ObjectManager.Add(command, client);
 
             _command = command;
+
+            _provider = host.DbProviders.GetDbProvider(client.ProviderType);
         }
 
         public void Cancel()
