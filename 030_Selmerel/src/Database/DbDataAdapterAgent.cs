@@ -49,6 +49,8 @@ namespace Selmerel.Database
         }
         public DataTable[] FillSchema(DataSet dataSet, SchemaType schemaType)
         {
+            SetProperties();
+
             return Adapter.FillSchema(dataSet, schemaType);
         }
 
