@@ -66,7 +66,7 @@ namespace Selmerel.Database
 		public long ClaimNextNumber()
 		{
 			// Atomic increment. If initialization read 100, the first claim returns 101.
-			return CurrentNumber = System.Threading.Interlocked.Increment(ref CurrentNumber);
+			return System.Threading.Interlocked.Increment(ref CurrentNumber);
 		}
 
 		protected override void OnInitialize()
