@@ -15,9 +15,9 @@ namespace Selmerel.Database
 
 		protected override string CommandTextSetCurrentValue(long number)
 		{
-			// Setting the value re-creates the sequence starting at number, using the OrReplace
+			// Setting the value re-creates the sequence starting after number, using the OrReplace
 			// create command.
-			return BuildCommandTextCreateSequence(number);
+			return BuildCommandTextCreateSequence(number + 1);
 		}
 	}
 }
