@@ -10,14 +10,15 @@ namespace Selmerel.Database
 
 		protected override string CommandTextGetCurrentValue
 		{
-			// resume_at in SYSSEQUENCE is read as the current value.
+			// resume_at in SYSSEQUENCE holds the next value but is read as the current value: the
+			// first claim leaves a gap of one and never repeats the number an earlier close set.
 			get { return $"SELECT resume_at FROM sys.SYSSEQUENCE WHERE sequence_name = '{TableOrSequence}'"; }
 		}
 
 		protected override string CommandTextSetCurrentValue(long number)
 		{
 			// RESTART WITH sets the value the sequence resumes at.
-			return $"ALTER SEQUENCE {Provider.BuildTableName(TableOrSequence)} RESTART WITH {number}";
+			return $"ALTER SEQUENCE {Provider.BuildTableName(TableOrSequence)} RESTART WITH {number + 1}";
 		}
 	}
 }
