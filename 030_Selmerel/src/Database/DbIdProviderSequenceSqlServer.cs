@@ -16,8 +16,8 @@ namespace Selmerel.Database
 
 		protected override string CommandTextSetCurrentValue(long number)
 		{
-			// RESTART WITH makes number the next value the sequence returns.
-			return $"ALTER SEQUENCE {Provider.BuildTableName(TableOrSequence)} RESTART WITH {number}";
+			// RESTART WITH makes the value after number the next value the sequence returns.
+			return $"ALTER SEQUENCE {Provider.BuildTableName(TableOrSequence)} RESTART WITH {number + 1}";
 		}
 	}
 }
