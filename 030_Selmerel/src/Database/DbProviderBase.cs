@@ -507,7 +507,7 @@ namespace Selmerel.Database
             else if (index.IsUniqueConstraint)
                 prefix = "UC_";
             if ((prefix.Length + index.TableName.Length) >= MaxTableNameLength)
-                return prefix + index.TableName;
+                return (prefix + index.TableName).Substring(0, MaxTableNameLength);
             var maxName = prefix + index.TableName;
             if (maxName.Length > MaxTableNameLength)
                 maxName = maxName.Substring(0, MaxTableNameLength);
@@ -2048,15 +2048,14 @@ namespace Selmerel.Database
                     return "null";
 
                 case string text:
-                    // Quotes are doubled before the check for an opening quote. So a text that
-                    // already starts with a quote, like 'x', becomes ''x and is not wrapped again.
+                    // Quotes are doubled and the text is then wrapped in quotes. So a text that
+                    // already starts with a quote, like 'x', becomes '''x'''.
                     var txt = text.Replace("'", "''");
                     if (!stringHasSingleQuotes)
                     {
                         if (txt.Length > 0)
                         {
-                            if (txt[0] != '\'')
-                                txt = "'" + txt + "'";
+                            txt = "'" + txt + "'";
                         }
                         else
                         {
@@ -3687,10 +3686,9 @@ namespace Selmerel.Database
 
             try
             {
-                // The new connection is disposed when this method returns, while the returned
-                // reader still depends on it. Callers should read the result before relying on the
-                // connection's state.
-                using var connection = ObtainNewConnectionForRepository(host, prevEx);
+                // The new connection stays open for the returned reader and is closed when the
+                // reader is closed.
+                var connection = ObtainNewConnectionForRepository(host, prevEx);
 
                 // Unlike the scalar and non-query paths, a null connection here becomes an
                 // exception, because there is no neutral reader to return.
@@ -3703,7 +3701,7 @@ namespace Selmerel.Database
                 command.Connection = connection;
                 var now = DateTime.Now;
 
-                var reader = command.ExecuteReader();
+                var reader = command.ExecuteReader(CommandBehavior.CloseConnection);
 
                 RaiseAfterReadEvent(command, now);
 
@@ -3711,6 +3709,7 @@ namespace Selmerel.Database
             }
             catch (Exception ex)
             {
+                CloseConnection(command.Connection);
                 RaiseBeforeEvent(ex, command);
                 throw new DbProviderException(ex.Message, ex, command.CommandText,
                     IsRepositoryConnection(command.Connection));
@@ -4581,8 +4580,8 @@ namespace Selmerel.Database
                 // Handle raw byte[] data
                 else if (value is byte[] byteArray)
                 {
-                    float[] floats = new float[byteArray.Length];
-                    Buffer.BlockCopy(byteArray, 0, floats, 0, byteArray.Length);
+                    float[] floats = new float[byteArray.Length / sizeof(float)];
+                    Buffer.BlockCopy(byteArray, 0, floats, 0, floats.Length * sizeof(float));
                     final = floats;
                 }
                 else
