@@ -501,6 +501,7 @@ END;";
         {
             // Schema and name are upper-cased and quotes are doubled. Ordering by owner, index and
             // column position lets the reader group consecutive rows into a single index.
+            var indexSchema = string.IsNullOrEmpty(tableInfo.Schema) ? GetDefaultSchema(dbInfo) : tableInfo.Schema;
             string tableIndexQuery = $@"SELECT IND.INDEX_NAME,
        IND_COL.COLUMN_NAME,
        IND.INDEX_TYPE,
@@ -516,7 +517,7 @@ END;";
           ON IND.OWNER = IND_COL.INDEX_OWNER AND IND.INDEX_NAME = IND_COL.INDEX_NAME
        LEFT OUTER JOIN ALL_CONSTRAINTS CONST 
           ON IND.OWNER = CONST.INDEX_OWNER AND IND.INDEX_NAME = CONST.INDEX_NAME                          
-        WHERE IND.TABLE_OWNER='{tableInfo.Schema.ToUpper().Replace("'", "''")}'
+        WHERE IND.TABLE_OWNER='{indexSchema?.ToUpper().Replace("'", "''")}'
         AND IND.TABLE_NAME='{tableInfo.Name.ToUpper().Replace("'", "''")}'
         ORDER BY IND.TABLE_OWNER,
                  IND.TABLE_NAME,
