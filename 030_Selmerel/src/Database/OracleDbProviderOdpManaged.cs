@@ -202,7 +202,11 @@ namespace Selmerel.Database
                 and b.owner = '{EscapeLiteral(table.Schema)}'
                 and a.r_constraint_name is not null
                 and a.r_constraint_name=c.constraint_name
-                and c.constraint_name=d.constraint_name";
+                and c.constraint_name=d.constraint_name
+                and a.owner = b.owner
+                and a.r_owner = c.owner
+                and c.owner = d.owner
+                and b.position = d.position";
 
 			var keyList = table.ForeignKeys;
 			this.PopulateForeignKeys(dbInfo, connection, table, commandText, keyList);
