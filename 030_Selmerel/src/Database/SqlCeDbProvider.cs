@@ -90,7 +90,7 @@ namespace Selmerel.Database
                 return BuildRestrictionsTable();
             }
 
-            return GetSchema(connection, schemaName, new string[] { });
+            return GetSchema(connection, schemaName, new string[] { null, null, null });
         }
 
         private DataTable BuildRestrictionsTable()
