@@ -117,7 +117,7 @@ namespace Selmerel.WindowsControls
 
         /// <summary>
         /// Selecting an index here raises the grant type handler, which swaps in the grant-specific
-        /// panel. With saved settings that match no flow, nothing is selected.
+        /// panel. With saved settings that match no flow, the first grant type is selected.
         /// </summary>
         public void FillGrantTypeCombo(List<OAuthFlowObject> oAuthFlowObjects)
         {
@@ -143,6 +143,8 @@ namespace Selmerel.WindowsControls
                         return;
                     }
                 }
+                if (comboBoxGrantType.Items.Count > 0)
+                    comboBoxGrantType.SelectedIndex = 0;
             }
             else
             {
@@ -281,6 +283,7 @@ namespace Selmerel.WindowsControls
             panel2.Children.Clear();
             panel2.Children.Add((UIElement)apiSecurityBaseControl);
 
+            apiSecurityBaseControl.OnAuthListChanged -= ApiSecurityBaseControl_OnAuthListChanged;
             apiSecurityBaseControl.OnAuthListChanged += ApiSecurityBaseControl_OnAuthListChanged;
 
             // The settings are reported before the scheme change, so a listener to the scheme
