@@ -94,8 +94,10 @@ public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseU
         AuthenticationResult token = null;
         var cancellationTokenSource = new CancellationTokenSource();
         // CommandTimeOut is in seconds and CancelAfter takes milliseconds, so a value of 30
-        // cancels after 30000 ms. This token is passed only to the interactive fallback.
-        cancellationTokenSource.CancelAfter(dbInfo.CommandTimeOut * 1000);
+        // cancels after 30000 ms, and zero sets no limit. This token is passed only to the
+        // interactive fallback.
+        if (dbInfo.CommandTimeOut != 0)
+            cancellationTokenSource.CancelAfter(dbInfo.CommandTimeOut * 1000);
         try
         {
             // MSAL's username and password call takes the password as a SecureString, so it is
