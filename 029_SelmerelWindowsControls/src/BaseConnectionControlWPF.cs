@@ -192,8 +192,7 @@ namespace Selmerel.WindowsControls
                 }
 
                 // The checkbox is shown only when the provider supports integrated login and the
-                // app runs on Windows. Otherwise it keeps the Collapsed visibility set in the
-                // XAML.
+                // app runs on Windows. Otherwise it is collapsed and unchecked.
                 if (_DbInfo.GetProvider().SupportsWinAuthentication && JaldaLinContext.IsWindows)
                 {
                     checkBoxWinAuth.Visibility = Visibility.Visible;
@@ -201,6 +200,7 @@ namespace Selmerel.WindowsControls
                 }
                 else
                 {
+                    checkBoxWinAuth.Visibility = Visibility.Collapsed;
                     checkBoxWinAuth.IsChecked = false;
                 }
 
