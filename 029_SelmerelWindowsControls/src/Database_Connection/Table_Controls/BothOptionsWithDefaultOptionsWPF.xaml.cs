@@ -367,7 +367,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
         {
             // Returns early when the text is blank or already equals the stored full name, so
             // leaving focus without an edit changes nothing.
-            if (_ChangeByProgram || string.IsNullOrWhiteSpace(comboBoxCreateOrReplace.Text) || _DbInfo.FullTableName == comboBoxCreateOrReplace.Text)
+            if (_ChangeByProgram || _DbInfo == null || string.IsNullOrWhiteSpace(comboBoxCreateOrReplace.Text) || _DbInfo.FullTableName == comboBoxCreateOrReplace.Text)
             {
                 return;
             }
@@ -388,7 +388,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 
             if (selectionIndexChanged && _DbInfo != null)
             {
-                if (_DbInfo.TableInfo == null)
+                if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo) || comboBoxUseExisting.Items.Contains(_DbInfo.TableInfo))
                 {
                     _DbInfo.TableInfo = new TableInfo();
                 }
