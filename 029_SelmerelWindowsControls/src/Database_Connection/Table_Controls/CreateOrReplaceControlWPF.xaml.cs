@@ -47,7 +47,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
             // table, and every keystroke raises TableInfoChanged.
             if (comboBoxCreateOrReplace.SelectedIndex < 0 && _DbInfo.CreateNewTable)
             {
-                if (_DbInfo.TableInfo == null)
+                if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo))
                 {
                     _DbInfo.TableInfo = new TableInfo();
                 }
