@@ -217,7 +217,7 @@ public partial class CloudActionProcessorControlWPF : BaseWindowWpf
                     // off it.
                     var buttonClicked = Application.Current.Dispatcher.Invoke(() => InfoBoxWPF.ShowOkCancelWithCustom(options));
                     IgnoreRetries = buttonClicked == MessageBoxResult.None;
-                    return buttonClicked == MessageBoxResult.No;
+                    return buttonClicked == MessageBoxResult.OK && CreateFolder(folderPath, fileBrowserHandler);
                 }
 			}
 
