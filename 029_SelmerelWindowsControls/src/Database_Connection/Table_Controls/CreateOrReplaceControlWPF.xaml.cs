@@ -160,7 +160,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 
         public string CreateReplaceTableText
         {
-            get { return labelCreateOrReplace.ContentStringFormat; }
+            get { return labelCreateOrReplace.Content as string; }
             set { labelCreateOrReplace.Content = value; }
         }
 
