@@ -606,18 +606,17 @@ namespace Selmerel.WindowsControls.Sql_Editor
                 OnSaving?.Invoke(this, null);
                 if (LineLength != 0)
                 {
-                    SaveWithLineNumber(filePath);
+                    SaveWithLineNumber(filePath, context);
                 }
                 else if (Encoding == null)
                 {
-                    // Only this branch passes the file context to the write stream.
                     var fieldStream = CPFileStream.CreateWrite(filePath, context);
                     _Editor.Document.SaveFile(fieldStream, Encoding.Default);
                     fieldStream.Close();
                 }
                 else
                 {
-                    var fileStream = CPFileStream.CreateWrite(filePath);
+                    var fileStream = CPFileStream.CreateWrite(filePath, context);
                     _Editor.Document.SaveFile(fileStream, Encoding);
                     fileStream.Close();
                 }
@@ -636,9 +635,9 @@ namespace Selmerel.WindowsControls.Sql_Editor
         /// Writes each line's text back to back with no separator, which reverses the "\n" added
         /// per record when loading.
         /// </summary>
-        private void SaveWithLineNumber(string filePath)
+        private void SaveWithLineNumber(string filePath, IFileContext context = null)
         {
-            using (var stream = CPFileStream.CreateWrite(filePath))
+            using (var stream = CPFileStream.CreateWrite(filePath, context))
             {
                 var writer = Encoding != null ? new StreamWriter(stream, Encoding) : new StreamWriter(stream);
 
