@@ -32,7 +32,7 @@ namespace Selmerel.UserInterface
     class MenuPopupButtonCommand : PopupButton
     {
         public static readonly DependencyProperty IsCheckedProperty =
-            DependencyProperty.Register(nameof(IsChecked), typeof(bool), typeof(MenuPopupButtonCommand), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(IsChecked), typeof(bool), typeof(MenuPopupButtonCommand), new PropertyMetadata(false));
 
         /// <summary>
         /// Text of the first shortcut only, set once by SetInputBindings and shown in the tooltip
