@@ -67,8 +67,8 @@ namespace Selmerel.WindowsControls
     }
 
     /// <summary>
-    /// Same as the default constructor, but it requires an interpreter. It stores the interpreter
-    /// only in the field and does not pass it to the editor the way the Interpreter setter does.
+    /// Same as the default constructor, but it requires an interpreter, which it passes on to the
+    /// editor as the Interpreter setter does.
     /// </summary>
     public ExpressionBox(NetInterpreter interpreter)
       : base()
@@ -81,6 +81,7 @@ namespace Selmerel.WindowsControls
       }
 
       _Interpreter = interpreter;
+      ruleEditorText.Interpreter = _Interpreter;
 
       AddDelegates();
     }
