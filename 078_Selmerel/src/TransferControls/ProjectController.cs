@@ -2339,7 +2339,7 @@ namespace Selmerel.TransferControls
 
                 if (!ProjectTree.Dispatcher.CheckAccess())
                 {
-                    await ProjectTree.Dispatcher.InvokeAsync(async () => await PerformOnChanged());
+                    await await ProjectTree.Dispatcher.InvokeAsync(async () => await PerformOnChanged());
                     return;
                 }
 
