@@ -185,7 +185,7 @@ namespace Selmerel.ServerManager
 
                 if (!InvokeRequired)
                 {
-                    await Dispatcher.InvokeAsync(async () => { await RefreshItems(); });
+                    await await Dispatcher.InvokeAsync(async () => { await RefreshItems(); });
                 }
                 else
                 {
