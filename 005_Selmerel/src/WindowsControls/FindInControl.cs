@@ -101,7 +101,7 @@ namespace Selmerel.WindowsControls
 				return false;
 			}
 
-			var matches = Regex.Matches(valueStr, Options.FindText);
+			var matches = Regex.Matches(valueStr, Options.FindText, Options.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase);
 			if (matches == null || matches.Count == 0)
 			{
 				return false;
