@@ -105,7 +105,6 @@ namespace Selmerel.WindowsControls
             // The size is saved on every close, whether the dialog ends with OK or Cancel.
             JaldaLinContext.UserContext.DepositDefault(DefaultWidthTag, Width.ToString());
             JaldaLinContext.UserContext.DepositDefault(DefaultHeightTag, Height.ToString());
-            OnHandleDestroyed(e);
         }
 
         protected override void Dispose(bool disposing)
