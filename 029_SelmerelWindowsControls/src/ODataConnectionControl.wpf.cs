@@ -58,8 +58,8 @@ SetAuthControl();
         {
             if (_Refreshing)
                 return;
-            // Value is nullable; an empty box makes .Value throw here.
-            DbInfo.ConnectionTimeOut =(int) numericUpDownTimeout.Value.Value;
+            // Value is nullable; an empty box keeps the previous timeout.
+            DbInfo.ConnectionTimeOut =(int) (numericUpDownTimeout.Value ?? DbInfo.ConnectionTimeOut);
         }
 
         private void TextboxUrl_TextChanged(object sender, EventArgs e)
