@@ -80,9 +80,9 @@ namespace Selmerel.Controls
             var apiConnectInfo = _CurrentInstance.ApiConnectInfo;
             apiConnectInfo.BaseUrl = textBoxBaseUrl.Text.Trim();
             apiConnectInfo.AuthenticationInfo = apiSecurityControl.SaveAuthInfo();
-            // Value.Value throws if the numeric box is empty; the value is truncated to whole
+            // An empty numeric box keeps the current timeout; the value is truncated to whole
             // milliseconds.
-            apiConnectInfo.Timeout = (int)numericUpDownTimeout.Value.Value;
+            apiConnectInfo.Timeout = (int)(numericUpDownTimeout.Value ?? apiConnectInfo.Timeout);
             apiConnectInfo.AddClientCertificates = checkBoxClientCertificates.IsChecked == true;
             apiConnectInfo.EnableLogging = checkBoxEnableLogging.IsChecked == true;
 
@@ -111,7 +111,7 @@ namespace Selmerel.Controls
         {
             connectInfo.BaseUrl = textBoxBaseUrl.Text.Trim();
             connectInfo.AuthenticationInfo = apiSecurityControl.SaveAuthInfo();
-            connectInfo.Timeout = (int)numericUpDownTimeout.Value.Value;
+            connectInfo.Timeout = (int)(numericUpDownTimeout.Value ?? connectInfo.Timeout);
 
             return connectInfo;
         }
