@@ -219,6 +219,10 @@ namespace Selmerel.WindowsControls
                     }
                 }
             }
+            else if (ShowSharedConnections && radioButtonSharedConn.IsChecked == true && comboBoxSharedConnections.SelectedItem != null)
+            {
+                ConnectShared();
+            }
 
             // Reached only when the test passed or testing is turned off. It runs before the base
             // handler closes the dialog.
