@@ -123,9 +123,9 @@ namespace Selmerel.WindowsControls
                 return string.Empty;
             }
 
-            // Single quotes are dropped so the text cannot close the LIKE literal; "ab" becomes
-            // "%ab%".
-            searchText = $"%{searchText.Replace($"'", "")}%";
+            // Single quotes are dropped so the text cannot close the LIKE literal, and '[', '%' and
+            // '*' are bracketed so LIKE reads them literally; "ab" becomes "%ab%".
+            searchText = $"%{searchText.Replace($"'", "").Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]")}%";
 
             var filter = new StringBuilder("(");
             // Int, bool and Guid columns are skipped, since LIKE on them does not fit a text
