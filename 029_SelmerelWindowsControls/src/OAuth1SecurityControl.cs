@@ -104,8 +104,8 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Any exception, including a sender that is not an OAuth2LoginForm, is swallowed. The
-        /// shown token then stays as it was and no list change is raised.
+        /// Any exception, including a sender that is not an OAuth2LoginForm, is shown to the user.
+        /// The shown token then stays as it was and no list change is raised.
         /// </summary>
         public override void AuthFormClosed(object sender, FormClosedEventArgs e)
         {
@@ -126,9 +126,9 @@ namespace Selmerel.WindowsControls
 
                 RaiseAuthListChanged();
             }
-            catch
+            catch (Exception ex)
             {
-                //nothing to do here
+                MessageBox.Show(this, ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
