@@ -200,12 +200,13 @@ namespace Selmerel.WindowsControls
                     _ToolbarBuilt = true;
                 }
                 toolBar.Invalidate();
-                // This reset is skipped if an exception is thrown, leaving the flag set until the
-                // next programmatic change clears it.
+                // This reset is skipped if an exception other than CPException is thrown, leaving
+                // the flag set until the next programmatic change clears it.
                 _ChangingProgrammatically = false;
             }
             catch (CPException x)
             {
+                _ChangingProgrammatically = false;
                 FormShowError.ShowError(x);
             }
 
@@ -273,13 +274,15 @@ namespace Selmerel.WindowsControls
                         SampleConnectionString = _DbInfo.ConnectionString
                     };
 
-                    // An empty connection string leaves the editor as it was, so text from an
-                    // earlier info can remain visible.
+                    // An empty connection string empties the editor, so no text from an earlier
+                    // info stays visible.
                     if (!string.IsNullOrEmpty(_DbInfo.ConnectionString))
                     {
                         var builder = new ConnectionStringSnippetBuilder();
                         textBoxConnectionString.ActivateSnippet(builder.BuildConnectionStringSnippet(odbcConnectionString));
                     }
+                    else
+                        textBoxConnectionString.Text = string.Empty;
 
                     MakeCOnnectionStringPanelVisible();
                 }
