@@ -58,6 +58,10 @@ namespace Selmerel.WindowsControls
 		protected override void RefreshView()
 		{
 			base.RefreshView();
+			// A new DbInfo may hold other credentials, so the bucket list and connect info are
+			// built again.
+			_BucketsPopulated = false;
+			ftpInfo = null;
 			
 			// Suppresses the TextChanged handlers while fields are filled from DbInfo, so loading
 			// values does not write them back or raise a modified event.
@@ -125,8 +129,8 @@ namespace Selmerel.WindowsControls
              if (!string.IsNullOrEmpty(DbInfo.S3Bucket))
              {
                  s3BucketComboBox.Items.Add(DbInfo.S3Bucket);
-                 // SelectedIndexChanged does not check _ChangingProgrammatically, so this
-                 // selection also runs the region lookup.
+                 // SelectedIndexChanged checks _ChangingProgrammatically, so this selection
+                 // does not run the region lookup.
                  s3BucketComboBox.SelectedIndex = 0;
              }
         }
@@ -256,10 +260,13 @@ namespace Selmerel.WindowsControls
 
 		/// <summary>
 		/// The bucket is saved before the region lookup, so if the lookup fails, S3Bucket keeps the
-		/// new name and S3Region keeps its old value. Every failure here ends without a message.
+		/// new name and S3Region keeps its old value. A cleared selection is ignored; a failure is
+		/// shown.
 		/// </summary>
 		private void s3BucketComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if (_ChangingProgrammatically || s3BucketComboBox.SelectedItem == null) { return; }
+
 			try
 			{
 				DbInfo.S3Bucket = s3BucketComboBox.SelectedItem.ToString();
@@ -286,7 +293,11 @@ namespace Selmerel.WindowsControls
 
 				RaiseDatabaseInfoModifiedEvent(true);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				RaiseDatabaseInfoModifiedEvent(true);
+				InfoBox.ShowError(ex);
+			}
 		}
 
 		private void buttonTestS3_Click(object sender, EventArgs e)
