@@ -97,11 +97,18 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
         }
     }
 
-    private void ButtonRequestToken_Click(object sender, EventArgs e)
+    private async void ButtonRequestToken_Click(object sender, EventArgs e)
     {
-        // Not awaited. Any exception from the token request is left in the unobserved task and
-        // does not reach the click handler.
-        RequestTokenAsync();
+        // Awaited, so an exception from the token request reaches this handler and is shown to
+        // the user.
+        try
+        {
+            await RequestTokenAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
     }
 
     private async Task RequestTokenAsync()
