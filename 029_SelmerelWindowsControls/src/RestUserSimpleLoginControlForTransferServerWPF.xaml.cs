@@ -69,11 +69,10 @@ public class RestUserSimpleLoginControlForTransferServerWPF : RestUserSimpleLogi
 
     private void WindowsAuthentication()
     {
-        // If the server rejects Windows authentication, the method returns without raising
-        // OnLoginComplete or showing any error.
+        // If the server rejects Windows authentication, the login fails with an error.
         if (!Server.AuthenticateUser(Core.UserAuthenticationProvider.WindowsAuthentication))
         {
-            return;
+            throw new CPException(Messages.UnableToAuthenticateUserLoginFailedMessage.Text);
         }
 
         // The server login uses the current Windows account name with its domain removed and no
