@@ -90,6 +90,6 @@ public partial class LorlaviaProviderCloudConnectionControlWPF : BaseUserControl
         Connection.Authentication.AccessToken = ((FtpConnectInfo)sender).Authentication.AccessToken;
         Connection.Url = ((FtpConnectInfo)sender).Url;
         Connection.Port = ((FtpConnectInfo)sender).Port;
-        OnAuthenticated.Invoke(this, e);
+        OnAuthenticated?.Invoke(this, e);
     }
 }
