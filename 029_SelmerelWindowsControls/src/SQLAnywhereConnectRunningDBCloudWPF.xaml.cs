@@ -49,9 +49,9 @@ namespace Selmerel.WindowsControls
 
         public DatabaseInfo DbInfo
         {
-            // When no DbInfo has been assigned, each read returns a new empty DatabaseInfo, so
-            // text typed before assignment is not kept.
-            get => _DbInfo ?? new DatabaseInfo();
+            // When no DbInfo has been assigned, a new empty DatabaseInfo is created and stored, so
+            // text typed before assignment is kept.
+            get => _DbInfo ?? (_DbInfo = new DatabaseInfo());
             set
             {
                 _DbInfo = value;
