@@ -34,9 +34,9 @@ namespace Selmerel.WindowsControls
 
         public DatabaseInfo DbInfo
         {
-            // When no DbInfo has been assigned, each read returns a new empty DatabaseInfo, so
-            // edits made before assignment are lost.
-            get => _DbInfo ?? new DatabaseInfo();
+            // When no DbInfo has been assigned, a new empty DatabaseInfo is created and stored, so
+            // edits made before assignment are kept.
+            get => _DbInfo ?? (_DbInfo = new DatabaseInfo());
             set
             {
                 _DbInfo = value;
