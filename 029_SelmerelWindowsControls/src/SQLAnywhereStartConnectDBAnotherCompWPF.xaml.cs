@@ -76,7 +76,7 @@ namespace Selmerel.WindowsControls
         {
             // Only reachable before the first assignment; after that the setter guarantees a
             // non-null backing field.
-            get => _DbInfo ?? new DatabaseInfo();
+            get => _DbInfo ?? (_DbInfo = new DatabaseInfo());
             set
             {
                 // A null value is replaced with a new SqlAnywhere DatabaseInfo, so after any
