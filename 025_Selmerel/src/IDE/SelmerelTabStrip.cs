@@ -15,5 +15,11 @@ namespace Selmerel.IDE
 
         public static List<SelmerelTabStrip> ListTabStrip = new List<SelmerelTabStrip>();
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ListTabStrip.Remove(this);
+            base.Dispose(disposing);
+        }
     }
 }
