@@ -414,6 +414,9 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void s3BucketComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (_ChangingProgrammatically)
+                return;
+
             // Clearing the list leaves no item selected; the stored bucket is kept in that case.
             if (s3BucketComboBox.SelectedItem == null)
                 return;
@@ -423,7 +426,7 @@ namespace Selmerel.WindowsControls
                 DbInfo.S3Bucket = s3BucketComboBox.SelectedItem?.ToString();
 
                 // The cached connection info is built lazily when a bucket is selected before the
-                // drop-down has loaded, which happens when a saved bucket is restored.
+                // drop-down has loaded, for example with the keyboard while it is closed.
                 if (ftpInfo == null)
                 {
                     if (enumComboBoxStaging.CurrentEnumValue?.ToString() ==
