@@ -31,10 +31,10 @@ namespace Selmerel.WindowsControls
                     : !string.IsNullOrEmpty(schemaTableName) && schemaTableName.ToUpper().Equals(tableName.ToUpper()))
                 {
                     SelectedIndex = i;
-                    break;
+                    return true;
                 }
             }
-            return SelectedIndex >= 0;
+            return false;
         }
 
         public void FillTableTypes(TableInfo tableInfo)
