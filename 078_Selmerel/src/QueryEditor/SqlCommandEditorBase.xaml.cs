@@ -181,7 +181,7 @@ namespace Selmerel.QueryEditor
 
         public void ActivateSnippet(QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation.CodeSnippet snippet)
         {
-            _Editor.Focus();
+            sqlEditor.ActivateSnippet(snippet);
         }
 
         /// <summary>
