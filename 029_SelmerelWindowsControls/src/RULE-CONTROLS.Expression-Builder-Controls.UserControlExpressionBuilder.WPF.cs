@@ -364,8 +364,8 @@ namespace Selmerel.WindowsControls
 
             // Before the tree is bound, every context entry whose parent is also in the context
             // causes that parent to be removed from Interpreter.Context. This changes the
-            // interpreter's own list, not a copy, and the loop index is not adjusted after a
-            // removal.
+            // interpreter's own list, not a copy, and the loop index steps back when an entry at
+            // or before it is removed.
             for (var i = 0; i < Interpreter.Context.Count; i++)
             {
                 var parent = Interpreter.Context[i].Meta.Parent;
@@ -375,6 +375,8 @@ namespace Selmerel.WindowsControls
                 if (namespaceIndex >= 0)
                 {
                     Interpreter.Context.RemoveAt(namespaceIndex);
+                    if (namespaceIndex <= i)
+                        i--;
                 }
             }
 
