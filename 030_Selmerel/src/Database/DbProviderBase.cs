@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -3964,7 +3965,7 @@ namespace Selmerel.Database
             // millisecond precision, for example '2001-02-03 04:05:06.789'.
             return dateTime == DateTime.MinValue
                 ? "null"
-                : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff")}'";
+                : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)}'";
         }
 
         /// <summary>
