@@ -7,6 +7,7 @@ using System.Linq;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Text;
 using Index = Selmerel.Core.Index;
 
@@ -160,12 +161,12 @@ END;";
         {
             // This is a quoted literal with second precision. The timestamp form below adds
             // milliseconds but no quotes.
-            return $"{'\''}{dateTime:yyyy-MM-dd HH:mm:ss}{'\''}";
+            return $"{'\''}{dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}{'\''}";
         }
 
         public override string GetTimestampString(DateTime dateTime)
         {
-            return $"{dateTime:yyyy-MM-dd HH:mm:ss.fff}";
+            return dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
         }
 
         public override void VerifyDatabaseInfo(DatabaseInfo info)
