@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Globalization;
 using System.Text;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -426,7 +427,7 @@ namespace Selmerel.Database
                 }
             }
 
-            return qualifier + dateTime.ToString(dateFormat) + qualifier;
+            return qualifier + dateTime.ToString(dateFormat, CultureInfo.InvariantCulture) + qualifier;
 		}
         
 
@@ -449,7 +450,7 @@ namespace Selmerel.Database
 			if (val is DateTime)
 			{
 				DateTime dateTime = (DateTime)val;
-				return "'" + dateTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+				return "'" + dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 			}
 
 			if (val is bool)
