@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -531,7 +532,7 @@ namespace Selmerel.Database
         {
             // DateTime.MinValue is emitted as SQL null. Other values are emitted as quoted text
             // with milliseconds, such as '2000-01-02 03:04:05.006'.
-            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime:yyyy-MM-dd HH:mm:ss.fff}'";
+            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)}'";
         }
 
         public override string[] GetCreateTableScript(Table table, bool isTemp, bool generatePrimaryKey = true)
