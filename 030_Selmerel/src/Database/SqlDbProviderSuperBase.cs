@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using Selmerel.Core;
 using Index = Selmerel.Core.Index;
@@ -406,7 +407,7 @@ SELECT @TotalCount, @LoopVar
         /// </summary>
         public override string GetDateTimeString(DateTime dateTime, DatabaseInfo dbInfo = null)
         {
-            return dateTime != DateTime.MinValue ? $"'{dateTime:yyyy-MM-ddTHH:mm:ss.fff}'" : "null";
+            return dateTime != DateTime.MinValue ? $"'{dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture)}'" : "null";
         }
 
         /// <summary>
