@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -161,7 +162,7 @@ CALL DROP_CONSTRAINT();";
 
             // Writes month first with six fractional digits, for example 03.07.2024
             // 14:05:09.123456.
-            return $"'{dateTime:MM.dd.yyyy HH:mm:ss.ffffff}'";
+            return $"'{dateTime.ToString("MM.dd.yyyy HH:mm:ss.ffffff", CultureInfo.InvariantCulture)}'";
         }
 
         public override string[] GetCreateTableScript(Table table, bool isTemp, bool generatePrimaryKey = true)
