@@ -186,7 +186,7 @@ namespace Selmerel.Database2
         {
             // DateTime.MinValue is treated as no value and rendered as an unquoted SQL null. Other
             // values keep microseconds to match the precision of PostgreSQL timestamps.
-            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.ffffff")}'";
+            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture)}'";
         }
 
         public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo, IServerComponentHost host = null, HostConnectionUsage hostUsage = HostConnectionUsage.None)
