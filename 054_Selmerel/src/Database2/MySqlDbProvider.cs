@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
@@ -114,7 +115,7 @@ namespace Selmerel.Database2
 
         public override string GetDateTimeString(DateTime dateTime, DatabaseInfo dbInfo = null)
         {
-            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime:yyyy-MM-dd HH:mm:ss.ffffff}'";
+            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture)}'";
         }
 
         public override long? GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction, string table = null, string column = null)
