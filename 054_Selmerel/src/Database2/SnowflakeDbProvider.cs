@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
@@ -112,7 +113,7 @@ namespace Selmerel.Database2
 
         public override string GetDateTimeString(DateTime dateTime, DatabaseInfo dbInfo = null)
         {
-            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime:yyyy-MM-dd HH:mm:ss.fffffff}'";
+            return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.fffffff", CultureInfo.InvariantCulture)}'";
         }
 
         /// <summary>
