@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Selmerel.Localization;
@@ -427,7 +428,7 @@ namespace Selmerel.Core
                 case DataType.DateTimeWithOffset:
                     // The value is converted to UTC before formatting, so the offset printed is
                     // always the zero offset, for example '2020-01-02T03:04:05.000+00:00'.
-                    result = $"'{((DateTimeOffset)value).ToUniversalTime():yyyy-MM-ddTHH:mm:ss.fffzzz}'";
+                    result = $"'{((DateTimeOffset)value).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture)}'";
                     break;
 
                 default:
