@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace Selmerel.Core.Database
@@ -105,8 +106,8 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(partitionFunctionName)}'
-                AND CAST(prv.value AS DATETIME) >= '{startDate:yyyy-MM-dd HH:mm:ss}'
-                AND CAST(prv.value AS DATETIME) < '{endDate.AddDays(1):yyyy-MM-dd HH:mm:ss}'
+                AND CAST(prv.value AS DATETIME) >= '{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
+                AND CAST(prv.value AS DATETIME) < '{endDate.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
                 ORDER BY CAST(prv.value AS DATETIME)";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
@@ -318,7 +319,7 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(partitionFunctionName)}'
-                AND CAST(prv.value AS DATETIME) <= '{cutoffDate:yyyy-MM-dd HH:mm:ss}'
+                AND CAST(prv.value AS DATETIME) <= '{cutoffDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
                 ORDER BY CAST(prv.value AS DATETIME)";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
@@ -331,7 +332,7 @@ namespace Selmerel.Core.Database
                     // GetExistingPartitions. The MERGE must name the exact boundary value.
                     DateTime boundaryDate = Convert.ToDateTime(reader[0]);
                     // Use boundary date string as identifier for SQL Server
-                    partitions.Add((boundaryDate.ToString("yyyy-MM-dd HH:mm:ss"), boundaryDate));
+                    partitions.Add((boundaryDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), boundaryDate));
                 }
             }
 
@@ -368,7 +369,7 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(GetPartitionFunctionName(tableInfo))}'
-                AND CAST(prv.value AS DATETIME) = '{partitionDate.Date:yyyy-MM-dd HH:mm:ss}'";
+                AND CAST(prv.value AS DATETIME) = '{partitionDate.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
             using (IDbCommand cmd = _provider.CreateCommand(sqlServerCheckSql, conn))
@@ -474,7 +475,7 @@ namespace Selmerel.Core.Database
             return $@"
             CREATE TABLE IF NOT EXISTS ""{EscapeQuotedIdentifier(schema)}"".""{EscapeQuotedIdentifier(partitionName)}"" 
             PARTITION OF {parentTableName} 
-            FOR VALUES FROM ('{startDate:yyyy-MM-dd HH:mm:ss}') TO ('{endDate:yyyy-MM-dd HH:mm:ss}')";
+            FOR VALUES FROM ('{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}') TO ('{endDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}')";
         }
 
         /// <summary>
@@ -488,7 +489,7 @@ namespace Selmerel.Core.Database
             
             return $@"
             ALTER PARTITION FUNCTION [{EscapeBracketIdentifier(partitionFunctionName)}]()
-            SPLIT RANGE ('{startDate:yyyy-MM-dd HH:mm:ss}')";
+            SPLIT RANGE ('{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}')";
         }
 
         /// <summary>
@@ -515,7 +516,7 @@ namespace Selmerel.Core.Database
             string schema = string.IsNullOrWhiteSpace(tableInfo.Schema) ? "dbo" : tableInfo.Schema;
             string fullyQualifiedTableName = $"[{EscapeBracketIdentifier(schema)}].[{EscapeBracketIdentifier(tableInfo.Name)}]";
             
-            string boundaryDateStr = boundaryDate.ToString("yyyy-MM-dd HH:mm:ss");
+            string boundaryDateStr = boundaryDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             string escapedTableName = fullyQualifiedTableName.Replace("'", "''");
         
             // With RANGE partitioning, the partitions on either side of the boundary are numbered
@@ -536,7 +537,7 @@ ORDER BY CAST(prv.value AS DATETIME);
 
 -- Check if right partition should be truncated (only if next boundary is also being dropped)
 DECLARE @shouldTruncateRight BIT = 0;
-IF @nextBoundaryDate IS NULL OR @nextBoundaryDate <= '{cutoffDate:yyyy-MM-dd HH:mm:ss}'
+IF @nextBoundaryDate IS NULL OR @nextBoundaryDate <= '{cutoffDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
 BEGIN
     SET @shouldTruncateRight = 1;
 END
