@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -319,7 +320,7 @@ public class AtlScriptCache
 		// Writing.
 		var filter = new PersistableFilterBase
 		{
-			WhereClause = $"ExpiresAt < '{DateTime.UtcNow:yyyy-MM-dd HH:mm:ss}' OR CacheStatus != '{AtlCacheStatus.Complete}'"
+			WhereClause = $"ExpiresAt < '{DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}' OR CacheStatus != '{AtlCacheStatus.Complete}'"
 		};
 
 		var expiredCaches = _cachePersister.Query(filter, connection, transaction);
