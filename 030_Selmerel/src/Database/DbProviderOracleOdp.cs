@@ -104,15 +104,16 @@ namespace Selmerel.Database
 		public override void PopulatePrimaryKeys(DatabaseInfo dbInfo, DbConnection connection, Table table)
 		{
 			// Unlike the managed provider, table and owner are upper-cased here before being
-			// matched against the catalogue.
+			// matched against the catalogue. A table without a schema uses the default schema.
+			var schema = string.IsNullOrEmpty(table.Schema) ? GetDefaultSchema(dbInfo) : table.Schema;
 			var commandText =
 				$@"SELECT cols.column_name, cols.position, cons.constraint_name
                 FROM all_constraints cons, all_cons_columns cols
                 WHERE cols.table_name = '{EscapeLiteral(table.Name.ToUpper())}'
                 AND cons.constraint_type = 'P'
                 AND cons.constraint_name = cols.constraint_name
-                AND cons.owner = '{EscapeLiteral(table.Schema.ToUpper())}'
-                AND cols.owner = '{EscapeLiteral(table.Schema.ToUpper())}'
+                AND cons.owner = '{EscapeLiteral(schema?.ToUpper())}'
+                AND cols.owner = '{EscapeLiteral(schema?.ToUpper())}'
                 ORDER BY cols.table_name, cols.position";
 
 			try
