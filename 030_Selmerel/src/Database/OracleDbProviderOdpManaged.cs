@@ -134,15 +134,17 @@ namespace Selmerel.Database
 		public override void PopulatePrimaryKeys(DatabaseInfo dbInfo, DbConnection connection, Table table)
 		{
 			// Table and owner are embedded as literals with quotes doubled, and are matched
-			// exactly as stored in the model, without upper-casing.
+			// exactly as stored in the model, without upper-casing. A table without a schema uses
+			// the default schema, upper-cased as Oracle stores it.
+			var schema = string.IsNullOrEmpty(table.Schema) ? GetDefaultSchema(dbInfo)?.ToUpper() : table.Schema;
 			var commandText =
 				$@"SELECT cols.column_name, cols.position, cons.constraint_name
                 FROM all_constraints cons, all_cons_columns cols
                 WHERE cols.table_name = '{EscapeLiteral(table.Name)}'
                 AND cons.constraint_type = 'P'
                 AND cons.constraint_name = cols.constraint_name
-                AND cons.owner = '{EscapeLiteral(table.Schema)}'
-                AND cols.owner = '{EscapeLiteral(table.Schema)}'
+                AND cons.owner = '{EscapeLiteral(schema)}'
+                AND cols.owner = '{EscapeLiteral(schema)}'
                 ORDER BY cols.table_name, cols.position";
 
 			try
@@ -195,11 +197,12 @@ namespace Selmerel.Database
 		{
 			// Each result row gives one column pair of a foreign key owned by this table, together
 			// with the owner and table of the referenced constraint.
+			var schema = string.IsNullOrEmpty(table.Schema) ? GetDefaultSchema(dbInfo)?.ToUpper() : table.Schema;
 			var commandText = $@"select a.constraint_name, b.column_name, c.owner,c.table_name parent_table,  d.column_name parent_pk
                 from all_constraints a, all_cons_columns b, all_constraints c, all_cons_columns d
                 where a.constraint_name = b.constraint_name
                 and b.table_name='{EscapeLiteral(table.Name)}'
-                and b.owner = '{EscapeLiteral(table.Schema)}'
+                and b.owner = '{EscapeLiteral(schema)}'
                 and a.r_constraint_name is not null
                 and a.r_constraint_name=c.constraint_name
                 and c.constraint_name=d.constraint_name
