@@ -130,6 +130,20 @@ public class SqliteProviderTests
     }
 
     [TestMethod]
+    public void ATextThatStartsWithAQuoteIsWrittenAsOneLiteral()
+    {
+        var path = Path.Combine(_dir, "sales.sqlite");
+        var driver = LoadSqliteDriver();
+        ((ICreatesDatabase)driver.Provider).CreateDatabase(path, null, false);
+        var dbInfo = Connect(driver, path);
+        var provider = dbInfo.GetProvider();
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = provider.CreateCommand("SELECT " + provider.GetDatabaseString("'Fresh' apples", dbInfo), connection);
+        Assert.AreEqual("'Fresh' apples", provider.ExecuteScalar(command));
+    }
+
+    [TestMethod]
     public void AFileInAMissingFolderGivesTheProvidersError()
     {
         var dbInfo = Connect(LoadSqliteDriver(), Path.Combine(_dir, "no-such-folder", "sales.sqlite"));
