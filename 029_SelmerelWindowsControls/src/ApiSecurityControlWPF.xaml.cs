@@ -49,6 +49,9 @@ namespace Selmerel.WindowsControls
         
         private void ComboBox2_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (comboBox2.SelectedItem == null)
+                return;
+
             SetSecurityControls((RestApiSecurity) comboBox2.SelectedItem);
         }
         
@@ -114,7 +117,7 @@ namespace Selmerel.WindowsControls
 
         /// <summary>
         /// Selecting an index here raises the grant type handler, which swaps in the grant-specific
-        /// panel. With saved settings that match no flow, nothing is selected.
+        /// panel. With saved settings that match no flow, the first grant type is selected.
         /// </summary>
         public void FillGrantTypeCombo(List<OAuthFlowObject> oAuthFlowObjects)
         {
@@ -140,6 +143,8 @@ namespace Selmerel.WindowsControls
                         return;
                     }
                 }
+                if (comboBoxGrantType.Items.Count > 0)
+                    comboBoxGrantType.SelectedIndex = 0;
             }
             else
             {
@@ -278,6 +283,7 @@ namespace Selmerel.WindowsControls
             panel2.Children.Clear();
             panel2.Children.Add((UIElement)apiSecurityBaseControl);
 
+            apiSecurityBaseControl.OnAuthListChanged -= ApiSecurityBaseControl_OnAuthListChanged;
             apiSecurityBaseControl.OnAuthListChanged += ApiSecurityBaseControl_OnAuthListChanged;
 
             // The settings are reported before the scheme change, so a listener to the scheme
@@ -287,9 +293,8 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Lists every AwsSignatureAuthType value and selects the saved one. AuthList and its
-        /// AwsSignature must be set before this is called. The selection raises the handler that
-        /// shows or hides the SageMaker inputs.
+        /// Lists every AwsSignatureAuthType value and selects the saved one, or Default when none
+        /// is saved. The selection raises the handler that shows or hides the SageMaker inputs.
         /// </summary>
         private void FillAwsSignatureTypeCombo()
         {
@@ -303,7 +308,7 @@ namespace Selmerel.WindowsControls
 
             for (int i = 0; i < comboBoxAwsSignatureAuthType.Items.Count; i++)
             {
-                if ((AwsSignatureAuthType)comboBoxAwsSignatureAuthType.Items[i] == AuthList.AwsSignature!.AuthType)
+                if ((AwsSignatureAuthType)comboBoxAwsSignatureAuthType.Items[i] == (AuthList?.AwsSignature?.AuthType ?? AwsSignatureAuthType.Default))
                 {
                     comboBoxAwsSignatureAuthType.SelectedIndex = i;
                     break;
@@ -323,7 +328,7 @@ namespace Selmerel.WindowsControls
 
             // Index 0 is chosen when no organization id was saved and index 1 otherwise. This
             // depends on the declaration order of AdditionalOption matching those two cases.
-            comboBoxAdditionalOptions.SelectedIndex = string.IsNullOrWhiteSpace(AuthList.OrganizationId?.Value) ? 0 : 1;
+            comboBoxAdditionalOptions.SelectedIndex = string.IsNullOrWhiteSpace(AuthList?.OrganizationId?.Value) ? 0 : 1;
         }
 
         private void HideGrantTypeControl()

@@ -29,7 +29,7 @@ public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseU
         // effect once RefreshView has passed DbInfo down.
         azureSqlAuthentication.textBoxClientID.TextChanged += azureSqlAuthentication.TextBoxClientID_TextChanged;
         azureSqlAuthentication.textBoxUser.TextChanged += azureSqlAuthentication.TextBoxUser_TextChanged;
-        azureSqlAuthentication.textBoxPwd.Password += new Action<object, EventArgs>(azureSqlAuthentication.TextBoxPwd_TextChanged).ToString();
+        azureSqlAuthentication.textBoxPwd.PasswordChanged += azureSqlAuthentication.TextBoxPwd_TextChanged;
         azureSqlAuthentication.textBoxServer.TextChanged += azureSqlAuthentication.TextBoxServer_TextChanged;
         azureSqlAuthentication.textBoxRedirectURI.TextChanged += azureSqlAuthentication.TextBoxRedirectURI_TextChanged;
         azureSqlAuthentication.buttonRequestToken.Click += azureSqlAuthentication.buttonRequestToken_Click;
@@ -94,8 +94,10 @@ public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseU
         AuthenticationResult token = null;
         var cancellationTokenSource = new CancellationTokenSource();
         // CommandTimeOut is in seconds and CancelAfter takes milliseconds, so a value of 30
-        // cancels after 30000 ms. This token is passed only to the interactive fallback.
-        cancellationTokenSource.CancelAfter(dbInfo.CommandTimeOut * 1000);
+        // cancels after 30000 ms, and zero sets no limit. This token is passed only to the
+        // interactive fallback.
+        if (dbInfo.CommandTimeOut != 0)
+            cancellationTokenSource.CancelAfter(dbInfo.CommandTimeOut * 1000);
         try
         {
             // MSAL's username and password call takes the password as a SecureString, so it is

@@ -64,11 +64,15 @@ namespace Selmerel.WindowsControls
             set
             {
                 _DbInfo = value;
-                // The checkbox is only ever disabled here. Assigning a DatabaseInfo whose provider
-                // supports Windows login does not enable it again.
+                // The checkbox is enabled only when the provider of the assigned DatabaseInfo
+                // supports Windows login.
                 if (!this._DbInfo.GetProvider().SupportsWinAuthentication)
                 {
                     this.checkBoxWinAuth.IsEnabled = false;
+                }
+                else
+                {
+                    this.checkBoxWinAuth.IsEnabled = true;
                 }
                 RefreshView();
             }
@@ -188,12 +192,16 @@ namespace Selmerel.WindowsControls
                 }
 
                 // The checkbox is shown only when the provider supports integrated login and the
-                // app runs on Windows. Otherwise it keeps the Collapsed visibility set in the
-                // XAML.
+                // app runs on Windows. Otherwise it is collapsed and unchecked.
                 if (_DbInfo.GetProvider().SupportsWinAuthentication && JaldaLinContext.IsWindows)
                 {
                     checkBoxWinAuth.Visibility = Visibility.Visible;
                     checkBoxWinAuth.IsChecked = DbInfo.UseWindowsAuthentication;
+                }
+                else
+                {
+                    checkBoxWinAuth.Visibility = Visibility.Collapsed;
+                    checkBoxWinAuth.IsChecked = false;
                 }
 
                 textBoxUser.IsEnabled = !checkBoxWinAuth.IsChecked.GetValueOrDefault();

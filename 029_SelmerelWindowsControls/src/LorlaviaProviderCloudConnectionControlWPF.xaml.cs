@@ -74,6 +74,8 @@ public partial class LorlaviaProviderCloudConnectionControlWPF : BaseUserControl
 
     private int GetPortFromUri(string Uri)
     {
+        if (System.Uri.TryCreate(Uri, UriKind.Absolute, out var parsed) && parsed.Port >= 0)
+            return parsed.Port;
         if (!int.TryParse(Uri.Split(":").Last(), out int port))
             throw new Exception(Strings.PortCanOnlyContainDigits);
         return port;
@@ -88,6 +90,6 @@ public partial class LorlaviaProviderCloudConnectionControlWPF : BaseUserControl
         Connection.Authentication.AccessToken = ((FtpConnectInfo)sender).Authentication.AccessToken;
         Connection.Url = ((FtpConnectInfo)sender).Url;
         Connection.Port = ((FtpConnectInfo)sender).Port;
-        OnAuthenticated.Invoke(this, e);
+        OnAuthenticated?.Invoke(this, e);
     }
 }

@@ -58,6 +58,10 @@ namespace Selmerel.WindowsControls
 		protected override void RefreshView()
 		{
 			base.RefreshView();
+			// A new DbInfo may hold other credentials, so the bucket list and connect info are
+			// built again.
+			_BucketsPopulated = false;
+			ftpInfo = null;
 			
 			// Suppresses the TextChanged handlers while fields are filled from DbInfo, so loading
 			// values does not write them back or raise a modified event.
@@ -125,8 +129,8 @@ namespace Selmerel.WindowsControls
              if (!string.IsNullOrEmpty(DbInfo.S3Bucket))
              {
                  s3BucketComboBox.Items.Add(DbInfo.S3Bucket);
-                 // SelectedIndexChanged does not check _ChangingProgrammatically, so this
-                 // selection also runs the region lookup.
+                 // SelectedIndexChanged checks _ChangingProgrammatically, so this selection
+                 // does not run the region lookup.
                  s3BucketComboBox.SelectedIndex = 0;
              }
         }
@@ -256,10 +260,13 @@ namespace Selmerel.WindowsControls
 
 		/// <summary>
 		/// The bucket is saved before the region lookup, so if the lookup fails, S3Bucket keeps the
-		/// new name and S3Region keeps its old value. Every failure here ends without a message.
+		/// new name and S3Region keeps its old value. A cleared selection is ignored; a failure is
+		/// shown.
 		/// </summary>
 		private void s3BucketComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if (_ChangingProgrammatically || s3BucketComboBox.SelectedItem == null) { return; }
+
 			try
 			{
 				DbInfo.S3Bucket = s3BucketComboBox.SelectedItem.ToString();
@@ -286,7 +293,11 @@ namespace Selmerel.WindowsControls
 
 				RaiseDatabaseInfoModifiedEvent(true);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				RaiseDatabaseInfoModifiedEvent(true);
+				InfoBox.ShowError(ex);
+			}
 		}
 
 		private void buttonTestS3_Click(object sender, EventArgs e)
@@ -388,6 +399,8 @@ namespace Selmerel.WindowsControls
 			// 
 			// groupBoxServer
 			// 
+			this.groupBoxServer.Controls.Add(this.labelSchema);
+			this.groupBoxServer.Controls.Add(this.textBoxSchema);
 			this.groupBoxServer.Controls.Add(this.checkBoxSupportsS3);
 			this.groupBoxServer.Controls.Add(this.textBoxAmazonS3Key);
 			this.groupBoxServer.Controls.Add(this.labelS3Key);
@@ -442,17 +455,22 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxPort
 			// 
+			this.textBoxPort.Location = new System.Drawing.Point(147, 198);
 			this.textBoxPort.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
+			// 
+			// labelPort
+			// 
+			this.labelPort.Location = new System.Drawing.Point(13, 201);
 			// 
 			// buttonTestConnection
 			// 
-			this.buttonTestConnection.Location = new System.Drawing.Point(302, 194);
+			this.buttonTestConnection.Location = new System.Drawing.Point(302, 226);
 			this.buttonTestConnection.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
 			this.buttonTestConnection.Size = new System.Drawing.Size(140, 23);
 			// 
 			// buttonTestServerConnection
 			// 
-			this.buttonTestServerConnection.Location = new System.Drawing.Point(152, 194);
+			this.buttonTestServerConnection.Location = new System.Drawing.Point(152, 226);
 			this.buttonTestServerConnection.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
 			// 
 			// labelSchema
@@ -470,7 +488,7 @@ namespace Selmerel.WindowsControls
 			this.textBoxSchema.BackColor = System.Drawing.SystemColors.Window;
 			this.textBoxSchema.Location = new System.Drawing.Point(146, 168);
 			this.textBoxSchema.Name = "textBoxSchema";
-			this.textBoxSchema.Size = new System.Drawing.Size(315, 20);
+			this.textBoxSchema.Size = new System.Drawing.Size(293, 20);
 			this.textBoxSchema.TabIndex = 17;
 			this.textBoxSchema.TextChanged += new System.EventHandler(this.textBoxSchema_TextChanged);
 			// 
@@ -482,7 +500,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxAmazonS3Key
 			// 
-			this.textBoxAmazonS3Key.Location = new System.Drawing.Point(141, 261);
+			this.textBoxAmazonS3Key.Location = new System.Drawing.Point(141, 293);
 			this.textBoxAmazonS3Key.Name = "textBoxAmazonS3Key";
 			this.textBoxAmazonS3Key.Size = new System.Drawing.Size(293, 20);
 			this.textBoxAmazonS3Key.TabIndex = 31;
@@ -491,7 +509,7 @@ namespace Selmerel.WindowsControls
 			// labelS3Key
 			// 
 			this.labelS3Key.AutoSize = true;
-			this.labelS3Key.Location = new System.Drawing.Point(13, 263);
+			this.labelS3Key.Location = new System.Drawing.Point(13, 295);
 			this.labelS3Key.Name = "labelS3Key";
 			this.labelS3Key.Size = new System.Drawing.Size(44, 13);
 			this.labelS3Key.TabIndex = 32;
@@ -500,7 +518,7 @@ namespace Selmerel.WindowsControls
 			// labelS3Secret
 			// 
 			this.labelS3Secret.AutoSize = true;
-			this.labelS3Secret.Location = new System.Drawing.Point(13, 293);
+			this.labelS3Secret.Location = new System.Drawing.Point(13, 325);
 			this.labelS3Secret.Name = "labelS3Secret";
 			this.labelS3Secret.Size = new System.Drawing.Size(57, 13);
 			this.labelS3Secret.TabIndex = 33;
@@ -508,7 +526,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// textBoxAmazonS3Secret
 			// 
-			this.textBoxAmazonS3Secret.Location = new System.Drawing.Point(141, 290);
+			this.textBoxAmazonS3Secret.Location = new System.Drawing.Point(141, 322);
 			this.textBoxAmazonS3Secret.Name = "textBoxAmazonS3Secret";
 			this.textBoxAmazonS3Secret.PasswordChar = '*';
 			this.textBoxAmazonS3Secret.Size = new System.Drawing.Size(293, 20);
@@ -518,7 +536,7 @@ namespace Selmerel.WindowsControls
 			// labelBucket
 			// 
 			this.labelBucket.AutoSize = true;
-			this.labelBucket.Location = new System.Drawing.Point(13, 323);
+			this.labelBucket.Location = new System.Drawing.Point(13, 355);
 			this.labelBucket.Name = "labelBucket";
 			this.labelBucket.Size = new System.Drawing.Size(60, 13);
 			this.labelBucket.TabIndex = 35;
@@ -528,7 +546,7 @@ namespace Selmerel.WindowsControls
 			// 
 			this.s3BucketComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.s3BucketComboBox.FormattingEnabled = true;
-			this.s3BucketComboBox.Location = new System.Drawing.Point(141, 319);
+			this.s3BucketComboBox.Location = new System.Drawing.Point(141, 351);
 			this.s3BucketComboBox.Name = "s3BucketComboBox";
 			this.s3BucketComboBox.Size = new System.Drawing.Size(294, 21);
 			this.s3BucketComboBox.TabIndex = 36;
@@ -537,7 +555,7 @@ namespace Selmerel.WindowsControls
 			// 
 			// buttonTestS3
 			// 
-			this.buttonTestS3.Location = new System.Drawing.Point(316, 349);
+			this.buttonTestS3.Location = new System.Drawing.Point(316, 381);
 			this.buttonTestS3.Name = "buttonTestS3";
 			this.buttonTestS3.Size = new System.Drawing.Size(120, 23);
 			this.buttonTestS3.TabIndex = 37;
@@ -548,7 +566,7 @@ namespace Selmerel.WindowsControls
 			// checkBoxSupportsS3
 			// 
 			this.checkBoxSupportsS3.AutoSize = true;
-			this.checkBoxSupportsS3.Location = new System.Drawing.Point(16, 228);
+			this.checkBoxSupportsS3.Location = new System.Drawing.Point(16, 260);
 			this.checkBoxSupportsS3.Name = "checkBoxSupportsS3";
 			this.checkBoxSupportsS3.Size = new System.Drawing.Size(190, 17);
 			this.checkBoxSupportsS3.TabIndex = 38;

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Text;
 using Index = Selmerel.Core.Index;
 
@@ -160,12 +161,12 @@ END;";
         {
             // This is a quoted literal with second precision. The timestamp form below adds
             // milliseconds but no quotes.
-            return $"{'\''}{dateTime:yyyy-MM-dd HH:mm:ss}{'\''}";
+            return $"{'\''}{dateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}{'\''}";
         }
 
         public override string GetTimestampString(DateTime dateTime)
         {
-            return $"{dateTime:yyyy-MM-dd HH:mm:ss.fff}";
+            return dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
         }
 
         public override void VerifyDatabaseInfo(DatabaseInfo info)
@@ -501,6 +502,7 @@ END;";
         {
             // Schema and name are upper-cased and quotes are doubled. Ordering by owner, index and
             // column position lets the reader group consecutive rows into a single index.
+            var indexSchema = string.IsNullOrEmpty(tableInfo.Schema) ? GetDefaultSchema(dbInfo) : tableInfo.Schema;
             string tableIndexQuery = $@"SELECT IND.INDEX_NAME,
        IND_COL.COLUMN_NAME,
        IND.INDEX_TYPE,
@@ -516,7 +518,7 @@ END;";
           ON IND.OWNER = IND_COL.INDEX_OWNER AND IND.INDEX_NAME = IND_COL.INDEX_NAME
        LEFT OUTER JOIN ALL_CONSTRAINTS CONST 
           ON IND.OWNER = CONST.INDEX_OWNER AND IND.INDEX_NAME = CONST.INDEX_NAME                          
-        WHERE IND.TABLE_OWNER='{tableInfo.Schema.ToUpper().Replace("'", "''")}'
+        WHERE IND.TABLE_OWNER='{indexSchema?.ToUpper().Replace("'", "''")}'
         AND IND.TABLE_NAME='{tableInfo.Name.ToUpper().Replace("'", "''")}'
         ORDER BY IND.TABLE_OWNER,
                  IND.TABLE_NAME,
