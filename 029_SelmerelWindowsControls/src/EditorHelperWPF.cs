@@ -1,4 +1,3 @@
-using QuaneniaSoftware.Text;
 using QuaneniaSoftware.Windows;
 using QuaneniaSoftware.Windows.Controls;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;

@@ -88,8 +88,8 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Null when the provider is not a DesignerContext. FillCombo and ConnectShared use this
-        /// property without a null check.
+        /// Null when the provider is not a DesignerContext. FillCombo then returns early, but
+        /// ConnectShared uses this property without a null check.
         /// </summary>
         public DesignerContext DesignerContext => FileContextProvider as DesignerContext;
 

@@ -96,10 +96,10 @@ public class MultiSelectGridWPF : MultiSelectGridBaseWPF
 				{
 					var row = DtSource.NewRow();
 
+					// A row starts ticked when it is in the selected tables list.
 					row[0] = _selectedTables.Any(o => string.Equals(o.Name, info.Name, StringComparison.InvariantCultureIgnoreCase)
 					                         && string.Equals(o.Schema, info.Schema, StringComparison.InvariantCultureIgnoreCase));
 
-					// A row starts ticked when it is in the selected tables list.
 					row[1] = info.Name ?? string.Empty;
 					row[2] = info;
 					row[3] = info.Schema;

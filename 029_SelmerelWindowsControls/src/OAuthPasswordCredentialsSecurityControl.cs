@@ -129,9 +129,9 @@ namespace Selmerel.WindowsControls
             {
                 return;
             }
+            Invoke(new Action(() => {
             // These values are not in the text boxes. They are read here so the new
             // OAuthTokenParam below keeps them.
-            Invoke(new Action(() => {
             var resource = OAuthInfo.Resource;
             var scope = OAuthInfo.Scope;
             var state = OAuthInfo.State;

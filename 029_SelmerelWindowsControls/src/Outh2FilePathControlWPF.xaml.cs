@@ -121,8 +121,7 @@ namespace Selmerel.WindowsControls
 
             if (Connection != null)
             {
-                // Value is nullable. An empty box returns above, so .Value is set
-                // here.
+                // Value is nullable. An empty box returns above, so .Value is set here.
                 Connection.Authentication.RequestTokenTimeout = (int)numericUpDownTimeout.Value.Value;
                 return;
             }

@@ -72,12 +72,12 @@ namespace Selmerel.WindowsControls
 		{
 			try
 			{
+				// The editor's Open reports its own errors and returns false instead of throwing;
+				// only when it succeeds are the path and clean state set again.
 				if (!_Editor.Open(filePath))
 				{
 					return false;
 				}
-				// The path and clean state are set again after the editor's Open, which reports
-				// its own errors and returns false instead of throwing.
 				_Editor.FilePath = filePath;
 				_Editor.IsDirty = false;
 				return true;

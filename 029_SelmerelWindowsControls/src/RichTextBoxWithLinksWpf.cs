@@ -90,7 +90,8 @@ public class RichTextBoxWithLinksWpf : System.Windows.Controls.RichTextBox
         }
         else
         {
-            // Removes every formatting property in the selected range, not only a link.
+            // Removes every formatting property in the selected range, then unwraps each
+            // hyperlink the range touches.
             range.ClearAllProperties();
 
             var hyperlinks = new List<Hyperlink>();

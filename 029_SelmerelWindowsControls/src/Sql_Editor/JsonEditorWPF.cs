@@ -128,8 +128,8 @@ namespace Selmerel.WindowsControls.Sql_Editor
 
             // Launch the IntelliPrompt CodeSnippet Template session to show editable text fields in the snippet
             var templateSession = new CodeSnippetTemplateSession();
-            // Opens the given snippet at the current view.
             templateSession.CodeSnippet = snippet;
+            // Opens the given snippet at the current view.
             templateSession.Open(_Editor.ActiveView);
         }
 

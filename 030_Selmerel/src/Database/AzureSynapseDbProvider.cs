@@ -64,7 +64,8 @@ namespace Selmerel.Database
             string distributedColumnName = null;
             var isFirst = true;
             // A key of one column is declared on that column; a key of several columns is added
-            // by a separate ALTER TABLE script, as CREATE TABLE takes no table-level key.
+            // by a separate ALTER TABLE script, as CREATE TABLE takes no table-level key. Temp
+            // tables get no key of several columns.
             var inlinePrimaryKey = generatePrimaryKey && table.PrimaryKeyCount == 1;
             foreach (TableColumn col in table.Columns)
             {
