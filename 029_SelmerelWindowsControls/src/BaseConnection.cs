@@ -66,14 +66,7 @@ namespace Selmerel.WindowsControls
 			{
 				_DbInfo = value;
 				// The checkbox is enabled only when the new provider supports Windows sign-in.
-				if(!_DbInfo.GetProvider().SupportsWinAuthentication)
-				{
-					checkBoxWinAuth.Enabled = false;
-				}
-				else
-				{
-					checkBoxWinAuth.Enabled = true;
-				}
+				checkBoxWinAuth.Enabled = _DbInfo.GetProvider().SupportsWinAuthentication;
 				RefreshView();
 			}
 		}

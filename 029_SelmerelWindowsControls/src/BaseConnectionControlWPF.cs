@@ -66,14 +66,7 @@ namespace Selmerel.WindowsControls
                 _DbInfo = value;
                 // The checkbox is enabled only when the provider of the assigned DatabaseInfo
                 // supports Windows login.
-                if (!this._DbInfo.GetProvider().SupportsWinAuthentication)
-                {
-                    this.checkBoxWinAuth.IsEnabled = false;
-                }
-                else
-                {
-                    this.checkBoxWinAuth.IsEnabled = true;
-                }
+                this.checkBoxWinAuth.IsEnabled = this._DbInfo.GetProvider().SupportsWinAuthentication;
                 RefreshView();
             }
             get

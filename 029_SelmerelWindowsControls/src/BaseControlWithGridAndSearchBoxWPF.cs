@@ -125,7 +125,7 @@ namespace Selmerel.WindowsControls
 
             // Single quotes are dropped so the text cannot close the LIKE literal, and '[', '%' and
             // '*' are bracketed so LIKE reads them literally; "ab" becomes "%ab%".
-            searchText = $"%{searchText.Replace($"'", "").Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]")}%";
+            searchText = $"%{MultiSelectGridBaseWPF.EscapeLike(searchText.Replace($"'", ""))}%";
 
             var filter = new StringBuilder("(");
             // Int, bool and Guid columns are skipped, since LIKE on them does not fit a text

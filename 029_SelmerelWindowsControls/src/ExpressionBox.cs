@@ -80,8 +80,7 @@ namespace Selmerel.WindowsControls
         throw new ArgumentNullException("interpreter");
       }
 
-      _Interpreter = interpreter;
-      ruleEditorText.Interpreter = _Interpreter;
+      Interpreter = interpreter;
 
       AddDelegates();
     }

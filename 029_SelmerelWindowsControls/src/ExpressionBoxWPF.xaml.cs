@@ -166,10 +166,8 @@ public partial class ExpressionBoxWPF
         InitializeComponent();
         InitializeEditor();
 
-        // As with the property setter, this path passes the interpreter on to
-        // ruleEditorText.
-        _Interpreter = interpreter ?? throw new ArgumentNullException(nameof(interpreter));
-        ruleEditorText.Interpreter = _Interpreter;
+        // The property setter passes the interpreter on to ruleEditorText.
+        Interpreter = interpreter ?? throw new ArgumentNullException(nameof(interpreter));
 
         AddDelegates();
     }

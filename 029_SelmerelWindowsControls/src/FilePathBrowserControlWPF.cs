@@ -277,7 +277,7 @@ namespace Selmerel.WindowsControls
             {
                 // The outer await matters: awaiting the dispatcher operation alone would complete
                 // when the upload starts rather than when it ends.
-                await await Dispatcher.InvokeAsync(async () => await UploadFolderCommand(folderToUpload));
+                await await Dispatcher.InvokeAsync(() => UploadFolderCommand(folderToUpload));
                 return;
             }
 

@@ -99,10 +99,6 @@ namespace Selmerel.WindowsControls
 
                 DialogResult = true;
             }
-            else
-            {
-                return;
-            }
         }
 
        /// <summary>

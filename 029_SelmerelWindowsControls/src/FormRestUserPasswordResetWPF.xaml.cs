@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Selmerel.BaseControls;
@@ -92,7 +91,7 @@ namespace Selmerel.WindowsControls
 			var server = JaldaLinContext.MultiTenantServer ?? throw new InvalidOperationException("No multi-tenant server is configured.");
 			var model = GetResetPasswordModel();
 			var tenantName = JaldaLinContext.Client.TenantName;
-			Task.Run(() => server.ResetPasswordAsync(model, tenantName)).GetAwaiter().GetResult();
+			AsyncHelpers.RunAndWait(() => server.ResetPasswordAsync(model, tenantName));
         }
 
         private ResetPasswordModel GetResetPasswordModel()

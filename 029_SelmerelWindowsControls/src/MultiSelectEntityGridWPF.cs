@@ -93,8 +93,7 @@ namespace Selmerel.WindowsControls
                 return string.Empty;
             // Single quotes are removed so they cannot end the filter literal, and '[' is escaped
             // as "[[]" (and '%', '*' likewise) so the LIKE pattern reads it literally. "a'b[" becomes "%ab[[]%".
-            var query = searchTextBox.Text.Replace("'", "");
-            query = "%" + query.Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]") + "%";
+            var query = "%" + EscapeLike(searchTextBox.Text.Replace("'", "")) + "%";
 
             return $"(([EntityType] LIKE ('{query}')) OR ([{ColName}] LIKE ('{query}'))) ";
         }

@@ -251,6 +251,14 @@ public partial class MultiSelectGridBaseWPF : BaseUserControlWPF
     }
 
     /// <summary>
+    /// Brackets '[', '%' and '*' so a LIKE pattern reads them literally.
+    /// </summary>
+    internal static string EscapeLike(string value)
+    {
+        return value.Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]");
+    }
+
+    /// <summary>
     /// Apply search criteria to grid
     /// </summary>
     /// <param name="filter"></param>

@@ -157,9 +157,7 @@ public class MultiSelectGridWPF : MultiSelectGridBaseWPF
     {
         if (string.IsNullOrEmpty(searchTextBox.Text)) return string.Empty;
 
-        var searchString = "%" + searchTextBox.Text.Replace("'", "") + "%";
-        searchString = searchString.Replace("[", "[[]");
-        searchString = "%" + searchString.Substring(1, searchString.Length - 2).Replace("*", "[*]").Replace("%", "[%]") + "%";
+        var searchString = "%" + EscapeLike(searchTextBox.Text.Replace("'", "")) + "%";
 
         // Matches the search text in either the schema or the table name.
         return $"(([{ColSchema}] LIKE ('{searchString}')) OR ([{ColName}] LIKE ('{searchString}'))) ";

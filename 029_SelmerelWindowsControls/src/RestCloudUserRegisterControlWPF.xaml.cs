@@ -259,7 +259,7 @@ namespace Selmerel.WindowsControls
                 {
                     var user = CurrentUser;
                     var tenantName = JaldaLinContext.Client.TenantName;
-                    Task.Run(() => multiTenantServer.UpdateOnPremUserAsync(user, tenantName)).GetAwaiter().GetResult();
+                    AsyncHelpers.RunAndWait(() => multiTenantServer.UpdateOnPremUserAsync(user, tenantName));
                 }
 
                 return true;

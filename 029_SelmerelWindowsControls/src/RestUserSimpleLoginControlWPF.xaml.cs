@@ -73,8 +73,13 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         Loaded += RestUserSimpleLoginControl_Load;
         Unloaded += OnUnloaded;
-        buttonLogin.Click += ButtonLogin_Click;
         buttonSkip.Click += buttonSkip_Click;
+        AttachInputHandlers();
+    }
+
+    private void AttachInputHandlers()
+    {
+        buttonLogin.Click += ButtonLogin_Click;
         textBoxPassword.KeyDown += textBoxPassword_KeyDown;
         checkBoxRememberMe.Checked += CheckBoxRememberMe_CheckedChanged;
         checkBoxRememberMe.Unchecked += CheckBoxRememberMe_CheckedChanged;
@@ -113,12 +118,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     private void ReattachInputHandlers()
     {
         OnUnloaded(this, null);
-        buttonLogin.Click += ButtonLogin_Click;
-        checkBoxRememberMe.Checked += CheckBoxRememberMe_CheckedChanged;
-        checkBoxRememberMe.Unchecked += CheckBoxRememberMe_CheckedChanged;
-        comboBoxAuthentication.SelectionChanged += ComboBoxAuthentication_SelectedIndexChanged;
-        forgotPassLinkLabel.Click += ForgotPassLinkLabel_Click;
-        textBoxPassword.KeyDown += textBoxPassword_KeyDown;
+        AttachInputHandlers();
     }
 
     void RestUserSimpleLoginControl_Load(object sender, EventArgs e)

@@ -467,16 +467,15 @@ namespace Selmerel.WindowsControls
         public object GetCellValue(DataGridRow row, string columnName)
         {
             var matchingColumn = Columns.FirstOrDefault(c => c.Header.ToString() == columnName);
-            int? columnIndex = matchingColumn == null ? (int?)null : Columns.IndexOf(matchingColumn);
-            if (columnIndex == null)
+            if (matchingColumn == null)
             {
                 return null;
             }
 
             object rowItem = ItemContainerGenerator.ItemFromContainer(row);
-            // The collection index of the matched column is used, so the lookup does not depend
-            // on the order in which the columns are displayed.
-            return rowItem.GetType().GetProperty(Columns[(int)columnIndex].SortMemberPath).GetValue(rowItem, null);
+            // The matched column itself is used, so the lookup does not depend on the order in
+            // which the columns are displayed.
+            return rowItem.GetType().GetProperty(matchingColumn.SortMemberPath).GetValue(rowItem, null);
         }
 
         /// <summary>

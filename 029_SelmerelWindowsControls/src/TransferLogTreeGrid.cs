@@ -135,14 +135,9 @@ public class TransferLogTreeGrid : SelmerelTreeGrid
         get
         {
             var selectedItems = new List<object>();
-            AddSelectedItems(this.treeGrid.Items, selectedItems);
+            AddSelectedItems(this.treeGrid.Items, selectedItems, this.treeGrid.ItemContainerGenerator);
             return selectedItems;
         }
-    }
-
-    private void AddSelectedItems(ItemCollection items, List<object> selectedItems)
-    {
-        AddSelectedItems(items, selectedItems, this.treeGrid.ItemContainerGenerator);
     }
 
     private void AddSelectedItems(ItemCollection items, List<object> selectedItems, ItemContainerGenerator generator)

@@ -41,13 +41,6 @@ namespace Selmerel.WindowsControls
 		    get { return _businessObject ?? base.DataObject; }
 		    set
 			{
-				// A null value clears the stored business object.
-				if (value == null)
-				{
-					_businessObject = null;
-					base.DataObject = null;
-					return;
-				}
 				if (value is CPTopObject businessObject)
 				{
 					_businessObject = businessObject;

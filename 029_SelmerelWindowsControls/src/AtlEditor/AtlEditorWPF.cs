@@ -823,8 +823,9 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
             // back by the carriage returns that come before it.
             var prevIndex = this.CurrentSelectedCommandIndex - 1;
             var prevCommandEnd = this.Commands[prevIndex].TextRange.EndOffset;
-            var currentCommandStart = this._Editor.ActiveView.CurrentSnapshot.Text.Replace("\r", string.Empty);
-            var removedBeforeEnd = this._Editor.ActiveView.CurrentSnapshot.Text.Substring(0, prevCommandEnd).Count(c => c == '\r');
+            var snapshotText = this._Editor.ActiveView.CurrentSnapshot.Text;
+            var currentCommandStart = snapshotText.Replace("\r", string.Empty);
+            var removedBeforeEnd = snapshotText.Substring(0, prevCommandEnd).Count(c => c == '\r');
             // The +1 skips the single character after the previous command. For example, if that
             // command ends at offset 40 with no carriage return before it, the tail starts at 41
             // in the stripped text.

@@ -608,16 +608,10 @@ namespace Selmerel.WindowsControls.Sql_Editor
                 {
                     SaveWithLineNumber(filePath, context);
                 }
-                else if (Encoding == null)
-                {
-                    var fieldStream = CPFileStream.CreateWrite(filePath, context);
-                    _Editor.Document.SaveFile(fieldStream, Encoding.Default);
-                    fieldStream.Close();
-                }
                 else
                 {
                     var fileStream = CPFileStream.CreateWrite(filePath, context);
-                    _Editor.Document.SaveFile(fileStream, Encoding);
+                    _Editor.Document.SaveFile(fileStream, Encoding ?? Encoding.Default);
                     fileStream.Close();
                 }
 

@@ -507,8 +507,6 @@ namespace Selmerel.Database
                 prefix = "PK_";
             else if (index.IsUniqueConstraint)
                 prefix = "UC_";
-            if ((prefix.Length + index.TableName.Length) >= MaxTableNameLength)
-                return (prefix + index.TableName).Substring(0, MaxTableNameLength);
             var maxName = prefix + index.TableName;
             if (maxName.Length > MaxTableNameLength)
                 maxName = maxName.Substring(0, MaxTableNameLength);
@@ -2054,15 +2052,8 @@ namespace Selmerel.Database
                     var txt = text.Replace("'", "''");
                     if (!stringHasSingleQuotes)
                     {
-                        if (txt.Length > 0)
-                        {
-                            txt = "'" + txt + "'";
-                        }
-                        else
-                        {
-                            // An empty string becomes the literal '' and not null.
-                            txt = "''";
-                        }
+                        // An empty string becomes the literal '' and not null.
+                        txt = "'" + txt + "'";
                     }
 
                     return txt;

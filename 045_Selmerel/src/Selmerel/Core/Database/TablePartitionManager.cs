@@ -106,8 +106,8 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(partitionFunctionName)}'
-                AND CAST(prv.value AS DATETIME) >= '{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
-                AND CAST(prv.value AS DATETIME) < '{endDate.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
+                AND CAST(prv.value AS DATETIME) >= '{SqlDateTime(startDate)}'
+                AND CAST(prv.value AS DATETIME) < '{SqlDateTime(endDate.AddDays(1))}'
                 ORDER BY CAST(prv.value AS DATETIME)";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
@@ -319,7 +319,7 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(partitionFunctionName)}'
-                AND CAST(prv.value AS DATETIME) <= '{cutoffDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
+                AND CAST(prv.value AS DATETIME) <= '{SqlDateTime(cutoffDate)}'
                 ORDER BY CAST(prv.value AS DATETIME)";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
@@ -332,7 +332,7 @@ namespace Selmerel.Core.Database
                     // GetExistingPartitions. The MERGE must name the exact boundary value.
                     DateTime boundaryDate = Convert.ToDateTime(reader[0]);
                     // Use boundary date string as identifier for SQL Server
-                    partitions.Add((boundaryDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), boundaryDate));
+                    partitions.Add((SqlDateTime(boundaryDate), boundaryDate));
                 }
             }
 
@@ -369,7 +369,7 @@ namespace Selmerel.Core.Database
                 FROM sys.partition_range_values prv
                 INNER JOIN sys.partition_functions pf ON prv.function_id = pf.function_id
                 WHERE pf.name = '{EscapeLiteral(GetPartitionFunctionName(tableInfo))}'
-                AND CAST(prv.value AS DATETIME) = '{partitionDate.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'";
+                AND CAST(prv.value AS DATETIME) = '{SqlDateTime(partitionDate.Date)}'";
 
             using (IDbConnection conn = _dbInfo.CreateAndOpenConnection())
             using (IDbCommand cmd = _provider.CreateCommand(sqlServerCheckSql, conn))
@@ -426,6 +426,11 @@ namespace Selmerel.Core.Database
         /// <summary>
         /// Escapes a value for use inside a single-quoted SQL string literal.
         /// </summary>
+        private static string SqlDateTime(DateTime value)
+        {
+            return value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
         private static string EscapeLiteral(string value)
         {
             // A null value stays null, and the interpolated SQL then holds an empty literal.
@@ -475,7 +480,7 @@ namespace Selmerel.Core.Database
             return $@"
             CREATE TABLE IF NOT EXISTS ""{EscapeQuotedIdentifier(schema)}"".""{EscapeQuotedIdentifier(partitionName)}"" 
             PARTITION OF {parentTableName} 
-            FOR VALUES FROM ('{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}') TO ('{endDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}')";
+            FOR VALUES FROM ('{SqlDateTime(startDate)}') TO ('{SqlDateTime(endDate)}')";
         }
 
         /// <summary>
@@ -489,7 +494,7 @@ namespace Selmerel.Core.Database
             
             return $@"
             ALTER PARTITION FUNCTION [{EscapeBracketIdentifier(partitionFunctionName)}]()
-            SPLIT RANGE ('{startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}')";
+            SPLIT RANGE ('{SqlDateTime(startDate)}')";
         }
 
         /// <summary>
@@ -516,7 +521,7 @@ namespace Selmerel.Core.Database
             string schema = string.IsNullOrWhiteSpace(tableInfo.Schema) ? "dbo" : tableInfo.Schema;
             string fullyQualifiedTableName = $"[{EscapeBracketIdentifier(schema)}].[{EscapeBracketIdentifier(tableInfo.Name)}]";
             
-            string boundaryDateStr = boundaryDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            string boundaryDateStr = SqlDateTime(boundaryDate);
             string escapedTableName = fullyQualifiedTableName.Replace("'", "''");
         
             // With RANGE partitioning, the partitions on either side of the boundary are numbered
@@ -537,7 +542,7 @@ ORDER BY CAST(prv.value AS DATETIME);
 
 -- Check if right partition should be truncated (only if next boundary is also being dropped)
 DECLARE @shouldTruncateRight BIT = 0;
-IF @nextBoundaryDate IS NULL OR @nextBoundaryDate <= '{cutoffDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}'
+IF @nextBoundaryDate IS NULL OR @nextBoundaryDate <= '{SqlDateTime(cutoffDate)}'
 BEGIN
     SET @shouldTruncateRight = 1;
 END
