@@ -259,7 +259,7 @@ namespace Selmerel.Database
             schema = schema?.Replace("]", "]]");
 
             return $@"SET TRANSACTION ISOLATION LEVEL READ COMMITTED
-DECLARE @PFId INTEGER
+DECLARE @PFIds TABLE (Id INTEGER)
 
 DECLARE @Result TABLE (Id INTEGER, JobID INTEGER, DroppedFilePath VARCHAR(512), 
 RenamedFilePath VARCHAR(512), ScheduledTaskId INTEGER, CreateDtTm DATETIME, CreatedBy VARCHAR(512),
@@ -270,12 +270,13 @@ IsFileMissing BIT, ErrorInfo NTEXT, SubmissionId INTEGER, UniqueKey VARCHAR(512)
 
 BEGIN TRANSACTION
 
-SELECT TOP({batchSize}) @PFId = Id
+INSERT INTO @PFIds (Id)
+SELECT TOP({batchSize}) Id
 FROM [{schema}].[PendingFileDrop] WITH (ROWLOCK, READPAST)
 WHERE Status = 'DropCompleted'
 ORDER BY Id
 
-IF @PFId IS NOT NULL
+IF EXISTS (SELECT 1 FROM @PFIds)
 BEGIN
 UPDATE [{schema}].[PendingFileDrop]
 	SET [Status] = 'JobQueued'
@@ -284,7 +285,7 @@ UPDATE [{schema}].[PendingFileDrop]
 	[INSERTED].[Status], [INSERTED].[LastMonitored], [INSERTED].[LastMonitoringServer],
 	[INSERTED].[IsFileMissing], [INSERTED].[ErrorInfo], [INSERTED].[SubmissionId], [INSERTED].[UniqueKey]
 	INTO @Result
-	WHERE Id = @PFId
+	WHERE Id IN (SELECT Id FROM @PFIds)
     AND Status = 'DropCompleted'
 END
 
