@@ -299,11 +299,15 @@ namespace Selmerel.Database
                     // File exists and is valid SQLite - copy it to local temp
                     File.Copy(networkFilePath, tempSqliteFilePath, overwrite: true);
                 }
-                else
+                else if (new FileInfo(networkFilePath).Length == 0)
                 {
-                    // File isn't valid SQLite - create a new database locally
+                    // File is empty - create a new database locally
                     // This allows "Save As Network Database" functionality
                     CreateNewSqliteDatabase(tempSqliteFilePath);
+                }
+                else
+                {
+                    throw new IOException($"Network SQLite database could not be opened: {networkFilePath}");
                 }
 
                 // Initialize the local database with required Selmerel structures
@@ -573,10 +577,10 @@ namespace Selmerel.Database
                 {
                     var keyColumn = table.PrimaryKeyColumns[i];
                     // The first key column opens the PRIMARY KEY clause and later ones are
-                    // comma-separated. Key names are appended without brackets.
+                    // comma-separated. Key names are appended in brackets.
                     columns.Append(i == 0 ? @",
 PRIMARY KEY (" : ", ");
-                    columns.Append(keyColumn.Name);
+                    columns.Append($"[{keyColumn.Name}]");
                 }
 
                 columns.Append(")");
@@ -592,7 +596,7 @@ PRIMARY KEY (" : ", ");
             // A single '#' prefix is ensured, so a name that already starts with '#' is not
             // doubled.
             var tempTableName = table.Name[0] == '#' ? table.Name : "#" + table.Name;
-            var script = $@"CREATE TABLE IF NOT EXISTS {tempTableName} 
+            var script = $@"CREATE TEMP TABLE IF NOT EXISTS [{tempTableName}] 
 ( {columns} )
 ";
             return [script];
