@@ -188,7 +188,7 @@ namespace Selmerel.Database{
 				{
 					query += ",\n";
 				}
-				query += pkcols[i].Name;
+				query += $"[{pkcols[i].Name}]";
 			}
 			query += "\n)\n";
 
