@@ -360,9 +360,10 @@ ORDER BY t.table_catalog,
 
         protected override string BuildForeignKeySql(string[] restrictions)
         {
-            // Filters on restrictions[3] as the table name, using the fk_table alias. Columns are
-            // paired by ordinal position so that each foreign-key column sits next to the
-            // primary-key column it references.
+            // Filters on restrictions[3] as the table name, using the fk_table alias, and on
+            // restrictions[2] as the schema when one is given. Columns are paired by ordinal
+            // position so that each foreign-key column sits next to the primary-key column it
+            // references.
             return string.Format(@"select kcu.table_schema as fk_schema,
 		            kcu.table_name as fk_table,
                    rel_kcu.table_schema as pk_schema,
@@ -381,7 +382,8 @@ ORDER BY t.table_catalog,
                       on rco.unique_constraint_schema = rel_kcu.constraint_schema
                       and rco.unique_constraint_name = rel_kcu.constraint_name
                       and kcu.ordinal_position = rel_kcu.ordinal_position
-            where tco.constraint_type = 'FOREIGN KEY' and fk_table = '{0}'", restrictions[3].ToLower().Replace("'", "''"));
+            where tco.constraint_type = 'FOREIGN KEY' and fk_table = '{0}'{1}", restrictions[3].ToLower().Replace("'", "''"),
+                string.IsNullOrEmpty(restrictions[2]) ? string.Empty : " and kcu.table_schema = '" + restrictions[2].ToLower().Replace("'", "''") + "'");
         }
 
         protected override IndexList GetIndexes(TableInfo tableInfo, IDbConnection connection, DatabaseInfo dbInfo)
