@@ -210,11 +210,11 @@ namespace Selmerel.Database2
         }
 
         /// <summary>
-        /// Ending a transaction here rolls it back, not commits it.
+        /// Ending a transaction here commits it.
         /// </summary>
         public override string GetEndTransaction()
         {
-            return ScriptRollbackTransaction();
+            return ScriptCommitTransaction();
         }
 
         public override string GetBeginTransaction()
@@ -513,9 +513,10 @@ namespace Selmerel.Database2
                         table.Columns[colName].PrimaryKeySequence = Convert.ToInt32(dataRow["POSITION"]);
                     }
                     
-                    // Runs for every row, unique constraints included, so the table ends up with
-                    // the constraint name of the last row returned.
-                    table.PrimaryKeyConstraintName = Convert.ToString(dataRow["CONSTRAINT_NAME"]);
+                    // Only primary key rows set the constraint name, so unique constraints do not
+                    // overwrite it.
+                    if (isPrimaryKey == "TRUE")
+                        table.PrimaryKeyConstraintName = Convert.ToString(dataRow["CONSTRAINT_NAME"]);
                 }
             }
             catch (DbException ex)
@@ -659,8 +660,9 @@ namespace Selmerel.Database2
                 currentIndex.IsSecondaryIndex = !isPrimaryKeyConstraint;
                 currentIndex.IndexType = Convert.ToString(dataRow["INDEX_TYPE"]);
                 currentIndex.Schema = schemaName;
-                // Every index read here is marked unique, whatever its CONSTRAINT value is.
-                currentIndex.IsUnique = true;
+                // Only indexes that carry a constraint (PRIMARY KEY, UNIQUE or NOT NULL UNIQUE) are
+                // marked unique.
+                currentIndex.IsUnique = !string.IsNullOrEmpty(Convert.ToString(dataRow["CONSTRAINT"]));
 
                 foreach (DataRow indexColumnRow in indexColumnsSchemaTable.Rows)
                 {
@@ -692,8 +694,8 @@ namespace Selmerel.Database2
 
                 using (IDbConnection cn = dbInfo.CreateAndOpenConnection())
                 {
-                    // Takes the first column of each M_DATABASES row as the database name.
-                    using (var cmd = CreateCommand("select * from SYS.M_DATABASES", cn))
+                    // Takes the DATABASE_NAME column of each M_DATABASES row as the database name.
+                    using (var cmd = CreateCommand("select DATABASE_NAME from SYS.M_DATABASES", cn))
                     {
                         cmd.CommandTimeout = dbInfo.CommandTimeOut;
 
