@@ -119,20 +119,16 @@ namespace Selmerel.Controls
 
         private void AddAggregateColumn()
         {
-            // Each localized label is parsed as an AggregateTypes name. A label that fails to
-            // parse falls back to Sum, so under another language several options may all become
-            // Sum.
+            // The options are the AggregateTypes values themselves, so they do not depend on the
+            // language of the labels.
             var options = new[]
                 {
-                    Strings.Sum,
-                    Strings.Count,
-                    Strings.Average,
-                    Strings.Min,
-                    Strings.Max
-                }.Select(option => Enum.TryParse(typeof(AggregateTypes), option, out var temp)
-                ? (AggregateTypes) temp
-                : AggregateTypes.Sum)
-                .ToArray();
+                    AggregateTypes.Sum,
+                    AggregateTypes.Count,
+                    AggregateTypes.Average,
+                    AggregateTypes.Min,
+                    AggregateTypes.Max
+                };
 
             dataGridView.AddComboBoxColumn(_AggregateHeader, options, nameof(DbLayoutField.AggregateType));
         }
@@ -189,9 +185,10 @@ namespace Selmerel.Controls
 
             foreach (var field in CurrentInstance.AggregateFunctions)
             {
-                // The indexer throws when a name is not in the dictionary, for example after a
-                // tree-column build, which leaves the dictionary empty.
-                var type = fieldDictionary[field.Name];
+                // A name that is not in the dictionary, for example after a tree-column build,
+                // which leaves the dictionary empty, is not checked.
+                if (!fieldDictionary.TryGetValue(field.Name, out var type))
+                    continue;
 
                 switch (type)
                 {
@@ -261,6 +258,9 @@ namespace Selmerel.Controls
                 .Fields.Cast<DbLayoutField>()
                 .FirstOrDefault(x => x.Name == fieldName.GetLastNode('.'));
 
+            if (factTableField == null)
+                return null;
+
             var clone = factTableField.CloneObject();
 
             // The copy has its key and system-generated flags cleared, and its column and default
@@ -303,7 +303,9 @@ namespace Selmerel.Controls
                 if (!currentInstanceFields.Any(f => f.Name == fieldFromGrid.Name && f.AggregateType == fieldFromGrid.aggregateType))
                 {
                     //the field is present in grid, but not in currentinstance, add it
-                    CurrentInstance.AddToLayout(CreateAggregateField(fieldFromGrid.Name, fieldFromGrid.aggregateType.ToString()));
+                    var aggregateField = CreateAggregateField(fieldFromGrid.Name, fieldFromGrid.aggregateType.ToString());
+                    if (aggregateField != null)
+                        CurrentInstance.AddToLayout(aggregateField);
                 }
             }
 
