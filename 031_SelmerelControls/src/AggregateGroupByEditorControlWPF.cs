@@ -41,6 +41,15 @@ public partial class AggregateGroupByEditorControlWPF
         comboBox1.SelectionChanged += ComboBox1_SelectionChanged;
         dataGridView.CellEditEnding += dataGridView_CellValueChanged;
         Unloaded += OnUnloaded;
+        Loaded += OnLoaded;
+    }
+
+    private void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        comboBox1.SelectionChanged -= ComboBox1_SelectionChanged;
+        dataGridView.CellEditEnding -= dataGridView_CellValueChanged;
+        comboBox1.SelectionChanged += ComboBox1_SelectionChanged;
+        dataGridView.CellEditEnding += dataGridView_CellValueChanged;
     }
 
     private void OnUnloaded(object sender, RoutedEventArgs e)
