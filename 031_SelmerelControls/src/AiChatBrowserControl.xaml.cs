@@ -34,7 +34,8 @@ namespace Selmerel.Controls
         /// </summary>
         private void WebView_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
         {
-            RegisterLocalStorageChangeHandler();
+            if (e.IsSuccess)
+                RegisterLocalStorageChangeHandler();
         }
 
         private void RegisterLocalStorageChangeHandler()
