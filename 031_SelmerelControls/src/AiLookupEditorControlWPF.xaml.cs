@@ -18,6 +18,7 @@ namespace Selmerel.Controls
 
         private const string _FieldDelimiterDefault = ",";
         private const string _RecordDelimiterDefault = "\r\n";
+        private string _handledFilePath;
 
         #endregion
 
@@ -157,6 +158,10 @@ namespace Selmerel.Controls
             try
             {
                 if (_ModifiedByRefresh) return;
+                // The box edits the item's LookupFile in place, so the path last handled is kept
+                // apart; leaving the box with that path unchanged does nothing.
+                if (string.Equals(_handledFilePath, filePathTextBox.FilePath.UncPath, StringComparison.OrdinalIgnoreCase)) return;
+                _handledFilePath = filePathTextBox.FilePath.UncPath;
 
                 // The path is stored before the empty check, so clearing the box also clears the
                 // item's lookup file.
@@ -247,6 +252,7 @@ namespace Selmerel.Controls
             if (_ModifiedByRefresh || comboBoxWorksheet.SelectedItem == null) return;
             CurrentInstance.Sheet = comboBoxWorksheet.SelectedItem.ToString();
             CurrentInstance.IsResultsGridAllowedToRefresh = true;
+            RefreshFileFieldCombo();
         }
 
         #endregion
@@ -284,6 +290,7 @@ namespace Selmerel.Controls
                 // This assignment happens while _ModifiedByRefresh is true, so the path handler
                 // does not clear the options again.
                 filePathTextBox.FilePath = CurrentInstance.LookupFile;
+                _handledFilePath = CurrentInstance.LookupFile?.UncPath;
                 checkBoxRowContainsHeader.IsChecked = CurrentInstance.FirstRowContainsHeader;
                 PopulateLookUpOptionsControls();
             }
@@ -405,8 +412,8 @@ namespace Selmerel.Controls
                     comboBoxWorksheet.Items.Contains(CurrentInstance.Sheet))
                     comboBoxWorksheet.SelectedItem = CurrentInstance.Sheet;
 
-                // Runs after FillExcelSheets has set index 0, so the stored sheet falls back to
-                // the first worksheet when the saved one is absent. It throws when the worksheet
+                // Runs after FillExcelSheets has set index 0 when nothing was selected, so the stored
+                // sheet falls back to the current worksheet when the saved one is absent. It throws when the worksheet
                 // list is empty or the path was blank, and the catch below reports that as an
                 // error.
                 CurrentInstance.Sheet = comboBoxWorksheet.SelectedItem.ToString();
@@ -489,9 +496,10 @@ namespace Selmerel.Controls
                     comboBoxWorksheet.Items.Add(sheet);
             }
 
-            // This always resets the selection to the first sheet, which discards a choice the
-            // user made before opening the drop-down.
-            comboBoxWorksheet.SelectedIndex = 0;
+            // The first sheet is selected only when nothing is selected, so a choice the user
+            // made before opening the drop-down is kept.
+            if (comboBoxWorksheet.SelectedIndex < 0)
+                comboBoxWorksheet.SelectedIndex = 0;
         }
 
         protected override void LocalizeStrings()
