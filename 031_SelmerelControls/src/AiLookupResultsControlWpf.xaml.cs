@@ -285,6 +285,7 @@ public partial class AiLookupResultsControlWpf
             // message is shown instead.
             if (DuplicateEntriesInGrid())
             {
+                _ModifiedByRefresh = false;
                 return;
             }
 
@@ -301,6 +302,10 @@ public partial class AiLookupResultsControlWpf
         catch (Exception ex)
         {
             InfoBoxWPF.ShowError(ex);
+        }
+        finally
+        {
+            _ModifiedByRefresh = false;
         }
     }
 
