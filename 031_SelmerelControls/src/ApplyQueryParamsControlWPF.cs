@@ -18,6 +18,7 @@ namespace Selmerel.Controls
 			_refreshing = false;
 			InitializeComponent();
 			SubscribeEvents();
+			Loaded += OnLoaded;
 
 			infoIconFilterParams.SetToolTipText(Localizable.Strings.ApplyFilter);
 			infoIconSortParams.SetToolTipText(Localizable.Strings.ApplySort);
@@ -35,6 +36,16 @@ namespace Selmerel.Controls
 			CheckBoxApplySort.Checked += CheckBoxApplySort_CheckedChanged;
 			CheckBoxApplySort.Unchecked += CheckBoxApplySort_CheckedChanged;
 			Unloaded += OnUnloaded;
+		}
+
+		/// <summary>
+		/// Attaches the handlers again when the control is loaded, removing any still attached first
+		/// so none is attached twice.
+		/// </summary>
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			OnUnloaded(sender, e);
+			SubscribeEvents();
 		}
 
 		/// <summary>
