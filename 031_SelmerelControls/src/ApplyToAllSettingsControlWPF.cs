@@ -60,6 +60,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
 
         expressionBox1.ExpressionChanged += new EventHandler(ExpressionBox1_ExpressionChanged);
         Unloaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Unloaded);
+        Loaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Loaded);
     }
 
     /// <summary>
@@ -94,6 +95,41 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
         groupBoxModifyData.SizeChanged -= new SizeChangedEventHandler(GroupBoxModifyData_SizeChanged);
 
         expressionBox1.ExpressionChanged -= new EventHandler(ExpressionBox1_ExpressionChanged);
+    }
+
+    /// <summary>
+    /// Attaches again the handlers detached in Unloaded. They are removed first so that no handler
+    /// is attached twice on the first load.
+    /// </summary>
+    private void ApplyToAllSettingsControlWPF_Loaded(object sender, RoutedEventArgs e)
+    {
+        ApplyToAllSettingsControlWPF_Unloaded(sender, e);
+
+        textBoxRemoveCharacters.TextChanged += new TextChangedEventHandler(textBoxRemoveCharacters_TextChanged);
+        checkBoxSpecifiedCharacters.Click += new RoutedEventHandler(checkBoxSpecifiedCharacters_CheckedChanged);
+        checkBoxRemovePunctuationCharacters.Click += new RoutedEventHandler(checkBoxRemovePunctuationCharacters_CheckedChanged);
+        checkBoxRemoveDigits.Click += new RoutedEventHandler(checkBoxRemoveDigits_CheckedChanged);
+        checkBoxRemoveLetters.Click += new RoutedEventHandler(checkBoxRemoveLetters_CheckedChanged);
+        checkBoxRemoveAllWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveAllWhitespaces_CheckedChanged);
+        checkBoxRemoveDuplicateWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveDuplicateWhitespaces_CheckedChanged);
+        checkBoxRemoveTabsAndLineBreaks.Click += new RoutedEventHandler(checkBoxRemoveTabsAndLineBreaks_CheckedChanged);
+        checkBoxRemoveLeadingAndTrailingWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveLeadingAndTrailingWhitespaces_CheckedChanged);
+        checkBoxReplaceNullNumericsWithZeros.Click += new RoutedEventHandler(checkBoxReplaceNullNumericsWithZeros_CheckedChanged);
+        checkBoxReplaceNullStringsWithBlanks.Click += new RoutedEventHandler(checkBoxReplaceNullStringsWithBlanks_CheckedChanged);
+        checkBoxFindReplaceString.Click += new RoutedEventHandler(checkBoxFindReplaceString_CheckedChanged);
+        checkBoxIsFindCaseSensitive.Click += new RoutedEventHandler(checkBoxIsFindCaseSensitive_CheckedChanged);
+        radioButtonSearchExtended.Click += new RoutedEventHandler(radioButtonSearchExtended_CheckedChanged);
+        radioButtonSearchRegex.Click += new RoutedEventHandler(radioButtonSearchRegex_CheckedChanged);
+        radioButtonSearchNormal.Click += new RoutedEventHandler(radioButtonSearchNormal_CheckedChanged);
+        textBoxReplace.TextChanged += new TextChangedEventHandler(textBoxReplace_TextChanged);
+        textBoxFind.TextChanged += new TextChangedEventHandler(textBoxFind_TextChanged);
+
+        checkBoxRunExpressionOnAllFields.Click += new RoutedEventHandler(checkBoxRunExpressionOnAllFields_CheckedChanged);
+
+        enumComboBoxAlphaCase.SelectionChanged += new SelectionChangedEventHandler(enumComboBox1_SelectedIndexChanged);
+        groupBoxModifyData.SizeChanged += new SizeChangedEventHandler(GroupBoxModifyData_SizeChanged);
+
+        expressionBox1.ExpressionChanged += new EventHandler(ExpressionBox1_ExpressionChanged);
     }
 
     /// <summary>
