@@ -84,8 +84,8 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
         // Data field must be numeric type
         if (BarProperties.AggregateType == AggregateType.Mean)
         {
-            // Mean aggregation here requires a DateTime or DateTime2 field, not a numeric one.
-            return ValidateTimeDataType(type);
+            // Mean aggregation requires a numeric field.
+            return ValidateNumericDataType(type);
         }
         else
         {
