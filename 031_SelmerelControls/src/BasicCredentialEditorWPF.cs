@@ -60,8 +60,8 @@ namespace Selmerel.Controls
 				if (DataflowItemDataRestInstance is null)
 					return;
 
-				TextBoxUserId.Text = DataflowItemDataRestInstance.UserId.Value;
-				MaskedTextBoxPassword.Password = DataflowItemDataRestInstance.Password.Value;
+				TextBoxUserId.Text = DataflowItemDataRestInstance.UserId?.Value ?? string.Empty;
+				MaskedTextBoxPassword.Password = DataflowItemDataRestInstance.Password?.Value ?? string.Empty;
 			}
 			finally
 			{
