@@ -207,7 +207,7 @@ namespace Selmerel.Controls
             var token = APITokenProviderWPF.GetBearerToken(tokenInfo, DataflowItemDataRestInstance.TokenUrl);
             // A null result or a null token keeps the previous access token rather than clearing
             // it.
-            DataflowItemDataRestInstance.AccessToken = token?.AccessToken.Value ?? DataflowItemDataRestInstance.AccessToken;
+            DataflowItemDataRestInstance.AccessToken = token?.AccessToken?.Value ?? DataflowItemDataRestInstance.AccessToken;
         }
 
         private void TxtSecret_TextChanged(object sender, EventArgs e)
