@@ -120,13 +120,17 @@ public class ConditionControlBaseWPF : BaseDataFlowItemEditorControlWPF
 
     protected Control GetTopMostParentControl()
     {
-        // Walks up logical parents, assuming every parent is a Control; a parent of any other type
-        // makes the cast throw.
+        // Walks up logical parents and returns the top-most one that is a Control; parents of
+        // other types are passed through.
         Control topMostParent = this;
+        DependencyObject current = this;
 
-        while (topMostParent.Parent != null)
+        while ((current = (current as FrameworkElement)?.Parent) != null)
         {
-            topMostParent = (Control)topMostParent.Parent;
+            if (current is Control control)
+            {
+                topMostParent = control;
+            }
         }
 
         return topMostParent;
