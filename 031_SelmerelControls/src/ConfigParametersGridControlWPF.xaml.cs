@@ -123,6 +123,7 @@ namespace Selmerel.Controls
 		private void BuildGrid()
 		{
 			dataGridView.AutoGenerateColumns = false;
+			dataGridView.Columns.Clear();
 			dataGridView.AddTextColumn(Localizable.Strings.Name1, "Name", isReadOnly: true);
 			var valueCol = dataGridView.AddExpressionColumn(Localizable.Strings.Value1, "Expression", _InterpreterParam);
 			valueCol.Width = 560;
