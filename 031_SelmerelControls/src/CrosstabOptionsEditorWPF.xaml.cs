@@ -68,8 +68,8 @@ namespace Selmerel.Controls
 
             var fieldNames = GetFieldNames().ToArray();
 
-            // Items are appended without clearing, so each refresh adds the layout's field names
-            // again after any already listed.
+            // Items are cleared and refilled, so each refresh lists the layout's field names once.
+            comboBox1.Items.Clear();
             foreach (var f in fieldNames)
             {
                 comboBox1.Items.Add(f);
