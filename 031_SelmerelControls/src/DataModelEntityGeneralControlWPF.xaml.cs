@@ -52,6 +52,7 @@ public partial class DataModelEntityGeneralControlWPF : BaseDataFlowItemEditorCo
 		base.RefreshView();
 		_ModifiedByRefresh = true;
 		textBoxName.Text = ((FlowItemDataBase)CurrentInstance).Name;
+		enumComboBoxType.CurrentEnumValue = CurrentInstance.EntityType;
 		_ModifiedByRefresh = false;
 	}
 }
