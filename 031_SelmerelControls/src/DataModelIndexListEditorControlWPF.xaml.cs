@@ -278,7 +278,7 @@ public partial class DataModelIndexListEditorControlWPF : BaseDataFlowItemEditor
 			return;
 		}
 		int selectedIndex = IndexListBox.SelectedIndex;
-		_previousIndex = selectedIndex;
+		_previousIndex = -1;
 		Indexes.RemoveAt(IndexListBox.SelectedIndex);
 		RefreshListBox();
 		// After deleting the last item the selection moves to the new last item; with an empty
