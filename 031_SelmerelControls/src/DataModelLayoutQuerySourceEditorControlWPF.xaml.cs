@@ -101,13 +101,19 @@ namespace Selmerel.Controls
         /// </summary>
         private void comboBoxBaseObject_DropDown(object sender, EventArgs e)
         {
+            var wasRefreshing = _Refreshing;
             try
             {
+                _Refreshing = true;
                 RefreshBaseObjectEntitiesCombo();
             }
             catch (Exception)
             {
 
+            }
+            finally
+            {
+                _Refreshing = wasRefreshing;
             }
         }
 
