@@ -109,11 +109,17 @@ namespace Selmerel.Controls
         /// </summary>
         private void TextBoxSchema_TextChanged(object sender, EventArgs e)
         {
+            if (EntityTable.TableInfo == null)
+                return;
+
             EntityTable.TableInfo.Schema = TextBoxSchema.Text.TrimEnd(' ');
         }
 
         private void TextBoxName_TextChanged(object sender, EventArgs e)
         {
+            if (EntityTable.TableInfo == null)
+                return;
+
             EntityTable.TableInfo.Name = TextBoxName.Text.TrimEnd(' ');
         }
 
