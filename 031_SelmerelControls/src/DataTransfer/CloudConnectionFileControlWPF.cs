@@ -34,6 +34,7 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
         // Handlers are detached on unload; buttonWebInfo.Click is attached below but is not among
         // those removed there.
         Unloaded += CloudConnectionFileControlWPF_Unloaded;
+        Loaded += CloudConnectionFileControlWPF_Loaded;
 
         comboBoxAction.EnumType = typeof(FtpFileAction);
 
@@ -68,6 +69,27 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
         fileTextBoxAndButtonLocalFile.FileUsage = FileUsage.Read;
         fileTextBoxAndButtonLocalFile.IsDirectory = false;
         fileTextBoxAndButtonLocalFile.RemoveLeftMargin = false;
+    }
+
+    private void CloudConnectionFileControlWPF_Loaded(object sender, RoutedEventArgs e)
+    {
+        CloudConnectionFileControlWPF_Unloaded(sender, e);
+
+        textBoxRemotePath.TextChanged += TextBoxRemotePath_TextChanged;
+        textBoxContainer.TextChanged += TextBoxContainer_TextChanged;
+        textBoxNewFileName.TextChanged += TextBoxNewFileName_TextChanged;
+
+        buttonRemotePath.Click += buttonRemotePath_Click;
+
+        fileTextBoxAndButtonLocalFile.FilePathChanged += FileTextBoxAndButtonLocal_FilePathChanged;
+
+        radioButtonShared.Checked += RadioButtonShared_CheckedChanged;
+        radioButtonSpecifyConnection.Checked += RadioButtonSpecifyConnection_CheckedChanged;
+        radioButtonShared.Unchecked += RadioButtonShared_CheckedChanged;
+        radioButtonSpecifyConnection.Unchecked += RadioButtonSpecifyConnection_CheckedChanged;
+
+        comboBoxAction.SelectionChanged += ComboBoxAction_SelectedIndexChanged;
+        comboBoxSharedConnection.SelectionChanged += ComboBoxSharedConnection_SelectedIndexChanged;
     }
 
     private void CloudConnectionFileControlWPF_Unloaded(object sender, RoutedEventArgs e)
@@ -231,7 +253,7 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
 
 	/// <summary>
 	/// Shows only the fields the chosen action uses. Hidden keeps the local path box's space;
-	/// Collapsed removes the name row. Actions not listed leave the previous layout as it is.
+	/// Collapsed removes the name row. Other actions show the local file box and hide the name row.
 	/// </summary>
 	private void RefreshControls()
 	{
@@ -275,6 +297,14 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
 
 			fileTextBoxAndButtonLocalFile.IsDirectory = false;
 			groupBoxLocalPath.Visibility = Visibility.Hidden;
+		}
+		else
+		{
+			labelNewFileName.Visibility = Visibility.Collapsed;
+			textBoxNewFileName.Visibility = Visibility.Collapsed;
+
+			fileTextBoxAndButtonLocalFile.IsDirectory = false;
+			groupBoxLocalPath.Visibility = Visibility.Visible;
 		}
 	}
 
