@@ -96,14 +96,18 @@ namespace Selmerel.Controls.DataTransfer
             expressionBoxDistinct.SetRuleEditorHeightandWidth(120, groupBoxExpression2.ActualWidth - 50);
         }
         /// <summary>
-        /// The radio's Content text drives the choice, so it must equal one of the literals in
-        /// HandleReturnTypeChange.
+        /// The clicked radio is mapped to one of the literals in HandleReturnTypeChange, so its
+        /// displayed text does not affect the choice.
         /// </summary>
         private void radioButton_Clicked(object sender, EventArgs e)
         {
 	        if (sender is RadioButton radioButton)
 	        {
-		        HandleReturnTypeChange(radioButton.Content.ToString());
+		        HandleReturnTypeChange(radioButton == radioButtonReturnFirstN ? "First"
+			        : radioButton == radioButtonReturnLastN ? "Last"
+			        : radioButton == radioButtonReturnItemAtPosition ? "Item at Position"
+			        : radioButton == radioButtonReturnAll ? "All Items"
+			        : radioButton.Content.ToString());
 	        }
         }
 
@@ -174,6 +178,7 @@ namespace Selmerel.Controls.DataTransfer
 
 	        // Each SortKey becomes one grid row. The order is turned into its enum name so it
 	        // matches the names offered in the Sort Order combo column.
+	        TreeNodeItems.Clear();
 	        foreach (var sortKey in CurrentInstance.SortKeys)
 	        {
 				TreeNodeItems.Add(new TreeNodeViewModel()
