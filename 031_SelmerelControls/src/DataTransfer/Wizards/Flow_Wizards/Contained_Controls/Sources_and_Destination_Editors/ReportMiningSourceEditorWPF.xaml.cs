@@ -46,10 +46,9 @@ public partial class ReportMiningSourceEditorWPF
         CurrentInstance.ReportMiningDefinitionFilePath =
             new SharedResourceFilePath (FileTextBoxWithButtonControlReportDefinition.FilePath);
 
-        // The layout is reloaded whenever the definition changes. DesignerContext is dereferenced
-        // directly here, so a designer context is required. RefreshView passes null when there is
-        // none.
-        CurrentInstance.LoadLayout (this.DesignerContext.DocumentContext);
+        // The layout is reloaded whenever the definition changes. As in RefreshView, null is
+        // passed when there is no designer context.
+        CurrentInstance.LoadLayout (this.DesignerContext?.DocumentContext);
     }
 
     /// <summary>
