@@ -199,8 +199,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
         }
 
         /// <summary>
-        /// Appends a Lookup for each lag field each time it runs, with no check for entries already
-        /// present, so repeated refreshes can add duplicates.
+        /// Appends a Lookup for each lag field that has no entry in the model yet.
         /// </summary>
         private void GetFields()
         {
@@ -208,12 +207,25 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
             {
                 foreach (RecordField field in CurrentInstance.Layout.Fields)
                 {
-                    if (field.IsLagVariable)
+                    if (field.IsLagVariable && !HasLagEntry(field.Name))
                     {
                         CurrentInstance.lagLevelList.Add(new Lookup(field.Name, null));
                     }
                 }
             }
+        }
+
+        private bool HasLagEntry(string name)
+        {
+            foreach (Lookup lookup in CurrentInstance.lagLevelList)
+            {
+                if (Equals(lookup.IncomingValue, name))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
