@@ -1369,9 +1369,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         }
 
         /// <summary>
-        /// Only while the user is still naming a new row do Name edits copy the name into Header.
-        /// An edit to any other property clears the row marker. _ModifedByRefresh wraps the copy so
-        /// the change it causes is not treated as a user edit.
+        /// Only while the user is still naming a new row do Name edits copy the name into Header
+        /// and, for database fields, ColumnName. An edit to any other property clears the row
+        /// marker. _ModifedByRefresh wraps the copy so the change it causes is not treated as a
+        /// user edit.
         /// </summary>
         private void HandleColumnNameChanges(string propertyName, BaseField field)
         {
@@ -1406,9 +1407,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     }
 
                     if (designContext.SupportedFieldProperties
-                        .AreAnyEqual(FieldPropertyTypes.ColumnName))
+                        .AreAnyEqual(FieldPropertyTypes.ColumnName)
+                        && field is DbLayoutField dbField)
                     {
-                        field.Header = field.Name;
+                        dbField.ColumnName = field.Name;
                     }
 
                     _ModifedByRefresh = false;
@@ -2450,6 +2452,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 if (field == null)
                     continue;
 
+                field.PropertyChanged -= Item_PropertyChanged;
                 field.PropertyChanged += Item_PropertyChanged;
                 int index = dataGridView.Items.IndexOf(item1);
                 DataGridRow row = dataGridView.GetRow(item1);
