@@ -123,11 +123,11 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 }
             }
 
-            // The item is rebuilt before the row commit, so the item already holds the value that
-            // was just typed.
-            UpdateKeys();
-
+            // The item is rebuilt after the row commit, so the item holds the value that was just
+            // typed.
             CommitRow();
+
+            UpdateKeys();
         }
 
         private void CommitRow()
@@ -440,7 +440,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             {
                 if (hasDefaultValue)
                 {
-                    originalCellContent = (paramInfo as ParameterInfoDbInfo).CurrentValueStr;
+                    originalCellContent = (paramInfo as ParameterInfoDbInfo)?.CurrentValueStr;
                 }
 
                 ShowDbInfoEditor(originalCellContent, row);
@@ -453,7 +453,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             {
                 if (hasDefaultValue)
                 {
-                    originalCellContent = (paramInfo as ParameterInfoFtpConnectInfo).CurrentValueStr;
+                    originalCellContent = (paramInfo as ParameterInfoFtpConnectInfo)?.CurrentValueStr;
                 }
 
                 ShowFtpConnectInfoEditor(originalCellContent, row);
@@ -464,7 +464,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             {
                 if (hasDefaultValue)
                 {
-                    originalCellContent = (paramInfo as ParameterInfoWebConnectInfo).CurrentValueStr;
+                    originalCellContent = (paramInfo as ParameterInfoWebConnectInfo)?.CurrentValueStr;
                 }
 
                 ShowWebConnectInfoEditor(originalCellContent, row);
@@ -513,7 +513,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             // new value. The explicit UpdateKeys then runs once, with both in place.
             _ModifiedByRefresh = true;
             row.DefaultValue = ftpInfo.ToString();
-            row.Tag ??= new ParameterInfoFtpConnectInfo();
+            row.Tag = row.Tag as ParameterInfoFtpConnectInfo ?? new ParameterInfoFtpConnectInfo();
             (row.Tag as ParameterInfoFtpConnectInfo).SetCurrentValue(ftpInfo);
             _ModifiedByRefresh = false;
             UpdateKeys();
@@ -545,7 +545,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             // once.
             _ModifiedByRefresh = true;
             row.DefaultValue = webConnectInfo.ToString();
-            row.Tag ??= new ParameterInfoWebConnectInfo();
+            row.Tag = row.Tag as ParameterInfoWebConnectInfo ?? new ParameterInfoWebConnectInfo();
             (row.Tag as ParameterInfoWebConnectInfo).SetCurrentValue(webConnectInfo);
             _ModifiedByRefresh = false;
             UpdateKeys();
@@ -610,7 +610,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             // rebuild once.
             _ModifiedByRefresh = true;
             row.DefaultValue = dbObj.ToString();
-            row.Tag ??= new ParameterInfoDbInfo();
+            row.Tag = row.Tag as ParameterInfoDbInfo ?? new ParameterInfoDbInfo();
             (row.Tag as ParameterInfoDbInfo).SetCurrentValue(dbObj);
             _ModifiedByRefresh = false;
             UpdateKeys();
