@@ -183,8 +183,13 @@ public partial class InformationVaultConnectionControlWPF : BaseDataFlowItemEdit
     /// </summary>
     private void ButtonDbConnect_Click(object sender, EventArgs e)
     {
-        // A cancelled dialog returns null, which clears any existing database connection.
-        DbInfo = GetConnectionInfo(Selmerel.Core.Common.GetForwardEngineeringSupportedProviders());
+        // A cancelled dialog returns null, which keeps any existing database connection.
+        var dbInfo = GetConnectionInfo(Selmerel.Core.Common.GetForwardEngineeringSupportedProviders());
+
+        if (dbInfo == null)
+            return;
+
+        DbInfo = dbInfo;
         RefreshView();
     }
 
