@@ -74,18 +74,27 @@ public partial class DynamoDbConnectionEditorControlWPF : BaseDataFlowItemEditor
         // Each drop-down open clears and reloads the list. An item added by
         // HandleAvailabilityOfOptions is kept only if it is still among the shared connection
         // keys.
+        var storedName = DataSourceDynamoDB?.SharedConnectionName;
+        _ModifiedByRefresh = true;
         comboBoxSharedConnection.Items.Clear();
         // A placeholder item shows while the worker thread reads the keys. It is removed when the
         // list is refilled.
         comboBoxSharedConnection.Items.Add(_LOADING);
+        _ModifiedByRefresh = false;
 
         // Runs on a worker thread, so GetSharedConnections must not touch UI controls. The await
         // resumes on the UI thread, where the combo box can be changed again.
         var connections = await Task.Run(GetSharedConnections);
 
+        _ModifiedByRefresh = true;
         comboBoxSharedConnection.Items.Clear();
 
         connections.ToArray().ForEach((connection) => comboBoxSharedConnection.Items.Add(connection));
+        if (!string.IsNullOrEmpty(storedName) && comboBoxSharedConnection.Items.Contains(storedName))
+        {
+            comboBoxSharedConnection.SelectedItem = storedName;
+        }
+        _ModifiedByRefresh = false;
     }
 
     private List<string> GetSharedConnections()
