@@ -193,9 +193,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             /* first list all the possible indexes of a table, after that we have to populate all possible
              * attributes of a global secondary table if a user selects this option*/
-            _DynamoDbSource.IndexSelected = true;
+            _DynamoDbSource.IndexSelected = checkBoxSecondaryIndex.IsChecked == true;
 
-            // IndexSelected is set even when the index text is empty. The attribute list and keys
+            // IndexSelected follows the check box even when the index text is empty. The attribute list and keys
             // are still rebuilt in that case.
             if (!string.IsNullOrEmpty(comboBoxIndexes.Text))
             {
@@ -532,7 +532,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             // This also clears the numeric sort key flag, because CheckSortkeyDatatype only ever
             // sets it to true.
             _DynamoDbSource.SortKeyDatatype = false;
-            // IndexTableAttributesList and IndexSelected are not touched here.
+            // IndexTableAttributesList and IndexSelected are cleared along with the index name.
+            _DynamoDbSource.IndexTableAttributesList = null;
+            _DynamoDbSource.IndexSelected = false;
             _DynamoDbSource.IndexedTable = null;
         }
 
@@ -652,9 +654,12 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 
                 int itemPosition = GetItemPosition(_DynamoDbSource.IndexedTable);
 
-                // The projection is always read from a global index, found by its position in the
-                // global list.
-                var secondaryIndexItem = tableMetaData.GlobalSecondaryIndexes[itemPosition];
+                // A local index is found by name. Otherwise the projection is read from a global
+                // index, found by its position in the global list.
+                var localIndexItem = tableMetaData.LocalSecondaryIndexes.FirstOrDefault(i => i.IndexName == _DynamoDbSource.IndexedTable);
+                var secondaryIndexItem = localIndexItem != null
+                    ? new GlobalSecondaryIndexDescription { IndexName = localIndexItem.IndexName, KeySchema = localIndexItem.KeySchema, Projection = localIndexItem.Projection }
+                    : tableMetaData.GlobalSecondaryIndexes[itemPosition];
                 var projectionType = secondaryIndexItem.Projection.ProjectionType;
 
                 /* the attributes of the index table depend on its projection type, since dynamodb is a nosql database there is no
