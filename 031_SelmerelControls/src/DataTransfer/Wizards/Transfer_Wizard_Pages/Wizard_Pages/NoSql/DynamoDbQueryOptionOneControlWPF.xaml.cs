@@ -101,6 +101,8 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             // A null SortKeyDatatype counts as false and keeps the full operator list.
             if (DynamoDbSourceItemData.SortKeyDatatype.GetValueOrDefault())
                 comboBoxSKTypes.EnumType = typeof(DynamoSortKeyOptionsWithoutBeginsWith);
+            else
+                comboBoxSKTypes.EnumType = typeof(DynamoSortKeyOptions);
         }
 
         /// <summary>
@@ -118,6 +120,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 groupBoxSortKey.Visibility = System.Windows.Visibility.Collapsed;
             else
             {
+                groupBoxSortKey.Visibility = System.Windows.Visibility.Visible;
                 labelSKFieldName.Content = DynamoDbSourceItemData.CheckSortKey.ToString();
                 textBoxSKValue.Text = DynamoDbSourceItemData.SortKeyQueryValue;
                 // The second bound is only loaded when the stored operator is Between;
@@ -143,7 +146,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             if (DynamoDbSourceItemData.SKType != null)
                 comboBoxSKTypes.CurrentEnumValue = DynamoDbSourceItemData.SKType;
             else
+            {
                 comboBoxSKTypes.SelectedIndex = 0;
+                ComboBoxSKTypes_SelectedIndexChanged(comboBoxSKTypes, EventArgs.Empty);
+            }
         }
 
         protected override void LocalizeStrings()
