@@ -142,18 +142,25 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             if (DesignerContext == null)
                 return;
 
+            _ModifiedByRefresh = true;
             comboBoxSharedConnection.Items.Clear();
             comboBoxSharedConnection.Items.Add(_LOADING);
+            _ModifiedByRefresh = false;
             var connectionNames = await Task.Run(() =>
             {
                 return GetSharedConnections();
             });
 
+            var storedName = DataSourceMongoDB.SharedConnectionName;
+            _ModifiedByRefresh = true;
             comboBoxSharedConnection.Items.Clear();
             connectionNames.ForEach( (connection) => 
             {
                 comboBoxSharedConnection.Items.Add(connection);
             } );
+            if (storedName != null && comboBoxSharedConnection.Items.Contains(storedName))
+                comboBoxSharedConnection.SelectedItem = storedName;
+            _ModifiedByRefresh = false;
         }
 
         private List<string> GetSharedConnections()
