@@ -112,6 +112,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                     return;
                 InfoBoxWPF.ShowError(ex);
             }
+            finally
+            {
+                _Refreshing = false;
+            }
         }
 
         void FillGrid()
