@@ -66,7 +66,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             // Cleared first, so the list stays empty when nothing is selected or the node cannot
             // have options.
+            _ModifiedByRefresh = true;
             checkedListBoxPolymorphicTypes.Items.Clear();
+            _ModifiedByRefresh = false;
             var node = treeView.SelectedItem as ObjectNode;
             if (node == null)
                 return;
