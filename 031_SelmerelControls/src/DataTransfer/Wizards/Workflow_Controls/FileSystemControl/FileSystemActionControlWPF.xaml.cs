@@ -110,10 +110,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls.FileSystemCon
                 case FileTaskType.DirectoryMove:
                     return new FileSystemActionDirectoryMoveControlWPF(Action, DesignerContext);
 
-                // CopyDirectory is handed the directory delete control, which shows only a source
-                // directory and no destination.
+                // CopyDirectory shares the directory move control, which shows a source
+                // directory and a destination.
                 case FileTaskType.CopyDirectory:
-                    return new FileSystemActionDirectoryDeleteControlWPF(Action, DesignerContext);
+                    return new FileSystemActionDirectoryMoveControlWPF(Action, DesignerContext);
 
                 default:
                     return null;
