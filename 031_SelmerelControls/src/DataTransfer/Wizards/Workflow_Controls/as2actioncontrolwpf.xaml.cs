@@ -111,10 +111,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls
 			label4.Content = Localizable.Controls.From;
 			label3.Content = Localizable.Controls.DestinationURL;
 			label2.Content = Localizable.Controls.LocalFile;
-			// These two labels take each other's strings: the signing-cert label shows the
-			// recipient text and the reverse.
-			labelSigningCert.Content = Localizable.Controls.RecipientCert;
-			labelRecipCert.Content = Localizable.Controls.SigningCert;
+			// Each certificate label shows its own string: the signing-cert label shows the
+			// signing text and the recipient label the recipient text.
+			labelSigningCert.Content = Localizable.Controls.SigningCert;
+			labelRecipCert.Content = Localizable.Controls.RecipientCert;
 			label1.Content = Localizable.Controls.Password;
 			groupBox1.Header = Localizable.Controls.CertificateText;
 			comboBoxPartners.Text = "Choose Partner:";
