@@ -22,6 +22,8 @@ namespace Selmerel.Controls
     {
         private ObservableCollection<StringWrapper> InputParameters { get; set; }
 
+        private bool _inputColumnAdded;
+
         public DatabaseLookupControlWPF()
         {
             InitializeComponent();
@@ -184,8 +186,12 @@ namespace Selmerel.Controls
             // The input-column choices come from the same Items collection that
             // FillCacheKeyColumList refills, which is why this is built before that list is
             // loaded.
-            var col = selmerelDataGridView1.AddComboBoxColumn("Input Columns",comboBoxReturnColumn.Items,"Value");
-            col.Width = 650;
+            if (!_inputColumnAdded)
+            {
+                var col = selmerelDataGridView1.AddComboBoxColumn("Input Columns",comboBoxReturnColumn.Items,"Value");
+                col.Width = 650;
+                _inputColumnAdded = true;
+            }
         }
 
         private void UpdateKeys()
