@@ -139,7 +139,7 @@ public partial class DataflowPickTableWriteStrategyWPF : BaseDataFlowItemEditorC
 
     private void NumericUpDownBulkInsertBatchSize_ValueChanged(object? sender, EventArgs e)
     {
-        if (_Refreshing)
+        if (_Refreshing || !numericUpDownBulkInsertBatchSize.Value.HasValue)
         {
             return;
         }
