@@ -95,6 +95,16 @@ namespace Selmerel.Controls
             fileTextBoxAndButtonBulkLoadCleintFilePath.SuspendFocusBasedNotification = false;
             fileTextBoxAndButtonBulkLoadCleintFilePath.Visibility = Visibility.Collapsed;
 
+            AttachHandlers();
+            Loaded += DbmsOptionsDataFlowWPF_Loaded;
+        }
+
+        /// <summary>
+        /// Subscribes the control handlers. Called from the constructor and again on Loaded after
+        /// an Unloaded has detached them.
+        /// </summary>
+        private void AttachHandlers()
+        {
             checkBoxCheckFieldLengths.Checked += checkBoxCheckFieldLengths_CheckedChanged;
             checkBoxCheckFieldLengths.Unchecked += checkBoxCheckFieldLengths_CheckedChanged;
 
@@ -136,9 +146,13 @@ namespace Selmerel.Controls
             radioButtonArrayInsert.Unchecked += radioButtonArrayInsert_CheckedChanged;
             numericUpDownArrayInsertBatchSize.ValueChanged += numericUpDownArrayInsertBatchSize_ValueChanged;
 
-            // Only Checked is subscribed for the index checkbox, so unchecking it raises no
-            // handler and DisableIndexesDuringLoad is not cleared by this panel.
+            // Both Checked and Unchecked are subscribed for the index checkbox, so
+            // DisableIndexesDuringLoad follows its state.
             checkBoxEnableDisableIndexes.Checked += checkboxEnableDisableIndexes_CheckedChanged;
+            checkBoxEnableDisableIndexes.Unchecked += checkboxEnableDisableIndexes_CheckedChanged;
+
+            checkBoxGenerateStats.Checked += checkBoxGenerateStats_CheckedChanged;
+            checkBoxGenerateStats.Unchecked += checkBoxGenerateStats_CheckedChanged;
 
             fileTextBoxAndButtonBulkLoadCleintFilePath.FilePathChanged += FileTextBoxAndButtonBulkLoadTempFilePath_FilePathChanged;
             fileTextBoxAndButtonBulkLoadServerFilePath.FilePathChanged += FileTextBoxAndButtonBulkLoadServerFilePath_FilePathChanged;
@@ -169,10 +183,21 @@ namespace Selmerel.Controls
             comboBoxBulkLoadEncoding.SelectionChanged += ComboBoxBulkLoadEncoding_SelectionChanged;
         }
 
+        bool _HandlersDetached;
+
+        private void DbmsOptionsDataFlowWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (!_HandlersDetached)
+                return;
+
+            _HandlersDetached = false;
+            Unloaded += DbmsOptionsDataFlowWPF_Unloaded;
+            AttachHandlers();
+        }
+
         /// <summary>
-        /// Detaches every handler subscribed in the constructor, then the Unloaded handler itself,
-        /// so this runs once per subscription. checkBoxGenerateStats has no handler attached
-        /// anywhere, so its state is never written back.
+        /// Detaches every handler subscribed by AttachHandlers, then the Unloaded handler itself,
+        /// so this runs once per subscription. The Loaded handler attaches them again.
         /// </summary>
         private void DbmsOptionsDataFlowWPF_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -222,6 +247,10 @@ namespace Selmerel.Controls
             numericUpDownArrayInsertBatchSize.ValueChanged -= numericUpDownArrayInsertBatchSize_ValueChanged;
 
             checkBoxEnableDisableIndexes.Checked -= checkboxEnableDisableIndexes_CheckedChanged;
+            checkBoxEnableDisableIndexes.Unchecked -= checkboxEnableDisableIndexes_CheckedChanged;
+
+            checkBoxGenerateStats.Checked -= checkBoxGenerateStats_CheckedChanged;
+            checkBoxGenerateStats.Unchecked -= checkBoxGenerateStats_CheckedChanged;
 
             fileTextBoxAndButtonBulkLoadCleintFilePath.FilePathChanged -= FileTextBoxAndButtonBulkLoadTempFilePath_FilePathChanged;
             fileTextBoxAndButtonBulkLoadServerFilePath.FilePathChanged -= FileTextBoxAndButtonBulkLoadServerFilePath_FilePathChanged;
@@ -245,6 +274,7 @@ namespace Selmerel.Controls
 
             comboBoxBulkLoadEncoding.SelectionChanged -= ComboBoxBulkLoadEncoding_SelectionChanged;
             Unloaded -= DbmsOptionsDataFlowWPF_Unloaded;
+            _HandlersDetached = true;
         }
 
         /// <summary>
@@ -623,9 +653,8 @@ namespace Selmerel.Controls
                 return;
             }
 
-            // Unlike RefreshView, this dereferences DbLayout without a null check, so the layout
-            // must be set before the user toggles the box.
-            if (DbLayout.ReaderOptions is DbReaderOptions readerOptions)
+            // Like RefreshView, this leaves the reader options alone when DbLayout is not set.
+            if (DbLayout?.ReaderOptions is DbReaderOptions readerOptions)
                 readerOptions.FavorLocalLayout = checkBoxFavorLocalLayout.IsChecked.Value;
         }
 
