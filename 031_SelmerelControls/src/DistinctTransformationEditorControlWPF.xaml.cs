@@ -145,6 +145,7 @@ public partial class DistinctTransformationEditorControlWPF : BaseDataFlowItemEd
     private void BuildGrid()
     {
         dataGridView.AutoGenerateColumns = false;
+        dataGridView.Columns.Clear();
 
         // Layouts with referenced or child layouts get a tree column so nested fields can be
         // chosen; flat layouts get a combo box of their top-level fields.
