@@ -38,6 +38,7 @@ namespace Selmerel.Controls
             SetComboBoxMessageVisibility();
 
             Unloaded += UnsubscribeToEventHanlders;
+            Loaded += (s, e) => { UnsubscribeToEventHanlders(s, e); SubscribeToEventHanlders(); };
         }
 
         private void UnsubscribeToEventHanlders(object sender, System.Windows.RoutedEventArgs e)
