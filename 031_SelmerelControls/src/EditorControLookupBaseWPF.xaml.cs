@@ -72,6 +72,7 @@ namespace Selmerel.Controls
             }
 
             // Code lookups hide the multiple-match group but still use the rest of the panel.
+            groupBoxLookupProperties.Visibility = Visibility.Visible;
             if (LookupBase is DataflowItemDataCodeLookupMap)
             {
                 groupBoxLookupProperties.Visibility = Visibility.Collapsed;
@@ -312,6 +313,8 @@ namespace Selmerel.Controls
             {
                 groupBoxAssign.IsEnabled = groupBoxUnmappedValues.IsEnabled = true;
             }
+
+            groupBoxLookupProperties.IsEnabled = true;
 
             // Runs after the Error branch so a hash cache locks all three groups even when that
             // branch has just enabled them.
