@@ -110,8 +110,11 @@ public partial class EditorControlAiLoopWPF : BaseDataFlowItemEditorControlWPF
         }
 
         DataContext = new AiLoopViewModel(currentInstance);
-        // This call dereferences the instance even though the checks above allow it to be null.
-        SetLoopTypeControls(currentInstance.LoopSourceType);
+        // The loop type controls are set only when an instance is assigned.
+        if (currentInstance is not null)
+        {
+            SetLoopTypeControls(currentInstance.LoopSourceType);
+        }
         _ModifiedByRefresh = false;
 
     }
