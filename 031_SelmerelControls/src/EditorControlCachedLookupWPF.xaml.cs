@@ -18,6 +18,17 @@ namespace Selmerel.Controls
             // exist before it.
             AttachEventHandlers();
             Unloaded += EditorControlCachedLookupWPF_Unloaded;
+            Loaded += EditorControlCachedLookupWPF_Loaded;
+        }
+
+        /// <summary>
+        /// Handlers are attached again when the control is loaded after an unload. Detaching
+        /// first keeps them from being attached twice on the first load.
+        /// </summary>
+        private void EditorControlCachedLookupWPF_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            EditorControlCachedLookupWPF_Unloaded(sender, e);
+            AttachEventHandlers();
         }
 
         /// <summary>
