@@ -62,9 +62,9 @@ namespace Selmerel.Controls
                         return false;
                     }
 
-                    // Checked before the lookup below; it uses DesignerContext directly and would
-                    // throw if the context is still null.
-                    if (!DesignerContext.DocumentContext.DbConnections.ContainsKey(CurrentInstance.SharedConnectionName))
+                    // Checked before the lookup below; the designer context is loaded here first
+                    // if it is still null.
+                    if (!(DesignerContext ??= GetDesignerContext()).DocumentContext.DbConnections.ContainsKey(CurrentInstance.SharedConnectionName))
                     {
                         InfoBoxWPF.Show(string.Format(Localizable.Messages.SharedConnectionP0NotFoundOrNotAccessible.Text,
                             CurrentInstance.SharedConnectionName));
