@@ -366,7 +366,7 @@ namespace Selmerel.Controls
         #region Event Handlers
         private void selmerelDataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            RefreshInputParameters();
+            Dispatcher.BeginInvoke(new Action(RefreshInputParameters));
         }
 
         private void RefreshInputParameters()
