@@ -184,6 +184,7 @@ namespace Selmerel.Controls
         /// </summary>
         private static ScrollViewer GetScrollViewer(DependencyObject dep)
         {
+            if (dep == null) return null;
             if (dep is ScrollViewer sc)
             {
                 return sc;
@@ -624,6 +625,7 @@ namespace Selmerel.Controls
 
                 // Indexes the raw record, not the editor text, so the byte value shown is the
                 // original one and not the dot it was replaced with.
+                if (SelectionStartCharacter >= _Text[SelectionStartLine].Length) return string.Empty;
                 char c = _Text[SelectionStartLine][SelectionStartCharacter];
                 return $"{SelectionStartLine + 1},{SelectionStartCharacter}=0x{(int) c:X2} ('{GetChar(c)}')";
             }
