@@ -38,8 +38,8 @@ public partial class FormApiLayoutTextEditorWPF : OKCancelDialogFormWPF
     bool isWindowClosed;
 
     /// <summary>
-    /// Cancels the close once after a failed OK so the user can correct the text. The flag is reset
-    /// here, so the next close attempt goes through.
+    /// A failed OK leaves the window open without closing it and clears the flag, so it does not
+    /// cancel the user's next close (Cancel or the close button).
     /// </summary>
     private void FormApiLayoutTextEditor_FormClosing(object sender, CancelEventArgs e)
     {
@@ -92,7 +92,7 @@ public partial class FormApiLayoutTextEditorWPF : OKCancelDialogFormWPF
         }
         else
         {
-            _Error = true;
+            _Error = false;
         }
     }
 
