@@ -144,7 +144,7 @@ namespace Selmerel.Controls
             if (_ModifiedByRefresh)
                 return;
             CheckWindowSizeLimit();
-            if (PlotProperties.NumberOfBins != numericUpDownBins.Value)
+            if (numericUpDownBins.Value.HasValue && PlotProperties.NumberOfBins != numericUpDownBins.Value)
             {
                 // The cast truncates a fractional entry, e.g. 7.9 becomes 7 bins, and SetText then
                 // shows 7.
