@@ -56,7 +56,8 @@ namespace Selmerel.Controls
 
             Suspended = true;
             // The box value is cast to int, so any fraction is dropped; for example 2.9 becomes 2.
-            SequenceGenerator.StartNumber = (int)textBoxStartValue.Value.Value;
+            if (textBoxStartValue.Value.HasValue)
+                SequenceGenerator.StartNumber = (int)textBoxStartValue.Value.Value;
             Suspended = false;
         }
 
@@ -66,7 +67,8 @@ namespace Selmerel.Controls
                 return;
 
             Suspended = true;
-            SequenceGenerator.Step = (int)textBoxStep.Value.Value;
+            if (textBoxStep.Value.HasValue)
+                SequenceGenerator.Step = (int)textBoxStep.Value.Value;
             Suspended = false;
         }
 
