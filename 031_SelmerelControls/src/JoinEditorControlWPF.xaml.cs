@@ -41,8 +41,8 @@ namespace Selmerel.Controls
             // The shared options panel edits the same item as this grid.
             JoinMergeEditorBase.Action = CurrentInstance;
 
-            // Columns are added on every refresh and never removed, so repeated refreshes can add
-            // duplicate columns.
+            // Columns are rebuilt on every refresh, so old ones are removed first.
+            DataGridView.Columns.Clear();
             BuildGrid();
             FillGrid();
 
