@@ -57,21 +57,22 @@ namespace Selmerel.Controls
             {
                 // A fresh layout replaces the old one rather than clearing it in place, so fields
                 // from the previous sample do not carry over.
-                layout = new JsonLayout();
-                layout.BuildMetaObjectFromText(text);
+                var newLayout = new JsonLayout();
+                newLayout.BuildMetaObjectFromText(text);
                 //Preserve Reader options i.e. JSON start path
-                layout.ReaderOptions = oldReaderOptions;
+                newLayout.ReaderOptions = oldReaderOptions;
+                layout = newLayout;
             }
             catch (Exception e)
             {
-                // If building fails, the finally block still assigns the new, partly built layout
-                // and refreshes the tree.
+                // If building fails, the finally block assigns the previous layout and refreshes
+                // the tree.
                 InfoBoxWPF.ShowError(this, e);
             }
             finally
             {
                 // Runs on success and failure alike, so the output layout and the tree always show
-                // the last attempt.
+                // the last successfully built layout.
                 _JsonDestItemData.OutputLayout = layout;
                 GenerateLayout();
             }
