@@ -31,7 +31,7 @@ namespace Selmerel.Controls
 
             // A rebuild flag set earlier, for example by choosing a new file, makes the layout
             // rebuild on opening.
-            if (JsonSourceItemData._MetaNeedsRebuild)
+            if (JsonSourceItemData != null && JsonSourceItemData._MetaNeedsRebuild)
             {
                 GenerateLayoutFromFile();
             }
@@ -51,6 +51,7 @@ namespace Selmerel.Controls
                             JsonSourceItemData._MetaNeedsRebuild = true;
                             var layout = (JsonLayout)JsonSourceItemData.Layout;
                         GenerateUsingSample(layout);
+                        JsonSourceItemData._MetaNeedsRebuild = false;
                         break;
                     }
                     case LayoutGenerateOption.FilePath:
@@ -94,6 +95,7 @@ namespace Selmerel.Controls
             }
             catch (Exception e)
             {
+                layout = (JsonLayout)JsonSourceItemData.Layout;
                 InfoBoxWPF.ShowError(this, e);
             }
             finally
@@ -126,10 +128,12 @@ namespace Selmerel.Controls
             }
             catch (JsonException e)
             {
+                layout = (JsonLayout)JsonSourceItemData.Layout;
                 InfoBoxWPF.ShowError(this, e);
             }
             catch (Exception e)
             {
+                layout = (JsonLayout)JsonSourceItemData.Layout;
                 InfoBoxWPF.ShowError(this, e);
             }
             finally
