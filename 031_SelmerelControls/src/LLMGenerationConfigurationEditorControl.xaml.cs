@@ -79,15 +79,18 @@ namespace Selmerel.Controls
 
         private void FillConnections()
         {
-            // Items are appended without clearing, so each refresh adds the two fixed providers
-            // and the shared connections again.
+            // Items are cleared first, so each refresh lists the two fixed providers
+            // and the shared connections once.
             var llmConnections = JaldaLinContext.Client.ProjectController?.GetAllSharedLlmConnections();
+
+            llmConnectionComboBox.Items.Clear();
 
             llmConnectionComboBox.Items.Add("OpenAi");
             llmConnectionComboBox.Items.Add("Anthropic");
 
             if (llmConnections == null || llmConnections.Count == 0)
             {
+                llmConnectionComboBox.SelectedItem = CurrentInstance.AiProvider;
                 return;
             }
 
