@@ -150,8 +150,9 @@ public partial class LLMInterpolatedExpressionControlWpf : BaseDataFlowItemEdito
 
         if (interpreter == null)
         {
-            // With no interpreter the method returns early and _ModifiedByRefresh stays true, so
-            // later edits and selection changes are ignored.
+            // With no interpreter the method returns early; the flag is cleared so later edits and
+            // selection changes are still handled.
+            _ModifiedByRefresh = false;
             return;
         }
 
