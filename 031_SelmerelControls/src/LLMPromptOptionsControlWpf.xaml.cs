@@ -62,8 +62,9 @@ namespace Selmerel.Controls
 
         protected override void RefreshView()
         {
-            // The same collection instance is assigned again, so added or removed prompts may not
-            // show until the list is reset.
+            // The list is reset before the same collection instance is assigned again, so added or
+            // removed prompts show.
+            PromptsListControl.ItemsSource = null;
             PromptsListControl.ItemsSource = CurrentInstance.Prompts;
             
             var interpreter = CurrentInstance.CreateInterpreter(DesignerContext);
