@@ -68,12 +68,14 @@ namespace Selmerel.Controls
         private DataflowItemDataRestBase CurrentInstance => (DataflowItemDataRestBase)Action;
 
         /// <summary>
-        /// Appends the stored names to the grid list. It returns early when there is no item or no
+        /// Replaces the grid list with the stored names. It returns early when there is no item or no
         /// names.
         /// </summary>
         protected override void RefreshView()
         {
             base.RefreshView();
+
+            HeadersDataList.Clear();
 
             if (CurrentInstance?.HeaderNames == null)
                 return;
