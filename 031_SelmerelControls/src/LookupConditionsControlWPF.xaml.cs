@@ -81,7 +81,7 @@ namespace Selmerel.Controls
         private void DisplayRowErrorMessage(object item, string message)
         {
             var row = (DataGridRow)selmerelDataGridView.ItemContainerGenerator.ContainerFromItem(item);
-            if (!string.IsNullOrEmpty(message))
+            if (row != null && !string.IsNullOrEmpty(message))
                 row.SetRowErrorMessage(message);
         }
 
