@@ -71,6 +71,7 @@ namespace Selmerel.Controls
                 if (!string.IsNullOrWhiteSpace(_prevCollection) && _prevCollection != MongoSource.MongoCollectionName)
                 {
                     ResetFilters();
+                    _prevCollection = null;
                 }
 
                 return true;
