@@ -178,7 +178,7 @@ namespace Selmerel.Controls
                 TokenInfo.RequestToken = requestToken ?? string.Empty;
                 TokenInfo.RequestTokenSecret = oauthTokenSecret ?? string.Empty;
 
-                var url = DataflowItemDataRestBase.GetLoginUrl(BaseUrl, RequestTokenProperties.CurrentInstance.AuthorizeEndpoint, TokenInfo.ConsumerKey,
+                var url = DataflowItemDataRestBase.GetLoginUrl(RequestTokenProperties.CurrentInstance.BaseUrl, RequestTokenProperties.CurrentInstance.AuthorizeEndpoint, TokenInfo.ConsumerKey,
                     TokenInfo.ConsuerSecret, RequestTokenProperties.CurrentInstance.OauthTokenQueryStringParameter, requestToken);
 
                 if (RequestTokenProperties.CurrentInstance.IncludeConsumerKeyInLoginGet)
