@@ -36,11 +36,12 @@ public partial class OpenApiRawContentEditorWPF : BaseDataFlowItemEditorControlW
     }
 
     /// <summary>
-    /// Items are added rather than replaced, so each call appends the raw content types again. A
+    /// Items are replaced on each call, so the raw content types appear once. A
     /// stored type missing from the list is appended so it stays selected.
     /// </summary>
     private void PopulateInputRawContentTypeComboBox(ComboBox comboBox, string contentType)
     {
+        comboBox.Items.Clear();
         OpenApiSupportedContentTypes.RawContentTypes.ToArray().ForEach(item => comboBox.Items.Add(item));
         if (!OpenApiSupportedContentTypes.RawContentTypes.Contains(contentType))
         {
