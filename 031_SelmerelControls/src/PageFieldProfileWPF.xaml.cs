@@ -18,7 +18,7 @@ public partial class PageFieldProfileWPF: BaseDataFlowItemEditorControlWPF
     }
     
     /// <summary>
-    /// Valid only after RefreshView has found that Action is a layout item; the cast throws for
+    /// Valid only after RefreshView has found that Action is a field-profile item; the cast throws for
     /// other action types.
     /// </summary>
     DataflowItemDataFieldProfile CurrentInstance =>
@@ -29,7 +29,7 @@ public partial class PageFieldProfileWPF: BaseDataFlowItemEditorControlWPF
     /// </summary>
     protected override void RefreshView()
     {
-        if (!(Action is DataflowItemDataWithLayout)) return;
+        if (!(Action is DataflowItemDataFieldProfile)) return;
 
         // Sets the flag so that the change events fired by filling the controls are not written
         // back to the instance.
