@@ -68,10 +68,11 @@ namespace Selmerel.Controls
 			this.userControlExpressionBuilder.ShowRuntimeError = false;
 
 			Unloaded += PageFileDelimitedDestination_Unloaded;
+			Loaded += PageFileDelimitedDestination_Loaded;
 		}
 
 		/// <summary>
-		/// Detaches exactly the handlers attached in the constructor, keeping the two lists in
+		/// Detaches exactly the handlers attached in the constructor and on load, keeping the lists in
 		/// step; adding a handler there means removing it here too.
 		/// </summary>
 		private void PageFileDelimitedDestination_Unloaded(object sender, RoutedEventArgs e)
@@ -107,6 +108,43 @@ namespace Selmerel.Controls
 			this.delimitedDestinationOptions.comboBoxFieldDelimiter.TextChanged -= comboBoxFieldDelimiter_TextChanged;
 			this.delimitedDestinationOptions.comboBoxRecordDelimiter.TextChanged -= comboBoxRecordDelimiter_TextChanged;
 			this.delimitedDestinationOptions.comboBoxQuoteChar.TextChanged -= comboBoxQuoteChar_TextChanged;
+		}
+
+		/// <summary>
+		/// Attaches the handlers again when the page is shown after being unloaded. Detaching first
+		/// keeps a single subscription on the first load after construction.
+		/// </summary>
+		private void PageFileDelimitedDestination_Loaded(object sender, RoutedEventArgs e)
+		{
+			PageFileDelimitedDestination_Unloaded(sender, e);
+
+			this.delimitedDestinationOptions.comboBoxFieldDelimiter.SelectionChanged += comboBoxFieldDelimiter_SelectedIndexChanged;
+			this.delimitedDestinationOptions.comboBoxRecordDelimiter.SelectionChanged += comboBoxRecordDelimiter_SelectedIndexChanged;
+			this.delimitedDestinationOptions.comboBoxEncoding.SelectionChanged += comboBoxEncoding_SelectedIndexChanged;
+			this.delimitedDestinationOptions.comboBoxQuoteChar.SelectionChanged += comboBoxQuoteChar_SelectedIndexChanged;
+			this.delimitedDestinationOptions.checkBoxHeaderRow.Checked += checkBoxHeaderRow_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxHeaderRow.Unchecked += checkBoxHeaderRow_CheckedChanged;
+			this.delimitedDestinationOptions.textBoxNullText.TextChanged += textBoxNullText_TextChanged;
+			this.delimitedDestinationOptions.checkBoxForceQuote.Checked += checkBoxForceQuote_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxForceQuote.Unchecked += checkBoxForceQuote_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxAppend.Checked += checkBoxAppend_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxAppend.Unchecked += checkBoxAppend_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxHierarchicalLayout.Checked += checkBoxHierarchical_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxHierarchicalLayout.Unchecked += checkBoxHierarchical_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxOmitBOM.Checked += checkBoxOmitBOM_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxOmitBOM.Unchecked += checkBoxOmitBOM_CheckedChanged;
+
+			this.delimitedDestinationOptions.checkBoxMultipleFiles.Checked += checkBoxMultipleFiles_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxMultipleFiles.Unchecked += checkBoxMultipleFiles_CheckedChanged;
+			this.delimitedDestinationOptions.checkboxWriteToUniqueFiles.Checked += CheckboxWriteToUniqueFiles_CheckedChanged;
+			this.delimitedDestinationOptions.checkboxWriteToUniqueFiles.Unchecked += CheckboxWriteToUniqueFiles_CheckedChanged;
+
+			this.delimitedDestinationOptions.checkBoxWriteInSequence.Checked += checkBoxWriteInSequence_CheckedChanged;
+			this.delimitedDestinationOptions.checkBoxWriteInSequence.Unchecked += checkBoxWriteInSequence_CheckedChanged;
+
+			this.delimitedDestinationOptions.comboBoxFieldDelimiter.TextChanged += comboBoxFieldDelimiter_TextChanged;
+			this.delimitedDestinationOptions.comboBoxRecordDelimiter.TextChanged += comboBoxRecordDelimiter_TextChanged;
+			this.delimitedDestinationOptions.comboBoxQuoteChar.TextChanged += comboBoxQuoteChar_TextChanged;
 		}
 
 		private DataflowItemDataDestinationDelimited DelimitedData
