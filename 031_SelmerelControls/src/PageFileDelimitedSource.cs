@@ -49,10 +49,10 @@ namespace Selmerel.Controls
             advancedFileOptions.ShowHeaderOtions = true;
             advancedFileOptions.ShowRawTextFilter = true;
             advancedFileOptions.ShowSkipRecords = true;
-            // Handlers are detached on Unloaded but only attached in the constructor. If the page
-            // is unloaded and loaded again, edits stop reaching the model until a new instance is
-            // created.
+            // Handlers are detached on Unloaded and attached again on Loaded, so edits keep
+            // reaching the model when the page is unloaded and loaded again.
             Unloaded += PageFileDelimitedSource_Unloaded;
+            Loaded += PageFileDelimitedSource_Loaded;
             delimitedSourceOptions._ChangingProgrammatically = false;
         }
 
@@ -80,6 +80,32 @@ namespace Selmerel.Controls
             delimitedSourceOptions.comboBoxRecordDelimiter.TextChanged -= comboBoxRecordDelimiter_TextChanged;
             delimitedSourceOptions.comboBoxQuoteChar.TextChanged -= comboBoxQuoteChar_TextChanged;
 
+        }
+
+        private void PageFileDelimitedSource_Loaded(object sender, RoutedEventArgs e)
+        {
+            PageFileDelimitedSource_Unloaded(sender, e);
+            delimitedSourceOptions.comboBoxFieldDelimiter.SelectionChanged += comboBoxFieldDelimiter_SelectedIndexChanged;
+            delimitedSourceOptions.comboBoxRecordDelimiter.SelectionChanged += comboBoxRecordDelimiter_SelectedIndexChanged;
+            delimitedSourceOptions.comboBoxEncoding.SelectionChanged += comboBoxEncoding_SelectedIndexChanged;
+            delimitedSourceOptions.comboBoxQuoteChar.SelectionChanged += comboBoxQuoteChar_SelectedIndexChanged;
+            delimitedSourceOptions.textBoxNullText.TextChanged += textBoxNullText_TextChanged;
+            delimitedSourceOptions.checkBoxAllowRecordDelimiterInField.Checked += checkBoxAllowRecordDelimiterInField_CheckedChanged;
+            delimitedSourceOptions.checkBoxAllowRecordDelimiterInField.Unchecked += checkBoxAllowRecordDelimiterInField_CheckedChanged;
+            delimitedSourceOptions.numericUpDownPartitionCount.ValueChanged += numericUpDownPartitionCount_ValueChanged;
+            delimitedSourceOptions.checkBoxPartition.Checked += checkBoxPartition_CheckedChanged;
+            delimitedSourceOptions.checkBoxPartition.Unchecked += checkBoxPartition_CheckedChanged;
+            delimitedSourceOptions.checkBoxHeaderRow.Checked += checkBoxHeaderRow_CheckedChanged;
+            delimitedSourceOptions.checkBoxHeaderRow.Unchecked += checkBoxHeaderRow_CheckedChanged;
+            delimitedSourceOptions.checkBoxIsHierarchicalFile.Checked += checkBoxIsHierarchicalFile_CheckedChanged;
+            delimitedSourceOptions.checkBoxIsHierarchicalFile.Unchecked += checkBoxIsHierarchicalFile_CheckedChanged;
+            delimitedSourceOptions.checkBoxMemoryMappedFile.Checked += checkBoxMemoryMappedFile_CheckedChanged;
+            delimitedSourceOptions.checkBoxMemoryMappedFile.Unchecked += checkBoxMemoryMappedFile_CheckedChanged;
+            delimitedSourceOptions.checkBoxMakeAllFieldsAsStringInBuildLayout.Checked += CheckBoxMakeAllFieldsAsStringInBuildLayout_CheckedChanged;
+            delimitedSourceOptions.checkBoxMakeAllFieldsAsStringInBuildLayout.Unchecked += CheckBoxMakeAllFieldsAsStringInBuildLayout_CheckedChanged;
+            delimitedSourceOptions.comboBoxFieldDelimiter.TextChanged += comboBoxFieldDelimiter_TextChanged;
+            delimitedSourceOptions.comboBoxRecordDelimiter.TextChanged += comboBoxRecordDelimiter_TextChanged;
+            delimitedSourceOptions.comboBoxQuoteChar.TextChanged += comboBoxQuoteChar_TextChanged;
         }
 
         /// <summary>
