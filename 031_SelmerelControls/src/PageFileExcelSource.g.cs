@@ -100,6 +100,20 @@ namespace Selmerel.Controls
             advancedFileOptions.ShowSkipRecords = false;
 
             this.Unloaded += PageFileExcelSource_Unloaded;
+            this.Loaded += PageFileExcelSource_Loaded;
+        }
+
+        private void PageFileExcelSource_Loaded(object sender, RoutedEventArgs e)
+        {
+            PageFileExcelSource_Unloaded(sender, e);
+            this.pageFileExcel.checkBoxHeaderRow.Checked += checkBoxHeaderRow_CheckedChanged;
+            this.pageFileExcel.checkBoxHeaderRow.Unchecked += checkBoxHeaderRow_CheckedChanged;
+            this.pageFileExcel.comboBoxWorksheet.DropDownOpened += comboBoxWorksheet_DropDown;
+            this.pageFileExcel.comboBoxWorksheet.SelectionChanged += comboBoxWorksheet_SelectedIndexChanged;
+            this.pageFileExcel.numericUpDownEOF.ValueChanged += numericUpDownEOF_TextChanged;
+            this.pageFileExcel.textBoxAddress.TextChanged += textBoxAddress_TextChanged;
+            this.pageFileExcel.checkBoxMakeAllFieldsAsStringInBuildLayout.Checked += CheckBoxMakeAllFieldsAsStringInBuildLayout_CheckedChanged;
+            this.pageFileExcel.checkBoxMakeAllFieldsAsStringInBuildLayout.Unchecked += CheckBoxMakeAllFieldsAsStringInBuildLayout_CheckedChanged;
         }
         
         public override FileUsage FileUsage 
