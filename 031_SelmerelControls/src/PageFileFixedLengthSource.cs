@@ -260,9 +260,8 @@ namespace Selmerel.Controls
 
             advancedFileOptions.FileLayout = FixedData.Layout as FileLayout;
 
-            // Only null enables the length box here, while ToggleRecordLengthTextBox also treats
-            // an empty delimiter as none.
-            if (RecordDelimiter == null)
+            // A null or empty delimiter enables the length box here, as in ToggleRecordLengthTextBox.
+            if (String.IsNullOrEmpty(RecordDelimiter))
             {
                 pageFileFixedLength.textBoxRecordLength.IsEnabled = true;
             }
