@@ -123,9 +123,9 @@ namespace Selmerel.Controls
         }
 
         /// <summary>
-        /// Opens the file and builds one column per data field; only a DuplicateNameException from
-        /// DataTable (two fields with the same name) is treated as unsupported. Other I/O or format
-        /// errors propagate to the caller.
+        /// Opens the file and builds one column per data field; any exception, including a
+        /// DuplicateNameException from DataTable (two fields with the same name) and I/O or format
+        /// errors, is treated as unsupported.
         /// </summary>
         public bool IsSupportedParquetFile()
         {
@@ -148,7 +148,7 @@ namespace Selmerel.Controls
                 _ = rowGroupReader0.ReadRawColumnDataBaseAsync(fields[0]).GetAwaiter().GetResult();
                 reader.DisposeAsync().AsTask().GetAwaiter().GetResult();
             }
-            catch (DuplicateNameException)
+            catch (Exception)
             {
                 InfoBoxWPF.ShowError(Localizable.Messages.ErrorUnsupportedParquetFile.Text);
                 return false;
