@@ -39,6 +39,13 @@ namespace Selmerel.Controls
             fixedWidthBuilder.bitmapButtonBuildFromSpec.Visibility = Visibility.Visible;
             fixedWidthBuilder.bitmapButtonBuildFromSpec.Click += bitmapButtonBuildFromSpec_Click;
             Unloaded += PageFixedLengthMarkersWPF_Unloaded;
+            Loaded += PageFixedLengthMarkersWPF_Loaded;
+        }
+
+        void PageFixedLengthMarkersWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            fixedWidthBuilder.bitmapButtonBuildFromSpec.Click -= bitmapButtonBuildFromSpec_Click;
+            fixedWidthBuilder.bitmapButtonBuildFromSpec.Click += bitmapButtonBuildFromSpec_Click;
         }
 
         void PageFixedLengthMarkersWPF_Unloaded(object sender, RoutedEventArgs e)
