@@ -182,6 +182,8 @@ namespace Selmerel.Controls
                 // A database error drops the connection. SetControlState then disables the
                 // sequence list and the details.
                 SequenceGenerator.DbInfo = null;
+                SetConnectionDetails(SequenceGenerator.DbInfo);
+                SetControlState();
                 InfoBoxWPF.ShowError(exc);
             }
             finally
@@ -195,6 +197,9 @@ namespace Selmerel.Controls
             if (Suspended)
                 return;
 
+            if (!textBoxBatchSize.Value.HasValue)
+                return;
+
             Suspended = true;
             int nrowsPerBatch = (int)textBoxBatchSize.Value.Value;
             SequenceGenerator.BatchSize = nrowsPerBatch;
@@ -204,6 +209,9 @@ namespace Selmerel.Controls
         private void textBoxStep_TextChanged(object sender, EventArgs e)
         {
             if (Suspended)
+                return;
+
+            if (!textBoxStep.Value.HasValue)
                 return;
 
             Suspended = true;
