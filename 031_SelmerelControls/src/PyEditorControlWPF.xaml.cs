@@ -38,7 +38,7 @@ namespace Selmerel.Controls
 
             // An empty script starts from a sample template. It uses the Input dataframe, and the
             // output and plot helpers are shown as examples.
-            PyEditorWpf.AppendText(string.IsNullOrEmpty(CurrentInstance.ScriptText)
+            PyEditorWpf.Text = (string.IsNullOrEmpty(CurrentInstance.ScriptText)
                 ? "############################################################\n" +
                   "#1. Use \"Input\" dataframe to access data in the code below.\n" +
                   "############################################################\n" +
