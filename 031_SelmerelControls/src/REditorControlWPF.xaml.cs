@@ -30,10 +30,10 @@ namespace Selmerel.Controls
 
         private void REditorControlWPF_OnLoaded(object sender, RoutedEventArgs e)
         {            
-            // Without the flag, appending the stored text would fire TextChanged and write it
+            // Without the flag, setting the stored text would fire TextChanged and write it
             // straight back into the action.
             _ModifiedByRefresh = true;
-            REditorWpf.AppendText(CurrentInstance.ScriptText);
+            REditorWpf.Text = CurrentInstance.ScriptText;
             _ModifiedByRefresh = false;
         }
     }
