@@ -106,9 +106,10 @@ namespace Selmerel.Controls
             if (_ModifiedByRefresh)
                 return;
 
-            // Value is a nullable double, so .Value throws if the box has been cleared. The result
-            // is stored as a decimal.
-            PlotProperties.Opacity = (decimal)selmerelNumericUpDownOpacity.Value.Value;
+            // Value is a nullable double and is empty when the box has been cleared; then nothing
+            // is stored. The result is stored as a decimal.
+            if (selmerelNumericUpDownOpacity.Value.HasValue)
+                PlotProperties.Opacity = (decimal)selmerelNumericUpDownOpacity.Value.Value;
         }
     }
 }
