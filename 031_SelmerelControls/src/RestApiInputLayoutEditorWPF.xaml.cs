@@ -56,6 +56,8 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
 
     protected void OnLoad(object sender, EventArgs e)
     {
+        LayoutBuilderControl.OnLayoutGenerateOptionSelected -= layoutBuilderControl_OnLayoutGenerateOptionSelected;
+        LayoutBuilderControl.OnLayoutGenerateOptionSelected += layoutBuilderControl_OnLayoutGenerateOptionSelected;
         var instance = Action as DataflowItemDataRestOpenApi;
         // GraphQL layouts are generated, not edited, so adding rows, editing and sample or default
         // generation are all turned off before the layout is rebuilt.
