@@ -190,12 +190,12 @@ namespace Selmerel.Controls
         }
 
         /// <summary>
-        /// Only the exact string "text/xml;charset=utf-8" is parsed as XML; any other content type,
-        /// including other XML spellings, goes through the JSON builder.
+        /// XML media types (any casing, spacing or parameters) are parsed as XML; any other content
+        /// type goes through the JSON builder.
         /// </summary>
         private MetaObject BuildMeta(DataflowItemDataRestOpenApi OpenApi)
         {
-            if (OpenApi.OutputContentType != "text/xml;charset=utf-8")
+            if (ApiContentTypeChecker.GetRestFormatType(OpenApi.OutputContentType) != RestFormatType.Xml)
             {
                 var outputLayoutMetaBuilder = new JsonTextMetaBuilder(OpenApi.ResponseText, _restOpenApi.GetOutputTopMetaName(), false, false);
                 return outputLayoutMetaBuilder.Build();
@@ -225,14 +225,13 @@ namespace Selmerel.Controls
         }
 
         /// <summary>
-        /// Does nothing unless the item is a RestOpenApiLayoutInfo and a first response exists;
-        /// indexing [0] on an empty response list throws.
+        /// Does nothing unless the item is a RestOpenApiLayoutInfo and a first response exists.
         /// </summary>
         private void UpdateOutputLayoutMeta(IHasLayout itemData)
         {
             if (itemData is RestOpenApiLayoutInfo restOpenApiLayoutInfo)
             {
-                if (_restOpenApi?.RestApiResponses?[0] is not null)
+                if (_restOpenApi?.RestApiResponses?.FirstOrDefault() is not null)
                 {
                     // The top meta is renamed to the output top meta name so the rebuilt layout
                     // keeps its expected root name.
