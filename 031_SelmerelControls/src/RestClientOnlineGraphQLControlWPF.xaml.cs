@@ -105,7 +105,7 @@ namespace Selmerel.Controls
         /// </summary>
         private string CleanQuery(string graphQlQuery)
         {
-            if (!graphQlQuery.StartsWith("\""))
+            if (graphQlQuery == null || !graphQlQuery.StartsWith("\""))
             {
                 return graphQlQuery;
             }
