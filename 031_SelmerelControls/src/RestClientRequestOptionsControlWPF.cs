@@ -197,9 +197,9 @@ public partial class RestClientRequestOptionsControlWPF
         if (_Refreshing)
             return;
 
-        // Value is nullable; .Value throws if the box is cleared to no value. The decimal-to-int
+        // Value is nullable; a box cleared to no value keeps the stored value. The double-to-int
         // cast drops any fraction, for example 2.9 becomes 2.
-        CurrentInstance.NumberOfRetries = (int)numericUpDownRetryCount.Value.Value;
+        CurrentInstance.NumberOfRetries = (int)(numericUpDownRetryCount.Value ?? CurrentInstance.NumberOfRetries);
     }
 
     private void numericUpDownRetryDelay_ValueChanged(object sender, EventArgs e)
@@ -207,7 +207,7 @@ public partial class RestClientRequestOptionsControlWPF
         if (_Refreshing)
             return;
 
-        CurrentInstance.DelayBetweenRetries = (int)numericUpDownRetryDelay.Value.Value;
+        CurrentInstance.DelayBetweenRetries = (int)(numericUpDownRetryDelay.Value ?? CurrentInstance.DelayBetweenRetries);
     }
 
     private void NumericUpDownRedirectLimit_ValueChanged(object sender, EventArgs e)
@@ -215,7 +215,7 @@ public partial class RestClientRequestOptionsControlWPF
         if (_Refreshing)
             return;
 
-        CurrentInstance.RedirectLimit = (int)numericUpDownRedirectLimit.Value.Value;
+        CurrentInstance.RedirectLimit = (int)(numericUpDownRedirectLimit.Value ?? CurrentInstance.RedirectLimit);
     }
 
     private void CheckBoxAddAuthOnRedirect_CheckedChanged(object sender, EventArgs e)
@@ -233,6 +233,7 @@ public partial class RestClientRequestOptionsControlWPF
 
         CurrentInstance.FollowRedirects = checkboxFollowRedirects.IsChecked ?? false;
         RefreshRedirectDepdents(CurrentInstance.FollowRedirects);
+        CurrentInstance.CanRedirectWithAuthInfo = checkBoxAddAuthOnRedirect.IsChecked ?? false;
     }
 
     private void RefreshRedirectDepdents(bool enable)
@@ -252,7 +253,7 @@ public partial class RestClientRequestOptionsControlWPF
         if (_Refreshing) 
             return;
 
-        CurrentInstance.DelayBetweenCalls = (int)numericUpDownRequestDelay.Value.Value;
+        CurrentInstance.DelayBetweenCalls = (int)(numericUpDownRequestDelay.Value ?? CurrentInstance.DelayBetweenCalls);
     }
 
     private void checkBoxContinueOnRetryFailure_CheckedChanged(object sender, EventArgs e)
@@ -272,7 +273,7 @@ public partial class RestClientRequestOptionsControlWPF
     {
         if (continueOnRetryFailure)
         {
-            CurrentInstance.NumberOfRetries = (int)numericUpDownRetryCount.Value.Value;
+            CurrentInstance.NumberOfRetries = (int)(numericUpDownRetryCount.Value ?? CurrentInstance.NumberOfRetries);
         }
         else
         {
@@ -294,7 +295,7 @@ public partial class RestClientRequestOptionsControlWPF
         if (_Refreshing)
             return;
 
-        CurrentInstance.DegreeOfParallelism = (int)numericUpDownDegree.Value.Value;
+        CurrentInstance.DegreeOfParallelism = (int)(numericUpDownDegree.Value ?? CurrentInstance.DegreeOfParallelism);
         HideShowTooltip();
     }
 
