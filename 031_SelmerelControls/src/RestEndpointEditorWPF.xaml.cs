@@ -71,7 +71,7 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
         // selected. The list it checks, ContentTypes, differs from the one used as ItemsSource.
         if (!OpenApiSupportedContentTypes.ContentTypes.Contains(RestInputCurrentInstance.ContentType))
         {
-            comboBoxContentType.Items.Add(RestInputCurrentInstance.ContentType);
+            comboBoxContentType.ItemsSource = OpenApiSupportedContentTypes.RestRequestSupportContentTypes().Concat(new[] { RestInputCurrentInstance.ContentType }).ToList();
         }
 
         comboBoxContentType.SelectedItem = RestInputCurrentInstance.ContentType;
@@ -192,13 +192,15 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
 
     private void ComboBoxContentType_SelectedIndexChanged(object sender, EventArgs e)
     {
-        if (_ModifiedByRefresh)
+        if (_ModifiedByRefresh || comboBoxContentType.SelectedItem == null)
         {
             return;
         }
 
+        var previousContentType = RestInputCurrentInstance.ContentType;
         RestInputCurrentInstance.ContentType = comboBoxContentType.SelectedItem.ToString();
 
+        HandleInputLayoutReset(previousContentType);
         HandleMultipartRequestOptions();
     }
 
@@ -460,7 +462,10 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
         TextBoxDescription.Text = RestInputCurrentInstance.Description;
         CheckBoxShowAdvanceFields.IsChecked = RestInputCurrentInstance.ShowAdvanceRequestInfoFields;
         CheckBoxShowUserContextFields.IsChecked = RestInputCurrentInstance.ShowUserContextFields;
-        comboBoxContentType.SelectedValue = RestInputCurrentInstance.ContentType;
+        if (!string.IsNullOrEmpty(RestInputCurrentInstance.ContentType))
+        {
+            comboBoxContentType.SelectedValue = RestInputCurrentInstance.ContentType;
+        }
         checkBoxUniqueUploadFile.IsChecked = RestInputCurrentInstance.CreateUniqueFileForUpload;
         HandlePublishingDescriptionHintText();
         HandleMultipartRequestOptions();
