@@ -20,6 +20,18 @@ public partial class RestInputSampleJsonTextEditorWPF : BaseUserControlWPF
         textBoxSampleJson.AcceptsReturn = true;
         buttonProcessText.Click += ButtonProcessText_Click;
         Unloaded += OnUnloaded;
+        Loaded += OnLoaded;
+    }
+
+    /// <summary>
+    /// Reattaches the handlers removed on unload, without duplicating them.
+    /// </summary>
+    private void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        buttonProcessText.Click -= ButtonProcessText_Click;
+        buttonProcessText.Click += ButtonProcessText_Click;
+        Unloaded -= OnUnloaded;
+        Unloaded += OnUnloaded;
     }
 
     /// <summary>
