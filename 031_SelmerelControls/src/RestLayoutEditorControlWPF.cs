@@ -93,8 +93,9 @@ public class RestLayoutEditorControlWPF : LayoutEditorControlWPF
         }
 
         // When the helper cancels, the box is forced back to unchecked, so the toggle is refused
-        // rather than reverted.
-        checkBox.IsChecked = !editEventArgs.Cancel;
+        // rather than reverted; otherwise the box keeps the state the user clicked.
+        if (editEventArgs.Cancel)
+            checkBox.IsChecked = false;
         HasChanges = true;
     }
 
