@@ -23,9 +23,10 @@ namespace Selmerel.Controls
         public RestLayoutEditorWPF()
         {
             InitializeComponent();
-            // Handlers are wired here and removed on Unloaded, so every subscription below must
-            // have a matching removal in UnsubscribeToEventHandlers.
+            // Handlers are wired here, rewired on Loaded and removed on Unloaded, so every
+            // subscription below must have a matching removal in UnsubscribeToEventHandlers.
             SubscribeToEventHanlders();
+            Loaded += (s, e) => { UnsubscribeToEventHandlers(s, e); SubscribeToEventHanlders(); };
             Unloaded += UnsubscribeToEventHandlers;
         }
 
