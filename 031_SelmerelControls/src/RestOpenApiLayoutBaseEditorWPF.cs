@@ -27,8 +27,8 @@ public abstract partial class RestOpenApiLayoutBaseEditorWPF : RestLayoutBaseEdi
         _restOpenApi = restInput;
 
         SetLayoutProperties();
-        // Called on every SetLayout, so each refresh adds another MetaModified and
-        // PopupMenuRequested subscription.
+        // Called on every SetLayout; earlier MetaModified and PopupMenuRequested
+        // subscriptions are removed before being added again.
         InitializeEvents();
 
         return SetLayoutInfo(itemData, restInput);
@@ -36,6 +36,8 @@ public abstract partial class RestOpenApiLayoutBaseEditorWPF : RestLayoutBaseEdi
 
     private void InitializeEvents()
     {
+        LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
+        LayoutBuilderControl.PopupMenuRequested -= LayoutBuilderControl_PopupMenuRequested;
         LayoutBuilderControl.MetaModified += LayoutBuilderControl_MetaModified;
         LayoutBuilderControl.PopupMenuRequested += LayoutBuilderControl_PopupMenuRequested;
     }
