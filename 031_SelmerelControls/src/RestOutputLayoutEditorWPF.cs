@@ -22,6 +22,7 @@ namespace Selmerel.Controls
             InitializeComponent();
             SubscribeToEventHanlders();
             Unloaded += UnsubscribeToEventHandlers;
+            Loaded += (s, e) => { UnsubscribeToEventHandlers(s, e); SubscribeToEventHanlders(); };
         }
 
         private void UnsubscribeToEventHandlers(object sender, RoutedEventArgs e)
