@@ -98,8 +98,8 @@ public partial class RestParametersEditorWPF
                 AdjustUiForHintLabel();
                 break;
         }
-        // Handlers are attached on every Loaded event, and the Unloaded handler does not detach
-        // them, so repeated loads add duplicate subscriptions.
+        // Handlers are attached on every Loaded event, and the Unloaded handler detaches
+        // them, so repeated loads do not add duplicate subscriptions.
         MetaObjectBuilderControl.PopupMenuRequested += MetaObjectBuilderControl_PopupMenuRequested;
         MetaObjectBuilderControl.MetaModified       += MetaObjectBuilderControl_MetaModified;
         MetaObjectBuilderControl.IsReadOnlyMode     =  false;
@@ -332,6 +332,8 @@ public partial class RestParametersEditorWPF
     private void RestParametersEditorWPF_OnUnloaded(object sender, RoutedEventArgs e)
     {
         UpdateItemData();
+        MetaObjectBuilderControl.PopupMenuRequested -= MetaObjectBuilderControl_PopupMenuRequested;
+        MetaObjectBuilderControl.MetaModified       -= MetaObjectBuilderControl_MetaModified;
     }
 
     private void MetaObjectBuilderControl_MetaModified(object sender, EventArgs e)
