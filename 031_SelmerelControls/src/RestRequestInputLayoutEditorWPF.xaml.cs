@@ -29,6 +29,13 @@ namespace Selmerel.Controls
             LayoutBuilderControl.OnLayoutGenerateOptionSelected += CommandsHandler;
 
             Unloaded += RestRequestInputLayoutEditorWPF_Unloaded;
+            Loaded += RestRequestInputLayoutEditorWPF_Loaded;
+        }
+
+        private void RestRequestInputLayoutEditorWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected -= CommandsHandler;
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected += CommandsHandler;
         }
 
         private void RestRequestInputLayoutEditorWPF_Unloaded(object sender, RoutedEventArgs e)
