@@ -109,7 +109,7 @@ public partial class RestResponseConfigControlWPF : BaseDataFlowItemEditorContro
 
     private void ComboBoxContentType_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        if (_ModifiedByRefresh)
+        if (_ModifiedByRefresh || comboBoxContentType.SelectedItem == null)
             return;
 
         // Choosing from the list stores the type without resetting layouts, unlike typed input.
