@@ -24,7 +24,14 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
         Lookup = new HttpStatusCodeLookup();
         InitializeComponent();
         SubscribeEvents();
+        Loaded += OnLoaded;
         pictureBoxPagination.SetToolTipText(Localizable.Strings.PaginatioinGuideText);
+    }
+
+    private void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        UnsubscribeEvents();
+        SubscribeEvents();
     }
 
     private DataflowItemDataRestResponse RestResponseItemData => (DataflowItemDataRestResponse)Action;
@@ -39,8 +46,8 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
         enableCursorPagination.Checked += EnableCursorPagination_CheckedChanged;
         enableCursorPagination.Unchecked += EnableCursorPagination_CheckedChanged;
         numericUpDownPageSize.ValueChanged += NumericUpDownPageSize_ValueChanged;
-        // All handlers are removed on Unloaded, so a control that is loaded again no longer reacts
-        // to edits.
+        // All handlers are removed on Unloaded and attached again on Loaded, so a control that is
+        // loaded again still reacts to edits.
         Unloaded += OnUnloaded;
     }
 
@@ -184,12 +191,17 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
         textBoxEmptyMessage.Text = emptyResponseConfig.CustomErrorMessage;
         checkBoxEmptyResponseBody.IsChecked = emptyResponseConfig.IsEmptyBody;
 
-        // Both controls are locked for 204 or for an empty body, matching the rules the handlers
-        // apply on user changes.
-        if (emptyResponseConfig.StatusCode == System.Net.HttpStatusCode.NoContent || emptyResponseConfig.IsEmptyBody)
+        // Both controls are locked for 204, and only the message box for an empty body, matching
+        // the rules the handlers apply on user changes.
+        if (emptyResponseConfig.StatusCode == System.Net.HttpStatusCode.NoContent)
         {
             textBoxEmptyMessage.IsEnabled = false;
             checkBoxEmptyResponseBody.IsEnabled = false;
+        }
+        else
+        {
+            EnableEmptyResponseConfiguration();
+            textBoxEmptyMessage.IsEnabled = !emptyResponseConfig.IsEmptyBody;
         }       
     }
     private void SetPaginationInfo()
