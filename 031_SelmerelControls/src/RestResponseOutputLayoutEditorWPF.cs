@@ -33,6 +33,13 @@ namespace Selmerel.Controls
         {
             LayoutBuilderControl.OnLayoutGenerateOptionSelected += CommandsHandler;
             Unloaded += RestResponseOutputLayoutEditorWPF_Unloaded;
+            Loaded += RestResponseOutputLayoutEditorWPF_Loaded;
+        }
+
+        private void RestResponseOutputLayoutEditorWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected -= CommandsHandler;
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected += CommandsHandler;
         }
 
         private void RestResponseOutputLayoutEditorWPF_Unloaded(object sender, RoutedEventArgs e)
@@ -73,7 +80,8 @@ namespace Selmerel.Controls
             {
                 var layoutInfo = layoutBuilderControl.ItemData as RestOpenApiLayoutInfo;
 
-                ResetDefaultValueForMultiPart(layoutInfo);
+                if (layoutInfo != null)
+                    ResetDefaultValueForMultiPart(layoutInfo);
 
                 if (CanBuildMeta(layoutInfo))
                 {
