@@ -153,7 +153,7 @@ public partial class RouterControlWPF : ConditionControlBaseWPF
     {
         var editedColumn = e.Column;
         var editedColumnIndex = rulesGrid.Columns.IndexOf(editedColumn);
-        var activeColumn = rulesGrid.Columns.FirstOrDefault(x => x.Header == "Active");
+        var activeColumn = rulesGrid.Columns.FirstOrDefault(x => Equals(x.Header, _Active));
         var active = rulesGrid.Columns.IndexOf(activeColumn);
 
         if (editedColumnIndex == active)
