@@ -103,11 +103,11 @@ public partial class RunSSISControlWPF : FlowActionControlBaseWPF
         textBoxFilePath.FilePath = Action.SSISFilePath;
         checkBoxFailTaskIfNotSuccess.IsChecked = Action.FailIfUnsuccessful;
         checkBoxWaitForTask.IsChecked = Action.WaitForJobToFinish;
-        // Blank or whitespace-only parameters add no paragraph, leaving the editor as it was.
+        // The document's existing blocks are removed first. Blank or whitespace-only parameters
+        // add no paragraph, leaving the editor empty.
+        textBoxParameters.Document.Blocks.Clear();
         if (!string.IsNullOrWhiteSpace(Action.ArgumentParameters))
         {
-            // The text is appended as a new paragraph, never replacing the document's existing
-            // blocks.
             textBoxParameters.Document.Blocks.Add(
                 new Paragraph(new Run(Action.ArgumentParameters))
             );
