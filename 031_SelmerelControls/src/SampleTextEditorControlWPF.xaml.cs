@@ -43,6 +43,8 @@ namespace Selmerel.Controls
             _timer.Tick += Timer_Tick;
             _timer.IsEnabled = true;
             _timer.Start();
+            Loaded += (s, args) => _timer.Start();
+            Unloaded += (s, args) => _timer.Stop();
             SyntaxEditor.Document.TextChanged += Document_TextChanged;
             
         }
