@@ -65,7 +65,7 @@ namespace Selmerel.Controls
                     ClearNodeInformation();
                     // This is a provisional caption. SetNodeInformation or SetElementInformation
                     // overwrite it with the parameter or column name when a match is found.
-                    labelFunctionName.Content = ((TreeViewNodeViewModel)e.NewValue).HeaderText;
+                    labelFunctionName.Content = ((TreeViewNodeViewModel)selectedItem.DataContext).HeaderText;
                     UpdateParameterInformation(selectedItem);
                 }
             }
