@@ -422,8 +422,9 @@ namespace Selmerel.Controls
             if (_ModifiedByRefresh)
                 return;
 
-            // Only the enabled state of the size list changes here. PlotProperties.IncludeSize is
-            // not written.
+            // The size flag is stored and the size list is enabled to match it.
+            PlotProperties.IncludeSize = checkBoxScatterSize.IsChecked.Value;
+
             comboBoxCircleSizeField.IsEnabled = checkBoxScatterSize.IsChecked.Value;
         }
 

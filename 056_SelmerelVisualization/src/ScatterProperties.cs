@@ -38,11 +38,7 @@ namespace Selmerel.Visualization
         public string CircleSizeFieldName { get; set; } = string.Empty;
         public int CircleSizeIndex { get; set; } = 3;
 
-        /// <summary>
-        /// This is always false, so circle sizing is never enabled, whatever CircleSizeFieldName
-        /// holds.
-        /// </summary>
-        public bool IncludeSize => false;
+        public bool IncludeSize { get; set; } = false;
         public bool IncludeCategories { get; set; } = false;
 
         public PlotSymbol PlotSymbol { get; set; }
