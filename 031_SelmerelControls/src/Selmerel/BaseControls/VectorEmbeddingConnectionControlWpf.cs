@@ -126,10 +126,11 @@ namespace Selmerel.BaseControls
 			{
 				switch ((EmbeddingProviderType)providerType)
 				{
-					// None clears the panel but leaves the field control pointing at the previous
-					// provider control, so the checks below may still run against it.
+					// None clears the panel and the field control, so the checks below do not
+					// run against a previous provider control.
 					case EmbeddingProviderType.None:
 						panelControl.Children.Clear();
+						control = null;
 						currentInstance.VectorEmbeddingInfo.EmbeddingProviderType = EmbeddingProviderType.None;
 						ProviderSelected?.Invoke(this, EventArgs.Empty);
 						return;
