@@ -82,6 +82,15 @@ namespace Selmerel.ControlsWPF
             loadInBitsCheckBox.Click -= LoadInBitsCheckBox_CheckedChanged;
             overWriteWeightsCheckBox.Click -= OverWriteWeightsCheckBox_CheckedChanged;
             adapterComboBox.SelectionChanged -= ComboBoxAdapter_ValueChanged;
+
+            this.Loaded += OnReloaded;
+        }
+
+        private void OnReloaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.Loaded -= OnReloaded;
+            this.Unloaded -= OnUnloaded;
+            InitializeEventHandlers();
         }
 
         protected override void RefreshView()
@@ -580,15 +589,15 @@ namespace Selmerel.ControlsWPF
         // Event handler for TrainDataComboBox_SelectedIndexChanged
         private void TrainDataComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // The archive is checked only as a project context gate. The provider is read from the
-            // archive itself, and a non-SharedItemsManager gives a null TrainDataName.
-            if (_ModifiedByRefresh || _projectArchive is not IProjectContext || CurrentInstance.IsTransformation)
+            // The archive is checked as a project context, and the provider is read from its
+            // SharedItemsProvider; a non-SharedItemsManager gives a null TrainDataName.
+            if (_ModifiedByRefresh || _projectArchive is not IProjectContext projectContext || CurrentInstance.IsTransformation)
             {
                 return;
             }
 
             var selectedValue = trainDataComboBox.SelectedItem?.ToString();
-            var provider = _projectArchive.AtlSharedItemsProvider as SharedItemsManager;
+            var provider = projectContext.SharedItemsProvider as SharedItemsManager;
 
             var selectedItem = provider?.AtlItems.Where(item => item.RelativeFilePath == selectedValue).FirstOrDefault();
 
