@@ -332,10 +332,10 @@ namespace Selmerel.ControlsWPF
                 ShowLoadingPanel("Populating Containers...");
                 InitializeListView();
                 var containerInfoList = _dockerManager?.GetAllContainers();
-                // With no connection the loading panel stays visible, because HideLoadingPanel is
-                // skipped on this return.
+                // With no connection the loading panel is hidden again before this return.
                 if (containerInfoList is null)
                 {
+                    HideLoadingPanel();
                     return;
                 }
 
@@ -443,6 +443,8 @@ namespace Selmerel.ControlsWPF
             }
             catch (Exception exception)
             {
+                _isRetrieving = false;
+                HideLoadingPanel();
                 InfoBoxWPF.ShowError(exception);
             }
             finally
