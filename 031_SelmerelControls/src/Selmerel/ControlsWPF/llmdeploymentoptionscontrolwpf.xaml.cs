@@ -23,7 +23,16 @@ public partial class LLMDeploymentOptionsControlWpf : BaseDataFlowItemEditorCont
     {
         textBoxAuthToken.LostFocus += TextBoxAuthToken_LostFocus;
         modelDeploymentDirectory.FilePathChanged += ModelDeploymentDirectory_FilePathChanged;
+        Loaded += OnLoaded;
         Unloaded += OnUnloaded;
+    }
+
+    private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
+    {
+        textBoxAuthToken.LostFocus -= TextBoxAuthToken_LostFocus;
+        modelDeploymentDirectory.FilePathChanged -= ModelDeploymentDirectory_FilePathChanged;
+        textBoxAuthToken.LostFocus += TextBoxAuthToken_LostFocus;
+        modelDeploymentDirectory.FilePathChanged += ModelDeploymentDirectory_FilePathChanged;
     }
 
     private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
