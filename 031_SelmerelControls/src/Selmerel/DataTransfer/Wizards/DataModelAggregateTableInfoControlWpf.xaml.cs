@@ -25,9 +25,12 @@ public partial class DataModelAggregateTableInfoControlWPF : BaseDataFlowItemEdi
 
     private void TextBoxSchema_TextChanged(object sender, EventArgs e)
     {
-        // Trailing spaces are trimmed before storing, so "dbo  " is saved as "dbo". This handler
-        // has no refresh guard and, unlike the name, leaves the index schema as it was.
+        // Trailing spaces are trimmed before storing, so "dbo  " is saved as "dbo". Like the name,
+        // writes are skipped during refresh and the index is rebuilt with the new schema.
+        if (_ModifiedByRefresh || CurrentTable.TableInfo == null) return;
+
         CurrentTable.TableInfo.Schema = TextBoxSchema.Text.TrimEnd(' ');
+        UpdateIndex();
     }
 
     private void TextBoxName_TextChanged(object sender, EventArgs e)
@@ -43,7 +46,7 @@ public partial class DataModelAggregateTableInfoControlWPF : BaseDataFlowItemEdi
     private void UpdateIndex()
     {
         var tableInfo = CurrentTable.TableInfo;
-        // Every name edit replaces all indexes with one clustered primary key; other indexes on
+        // Every name or schema edit replaces all indexes with one clustered primary key; other indexes on
         // the table are dropped.
         CurrentTable.Indexes.Clear();
         
