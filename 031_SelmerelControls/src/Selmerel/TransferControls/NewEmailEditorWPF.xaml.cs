@@ -264,14 +264,14 @@ namespace Selmerel.TransferControls
 		}
 
 		/// <summary>
-		/// If the stored folder is absent from the list, or the list is empty, the model itself is
-		/// overwritten with Inbox, so opening the editor can change the saved setting.
+		/// If the stored folder is absent from a non-empty list, the model itself is overwritten
+		/// with Inbox, so opening the editor can change the saved setting.
 		/// </summary>
 		private void FillComboFolder()
 		{
 			if (ComboBoxFolder.Items.Contains(currentInstance.EmailFolder))
                 ComboBoxFolder.SelectedItem = currentInstance.EmailFolder;
-			else
+			else if (ComboBoxFolder.Items.Count > 0)
                 ComboBoxFolder.SelectedItem = currentInstance.EmailFolder = Inbox;
 		}
 	}
