@@ -44,16 +44,16 @@ namespace Selmerel.TransferFlowUI
                 }
 
                 var artifact = GetArtifact(filePathOfArtifact);
-                // If LoadArtifact's cast failed, artifact is null and this call throws
-                // NullReferenceException, which neither catch clause handles.
-                var layout = artifact.GetLayout();
+                // If LoadArtifact's cast failed, artifact is null and layout stays null, so the
+                // message below is shown.
+                var layout = artifact?.GetLayout();
 
                 if (layout is null)
                 {
                     // Falls back to a generic name when the artifact's text is blank.
-                    string objectName = string.IsNullOrWhiteSpace(artifact.ToString())
+                    string objectName = string.IsNullOrWhiteSpace(artifact?.ToString())
                         ? Strings.TheArtifact
-                        : artifact.ToString();
+                        : artifact?.ToString();
                     InfoBoxWPF.ShowMessage(
                         string.Format(Messages.P0DidNotContainAnActionWithALayout.Text, objectName));
                     return;
