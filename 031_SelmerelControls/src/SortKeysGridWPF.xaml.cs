@@ -129,9 +129,9 @@ namespace Selmerel.Controls
 
         private void Grid_CellValueChanged(object sender, DataGridCellEditEndingEventArgs e)
         {
-            // Leaving a cell before a field has been chosen is refused, so a key without a field
-            // never reaches SortKeys.
-            if (e.Row.Item is SortKey item && item.FieldName == null)
+            // Leaving another cell before a field has been chosen is refused. The field cell is
+            // skipped, because its choice is committed only after this event.
+            if (e.Column != grid.Columns[0] && e.Row.Item is SortKey item && item.FieldName == null)
             {
                 InfoBoxWPF.ShowError(Localizable.Messages.PleaseSelectAFieldFirst.Text);
                 e.Cancel = true;
