@@ -18,6 +18,13 @@ namespace Selmerel.Controls
             // Detached on unload because the handler is attached in XAML and would otherwise stay
             // on the text box.
             this.Unloaded += UnsubscribeToEventHanlders;
+            this.Loaded += SubscribeToEventHandlers;
+        }
+
+        private void SubscribeToEventHandlers(object sender, RoutedEventArgs e)
+        {
+            this.textBoxTablePrefix.TextChanged -= TextBoxTablePrefix_TextChanged;
+            this.textBoxTablePrefix.TextChanged += TextBoxTablePrefix_TextChanged;
         }
 
         private void UnsubscribeToEventHanlders(object sender, RoutedEventArgs e)
