@@ -180,9 +180,9 @@ public partial class SwitchControlWPF : BaseDataFlowItemEditorControlWPF
         dataGridViewSwitch.ItemsSource = null;
         dataGridViewSwitch.Items.Clear();
 
-        // The grid gets a new, empty collection, and any rows shown before are gone. RefreshView
-        // refills it, but a mode change alone leaves it empty.
-        SwitchCaseItems = new ObservableCollection<SwitchCaseItem>();
+        // The grid gets a new collection that keeps the rows shown before. RefreshView refills it
+        // from the model.
+        SwitchCaseItems = new ObservableCollection<SwitchCaseItem>(SwitchCaseItems ?? Enumerable.Empty<SwitchCaseItem>());
         dataGridViewSwitch.ItemsSource = SwitchCaseItems;
     }
 
