@@ -665,18 +665,14 @@ namespace Selmerel.Controls.TransferControls
         }
 
         /// <summary>
-        /// The dialog stays open when verification fails. DialogResult is set to false instead of
-        /// closing through the base handler.
+        /// The dialog stays open when verification fails. The base handler is called only when
+        /// verification succeeds.
         /// </summary>
         protected override void bitmapButtonOK_Click(object sender, EventArgs e)
         {
             if (Verify())
             {
                 base.bitmapButtonOK_Click(sender, e);
-            }
-            else
-            {
-                DialogResult = false;
             }
         }
 
@@ -771,6 +767,13 @@ namespace Selmerel.Controls.TransferControls
                 _ModifiedByRefresh = false;
             }
             catch (FormatException ex)
+            {
+                InfoBoxWPF.ShowValidation(this, ex.Message);
+                _ModifiedByRefresh = true;
+                textBoxLastFieldLength.Text = LayoutSpecInfo.LastFieldLength.ToString();
+                _ModifiedByRefresh = false;
+            }
+            catch (OverflowException ex)
             {
                 InfoBoxWPF.ShowValidation(this, ex.Message);
                 _ModifiedByRefresh = true;
