@@ -57,6 +57,11 @@ namespace Selmerel.Controls
 
             set
             {
+                if (Editing)
+                {
+                    Editing = false;
+                }
+
                 _prompt = value;
                 RefreshView();
             }
@@ -67,7 +72,26 @@ namespace Selmerel.Controls
         public int MinimumWaitAfterLastKeystroke { get; set; } = 500;
         #endregion
 
-        public string PromptFieldName { get; set; } = "User";
+        private string _promptFieldName = "User";
+
+        public string PromptFieldName
+        {
+            get
+            {
+                return _promptFieldName;
+            }
+
+            set
+            {
+                // Pending edits are saved into the field they were typed in before it changes.
+                if (Editing)
+                {
+                    Editing = false;
+                }
+
+                _promptFieldName = value;
+            }
+        }
         private bool _isChangingProgrammatically = false;
 
         #region Constructors
