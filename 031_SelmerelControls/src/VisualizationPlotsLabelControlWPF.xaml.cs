@@ -161,9 +161,9 @@ namespace Selmerel.Controls
 
         /// <summary>
         /// The limit is 30 characters, or 150 for the note. Only letters, digits, apostrophes and
-        /// spaces are allowed. Any other character makes the stripped copy shorter than the input,
-        /// and that difference is what the check detects. On failure, the box's tooltip holds the
-        /// message.
+        /// spaces are allowed, plus line breaks in the note. Any other character makes the
+        /// stripped copy shorter than the input, and that difference is what the check detects.
+        /// On failure, the box's tooltip holds the message.
         /// </summary>
         private bool validateString(string str,TextBox textbox, bool paragraph)
         {
@@ -174,6 +174,7 @@ namespace Selmerel.Controls
 
             int duration = 1000;
             ToolTip toolTip = textbox.ToolTip as ToolTip ?? new ToolTip();
+            string plain = paragraph ? str.Replace("\r\n", string.Empty) : str;
             
             if (str.Length > size)
             {
@@ -183,7 +184,7 @@ namespace Selmerel.Controls
                 return false;
             }
          
-            else if (str.Length != Regex.Replace(str, "[^a-zA-Z0-9' ]+", string.Empty).Length)
+            else if (plain.Length != Regex.Replace(plain, "[^a-zA-Z0-9' ]+", string.Empty).Length)
             {
                 textbox.ToolTip = Messages.TextCannotContainSpecialCharacters.Text;
                 ToolTipService.SetShowDuration(toolTip, duration);
@@ -221,8 +222,8 @@ namespace Selmerel.Controls
         private void TextBoxNote_TextChanged(object sender, EventArgs e)
         {
             if (_ModifiedByRefresh) return;
-            if (!checkforSpecialChar((TextBox)sender, CurrentInstance.PlotProperties.Note, true)) return;
-            CurrentInstance.PlotProperties.Note = textBoxNote.Text;
+            if (!checkforSpecialChar((TextBox)sender, FilterNote(CurrentInstance.PlotProperties.Note, "<br>", "\r\n"), true)) return;
+            CurrentInstance.PlotProperties.Note = FilterNote(textBoxNote.Text, "\r\n", "<br>");
         }
 
         private void TextBoxNote_KeyPress(object sender, KeyEventArgs e)
@@ -265,10 +266,20 @@ namespace Selmerel.Controls
                 e.Handled = true;
                 return;
             }
-            if (!char.IsControl((char)e.Key) && !checkforSpecialChar((TextBox)sender,(char)e.Key, para))
+            char typed = KeyToChar(e.Key);
+            if (!char.IsControl(typed) && !checkforSpecialChar((TextBox)sender, typed, para))
             {
                 e.Handled = true;
             }
+        }
+
+        private static char KeyToChar(Key key)
+        {
+            if (key >= Key.A && key <= Key.Z) return (char)('a' + (key - Key.A));
+            if (key >= Key.D0 && key <= Key.D9) return (char)('0' + (key - Key.D0));
+            if (key >= Key.NumPad0 && key <= Key.NumPad9) return (char)('0' + (key - Key.NumPad0));
+            if (key == Key.Space) return ' ';
+            return '\0';
         }
         #endregion
     }
