@@ -17,6 +17,11 @@ namespace Selmerel.Controls
             SetEdiBuilderPanelVisibility();
             SubscribeToEventHanlders();
             Unloaded += UnsubscribeToEventHandlers;
+            Loaded += (sender, e) =>
+            {
+                UnsubscribeToEventHandlers(sender, e);
+                SubscribeToEventHanlders();
+            };
         }
 
         private void SetEdiBuilderPanelVisibility()
