@@ -50,6 +50,7 @@ namespace Selmerel.Controls
             SetPageFileControlProperties();
             SubscribeToEventHanlders();
             Unloaded += UnsubscribeToEventHanlders;
+            Loaded += (s, e) => { UnsubscribeToEventHanlders(s, e); SubscribeToEventHanlders(); };
         }
 
         public virtual bool ValueChanged { get; set; }
