@@ -25,7 +25,7 @@ namespace Selmerel.Controls
         {
             InitializeComponent();
             SubscribeToEventHandlers();
-            Unloaded += UnsubscribeToEventHandlers;
+            Loaded += (s, e) => SubscribeToEventHandlers();
         }
 
         private void UnsubscribeToEventHandlers(object sender, RoutedEventArgs e)
@@ -38,8 +38,12 @@ namespace Selmerel.Controls
 
         private void SubscribeToEventHandlers()
         {
+            comboBoxMessage.SelectionChanged -= ComboBoxMessage_SelectionChanged;
             comboBoxMessage.SelectionChanged += ComboBoxMessage_SelectionChanged;
+            comboBoxVersion.SelectionChanged -= ComboBoxVersion_SelectionChanged;
             comboBoxVersion.SelectionChanged += ComboBoxVersion_SelectionChanged;
+            Unloaded -= UnsubscribeToEventHandlers;
+            Unloaded += UnsubscribeToEventHandlers;
         }
 
         #endregion
