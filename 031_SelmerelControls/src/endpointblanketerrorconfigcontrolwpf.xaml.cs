@@ -15,7 +15,17 @@ public partial class EndpointBlanketErrorConfigControlWPF : BaseDataFlowItemEdit
     {
         InitializeComponent();
 
-        // The XAML attaches TextChanged, so only the removal is done in code, once, on Unloaded.
+        // The XAML attaches TextChanged first; it is removed on Unloaded and attached again on Loaded.
+        Unloaded += OnUnloaded;
+        Loaded += OnLoaded;
+    }
+
+    private void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        textBoxBodyPrefix.TextChanged -= textBoxBodyPrefix_TextChanged;
+        textBoxBodyPrefix.TextChanged += textBoxBodyPrefix_TextChanged;
+
+        Unloaded -= OnUnloaded;
         Unloaded += OnUnloaded;
     }
 
