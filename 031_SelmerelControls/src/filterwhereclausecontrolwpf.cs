@@ -40,6 +40,7 @@ namespace Selmerel.Controls
         {
             // QueryLayout can be null after the setter runs; the control is then disabled, which
             // keeps the user from typing.
+            if (QueryLayout == null) return;
             QueryLayout.WhereClause = sqlEditorWhereClause.Text;
         }
 
