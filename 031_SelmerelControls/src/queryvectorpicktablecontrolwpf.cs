@@ -70,9 +70,8 @@ namespace Selmerel.Controls
             catch (CPException ex)
             {
                 InfoBoxWPF.ShowError(ex);
-                // A failed build still yields an empty layout rather than null, and the caller
-                // assigns it, replacing the previous layout.
-                return new DbLayout();
+                // A failed build yields null, so the caller keeps the previous layout.
+                return null;
             }
         }
 
@@ -84,13 +83,11 @@ namespace Selmerel.Controls
 
                 var layout = ((DbLayout)ItemData.Layout);
 
-                // A missing table selection throws here; this is not caught below, so it reaches
-                // the caller.
-                ArgumentNullException.ThrowIfNull(Options.DbInfo.TableInfo, nameof(Options.DbInfo.TableInfo));
-
                 // A saved table that no longer exists is cleared, so the picker opens with no
-                // selection instead of a stale name.
-                if (!Options.DbInfo.GetProvider().DoesTableExist(Options.DbInfo, Options.DbInfo.TableInfo))
+                // selection instead of a stale name. With no table selection there is nothing to
+                // check, and the picker opens with no selection.
+                if (Options.DbInfo.TableInfo != null
+                    && !Options.DbInfo.GetProvider().DoesTableExist(Options.DbInfo, Options.DbInfo.TableInfo))
                 {
                     layout.ReaderOptions.DbInfo.TableInfo = null;
                     layout.ReaderOptions.DbInfo.TableName = string.Empty;
@@ -99,8 +96,8 @@ namespace Selmerel.Controls
                 PickTableControl.tableInfoControl.CurrentInstance =
                     new DataSource(layout.ReaderOptions.DbInfo);
 
-                // When a database error is caught, this line is skipped and the flag stays set, so
-                // later table changes are ignored.
+                // When a database error is caught, this line is skipped and the finally block
+                // clears the flag instead.
                 _ModifiedByRefresh = false;
             }
             catch (DbProviderException ex)
@@ -110,6 +107,10 @@ namespace Selmerel.Controls
             catch (System.Data.Common.DbException ex)
             {
                 InfoBoxWPF.ShowError(ex);
+            }
+            finally
+            {
+                _ModifiedByRefresh = false;
             }
         }
     }
