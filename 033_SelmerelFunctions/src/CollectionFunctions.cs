@@ -139,7 +139,7 @@ public class CollectionFunctions
 
     [RulesEngine.CollectionFunction(typeof(MaxDecimal), Name = "MaxValue")]
     [Category("Collection")]
-    public static double? Max(decimal? value, bool condition = true)
+    public static decimal? Max(decimal? value, bool condition = true)
     {
         // Dummy function body
         return null;
@@ -216,7 +216,7 @@ public class CollectionFunctions
         return null;
     }
 
-    [RulesEngine.CollectionFunction(typeof(FirstIfDecimal))]
+    [RulesEngine.CollectionFunction(typeof(FirstIfDate))]
     [Category("Collection")]
     public static DateTime? First(DateTime? value, bool condition)
     {
@@ -252,7 +252,7 @@ public class CollectionFunctions
         return null;
     }
 
-    [RulesEngine.CollectionFunction(typeof(LastIfDate))]
+    [RulesEngine.CollectionFunction(typeof(LastIfDouble))]
     [Category("Collection")]
     public static double? Last(double? value, bool condition)
     {
