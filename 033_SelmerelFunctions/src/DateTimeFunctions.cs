@@ -972,7 +972,7 @@ namespace Selmerel.Functions
             if (dateTime == DateTime.MinValue)
                 return DateTimeOffset.MinValue;
             if (dateTime.HasValue)
-                return new DateTimeOffset(dateTime.Value.Ticks, offset.Value);
+                return new DateTimeOffset(dateTime.Value.Ticks, offset.GetValueOrDefault());
 
             return null;
         }
@@ -1516,7 +1516,7 @@ namespace Selmerel.Functions
 
 
 	        // The result has DateTimeKind.Unspecified.
-	        return new DateTime(year, month, day, hours, minutes, wholeSeconds);
+	        return new DateTime(year, month, day, hours, minutes, 0).AddSeconds(wholeSeconds);
 		}
     }
 }
