@@ -301,7 +301,7 @@ namespace Selmerel.Functions
 		}
 
 		/// <summary>
-		/// codePage is accepted but never passed to the read, so both overloads read the same way.
+		/// codePage, when given, selects the encoding used to decode the file; otherwise the default read is used.
 		/// </summary>
 		internal static string ReadFileTextImp(string filePath, string? codePage = null)
 		{
@@ -314,7 +314,16 @@ namespace Selmerel.Functions
 
 			try
 			{
-				return Core.FilePath.ReadAllText(filePath);
+				if (string.IsNullOrWhiteSpace(codePage))
+					return Core.FilePath.ReadAllText(filePath);
+				// Code pages other than the built-in Unicode, ASCII and Latin-1 ones need this provider.
+				System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+				var encoding = int.TryParse(codePage, out var codePageNumber) ? System.Text.Encoding.GetEncoding(codePageNumber) : System.Text.Encoding.GetEncoding(codePage.Trim());
+				var bytes = Core.FilePath.ReadAllBytes(filePath);
+				if (bytes == null)
+					return null;
+				using var reader = new StreamReader(new MemoryStream(bytes), encoding, true);
+				return reader.ReadToEnd();
 			}
 			catch (Exception e)
 			{
