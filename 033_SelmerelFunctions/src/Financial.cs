@@ -20,7 +20,12 @@ internal static class Financial
         // Growth factor (1 + rate)^n. For example, rate 0.1 and n 2 give 1.21.
         var accumulate = Math.Pow(rate + 1, numberOfPayments);
         // Sign convention: money paid out is negative. For example, rate 0.1, n 2, payment -100
-        // and amount 0 give 0 - (-100 / 0.1) * 0.21 = 210. A rate of 0 divides by zero here.
+        // and amount 0 give 0 - (-100 / 0.1) * 0.21 = 210. A rate of 0 has no growth, so the
+        // payments are simply summed.
+        if (rate == 0)
+        {
+            return -(amount + payment * numberOfPayments);
+        }
         return -amount * accumulate - payment / rate * (accumulate - 1);
     }
 
@@ -184,8 +189,8 @@ internal static class Financial
                 @"This implementation doesn't handle zero interest rate");
         }
 
-        // This variant uses FV in place of PV in the log argument.
-        return Math.Log10(Math.Pow(1 + FV * rate / Pmt, -1)) / Math.Log10(1 + rate);
+        // This variant adds FV to the log argument, alongside PV.
+        return Math.Log10((Pmt + FV * rate) / (Pmt - PV * rate)) / Math.Log10(1 + rate);
     }
 
     // ===================
@@ -250,11 +255,11 @@ internal static class Financial
         var D = 0.0; // depreciation
 
         // Each period depreciates the factor times the remaining book value. For example, cost
-        // 1000 and life 5 give 400 for period 1 and 0.4 * 600 = 240 for period 2. Salvage does not
-        // cap the value.
+        // 1000 and life 5 give 400 for period 1 and 0.4 * 600 = 240 for period 2. Depreciation
+        // stops once the book value reaches salvage.
         for (var x = 1; x <= Life && x <= Period; x++)
         {
-            D = lm1 * (Cost - ca);
+            D = Math.Max(0, Math.Min(lm1 * (Cost - ca), Cost - Salvage - ca));
             ca += D;
         }
         return D;
@@ -364,7 +369,7 @@ internal static class Financial
             sumOfYears += i;
         }
 
-        // For example, cost 1100, salvage 100, life 4 and period 1 give 1/10 * 1000 = 100.
-        return (Period / sumOfYears) * (Cost - Salvage);
+        // For example, cost 1100, salvage 100, life 4 and period 1 give 4/10 * 1000 = 400.
+        return ((Life - Period + 1) / sumOfYears) * (Cost - Salvage);
     }
 }
