@@ -92,7 +92,7 @@ namespace Selmerel.Functions
         public static string DateToJulian (System.DateTimeOffset dateTime,int length)
         {
             string d = dateTime.Year.ToString();
-            d = d + dateTime.DayOfYear.ToString();
+            d = d + dateTime.DayOfYear.ToString("000");
             // A length of 0 returns the full year followed by the day of year.
             if(length != 0)
                 return d.Substring(Math.Min(Math.Max(0, d.Length - length), d.Length - 1));
@@ -788,11 +788,11 @@ namespace Selmerel.Functions
             var minutes = (int) Math.Floor(exactMinutes);
             var exactSeconds = (exactMinutes - minutes) * 60;
             var seconds = (int) Math.Floor(exactSeconds);
-            // Seconds are rounded to the nearest whole second. A value of 60 can reach the
-            // DateTime constructor and make it throw.
+            // Seconds are rounded to the nearest whole second. A value of 60 carries into the
+            // next minute.
             if (exactSeconds - seconds > 0.5) seconds = seconds + 1;
             if (year < 0) year = -year;
-            DateTime datetime = new DateTime(year, month, fday, hour, minutes, seconds);
+            DateTime datetime = new DateTime(year, month, fday, hour, minutes, 0).AddSeconds(seconds);
             return datetime;
         }
     }
