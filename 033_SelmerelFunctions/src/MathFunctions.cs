@@ -18,9 +18,8 @@ namespace Selmerel.Functions
 		{
 			if (baseValue != null && powerValue != null)
 				return Math.Pow(baseValue.Value, powerValue.Value);
-			// With a null base this returns powerValue, so Power(null, 3) gives 3, while Pow below
-			// gives null for any null input.
-			return powerValue;
+			// A null base or power gives null, as Pow below does for any null input.
+			return null;
 		}
 
 		[Function("Finds the natural logarithm of a number")]
