@@ -1427,7 +1427,7 @@ namespace Selmerel.Functions
 		[Category("String")]
 		public static bool IsBlank(string str, int index = 0)
 		{
-			return (!string.IsNullOrWhiteSpace(str) && str.Length > index && index >= 0 ? char.IsWhiteSpace(str[index]) : false);
+			return (!string.IsNullOrEmpty(str) && str.Length > index && index >= 0 ? char.IsWhiteSpace(str[index]) : false);
 		}
 		
 		[Function("Checks whether specified character is uppercase alphabetic.")]
@@ -1631,6 +1631,10 @@ namespace Selmerel.Functions
 		[Parameter("decode", "Whether to decode the resulting HTML string. Default is true.")]
 		public static string StripHtml(string htmlText, bool decode = true)
 		{
+			if (htmlText == null)
+			{
+				return null;
+			}
 			Regex reg = new Regex("<[^>]+>", RegexOptions.IgnoreCase);
 			string stripped = reg.Replace(htmlText, "");
 			if (!decode)
