@@ -153,9 +153,9 @@ namespace Selmerel.Versioning
 
             foreach (ProjectItem item in Members)
             {
-                // This substring test is case-sensitive whatever the flag says, and only the first
+                // This prefix test follows the case flag, and only the first
                 // member that matches is followed.
-                if (item.Name.Contains(token[startAt]))
+                if (item.Name.StartsWith(token[startAt], isCaseSensativeMatch ? StringComparison.Ordinal : JaldaLinContext.Comparers.CaseInsensitiveStringComparison))
                 {
                     if (item is ProjectItemFile || startAt + 1 == token.Length)
                     {
