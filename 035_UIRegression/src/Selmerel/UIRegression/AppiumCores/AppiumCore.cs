@@ -267,10 +267,16 @@ namespace Selmerel.UIRegression.AppiumCores
         {
             Log.Debug(LocMessages.UsingKeydownToBringElementIntoView.Text);
             // Sends one Down key per loop until the target reports that it is no longer offscreen.
-            // The loop has no upper bound, so it runs for as long as the target stays offscreen.
+            // The loop also stops when a Down key neither moves the focus nor moves the target.
             while (Convert.ToBoolean(elementToFind.GetAttribute("IsOffscreen")))
             {
+                var focusedBefore = WindowDriver.SwitchTo().ActiveElement();
+                var rectBefore = elementToFind.Rect;
                 elementToScroll.SendKeys(Keys.Down);
+                if (WindowDriver.SwitchTo().ActiveElement().Equals(focusedBefore) && elementToFind.Rect == rectBefore)
+                {
+                    break;
+                }
             }
         }
 
