@@ -219,7 +219,7 @@ namespace Selmerel.UIRegression.UIOperations
 
             // Incoming ports are double-clicked just past the element's right edge and outgoing
             // ones near its left, at half its height.
-            var offsetX = control.Identifier.Contains("InComing") ? rect.Width + 1 : rect.Left - 3;
+            var offsetX = control.Identifier.Contains("InComing") ? rect.Width + 1 : -3;
             AppiumCore.DoubleClickByElementOffset(element, offsetX, rect.Height / 2);
         }
 
