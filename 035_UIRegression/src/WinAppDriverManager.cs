@@ -49,12 +49,12 @@ public class WinAppDriverManager
             // The returned process is cmd.exe, not WinAppDriver itself, so these checks describe
             // the launcher shell.
             WinAppDriverProcess = Process.Start(process);
-            if (WinAppDriverProcess == null || WinAppDriverProcess.HasExited || !WinAppDriverProcess.Responding)
+            if (WinAppDriverProcess == null)
             {
                 throw new Exception(LocMessages.ExceptionMessageFailedToStartWinAppDriverProcess.Text);
             }
 
-            bool started = WinAppDriverProcess.Responding;
+            bool started = WinAppDriverProcess != null;
             Log.Debug(string.Format(LocMessages.WinAppDriverProcessStartedFromPath.Text, WinAppDriverPath), 2);
         }
         catch (Exception ex)
