@@ -89,7 +89,8 @@ public class XmlComparer
                     // sort the elements of each field by their name
                     var sortedElements = child.Elements().OrderBy(element => element.Name.LocalName).ToList();
 
-                    child.ReplaceAll(sortedElements);
+                    child.Elements().Remove();
+                    child.Add(sortedElements);
                 }
             }
         }
