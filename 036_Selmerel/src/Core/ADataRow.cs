@@ -15,11 +15,6 @@ namespace Selmerel.Core;
 [DebuggerDisplay("{GetType().Name} {name}")]
 public class ADataRow
 {
-	/// <summary>
-	/// Type names are compared without regard to case.
-	/// </summary>
-	private static readonly StringComparer comparer = JaldaLinContext.Comparers.CaseInsensitiveComparer;
-
 	[NonSerialized]
 	private AType _aType;
 
@@ -234,11 +229,6 @@ public class ADataRow
 
 	internal void ConvertDataTypes(AType type)
 	{
-		// Returns at once when the row has the same name as its type, so only rows whose names
-		// differ are converted.
-		if (comparer.Compare(name, type.name) == 0)
-			return;
-
 		foreach (var item in values.Where(item => item.name != null && item.value != null))
 		{
 			if (type.columns.TryGet(item.name, out var column))
