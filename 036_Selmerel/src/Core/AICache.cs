@@ -49,9 +49,9 @@ public class AiCache
         HashedData = other.HashedData;
         Result = other.Result;
 
-        // The copy reads the source's already encrypted prompt and encrypts it once more.
-        // Decrypting the copy therefore yields the source's ciphertext, not the plain prompt.
-        SetEncryptedParameterziedPrompt(other.ParameterizedPrompt);
+        // The copy takes the source's already encrypted prompt as it is.
+        // Decrypting the copy therefore yields the plain prompt.
+        _parameterizedPrompt = other._parameterizedPrompt;
     }
 
     public string GetDecryptedParameterziedPrompt()
