@@ -151,7 +151,7 @@ public class AObject
 		foreach (var row in rows)
 		{
 			object[] rowvalues = row.members[0].aType.columns.Select(item =>
-				item.NetType == typeof(byte[]) ? System.Text.Encoding.ASCII.GetBytes(row.members[0].values.GetValueOrDefault(item.name)?.value?.ToString()) :
+				item.NetType == typeof(byte[]) ? GetStringBytes(row.members[0].values.GetValueOrDefault(item.name)?.value) :
 				item.NetType == typeof(DateTime) ? ValueConverter.ConvertOrDefault(row.members[0].values.GetValueOrDefault(item.name)?.value, item.NetType) :
 				row.members[0].values.GetValueOrDefault(item.name)?.value
 			).ToArray();
