@@ -194,8 +194,12 @@ namespace Selmerel.Core
                         }
                         else if (value is BitArray)
                         {
+                            var bits = (BitArray)value;
+                            var bitChars = new char[bits.Length];
+                            for (var b = 0; b < bits.Length; b++)
+                                bitChars[b] = bits[b] ? '1' : '0';
                             writer.Write((byte)TypeBytes.String);
-                            writer.Write(value.ToString());
+                            writer.Write(new string(bitChars));
                         }
                         else
                             throw new CPException(string.Format(Messages.UnsupportedDataTypesP0.Text, value.GetType().Name));
