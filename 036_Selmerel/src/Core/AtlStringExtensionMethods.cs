@@ -1,5 +1,6 @@
 using System.CodeDom;
 using System.CodeDom.Compiler;
+using System.Text;
 
 namespace Selmerel.Core;
 
@@ -12,9 +13,15 @@ public static class AtlStringExtensionMethods
         {
             using (var provider = CodeDomProvider.CreateProvider("CSharp"))
             {
-                provider.GenerateCodeFromExpression(new CodePrimitiveExpression(input), writer, null);
-                var literal = writer.ToString();
-                return literal[1..^1];
+                var builder = new StringBuilder();
+                foreach (var c in input)
+                {
+                    provider.GenerateCodeFromExpression(new CodePrimitiveExpression(c.ToString()), writer, null);
+                    var literal = writer.ToString();
+                    builder.Append(literal[1..^1]);
+                    writer.GetStringBuilder().Clear();
+                }
+                return builder.ToString();
             }
         }
     }
