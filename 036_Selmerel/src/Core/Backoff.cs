@@ -16,7 +16,7 @@ public class BackOffTimer : SelmerelTimerBase
 
     private double MilisecondsSinceLastCall => (DateTime.Now - LastCall).TotalMilliseconds;
     private double CurrentInterval =>
-        Math.Min(Math.Pow(MinIntervalMiliseconds, UnsuccessfulCalls), MaxIntervalMiliseconds);
+        Math.Min(MinIntervalMiliseconds * Math.Pow(2, UnsuccessfulCalls), MaxIntervalMiliseconds);
 
     public event EventHandler<BackoffTimerEventArgs> Elapsed;
 
