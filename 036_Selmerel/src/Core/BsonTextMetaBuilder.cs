@@ -170,8 +170,9 @@ namespace Selmerel.Core
             var cType = new MetaObject(propertyName);
             if (cType.Name == null)
                 cType.Name = "item";
-            if (!type.Children.Contains(cType.Name))
-                type.Children.Add(cType);
+            if (type.Children.TryGet(cType.Name, out var existing))
+                return (MetaObject)existing;
+            type.Children.Add(cType);
             return cType;
         }
 
@@ -183,8 +184,9 @@ namespace Selmerel.Core
             var cType = new MetaObject(propertyName);
             if (cType.Name == null)
                 cType.Name = "item";
-            if (!type.Referenced.Contains(cType.Name))
-                type.Referenced.Add(cType);
+            if (type.Referenced.TryGet(cType.Name, out var existing))
+                return (MetaObject)existing;
+            type.Referenced.Add(cType);
             return cType;
         }
 
