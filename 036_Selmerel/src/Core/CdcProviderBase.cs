@@ -642,7 +642,7 @@ public class CdcProviderBase : ICdcProvider
     {
         SqlUpdate query = new SqlUpdate();
         query.Table = new SqlTable()
-            { Name = BuildCdcDatabaseTableName(), Schema = GetCdcTableSchema() };
+            { Name = BuildCdcDatabaseTableName(), Schema = GetCdcTableSchema(), Database = PhysicalTableInfo.Database };
 
         query.AddSet(LAST_PROCESSED, DateTime.MinValue);
         query.Where.AddBinaryExpression(new SqlColumn(TABLE_NAME), new SqlConstant(Table.SchemaTableName), SqlBinaryOperatorType.Equal);
@@ -653,7 +653,7 @@ public class CdcProviderBase : ICdcProvider
         // The checkpoint reset and the truncate run separately and outside any transaction.
         var deleteQueryString =
             DbProvider.GetTruncateTableScript(new TableInfo()
-                { Name = BuildCdcTableName(Table), Schema = GetCdcTableSchema() });
+                { Name = BuildCdcTableName(Table), Schema = GetCdcTableSchema(), Database = PhysicalTableInfo.Database });
         DbProvider.ExecuteNonQuery(deleteQueryString, DbInfo);
     }
 
