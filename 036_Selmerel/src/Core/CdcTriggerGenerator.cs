@@ -226,7 +226,7 @@ public abstract class CdcTriggerGenerator
                 sb.Append(" OR ");
             }
 
-            sb.Append($"UPDATE({changeColumn})");
+            sb.Append($"UPDATE({_provider.BuildColumnName(changeColumn)})");
         }
         return sb.ToString();
     }
