@@ -30,7 +30,7 @@ namespace Selmerel.Core
             {
                 UriPath.STR_Prot_Cp,
                 "s3://",
-                "em:\\", //email:
+                ConvertToPlatformPath("em:\\"), //email:
                 "car://" //AwsCorsairFileProvider
             };
             return schemes.Any(scheme => substituted.StartsWith(scheme, StringComparison.CurrentCultureIgnoreCase));
@@ -352,16 +352,16 @@ namespace Selmerel.Core
                     Mode = FileMode.Open, Access = FileAccess.Read, Share = FileShare.Read, FileContext = context
                 });
 
-                // The parent directory is created only for local destinations. Cloud destinations
-                // return early inside the helper.
-                CreateDirectoryIfDoesntExist(destinationFilePath);
-
                 // A file copied onto a folder-like destination gets the source file name appended.
                 // "File" here means the last segment contains a dot.
                 if (isSourceFile && !isDestinationFile)
                 {
                     destinationFilePath = destinationFilePath + Path.DirectorySeparatorChar + sourceName;
                 }
+
+                // The parent directory is created only for local destinations. Cloud destinations
+                // return early inside the helper.
+                CreateDirectoryIfDoesntExist(destinationFilePath);
                 
                 writeStream = CPFileStream.CreateWrite(destinationFilePath, context, default);
                 readStream.CopyTo(writeStream);
@@ -397,12 +397,12 @@ namespace Selmerel.Core
                     Mode = FileMode.Open, Access = FileAccess.Read, Share = FileShare.Read, FileContext = context
                 });
 
-                CreateDirectoryIfDoesntExist(destinationFilePath);
-
                 if (isSourceFile && !isDestinationFile)
                 {
                     destinationFilePath = destinationFilePath + Path.DirectorySeparatorChar + sourceName;
                 }
+
+                CreateDirectoryIfDoesntExist(destinationFilePath);
 
                 writeStream = await CPFileStream.CreateWriteAsync(destinationFilePath, context, default);
                 await readStream.CopyToAsync(writeStream);  
@@ -1084,9 +1084,8 @@ namespace Selmerel.Core
             using var con = provider.CreateConnection(webInfo);
             provider.Download(con, rawpath, localPath, fileName);
 
-            // Path.Combine with a null fileName fails, so callers must pass a file name even
-            // though it is optional.
-            return Path.Combine(localPath, fileName);
+            // A null fileName falls back to the name of the downloaded source file.
+            return Path.Combine(localPath, fileName ?? Path.GetFileName(rawpath));
         }
 
         public static async Task<string> DownloadAsync(string cloudPath, string localPath, string fileName = null,
@@ -1110,7 +1109,7 @@ namespace Selmerel.Core
             using var con = await providerAsync.CreateConnectionAsync(webInfo);
             await providerAsync.DownloadAsync(con, rawpath, localPath, fileName);
 
-            return Path.Combine(localPath, fileName);
+            return Path.Combine(localPath, fileName ?? Path.GetFileName(rawpath));
         }
 
         private static void CheckPathAndContext(string path, IFileContext context)
