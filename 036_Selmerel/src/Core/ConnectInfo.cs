@@ -71,6 +71,7 @@ namespace Selmerel.Core
             AddProperty(dbInfo.UseSandbox, connectInfo, ConnectInfoPropertyTypes.UseSandbox);
             AddProperty(dbInfo.IsOnPremise, connectInfo, ConnectInfoPropertyTypes.IsOnPremise);
             AddProperty(dbInfo.ServiceName, connectInfo, ConnectInfoPropertyTypes.ServiceName);
+            AddProperty(dbInfo.Schema, connectInfo, ConnectInfoPropertyTypes.Schema);
             AddProperty(dbInfo.OdbcConnectionInfoType, connectInfo, ConnectInfoPropertyTypes.OdbcConnectionType);
             AddProperty(dbInfo.UseS3ForStaging, connectInfo, ConnectInfoPropertyTypes.UseS3ForStaging);
             AddProperty(dbInfo.Warehouse, connectInfo, ConnectInfoPropertyTypes.Warehouse);
