@@ -109,8 +109,8 @@ public static class CoreDbTypeExtensionMethods
             DataType.Decimal,
             [CoreDbType.Decimal, CoreDbType.Money, CoreDbType.SmallMoney, CoreDbType.Number]
         },
-        { DataType.Geography, [CoreDbType.Geometry] },
-        { DataType.Geometry, [CoreDbType.Geography] },
+        { DataType.Geography, [CoreDbType.Geography] },
+        { DataType.Geometry, [CoreDbType.Geometry] },
         { DataType.Guid, [CoreDbType.Guid, CoreDbType.VarChar] },
         {
             DataType.Integer,
