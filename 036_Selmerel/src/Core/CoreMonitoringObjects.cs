@@ -247,7 +247,7 @@ public abstract class JobMonitoringInfoBase : TaskMonitoringInfo, IJobMonitoring
             normalFileNameNoExt = $"{normalFileNameNoExt}_{Id}";
         }
 
-        string logFile = FilePath.ChangeExtension(normalFileNameNoExt, "." + extension);
+        string logFile = normalFileNameNoExt + "." + extension;
         return FilePath.Combine(GetLogDirectory(), logFile);
     }
 
