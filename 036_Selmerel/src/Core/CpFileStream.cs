@@ -129,12 +129,11 @@ namespace Selmerel.Core
 		}
 
 		/// <summary>
-		/// Cleanup can run here as well as from Close, so StreamClosed may fire twice when Close is
-		/// followed by Dispose.
+		/// Cleanup runs here only when Close has not already run it, so StreamClosed fires once.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && Volatile.Read(ref _closeCalled) == 0)
 			{
 				Cleanup();
 			}
@@ -321,11 +320,18 @@ namespace Selmerel.Core
         private static Stream HandleLocalOrPubFile(CPStreamOptions options)
         {
             // A path that maps to a pub path opens that path instead. If the pub path is itself a
-            // cloud-protocol path, the options go back through Create.
+            // cloud-protocol path, it goes back through Create with the same options.
             if (JaldaLinContext.GetInstance(TenantContext.TenantName)?.PubFileActionPath.TryGetPubPath(options.Path, options.FileContext, out var pubPath) == true)
             {
                 if (!string.IsNullOrWhiteSpace(pubPath) &&  new UriPath(pubPath).Protocol == UriPath.STR_Prot_Cp)
-                    return Create(options);
+                    return Create(new CPStreamOptions(pubPath)
+                    {
+                        Mode = options.Mode,
+                        Access = options.Access,
+                        Share = options.Share,
+                        PostCloseAction = options.PostCloseAction,
+                        FileContext = options.FileContext
+                    });
                 
                 return new CPFileStream(pubPath, options.Mode, options.Access, options.Share) { _postCloseAction = options.PostCloseAction };
             }
