@@ -655,6 +655,11 @@ namespace Selmerel.Core
 			var fileName = Path.GetFileName(sourcePath);
 			var destinationPath = Path.Combine(destinationDirectory, fileName);
 
+			if (string.Equals(Path.GetFullPath(sourcePath), Path.GetFullPath(destinationPath), StringComparison.Ordinal))
+			{
+				return sourcePath;
+			}
+
 			// FileMode.Create overwrites an existing file with the same name in the destination
 			// directory.
 			using (var sourceStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read))
