@@ -167,7 +167,7 @@ namespace Selmerel.Core
 
                 // A new parent with the same schema object as the old one keeps the cached path
                 // and skips OnParentChanged.
-                if (_Parent != null && ReferenceEquals(_Parent.Meta, value.Meta))
+                if (_Parent != null && value != null && ReferenceEquals(_Parent.Meta, value.Meta))
                 {
                     _Parent = value;
                     return;
