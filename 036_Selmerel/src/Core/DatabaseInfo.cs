@@ -207,6 +207,10 @@ public class DatabaseInfo : IVerifiable, ICloneable
         ServiceJson = info.ServiceJson;
 
         IsNoSql = info.IsNoSql;
+        UseSSL = info.UseSSL;
+        IsAssumeRole = info.IsAssumeRole;
+        DescriptorFilePath = info.DescriptorFilePath;
+        UseCurrentDatabase = info.UseCurrentDatabase;
         IsReplicaEnabled = info.IsReplicaEnabled;
         UseTLS = info.UseTLS;
         AllowDiskUse = info.AllowDiskUse;
@@ -1001,7 +1005,7 @@ public class DatabaseInfo : IVerifiable, ICloneable
         }
         catch (Exception ex)
         {
-            return new ErrorInfo(ex) { Message = string.Format(Localizable.Messages.ErrorConnectingToP0.Text + ex.Message, name) };
+            return new ErrorInfo(ex) { Message = string.Format(Localizable.Messages.ErrorConnectingToP0.Text, name) + ex.Message };
         }
     }
 
