@@ -92,7 +92,7 @@ namespace Selmerel.Core
 
         public static int GetDayOfYear(this DateTime dt, int fiscalYearStartMonth = 1)
         {
-            return Convert.ToInt32((dt - dt.StartOfYear(fiscalYearStartMonth)).TotalDays + 1);
+            return Convert.ToInt32((dt.Date - dt.StartOfYear(fiscalYearStartMonth)).TotalDays + 1);
         }
 
         public static DateTime StartOfYear(this DateTime dt, int fiscalYearStartMonth = 1)
@@ -115,12 +115,14 @@ namespace Selmerel.Core
 
         public static DateTime QuarterStartDate(this DateTime dt, int fiscalYearStartMonth = 1)
         {
-            return new DateTime(dt.Year, dt.QuarterStartMonth(fiscalYearStartMonth), 1);
+            var quarterStartMonth = dt.QuarterStartMonth(fiscalYearStartMonth);
+            return new DateTime(quarterStartMonth > dt.Month ? dt.Year - 1 : dt.Year, quarterStartMonth, 1);
         }
 
         public static DateTime QuarterStartDate(this DateTimeOffset dt, int fiscalYearStartMonth = 1)
         {
-            return new DateTime(dt.Year, dt.QuarterStartMonth(fiscalYearStartMonth), 1);
+            var quarterStartMonth = dt.QuarterStartMonth(fiscalYearStartMonth);
+            return new DateTime(quarterStartMonth > dt.Month ? dt.Year - 1 : dt.Year, quarterStartMonth, 1);
         }
 
         public static int DayOfQuarter(this DateTime dt, int fiscalYearStartMonth = 1)
@@ -156,14 +158,20 @@ namespace Selmerel.Core
 
         public static int GetWeekOfQuarter(this DateTime date, int fiscalYearStartMonth)
         {
-            var firstWeek = date.QuarterStartDate(fiscalYearStartMonth).GetWeekOfYear();
-            return date.GetWeekOfYear() - firstWeek + 1;
+            var quarterStart = date.QuarterStartDate(fiscalYearStartMonth);
+            var firstWeek = quarterStart.GetWeekOfYear();
+            // Both weeks count from 1 January of the year the quarter starts in, so a quarter
+            // that began last year goes on counting into this one.
+            return (date - new DateTime(quarterStart.Year, 1, 1)).Days / 7 + 1 - firstWeek + 1;
         }
 
         public static int GetWeekOfQuarter(this DateTimeOffset date, int fiscalYearStartMonth)
         {
-            var firstWeek = date.QuarterStartDate(fiscalYearStartMonth).GetWeekOfYear();
-            return date.GetWeekOfYear() - firstWeek + 1;
+            var quarterStart = date.QuarterStartDate(fiscalYearStartMonth);
+            var firstWeek = quarterStart.GetWeekOfYear();
+            // Both weeks count from 1 January of the year the quarter starts in, so a quarter
+            // that began last year goes on counting into this one.
+            return (date - new DateTime(quarterStart.Year, 1, 1)).Days / 7 + 1 - firstWeek + 1;
         }
 
         public static string GetMonthName(this DateTime dateTime)
