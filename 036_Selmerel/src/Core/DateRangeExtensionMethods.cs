@@ -9,8 +9,7 @@ namespace Selmerel.Core
     public static class DateRangeExtensionMethods
     {
         /// <summary>
-        /// From values are local midnights, while most To values are UTC, so the two ends of one
-        /// range can differ in Kind unless useUtc converts both.
+        /// Both ends of one range are local time, or UTC when useUtc converts both.
         /// </summary>
         public static DateFromTo GetDateFromTo(this DateRangeType range, bool useUtc = false)
         {
@@ -80,6 +79,11 @@ namespace Selmerel.Core
             {
                 from = from.ToUniversalTimeWithMinMaxCheck();
                 to = to.ToUniversalTimeWithMinMaxCheck();
+            }
+            else
+            {
+                from = from.ToLocalTime();
+                to = to.ToLocalTime();
             }
 
             return new DateFromTo
@@ -163,7 +167,7 @@ namespace Selmerel.Core
         /// </summary>
         public static string GetRangeWhere(this DateRangeType range, string columnName, IDbProvider provider, bool useUtc = false)
         {
-            // This uses the UTC-ended ranges of GetDateFromTo, not the local ones.
+            // This uses the ranges of GetDateFromTo, not those of GetFromToLocal.
             var fromTo = GetDateFromTo(range, useUtc);
             if (fromTo == null)
             {
