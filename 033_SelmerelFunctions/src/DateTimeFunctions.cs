@@ -197,10 +197,10 @@ namespace Selmerel.Functions
 		[Parameter("dateTime", "DateTime object to be converted into Julian.")]
 		public static string DateToJulian(DateTime dateTime, int length)
 		{
-			// Neither part is padded. Year 2024 with day 5 gives "20245" and with day 145 gives
-			// "2024145", so the length varies between dates.
+			// The day of year is padded to three digits. Year 2024 with day 5 gives "2024005" and
+			// with day 145 gives "2024145".
 			string value = dateTime.Year.ToString();
-			value += dateTime.DayOfYear;
+			value += dateTime.DayOfYear.ToString("000");
 			// A length of 0 returns the whole string.
 			if (length != 0)
 			{
