@@ -281,7 +281,7 @@ namespace Selmerel.Database2
         }
         public override string GetEndTransaction()
         {
-            return ScriptRollbackTransaction();
+            return ScriptCommitTransaction();
         }
         public override string GetBeginTransaction()
         {
