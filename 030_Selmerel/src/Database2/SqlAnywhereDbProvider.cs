@@ -760,7 +760,7 @@ namespace Selmerel.Database2
                 index.IsSecondaryIndex = !isPrimaryKey;
                 index.IndexType = Convert.ToString(column["indextype"]);
                 index.Schema = indexCreator;
-                index.IsUnique = true;
+                index.IsUnique = Convert.ToString(column["indextype"]) != "Non-unique";
 
                 foreach (var item in columns)
                 {
