@@ -144,6 +144,25 @@ public class SqliteProviderTests
     }
 
     [TestMethod]
+    public void AKeyColumnWhoseNameHasASpaceBecomesThePrimaryKey()
+    {
+        var path = Path.Combine(_dir, "sales.sqlite");
+        var driver = LoadSqliteDriver();
+        ((ICreatesDatabase)driver.Provider).CreateDatabase(path, null, false);
+        var dbInfo = Connect(driver, path);
+        var provider = dbInfo.GetProvider();
+        var table = new Selmerel.Core.Table { Name = "Returns" };
+        table.AddColumn("Order Id", DataType.Integer, 0, false).IsPrimaryKey = true;
+        table.AddColumn("Reason", DataType.String, 50, true);
+
+        Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = provider.CreateCommand("SELECT pk FROM pragma_table_info('Returns') WHERE name = 'Order Id'", connection);
+        Assert.AreEqual(1L, Convert.ToInt64(provider.ExecuteScalar(command)));
+    }
+
+    [TestMethod]
     public void AFileInAMissingFolderGivesTheProvidersError()
     {
         var dbInfo = Connect(LoadSqliteDriver(), Path.Combine(_dir, "no-such-folder", "sales.sqlite"));
