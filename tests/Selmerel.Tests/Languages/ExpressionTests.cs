@@ -32,6 +32,17 @@ public class ExpressionTests
     }
 
     /// <summary>
+    /// Sum-of-years-digits depreciation is largest in the first year: cost 1100, salvage 100 and
+    /// life 4 give 4/10 of 1000 in year 1 and 1/10 in year 4.
+    /// </summary>
+    [TestMethod]
+    public void SumOfYearsDigitsDepreciationIsLargestInTheFirstYear()
+    {
+        Assert.AreEqual(400, Selmerel.Functions.FinancialFunctions.SYD(1100, 100, 4, 1), 1e-9);
+        Assert.AreEqual(100, Selmerel.Functions.FinancialFunctions.SYD(1100, 100, 4, 4), 1e-9);
+    }
+
+    /// <summary>
     /// Driven as the first commit's ExpressionParserTester drives the parser.
     /// </summary>
     [TestMethod]
