@@ -468,7 +468,7 @@ namespace Selmerel.Transfer.Server
             var traceFile = Path.GetFileNameWithoutExtension(FilePathResolved.UncPath);
             traceFile += $"_{Id}";
 
-            traceFile = Path.ChangeExtension(traceFile, "." + extension);
+            traceFile += "." + extension;
             var tracePath = Path.Combine(JaldaLinContext.Paths.GetLogDirectory(UserInfo, Host), traceFile);
 
             return tracePath;
