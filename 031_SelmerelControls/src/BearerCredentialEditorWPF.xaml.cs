@@ -111,8 +111,8 @@ namespace Selmerel.Controls
                 }
                 else
                 {
-                    textBoxUserName.Text = DataflowItemDataRestInstance.UserId.Value ?? string.Empty;
-                    textBoxPassword.Password = DataflowItemDataRestInstance.Password.Value ?? string.Empty;
+                    textBoxUserName.Text = DataflowItemDataRestInstance.UserId?.Value ?? string.Empty;
+                    textBoxPassword.Password = DataflowItemDataRestInstance.Password?.Value ?? string.Empty;
                     textBoxTokenUrl.Text = DataflowItemDataRestInstance.TokenUrl ?? string.Empty;
                 }
 
