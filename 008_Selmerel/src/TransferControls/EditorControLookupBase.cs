@@ -49,6 +49,7 @@ namespace Selmerel.TransferControls
 			if (LookupBase == null)
 				return;
 
+			groupBoxLookupProperties.Visible = true;
 			if (LookupBase is DataflowItemDataCodeLookupMap)
 				groupBoxLookupProperties.Visible = false;
 
@@ -249,6 +250,8 @@ namespace Selmerel.TransferControls
       {
         groupBoxAssign.Enabled = groupBoxUnmappedValues.Enabled = true;
       }
+
+      groupBoxLookupProperties.Enabled = true;
 
       var cachedLookup = LookupBase as DataflowItemDataCachedLookupMap;
 
