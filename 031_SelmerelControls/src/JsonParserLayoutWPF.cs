@@ -48,6 +48,8 @@ namespace Selmerel.Controls
             var layout = (JsonLayout)JsonParserItemData.Layout;
             try
             {
+                // A sample that fails to parse throws here, before the layout is cleared.
+                new JsonLayout().BuildMetaObjectFromText(text);
                 layout.ClearJsonLayout();
                 layout.BuildMetaObjectFromText(text);
                 // The record mode follows the sample: a collection at the top marks the parser as
@@ -60,8 +62,8 @@ namespace Selmerel.Controls
             }
             finally
             {
-                // Runs even when parsing failed, so the cleared or half-built layout is what the
-                // tree shows.
+                // Runs even when parsing failed; a sample that fails to parse leaves the layout as
+                // it was, and the tree shows it.
                 JsonParserItemData.Layout = layout;
                 GenerateLayout();
             }
