@@ -180,7 +180,7 @@ namespace Selmerel.TransferControls
 				// against the callback, and its secret signs the access request.
 				string text = (TokenInfo.RequestToken = requestToken[RequestTokenProperties.CurrentInstance.OauthTokenQueryStringParameter]);
 				string requestTokenSecret = (TokenInfo.RequestTokenSecret = requestToken[RequestTokenProperties.CurrentInstance.OauthTokenSecretQueryStringParameter]);
-				string text2 = DataflowItemDataRestBase.GetLoginUrl(BaseUrl, RequestTokenProperties.CurrentInstance.AuthorizeEndpoint, TokenInfo.ConsumerKey, TokenInfo.ConsuerSecret, RequestTokenProperties.CurrentInstance.OauthTokenQueryStringParameter, text);
+				string text2 = DataflowItemDataRestBase.GetLoginUrl(RequestTokenProperties.CurrentInstance.BaseUrl, RequestTokenProperties.CurrentInstance.AuthorizeEndpoint, TokenInfo.ConsumerKey, TokenInfo.ConsuerSecret, RequestTokenProperties.CurrentInstance.OauthTokenQueryStringParameter, text);
 				if (RequestTokenProperties.CurrentInstance.IncludeConsumerKeyInLoginGet)
 				{
 					text2 = text2 + "&oauth_consumer_key=" + TokenInfo.ConsumerKey;
