@@ -30,12 +30,19 @@ namespace Selmerel.Controls
             LayoutBuilderControl.MetaModified += LayoutBuilderControl_MetaModified;
             LayoutBuilderControl.IsOutputLayout = true;
             Unloaded += RestApiOutputLayoutEditorWPF_Unloaded;
+            Loaded += RestApiOutputLayoutEditorWPF_Loaded;
 
         }
 
         private void RestApiOutputLayoutEditorWPF_Unloaded(object sender, RoutedEventArgs e)
         {
             LayoutBuilderControl.OnLayoutGenerateOptionSelected -= layoutBuilderControl_OnLayoutGenerateOptionSelected;
+        }
+
+        private void RestApiOutputLayoutEditorWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected -= layoutBuilderControl_OnLayoutGenerateOptionSelected;
+            LayoutBuilderControl.OnLayoutGenerateOptionSelected += layoutBuilderControl_OnLayoutGenerateOptionSelected;
         }
 
         /// <summary>
