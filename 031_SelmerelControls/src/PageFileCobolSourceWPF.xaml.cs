@@ -45,6 +45,7 @@ namespace Selmerel.Controls;
 
             groupBoxFilterExpression.SizeChanged += GroupBoxFilterExpression_SizeChanged;
             Unloaded += PageFileCobolSourceWPF_Unloaded;
+            Loaded += PageFileCobolSourceWPF_Loaded;
         }
 
         /// <summary>
@@ -65,6 +66,27 @@ namespace Selmerel.Controls;
             checkBoxIsZoneDecimalSignExplicit.Unchecked -= CheckBoxIsZoneDecimalSignExplicit_CheckedChanged;
             groupBoxFilterExpression.SizeChanged -= GroupBoxFilterExpression_SizeChanged;
             Unloaded -= PageFileCobolSourceWPF_Unloaded;
+        }
+
+        /// <summary>
+        /// Attaches the handlers again when the page is shown after being unloaded. Detaching first
+        /// keeps a single subscription on the first load after construction.
+        /// </summary>
+        private void PageFileCobolSourceWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            PageFileCobolSourceWPF_Unloaded(sender, e);
+            fileTextBoxWithButtonCopybook.FilePathChanged += fileTextBoxWithButtonCopybook_FilePathChanged;
+            comboBoxEncoding.SelectionChanged += comboBoxEncoding_SelectedIndexChanged;
+            checkBoxIgnoreLineNumbmersAtStart.Checked += checkBoxIgnoreLineNumbmersAtStart_CheckedChanged;
+            checkBoxIgnoreLineNumbmersAtStart.Unchecked += checkBoxIgnoreLineNumbmersAtStart_CheckedChanged;
+            comboBoxRecordDelimiter.SelectionChanged += comboBoxRecordDelimiter_SelectedIndexChanged;
+            comboBoxRecordDelimiter.TextChanged += comboBoxRecordDelimiter_TextChanged;
+            checkBoxCOMPNibble.Checked += checkBoxCOMPNibble_CheckedChanged;
+            checkBoxCOMPNibble.Unchecked += checkBoxCOMPNibble_CheckedChanged;
+            checkBoxIsZoneDecimalSignExplicit.Checked += CheckBoxIsZoneDecimalSignExplicit_CheckedChanged;
+            checkBoxIsZoneDecimalSignExplicit.Unchecked += CheckBoxIsZoneDecimalSignExplicit_CheckedChanged;
+            groupBoxFilterExpression.SizeChanged += GroupBoxFilterExpression_SizeChanged;
+            Unloaded += PageFileCobolSourceWPF_Unloaded;
         }
 
         private void GroupBoxFilterExpression_SizeChanged(object sender, SizeChangedEventArgs e)
