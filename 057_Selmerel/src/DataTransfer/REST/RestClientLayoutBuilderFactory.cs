@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST
@@ -6,9 +7,9 @@ namespace Selmerel.DataTransfer.REST
     {
         public static RestClientLayoutBuilder GetLayoutBuilderInstance(DataflowItemDataRestOpenApi restOpenApi)
         {
-            // Exact string match only: a different case or spacing of the XML content type falls
-            // through to the JSON builder.
-            if (restOpenApi.OutputContentType == "text/xml;charset=utf-8")
+            // XML media types (any casing, spacing or parameters) get the XML builder; any other
+            // content type falls through to the JSON builder.
+            if (ApiContentTypeChecker.GetRestFormatType(restOpenApi.OutputContentType) == RestFormatType.Xml)
             {
                 return new RestClientXmlLayoutBuilder(restOpenApi);
             }
