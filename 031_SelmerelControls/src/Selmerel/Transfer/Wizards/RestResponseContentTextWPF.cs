@@ -8,9 +8,9 @@ internal class RestResponseContentTextWPF
     public RestResponseContentTextWPF(string content, string? outputContentType)
     {
         _content = content;
-        // Only this exact content-type string selects XML. Any other value, including null or
-        // different casing or spacing, is treated as JSON.
-        _format = outputContentType == "text/xml;charset=utf-8" ? RestFormatType.Xml : RestFormatType.Json;
+        // XML media types (any casing, spacing or parameters) select XML. Any other value,
+        // including null, is treated as JSON.
+        _format = ApiContentTypeChecker.GetRestFormatType(outputContentType) == RestFormatType.Xml ? RestFormatType.Xml : RestFormatType.Json;
     }
 
     private string _content;
