@@ -26,8 +26,14 @@ namespace Selmerel.Controls
             InitializeFilePathControl();
 
             // Handlers are detached on Unload so that the child controls stop calling into this
-            // editor once it leaves the tree.
+            // editor once it leaves the tree, and attached again on Load.
             Unloaded += UnsubscribeToEventHandlers;
+            Loaded += (sender, e) =>
+            {
+                UnsubscribeToEventHandlers(sender, e);
+                SubscribeToEventHandlers();
+                Unloaded += UnsubscribeToEventHandlers;
+            };
         }
 
         private void UnsubscribeToEventHandlers(object sender, RoutedEventArgs e)
