@@ -41,7 +41,8 @@ namespace Selmerel.Controls
 
         /// <summary>
         /// Only EDI and TXT files are offered. Handlers are attached here and detached on Unload,
-        /// so a control that is unloaded stops reacting to its child controls.
+        /// so a control that is unloaded stops reacting to its child controls, and attached again
+        /// on Load.
         /// </summary>
         public EdiSourceOptionsControlWPF()
         {
@@ -53,6 +54,12 @@ namespace Selmerel.Controls
             PageFileControl.FilePathChanged += PostProcessFilePathSet;
 
             Unloaded += UnsubscribeToEventHanlders;
+            Loaded += (s, e) =>
+            {
+                UnsubscribeToEventHanlders(s, e);
+                SubscribeToEdiSettingControlEventHandlers();
+                PageFileControl.FilePathChanged += PostProcessFilePathSet;
+            };
         }
 
         private void UnsubscribeToEventHanlders(object sender, System.Windows.RoutedEventArgs e)
