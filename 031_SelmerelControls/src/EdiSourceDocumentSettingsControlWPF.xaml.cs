@@ -55,6 +55,7 @@ namespace Selmerel.Controls
             SubscribeToEventHanlders();
 
 			Unloaded += UnsubscribeToEventHandlers;
+			Loaded += (s, e) => { UnsubscribeToEventHandlers(s, e); SubscribeToEventHanlders(); };
 		}
 
         private void UnsubscribeToEventHandlers(object sender, RoutedEventArgs e)
