@@ -308,7 +308,7 @@ namespace Selmerel.Controls
             {
                 numericUpDownBinWidth.Value = 1;
             }
-            if (PlotProperties.Height != (int)numericUpDownBinWidth.Value)
+            if (numericUpDownBinWidth.Value.HasValue && PlotProperties.Height != (int)numericUpDownBinWidth.Value)
             {
                 PlotProperties.Height = (int)numericUpDownBinWidth.Value;
             }
