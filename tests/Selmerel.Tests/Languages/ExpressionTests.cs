@@ -43,6 +43,25 @@ public class ExpressionTests
     }
 
     /// <summary>
+    /// A file written in code page 1252 reads back with its accented letters when that code page
+    /// is given.
+    /// </summary>
+    [TestMethod]
+    public void AFileIsReadInTheCodePageThatIsGiven()
+    {
+        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        File.WriteAllBytes(path, [0x63, 0x61, 0x66, 0xE9]);
+        try
+        {
+            Assert.AreEqual("caf\u00e9", Selmerel.Functions.FileFunctions.ReadFileText(path, "1252"));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    /// <summary>
     /// Driven as the first commit's ExpressionParserTester drives the parser.
     /// </summary>
     [TestMethod]
