@@ -32,10 +32,22 @@ namespace Selmerel.ServerManager
             enumComboBoxJobLevelType.SelectionChanged += enumComboBoxJobLevelType_SelectedIndexChanged;
 
             Unloaded += JobFilterControlWPF_Unloaded;
+            Loaded += (s, e) =>
+            {
+                JobFilterControlWPF_Unloaded(s, e);
+                checkBoxRecordErrors.Click += checkBoxRecordErrors_CheckedChanged;
+                checkBoxRecordWarnings.Click += checkBoxRecordWarnings_CheckedChanged;
+                checkBoxOnlyMyJobs.Click += checkBoxOnlyMyJobs_CheckedChanged;
+                enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
+                enumComboBoxStatus.SelectionChanged += enumComboBoxStatus_SelectedIndexChanged;
+                enumComboBoxJobType.SelectionChanged += enumComboBoxJobType_SelectedIndexChanged;
+                enumComboBoxGroupBy.SelectionChanged += enumComboBoxGroupBy_SelectedIndexChanged;
+                enumComboBoxJobLevelType.SelectionChanged += enumComboBoxJobLevelType_SelectedIndexChanged;
+            };
         }
 
         /// <summary>
-        /// Detaches the handlers added in the constructor; they are not attached again if the
+        /// Detaches the handlers added in the constructor; they are attached again on Loaded if the
         /// control is loaded a second time.
         /// </summary>
         private void JobFilterControlWPF_Unloaded(object sender, RoutedEventArgs e)
