@@ -25,12 +25,20 @@ namespace Selmerel.ServerManager.Controls
 
 			// Unsubscribes to event handlers when control unloaded to prevent leaks
 			this.Unloaded += RealTimeJobControlWPF_Unloaded;
+			this.Loaded += (s, e) =>
+			{
+				RealTimeJobControlWPF_Unloaded(s, e);
+				selmerelDataGridView.LoadingRow += SelmerelDataGridView_LoadingRow;
+				enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
+				comboBoxListener.SelectionChanged += comboBoxListener_SelectedIndexChanged;
+				comboBoxServer.SelectionChanged += comboBoxServer_SelectedIndexChanged;
+				comboBoxSubscriber.SelectionChanged += comboBoxSubscriber_SelectedIndexChanged;
+			};
 		}
 
 		/// <summary>
 		/// Detaches exactly the handlers attached in the constructor; a control that is loaded
-		/// again after this gets no handlers back, because they are only attached in the
-		/// constructor.
+		/// again after this gets them back from its Loaded handler.
 		/// </summary>
 		private void RealTimeJobControlWPF_Unloaded(object sender, RoutedEventArgs e)
 		{
