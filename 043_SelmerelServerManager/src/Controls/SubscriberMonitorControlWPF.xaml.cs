@@ -23,9 +23,15 @@ public partial class SubscriberMonitorControlWPF : BaseUserControlWPF
 		enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
 		selmerelDataGridView.PopupMenuRequested += selmerelDataGridView_PopupMenuRequested;
 
-		// Handlers are detached on Unloaded but attached only in the constructor, so after the
-		// control is unloaded and loaded again they stay detached.
+		// Handlers are detached on Unloaded and attached again on Loaded, so after the control is
+		// unloaded and loaded again they are attached once.
 		Unloaded += SubscriberMonitorControlWPF_Unloaded;
+		Loaded += (s, e) =>
+		{
+			SubscriberMonitorControlWPF_Unloaded(s, e);
+			enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
+			selmerelDataGridView.PopupMenuRequested += selmerelDataGridView_PopupMenuRequested;
+		};
 	}
 
 	private void SubscriberMonitorControlWPF_Unloaded(object sender, RoutedEventArgs e)
