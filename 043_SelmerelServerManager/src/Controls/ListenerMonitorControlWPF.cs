@@ -25,11 +25,17 @@ namespace Selmerel.ServerManager.Controls
 			selmerelDataGridView.PopupMenuRequested += selmerelDataGridView_PopupMenuRequested;
 			
 			Unloaded += ListenerMonitorControlWPF_Unloaded;
+			Loaded += (s, e) =>
+			{
+				ListenerMonitorControlWPF_Unloaded(s, e);
+				enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
+				selmerelDataGridView.PopupMenuRequested += selmerelDataGridView_PopupMenuRequested;
+			};
 		}
 
 		/// <summary>
 		/// Handlers attached in the constructor are detached here so the grid and combo box stop
-		/// calling back once the control is unloaded.
+		/// calling back once the control is unloaded, and attached again on Loaded.
 		/// </summary>
 		void ListenerMonitorControlWPF_Unloaded(object sender, RoutedEventArgs e)
 		{
