@@ -20,6 +20,11 @@ namespace Selmerel.ServerManager
             selmerelDataGridViewUser.SelectedCellsChanged += SelmerelDataGridViewUser_SelectedCellsChanged;
 
 			Unloaded += UserListControlWPF_Unloaded;
+			Loaded += (s, e) =>
+			{
+				UserListControlWPF_Unloaded(s, e);
+				selmerelDataGridViewUser.SelectedCellsChanged += SelmerelDataGridViewUser_SelectedCellsChanged;
+			};
 		}
 
 		private void UserListControlWPF_Unloaded(object sender, System.Windows.RoutedEventArgs e)
