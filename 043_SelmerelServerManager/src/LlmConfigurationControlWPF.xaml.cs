@@ -27,6 +27,7 @@ public partial class LlmConfigurationControlWPF : BaseControl_WPF
         _availableConfigurations = LoadAvailableConfigurations();
         SetItemsSource();
         SubscribeEvents();
+        Loaded += (s, e) => { UnsubscribeEvents(); SubscribeEvents(); };
     }
 
     private LLMConfigurations LoadAvailableConfigurations()
@@ -63,7 +64,7 @@ public partial class LlmConfigurationControlWPF : BaseControl_WPF
     }
     
     /// <summary>
-    /// Handlers are removed on unload and are not added again on a later Loaded.
+    /// Handlers are removed on unload and added again on a later Loaded.
     /// </summary>
     private void OnUnloaded(object sender, RoutedEventArgs e)
     {
