@@ -43,8 +43,13 @@ namespace Selmerel.SchedulerUI
 			selmerelDataGridView1.ItemsSource = Deployments;
 			selmerelDataGridView1.SelectionChanged += SelmerelDataGridView1_SelectionChanged;
 			selmerelDataGridView1.LoadingRow += SelmerelDataGridView1_LoadingRow;
-			// Only LoadingRow is detached on unload; SelectionChanged stays subscribed.
+			// Only LoadingRow is detached on unload and attached again on load; SelectionChanged stays subscribed.
 			Unloaded += DeploymentListControlWPF_Unloaded;
+			Loaded += (s, e) =>
+			{
+				DeploymentListControlWPF_Unloaded(s, e);
+				selmerelDataGridView1.LoadingRow += SelmerelDataGridView1_LoadingRow;
+			};
 		}
 
 		private void DeploymentListControlWPF_Unloaded(object sender, RoutedEventArgs e)
