@@ -127,6 +127,33 @@ public partial class DataModelIndexListEditorControlWPF : BaseDataFlowItemEditor
 			AdjustColumnSizesOnVisibility();
 		};
 		base.Unloaded += DataModelIndexListEditorControlWPF_Unloaded;
+		base.Loaded += DataModelIndexListEditorControlWPF_Loaded;
+	}
+
+	/// <summary>
+	/// Attaches again the named handlers and the timer tick that Unloaded detaches, removing them
+	/// first so the first load after construction keeps a single subscription.
+	/// </summary>
+	private void DataModelIndexListEditorControlWPF_Loaded(object sender, RoutedEventArgs e)
+	{
+		IndexListBox.SelectionChanged -= IndexListBox_SelectionChanged;
+		IndexListBox.KeyDown -= IndexListBox_KeyDown;
+		CheckBoxIsClustered.Click -= CheckBoxIsClustered_CheckedChanged;
+		CheckBoxColumnStore.Click -= CheckBoxColumnStore_CheckedChanged;
+		CheckBoxIsUnique.Click -= CheckBoxIsUnique_CheckedChanged;
+		CheckBoxIsPrimaryKey.Click -= CheckBoxIsPrimaryKey_Click;
+		CheckBoxIsUniqueConstraint.Click -= CheckBoxIsUniqueConstraint_CheckedChanged;
+		TextBoxName.TextChanged -= TextBoxName_TextChanged;
+		_timer.Tick -= Timer_Tick;
+		IndexListBox.SelectionChanged += IndexListBox_SelectionChanged;
+		IndexListBox.KeyDown += IndexListBox_KeyDown;
+		CheckBoxIsClustered.Click += CheckBoxIsClustered_CheckedChanged;
+		CheckBoxColumnStore.Click += CheckBoxColumnStore_CheckedChanged;
+		CheckBoxIsUnique.Click += CheckBoxIsUnique_CheckedChanged;
+		CheckBoxIsPrimaryKey.Click += CheckBoxIsPrimaryKey_Click;
+		CheckBoxIsUniqueConstraint.Click += CheckBoxIsUniqueConstraint_CheckedChanged;
+		TextBoxName.TextChanged += TextBoxName_TextChanged;
+		_timer.Tick += Timer_Tick;
 	}
 
 	private void DataModelIndexListEditorControlWPF_Unloaded(object sender, RoutedEventArgs e)
