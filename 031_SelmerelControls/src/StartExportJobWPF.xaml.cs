@@ -23,6 +23,12 @@ namespace Selmerel.Controls
             fileTextBoxAndButtonDelimitedDest.FileTypes = new FileType[] { FileType.All };
             fileTextBoxAndButtonExcelDest.FileTypes = new FileType[] { FileType.All };
           
+            SubscribeEvents();
+            Loaded += (s, e) => { StartExportJobWPF_Unloaded(s, e); SubscribeEvents(); };
+        }
+
+        private void SubscribeEvents()
+        {
             fileTextBoxAndButtonDelimitedSource.FilePathChanged += fileTextBoxAndButtonDelimitedSource_FilePathChanged;
             fileTextBoxAndButtonExcelSource.FilePathChanged += fileTextBoxAndButtonExcelSource_FilePathChanged;
             fileTextBoxAndButtonExcelDest.FilePathChanged += fileTextBoxAndButtonExcelDest_FilePathChanged;
@@ -37,7 +43,7 @@ namespace Selmerel.Controls
             buttonDbInfoSource.Click += buttonDbInfoSource_Click;
             buttonDbDest.Click += buttonDbDest_Click;
             // The Unloaded handler detaches everything attached here, so the job is no longer
-            // written to once the panel leaves the tree.
+            // written to once the panel leaves the tree. Loaded attaches them again.
             Unloaded += StartExportJobWPF_Unloaded;
         }
 
@@ -56,6 +62,7 @@ namespace Selmerel.Controls
             radioButtonExcelDest.Click -= radioButtonExcelDest_CheckedChanged;
             buttonDbInfoSource.Click -= buttonDbInfoSource_Click;
             buttonDbDest.Click -= buttonDbDest_Click;
+            Unloaded -= StartExportJobWPF_Unloaded;
         }
 
         /// <summary>
