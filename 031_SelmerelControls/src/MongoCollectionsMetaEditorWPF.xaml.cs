@@ -41,8 +41,15 @@ namespace Selmerel.Controls
             InitializeComponent();
             comboBoxCollection.SelectionChanged += ComboBoxCollection_SelectedIndexChanged;
             layoutEditorControl1.OnLayoutGenerateOptionSelected += LayoutBuilderControl_OnLayoutGenerateOptionSelected;
-            // Unloading detaches all handlers attached in the constructor.
+            // Unloading detaches all handlers attached in the constructor; loading attaches them again.
             Unloaded += OnUnloaded;
+            Loaded += (s, e) =>
+            {
+                OnUnloaded(s, e);
+                comboBoxCollection.SelectionChanged += ComboBoxCollection_SelectedIndexChanged;
+                layoutEditorControl1.OnLayoutGenerateOptionSelected += LayoutBuilderControl_OnLayoutGenerateOptionSelected;
+                Unloaded += OnUnloaded;
+            };
             layoutEditorControl1.ShowFieldErrors = false;
             comboBoxCollection.DisplayMemberPath = nameof(StringWrapper.Value);
         }
