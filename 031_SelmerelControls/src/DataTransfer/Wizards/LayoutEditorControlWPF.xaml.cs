@@ -261,6 +261,22 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         {
             AddDelegates();
             Timer.Start();
+
+            // The field and collection handlers that Unloaded detaches are attached again, each
+            // removed first so a field never holds two.
+            if (LayoutSource != null)
+            {
+                foreach (object item in LayoutSource)
+                {
+                    if (item is BaseField field)
+                    {
+                        field.PropertyChanged -= Item_PropertyChanged;
+                        field.PropertyChanged += Item_PropertyChanged;
+                    }
+                }
+                ((INotifyCollectionChanged)LayoutSource).CollectionChanged -= LayoutSource_CollectionChanged;
+                ((INotifyCollectionChanged)LayoutSource).CollectionChanged += LayoutSource_CollectionChanged;
+            }
         }
         /// <summary>
         /// Undoes each subscription made in AddDelegates and FillGrid. Without this, unloaded
