@@ -41,8 +41,15 @@ namespace Selmerel.Controls
             InitializeComponent();
             comboBoxCollection.SelectionChanged += ComboBoxCollection_SelectedIndexChanged;
             layoutEditorControl1.OnLayoutGenerateOptionSelected += LayoutBuilderControl_OnLayoutGenerateOptionSelected;
-            // Unloading detaches all handlers attached in the constructor.
+            // Unloading detaches all handlers attached in the constructor; loading attaches them again.
             Unloaded += OnUnloaded;
+            Loaded += (s, e) =>
+            {
+                OnUnloaded(s, e);
+                comboBoxCollection.SelectionChanged += ComboBoxCollection_SelectedIndexChanged;
+                layoutEditorControl1.OnLayoutGenerateOptionSelected += LayoutBuilderControl_OnLayoutGenerateOptionSelected;
+                Unloaded += OnUnloaded;
+            };
             layoutEditorControl1.ShowFieldErrors = false;
             comboBoxCollection.DisplayMemberPath = nameof(StringWrapper.Value);
         }
@@ -71,6 +78,7 @@ namespace Selmerel.Controls
                 if (!string.IsNullOrWhiteSpace(_prevCollection) && _prevCollection != MongoSource.MongoCollectionName)
                 {
                     ResetFilters();
+                    _prevCollection = null;
                 }
 
                 return true;

@@ -197,10 +197,10 @@ namespace Selmerel.Functions
 		[Parameter("dateTime", "DateTime object to be converted into Julian.")]
 		public static string DateToJulian(DateTime dateTime, int length)
 		{
-			// Neither part is padded. Year 2024 with day 5 gives "20245" and with day 145 gives
-			// "2024145", so the length varies between dates.
+			// The day of year is padded to three digits. Year 2024 with day 5 gives "2024005" and
+			// with day 145 gives "2024145".
 			string value = dateTime.Year.ToString();
-			value += dateTime.DayOfYear;
+			value += dateTime.DayOfYear.ToString("000");
 			// A length of 0 returns the whole string.
 			if (length != 0)
 			{
@@ -972,7 +972,7 @@ namespace Selmerel.Functions
             if (dateTime == DateTime.MinValue)
                 return DateTimeOffset.MinValue;
             if (dateTime.HasValue)
-                return new DateTimeOffset(dateTime.Value.Ticks, offset.Value);
+                return new DateTimeOffset(dateTime.Value.Ticks, offset.GetValueOrDefault());
 
             return null;
         }
@@ -1516,7 +1516,7 @@ namespace Selmerel.Functions
 
 
 	        // The result has DateTimeKind.Unspecified.
-	        return new DateTime(year, month, day, hours, minutes, wholeSeconds);
+	        return new DateTime(year, month, day, hours, minutes, 0).AddSeconds(wholeSeconds);
 		}
     }
 }

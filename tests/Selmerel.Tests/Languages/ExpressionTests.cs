@@ -32,6 +32,36 @@ public class ExpressionTests
     }
 
     /// <summary>
+    /// Sum-of-years-digits depreciation is largest in the first year: cost 1100, salvage 100 and
+    /// life 4 give 4/10 of 1000 in year 1 and 1/10 in year 4.
+    /// </summary>
+    [TestMethod]
+    public void SumOfYearsDigitsDepreciationIsLargestInTheFirstYear()
+    {
+        Assert.AreEqual(400, Selmerel.Functions.FinancialFunctions.SYD(1100, 100, 4, 1), 1e-9);
+        Assert.AreEqual(100, Selmerel.Functions.FinancialFunctions.SYD(1100, 100, 4, 4), 1e-9);
+    }
+
+    /// <summary>
+    /// A file written in code page 1252 reads back with its accented letters when that code page
+    /// is given.
+    /// </summary>
+    [TestMethod]
+    public void AFileIsReadInTheCodePageThatIsGiven()
+    {
+        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        File.WriteAllBytes(path, [0x63, 0x61, 0x66, 0xE9]);
+        try
+        {
+            Assert.AreEqual("caf\u00e9", Selmerel.Functions.FileFunctions.ReadFileText(path, "1252"));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    /// <summary>
     /// Driven as the first commit's ExpressionParserTester drives the parser.
     /// </summary>
     [TestMethod]
