@@ -412,10 +412,10 @@ namespace Selmerel.Controls
                     comboBoxWorksheet.Items.Contains(CurrentInstance.Sheet))
                     comboBoxWorksheet.SelectedItem = CurrentInstance.Sheet;
 
-                // Runs after FillExcelSheets has set index 0 when nothing was selected, so the stored
-                // sheet falls back to the current worksheet when the saved one is absent. It throws when the worksheet
-                // list is empty or the path was blank, and the catch below reports that as an
-                // error.
+                // Runs after FillExcelSheets has set index 0 when nothing was selected, so the
+                // stored sheet falls back to the current worksheet when the saved one is absent. It
+                // throws when the worksheet list is empty or the path was blank, and the catch
+                // below reports that as an error.
                 CurrentInstance.Sheet = comboBoxWorksheet.SelectedItem.ToString();
             }
             catch (Exception ex)

@@ -285,7 +285,6 @@ public partial class AiLookupResultsControlWpf
             // message is shown instead.
             if (DuplicateEntriesInGrid())
             {
-                _ModifiedByRefresh = false;
                 return;
             }
 

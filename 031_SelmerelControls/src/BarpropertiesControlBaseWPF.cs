@@ -93,19 +93,6 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
         }
     }
 
-    private bool ValidateTimeDataType(DataType dt)
-    {
-        if (!(dt.Equals(DataType.Date)
-              || dt.Equals(DataType.DateTime2)))
-        {
-            var dataField = LayoutFields[comboBoxDataField.SelectedIndex];
-            InfoBoxWPF.ShowError(string.Format(Localizable.Messages.TimeSeriesSmoothingInvalidTimeVariableDataType.Text, dataField));
-            return false;
-        }
-
-        return true;
-    }
-
     private bool ValidateNumericDataType(DataType dt)
     {
         if (!(dt.Equals(DataType.Integer)

@@ -68,8 +68,8 @@ namespace Selmerel.Controls
         private DataflowItemDataRestBase CurrentInstance => (DataflowItemDataRestBase)Action;
 
         /// <summary>
-        /// Replaces the grid list with the stored names. It returns early when there is no item or no
-        /// names.
+        /// Replaces the grid list with the stored names. It returns early when there is no item or
+        /// no names.
         /// </summary>
         protected override void RefreshView()
         {

@@ -41,7 +41,8 @@ namespace Selmerel.Controls
             InitializeComponent();
             comboBoxCollection.SelectionChanged += ComboBoxCollection_SelectedIndexChanged;
             layoutEditorControl1.OnLayoutGenerateOptionSelected += LayoutBuilderControl_OnLayoutGenerateOptionSelected;
-            // Unloading detaches all handlers attached in the constructor; loading attaches them again.
+            // Unloading detaches all handlers attached in the constructor; loading attaches them
+            // again.
             Unloaded += OnUnloaded;
             Loaded += (s, e) =>
             {

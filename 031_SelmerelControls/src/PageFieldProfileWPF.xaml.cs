@@ -18,8 +18,8 @@ public partial class PageFieldProfileWPF: BaseDataFlowItemEditorControlWPF
     }
     
     /// <summary>
-    /// Valid only after RefreshView has found that Action is a field-profile item; the cast throws for
-    /// other action types.
+    /// Valid only after RefreshView has found that Action is a field-profile item; the cast throws
+    /// for other action types.
     /// </summary>
     DataflowItemDataFieldProfile CurrentInstance =>
         (DataflowItemDataFieldProfile) Action;

@@ -72,8 +72,8 @@ namespace Selmerel.Controls
 		}
 
 		/// <summary>
-		/// Detaches exactly the handlers attached in the constructor and on load, keeping the lists in
-		/// step; adding a handler there means removing it here too.
+		/// Detaches exactly the handlers attached in the constructor and on load, keeping the
+		/// lists in step; adding a handler there means removing it here too.
 		/// </summary>
 		private void PageFileDelimitedDestination_Unloaded(object sender, RoutedEventArgs e)
 		{

@@ -260,7 +260,7 @@ namespace Selmerel.Controls
 
             advancedFileOptions.FileLayout = FixedData.Layout as FileLayout;
 
-            // A null or empty delimiter enables the length box here, as in ToggleRecordLengthTextBox.
+            // A null or empty delimiter enables the length box, as in ToggleRecordLengthTextBox.
             if (String.IsNullOrEmpty(RecordDelimiter))
             {
                 pageFileFixedLength.textBoxRecordLength.IsEnabled = true;

@@ -242,8 +242,8 @@ public partial class RestClientRequestOptionsControlWPF
         labelRedirectLimit.IsEnabled = numericUpDownRedirectLimit.IsEnabled = checkBoxAddAuthOnRedirect.IsEnabled = enable;
         if (!enable)
         {
-            // Auth info is never kept while redirects are off. Clearing the box raises its
-            // handler, which writes false to CanRedirectWithAuthInfo.
+            // Auth info is never kept while redirects are off. The follow-redirects handler writes
+            // the cleared box to CanRedirectWithAuthInfo.
             checkBoxAddAuthOnRedirect.IsChecked = false;
         }
     }

@@ -15,7 +15,8 @@ public partial class EndpointBlanketErrorConfigControlWPF : BaseDataFlowItemEdit
     {
         InitializeComponent();
 
-        // The XAML attaches TextChanged first; it is removed on Unloaded and attached again on Loaded.
+        // The XAML attaches TextChanged first; it is removed on Unloaded and attached again on
+        // Loaded.
         Unloaded += OnUnloaded;
         Loaded += OnLoaded;
     }

@@ -38,8 +38,8 @@ namespace Selmerel.Controls
 
         private void sqlEditorWhereClause_TextChanged(object sender, EventArgs e)
         {
-            // QueryLayout can be null after the setter runs; the control is then disabled, which
-            // keeps the user from typing.
+            // QueryLayout can be null after the setter runs; the control is then disabled, but code
+            // can still change the text, so nothing is stored.
             if (QueryLayout == null) return;
             QueryLayout.WhereClause = sqlEditorWhereClause.Text;
         }

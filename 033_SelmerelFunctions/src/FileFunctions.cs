@@ -301,7 +301,8 @@ namespace Selmerel.Functions
 		}
 
 		/// <summary>
-		/// codePage, when given, selects the encoding used to decode the file; otherwise the default read is used.
+		/// codePage, when given, selects the encoding used to decode the file; otherwise the
+		/// default read is used.
 		/// </summary>
 		internal static string ReadFileTextImp(string filePath, string? codePage = null)
 		{
@@ -316,7 +317,8 @@ namespace Selmerel.Functions
 			{
 				if (string.IsNullOrWhiteSpace(codePage))
 					return Core.FilePath.ReadAllText(filePath);
-				// Code pages other than the built-in Unicode, ASCII and Latin-1 ones need this provider.
+				// Code pages other than the built-in Unicode, ASCII and Latin-1 ones need this
+				// provider.
 				System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 				var encoding = int.TryParse(codePage, out var codePageNumber) ? System.Text.Encoding.GetEncoding(codePageNumber) : System.Text.Encoding.GetEncoding(codePage.Trim());
 				var bytes = Core.FilePath.ReadAllBytes(filePath);

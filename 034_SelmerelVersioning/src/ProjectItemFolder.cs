@@ -153,8 +153,8 @@ namespace Selmerel.Versioning
 
             foreach (ProjectItem item in Members)
             {
-                // This prefix test follows the case flag, and only the first
-                // member that matches is followed.
+                // This prefix test follows the case flag, and only the first member that matches is
+                // followed.
                 if (item.Name.StartsWith(token[startAt], isCaseSensativeMatch ? StringComparison.Ordinal : JaldaLinContext.Comparers.CaseInsensitiveStringComparison))
                 {
                     if (item is ProjectItemFile || startAt + 1 == token.Length)

@@ -46,8 +46,8 @@ public class WinAppDriverManager
                 UseShellExecute = false,
                 CreateNoWindow = true
             };
-            // The returned process is cmd.exe, not WinAppDriver itself, so these checks describe
-            // the launcher shell.
+            // The returned process is cmd.exe, not WinAppDriver itself, so only a missing process
+            // counts as a failed start.
             WinAppDriverProcess = Process.Start(process);
             if (WinAppDriverProcess == null)
             {

@@ -43,7 +43,8 @@ namespace Selmerel.SchedulerUI
 			selmerelDataGridView1.ItemsSource = Deployments;
 			selmerelDataGridView1.SelectionChanged += SelmerelDataGridView1_SelectionChanged;
 			selmerelDataGridView1.LoadingRow += SelmerelDataGridView1_LoadingRow;
-			// Only LoadingRow is detached on unload and attached again on load; SelectionChanged stays subscribed.
+			// Only LoadingRow is detached on unload and attached again on load; SelectionChanged
+			// stays subscribed.
 			Unloaded += DeploymentListControlWPF_Unloaded;
 			Loaded += (s, e) =>
 			{

@@ -320,7 +320,7 @@ namespace Selmerel.Core
         private static Stream HandleLocalOrPubFile(CPStreamOptions options)
         {
             // A path that maps to a pub path opens that path instead. If the pub path is itself a
-            // cloud-protocol path, it goes back through Create with the same options.
+            // cloud-protocol path, it goes back through Create with the other options unchanged.
             if (JaldaLinContext.GetInstance(TenantContext.TenantName)?.PubFileActionPath.TryGetPubPath(options.Path, options.FileContext, out var pubPath) == true)
             {
                 if (!string.IsNullOrWhiteSpace(pubPath) &&  new UriPath(pubPath).Protocol == UriPath.STR_Prot_Cp)

@@ -46,8 +46,8 @@ public partial class DataModelAggregateTableInfoControlWPF : BaseDataFlowItemEdi
     private void UpdateIndex()
     {
         var tableInfo = CurrentTable.TableInfo;
-        // Every name or schema edit replaces all indexes with one clustered primary key; other indexes on
-        // the table are dropped.
+        // Every name or schema edit replaces all indexes with one clustered primary key; other
+        // indexes on the table are dropped.
         CurrentTable.Indexes.Clear();
         
         var index = new Index

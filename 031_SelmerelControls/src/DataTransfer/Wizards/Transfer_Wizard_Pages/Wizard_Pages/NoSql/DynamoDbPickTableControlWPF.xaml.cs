@@ -195,8 +195,8 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
              * attributes of a global secondary table if a user selects this option*/
             _DynamoDbSource.IndexSelected = checkBoxSecondaryIndex.IsChecked == true;
 
-            // IndexSelected follows the check box even when the index text is empty. The attribute list and keys
-            // are still rebuilt in that case.
+            // IndexSelected follows the check box even when the index text is empty. The
+            // attribute list and keys are still rebuilt in that case.
             if (!string.IsNullOrEmpty(comboBoxIndexes.Text))
             {
                 _DynamoDbSource.IndexedTable = comboBoxIndexes.Text;
