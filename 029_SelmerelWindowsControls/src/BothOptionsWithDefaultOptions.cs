@@ -371,7 +371,7 @@ namespace Selmerel.WindowsControls
 			{
 				return;
 			}
-			if (comboBoxCreateOrReplace.SelectedIndex <= 0 && _DbInfo != null)
+			if (comboBoxCreateOrReplace.SelectedIndex <= 0)
 			{
 				if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo) || comboBoxUseExisting.Items.Contains(_DbInfo.TableInfo))
 				{

@@ -731,8 +731,6 @@ namespace Selmerel.WindowsControls
                 comboBoxFilePath.SelectedItem = null;
                 FSItem item = fileBrowserListControl1.GetSingleSelectedItem();
                 comboBoxFilePath.Text = item.Name;
-
-                _Refreshing = false;
             }
             catch (Exception e)
             {

@@ -295,8 +295,6 @@ public partial class AiLookupResultsControlWpf
                 
                 _CurrentInstance.LookupList.Add(item);
             }
-                
-            _ModifiedByRefresh = false;
         }
         catch (Exception ex)
         {

@@ -95,10 +95,6 @@ namespace Selmerel.Controls
 
                 PickTableControl.tableInfoControl.CurrentInstance =
                     new DataSource(layout.ReaderOptions.DbInfo);
-
-                // When a database error is caught, this line is skipped and the finally block
-                // clears the flag instead.
-                _ModifiedByRefresh = false;
             }
             catch (DbProviderException ex)
             {
@@ -110,6 +106,7 @@ namespace Selmerel.Controls
             }
             finally
             {
+                // Cleared on every path, including after a caught database error.
                 _ModifiedByRefresh = false;
             }
         }

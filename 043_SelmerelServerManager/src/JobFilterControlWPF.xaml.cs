@@ -20,6 +20,14 @@ namespace Selmerel.ServerManager
         {
             InitializeComponent();
 
+            SubscribeEvents();
+
+            Unloaded += JobFilterControlWPF_Unloaded;
+            Loaded += (s, e) => { JobFilterControlWPF_Unloaded(s, e); SubscribeEvents(); };
+        }
+
+        private void SubscribeEvents()
+        {
             // Click fires only for user clicks, unlike Checked/Unchecked, so setting IsChecked in
             // RefreshView does not reach these handlers.
             checkBoxRecordErrors.Click += checkBoxRecordErrors_CheckedChanged;
@@ -30,20 +38,6 @@ namespace Selmerel.ServerManager
             enumComboBoxJobType.SelectionChanged += enumComboBoxJobType_SelectedIndexChanged;
             enumComboBoxGroupBy.SelectionChanged += enumComboBoxGroupBy_SelectedIndexChanged;
             enumComboBoxJobLevelType.SelectionChanged += enumComboBoxJobLevelType_SelectedIndexChanged;
-
-            Unloaded += JobFilterControlWPF_Unloaded;
-            Loaded += (s, e) =>
-            {
-                JobFilterControlWPF_Unloaded(s, e);
-                checkBoxRecordErrors.Click += checkBoxRecordErrors_CheckedChanged;
-                checkBoxRecordWarnings.Click += checkBoxRecordWarnings_CheckedChanged;
-                checkBoxOnlyMyJobs.Click += checkBoxOnlyMyJobs_CheckedChanged;
-                enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
-                enumComboBoxStatus.SelectionChanged += enumComboBoxStatus_SelectedIndexChanged;
-                enumComboBoxJobType.SelectionChanged += enumComboBoxJobType_SelectedIndexChanged;
-                enumComboBoxGroupBy.SelectionChanged += enumComboBoxGroupBy_SelectedIndexChanged;
-                enumComboBoxJobLevelType.SelectionChanged += enumComboBoxJobLevelType_SelectedIndexChanged;
-            };
         }
 
         /// <summary>

@@ -766,14 +766,7 @@ namespace Selmerel.Controls.TransferControls
                 textBoxLastFieldLength.Text = LayoutSpecInfo.LastFieldLength.ToString();
                 _ModifiedByRefresh = false;
             }
-            catch (FormatException ex)
-            {
-                InfoBoxWPF.ShowValidation(this, ex.Message);
-                _ModifiedByRefresh = true;
-                textBoxLastFieldLength.Text = LayoutSpecInfo.LastFieldLength.ToString();
-                _ModifiedByRefresh = false;
-            }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is FormatException or OverflowException)
             {
                 InfoBoxWPF.ShowValidation(this, ex.Message);
                 _ModifiedByRefresh = true;

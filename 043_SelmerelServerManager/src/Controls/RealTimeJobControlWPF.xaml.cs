@@ -14,6 +14,15 @@ namespace Selmerel.ServerManager.Controls
 		{
 			InitializeComponent();
 
+			SubscribeEvents();
+
+			// Unsubscribes to event handlers when control unloaded to prevent leaks
+			this.Unloaded += RealTimeJobControlWPF_Unloaded;
+			this.Loaded += (s, e) => { RealTimeJobControlWPF_Unloaded(s, e); SubscribeEvents(); };
+		}
+
+		private void SubscribeEvents()
+		{
 			// Each row gets its own clickable header, so clicking the header is what loads the
 			// detail panel below the grid.
 			selmerelDataGridView.LoadingRow += SelmerelDataGridView_LoadingRow;
@@ -22,18 +31,6 @@ namespace Selmerel.ServerManager.Controls
 			comboBoxListener.SelectionChanged += comboBoxListener_SelectedIndexChanged;
 			comboBoxServer.SelectionChanged += comboBoxServer_SelectedIndexChanged;
 			comboBoxSubscriber.SelectionChanged += comboBoxSubscriber_SelectedIndexChanged;
-
-			// Unsubscribes to event handlers when control unloaded to prevent leaks
-			this.Unloaded += RealTimeJobControlWPF_Unloaded;
-			this.Loaded += (s, e) =>
-			{
-				RealTimeJobControlWPF_Unloaded(s, e);
-				selmerelDataGridView.LoadingRow += SelmerelDataGridView_LoadingRow;
-				enumComboBoxDateRange.SelectionChanged += enumComboBoxDateRange_SelectedIndexChanged;
-				comboBoxListener.SelectionChanged += comboBoxListener_SelectedIndexChanged;
-				comboBoxServer.SelectionChanged += comboBoxServer_SelectedIndexChanged;
-				comboBoxSubscriber.SelectionChanged += comboBoxSubscriber_SelectedIndexChanged;
-			};
 		}
 
 		/// <summary>

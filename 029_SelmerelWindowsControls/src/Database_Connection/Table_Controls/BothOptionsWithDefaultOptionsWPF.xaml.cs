@@ -386,7 +386,7 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
                 selectionIndexChanged = true;
             }
 
-            if (selectionIndexChanged && _DbInfo != null)
+            if (selectionIndexChanged)
             {
                 if (_DbInfo.TableInfo == null || comboBoxCreateOrReplace.Items.Contains(_DbInfo.TableInfo) || comboBoxUseExisting.Items.Contains(_DbInfo.TableInfo))
                 {

@@ -423,14 +423,14 @@ namespace Selmerel.Core.Database
             return $"ps_{tableInfo.Name}_CreateDtTm";
         }
 
-        /// <summary>
-        /// Escapes a value for use inside a single-quoted SQL string literal.
-        /// </summary>
         private static string SqlDateTime(DateTime value)
         {
             return value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Escapes a value for use inside a single-quoted SQL string literal.
+        /// </summary>
         private static string EscapeLiteral(string value)
         {
             // A null value stays null, and the interpolated SQL then holds an empty literal.

@@ -102,8 +102,6 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 FillCollectionsCombo(collections);
 
                 FillGrid();
-
-                _Refreshing = false;
             }
             catch (CPException ex)
             {
