@@ -620,8 +620,8 @@ namespace Selmerel.Core
 
 		public void SetDataType(IColumn column, IDbProviderDataType dbDataType, DatabaseInfo dbInfo)
 		{
-			var defaultDbDataType = GetProviderDataTypeOrDefaultType(column, dbInfo);
-			SetDataTypeInfoInColumn(column, defaultDbDataType);
+			var targetDbDataType = dbDataType ?? GetProviderDataTypeOrDefaultType(column, dbInfo);
+			SetDataTypeInfoInColumn(column, targetDbDataType);
 		}
 
 		private IDbProviderDataType GetProviderDataTypeOrDefaultType(IColumn column, DatabaseInfo dbInfo)
@@ -655,28 +655,34 @@ namespace Selmerel.Core
 			}
 
 			// This flag is set before the shared type list is consulted, so a lookup that
-			// re-enters this method falls back to a String type instead of loading again; it stays
-			// set for the life of this instance.
+			// re-enters this method falls back to a String type instead of loading again; it is
+			// cleared once this lookup completes.
 			_DoNotLoadTypes = true;
-
-			DbDataTypeProcessor dataTypeProcessor = null;
-			if (!_isLoaded)
+			try
 			{
-				// The shared list is used only while this instance has not been marked as loaded;
-				// otherwise the lookup goes straight to the String fallback below.
-				dataTypeProcessor = _loadedDataTypes.Get(dbInfo);
-			}
+				DbDataTypeProcessor dataTypeProcessor = null;
+				if (!_isLoaded)
+				{
+					// The shared list is used only while this instance has not been marked as loaded;
+					// otherwise the lookup goes straight to the String fallback below.
+					dataTypeProcessor = _loadedDataTypes.Get(dbInfo);
+				}
 
-			if (dataTypeProcessor == null)
+				if (dataTypeProcessor == null)
+				{
+					JaldaLinContext.LogErrorEvent(new ErrorInfo(
+						$"Database data type list for provider {Provider.ProviderType} is missing {name}."), false);
+					return GetType(DataType.String, length, scale);
+				}
+
+				// The lookup is delegated to the shared processor with the same arguments, so a name
+				// missing there as well is resolved by that instance's own rules.
+				return dataTypeProcessor.GetProviderDataTypeOrDefaultType(name, length, scale, dbInfo);
+			}
+			finally
 			{
-				JaldaLinContext.LogErrorEvent(new ErrorInfo(
-					$"Database data type list for provider {Provider.ProviderType} is missing {name}."), false);
-				return GetType(DataType.String, length, scale);
+				_DoNotLoadTypes = false;
 			}
-
-			// The lookup is delegated to the shared processor with the same arguments, so a name
-			// missing there as well is resolved by that instance's own rules.
-			return dataTypeProcessor.GetProviderDataTypeOrDefaultType(name, length, scale, dbInfo);
 		}
 
 		private List<IDbProviderDataType> GetTypesForName(string name)
