@@ -112,7 +112,7 @@ namespace Selmerel.Core
             {
                 CrudOperationType.GetById   => true,
                 CrudOperationType.GetAll    => true,
-                CrudOperationType.Post      => true,
+                CrudOperationType.Post      => false,
                 _                           => false
             };
         }
