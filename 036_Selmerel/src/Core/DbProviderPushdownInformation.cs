@@ -411,7 +411,7 @@ namespace Selmerel.Core
                 // overload hides a later, more specific one. An unknown name gives null.
                 if (Dict.TryGetValue(name, out var functionDefs))
                 {
-                    return functionDefs.FirstOrDefault(item => ParametersMatch(item, parameters));
+                    return functionDefs.FirstOrDefault(item => ParametersMatch(item, tmpParams));
                 }
 
                 return null;
@@ -459,7 +459,7 @@ namespace Selmerel.Core
 
                 // An argument with no known type never matches, so the lookup goes on to the next
                 // overload.
-                if (args[i] == null)
+                if (args.Length <= i || args[i] == null)
                     return false;
 
                 // A nullable parameter type is compared through its underlying type, so a map
