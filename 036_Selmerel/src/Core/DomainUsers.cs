@@ -9,7 +9,7 @@ namespace Selmerel.Core
 		// Note: The result of this operation may be slow, as it also gives Active Directory users.
 		public static List<UserInfo> GetUsers(string domainName)
 		{
-			SelectQuery query = new SelectQuery($"SELECT Domain, Name FROM Win32_UserAccount");
+			SelectQuery query = new SelectQuery($"SELECT Domain, Name FROM Win32_UserAccount WHERE Domain = '{EscapeWqlValue(domainName)}'");
 
 			ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
 
