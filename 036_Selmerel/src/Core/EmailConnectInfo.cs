@@ -31,7 +31,7 @@ namespace Selmerel.Core
 
 		public override string ToString()
 		{
-			if (String.IsNullOrEmpty(UserName.Value) && String.IsNullOrEmpty(OAuth2AutheticatorInfoBase.Url))
+			if (String.IsNullOrEmpty(UserName.Value) && String.IsNullOrEmpty(OAuth2AutheticatorInfoBase?.Url))
 				return Strings.FromAddressIsNotProvided;
 
 			StringBuilder builder = new();
