@@ -61,8 +61,15 @@ namespace Selmerel.Core
 
 			// The attachment is saved under a fresh temporary name, then opened with no sharing.
 			// The close action deletes the temporary copy once the reader closes it.
-			reader.Open(new EmailFilters(), true);
-			reader.Download(uri.Nodes[1], FilePath.GetDirectoryName(tempDownloadFile, true), FilePath.GetFileName(tempDownloadFile));
+			try
+			{
+				reader.Open(new EmailFilters(), true);
+				reader.Download(uri.Nodes[1], FilePath.GetDirectoryName(tempDownloadFile, true), FilePath.GetFileName(tempDownloadFile));
+			}
+			finally
+			{
+				reader.OnClose();
+			}
 
 			//Attachment to be read will be deleted once closed
 			var stream = CPFileStream.Create(new CPStreamOptions(tempDownloadFile) { Mode = FileMode.Open, Access = FileAccess.Read, Share = FileShare.None, PostCloseAction = item => FilePath.DeleteFile(item) });

@@ -290,7 +290,7 @@ namespace Selmerel.DataContracts.Cloud
             }
         }
 
-        protected void OnClose()
+        public void OnClose()
         {
             Client?.Disconnect();
         }
