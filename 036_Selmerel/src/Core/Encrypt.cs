@@ -248,7 +248,7 @@ namespace Selmerel.Core
                     {
                         using (StreamReader srDecrypt = new StreamReader(csDecrypt))
                         {
-                            string decString = ConvBAToStr(srDecrypt.ReadToEnd().ToByteArray());
+                            string decString = srDecrypt.ReadToEnd();
                             
                             return decString.Replace("\0", "");
                         }
