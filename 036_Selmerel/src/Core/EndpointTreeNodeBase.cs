@@ -109,8 +109,8 @@ public abstract class EndpointTreeNodeBase<T> where T : class
     }
 
     /// <summary>
-    /// Removes the method at the end of the path, then prunes each child that has no children left
-    /// on the way back up.
+    /// Removes the method at the end of the path, then prunes each child that has no children and
+    /// no methods left on the way back up.
     /// </summary>
     public void Remove(string[] tokens, string method, int startAt = 0)
     {
@@ -128,7 +128,7 @@ public abstract class EndpointTreeNodeBase<T> where T : class
             {
                 treeNode.Remove(tokens, method, startAt + 1);
 
-                if (treeNode.Children.Count == 0)
+                if (treeNode.Children.Count == 0 && treeNode.Methods.Count == 0)
                 {
                     Children.Remove(treeNode);
                 }
