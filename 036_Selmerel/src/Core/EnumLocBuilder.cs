@@ -18,7 +18,7 @@ namespace Selmerel.Core
         /// </summary>
         public static LocEnumList Build()
         {
-            string testPath = @"c:\test data\enum.csv";
+            string testPath = Path.GetTempFileName();
             LocEnumList list = new LocEnumList();
             // The writer is disposed when the using block ends, which flushes the CSV even though
             // the return statement sits inside the block.
@@ -29,9 +29,9 @@ namespace Selmerel.Core
                 {
                     string name = assembly.FullName;
                     // The first test is a substring match on the full assembly name, which
-                    // includes version and culture, while the second test compares the whole name
-                    // exactly.
-                    if (name.Contains("Selmerel") || name == "DataContract")
+                    // includes version and culture, while the second test compares the simple
+                    // assembly name exactly.
+                    if (name.Contains("Selmerel") || assembly.GetName().Name == "DataContract")
                     {
                         AddEnums(assembly, list, outputFile);
                     }
