@@ -88,7 +88,7 @@ namespace Selmerel.Core
 
             // An ErrorInfo is marked as an API error when the exception itself is an API exception
             // or carries an API ErrorInfo.
-            if (IsApiError(exception, ex))
+            if (IsApiError(exception, ex) || ExceptionHasApiError(exception))
             {
                 IsAPIException = true;
                 SetInfo(exception);
