@@ -23,15 +23,20 @@ public class EventLogWriterWindows : EventLogWriter
 
     private void InitializeEventLogWriter()
     {
-        // The source is registered only when the log itself is missing; an existing log with an
-        // unregistered source is left as it is.
-        EventSourceCreationData creationData = new(LogName, AppName) { MachineName = Environment.MachineName };
+        // The source is registered when it is missing; registering it also creates the log if needed.
+        EventSourceCreationData creationData = new(AppName, LogName) { MachineName = Environment.MachineName };
 
-        if (!EventLog.Exists(LogName))
+        try
         {
-            // Creating an event source usually needs administrative rights, so a constructor
-            // running without them can throw.
-            EventLog.CreateEventSource(creationData);
+            if (!EventLog.SourceExists(AppName, Environment.MachineName))
+            {
+                EventLog.CreateEventSource(creationData);
+            }
+        }
+        catch
+        {
+            // Checking for and creating an event source usually need administrative rights;
+            // without them the writer goes on with an unregistered source, as before.
         }
 
         _eventLogWriter = new EventLog(LogName, Environment.MachineName, AppName);
