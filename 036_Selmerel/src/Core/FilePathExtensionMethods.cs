@@ -15,8 +15,8 @@ namespace Selmerel.Core
         /// </summary>
         public static FSItem[] Filter(this FSItem[] fileInfoArray, string filter)
         {
-            // Split keeps empty tokens, so "" yields one empty token rather than none and the
-            // length-0 branch never runs.
+            // Tokens are trimmed and empty ones dropped, so "" yields no tokens and the
+            // length-0 branch returns every item.
             var extensions = GetFileterTokens(filter);
             return extensions.Length == 0
                        ? fileInfoArray
@@ -48,7 +48,10 @@ namespace Selmerel.Core
 
         private static string[] GetFileterTokens(string filterPattern)
         {
-            return filterPattern.Split(FilterSplitter, StringSplitOptions.None);
+            return filterPattern.Split(FilterSplitter, StringSplitOptions.None)
+                                .Select(token => token.Trim())
+                                .Where(token => token.Length > 0)
+                                .ToArray();
         }
 
         private static Func<FSItem, bool> GetFileFilterPredicate(string[] extensions)
