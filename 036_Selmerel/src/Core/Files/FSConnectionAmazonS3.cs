@@ -23,19 +23,19 @@ public class FSConnectionAmazonS3: FSConnectionBase
 
     /// <summary>
     /// Static, so the recorded region is shared by all connections while each keeps its own client;
-    /// comparisons in UpdateRegion can therefore see another connection's region.
+    /// UpdateRegion therefore compares against the region of this connection's client.
     /// </summary>
     internal static RegionEndpoint CurrentRegionEndpoint = RegionEndpoint.USEast1;
     internal AmazonS3Client S3Client;
 
     /// <summary>
-    /// Builds a new client only when the bucket's region differs from the recorded one.
+    /// Builds a new client only when the bucket's region differs from this client's region.
     /// </summary>
     public void UpdateRegion(string bucketName)
     {
         string bucketRegion = GetBucketRegion(bucketName);
 
-        if (RegionEndpoint.GetBySystemName(bucketRegion) != CurrentRegionEndpoint)
+        if (RegionEndpoint.GetBySystemName(bucketRegion) != S3Client.Config.RegionEndpoint)
         {
             CreateS3Client(RegionEndpoint.GetBySystemName(bucketRegion));
         }
