@@ -34,11 +34,16 @@ public class FSConnectionMicrosoftAzureBlobStorageSAS : FSConnectionMicrosoftAzu
             var container = new BlobContainerClient(ConnectionString, Container);
 
             var items = new List<BlobItem>();
-            // The listing is lazy, so no request is sent until First is called below.
+            // The listing is lazy, so no request is sent until FirstOrDefault is called below.
             var blobs = container.GetBlobsByHierarchy(traits: BlobTraits.None,states: BlobStates.None, prefix: null, delimiter: null);
             var blobContainer = BlobClient.GetContainerReference(Container);
-            // First throws on an empty container, so the test needs at least one blob to pass.
-            var blockEntryItem = blobContainer.GetBlobReference(blobs.First().Blob.Name);
+            // An empty container is still a working connection once the listing has succeeded.
+            var firstBlob = blobs.FirstOrDefault();
+            if (firstBlob == null)
+            {
+                return;
+            }
+            var blockEntryItem = blobContainer.GetBlobReference(firstBlob.Blob.Name);
             _ = AsyncHelpers.RunAndResult(() => blockEntryItem.ExistsAsync());
         }
         catch (Exception exception)
