@@ -26,9 +26,9 @@ public class FSConnectionMicrosoftAzureDataLakeSAS : FSConnectionMicrosoftAzureB
 
         try
         {
-            // First throws when the container holds no paths, so an empty container fails the
+            // FirstOrDefault still reaches the service, and an empty container passes the
             // test.
-            DataLakeClient.GetFileSystemClient(Container).GetPaths().First();
+            DataLakeClient.GetFileSystemClient(Container).GetPaths().FirstOrDefault();
         }
         catch
         {
