@@ -283,11 +283,13 @@ namespace Selmerel.Core.Files
                         _ReaderQueue.Add(bucket);
                     }
 
-                    // Canceled or Error set by the reader or by OnTerminate is kept, and only a
-                    // still-running copy counts as Completed.
-                    if (State == CopyState.Running)
-                        State = CopyState.Completed;
                 }
+
+                // Canceled or Error set by the reader or by OnTerminate is kept, and only a
+                // still-running copy counts as Completed.
+                CompletionTime = DateTime.Now;
+                if (State == CopyState.Running)
+                    State = CopyState.Completed;
             }
             catch (Exception ex)
             {
