@@ -117,7 +117,15 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
 
         // The batch delete targets only the source bucket, which matches where every listed key
         // came from.
-        _ = AsyncHelpers.RunAndResult(() => connection.S3Client.DeleteObjectsAsync(deleteRequest));
+        foreach (var chunk in (deleteRequest.Objects ?? new List<KeyVersion>()).Chunk(1000))
+        {
+            var batchRequest = new DeleteObjectsRequest()
+            {
+                BucketName = source.Container,
+                Objects = chunk.ToList()
+            };
+            _ = AsyncHelpers.RunAndResult(() => connection.S3Client.DeleteObjectsAsync(batchRequest));
+        }
     }
 
     /// <summary>
@@ -215,17 +223,14 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
     {
         var conn = connection as FSConnectionAmazonS3;
 
-        // This listing returns a single page, so only the objects in that first response are
-        // deleted.
-        var regularFilesResult = AsyncHelpers.RunAndResult(() =>
-            conn.S3Client.ListObjectsV2Async(new ListObjectsV2Request
-                                                 { BucketName = bucketAndPath.Container, Prefix = bucketAndPath.Path }));
+        // The listing switches to the bucket's region and pages through every object under the
+        // prefix.
+        var regularFiles = GetItemsList(conn, bucketAndPath, bucketAndPath.Path);
 
-        // Region is switched after the listing, so the listing uses whichever region the client
-        // held before.
+        // Region is switched again before the deletes, matching the bucket that was listed.
         conn.UpdateRegion(bucketAndPath.Container);
 
-        foreach (var item in regularFilesResult.S3Objects)
+        foreach (var item in regularFiles)
         {
             _ = AsyncHelpers.RunAndResult(() => conn.S3Client.DeleteObjectAsync(new DeleteObjectRequest()
                                      { BucketName = bucketAndPath.Container, Key = item.Key }));
