@@ -128,7 +128,7 @@ namespace Selmerel.Core.Files
         {
             dynamic conn = GetConnectionObject(connection);
             var bucketAndPath = GetBucketAndPath(path);
-            var dataStorage = conn.dataStorage;
+            var dataStorage = conn.DataStorage;
             SetBucketRegion(connection, bucketAndPath.Container);
 
             // The acquired object is disposed once the item has been built from it.
@@ -255,7 +255,7 @@ namespace Selmerel.Core.Files
                 {
                     // Keeps only objects strictly under the folder. An object whose name equals
                     // the folder is excluded by the length test.
-                    if (objPath.Length <= folder.Length || !objPath.StartsWith(folder))
+                    if (objPath.Length <= folder.Length || !objPath.StartsWith(folder + CloudConstants.ForwardSlashString))
                     {
                         continue;
                     }
