@@ -149,6 +149,7 @@ public abstract class FSFileProviderCloudBase : FSProvider
         var targetContainerAndPath = GetBucketAndPath(targetPath);
         TenantContext.FilesCache.InvalidateFile(sourceContainerAndPath, connection);
         TenantContext.FilesCache.InvalidateFile(targetContainerAndPath, connection);
+        TenantContext.FilesCache.InvalidateDirectory(targetContainerAndPath, connection, false);
 
         CopyItem(connection, sourceContainerAndPath, targetContainerAndPath, overWrite);
     }
@@ -158,6 +159,7 @@ public abstract class FSFileProviderCloudBase : FSProvider
         var targetContainerAndPath = GetBucketAndPath(targetPath);
         TenantContext.FilesCache.InvalidateFile(sourceContainerAndPath, connection);
         TenantContext.FilesCache.InvalidateFile(targetContainerAndPath, connection);
+        TenantContext.FilesCache.InvalidateDirectory(targetContainerAndPath, connection, false);
 
         await CopyItemAsync(connection, sourceContainerAndPath, targetContainerAndPath, overWrite);
     }
