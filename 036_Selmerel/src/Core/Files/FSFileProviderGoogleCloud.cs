@@ -368,9 +368,8 @@ public class FSFileProviderGoogleCloud : FSFileProviderCloudBase
 
         foreach (var obj in items)
         {
-            // Replace swaps every occurrence of the old path in the name, not only the leading
-            // one.
-            bucketAndPathTarget.Path = obj.Name.Replace(path, newPath);
+            // Only the leading old path in the name is swapped for the new one.
+            bucketAndPathTarget.Path = newPath + obj.Name.Substring(path.Length);
             bucketAndPathSource.Path = obj.Name;
             CopyItem(conn, bucketAndPathSource, bucketAndPathTarget);
             DeleteFile(conn, bucketAndPathSource);
