@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Drive.v3;
 using Google.Apis.Drive.v3.Data;
+using Google.Apis.Download;
 using Google.Apis.Services;
+using Selmerel.Localization;
 using File = Google.Apis.Drive.v3.Data.File;
 
 namespace Selmerel.Core.Files;
@@ -82,31 +84,48 @@ public class FSFileProviderGoogleDrive2 : FSFileProviderCloudBase
         if (options.FolderPath == "/" || string.IsNullOrEmpty(options.FolderPath))
         {
             // The root query sets no Fields, so the response uses the service's default fields.
-            request.Q = "'root' in parents";
+            request.Q = "'root' in parents and trashed = false";
         }
         else
         {
             // get folder id
             var folder = NavigateToFolder(connection, options.FolderPath);
+            if (folder == null)
+            {
+                throw new DirectoryNotFoundException(options.FolderPath);
+            }
             folderId = folder.Id;
             request.Q = "'" + folderId + "' in parents";
-            request.Fields = "files(id, name, mimeType)";
+            request.Fields = "nextPageToken, files(id, name, mimeType)";
         }
 
-        var result = request.Execute();
-
-        foreach (var file in result.Files)
+        do
         {
-            yield return CreateItem(file);
-        }
+            var result = request.Execute();
+
+            foreach (var file in result.Files)
+            {
+                yield return CreateItem(file);
+            }
+
+            request.PageToken = result.NextPageToken;
+        } while (!string.IsNullOrEmpty(request.PageToken));
     }
 
     public override void DownloadItem(IFSConnection connection, ContainerAndPath bp, Stream writer)
     {
         var service = ((FSConnectionGoogleDrive2)connection).Service;
         var file = NavigateToFile(connection, bp.FullPath);
+        if (file == null)
+        {
+            throw new FSDataNotFoundException(string.Format(Localizable.Messages.FileP0NotFoundOrUnavailable.Text, bp.FullPath), null);
+        }
 
-        service.Files.Get(file.Id).Download(writer);
+        var progress = service.Files.Get(file.Id).DownloadWithStatus(writer);
+        if (progress.Status == DownloadStatus.Failed)
+        {
+            throw new IOException("Download failed: " + bp.FullPath, progress.Exception);
+        }
     }
 
     public override void UploadItem(IFSConnection connection, ContainerAndPath bp, Stream reader)
