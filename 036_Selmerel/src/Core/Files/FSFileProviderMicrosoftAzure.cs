@@ -502,11 +502,10 @@ namespace Selmerel.Core.Files
                 }
                 else if (access == FileAccess.Write || access == FileAccess.ReadWrite)
                 {
-                    // Create, OpenOrCreate and Truncate overwrite an existing blob. Open,
-                    // CreateNew and Append pass false to OpenWrite.
-                    bool overwriteIfExist = mode == FileMode.Create || mode == FileMode.OpenOrCreate ||
-                                            mode == FileMode.Truncate;
-                    return blobClient.OpenWrite(overwriteIfExist);
+                    // A block blob write stream only supports overwriting, so every mode but
+                    // Append opens with overwrite. Append passes false, which the client refuses
+                    // rather than replacing the blob's content.
+                    return blobClient.OpenWrite(mode != FileMode.Append);
                 }
 
                 throw new ArgumentOutOfRangeException(nameof(access), access,
@@ -979,10 +978,10 @@ namespace Selmerel.Core.Files
             foreach (var path in paths)
             {
                 var pathTarget = path.ReplacePath(bucketAndPathSource.Path, bucketAndPathTarget.Path);
-                // Each blob name is parsed again through GetBucketAndPath. This means the name's
-                // first segment is read as the container, not bucketAndPathSource.Container.
-                var source = GetBucketAndPath(path);
-                var destination = GetBucketAndPath(pathTarget);
+                // Each blob name is joined with its container before being parsed again through
+                // GetBucketAndPath.
+                var source = GetBucketAndPath(CloudPath.Join(bucketAndPathSource.Container, path));
+                var destination = GetBucketAndPath(CloudPath.Join(bucketAndPathTarget.Container, pathTarget));
                 await this.RenameFileAsync(conn, source, destination);
             }
 
@@ -1031,10 +1030,13 @@ namespace Selmerel.Core.Files
             if (overWrite)
                 await destBlobClient.DeleteIfExistsAsync();
 
-            // StartCopyFromUriAsync only starts a server-side copy and this method does not wait
-            // for it. When RenameFileAsync deletes the source right after, the copy may still be
-            // pending.
-            await destBlobClient.StartCopyFromUriAsync(sourceBlobClient.Uri);
+            // StartCopyFromUriAsync only starts a server-side copy, so this method waits for it to
+            // complete before returning. RenameFileAsync deletes the source right after.
+            var copyOperation = await destBlobClient.StartCopyFromUriAsync(sourceBlobClient.Uri);
+            await copyOperation.WaitForCompletionAsync();
+            var properties = (await destBlobClient.GetPropertiesAsync()).Value;
+            if (properties.CopyStatus != Azure.Storage.Blobs.Models.CopyStatus.Success)
+                throw new FSException(properties.CopyStatusDescription ?? properties.CopyStatus.ToString());
         }
 
         protected override void OnCreateFolder(IFSConnection connection, string folderPath)
