@@ -1,4 +1,3 @@
-using Microsoft.WindowsAzure.Storage;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,9 +86,17 @@ namespace Selmerel.Core.Files
                     .GetDirectoryClient(bucketAndPathTarget.DirectoryName)
                     .GetFileClient(bucketAndPathTarget.File);
 
-            // StartCopyAsync only starts the copy and does not wait for it to finish, so the
-            // source is deleted right after the copy is accepted.
+            // StartCopyAsync only starts the copy, so the target is polled until the copy is no
+            // longer pending, and the source is deleted only after the copy succeeded.
             _ = AsyncHelpers.RunAndResult(() => targetFileClient.StartCopyAsync(sourceFileClient.Uri));
+            var copyStatus = targetFileClient.GetProperties().Value.CopyStatus;
+            while (copyStatus == CopyStatus.Pending)
+            {
+                Task.Delay(100).Wait();
+                copyStatus = targetFileClient.GetProperties().Value.CopyStatus;
+            }
+            if (copyStatus != CopyStatus.Success)
+                throw new FSException(copyStatus.ToString());
             _ = AsyncHelpers.RunAndResult(() => sourceFileClient.DeleteIfExistsAsync());
         }
 
@@ -148,7 +155,7 @@ namespace Selmerel.Core.Files
             try
             {
                 var conn = connection as FSConnectionMicrosoftAzureFileShareAccessKey;
-                var directoryClient = GetDirectoryClient(bucketAndPath, conn);
+                var directoryClient = GetFolderClient(bucketAndPath, conn);
 
                 if (!directoryClient.Exists()) return;
 
@@ -230,7 +237,7 @@ namespace Selmerel.Core.Files
                     throw new FSException(string.Format(Localizable
                         .Messages.FileP0AlreadyExistsAndOverriteIsNotAllowed.Text, bucketAndPathTarget.File));
 
-                // The old target is removed before copying when overwriting. Like rename, this
+                // The old target is removed before copying when overwriting. Unlike rename, this
                 // only starts the copy and does not wait for it to finish.
                 if (overWrite)
                     AsyncHelpers.RunAndWait(() =>targetFileClient.DeleteIfExistsAsync());
@@ -240,8 +247,8 @@ namespace Selmerel.Core.Files
         }
 
         /// <summary>
-        /// Only StorageException is mapped to a not-found error; other exceptions propagate
-        /// unchanged.
+        /// Only a RequestFailedException with status 404 is mapped to a not-found error; other
+        /// exceptions propagate unchanged.
         /// </summary>
         public override void DownloadItem(IFSConnection connection, ContainerAndPath bucketAndPath, Stream writer)
         {
@@ -249,12 +256,12 @@ namespace Selmerel.Core.Files
             {
                 var conn = connection as FSConnectionMicrosoftAzureFileShareAccessKey;
                 var directoryClient = GetDirectoryClient(bucketAndPath, conn);
-                var fileClient = directoryClient.GetFileClient(bucketAndPath.Path);
+                var fileClient = directoryClient.GetFileClient(bucketAndPath.File);
                 var download = fileClient.Download();
 
                 AsyncHelpers.RunAndWait(() => download.Value.Content.CopyToAsync(writer));
             }
-            catch (StorageException e)
+            catch (RequestFailedException e) when (e.Status == 404)
             {
                 // The reported path uses the connection prefix with backslashes, e.g.
                 // "/share/a/b.txt" becomes "\share\a\b.txt".
@@ -266,7 +273,7 @@ namespace Selmerel.Core.Files
 
         /// <summary>
         /// Files directly under the share root, or under a root-like path, use the root directory
-        /// client; otherwise a client for Path is returned.
+        /// client; otherwise a client for the file's directory is returned.
         /// </summary>
         private static ShareDirectoryClient GetDirectoryClient(ContainerAndPath bucketAndPath,
             FSConnectionMicrosoftAzureFileShareAccessKey conn)
@@ -275,9 +282,19 @@ namespace Selmerel.Core.Files
             var directory = FilePath.GetDirectoryName(bucketAndPath.FullPath, true);
 
             if (!CloudHelper.IsRoot(directory) && !IsRoot(directory, bucketAndPath))
-                return shareClient.GetDirectoryClient(bucketAndPath.Path);
+                return shareClient.GetDirectoryClient(GetPathWithoutRoot(bucketAndPath.DirectoryName));
 
             return shareClient.GetRootDirectoryClient();
+        }
+
+        private static ShareDirectoryClient GetFolderClient(ContainerAndPath bucketAndPath,
+            FSConnectionMicrosoftAzureFileShareAccessKey conn)
+        {
+            var shareClient = conn.AzureFileShareClient.GetShareClient(bucketAndPath.Container);
+
+            return CloudHelper.IsRoot(bucketAndPath.Path)
+                ? shareClient.GetRootDirectoryClient()
+                : shareClient.GetDirectoryClient(bucketAndPath.Path);
         }
 
         /// <summary>
@@ -351,7 +368,7 @@ namespace Selmerel.Core.Files
                 if (!conn.AzureFileShareClient.GetShareClient(bucketAndPath.Container).Exists())
                     return items;
 
-            items = GetDirectoryClient(bucketAndPath, conn)
+            items = GetFolderClient(bucketAndPath, conn)
                 .GetFilesAndDirectories()
                 .Select(item => ConvertAzureStorageItemToFSItem(item, connection))
                 .ToList();
