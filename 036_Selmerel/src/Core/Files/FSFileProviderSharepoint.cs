@@ -52,9 +52,9 @@ namespace Selmerel.Core.Files
 
 
         /// <summary>
-        /// Library title to EntityTypeName map, static and so shared by every provider instance and
-        /// connection. A missing key clears and reloads the whole map from the current connection's
-        /// site.
+        /// Site URL and library title to EntityTypeName map, static and so shared by every provider
+        /// instance and connection; access is locked. A missing key clears and reloads the whole map
+        /// from the current connection's site.
         /// </summary>
         private static Dictionary<string, string> ContainersEntityType = new Dictionary<string, string>();
 
@@ -125,9 +125,9 @@ namespace Selmerel.Core.Files
             var targetUrl = ConvertToSharePointUrl(bucketAndPathTarget.FullPath, conn.SiteResourceUrl, conn);
 
             Microsoft.SharePoint.Client.File file = GetFile(conn, bucketAndPathSource.FullPath);
-            // The second argument is overwrite=true, so an existing target is always replaced and
-            // the overWrite parameter has no effect.
-            file.CopyTo(targetUrl, true);
+            // The second argument passes overWrite, so an existing target is only replaced when
+            // the caller asks for it.
+            file.CopyTo(targetUrl, overWrite);
 
             conn.ClientContext.ExecuteQuery();
         }
@@ -386,16 +386,20 @@ namespace Selmerel.Core.Files
 
         private string HandleEntityTypeName(string path, FSConnectionSharepoint conn)
         {
-            if (!ContainersEntityType.ContainsKey(path))
+            string key = conn.ClientContext.Url + "|" + path;
+            lock (ContainersEntityType)
             {
-                UpdateContainersEntityTypes(conn);
-            }
+                if (!ContainersEntityType.ContainsKey(key))
+                {
+                    UpdateContainersEntityTypes(conn);
+                }
 
-            if (ContainersEntityType.ContainsKey(path))
-            {
-                // Entity names are XML-encoded, with forms such as _x0020_ for a space, so they
-                // are decoded back into a URL segment.
-                return XmlConvert.DecodeName(ContainersEntityType[path]);
+                if (ContainersEntityType.ContainsKey(key))
+                {
+                    // Entity names are XML-encoded, with forms such as _x0020_ for a space, so they
+                    // are decoded back into a URL segment.
+                    return XmlConvert.DecodeName(ContainersEntityType[key]);
+                }
             }
 
             // If the title is not a known library even after a reload, it is used as given.
@@ -464,7 +468,7 @@ namespace Selmerel.Core.Files
             {
                 if (!ExcludedLibraries.Contains(list.Title))
                 {
-                    ContainersEntityType.TryAdd(list.Title, list.EntityTypeName);
+                    ContainersEntityType.TryAdd(conn.ClientContext.Url + "|" + list.Title, list.EntityTypeName);
                 }
             }
         }
@@ -519,9 +523,9 @@ namespace Selmerel.Core.Files
                 OnCreateFolder(connection, bucketAndPath.DirectoryName);
             }
 
-            // Streams under 100 MB go in one request; larger ones are sent as sliced upload chunks
+            // Streams up to 100 MB go in one request; larger ones are sent as sliced upload chunks
             // of blockSize. The stream must support Length.
-            if (reader.Length < blockSize)
+            if (reader.Length <= blockSize)
                 UploadFileDirect(conn, bucketAndPath, reader);
             else
                 UploadLargeFile(conn, bucketAndPath, reader,blockSize);
@@ -572,9 +576,9 @@ namespace Selmerel.Core.Files
         protected void UploadFileChunks(FSConnectionSharepoint conn, ContainerAndPath bucketAndPath, Stream reader, int blockSize)
         {
             Guid uploadId = Guid.NewGuid();
-            // Sliced upload requires reader to be a FileStream; any other stream type throws
-            // InvalidCastException here.
-            var fs = (FileStream)reader;
+            // Sliced upload reads reader directly, filling each slice even where a stream returns
+            // fewer bytes per read, so any readable stream with a Length works.
+            var fs = reader;
             using (var br = new BinaryReader(fs))
             {
                 byte[] buffer = new byte[blockSize];
@@ -587,7 +591,7 @@ namespace Selmerel.Core.Files
 
                 Microsoft.SharePoint.Client.File uploadFile = null;
 
-                while ((bytesRead = br.Read(buffer, 0, buffer.Length)) > 0)
+                while ((bytesRead = br.BaseStream.ReadAtLeast(buffer, buffer.Length, false)) > 0)
                 {
                     totalBytesRead = totalBytesRead + bytesRead;
                     // The last slice is detected by comparing the running byte total with the
