@@ -33,6 +33,7 @@ namespace Selmerel.Core.Files
             Attributes = info.Attributes;
             Exists = info.Exists;
             CreationTime = info.CreationTime;
+            IsDirectory = info is DirectoryInfo;
             if (info is FileInfo fInfo)
             {
                 // FileInfo.Length throws for a file that does not exist, so a missing file keeps
@@ -86,7 +87,7 @@ namespace Selmerel.Core.Files
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name?.GetHashCode() ?? 0) ^ IsDirectory.GetHashCode();
         }
 
         /// <summary>
