@@ -288,8 +288,8 @@ namespace Selmerel.Core.Files
 
                         if (access == FileAccess.ReadWrite)
                         {
-                            // If the existence check or the download fails, this falls back to an
-                            // empty local file. That file then overwrites the remote one on close.
+                            // If the remote file is missing at download time, this falls back to an
+                            // empty local file. Any other failure is reported to the caller.
                             try
                             {
                                 if (FileExists(connection, path))
@@ -299,7 +299,7 @@ namespace Selmerel.Core.Files
 
                                 return CreateStream(connection, path, tempFileName, mode, access);
                             }
-                            catch (Exception)
+                            catch (FSDataNotFoundException)
                             {
                                 return CreateStream(connection, path, tempFileName, mode, access);
                             }
@@ -740,6 +740,11 @@ namespace Selmerel.Core.Files
             }
             catch (Exception ex)
             {
+                FilePath.DeleteFile(localFilePath);
+
+                if (ex is FSDataNotFoundException)
+                    throw;
+
                 throw new FSException(ex);
             }
         }
@@ -984,10 +989,10 @@ namespace Selmerel.Core.Files
                     Mode = mode,
                     Access = access,
                     Share = FileShare.None,
-                    PostCloseAction = async item =>
+                    PostCloseAction = item =>
                     {
                         OnFileActionPerformed?.Invoke(Messages.UploadingFileToRemoteLoction.Text);
-                        await UploadAsync(connection, tempFile, FilePath.GetDirectoryName(path, true), FilePath.GetFileName(path));
+                        Task.Run(() => UploadAsync(connection, tempFile, FilePath.GetDirectoryName(path, true), FilePath.GetFileName(path))).GetAwaiter().GetResult();
                         OnFileActionPerformed?.Invoke(Messages.FileUploadCompleted.Text);
                         FilePath.DeleteFile(item);
                     }
