@@ -37,7 +37,7 @@ public class FileSystemProviderLocal : FSProvider
         sourcePath = MakePathCompatible(sourcePath);
         targetPath = MakePathCompatible(targetPath);
 
-        FilePath.Copy(sourcePath, targetPath);
+        FilePath.Copy(sourcePath, targetPath, overWrite);
     }
 
     protected override IFSConnection OnCreateConnection(FtpConnectInfo connectInfo)
@@ -74,10 +74,9 @@ public class FileSystemProviderLocal : FSProvider
     {
         path = MakePathCompatible(path);
 
-        // Files are returned through FilePath.GetFileInfo; only directories go through
-        // CreateFSItem.
+        // Files and directories both go through CreateFSItem.
         if (FilePath.FileExists(path))
-            return FilePath.GetFileInfo(path);
+            return CreateFSItem(new FileInfo(path), connection);
 
         if (FilePath.DirectoryExists(path))
             return CreateFSItem(new DirectoryInfo(path), connection);
