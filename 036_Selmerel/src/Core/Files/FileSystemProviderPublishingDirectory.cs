@@ -6,9 +6,9 @@ namespace Selmerel.Core.Files;
 public class FileSystemProviderPublishingDirectory : FileSystemProviderLocal
 {
     /// <summary>
-    /// Static field, so each new instance replaces the connection that all instances share.
+    /// Instance field, so each instance keeps the connection for its own host's upload directory.
     /// </summary>
-    private static FSConnectionLocal _Connection;
+    private FSConnectionLocal _Connection;
 
     private IServerComponentHost Host { get; }
 
