@@ -18,9 +18,9 @@ namespace Selmerel.Core.Files
             
             connectionList = PoolItems.GetOrAdd(detail, connectionList);
 
-            // The non-short-circuit & means a pooled connection is taken even when useCache is
-            // false. In that case it is dropped from the pool and a new one is created.
-            if (connectionList.TryTake(out IFSConnection retConnection) & useCache)
+            // A pooled connection is only taken when useCache is true. Otherwise the pool is left
+            // as it is and a new one is created.
+            if (useCache && connectionList.TryTake(out IFSConnection retConnection))
             {
                 return retConnection;
             }
