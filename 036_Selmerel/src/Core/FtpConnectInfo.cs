@@ -176,7 +176,7 @@ public class FtpConnectInfo : WebConnectInfo
 
     public IFSConnection? CreateConnection()
     {
-        return GetProvider().CreateConnection(this);
+        return GetProvider()?.CreateConnection(this);
     }
 
     public override bool IsSameConnection(WebConnectInfo other)
