@@ -73,7 +73,10 @@ namespace Selmerel.Core.Helpers
         private void RevertTenantSubdomainReplacement(SqlOutput output, SqlSelectItemExpression tenantSubdomain)
         {
             if (_placeholderColumnForTenantSubDomain == null)
+            {
+                output.SelectItems.Remove(tenantSubdomain);
                 return;
+            }
 
             if (output.SelectItems.Remove(tenantSubdomain))
             {
