@@ -164,9 +164,9 @@ namespace Selmerel.Core
             }
             else
             {
-                // When the range wraps past midnight, the hours are counted up from endHour
-                // instead.
-                return Enumerable.Range(0, (startHour - endHour) / IntervalHours + 1).Select(x => endHour + x * intervalHours).Where(x => x <= startHour);
+                // When the range wraps past midnight, the hours are counted up from startHour
+                // through midnight to endHour.
+                return Enumerable.Range(0, ((endHour - startHour + 24) % 24) / IntervalHours + 1).Select(x => (startHour + x * intervalHours) % 24);
             }
         }
 
@@ -206,6 +206,9 @@ namespace Selmerel.Core
                     context.Messages.Add(new VerificationError(SchedulerResources.IntervalHoursMustBeBetween1And24,
                     SchedulerResources.ScheduleValidation));
             }
+            if (RunPerHourType == RunPerHourType.EveryNMinute && IntervalMinutes < 1)
+                context.Messages.Add(new VerificationError("Interval minutes must be greater than zero.",
+                    SchedulerResources.ScheduleValidation));
             if (HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange)
                 VerifyHourRange(context);
         }
