@@ -19,6 +19,6 @@ public static class IBusExtensionMethods
         where T : IQueueMessage
     {
         var endpoint = JaldaLinContext.MassTransitBus.GetSendEndpoint(endpointAddress).Result;
-        endpoint.Send(message);
+        endpoint.Send(message).GetAwaiter().GetResult();
     }
 }
