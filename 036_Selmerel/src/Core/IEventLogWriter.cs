@@ -11,12 +11,12 @@ public interface IEventLogWriter: IDisposable
     void Write(UnhandledErrorEventArgs e);
     
     /// <summary>
-    /// string.Format runs even with no args, so braces in message must be escaped or it throws
-    /// FormatException.
+    /// Without args the message is passed through unformatted, so braces in it are safe; with args
+    /// braces must be escaped or string.Format throws FormatException.
     /// </summary>
     void WriteWarning(string message, params object[] args)
     {
-        Write(string.Format(message, args), true);
+        Write(args is { Length: > 0 } ? string.Format(message, args) : message, true);
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ public interface IEventLogWriter: IDisposable
     /// </summary>
     void WriteError(string message, params object[] args)
     {
-        Write(string.Format(message, args), false);
+        Write(args is { Length: > 0 } ? string.Format(message, args) : message, false);
     }
     
     void WriteError(Exception ex)
@@ -34,7 +34,7 @@ public interface IEventLogWriter: IDisposable
     
     void WriteInfo(string message, params object[] args)
     {
-        // Without args the message is passed through, so braces in it are safe here, unlike
+        // Without args the message is passed through, so braces in it are safe here, as in
         // WriteWarning and WriteError.
         Write(args is { Length: > 0 } ? string.Format(message, args) : message, EventLogEntryType.Information);
     }
