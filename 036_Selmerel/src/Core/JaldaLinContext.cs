@@ -309,11 +309,11 @@ public static class JaldaLinContext
     {
         get
         {
-            // The result is discarded; only the call's side effect of loading cluster settings on
-            // the client path takes effect.
-            GetInstrumentationFromCluster();
+            // The cluster setting is read first; on the client path this may also load cluster
+            // settings.
+            var clusterInstrumentationOn = GetInstrumentationFromCluster() == true;
 
-            return IsQaPackage || ConfigParameters.InstrumentationOn || IsDebug;
+            return IsQaPackage || ConfigParameters.InstrumentationOn || IsDebug || clusterInstrumentationOn;
         }
     }
 
