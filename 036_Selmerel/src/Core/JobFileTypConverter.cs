@@ -25,9 +25,9 @@ namespace Selmerel.Core
 
         public static FileType[] ToFileTypes(this JobFileTypes jobTypes)
         {
-            // HasFlag(None) is always true, so the result always contains FileType.None as well as
+            // HasFlag(None) is always true, so None is skipped and the result contains
             // one entry for each set flag.
-            return jobTypes.GetType().GetEnumValues().Cast<Enum>().Where(jobTypes.HasFlag).Cast<JobFileTypes>().Select(value => ConvertToFileType(value)).ToArray();
+            return jobTypes.GetType().GetEnumValues().Cast<Enum>().Where(jobTypes.HasFlag).Cast<JobFileTypes>().Where(value => value != JobFileTypes.None).Select(value => ConvertToFileType(value)).ToArray();
         }
 
         private static FileType ConvertToFileType(JobFileTypes jobTypes)
