@@ -99,7 +99,7 @@ namespace Selmerel.Core
                 var selectedValue = SortOrder == SortOrder.Descending ? "DESC" : "ASC";
                 var orderByClause = DbInfo.DataProvider == DataProviderType.PostgreSql
                     ? "EXTRACT(EPOCH FROM (\"JobInfo\".\"EndTime\" - \"JobInfo\".\"StartTime\"))"
-                    : "DATEDIFF(SECOND, [JobInfo].[EndTime], [JobInfo].[StartTime])";
+                    : "DATEDIFF(SECOND, [JobInfo].[StartTime], [JobInfo].[EndTime])";
 
                 query.OrderBy.AddCustomColumn(orderByClause + " " + selectedValue);
             }
