@@ -121,11 +121,13 @@ namespace Selmerel.Core
 			{
 				if (firstTime)
 				{
-					firstTime = false;
 					Setup();
+					firstTime = false;
 				}
 
-				string schema = string.IsNullOrWhiteSpace(DbInfo.Schema) ? "dbo" : DbInfo.Schema;
+				string schema = !string.IsNullOrWhiteSpace(DbInfo.Schema)
+					? DbInfo.Schema
+					: Provider.GetDefaultSchema(DbInfo) ?? Localizable.Strings.dbo;
 				var options = new BulkInsertOptions
 				{
 					TableName = $"{schema}.JobTrace",
