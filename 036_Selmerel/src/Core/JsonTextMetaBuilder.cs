@@ -220,7 +220,7 @@ namespace Selmerel.Core
         private static MetaObject SetCollection(MetaObject type, string propertyName)
         {
             MetaBase<MetaElement> collection;
-            if (type.Children.TryGet(propertyName, out collection))
+            if (type.Children.TryGet(propertyName ?? "item", out collection))
             {
                 var arrayMetaObject = collection as MetaObject;
                 if (arrayMetaObject != null)
