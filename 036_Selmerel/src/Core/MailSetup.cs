@@ -197,12 +197,14 @@ namespace Selmerel.Core
 		{
 			// Connects with explicit TLS and blocks on the result; connection errors surface
 			// wrapped in an AggregateException.
-			var client = new Smtp();
-			Task.Run(async () =>
+			using (var client = new Smtp())
 			{
-				return await client.ConnectAsync(OAuth2AuthenticatorInfo.Url, SslMode.Explicit)
-				.ConfigureAwait(false);
-			}).Wait();
+				Task.Run(async () =>
+				{
+					return await client.ConnectAsync(OAuth2AuthenticatorInfo.Url, SslMode.Explicit)
+					.ConfigureAwait(false);
+				}).Wait();
+			}
 		}
 		/// <summary>
 		/// Connects, refreshes the access token, then signs in with XOAUTH2; the caller owns and
