@@ -82,11 +82,17 @@ namespace Selmerel.Core
                 return primaryCandidates.ToArray();
             }
 
+            Dictionary<string, ElementInfo> matchedTargets = new(Comparer);
             List<MatchResponseItem> items = [];
             foreach (var sourceKey in Sources.Keys)
             {
-                var candidates = GetCandidatesWithSynonymMatch(sourceKey);
-                PickACandidate(items, sourceKey, candidates);
+                var candidates = GetCandidatesWithSynonymMatch(sourceKey)
+                    .Where(item => !matchedTargets.ContainsKey(item.Element.Name)).ToArray();
+                var candidate = PickACandidate(items, sourceKey, candidates);
+                if (candidate != null)
+                {
+                    matchedTargets[candidate.Element.Name] = candidate;
+                }
             }
             RemoveFromSourceAndTarget(items);
             items.ForEach(response.AddItem);
