@@ -48,6 +48,9 @@ namespace Selmerel.Core
 			ValidationRuleIndex = info.ValidationRuleIndex;
 			Value = info.Value;
 			ErrorInfo = info.ErrorInfo;
+			QualityRule = info.QualityRule;
+			FullPath = info.FullPath;
+			Custom = info.Custom;
 		}
 
 		[XmlAttribute]
