@@ -652,8 +652,8 @@ namespace Selmerel.Core
 
                 var newElement = new MetaElement(element)
                 {
-                    Name = flattenedElementName,
-                    Description = flattenedObject.GetUniqueName(flattenedElementName)
+                    Name = flattenedObject.GetUniqueName(flattenedElementName),
+                    Description = flattenedElementName
                 };
 
                 flattenedObject.Elements.Add(newElement);
@@ -912,14 +912,15 @@ namespace Selmerel.Core
 
             void Lambda(IMetaElement field)
             {
-                // AppendType writes into the same builder and returns its whole contents, so each
-                // field line repeats everything written so far.
+                // AppendType builds the type text in its own builder and returns only that text.
                 sb.AppendLine($"  {field.Name} ({AppendType(field)})");
                 return;
 
                 string AppendType(IMetaElement field)
                 {
                     var dataTypeName = field.DataType.ToString();
+
+                    var sb = new StringBuilder();
 
                     sb.Append("\t(");
 
