@@ -33,7 +33,7 @@ namespace Selmerel.Core
                 return metasVisited[meta];
             }
 
-            var type = new MetaObject { Name = meta.Name };
+            var type = new MetaObject { Name = meta.Name, IsCaseSensitive = isCaseSensitive };
             foreach (IMetaElement metaItem in meta.Elements)
             {
                 // A field holding a collection of primitives becomes a child object with one
