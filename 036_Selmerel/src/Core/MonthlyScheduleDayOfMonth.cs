@@ -55,6 +55,11 @@ namespace Selmerel.Core
                 var date = new DateTime(nextRunTimer.Year, nextRunTimer.Month, GetNextValidDayOfMonth(DayOfMonth, nextRunTimer));
                 nextRunTimer = new DateTimeOffset(date, now.Offset);
             }
+            else
+            {
+                var date = new DateTime(now.Year, now.Month, GetNextValidDayOfMonth(DayOfMonth, now));
+                nextRunTimer = new DateTimeOffset(date, now.Offset);
+            }
 
             // Loop through months until we find one we're supposed to run in!
             while (MonthsToPerform.Count > 0 && !MonthsToPerform.Contains(nextRunTimer.Month))
