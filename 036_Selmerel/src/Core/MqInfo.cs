@@ -18,8 +18,9 @@ namespace Selmerel.Core
 		public MqInfo(MqInfo other)
 		{
 			Channel = other.Channel;
-			// Copies only the channel and timeout, so a clone gets the default provider type.
+			// Copies the channel, timeout and provider type.
 			Timeout = other.Timeout;
+			MessageQueueProviderType = other.MessageQueueProviderType;
 		}
 
 		[Parameterize(20)]
