@@ -10,9 +10,17 @@ using System.Xml.Serialization;
 
 namespace MSMQ.Messaging
 {
+    public enum MessageQueueErrorCode
+    {
+        QueueNotFound,
+        IOTimeout
+    }
+
     public class MessageQueueException : Exception
     {
-        public MessageQueueException(string message) : base(message) { }
+        public MessageQueueException(string message, MessageQueueErrorCode errorCode) : base(message) => MessageQueueErrorCode = errorCode;
+
+        public MessageQueueErrorCode MessageQueueErrorCode { get; }
     }
 
     /// <summary>Turns a message body into its stored form and back; this stand-in stores bodies as XML text.</summary>
@@ -87,7 +95,7 @@ namespace MSMQ.Messaging
         public void Send(object body)
         {
             if (!Directory.Exists(Folder))
-                throw new MessageQueueException($"The queue {Path} does not exist.");
+                throw new MessageQueueException($"The queue {Path} does not exist.", MessageQueueErrorCode.QueueNotFound);
             var id = $"{DateTime.UtcNow.Ticks:D20}-{Guid.NewGuid():N}";
             var tmp = System.IO.Path.Combine(Folder, id + ".tmp");
             using (var stream = File.Create(tmp))
@@ -142,7 +150,7 @@ namespace MSMQ.Messaging
                 }
                 Thread.Sleep(20);
             } while (DateTime.UtcNow < until);
-            throw new MessageQueueException("Timeout for the requested operation has expired.");
+            throw new MessageQueueException("Timeout for the requested operation has expired.", MessageQueueErrorCode.IOTimeout);
         }
     }
 }

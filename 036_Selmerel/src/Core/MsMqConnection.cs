@@ -26,9 +26,9 @@ internal class MsMqConnection : MqConnection
             // Blocks for up to Timeout and returns the body only, or null.
             return MessageQueue.Receive(Timeout)?.Body;
         }
-        catch(MSMQ.Messaging.MessageQueueException)
+        catch(MSMQ.Messaging.MessageQueueException ex) when (ex.MessageQueueErrorCode == MSMQ.Messaging.MessageQueueErrorCode.IOTimeout)
         {       // If control reaches this point, it means time is up, so exit out and let retries continue, but no big deal
-            // A MessageQueueException is taken here as the timeout running out, so Receive returns
+            // A timeout MessageQueueException is taken here as the timeout running out, so Receive returns
             // null and callers can retry.
             return null;
         }
