@@ -54,9 +54,8 @@ namespace Selmerel.Core.Multitenancy
                 }
                 catch (CPException)
                 {
-                    // _connectionString is still null here on a first init, so a plain,
-                    // non-encrypted value is not kept by this branch.
-                    if (_connectionString != null) _connectionString = value;
+                    // A plain, non-encrypted value is kept as given.
+                    _connectionString = value;
                 }
             }
         }
