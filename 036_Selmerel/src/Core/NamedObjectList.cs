@@ -71,9 +71,26 @@ public class NamedObjectList<T> : CollectionBase, IEnumerable<T> where T : IName
         set
         {
             // Setting through CollectionBase does not raise OnInsertComplete, so the name entry
-            // for the new value is written here directly. The id and position tables are not
-            // touched on this path.
+            // for the new value is written here directly. The replaced item's name and id entries
+            // are dropped and positions are marked stale.
+            var old = (T)List[index];
             List[index] = value;
+            if (old?.Name != null)
+            {
+                _NameHash.Remove(old.Name);
+            }
+
+            if (old is IHasUniqueId oldIdObj)
+            {
+                _IdHash.Remove(oldIdObj.UniqueId);
+            }
+
+            if (value is IHasUniqueId newIdObj)
+            {
+                _IdHash[newIdObj.UniqueId] = value;
+            }
+
+            _IsIndexHashStale = true;
             // hash should only be unique for new objects being added and should not be tempered with. 
             // All the uniqueness should be checked before hand while populating the collection for the first time.
             // Since this class is expected to be read only, we don't intend to modify the collection itself. Thus
@@ -127,8 +144,7 @@ public class NamedObjectList<T> : CollectionBase, IEnumerable<T> where T : IName
 
             _IsIndexHashStale = true;
 
-            // The in-place overwrite leaves the id table alone, so the id entry is refreshed here
-            // for both paths.
+            // The id entry is refreshed here for both paths.
             if (value is IHasUniqueId idObj)
             {
                 _IdHash[idObj.UniqueId] = value;
@@ -395,9 +411,9 @@ public class NamedObjectList<T> : CollectionBase, IEnumerable<T> where T : IName
                 previousName));
         }
 
-        // If the new name equals previousName under this list's comparer, the old key still
-        // matches and this throws.
-        if (!CanRename(item, item.Name))
+        // If the new name equals previousName under this list's comparer, the old key belongs to
+        // this item, so the clash check is skipped.
+        if (!_NameHash.Comparer.Equals(previousName, item.Name) && !CanRename(item, item.Name))
         {
             throw new CPException(string.Format(
                 Messages.ItemP0CannotBeRenamedToP1_AnotherItemWithThisNameAlreadyExists.Text, previousName, item.Name));
