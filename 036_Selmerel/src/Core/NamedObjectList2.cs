@@ -19,9 +19,9 @@ namespace Selmerel.Core
 
         public bool TryAdd(T value)
         {
-            // Contains(T) compares items by equality, not by key. A different item with an
-            // existing name makes Add throw ArgumentException.
-            if (Contains(value))
+            // Items are looked up by key, so a different item with an existing name returns
+            // false here instead of making Add throw ArgumentException.
+            if (GetKeyForItem(value) is { } key ? Contains(key) : Contains(value))
             {
                 return false;
             }
