@@ -47,7 +47,7 @@ namespace Selmerel.Core
         #endregion INDEXERS
 
         /// <summary>
-        /// Cached default; cleared by Add but not by RemoveAt or the index setter, so it can
+        /// Cached default; cleared by Add and RemoveAt but not by the index setter, so it can
         /// outlive its entry.
         /// </summary>
         private NetContextEntry _Default;
@@ -185,6 +185,7 @@ namespace Selmerel.Core
         /// </summary>
         public void RemoveAt(int index)
         {
+            _Default = null;
             List.RemoveAt(index);
         }        
     
