@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Serialization;
 
 namespace Selmerel.Core
 {
@@ -20,8 +21,13 @@ namespace Selmerel.Core
         /// </summary>
         private IEnumerable<T> GetObjectsDeep<T>(object obj)
         {
-            // This map is local to each call, and each recursive call makes its own.
-            Dictionary<object, object> objectProcessedBefore = new Dictionary<object, object>();
+            return GetObjectsDeep<T>(obj, new Dictionary<object, object>(System.Collections.Generic.ReferenceEqualityComparer.Instance));
+        }
+
+        private IEnumerable<T> GetObjectsDeep<T>(object obj, Dictionary<object, object> objectProcessedBefore)
+        {
+            // This map is shared by all recursive calls of one walk and compares by reference, so
+            // equal but distinct objects, such as two IdRefs with one id, are each visited.
 
             if (obj != null)
             {
@@ -48,17 +54,20 @@ namespace Selmerel.Core
                 var collection = obj as IEnumerable;
                 if (collection != null)
                 {
-                    foreach (T item in collection.Cast<object>().SelectMany(GetObjectsDeep<T>))
+                    foreach (T item in collection.Cast<object>().SelectMany(child => GetObjectsDeep<T>(child, objectProcessedBefore)))
                     {
                         yield return item;
                     }
                 }
 
-                var result = GetType().GetMembers()
-                    .Where(item => item.MemberType == MemberTypes.Field || item.MemberType == MemberTypes.Property)
+                // Only the members that XmlSerializer writes are followed: fields, read/write
+                // properties and read-only collections, without XmlIgnore.
+                var result = obj.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(item => !item.IsDefined(typeof(XmlIgnoreAttribute)) && (item.MemberType == MemberTypes.Field ||
+                        item is PropertyInfo { CanRead: true } prop && prop.GetIndexParameters().Length == 0 && (prop.CanWrite || typeof(ICollection).IsAssignableFrom(prop.PropertyType))))
                     .Select(item => item.GetMemberValue(obj))
                     .Where(item => item != null);
-                foreach (var item in result.SelectMany(GetObjectsDeep<T>))
+                foreach (var item in result.SelectMany(child => GetObjectsDeep<T>(child, objectProcessedBefore)))
                 {
                     yield return item;
                 }
