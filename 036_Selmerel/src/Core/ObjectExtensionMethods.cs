@@ -428,7 +428,7 @@ namespace Selmerel.Core
 
         public static bool DoAllValuesMeetCondition(this IDataObject obj, Predicate<object> condition)
         {
-            // The condition applies only to this object's own elements.
+            // The condition applies to this object's own elements and to its nested objects.
             for (int i = 0; i < obj.Meta.Elements.Count; i++)
             {
                 if (!condition(obj.GetValue(i)))
@@ -436,17 +436,15 @@ namespace Selmerel.Core
             }
             for (int i = 0; i < obj.Meta.Referenced.Count; i++)
             {
-                // Nested objects are always tested with AreAllValuesNull, whatever condition was
-                // passed, so an empty string in a referenced object or child makes the result
-                // false even for the NullOrEmpty variant.
-                if (!obj.IsReferencedNull(i) && !obj.GetReferenced(i).AreAllValuesNull())
+                // Nested objects are tested with the same condition that was passed.
+                if (!obj.IsReferencedNull(i) && !obj.GetReferenced(i).DoAllValuesMeetCondition(condition))
                     return false;
             }
             for (int i = 0; i < obj.Meta.Children.Count; i++)
             {
-                // Any child record with a non-null value fails the check; an empty collection
+                // Any child record failing the condition fails the check; an empty collection
                 // passes.
-                if (obj.GetChild(i).Cast<IDataObject>().Any(child => !child.AreAllValuesNull()))
+                if (obj.GetChild(i).Cast<IDataObject>().Any(child => !child.DoAllValuesMeetCondition(condition)))
                     return false;
             }
             return true;
@@ -526,12 +524,12 @@ namespace Selmerel.Core
             // look at referenced objects
             for (int i = 0; i < obj.Meta.Referenced.Count; i++)
             {
-                // Returns the first non-null referenced object whatever its meta is; meta is only
-                // used when none exists.
+                // Returns the first non-null referenced object with the requested meta; otherwise
+                // the ancestor chain is used.
                 if (!obj.IsReferencedNull(i))
                 {
                     var referencedObj = (IEditableObject)obj.GetReferenced(i);
-                    if (referencedObj != null)
+                    if (referencedObj != null && object.Equals(referencedObj.Meta.Name, meta.Name))
                         return referencedObj;
                 }
             }
@@ -606,6 +604,7 @@ namespace Selmerel.Core
                         // A null from the recursion leaves value null, so the loop goes on to the
                         // next sibling.
                         value = x.GetValueEx(elementName);
+                        if (value is not null) break;
                     }
                 }
                 if(value is not null) break;
@@ -725,9 +724,8 @@ namespace Selmerel.Core
                 {
                     var reference =  source.Meta.GetReferencedAt(refInd);
                     int destRefInd = dest.Meta.GetReferencedIndex(reference.Name);
-                    // A null source reference clears the dest slot even when the name lookup
-                    // returned a negative index, so SetReferenced receives -1 then.
-                    if (source.IsReferencedNull(refInd))
+                    // A null source reference clears the dest slot when the name exists in dest.
+                    if (source.IsReferencedNull(refInd) && destRefInd >= 0)
                     {
                         dest.SetReferenced(null, destRefInd);
                     }
@@ -869,10 +867,9 @@ namespace Selmerel.Core
             var properties = objType.GetProperties();
             foreach (var property in properties)
             {
-                // The first property that yields a verdict ends the whole check with that result,
-                // so properties after it are never examined.
-                if(IsPropertySerializable(property, visitedTypes, out bool isSerializable))
-                    return isSerializable;
+                // The first property judged not serializable ends the whole check with false.
+                if(IsPropertySerializable(property, visitedTypes, out bool isSerializable) && !isSerializable)
+                    return false;
             }
 
             return true;
@@ -920,7 +917,7 @@ namespace Selmerel.Core
 
                 // Activator.CreateInstance needs a public parameterless constructor; without one
                 // it throws instead of returning false.
-                if (argType != null && !IsSerializable(Activator.CreateInstance(argType), visitedTypes))
+                if (argType != null && argType != typeof(string) && !IsSerializable(Activator.CreateInstance(argType), visitedTypes))
                 {
                     isSerializable = false;
                     return true;
@@ -946,7 +943,7 @@ namespace Selmerel.Core
             }
             // Any other type is checked by building a default instance, so types without a
             // parameterless constructor throw.
-            if (!IsSerializable(Activator.CreateInstance(propertyType), visitedTypes))
+            if (!IsSerializable(Activator.CreateInstance(Nullable.GetUnderlyingType(propertyType) ?? propertyType), visitedTypes))
             {
                 isSerializable = false;
                 return true;
