@@ -41,8 +41,7 @@ public class ObjectJsonWriter(JsonWriter writer, int maxObjectsToWrite = 0)
             Writer.WritePropertyName(element.Name);
             var value = obj.GetValue(i);
 
-            // Elements whose meta does not carry a CoreDbType get only their property name
-            // written, with no value after it.
+            // Elements whose meta does not carry a CoreDbType get their value written as it is.
             if (element is IMetaElementWithCoreDbType coreDbType)
             {
 
@@ -55,6 +54,10 @@ public class ObjectJsonWriter(JsonWriter writer, int maxObjectsToWrite = 0)
                 {
                     Writer.WriteValue(value);
                 }
+            }
+            else
+            {
+                Writer.WriteValue(value);
             }
 
             ElementsWritten++;
