@@ -100,7 +100,7 @@ namespace Selmerel.Core
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name?.GetHashCode() ?? 0;
         }
 
         public override string ToString()
@@ -147,6 +147,12 @@ namespace Selmerel.Core
         protected override void OnRemoveComplete(int index, object value)
         {
             base.OnRemoveComplete(index, value);
+            _ToString = null;
+        }
+
+        protected override void OnClearComplete()
+        {
+            base.OnClearComplete();
             _ToString = null;
         }
 
