@@ -695,7 +695,7 @@ namespace Selmerel.Core
                             currentPathNode.Index = index;
                             currentPathNode.Meta = meta.GetChildAt(index);
                             currentPathNode.MemberType = MemberType.Child;
-                            var result = IsValidPath(meta.Referenced[currentPathNode.Name], Nodes, startAt + 1);
+                            var result = IsValidPath(meta.Children[currentPathNode.Name], Nodes, startAt + 1);
                             if (!result.IsValid)
                                 return result;
                         }
