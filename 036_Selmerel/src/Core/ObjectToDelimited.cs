@@ -49,7 +49,7 @@ public static class ObjectToDelimited
 			// if the value already contains the delimiter, wrap it in quotes.
 			if (tempValue is string text && text.Contains(delimiter))
 			{
-				tempValue = $"\"{tempValue}\"";
+				tempValue = $"\"{text.Replace("\"", "\"\"")}\"";
 			}
 
 			sb.Append(tempValue);
