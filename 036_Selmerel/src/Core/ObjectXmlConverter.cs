@@ -109,7 +109,7 @@ public static class ObjectXmlConverter
             // attribute mode every element gets set.
             var valueStr = valuesAttributes
                 ? objXmlElement.GetAttribute(element.Name)
-                : objXmlElement.GetElementsByTagName(element.Name).OfType<XmlElement>().FirstOrDefault()?.InnerXml;
+                : objXmlElement.GetElementsByTagName(element.Name).OfType<XmlElement>().FirstOrDefault()?.InnerText;
 
             if (valueStr != null)
                 newObject.SetValue(element.Name, valueStr);
@@ -207,14 +207,14 @@ public static class ObjectXmlConverter
 
         var newObject = new CDataObject(meta, null, null);
 
-        // These lookups search all descendants, not only direct children. DataElement entries from
-        // nested objects are therefore also applied to this object wherever the names match.
-        XmlElement[] dataElements = containerXml.GetElementsByTagName(DataElement).Cast<XmlElement>().ToArray();
-        // Referenced objects found here include those nested inside collections. Names that do not
+        // These lookups search direct children only, so DataElement entries from nested objects
+        // are not applied to this object.
+        XmlElement[] dataElements = containerXml.ChildNodes.OfType<XmlElement>().Where(e => e.Name == DataElement).ToArray();
+        // Referenced objects found here are the direct DataObject children only. Names that do not
         // match a referenced member are skipped.
-        XmlElement[] referencedContainers = containerXml.GetElementsByTagName(DataObject).Cast<XmlElement>().ToArray();
+        XmlElement[] referencedContainers = containerXml.ChildNodes.OfType<XmlElement>().Where(e => e.Name == DataObject).ToArray();
 
-        XmlElement[] childrenCollections = containerXml.GetElementsByTagName(Collection).Cast<XmlElement>().ToArray();
+        XmlElement[] childrenCollections = containerXml.ChildNodes.OfType<XmlElement>().Where(e => e.Name == Collection).ToArray();
 
         foreach (var element in dataElements)
             ReadElement(newObject, element);
@@ -248,9 +248,9 @@ public static class ObjectXmlConverter
 
             if (childIndex >= 0)
             {
-                // Every descendant DataObject in the collection is read as a child, including ones
-                // nested deeper.
-                var children = childCollection.GetElementsByTagName(DataObject).Cast<XmlElement>().ToArray()
+                // Every direct DataObject child of the collection is read as a child; deeper ones
+                // belong to those children.
+                var children = childCollection.ChildNodes.OfType<XmlElement>().Where(e => e.Name == DataObject).ToArray()
                     .Select(xmlChild => ReadXml2(meta.GetChildAt(childIndex), xmlChild));
 
                 foreach (CDataObject child in children)
