@@ -120,13 +120,13 @@ public class OracleDb2PushdownInfo : DbProviderPushdownInfo
         SqlFunctionMap.Add(Contains,
             new FunctionMap(true, new[] { typeof(string), typeof(string) },
                 "CASE WHEN {1} LIKE CONCAT(CONCAT('%', {0}),'%') THEN 1  ELSE 0 END"));
-        // This entry is keyed on int rather than long and passes the start through unshifted, so
-        // it behaves differently from the long overload above.
+        // This entry is keyed on int rather than long and shifts the start the same way as the
+        // long overload above.
         SqlFunctionMap.Add(Substring,
-            new FunctionMap(true, new[] { typeof(string), typeof(int), typeof(int) }, "SUBSTR({0},{1},{2})"));
+            new FunctionMap(true, new[] { typeof(string), typeof(int), typeof(int) }, "SUBSTR({0},({1}) + 1,{2})"));
         SqlFunctionMap.Add(Trim, new FunctionMap(true, new[] { typeof(string) }, "trim({0})"));
         SqlFunctionMap.Add(IndexOf,
-            new FunctionMap(true, new[] { typeof(string), typeof(string) }, "INSTR( {0}, '{1}')"));
+            new FunctionMap(true, new[] { typeof(string), typeof(string) }, "INSTR( {0}, {1})"));
         SqlFunctionMap.Add(Floor, new FunctionMap(true, new[] { typeof(double) }, "FLOOR({0})"));
         SqlFunctionMap.Add(Ceiling, new FunctionMap(true, new[] { typeof(double) }, "CEIL({0})"));
         SqlFunctionMap.Add(Round, new FunctionMap(true, new[] { typeof(double) }, "ROUND({0})"));
