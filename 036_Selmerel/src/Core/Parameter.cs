@@ -91,17 +91,17 @@ namespace Selmerel.Core
         {
             get
             {
-                // The type is resolved lazily from TypeName; an unknown name throws because
-                // throwOnError is true.
+                // The type is resolved lazily from TypeName, also searching loaded assemblies;
+                // an unknown name throws.
                 if (_Type == null && !string.IsNullOrEmpty(TypeName))
                 {
-                    _Type = Type.GetType(TypeName, true);                   
+                    _Type = ResolveType(TypeName);                   
                 }
 
-                // Any generic type is passed through Nullable.GetUnderlyingType, which returns
-                // null for generic types that are not Nullable.
+                // Any generic type is passed through Nullable.GetUnderlyingType; generic types
+                // that are not Nullable are returned as they are.
                 if (_Type is not null && _Type.IsGenericType)
-                    return Nullable.GetUnderlyingType(_Type);
+                    return Nullable.GetUnderlyingType(_Type) ?? _Type;
 
                 return _Type;
 
@@ -125,5 +125,19 @@ namespace Selmerel.Core
         public object DefaultValue { get; set; }
 
         private Type _Type;
+
+        private static Type ResolveType(string typeName)
+        {
+            var resolved = Type.GetType(typeName, false);
+            if (resolved != null)
+                return resolved;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                resolved = assembly.GetType(typeName, false);
+                if (resolved != null)
+                    return resolved;
+            }
+            throw new TypeLoadException("Could not load type '" + typeName + "'.");
+        }
     }
 }
