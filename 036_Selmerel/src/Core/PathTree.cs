@@ -122,7 +122,9 @@ namespace Selmerel.Core
                 if (Nodes.TryGetValue(path[startAt], out PathTreeNode<T> child))
                 {
                     // We found the path that we're looking for, move on to the next element in the path
-                    return child.FindDeepestMatch(path, startAt + 1);
+                    var match = child.FindDeepestMatch(path, startAt + 1);
+                    if (match.Item1 is not null || Value is null)
+                        return match;
                 }
 
                 // When the next token has no child, this node's value is the deepest match: stored
