@@ -113,12 +113,12 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
         // must already be a date or a timestamp.
         SqlFunctionMap.Add(DateDifferenceDays, new FunctionMap(true, new[] { typeof(DateTime), typeof(DateTime) },
             "{1} - {0}::date"));
-        // DATE_PART takes only the hour field of the interval, not the total number of hours. For
-        // example, 1 day 2 hours gives 2.
+        // The interval is turned into its total number of seconds and divided, so days are kept.
+        // For example, 1 day 2 hours gives 26.
         SqlFunctionMap.Add(DateDifferenceHours, new FunctionMap(true, new[] { typeof(DateTime), typeof(DateTime) },
-            "DATE_PART('hour', {1} - {0}::timestamp)"));
+            "trunc(DATE_PART('epoch', {1} - {0}::timestamp) / 3600)"));
         SqlFunctionMap.Add(DateDifferenceMinutes, new FunctionMap(true, new[] { typeof(DateTime), typeof(DateTime) },
-            "DATE_PART('minute', {1} - {0}::timestamp)"));
+            "trunc(DATE_PART('epoch', {1} - {0}::timestamp) / 60)"));
         // Multiplying by a one-unit interval lets n be any numeric expression. Example: n = 3 adds
         // INTERVAL '3 days'.
         SqlFunctionMap.Add(AddDays,
@@ -133,6 +133,8 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
             new FunctionMap(true, new[] { typeof(DateTime), typeof(object) }, "{0} + ({1}) * INTERVAL '1 second'"));
         SqlFunctionMap.Add(AddMonths,
             new FunctionMap(true, new[] { typeof(DateTime), typeof(object) }, "{0} + ({1}) * INTERVAL '1 month'"));
+        SqlFunctionMap.Add(AddYears,
+            new FunctionMap(true, new[] { typeof(DateTime), typeof(object) }, "{0} + ({1}) * INTERVAL '1 year'"));
     }
 
     /// <summary>
