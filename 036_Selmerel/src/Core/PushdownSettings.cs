@@ -58,11 +58,11 @@ namespace Selmerel.Core
         }
         
         /// <summary>
-        /// Emits the operands first and the operator last, in the order left, right, operator.
+        /// Emits the operator between the operands, in the order left, operator, right.
         /// </summary>
         public virtual string GetBinaryOperatorText(string left, string right, string oper)
         {
-            return $"{left} {right} {oper}";
+            return $"{left} {oper} {right}";
         }
     }
 
