@@ -52,7 +52,7 @@ namespace Selmerel.Core
             // CHARINDEX minus one is the number of characters before the separator, e.g. "ab,c"
             // with "," gives CHARINDEX 3, so LEFT takes 2 and returns "ab".
             SqlFunctionMap.Add(LeftOf, new FunctionMap(true, [typeof(string), typeof(string)], "LEFT({0},CHARINDEX({1},{0})-1)"));
-            SqlFunctionMap.Add(RightOf, new FunctionMap(true, [typeof(string), typeof(string)], "RIGHT({0},CHARINDEX({1},{0})-1)"));
+            SqlFunctionMap.Add(RightOf, new FunctionMap(true, [typeof(string), typeof(string)], "RIGHT({0},LEN({0})-CHARINDEX({1},{0})-LEN({1})+1)"));
 
             SqlFunctionMap.Add(STR_ToString, new FunctionMap(true, [typeof(object)], "CONVERT ( VARCHAR, {0} )"));
             SqlFunctionMap.Add(ToInteger, new FunctionMap(true, [typeof(object)], "CONVERT ( INTEGER, {0} )"));
@@ -148,12 +148,8 @@ namespace Selmerel.Core
 
         public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
         {
-            // Only an Integer target is handled here. Every other conversion goes to the base
+            // An Integer target, like every other conversion, goes to the base
             // implementation.
-            if (target == DataType.Integer)
-            {
-                return new SqlFunction() { Name = "nullif", Parameters = { expression, new SqlConstant(0) } };
-            }
             return base.Convert(expression, current, target);
         }
 
