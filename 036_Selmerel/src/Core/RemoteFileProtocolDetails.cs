@@ -123,6 +123,8 @@ namespace Selmerel.Core
 			AcceptIfCertificateNotAuthenticated = other.AcceptIfCertificateNotAuthenticated;
 			KeepSessionAliveDuringTransfer = other.KeepSessionAliveDuringTransfer;
 			SessionKeepAliveInterval = other.SessionKeepAliveInterval;
+			DirectoryChangeRequired = other.DirectoryChangeRequired;
+			SecureConnection = other.SecureConnection;
 		}
 
         /// <summary>
@@ -133,8 +135,7 @@ namespace Selmerel.Core
 
 		public override bool HasNonDefaultValues()
 		{
-			// DirectoryChangeRequired and SecureConnection are neither compared here nor copied by
-			// the copy constructor.
+			// DirectoryChangeRequired and SecureConnection are not compared here.
 			return base.HasNonDefaultValues()
 				|| !PassiveMode
 				|| SecurityType != 0
