@@ -161,6 +161,8 @@ public class ResourceCatalogArtifact : PersistableTableBase
             CatalogArtifactType.DatabaseConnection => CatalogArtifactCategory.Connection,  
             CatalogArtifactType.VirtualMachineInstance => CatalogArtifactCategory.Connection,
             CatalogArtifactType.EmailConnection => CatalogArtifactCategory.Connection,  
+            CatalogArtifactType.LLMConnection => CatalogArtifactCategory.Connection,
+            CatalogArtifactType.LLMSharedConnection => CatalogArtifactCategory.Connection,
             CatalogArtifactType.SharedAction => CatalogArtifactCategory.SharedAction,
             CatalogArtifactType.Dataflow => CatalogArtifactCategory.Dataflow,
             CatalogArtifactType.Subflow => CatalogArtifactCategory.Subflow,
