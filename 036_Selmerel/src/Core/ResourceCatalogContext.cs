@@ -144,8 +144,10 @@ public class ResourceCatalogContext : IFileContext, IHasServerComponentHost
 
 		foreach (var connectionInfo in cloudConnections)
 		{
-			FileConnectionInfos.Add(connectionInfo.sharedConnectionName, connectionInfo);
+			FileConnectionInfos[connectionInfo.sharedConnectionName] = connectionInfo;
 		}
+
+		FileConnectionInfos[key] = info;
 
 		// This key uses the server name, while the getter's key uses the host or tenant name, so
 		// the two can differ.
