@@ -42,8 +42,7 @@ public static class RestApiHelper
 
     private static void GetUrlParametersFromUrl(List<RestParameterProperties> urlParams, string baseUrl, string resource)
     {
-        // new Uri throws UriFormatException if the joined text is not an absolute URI, even in the
-        // "WithoutException" variant.
+        // new Uri throws UriFormatException if the joined text is not an absolute URI.
         var uri = new Uri(JoinPath(false, baseUrl, resource));
         foreach (var path in uri.Segments)
         {
@@ -76,7 +75,14 @@ public static class RestApiHelper
             return result;
         }
 
-        GetUrlParametersFromUrl(result, baseUrl, resource);
+        try
+        {
+            GetUrlParametersFromUrl(result, baseUrl, resource);
+        }
+        catch (UriFormatException)
+        {
+            return result;
+        }
 
         return result;
     }
