@@ -137,8 +137,8 @@ public class RestOperation : INamed
     }
 
     /// <summary>
-    /// Equality ignores case on Name, ResourcePath and Method, and throws if any of them is null on
-    /// the other operation. GetHashCode stays reference-based, so equal operations can hash
+    /// Equality ignores case on Name, ResourcePath and Method; a null value equals only another null
+    /// value. GetHashCode stays reference-based, so equal operations can hash
     /// differently.
     /// </summary>
     public override bool Equals(object obj)
@@ -149,9 +149,9 @@ public class RestOperation : INamed
             return false;
         }
         
-        if (otherRestOperation.Name.Equals(Name, StringComparison.OrdinalIgnoreCase)
-            && otherRestOperation.ResourcePath.Equals(ResourcePath, StringComparison.OrdinalIgnoreCase)
-            && otherRestOperation.Method.Equals(Method, StringComparison.OrdinalIgnoreCase))
+        if (string.Equals(otherRestOperation.Name, Name, StringComparison.OrdinalIgnoreCase)
+            && string.Equals(otherRestOperation.ResourcePath, ResourcePath, StringComparison.OrdinalIgnoreCase)
+            && string.Equals(otherRestOperation.Method, Method, StringComparison.OrdinalIgnoreCase))
         {
             return true;
         }
