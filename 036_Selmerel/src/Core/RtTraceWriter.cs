@@ -42,11 +42,14 @@ namespace Selmerel.Core
                 // A new connection is opened per item. Only the shared command object is reused.
                 using (var conn = this.Host.CreateAndOpenConnection(HostConnectionUsage.WriteWait))
                 {
-                    // The shared command is changed in place without a lock, so concurrent Write
-                    // calls can interleave their parameter values.
-                    this.SetParameters(cmd, item);
-                    cmd.Connection = conn;
-                    this.Provider.ExecuteNonQuery(cmd);
+                    // The shared command is changed in place, so concurrent Write calls take a
+                    // lock on it while setting values and executing.
+                    lock (cmd)
+                    {
+                        this.SetParameters(cmd, item);
+                        cmd.Connection = conn;
+                        this.Provider.ExecuteNonQuery(cmd);
+                    }
                 }
             }
             catch (Exception ex)
