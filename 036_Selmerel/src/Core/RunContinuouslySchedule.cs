@@ -109,7 +109,7 @@ namespace Selmerel.Core
                 return nextRunTime.Add(startHourSpan - nextRunTime.TimeOfDay);
             // Past the end hour, the run moves to the start hour of the next day. For example, a
             // range of 8 to 17 at 18:30 gives 08:00 the next day.
-            return nextRunTime.AddDays(1).Date + startHourSpan;
+            return new DateTimeOffset(nextRunTime.AddDays(1).Date + startHourSpan, nextRunTime.Offset);
         }
 
         public DateTimeOffset GetNextRunTime(DateTimeOffset currentNextRunTime, int totalRecordsWritten)
