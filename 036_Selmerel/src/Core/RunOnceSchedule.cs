@@ -51,14 +51,14 @@ namespace Selmerel.Core
 
         protected override DateTimeOffset GetNextTimerLocal(DateTimeOffset lastRun)
         {
-            // The first run happens at StartTime. After any run this returns the current time, so
-            // IsDue is true.
-            if (lastRun == DateTimeOffset.MinValue)
+            // The run happens at StartTime, also when StartTime is moved past the last run. After
+            // that run this returns the latest possible time, so the schedule is not due again.
+            if (lastRun == DateTimeOffset.MinValue || StartTime > lastRun)
             {
                 return StartTime;
             }
 
-            return GetCurrentTimeLocal();
+            return DateTimeOffset.MaxValue;
         }
 
         public override void Verify(VerificationContext context, int contextIndex = -1, object contextType = null)
