@@ -92,7 +92,7 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(Mid, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "SUBSTRING({0},{1} +1, {2})"));
             SqlFunctionMap.Add(PadLeft, new FunctionMap(true, new[] { typeof(string), typeof(string), typeof(long) }, "LPAD({0},{2},SUBSTR({1},1,1))"));
             SqlFunctionMap.Add(PadRight, new FunctionMap(true, new[] { typeof(string), typeof(string), typeof(long) }, "RPAD({0},{2},SUBSTR({1},1,1))"));
-            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "REPLACE({0}, SUBSTRING({0},{1} +1,{2}), '')"));
+            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "CONCAT(LEFT({0},{1}), SUBSTRING({0},{1} +{2} +1))"));
             SqlFunctionMap.Add(RemoveChars, new FunctionMap(true, new[] { typeof(string), typeof(string) }, "REPLACE_REGEXPR(CONCAT(CONCAT('[',{1}),']')  IN {0} WITH '')"));
             // RPAD with the value itself as the pad string repeats it. "ab" with count 3 pads to
             // length 6, giving "ababab".
@@ -230,7 +230,7 @@ namespace Selmerel.Core
         /// </summary>
         public override SqlExpression DateToyyyymmdd(SqlExpression expression)
         {
-            return new SqlFunction("DATE_FORMAT",expression, new SqlConstant("%Y%m%d"));
+            return new SqlFunction("TO_VARCHAR",expression, new SqlConstant("YYYYMMDD"));
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace Selmerel.Core
         /// </summary>
         public override SqlExpression TimeTohhmmss(SqlExpression time)
         {
-            return new SqlFunction("DATE_FORMAT", time, new SqlConstant("%H%i%s"));
+            return new SqlFunction("TO_VARCHAR", time, new SqlConstant("HH24MISS"));
         }
     }
 }
