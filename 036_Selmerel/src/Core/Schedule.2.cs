@@ -33,6 +33,7 @@ namespace Selmerel.Core
     [KnownType(typeof(MonthlySchedule))]
     [KnownType(typeof(RunOnFileDropSchedule))]
     [KnownType(typeof(RunOnEmailDropSchedule))]
+    [KnownType(typeof(RunOnSubmissionSchedule))]
     [KnownType(typeof(RunContinuouslySchedule))]
     [KnownType(typeof(NullSchedule))]
     [KnownType(typeof(AS2ListenerSchedule))]
