@@ -583,9 +583,9 @@ namespace Selmerel.Core
                     {
                         if (!int.TryParse(baseField, out var baseStart))
                             throw new NotSupportedException($"Invalid base value in step: {baseField}");
-                        // A single base value gives a one-item base list, so the step loop adds
-                        // only that value.
-                        baseValues = new List<int> { baseStart };
+                        // A single base value starts the base list, which runs from that value up
+                        // to the field maximum.
+                        baseValues = Enumerable.Range(baseStart, Math.Max(0, max - baseStart + 1)).ToList();
                     }
 
                     // Apply step
@@ -715,7 +715,7 @@ namespace Selmerel.Core
             List<int> months, List<DayOfWeek> daysOfWeek, string originalCron)
         {
             // Daily hourly pattern: specific minute(s), all hours = HourlySchedule
-            if (minutes != null && (hours == null || IsStepPattern(hours)) && 
+            if (minutes != null && (hours == null || IsFullRangeStep(hours, 0, 23)) && 
                 daysOfMonth == null && months == null && daysOfWeek == null)
             {
                 // Only the monthly branch accepts a specific month list. Any other pattern with a
@@ -724,7 +724,7 @@ namespace Selmerel.Core
             }
 
             // Daily pattern: specific minute, specific hour, any day of month = DailySchedule
-            if (minutes != null && hours != null && (daysOfMonth == null || IsStepPattern(daysOfMonth)) && 
+            if (minutes != null && hours != null && (daysOfMonth == null || IsFullRangeStep(daysOfMonth, 1, 31)) && 
                 months == null && daysOfWeek == null)
             {
                 return CreateDailySchedule(minutes, hours, daysOfMonth);
@@ -765,6 +765,18 @@ namespace Selmerel.Core
                     return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Checks if a list of values is evenly spaced and spans the whole field range
+        /// </summary>
+        private static bool IsFullRangeStep(List<int> values, int min, int max)
+        {
+            if (!IsStepPattern(values))
+                return false;
+
+            var step = values[1] - values[0];
+            return values[0] - min < step && max - values[values.Count - 1] < step;
         }
 
         /// <summary>
