@@ -50,7 +50,7 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(Reverse, new FunctionMap(true, new Type[]{ typeof(string) }, "reverse({0})",0));
             // The second argument is the text searched, and the first is the text sought.
             SqlFunctionMap.Add(Contains, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "IFF (CONTAINS({1},{0}),TRUE,FALSE) ",0));
-            SqlFunctionMap.Add(ContainsAnyChar, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "IFF(LOCATE_REGEXPR(CONCAT('[', CONCAT({0}, ']')) IN {1})= 0 , FALSE , TRUE) ",0));
+            SqlFunctionMap.Add(ContainsAnyChar, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "IFF(REGEXP_INSTR({1}, CONCAT('[', CONCAT({0}, ']')))= 0 , FALSE , TRUE) ",0));
             SqlFunctionMap.Add(EndsWith, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "IFF(RIGHT({0}, Length({1}) )= {1} , TRUE , FALSE)",0));
             // Returns the text between the start and end delimiters. The delimiter characters are
             // then trimmed off both ends of the match.
@@ -60,7 +60,7 @@ namespace Selmerel.Core
             // POSITION is one-based and gives 0 when nothing is found, so subtracting 1 yields a
             // zero-based index, or -1 for no match. "b" in "abc" gives 2-1=1.
             SqlFunctionMap.Add(Find, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "POSITION({0},{1}) - 1",0));
-            SqlFunctionMap.Add(Find, new FunctionMap(true, new Type[]{ typeof(string), typeof(string), typeof(bool) }, "IFF({2}=TRUE, POSITION({0}, {1}, 1)-1, POSITION(UPPER({0}), UPPER({1}), 1))-1",0));
+            SqlFunctionMap.Add(Find, new FunctionMap(true, new Type[]{ typeof(string), typeof(string), typeof(bool) }, "IFF({2}=TRUE, POSITION({0}, {1}, 1)-1, POSITION(UPPER({0}), UPPER({1}), 1)-1)",0));
             // The zero-based start offset becomes REGEXP_INSTR's one-based start position. The
             // sought text is used as a regular expression.
             SqlFunctionMap.Add(Find, new FunctionMap(true, new Type[]{ typeof(string), typeof(string), typeof(long) }, "REGEXP_INSTR({1} , {0}, {2} + 1 ) -1",0));
@@ -103,7 +103,7 @@ namespace Selmerel.Core
             // Only the first character of the pad string is used as the fill character.
             SqlFunctionMap.Add(PadLeft, new FunctionMap(true, new Type[]{ typeof(string), typeof(string), typeof(long) }, "LPAD({0},{2},SUBSTR({1},1,1))",0));
             SqlFunctionMap.Add(PadRight, new FunctionMap(true, new Type[]{ typeof(string), typeof(string), typeof(long) }, "RPAD({0},{2},SUBSTR({1},1,1))",0));
-            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new Type[]{ typeof(string), typeof(long), typeof(long) }, "REPLACE({0}, SUBSTR({0},{1} +1,{2}), '')",0));
+            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new Type[]{ typeof(string), typeof(long), typeof(long) }, "INSERT({0}, {1} +1, {2}, '')",0));
             SqlFunctionMap.Add(RemoveChars, new FunctionMap(true, new Type[]{ typeof(string), typeof(string) }, "REGEXP_REPLACE({0}, CONCAT('[',{1},']'))",0));
             SqlFunctionMap.Add(Repeat, new FunctionMap(true, new Type[]{ typeof(string), typeof(long) }, "REPEAT({0}, {1})",0));
             // Builds value+separator and pads by repeating it to count*length minus one. That
@@ -139,7 +139,7 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(IsNotNull, new FunctionMap(true, new Type[]{ typeof(string) }, "CASE WHEN {0} is not NULL THEN 1 ELSE 0 END",0));
             // An empty string counts the same as NULL.
             SqlFunctionMap.Add(IsNullOrEmpty, new FunctionMap(true, new Type[]{ typeof(string) }, "IFF(EQUAL_NULL( {0} , null ) OR LENGTH({0}) = 0 , TRUE , FALSE)",0));
-            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new Type[]{ typeof(string) }, "IFF(LENGTH(REGEXP_SUBSTR({0},  '[0-9]+.[0-9]+|[0-9]+' )) = LENGTH({0}) , TRUE , FALSE)",0));
+            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new Type[]{ typeof(string) }, "IFF(LENGTH(REGEXP_SUBSTR({0},  '[0-9]+[.][0-9]+|[0-9]+' )) = LENGTH({0}) , TRUE , FALSE)",0));
             // The first argument must evaluate to a boolean condition.
             SqlFunctionMap.Add(If, new FunctionMap(true, new Type[]{ typeof(object), typeof(object), typeof(object) }, "IFF({0},{1},{2})",0));
             SqlFunctionMap.Add(IsInteger, new FunctionMap(true, new Type[]{ typeof(string) }, "IFF(LENGTH(REGEXP_SUBSTR({0},  '[0-9]+' )) = LENGTH({0}) , TRUE , FALSE)",0));
@@ -266,19 +266,11 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// Integer targets get their own rewrite here. Every other conversion is left to the base
-        /// provider.
+        /// Integer targets are cast through the base provider's conversion. Every other conversion
+        /// is left to the base provider.
         /// </summary>
         public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
         {
-            if (target == DataType.Integer)
-            {
-                return new SqlFunction
-                {
-                    Name = "NULLIF", 
-                    Parameters = { expression, new SqlConstant(0, DataType.Unknown) }
-                };
-            }
             return base.Convert(expression, current, target);
         }
 
@@ -296,7 +288,7 @@ namespace Selmerel.Core
         /// </summary>
         public override SqlExpression TimeTohhmmss(SqlExpression time)
         {
-            return new SqlFunction("DATE_FORMAT", time, new SqlConstant("%H%i%s", DataType.Unknown));
+            return new SqlFunction("TO_VARCHAR", time, new SqlConstant("HH24MISS", DataType.Unknown));
         }
     }
 }
