@@ -61,7 +61,7 @@ namespace Selmerel.Core
             // end the length is 0, giving an empty result.
             SqlFunctionMap.Add(Substring, new FunctionMap(true, new[] { typeof(string), typeof(long) }, "SUBSTRING({0}, ({1}) + 1, IF(LENGTH({0}) < {1}, 0,LENGTH({0}) - ({1})))", 0));
             SqlFunctionMap.Add(Mid, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "SUBSTRING({0}, ({1}) + 1 , {2})", 0));
-            SqlFunctionMap.Add(Mid, new FunctionMap(true, new[] { typeof(string), typeof(long) }, "SUBSTRING({0}, ({1}) + 1, IIF(LENGTH({0}) < {1}, 0,LENGTH({0}) - ({1})))", 0));
+            SqlFunctionMap.Add(Mid, new FunctionMap(true, new[] { typeof(string), typeof(long) }, "SUBSTRING({0}, ({1}) + 1, IF(LENGTH({0}) < {1}, 0,LENGTH({0}) - ({1})))", 0));
             SqlFunctionMap.Add(Length, new FunctionMap(true, new[] { typeof(string) }, "LENGTH({0})", 0));
             SqlFunctionMap.Add(ToLower, new FunctionMap(true, new[] { typeof(string) }, "LCASE({0})", 0));
             SqlFunctionMap.Add(ToUpper, new FunctionMap(true, new[] { typeof(string) }, "UCASE({0})", 0));
@@ -88,7 +88,7 @@ namespace Selmerel.Core
             // Puts '%' before the suffix, so 'yz' becomes '%yz'.
             SqlFunctionMap.Add(EndsWith, new FunctionMap(true, new[] { typeof(string), typeof(string) }, "CASE WHEN {0} LIKE INSERTSTR(1,'%',{1}) THEN 1 ELSE 0 END", 0));
 
-            SqlFunctionMap.Add(Contains, new FunctionMap(true, new[] { typeof(string), typeof(string) }, "CASE WHEN {1} LIKE INSERTSTR(LENGTH(INSERTSTR(0,'%',{0}),INSERTSTR(0,'%',{0}),'%') THEN 1 ELSE 0 END", 0));
+            SqlFunctionMap.Add(Contains, new FunctionMap(true, new[] { typeof(string), typeof(string) }, "CASE WHEN {1} LIKE INSERTSTR(LENGTH(INSERTSTR(1,'%',{0})),INSERTSTR(1,'%',{0}),'%') THEN 1 ELSE 0 END", 0));
             SqlFunctionMap.Add(Round, new FunctionMap(true, new[] { typeof(double), typeof(long) }, "ROUND({0},{1})", 0));
             SqlFunctionMap.Add(Round, new FunctionMap(true, new[] { typeof(decimal), typeof(long) }, "ROUND({0},{1})", 0));
             SqlFunctionMap.Add(Round, new FunctionMap(true, new[] { typeof(double) }, "ROUND({0},0)", 0));
@@ -145,8 +145,8 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(DateDifferenceYears, new FunctionMap(true, new[] { typeof(DateTime), typeof(DateTime) }, "DATEDIFF( year, {0},{1} )", 0));
 
 
-            SqlFunctionMap.Add(DateToIntegerYYYYMMDD, new FunctionMap(true, new[] { typeof(DateTime) }, "DATEFORMAT({0},'yyyy,Mmm dd')", 0));
-            SqlFunctionMap.Add(DateToIntegerHHMMSS, new FunctionMap(true, new[] { typeof(DateTime) }, "DATEFORMAT({0}, 'HH:mm:ss')", 0));
+            SqlFunctionMap.Add(DateToIntegerYYYYMMDD, new FunctionMap(true, new[] { typeof(DateTime) }, "CONVERT(INT, CONVERT(VARCHAR(8), {0}, 112))", 0));
+            SqlFunctionMap.Add(DateToIntegerHHMMSS, new FunctionMap(true, new[] { typeof(DateTime) }, "CONVERT(INT, REPLACE(CONVERT(VARCHAR(8), {0}, 108),':','' ))", 0));
             SqlFunctionMap.Add(TimeToIntegerHHMMSS, new FunctionMap(true, new[] { typeof(DateTime) }, "CONVERT(INT, REPLACE(CONVERT(VARCHAR(8), {0}, 108),':','' ))", 0));
 
             SqlFunctionMap.Add(ToString1, new FunctionMap(true, new[] { typeof(object) }, "CAST({0} AS VARCHAR)", 0));
