@@ -10,8 +10,8 @@ namespace Selmerel.Core
     public abstract partial class SqlCodeGenerator
     {
         /// <summary>
-        /// Emits the clauses shared by queries and OUTPUT in a fixed order; HAVING is written after
-        /// ORDER BY here, so the emitted order follows this sequence, not the standard clause
+        /// Emits the clauses shared by queries and OUTPUT in a fixed order; HAVING is written before
+        /// ORDER BY here, so the emitted order follows the standard clause
         /// order.
         /// </summary>
         public override void QueryBase(SqlQueryBase qbase)
@@ -19,8 +19,8 @@ namespace Selmerel.Core
             qbase.Joins?.CallAccept(this);
             qbase.Where?.CallAccept(this);
             qbase.GroupBy?.CallAccept(this);
-            qbase.OrderBy?.CallAccept(this);
             qbase.Having?.CallAccept(this);
+            qbase.OrderBy?.CallAccept(this);
             qbase.OffsetFetch?.CallAccept(this);
             qbase.Limit?.CallAccept(this);
             qbase.Union?.CallAccept(this);
@@ -626,7 +626,7 @@ namespace Selmerel.Core
                 }
             }
 
-            Builder.Append(") = ");
+            Builder.Append(") = (");
             AppendNewLine();
 
             update.ValuesQuery.CallAccept(this);
