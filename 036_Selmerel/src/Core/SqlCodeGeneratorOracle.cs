@@ -52,11 +52,11 @@ namespace Selmerel.Core
 
         public override void DropSequence(SqlDropSequence dropSequence)
         {
-            // When CheckIfExists is false the base DROP is written, and the guarded block below is
-            // written too.
+            // When CheckIfExists is false only the base DROP is written.
             if (dropSequence.CheckIfExists == false)
             {
                 base.DropSequence(dropSequence);
+                return;
             }
 
             var tableName = Provider.BuildTableName(dropSequence.Name.Schema, dropSequence.Name.Name);
