@@ -335,11 +335,12 @@ namespace Selmerel.Core
 
                 // The insert column list comes from the output items: plain columns by name, and
                 // expressions by alias. It must match the order of the select items added above,
-                // so columns come first, then expressions.
-                var outputColumns = output.SelectItems.OfType<SqlSelectItemColumn>()
-                .Select(selectColumn => new SqlColumnValue(selectColumn.Column.Name)).ToList();
-                outputColumns.AddRange(output.SelectItems.OfType<SqlSelectItemExpression>()
-                    .Select(selectColumn => new SqlColumnValue(selectColumn.Alias)));
+                // so the items are taken in their original order.
+                var outputColumns = output.SelectItems
+                    .Where(item => item is SqlSelectItemColumn or SqlSelectItemExpression)
+                    .Select(item => item is SqlSelectItemColumn selectColumn
+                        ? new SqlColumnValue(selectColumn.Column.Name)
+                        : new SqlColumnValue(((SqlSelectItemExpression)item).Alias)).ToList();
 
                 var insert = new SqlInsert()
                 {
@@ -388,13 +389,6 @@ namespace Selmerel.Core
         {
             Builder.Append("DELETE ");
 
-            if (!string.IsNullOrWhiteSpace(delete.Alias))
-            {
-                // A non-blank alias is written straight after DELETE, and the FROM keyword is
-                // added only when no From node will write it.
-                Builder.Append(delete.Alias + "\n");
-            }
-
             delete.Topn?.CallAccept(this);
             Builder.Append(NewLine);
             if (delete.From == null)
@@ -403,6 +397,14 @@ namespace Selmerel.Core
             }
 
             delete.Table?.CallAccept(this);
+
+            if (delete.Table != null && !string.IsNullOrWhiteSpace(delete.Alias))
+            {
+                // A non-blank alias is written after the target table. The FROM keyword above is
+                // added only when no From node will write it.
+                Builder.Append(" " + delete.Alias);
+            }
+
             delete.From?.CallAccept(this);
             delete.Using?.CallAccept(this);
             delete.Joins?.CallAccept(this);
@@ -490,14 +492,16 @@ namespace Selmerel.Core
 
                     break;
                 case AlterTableItemAction.Drop:
-                    // If any column has a default constraint name, every column's constraint name
-                    // is listed, including columns that have an empty name.
+                    // If any column has a default constraint name, each non-empty constraint name
+                    // is dropped with its own DROP CONSTRAINT.
                     if (sqlAlterTable.Columns.Any(o =>
                             !string.IsNullOrEmpty(o.Create.DefaultConstraintName)))
                     {
                         Builder.Append($"{alter} DROP CONSTRAINT ");
-                        Builder.Append(string.Join(", ",
-                            sqlAlterTable.Columns.Select(o => $"\"{o.Create.DefaultConstraintName}\"")));
+                        Builder.Append(string.Join(", DROP CONSTRAINT ",
+                            sqlAlterTable.Columns.Where(o => !string.IsNullOrEmpty(o.Create.DefaultConstraintName))
+                                .Select(o => $"\"{o.Create.DefaultConstraintName}\"")));
+                        Builder.Append(";");
                         Builder.Append(NewLine);
                     }
 
@@ -508,7 +512,7 @@ namespace Selmerel.Core
                 case AlterTableItemAction.Rename:
                     foreach (var column in sqlAlterTable.Columns)
                     {
-                        Builder.Append($"{alter} RENAME COLUMN {column.Create.PreviousName} TO {column.Create.Name}");
+                        Builder.Append($"{alter} RENAME COLUMN {Provider.BuildColumnName(column.Create.PreviousName)} TO {Provider.BuildColumnName(column.Create.Name)}");
                         Builder.Append(NewLine);
                     }
                     break;
@@ -927,8 +931,9 @@ namespace Selmerel.Core
             var columnName = Provider.BuildColumnName(targetColumn.TableAlias, targetColumn.Name);
 
             bool isFirst = true;
-            // Tokens are OR-ed prefix matches. For example, "ab* cd" becomes to_tsquery('ab:* |
-            // cd:*'). Empty or blank tokens from repeated spaces are skipped.
+            // Tokens are OR-ed prefix matches, each written as a quoted lexeme. For example, "ab*
+            // cd" becomes to_tsquery('''ab'':* | ''cd'':*'). Empty or blank tokens from repeated
+            // spaces are skipped.
             var searchTokens = search.SearchString
                                      .Split(' ')
                                      .Where(token => !String.IsNullOrEmpty(token.Trim()));
@@ -941,7 +946,7 @@ namespace Selmerel.Core
                     Builder.Append(" | ");
 
                 // remove the * since it will fail to parse if there are multiple occurrences
-                var modifiedToken = token.Replace("*", string.Empty).Replace("'", "''");
+                var modifiedToken = ("'" + token.Replace("*", string.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'").Replace("'", "''");
                 Builder.Append($"{modifiedToken}:*"); // must be appended after the string for partial word match
                 isFirst = false;
             }
