@@ -94,15 +94,14 @@ namespace Selmerel.Core
 		public override void WhenMatched(SqlWhenMatched whenMatched)
 		{
 			var matchArgument = GetMatchedClause(whenMatched);
-			// A condition is written before the WHEN keyword, not after it.
+			// A condition is written after the WHEN keyword and before THEN.
+			Builder.AppendFormat("WHEN {0}", matchArgument);
 			if (whenMatched.Condition != null)
 			{
-				Builder.Append(NewLine);
-				Builder.Append("AND ");
+				Builder.Append(" AND ");
 				whenMatched.Condition.Accept(this);
 			}
 
-			Builder.AppendFormat("WHEN {0}", matchArgument);
 			Builder.Append(" THEN");
 			IndentLevel++;
 			Builder.Append(NewLine);
