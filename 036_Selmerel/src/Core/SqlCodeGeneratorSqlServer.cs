@@ -85,10 +85,14 @@ public class SqlCodeGeneratorSqlServer : SqlCodeGenerator
 
         if (create.DropIfExists)
         {
-            // The drop is built from the already prefixed name, so the OBJECT_ID check looks for
-            // the temp object.
-            var drop = new SqlDropTable(new TableInfo(create.Name, create.Schema));
-            DropTable(drop);
+            // The drop is built from the already prefixed name, and the OBJECT_ID check looks in
+            // tempdb, where the temp object lives.
+            Builder.Append($"IF OBJECT_ID('tempdb..{create.Name}', 'U') IS NOT NULL ");
+            Builder.Append(NewLine);
+            IndentLevel++;
+            Builder.Append("DROP TABLE ");
+            Builder.Append(Provider.BuildTableName(create.Name));
+            Builder.Append(NewLine);
         }
 
         base.CreateTable(create);
@@ -142,15 +146,18 @@ public class SqlCodeGeneratorSqlServer : SqlCodeGenerator
 
     protected override void ElseStatement(SqlIfStatement sqlIfStatement)
     {
-        SurroundWithBeginAndEnd(sqlIfStatement);
+        SurroundWithBegin();
+
+        base.ElseStatement(sqlIfStatement);
+
+        SurroundWithEnd();
     }
 
     private void SurroundWithBeginAndEnd(SqlIfStatement sqlIfStatement)
     {
         SurroundWithBegin();
 
-        // Both the THEN and ELSE branches emit base.ThenStatement, so the ELSE override writes the
-        // same body as the THEN branch.
+        // Only the THEN branch uses this helper; the ELSE override writes its own body.
         base.ThenStatement(sqlIfStatement);
 
         SurroundWithEnd();
@@ -450,16 +457,17 @@ public class SqlCodeGeneratorSqlServer : SqlCodeGenerator
 
                 IndentLevel++;
                 // The insert runs as text inside EXEC('...'). This keeps it from being compiled
-                // unless the check passes, but any single quotes the insert produces must already
-                // be doubled.
+                // unless the check passes; single quotes the insert produces are doubled below.
                 Builder.Append("\tEXEC('");
             }
         }
 
+        var insertStart = Builder.Length;
         base.Insert(insert);
 
         if (insert.CheckIfExists && insert.Query is SqlQuery)
         {
+            Builder.Replace("'", "''", insertStart, Builder.Length - insertStart);
             Builder.Append("') ");
             Builder.Append(NewLine);
 
@@ -807,15 +815,14 @@ public class SqlCodeGeneratorSqlServer : SqlCodeGenerator
         bool firstItemAdded = true;
 
         // Each space-separated word becomes a prefix CONTAINS term joined by OR. For example, "red
-        // car" gives CONTAINS(c, '"red*"') OR CONTAINS(c, '"car*"'). Consecutive spaces produce
-        // empty "*" terms.
-        foreach (string searchWord in search.SearchString.Split(" "))
+        // car" gives CONTAINS(c, '"red*"') OR CONTAINS(c, '"car*"'). Empty words are skipped.
+        foreach (string searchWord in search.SearchString.Split(" ", StringSplitOptions.RemoveEmptyEntries))
         {
             if (!firstItemAdded)
                 Builder.Append(
                     $" {EnumProcessor.GetDescription(SqlBinaryOperatorType.Or).ToUpper()} ");
             // Single quotes are doubled so the word stays inside the SQL string literal.
-            string searchStringTerm = $"CONTAINS({columnName}, '\"{searchWord.Replace("'", "''")}*\"')";
+            string searchStringTerm = $"CONTAINS({columnName}, '\"{searchWord.Replace("'", "''").Replace("\"", "\"\"")}*\"')";
             Builder.Append(searchStringTerm);
             firstItemAdded = false;
         }
