@@ -3,6 +3,8 @@ namespace Selmerel.Core
 {
     public class SqlCodeGeneratorSqlite : SqlCodeGenerator
     {
+        private bool inOutput;
+
         public SqlCodeGeneratorSqlite(SqlBase query, IDbProvider provider, DatabaseInfo dbInfo)
               : base(query, provider, dbInfo)
         {
@@ -34,17 +36,25 @@ namespace Selmerel.Core
 
             // The counter is reset so the first returned column gets no comma before it.
             selectColumnIndex = 0;
+            inOutput = true;
             output.SelectItems?.ForEach(CallAccept);
+            inOutput = false;
         }
 
         public override void SelectItemColumn(SqlSelectItemColumn selectItemColumn)
         {
+            if (!inOutput)
+            {
+                base.SelectItemColumn(selectItemColumn);
+                return;
+            }
+
             if (selectColumnIndex > 0)
             {
                 Builder.Append(", "); 
             }
 
-            // Columns are written without a table prefix.
+            // Columns in RETURNING are written without a table prefix.
             Builder.Append(GetColumnName(selectItemColumn.Column, false));
             
             if (!string.IsNullOrEmpty(selectItemColumn.Alias))
