@@ -85,7 +85,7 @@ namespace Selmerel.Core
 			SqlFunctionMap.Add(Find, new FunctionMap(true, new Type[] { typeof(string), typeof(string), typeof(long), typeof(bool) }, "(CHARINDEX({1},{0},({2}) + 1) - 1)", 0));
 			// IIF turns the position into 1 or 0 for the same reason as the LIKE mappings.
 			SqlFunctionMap.Add(Contains, new FunctionMap(true, new Type[] { typeof(string), typeof(string) }, "IIF(CHARINDEX({0}, {1}) > 0, 1, 0)", 0));
-			SqlFunctionMap.Add(Insert, new FunctionMap(true, new Type[] { typeof(string), typeof(string), typeof(long) }, "STUFF({0},{2},0,{1})", 0));
+			SqlFunctionMap.Add(Insert, new FunctionMap(true, new Type[] { typeof(string), typeof(string), typeof(long) }, "STUFF({0},({2}) + 1,0,{1})", 0));
 			SqlFunctionMap.Add(Chr, new FunctionMap(true, new Type[] { typeof(int) }, "CHAR({0})", 0));
 			// LIKE is a predicate, and predicates cannot be selected here (AllowsBooleanInSelect
 			// is false), so CASE turns the match into 1 or 0. Any % or _ inside {1} also acts as a
@@ -139,7 +139,7 @@ namespace Selmerel.Core
 			SqlFunctionMap.Add(DateToIntegerYYYYMMDD, new FunctionMap(true, new Type[] { typeof(DateTime) }, "CONVERT(VARCHAR, {0}, 112)", 0));
 			// The argument counts seconds since the Unix epoch and is added to its start.
 			SqlFunctionMap.Add("FromUnixEpoc", new FunctionMap(true, new Type[] { typeof(long) }, "DATEADD(Second, {0}, '1970-01-01 00:00:00')", 0));
-			SqlFunctionMap.Add(DateToIntegerHHMMSS, new FunctionMap(true, new Type[] { typeof(DateTime) }, "FORMAT({0}, 'HH:mm:ss')", 0));
+			SqlFunctionMap.Add(DateToIntegerHHMMSS, new FunctionMap(true, new Type[] { typeof(DateTime) }, "CONVERT(INT, FORMAT({0}, 'HHmmss'))", 0));
 			// Style 108 renders hh:mm:ss. Stripping the colons and converting gives an integer, so
 			// 13:05:09 becomes 130509.
 			SqlFunctionMap.Add(TimeToIntegerHHMMSS, new FunctionMap(true, new Type[] { typeof(DateTime) }, "CONVERT(INT, REPLACE(CONVERT(VARCHAR(8), {0}, 108),':','' ))", 0));
