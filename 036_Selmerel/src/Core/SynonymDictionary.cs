@@ -11,6 +11,7 @@ namespace Selmerel.Core
     public class SynonymDictionary
     {
         public Dictionary<string, Synonym> Dictionary = new(Synonym.Comparer);
+        private readonly char delimiter = '|';
         public SynonymDictionary()
         {
         }
@@ -23,6 +24,7 @@ namespace Selmerel.Core
 
         public SynonymDictionary(Stream stream, char delimiter = '|')
         {
+            this.delimiter = delimiter;
             LoadFile(stream);
         }
 
@@ -149,7 +151,7 @@ namespace Selmerel.Core
             // Marks on this line overwrite the flags set for these words on earlier lines.
             left.CanOmitPrefix = canOmitPrefix;
             left.CanOmitSuffix = canOmitSuffix;
-            var rightParts = parts[1].Trim().Split(['|'], StringSplitOptions.RemoveEmptyEntries);
+            var rightParts = parts[1].Trim().Split([delimiter], StringSplitOptions.RemoveEmptyEntries);
             foreach (var rightPart in rightParts)
             {
                 var newSynonym = GetOrCreate(rightPart.Trim());
