@@ -58,7 +58,7 @@ public static class TimespanExtensionMethods
     public static string GetTimeSpanString(this TimeSpan timeSpan)
     {
         var elapsedTime = timeSpan.ToString();
-        int indexOfLastPeriod = elapsedTime.IndexOf(".");
+        int indexOfLastPeriod = elapsedTime.LastIndexOf(".");
         // Index should be at least 2 indices before end of string for concatenation.
         if (indexOfLastPeriod < 0 || indexOfLastPeriod + 3 >= elapsedTime.Length)
         {
