@@ -174,12 +174,16 @@ public static class TypeExtensionMethods
     {
         if (memberInfo is PropertyInfo propInfo)
         {
-            if (obj.GetType() != propInfo.PropertyType && propInfo.PropertyType.IsValueType)
+            if (value != null && value.GetType() != propInfo.PropertyType && propInfo.PropertyType.IsValueType)
             {
                 propInfo.SetValue(
                     obj,
                     Convert.ChangeType(value, propInfo.PropertyType),
                     null);
+            }
+            else
+            {
+                propInfo.SetValue(obj, value, null);
             }
 
             return;
@@ -187,11 +191,15 @@ public static class TypeExtensionMethods
 
         if (memberInfo is FieldInfo fieldInfo)
         {
-            if (obj.GetType() != fieldInfo.FieldType && fieldInfo.FieldType.IsValueType)
+            if (value != null && value.GetType() != fieldInfo.FieldType && fieldInfo.FieldType.IsValueType)
             {
                 fieldInfo.SetValue(
                     obj,
                     Convert.ChangeType(value, fieldInfo.FieldType));
+            }
+            else
+            {
+                fieldInfo.SetValue(obj, value);
             }
 
             return;
@@ -292,28 +300,28 @@ public static class TypeExtensionMethods
 
     public static Func<object, object> BuildCreateInstanceAndSet(this MemberInfo memberInfo)
     {
-        ParameterExpression cont = Expression.Parameter(memberInfo.DeclaringType, "container");
+        ParameterExpression cont = Expression.Parameter(typeof(object), "container");
 
         NewExpression newExpression = Expression.New(memberInfo.GetMemberClass());
 
-        MemberExpression member = Expression.Property(cont, memberInfo.Name);
+        MemberExpression member = Expression.Property(Expression.Convert(cont, memberInfo.DeclaringType), memberInfo.Name);
 
         BinaryExpression assignExpression = Expression.Assign(member, newExpression);
 
-        return (Func<object, object>)Expression.Lambda(assignExpression, cont).Compile();
+        return (Func<object, object>)Expression.Lambda(Expression.Convert(assignExpression, typeof(object)), cont).Compile();
     }
 
     public static Func<object, object> BuildCreateArrayInstanceAndSet(this MemberInfo memberInfo, int count)
     {
-        ParameterExpression cont = Expression.Parameter(memberInfo.DeclaringType, "container");
+        ParameterExpression cont = Expression.Parameter(typeof(object), "container");
 
-        var arrayInitializer = Expression.NewArrayBounds(memberInfo.GetMemberClass(), Expression.Constant(count));
+        var arrayInitializer = Expression.NewArrayBounds(memberInfo.GetMemberClass().GetElementType(), Expression.Constant(count));
 
-        MemberExpression member = Expression.Property(cont, memberInfo.Name);
+        MemberExpression member = Expression.Property(Expression.Convert(cont, memberInfo.DeclaringType), memberInfo.Name);
 
         BinaryExpression assignExpression = Expression.Assign(member, arrayInitializer);
 
-        return (Func<object, object>)Expression.Lambda(assignExpression, cont).Compile();
+        return (Func<object, object>)Expression.Lambda(Expression.Convert(assignExpression, typeof(object)), cont).Compile();
     }
 
     public static bool CanConvertToType(this Type fromType, Type toType)
