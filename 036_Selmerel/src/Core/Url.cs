@@ -163,6 +163,6 @@ public class Url
 
     public IEnumerable<RestParameterProperties> GetQueryParameters()
     {
-        return _Parameters;
+        return _Parameters.Where(p => p.ParameterType == RestParameterLocationType.Query);
     }
 }
