@@ -102,6 +102,7 @@ namespace Selmerel.Core.VSProject
 
     public class PackageReference : GroupItem
     {
+        [XmlElement("PrivateAssets")]
         public string PrivateAsset { get; set; }
         public string IncludeAssets { get; set; }
 
