@@ -21,7 +21,7 @@ public class VerificationContext
 	/// </summary>
 	public static void AppendToTransferVerificationContext( VerificationContext coreVerificationContext, VerificationContext context, string contextName, int contextIndex=-1, object contextType = null )
 	{
-		foreach( VerificationError message in coreVerificationContext.Messages )
+		foreach( VerificationMessage message in coreVerificationContext.Messages )
 		{
 			context.Errors.Add( new VerificationMessage( message.Message, contextName, contextIndex, contextType ) );
 		}
