@@ -140,7 +140,7 @@ namespace Selmerel.Core
 
 	    public int GetHashCode(VerificationMessage obj)
 	    {
-		    return obj.Message.GetHashCode() + obj.ContextType.GetHashCode();
+		    return obj.Message.GetHashCode() + (obj.ContextType?.GetHashCode() ?? 0);
 	    }
     }
 }
