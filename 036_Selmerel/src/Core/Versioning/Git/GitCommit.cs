@@ -27,7 +27,7 @@ namespace Selmerel.Core.Versioning.Git
 		public GitCommitterInfo CommitterInfo { get; } = new();
 		public DateTimeOffset CommitTime { get; }
 		public string Message { get; }
-		public IEnumerable<string> ParentCommits { get; }
+		public IEnumerable<string> ParentCommits { get; } = new List<string>();
 		public GitCommitType CommitType { get; }
 
 		public string GetShortCommitId() => CommitSha[..7];
