@@ -49,7 +49,7 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
                                                                                   " LPAD(RPAD ({0},CAST(FLOOR(({1}+LENGTH({0}))/2) AS INT), ' ') , {1}, ' ') " +
                                                                                   " END "));
         SqlFunctionMap.Add(Chr, new FunctionMap(true, [typeof(long)], "CHR({0})"));
-        SqlFunctionMap.Add(Chr, new FunctionMap(true, [typeof(string), typeof(long)], "CHR(SUBSTR({0},{1}+1,1) )"));
+        SqlFunctionMap.Add(Chr, new FunctionMap(true, [typeof(string), typeof(long)], "CHR(ASCII(SUBSTR({0},{1}+1,1)) )"));
         SqlFunctionMap.Add(Compact, new FunctionMap(true, [typeof(string)], "TRIM(REGEXP_REPLACE({0}, '\\s+', ' '))"));
         SqlFunctionMap.Add(Concatenate, new FunctionMap(true, [typeof(string), typeof(string)], " CONCAT({0},{1})"));
         // Argument order is reversed here: {1} is searched for {0}, so INSTR returns 0 only when
@@ -59,14 +59,14 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
         // {0} keep their regex meaning inside the class.
         SqlFunctionMap.Add(ContainsAnyChar, new FunctionMap(true, [typeof(string), typeof(string)], "CASE WHEN REGEXP_INSTR({1},CONCAT(CONCAT('[',{0}),']')) = 0 THEN FALSE ELSE TRUE END"));
         SqlFunctionMap.Add(EndsWith, new FunctionMap(true, [typeof(string), typeof(string)], "CASE WHEN RIGHT({0}, Length({1}) )= {1} THEN TRUE ELSE FALSE END"));
-        // {1} and {2} are concatenated into a regex around '([^.]+)', then trimmed off the match;
-        // the middle part cannot span a period.
-        SqlFunctionMap.Add(Extract, new FunctionMap(true, [typeof(string), typeof(string), typeof(string)], "RTRIM(LTRIM(REGEXP_SUBSTR ( {0} , CONCAT({1},CONCAT('([^.]+)',{2}))) , {1}), {2})"));
-        // {3} selects case-sensitive matching; the false branch adds the 'i' flag and trims both
-        // the upper and lower forms of the delimiters.
+        // {1} and {2} are concatenated into a regex around '([^.]+)', and the captured middle part
+        // is returned; the middle part cannot span a period.
+        SqlFunctionMap.Add(Extract, new FunctionMap(true, [typeof(string), typeof(string), typeof(string)], "REGEXP_SUBSTR ( {0} , CONCAT({1},CONCAT('([^.]+)',{2})), 1, 1, 'c', 1)"));
+        // {3} selects case-sensitive matching; the false branch adds the 'i' flag; both return the
+        // captured middle part.
         SqlFunctionMap.Add(Extract, new FunctionMap(true, [typeof(string), typeof(string), typeof(string), typeof(bool)], "CASE WHEN {3} = TRUE THEN "+ 
-                                                                                              "RTRIM(LTRIM(REGEXP_SUBSTR ({0} , CONCAT({1},CONCAT('([^.]+)',{2}))) , {1}), {2}) ELSE "+
-                                                                                              "RTRIM(LTRIM(REGEXP_SUBSTR ({0} , CONCAT({1},CONCAT('([^.]+)',{2})), 1,1,'i') , CONCAT(UPPER({1}),LOWER({1}))), CONCAT(UPPER({2}),LOWER({2}))) END"));
+                                                                                              "REGEXP_SUBSTR ({0} , CONCAT({1},CONCAT('([^.]+)',{2})), 1,1,'c',1) ELSE "+
+                                                                                              "REGEXP_SUBSTR ({0} , CONCAT({1},CONCAT('([^.]+)',{2})), 1,1,'i',1) END"));
         SqlFunctionMap.Add(Extract, new FunctionMap(true, [typeof(string), typeof(string)], "SUBSTR({0},POSITION({1} IN {0})+ LENGTH({1}))"));
         // POSITION is one-based and yields 0 on no match, so the "-1" gives a zero-based index and
         // -1 when nothing is found.
@@ -119,15 +119,15 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
         SqlFunctionMap.Add(Mid, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "SUBSTR({0},{1} + 1,{2})"));
         SqlFunctionMap.Add(PadLeft, new FunctionMap(true, [typeof(string), typeof(string), typeof(long)], "LPAD({0},{2},SUBSTR({1},1,1))"));
         SqlFunctionMap.Add(PadRight, new FunctionMap(true, [typeof(string), typeof(string), typeof(long)], "RPAD({0},{2},SUBSTR({1},1,1))"));
-        // REPLACE removes every occurrence of the selected substring, not only the one at position
+        // INSERT with an empty replacement removes only the {2} characters starting at position
         // {1}.
-        SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "REPLACE({0}, SUBSTR({0},{1} +1,{2}), '')"));
+        SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "INSERT({0}, {1} +1, {2}, '')"));
         SqlFunctionMap.Add(RemoveChars, new FunctionMap(true, [typeof(string), typeof(string)], "REGEXP_REPLACE({0}, CONCAT('[',CONCAT({1},']')))"));
         SqlFunctionMap.Add(Repeat, new FunctionMap(true, [typeof(string), typeof(long)], "REPEAT({0}, {1})"));
-        // Result is the concatenation {0}{2} repeated by RPAD to {1} copies minus one character:
+        // Result is the concatenation {0}{2} repeated by RPAD to {1} copies minus the separator:
         // "a", 3, "," gives length 2*3-1=5, "a,a,a".
         SqlFunctionMap.Add(Repeat, new FunctionMap(true, [typeof(string), typeof(long), typeof(string)], 
-                                                   "RPAD(CONCAT({0},{2}), CAST(LENGTH(CONCAT({0},{2}))*{1} -1 AS INT),CONCAT({0},{2}))"));
+                                                   "RPAD(CONCAT({0},{2}), CAST(LENGTH(CONCAT({0},{2}))*{1} -LENGTH({2}) AS INT),CONCAT({0},{2}))"));
         SqlFunctionMap.Add(ReplaceAll, new FunctionMap(true, [typeof(string), typeof(string), typeof(string)], "REPLACE({0},{1}, {2})"));
         SqlFunctionMap.Add(ReplaceFirst, new FunctionMap(true, [typeof(string), typeof(string), typeof(string)], "REGEXP_REPLACE({0}, {1}, {2},1,1)"));
         SqlFunctionMap.Add(ReplaceFirst, new FunctionMap(true, [typeof(string), typeof(string), typeof(string), typeof(bool)], "CASE WHEN {3} = TRUE THEN " +
@@ -159,9 +159,9 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
         SqlFunctionMap.Add(IsNull, new FunctionMap(true, [typeof(string)], "CASE WHEN {0} IS NULL THEN TRUE ELSE FALSE END"));
         SqlFunctionMap.Add(IsNotNull, new FunctionMap(true, [typeof(string)], "CASE WHEN {0} is not NULL THEN TRUE ELSE FALSE END"));
         SqlFunctionMap.Add(IsNullOrEmpty, new FunctionMap(true, [typeof(string)], "CASE WHEN {0} IS NULL OR LENGTH({0}) = 0 THEN TRUE ELSE FALSE END"));
-        // The unescaped '.' matches any character, and equal lengths require the first match to
+        // The escaped '.' matches only a decimal point, and equal lengths require the first match to
         // cover the whole input.
-        SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, [typeof(string)], "CASE WHEN LENGTH(REGEXP_SUBSTR({0},  '[0-9]+.[0-9]+|[0-9]+' )) = LENGTH({0}) THEN TRUE ELSE FALSE END"));
+        SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, [typeof(string)], "CASE WHEN LENGTH(REGEXP_SUBSTR({0},  '[0-9]+\\.[0-9]+|[0-9]+' )) = LENGTH({0}) THEN TRUE ELSE FALSE END"));
         SqlFunctionMap.Add(If, new FunctionMap(true, [typeof(object), typeof(object), typeof(object)], "CASE WHEN {0} THEN {1} ELSE {2} END"));
         SqlFunctionMap.Add(IsInteger, new FunctionMap(true, [typeof(string)], "CASE WHEN LENGTH(REGEXP_SUBSTR({0},  '[0-9]+' )) = LENGTH({0}) THEN TRUE ELSE FALSE END"));
 
@@ -211,13 +211,13 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
                                                                                                                                                 "when {2}=2 then DATEDIFF( month, {0}::date, {1}::date )  " +
                                                                                                                                                 "when {2}=3 then DATEDIFF( week, {0}::date, {1}::date ) " +
                                                                                                                                                 "when {2}=4 then DATEDIFF( day, {0}::date, {1}::date ) " +
-                                                                                                                                                "when {2}=5 then DATEDIFF( hour, {0}::date, {1}::date ) " +
-                                                                                                                                                "when {2}=6 then DATEDIFF( minute, {0}::date, {1}::date ) " +
-                                                                                                                                                "when {2}=7 then DATEDIFF( second, {0}::date, {1}::date ) " +
+                                                                                                                                                "when {2}=5 then DATEDIFF( hour, {0}, {1} ) " +
+                                                                                                                                                "when {2}=6 then DATEDIFF( minute, {0}, {1} ) " +
+                                                                                                                                                "when {2}=7 then DATEDIFF( second, {0}, {1} ) " +
                                                                                                                                                 "else {0}::date - {1}::date end"));
-        SqlFunctionMap.Add(CharToSecond, new FunctionMap(true, [typeof(string)], "(HOUR({0}::date)*3600)+(MINUTE ({0}::date) * 60)+(SECOND ({0}::date))"));
+        SqlFunctionMap.Add(CharToSecond, new FunctionMap(true, [typeof(string)], "(HOUR({0}::time)*3600)+(MINUTE ({0}::time) * 60)+(SECOND ({0}::time))"));
         SqlFunctionMap.Add(DateDifferenceDays, new FunctionMap(true, [typeof(DateTime), typeof(DateTime)], "DATEDIFF( day, {0}::date, {1}::date )"));
-        SqlFunctionMap.Add(DateDifferenceHours, new FunctionMap(true, [typeof(DateTime), typeof(DateTime)], "DATEDIFF( hour, {0}::date, {1}::date )"));
+        SqlFunctionMap.Add(DateDifferenceHours, new FunctionMap(true, [typeof(DateTime), typeof(DateTime)], "DATEDIFF( hour, {0}, {1} )"));
         SqlFunctionMap.Add(DateDifferenceMonths, new FunctionMap(true, [typeof(DateTime), typeof(DateTime)], "DATEDIFF( month, {0}::date, {1}::date )"));
         SqlFunctionMap.Add(DateDifferenceYears, new FunctionMap(true, [typeof(DateTime), typeof(DateTime)], "DATEDIFF( year, {0}::date, {1}::date )"));
         SqlFunctionMap.Add(DatePart, new FunctionMap(true, [typeof(DateTime)], "DATE({0})"));
