@@ -23,9 +23,10 @@ namespace Selmerel.Core
 
         public WeeklySchedule(WeeklySchedule schedule)
         {
-            // Copies only the days. StartTime stays at the creation time.
+            // Copies the days and the start time.
             foreach (var day in schedule.DaysToPerform)
                 DaysToPerform.Add(day);
+            StartTime = schedule.StartTime;
         }
 
         public WeeklySchedule()
