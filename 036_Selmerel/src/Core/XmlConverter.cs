@@ -524,9 +524,8 @@ namespace Selmerel.Core
 			}
 
 			// The GZip stream must be disposed before ToArray so the trailer is written. The bytes
-			// are then decoded as UTF-8 text, which is lossy for binary data, so this string does
-			// not hold the exact compressed bytes.
-			return Encoding.UTF8.GetString(outstream.ToArray());
+			// are then encoded as Base64, so this string holds the exact compressed bytes.
+			return Convert.ToBase64String(outstream.ToArray());
 		}
 
 		/// <summary>
