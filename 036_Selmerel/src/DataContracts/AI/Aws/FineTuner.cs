@@ -1,3 +1,4 @@
+using System.Globalization;
 using Amazon.Runtime;
 using Amazon.SageMaker;
 using Amazon.SageMaker.Model;
@@ -128,8 +129,8 @@ public class SageMakerFineTuner
     }
 
     /// <summary>
-    /// Every value must be a string; numbers use the current culture's ToString, so a learning rate
-    /// of 0.0001 may be written with a comma separator on some machines.
+    /// Every value must be a string; the learning rate is written with the invariant culture, so
+    /// a value such as 0.0001 always uses a dot separator.
     /// </summary>
     private Dictionary<string, string> CreateHyperParameters(FineTuneParameters parameters)
     {
@@ -145,7 +146,7 @@ public class SageMakerFineTuner
                 "train_batch_size", parameters.TrainBatchSize.ToString()
             },
             {
-                "learning_rate", parameters.LearningRate.ToString()
+                "learning_rate", parameters.LearningRate.ToString(CultureInfo.InvariantCulture)
             },
             {
                 "train_file", parameters.TrainDataUri
