@@ -46,6 +46,9 @@ namespace Amazon.SageMaker
         public Task<CreateModelResponse> CreateModelAsync(CreateModelRequest request, CancellationToken cancellationToken = default)
             => Send<CreateModelResponse>("CreateModel", cancellationToken);
 
+        public Task<DescribeEndpointConfigResponse> DescribeEndpointConfigAsync(DescribeEndpointConfigRequest request, CancellationToken cancellationToken = default)
+            => Send<DescribeEndpointConfigResponse>("DescribeEndpointConfig", cancellationToken);
+
         public Task<CreateEndpointConfigResponse> CreateEndpointConfigAsync(CreateEndpointConfigRequest request, CancellationToken cancellationToken = default)
             => Send<CreateEndpointConfigResponse>("CreateEndpointConfig", cancellationToken);
 

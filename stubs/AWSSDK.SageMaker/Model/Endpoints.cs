@@ -1,5 +1,5 @@
 // Stand-in for the endpoint models of AWSSDK.SageMaker, written from the properties the product sets and reads
-// (ListEndpoints, DescribeEndpoint, CreateEndpointConfig, CreateEndpoint).
+// (ListEndpoints, DescribeEndpoint, CreateEndpointConfig, DescribeEndpointConfig, CreateEndpoint).
 using Amazon.Runtime;
 
 namespace Amazon.SageMaker.Model
@@ -8,11 +8,16 @@ namespace Amazon.SageMaker.Model
     {
         /// <summary>Only endpoints in this state are listed; all when null.</summary>
         public EndpointStatus StatusEquals { get; set; }
+
+        public string NextToken { get; set; }
     }
 
     public class ListEndpointsResponse : AmazonWebServiceResponse
     {
         public List<EndpointSummary> Endpoints { get; set; } = new List<EndpointSummary>();
+
+        /// <summary>Asks for the next page; null on the last page.</summary>
+        public string NextToken { get; set; }
     }
 
     public class EndpointSummary
@@ -28,6 +33,8 @@ namespace Amazon.SageMaker.Model
     public class DescribeEndpointResponse : AmazonWebServiceResponse
     {
         public EndpointStatus EndpointStatus { get; set; }
+
+        public string EndpointConfigName { get; set; }
 
         public List<ProductionVariantSummary> ProductionVariants { get; set; } = new List<ProductionVariantSummary>();
     }
@@ -46,6 +53,16 @@ namespace Amazon.SageMaker.Model
 
     public class CreateEndpointConfigResponse : AmazonWebServiceResponse
     {
+    }
+
+    public class DescribeEndpointConfigRequest : AmazonSageMakerRequest
+    {
+        public string EndpointConfigName { get; set; }
+    }
+
+    public class DescribeEndpointConfigResponse : AmazonWebServiceResponse
+    {
+        public List<ProductionVariant> ProductionVariants { get; set; } = new List<ProductionVariant>();
     }
 
     /// <summary>One model served by an endpoint config, on its instance type and count.</summary>

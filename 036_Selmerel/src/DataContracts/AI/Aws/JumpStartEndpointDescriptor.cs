@@ -23,12 +23,15 @@ public class JumpStartEndpointDescriptor
     {
         var describeRequest = new DescribeEndpointRequest { EndpointName = endpointName };
 
-        // Only checks that the endpoint exists and has a variant; an empty variant list throws
+        // Checks that the endpoint exists and has a variant; an empty variant list throws
         // here.
-        _ = (await _sagemakerClient.DescribeEndpointAsync(describeRequest)).ProductionVariants[0];
+        var endpoint = await _sagemakerClient.DescribeEndpointAsync(describeRequest);
+        _ = endpoint.ProductionVariants[0];
 
-        // The model name is fixed, so the result never depends on endpointName.
-        var modelRequest = new DescribeModelRequest { ModelName = "falcon2-11b-145606" };
+        // The model name comes from the endpoint's configuration.
+        var configRequest = new DescribeEndpointConfigRequest { EndpointConfigName = endpoint.EndpointConfigName };
+        var modelName = (await _sagemakerClient.DescribeEndpointConfigAsync(configRequest)).ProductionVariants[0].ModelName;
+        var modelRequest = new DescribeModelRequest { ModelName = modelName };
 
         var container = (await _sagemakerClient.DescribeModelAsync(modelRequest)).PrimaryContainer;
 
