@@ -24,14 +24,19 @@ public class JumpStartEndpointFetcher
     {
         var request = new ListEndpointsRequest();
 
-        // Only the first page of results is read; any further pages are not requested.
-        var endpoints = await _sagemakerClient.ListEndpointsAsync(request);
-
+        // Every page of results is read by following the next-page token.
         List<string> modelIds = new List<string>();
-        foreach (var endpoint in endpoints.Endpoints)
+        do
         {
-            modelIds.Add(endpoint.EndpointName);
-        }
+            var endpoints = await _sagemakerClient.ListEndpointsAsync(request);
+
+            foreach (var endpoint in endpoints.Endpoints)
+            {
+                modelIds.Add(endpoint.EndpointName);
+            }
+
+            request.NextToken = endpoints.NextToken;
+        } while (!string.IsNullOrEmpty(request.NextToken));
 
         return modelIds;
     }
