@@ -6,11 +6,15 @@ namespace Amazon.SageMaker.Model
 {
     public class ListModelsRequest : AmazonSageMakerRequest
     {
+        public string NextToken { get; set; }
     }
 
     public class ListModelsResponse : AmazonWebServiceResponse
     {
         public List<ModelSummary> Models { get; set; } = new List<ModelSummary>();
+
+        /// <summary>Asks for the next page; null on the last page.</summary>
+        public string NextToken { get; set; }
     }
 
     public class ModelSummary

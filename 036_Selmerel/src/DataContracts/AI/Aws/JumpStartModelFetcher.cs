@@ -23,14 +23,19 @@ public class JumpStartModelFetcher
     {
         var request = new ListModelsRequest();
 
-        // One call only, so with many models only the first page is returned.
-        var models = await _sagemakerClient.ListModelsAsync(request);
-
+        // Follow NextToken so that every page of models is returned.
         List<string> modelIds = new List<string>();
-        foreach (var model in models.Models)
+        do
         {
-            modelIds.Add(model.ModelName);
-        }
+            var models = await _sagemakerClient.ListModelsAsync(request);
+
+            foreach (var model in models.Models)
+            {
+                modelIds.Add(model.ModelName);
+            }
+
+            request.NextToken = models.NextToken;
+        } while (!string.IsNullOrEmpty(request.NextToken));
 
         return modelIds;
     }
