@@ -110,8 +110,8 @@ public class SageMakerModelRetriever
 
         var response = await _sageMakerClient.DescribeModelPackageAsync(request);
 
-        // The value returned is the package name from the response, not a storage location.
-        var modelDataUrl = response.ModelPackageName;
+        // The value returned is the model data location of the first inference container.
+        var modelDataUrl = response.InferenceSpecification?.Containers?.FirstOrDefault()?.ModelDataUrl;
         if (string.IsNullOrWhiteSpace(modelDataUrl))
         {
             throw new Exception("Model data URL not found for the specified model package.");
