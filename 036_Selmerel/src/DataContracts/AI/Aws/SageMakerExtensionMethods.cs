@@ -47,9 +47,8 @@ public static class SageMakerExtensionMethods
     private static string GetBucketNameFromS3Uri(string directory)
     {
         var uri = new Uri(directory);
-        // Takes the part before the first dot, so virtual-hosted style hosts also reduce to the
-        // bucket name.
-        return uri.Host.Split('.')[0]; // Assumes the format 's3://bucketname/...'
+        // The whole host is the bucket name, since bucket names may contain dots.
+        return uri.Host; // Assumes the format 's3://bucketname/...'
     }
 
     private static string GetBucketNameFromCpPath(string directory)
