@@ -39,7 +39,8 @@ namespace Selmerel.DataContracts.Base.Atl
             get => (T)List[index];
             set
             {
-                List[index] = value;
+                List.RemoveAt(index);
+                List.Insert(index, value);
 
                 AddValueInHash(value);
             }
@@ -159,8 +160,10 @@ namespace Selmerel.DataContracts.Base.Atl
         {
             base.OnClear();
 
-            // Only the name set is emptied here; the id map and position map are left unchanged.
+            // The name set and id map are emptied here, and the position map is rebuilt on next use.
             _NameHash.Clear();
+            _IdHash.Clear();
+            _IsIndexHashStale = true;
         }
 
         public T Find(string name)
