@@ -124,6 +124,7 @@ namespace Rebex.Net
         public static ImapSearchParameter Subject(string text) => new(SearchQuery.SubjectContains(text));
         public static ImapSearchParameter Body(string text) => new(SearchQuery.BodyContains(text));
         public static ImapSearchParameter Not(ImapSearchParameter parameter) => new(SearchQuery.Not(parameter.Query));
+        public static ImapSearchParameter Or(ImapSearchParameter left, ImapSearchParameter right) => new(SearchQuery.Or(left.Query, right.Query));
 
         /// <summary>Arrived (internal date) between the two times, inclusive.</summary>
         public static ImapSearchParameter Arrived(DateTime from, DateTime to) =>

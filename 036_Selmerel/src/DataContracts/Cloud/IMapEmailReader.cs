@@ -34,6 +34,7 @@ namespace Selmerel.DataContracts.Cloud
         private Rebex.Net.Imap Client;
         private ImapMessageCollection Messages;
         private int NextIndex;
+        private bool _markEmailAsRead = true;
         public RaiseServerEvent OnRaiseServerEvent;
         public delegate void RaiseServerEvent(ServerEvent serverEvent);
 
@@ -87,7 +88,7 @@ namespace Selmerel.DataContracts.Cloud
                 RaiseEvent(new ServerEvent
                 {
                     Severity = ServerEventSeverity.Error,
-                    Message = string.Format(e.Message),
+                    Message = e.Message,
                     ErrorInfo = new ErrorInfo(e),
                     Verbosity = EventVerbosity.Error
                 });
@@ -304,12 +305,12 @@ namespace Selmerel.DataContracts.Cloud
 
             var imapMessageInfo = Messages[NextIndex++];
 
-            // Fetched by sequence number but flagged by unique id; sequence numbers shift if
-            // messages are expunged between the search and this call.
-            var message = Client.GetMailMessage(imapMessageInfo.SequenceNumber);
+            // Fetched and flagged by unique id, which stays stable even if messages are expunged
+            // between the search and this call.
+            var message = Client.GetMailMessage(imapMessageInfo.UniqueId);
 
-            // Mark as read when the message has attachments
-            if ((message.Attachments?.Count > 0) || (message.Resources?.Count > 0))
+            // Mark as read when the message has attachments and marking is enabled
+            if (_markEmailAsRead && ((message.Attachments?.Count > 0) || (message.Resources?.Count > 0)))
             {
                 Client.SetMessageFlags(imapMessageInfo.UniqueId, ImapFlagAction.Add, ImapMessageFlags.Seen);
             }
@@ -333,6 +334,7 @@ namespace Selmerel.DataContracts.Cloud
 
             // EmailFolder is passed unchecked here, unlike EnsureFolderSelected, which falls back
             // to INBOX. Read-only mode is set when MarkEmailAsRead is false.
+            _markEmailAsRead = emailFilters.MarkEmailAsRead;
             Client.SelectFolder(emailFilters.EmailFolder, !emailFilters.MarkEmailAsRead);
 
             var searchParameters = new List<ImapSearchParameter>();
@@ -358,8 +360,8 @@ namespace Selmerel.DataContracts.Cloud
                 ? ImapSearchParameter.NotSeen
                 : ImapSearchParameter.All);
 
-            // The listed parameters are combined by the server as AND, so several From includes
-            // only match a message that fits all of them.
+            // The listed parameters are combined by the server as AND; several From includes
+            // are joined into a single OR term beforehand.
             var messages = Client.Search(InfoAndAttachmentAndHeaderFlags, searchParameters.ToArray());
             if (JaldaLinContext.IsQaOrDebugOrInstrumentationOn)
             {
@@ -419,6 +421,7 @@ namespace Selmerel.DataContracts.Cloud
             }
 
             // Build the IMAP search parameters for each address
+            var includeParameters = new List<ImapSearchParameter>();
             foreach (var equalArgument in fromPatterns)
             {
                 if (equalArgument.StartsWith("!"))
@@ -440,9 +443,12 @@ namespace Selmerel.DataContracts.Cloud
                 }
                 else
                 {
-                    searchParameters.Add(ImapSearchParameter.From(equalArgument));
+                    includeParameters.Add(ImapSearchParameter.From(equalArgument));
                 }
             }
+
+            if (includeParameters.Count > 0)
+                searchParameters.Add(includeParameters.Aggregate((a, b) => ImapSearchParameter.Or(a, b)));
         }
 
         private void ProcessSubjectFilter(string subjectFilter, List<ImapSearchParameter> searchParameters)
