@@ -79,6 +79,10 @@ namespace Selmerel.DataContracts
             try
             {
                 var response = funcToRun.Invoke().GetAwaiter().GetResult();
+                if (!response.IsSuccessStatusCode)
+                {
+                    throw CreateException(response).Result;
+                }
                 response.Content.ReadAsStreamAsync().Wait();
                 result = response.Content.ReadAsStreamAsync().GetAwaiter().GetResult();
                 result.CopyTo(streamToWriteTo);
