@@ -121,6 +121,7 @@ public static class FunctionDefinitionExtensionMethods
 		return dotNetType switch
 		{
 			"boolean" => "boolean",
+			"bool" => "boolean",
 			"byte" => "integer",
 			"sbyte" => "integer",
 			"char" => "string",
@@ -139,6 +140,8 @@ public static class FunctionDefinitionExtensionMethods
 			"null" => "null",
 			"int32" => "integer",
 			"int64" => "integer",
+			"integer" => "integer",
+			"number" => "number",
 			_ => "string",
 		};
 	}
