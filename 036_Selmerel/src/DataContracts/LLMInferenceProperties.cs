@@ -33,7 +33,7 @@ public class LLMInferenceProperties: IHasLLMWeights
     [JsonPropertyName("max_new_tokens")] public int Max_New_Tokens { get; set; } = 100;
 
     [JsonPropertyName("repetition_penalty")]
-    public double Repetition_Penalty { get; set; } = 100;
+    public double Repetition_Penalty { get; set; } = 1.0;
 
     public LLMPrompter Prompter { get; set; } = LLMPrompter.alpaca;
     public AdditionalLLMConfiguration AdditionalLLMConfiguration { get; set; } = new AdditionalLLMConfiguration();
