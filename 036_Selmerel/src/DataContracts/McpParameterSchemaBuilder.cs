@@ -84,7 +84,7 @@ internal class McpParameterSchemaBuilder
 					p => p.Name!,
 					p => BuildParameterTypeSchema(p.ParameterType, GetParameterDocumentation(p))
 				),
-				required = parameters.Where(p => !p.IsOptional).Select(p => p.Name).ToArray()
+				required = parameters.Where(p => p is AdditionalParameterInfo a ? a.IsRequired : !p.IsOptional).Select(p => p.Name).ToArray()
 			};
 
 			return JsonSerializer.Serialize(schema);
