@@ -97,8 +97,8 @@ namespace Selmerel.DataContracts
 				return Version.Parse(value);
 
 			// The third argument makes enum names match regardless of case.
-			if (targetType.IsEnum)
-				return Enum.Parse(targetType, value, true);
+			if ((Nullable.GetUnderlyingType(targetType) ?? targetType).IsEnum)
+				return Enum.Parse(Nullable.GetUnderlyingType(targetType) ?? targetType, value, true);
 
 			// Fallback: let Newtonsoft.Json try deserialize string into target
 			return Newtonsoft.Json.JsonConvert.DeserializeObject(value, targetType)!;
@@ -138,6 +138,9 @@ namespace Selmerel.DataContracts
 
 			if (targetType == typeof(decimal) || targetType == typeof(decimal?))
 				return value.GetDecimal();
+
+			if ((Nullable.GetUnderlyingType(targetType) ?? targetType).IsEnum)
+				return Enum.Parse(Nullable.GetUnderlyingType(targetType) ?? targetType, value.GetRawText());
 
 			// Fallback: try converting raw text to target type using Convert.ChangeType
 			return Convert.ChangeType(value.GetRawText(), targetType)!;
