@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using System.Xml.Linq;
 using Selmerel.Core;
 using Newtonsoft.Json;
@@ -40,12 +41,17 @@ public class MetaToJsonConverter
 
     private static string PrepareAndModifyXml(string xmlInput)
     {
-        // The xsi namespace declaration is inserted just before the first '>'. This assumes that
-        // first '>' closes the root tag; a leading XML declaration or a self-closing root breaks
-        // the insert, and a string with no '>' throws.
-        var rootTagEnd = xmlInput.IndexOf('>');
-        var xsiNamespace = " xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance'";
-        var document = XDocument.Parse(xmlInput.Insert(rootTagEnd, xsiNamespace));
+        // The xsi prefix is supplied through the parser context, and its declaration is added to
+        // the root element when the root does not already declare it.
+        var xsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
+        var namespaceManager = new XmlNamespaceManager(new NameTable());
+        namespaceManager.AddNamespace("xsi", xsiNamespace);
+        var context = new XmlParserContext(null, namespaceManager, null, XmlSpace.None);
+        var settings = new XmlReaderSettings { IgnoreWhitespace = true, DtdProcessing = DtdProcessing.Parse };
+        using var reader = XmlReader.Create(new StringReader(xmlInput), settings, context);
+        var document = XDocument.Load(reader);
+        if (document.Root != null && document.Root.Attribute(XNamespace.Xmlns + "xsi") == null)
+            document.Root.Add(new XAttribute(XNamespace.Xmlns + "xsi", xsiNamespace));
 
         var root = document.Root;
         if (root == null) return document.ToString();
