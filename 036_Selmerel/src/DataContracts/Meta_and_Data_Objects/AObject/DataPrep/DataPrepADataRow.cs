@@ -112,8 +112,7 @@ public class DataPrepADataRow : ADataRow
         // A row whose name matches its type name is left unconverted.
         if (Comparer.Compare(Name, type.Name) == 0) return;
 
-        // Conversion stops at the first String column, so values after it in the list keep their
-        // raw form and members are skipped.
+        // String columns keep their raw form; the other values and the members are still converted.
         if (ProcessSelmerelTypes(type)) return;
 
         if (!HasMembers) return;
@@ -137,7 +136,7 @@ public class DataPrepADataRow : ADataRow
             switch (dataType)
             {
                 case DataType.String:
-                    return true;
+                    break;
                 case DataType.Image:
                 case DataType.ByteArray:
                     nameValue.value = TryGetBase64String(nameValue);
