@@ -140,9 +140,9 @@ public static class MethodInfoExtensions
             try
             {
                 visitedTypes.Add(underlyingType);
-                // Properties are read from the declared type, including a Nullable<T> wrapper, not
-                // from the unwrapped type.
-                props = type.GetProperties()
+                // Properties are read from the unwrapped type, so a Nullable<T> lists the
+                // properties of T.
+                props = underlyingType.GetProperties()
                     .Where(p => p.CanRead && p.GetIndexParameters().Length == 0) // Exclude indexers
                     .ToArray();
             }
@@ -153,7 +153,7 @@ public static class MethodInfoExtensions
             }
         }
 
-        return new FunctionParameter
+        var result = new FunctionParameter
         {
             Name = name,
             Description = description,
@@ -190,6 +190,8 @@ public static class MethodInfoExtensions
                 }
             }).ToArray()
         };
+        visitedTypes.Remove(underlyingType);
+        return result;
     }
 
     private static bool IsPrimitiveOrSimpleType(Type type)
