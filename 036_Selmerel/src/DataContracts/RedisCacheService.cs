@@ -11,7 +11,8 @@ namespace Selmerel.DataContracts;
 public class RedisCacheService : ICacheService
 {
     /// <summary>
-    /// Every cache write uses this absolute expiry: 1000 minutes is 16 hours 40 minutes.
+    /// Every cache write without a ttl of its own uses this absolute expiry: 1000 minutes is 16
+    /// hours 40 minutes.
     /// </summary>
     private const int DefaultExpiryMinutes = 1000;
     private readonly IDistributedCache _distributedCache;
@@ -110,7 +111,9 @@ public class RedisCacheService : ICacheService
 
             var newValue = addValueFactory();
             var result = ConvertToString(newValue);
-            var options = GetDefaultDistributedCacheEntryOptions();
+            var options = ttl.HasValue
+                ? new DistributedCacheEntryOptions().SetAbsoluteExpiration(ttl.Value)
+                : GetDefaultDistributedCacheEntryOptions();
             await _distributedCache.SetStringAsync(key, result, options, cancellationToken);
             return newValue;
         }
