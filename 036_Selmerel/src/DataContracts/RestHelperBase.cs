@@ -146,7 +146,7 @@ namespace Selmerel.DataContracts
 
                 await using var stream = await ReadContentAsStreamAsync(response);
                 using var reader = new StreamReader(stream);
-                await using var jsonReader = new JsonTextReader(reader);
+                using var jsonReader = new JsonTextReader(reader);
 
                 // DateParseHandling.None keeps date-like JSON strings as strings instead of
                 // converting them to DateTime.
