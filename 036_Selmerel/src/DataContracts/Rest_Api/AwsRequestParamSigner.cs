@@ -39,7 +39,8 @@ namespace Selmerel.DataContracts.Rest_Api
                 }
                 else
                 {
-                    parsedValues.Add(Uri.EscapeDataString(key), GetValues(key, value));
+                    parsedValues.Add(Uri.EscapeDataString(key),
+                        collection.GetValues(key).OrderBy(v => v).SelectMany(v => GetValues(key, v)).ToList());
                 }
             }
 
@@ -55,13 +56,11 @@ namespace Selmerel.DataContracts.Rest_Api
         }
 
         /// <summary>
-        /// Repeated keys arrive comma-joined; key a with value 2,1 gives a=1 then a=2.
+        /// Writes one encoded key=value pair; the caller sorts repeated keys, so a=2 and a=1 give a=1 then a=2.
         /// </summary>
         private static IEnumerable<string> GetValues(string key, string value)
         {
-            return value.Split(',')
-                        .OrderBy(v => v)
-                        .Select(v => Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(v));
+            return new[] { Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value) };
         }
     }
 }
