@@ -9,7 +9,7 @@ namespace Selmerel.DataContracts.Server.Multitenancy
     /// </summary>
     public class TenantOrganizationService
     {
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.Guid)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public long Id { get; set; }
 
         public string Description { get; set; }
