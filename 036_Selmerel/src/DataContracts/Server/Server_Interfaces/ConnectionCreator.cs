@@ -18,7 +18,7 @@ namespace Selmerel.DataContracts.Server.Server_Interfaces
         {
             // Provider was resolved once at construction from this same DatabaseInfo. It is not
             // recomputed if that object's settings change later.
-            return DbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
+            return DbInfo.CreateAndOpenConnection(usage);
         }
 
         /// <summary>
