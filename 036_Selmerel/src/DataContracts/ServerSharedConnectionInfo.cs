@@ -13,6 +13,8 @@ namespace Selmerel.DataContracts
     [XmlInclude(typeof(ServerSharedRestConnectionInfo))]
     [XmlInclude(typeof(ServerSharedDbConnectionInfo))]
     [XmlInclude(typeof(NullSharedConnectionInfo))]
+    [XmlInclude(typeof(ServerSharedEmailConnectionInfo))]
+    [XmlInclude(typeof(ServerSharedLLMConnectionInfo))]
     public abstract class ServerSharedConnectionInfo
     {
         /// <summary>
