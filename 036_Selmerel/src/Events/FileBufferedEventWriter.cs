@@ -148,12 +148,18 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
                 return;
             }
 
-            // Closes the old queue and file, then rebuilds them with the same run and file path.
+            // Closes the old queue and file, then rebuilds them with the same run and file path,
+            // moving events still waiting in the old queue into the new one.
+            var oldQueue = EventQueue;
             EventQueue.CompleteAdding();
             FileStream.Flush();
             FileStream.Dispose();
 
             Initialize(_maxBufferSize, RunId, TempFilePath);
+            while (oldQueue.TryTake(out var pending))
+            {
+                EventQueue.Add(pending);
+            }
         }, TaskContinuationOptions.OnlyOnRanToCompletion);
     }
 
@@ -176,21 +182,25 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
         {
         }
 
-        foreach (var line in lines)
+        // Queued from a background task, as the bounded queue may fill before the consumer starts.
+        Task.Run(() =>
         {
-            try
+            foreach (var line in lines)
             {
-                // Bad or unreadable lines are skipped so one corrupt entry doesn't stop the
-                // reload.
-                var baseEvent = JsonSerializer.Deserialize<BaseEvent>(line);
-                if (baseEvent == null) continue;
-                // Reloaded events go through the verbosity filter again and may be dropped.
-                AddToQueue(baseEvent);
+                try
+                {
+                    // Bad or unreadable lines are skipped so one corrupt entry doesn't stop the
+                    // reload.
+                    var baseEvent = JsonSerializer.Deserialize<BaseEvent>(line);
+                    if (baseEvent == null) continue;
+                    // Reloaded events go through the verbosity filter again and may be dropped.
+                    AddToQueue(baseEvent);
+                }
+                catch (Exception)
+                {
+                }
             }
-            catch (Exception)
-            {
-            }
-        }
+        });
     }
 
     /// <summary>
@@ -207,7 +217,6 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
     {
         // Set first so the continuation won't restart the consumer during shutdown.
         _disposed = true;
-        Dispose(false);
         if (CancellationTokenSource != null)
         {
             await CancellationTokenSource.CancelAsync();
@@ -219,6 +228,7 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
             await _consumerTask;
         }
 
+        Dispose(true);
         CancellationTokenSource?.Dispose();
         EventQueue.Dispose();
     }
@@ -249,6 +259,14 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
         if (disposing)
         {
             CancellationTokenSource?.Cancel();
+            try
+            {
+                // Lets the consumer send its last batch before the file is closed.
+                _consumerTask?.Wait();
+            }
+            catch (AggregateException)
+            {
+            }
             FileStream.Dispose();
             // Deleting the buffer means events not yet sent are not restored on the next start.
             File.Delete(TempFilePath.Path);
