@@ -314,13 +314,13 @@ namespace Selmerel.RestApi
 
         private static void CheckandRaiseErrorWithDescription(string error, string error_description)
         {
-            // Both parts are needed to raise; an error without a description is ignored here.
-            if (string.IsNullOrEmpty(error) || string.IsNullOrEmpty(error_description))
+            // An error raises even without a description; a description without an error is ignored here.
+            if (string.IsNullOrEmpty(error))
             {
                 return;
             }
 
-            throw new Exception(error + ": " + error_description + ".");
+            throw new Exception(string.IsNullOrEmpty(error_description) ? error + "." : error + ": " + error_description + ".");
         }
 
         private static void CheckandRaiseError(string status, string message)
