@@ -22,8 +22,8 @@ namespace Selmerel.Transfer.AiAgent
         public void SetAiRequestPacket(IAiRequestPacket aiRequest)
         {
             // Serializes using the runtime type of aiRequest only when it is passed as object;
-            // here the static type is the interface, so only interface members are written.
-            SerializedAiRequest = JsonSerializer.Serialize(aiRequest);
+            // it is cast to object here, so all members of the concrete type are written.
+            SerializedAiRequest = JsonSerializer.Serialize((object)aiRequest);
         }
 
         public abstract string SerializedAiRequest { get; set; }
