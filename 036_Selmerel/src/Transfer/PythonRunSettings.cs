@@ -35,11 +35,11 @@ public class PythonRunSettings
 
     /// <summary>
     /// Python preamble for AI agent scripts. Order matters: clr must be imported before
-    /// AddReference, and AiDataContext must be imported before data_context is built. Because the
-    /// array is static readonly, the auth token is read once, when the type is initialized. A
+    /// AddReference, and AiDataContext must be imported before data_context is built. The auth
+    /// token is read each time the preamble is requested, so the current token is used. A
     /// server uses the tenant token and a client uses the app token.
     /// </summary>
-    private static readonly string[] aiAgentDependencies = new[]
+    private static string[] aiAgentDependencies => new[]
     {
         "import clr",
         "clr.AddReference(\"Selmerel\")",
@@ -63,8 +63,7 @@ public class PythonRunSettings
     };
 
     /// <summary>
-    /// Copies the preamble lines into this instance's own Dependencies list, so later edits do not
-    /// change the shared array.
+    /// Copies the preamble lines into this instance's own Dependencies list.
     /// </summary>
     public static PythonRunSettings CreateAiAgentRunSettings(string code)
     {
