@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -66,11 +67,11 @@ public static class DataTableExtensions
 	public static DataTable FromCSV(this DataTable dtDataTable, string csv)
 	{
 		dtDataTable = new DataTable();
-		string[] lines = csv.Split('\n');
+		string[] lines = csv.Replace("\r\n", "\n").Split('\n');
 
 		for (int i = 0; i < lines.Count() - 1; i++)
 		{
-			var values = lines[i].Split(',');
+			var values = SplitCsvLine(lines[i]);
 			if (i == 0)
 			{
 				for (int c = 0; c < values.Count(); c++)
@@ -90,6 +91,40 @@ public static class DataTableExtensions
 			}
 		}
 		return dtDataTable;
+	}
+
+	private static string[] SplitCsvLine(string line)
+	{
+		var values = new List<string>();
+		var current = new StringBuilder();
+		bool inQuotes = false;
+		bool fieldStart = true;
+		for (int i = 0; i < line.Length; i++)
+		{
+			char ch = line[i];
+			if (fieldStart && ch == '"')
+			{
+				inQuotes = true;
+			}
+			else if (inQuotes && ch == '"' && (i + 1 == line.Length || line[i + 1] == ','))
+			{
+				inQuotes = false;
+			}
+			else if (!inQuotes && ch == ',')
+			{
+				values.Add(current.ToString());
+				current.Clear();
+				fieldStart = true;
+				continue;
+			}
+			else
+			{
+				current.Append(ch);
+			}
+			fieldStart = false;
+		}
+		values.Add(current.ToString());
+		return values.ToArray();
 	}
 
 	public static string ToXML(this DataTable dtDataTable)
