@@ -81,6 +81,8 @@ namespace Tableau
 
         public void SetInteger(int columnNumber, int value) => Set(columnNumber, value, Type.Integer);
 
+        public void SetLongInteger(int columnNumber, long value) => Set(columnNumber, value, Type.Integer);
+
         public void SetDouble(int columnNumber, double value) => Set(columnNumber, value, Type.Double);
 
         public void SetBoolean(int columnNumber, bool value) => Set(columnNumber, value, Type.Boolean);

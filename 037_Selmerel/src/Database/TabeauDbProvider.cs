@@ -93,9 +93,9 @@ namespace Selmerel.Database
                             
                             foreach (DataRow schemaRow in schemaTable.Rows)
                             {
-                                // Schema column 0 is taken as the name and column 1 as the type
-                                // name, for example "Int64".
-                                tableDefinition.AddColumn(schemaRow[0] as string, DataTypeHelper.GetTableauType(schemaRow[1] as string));
+                                // Schema column 0 is taken as the name and the DataType column
+                                // gives the type name, for example "Int64".
+                                tableDefinition.AddColumn(schemaRow[0] as string, DataTypeHelper.GetTableauType(((System.Type)schemaRow["DataType"]).Name));
                             }
 
                             var table = extract.AddTable(DefaultExtractName, tableDefinition);
@@ -119,9 +119,8 @@ namespace Selmerel.Database
                                                 row.SetInteger(columnIndex, Convert.ToInt32(dataReader[columnIndex]));
                                                 break;
                                             case TypeCode.Int64:
-                                                // Int64 goes through Convert.ToInt32, which throws
-                                                // OverflowException above 2147483647.
-                                                row.SetInteger(columnIndex, Convert.ToInt32(dataReader[columnIndex]));
+                                                // Int64 is written as a long integer.
+                                                row.SetLongInteger(columnIndex, Convert.ToInt64(dataReader[columnIndex]));
                                                 break;
                                             case TypeCode.String:
                                                 row.SetString(columnIndex, dataReader[columnIndex] + "");
