@@ -9,7 +9,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
 {
     [Route("api/Dashboard")]
     [ApiController]
-    [AllowAnonymous]
+    [Authorize]
     public class AiDashboardController : ApiControllerBaseWithTenant
     {
         private readonly AiDashboardService _aiDashboardService;
