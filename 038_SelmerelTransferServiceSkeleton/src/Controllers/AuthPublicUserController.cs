@@ -267,6 +267,7 @@ public class AuthPublicUserController : ApiControllerBaseWithTenant
 
     private User GetNewUser(RegisterClientModel model)
     {
+        var isAuthenticated = HttpContext?.User?.Identity?.IsAuthenticated == true;
         var newUser = new User
         {
             UserName = model.UserName,
@@ -276,9 +277,13 @@ public class AuthPublicUserController : ApiControllerBaseWithTenant
             EmailAddress = model.Email,
             EmailConfirmed = false,
             IsLockedOut = false,
-            Platform = model.Platform,
-            APIProducts = model.APIProducts
+            Platform = isAuthenticated ? model.Platform : Platform.DeveloperPortal
         };
+
+        if (isAuthenticated)
+        {
+            newUser.APIProducts = model.APIProducts;
+        }
 
         newUser.CreatedBy = HttpContext?.User?.Identity?.Name;
         newUser.CreateDtTm = DateTime.UtcNow;
