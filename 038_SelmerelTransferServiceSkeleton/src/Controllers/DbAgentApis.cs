@@ -58,7 +58,6 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         }
 
         [HttpPost("GetDatabases")]
-        [AllowAnonymous]
         public async Task<ActionResult<List<string>>> GetDatabases([FromBody] DatabaseInfo databaseInfo)
         {
             try
