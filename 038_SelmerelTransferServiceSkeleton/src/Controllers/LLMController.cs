@@ -49,7 +49,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         }
 
         [HttpPost("DownloadLLMWeights/{id}")]
-        public async Task<ActionResult<string>> DownloadLLMWeights([FromQuery] long id, [FromBody] string llmName, string outputDirectory)
+        public async Task<ActionResult<string>> DownloadLLMWeights([FromRoute] long id, [FromBody] string llmName, string outputDirectory)
         {
             return await RunAsync(() => Server.DownloadWeights(id, llmName, outputDirectory));
         }
