@@ -160,7 +160,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         /// </summary>
         /// <param name="valuePairs"></param>
         [HttpPost("DeployToLandlord")]
-        public async void DeployArtifactToLandlord(Dictionary<string, object> valuePairs)
+        public async Task DeployArtifactToLandlord(Dictionary<string, object> valuePairs)
         {
             // The body must hold "ProjectCatalogId" as a GUID string and "IsTool" as a boolean; a
             // missing key throws KeyNotFoundException, a malformed GUID throws FormatException,
