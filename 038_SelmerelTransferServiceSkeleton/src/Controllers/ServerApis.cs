@@ -169,7 +169,6 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         }
         
         [HttpPost("TestApi")]
-        [AllowAnonymous]
         public async Task<ActionResult<Guid>> ExecuteReaderAtl(AtlContext query)
         {
             return await RunAsync(() => Server.ExecuteReader(query));
@@ -646,8 +645,10 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
                 {
                     Host = Host
                 };
-                await using var outputStream = CPFileStream.CreateWrite(filePath, context);
-                await file.CopyToAsync(outputStream);
+                await using (var outputStream = CPFileStream.CreateWrite(filePath, context))
+                {
+                    await file.CopyToAsync(outputStream);
+                }
 
                 if (bool.TryParse(encryptFile, out var result) && result)
                 {
@@ -1129,7 +1130,6 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         }
 
         [HttpPost("Server/Config")]
-        [AllowAnonymous]
         public async Task<ActionResult> SaveServerConnectProperties(
             [FromBody] ServerConnectProperties properties)
         {
@@ -1530,7 +1530,6 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         /// <summary>
         ///     Starts a job for each flow found in the given directory
         /// </summary>
-        [AllowAnonymous]
         [HttpGet("ExecuteFlowsInDirectory")]
         public async Task<ActionResult> GetFlows(string folderPath, string projectPath)
         {
