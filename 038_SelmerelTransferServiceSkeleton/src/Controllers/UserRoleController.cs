@@ -222,11 +222,9 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
 		[HttpPost("GetUserByName")]
 		public async Task<ActionResult<User>> GetUserByUserName(GetUserInfoByNameRequestDTO  getUserInfoByNameRequestDTO)
 		{
-			var username = GetUsername();
-
 			var task = this.RunAsync(() =>
 			{
-				return _userRoleManager.GetUserInfoByUserName(username);
+				return _userRoleManager.GetUserInfoByUserName(getUserInfoByNameRequestDTO.UserName);
 			});
 			return await task;
 		}
