@@ -97,7 +97,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             return await task;
         }
 
-        [HttpGet("LoadVectorDbInfo"), AllowAnonymous]
+        [HttpGet("LoadVectorDbInfo")]
         public async Task<ActionResult<Selmerel.Core.DatabaseInfo>> LoadVectorDatabaseInfo()
         {
             var task = this.RunAsync(() =>
@@ -119,7 +119,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             return await task;
         }
 
-        [HttpPost("SaveVectorDbInfo"), AllowAnonymous]
+        [HttpPost("SaveVectorDbInfo")]
         public async Task<ActionResult<bool>> SaveVectorDatabaseInfo([FromBody] Selmerel.Core.DatabaseInfo vectorDbInfo)
         {
             var task = this.RunAsync(() =>
@@ -130,7 +130,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             return await task;
         }
 
-        [HttpPost("CreateVectorDbSchema"), AllowAnonymous]
+        [HttpPost("CreateVectorDbSchema")]
         public async Task<ActionResult<bool>> CreateVectorDbSchema([FromBody] Selmerel.Core.DatabaseInfo vectorDbInfo)
         {
         
@@ -144,7 +144,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             });
         }
 
-        [HttpPost("UpgradeVectorDbSchema"), AllowAnonymous]
+        [HttpPost("UpgradeVectorDbSchema")]
         public async Task<ActionResult<bool>> UpgradeVectorDbSchema([FromBody] Selmerel.Core.DatabaseInfo vectorDbInfo)
         {
 
@@ -158,7 +158,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             });
         }
 
-        [HttpPost("UpdateTemplateEmbeddings"), AllowAnonymous]
+        [HttpPost("UpdateTemplateEmbeddings")]
         public async Task<ActionResult<int>> UpdateTemplateEmbeddings([FromBody] TemplateEmbeddingRequest request)
         {
 
