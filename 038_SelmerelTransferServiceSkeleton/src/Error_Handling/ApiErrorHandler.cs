@@ -40,11 +40,12 @@ namespace Selmerel.TransferServiceSkeleton.Error_Handling
             if (exception is ApiExceptionBase)
                 code = ((ApiExceptionBase)exception).ErrorCode;
 
-            // The exception message and full type name are sent back to the client.
+            // The exception message and full type name are sent back to the client only for API exceptions.
+            bool isApiException = exception is ApiExceptionBase;
             var result = JsonConvert.SerializeObject(new ErrorInfo
             {
-                Message = exception.Message,
-                ExceptionClassName = exception.GetType().FullName
+                Message = isApiException ? exception.Message : "An internal server error occurred.",
+                ExceptionClassName = isApiException ? exception.GetType().FullName : null
             });
 
             // Setting the headers fails if the response has already started, and this handler does
