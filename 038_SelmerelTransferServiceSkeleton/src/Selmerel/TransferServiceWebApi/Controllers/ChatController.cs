@@ -20,7 +20,7 @@ using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvide
 namespace Selmerel.TransferServiceWebApi.Controllers
 {
     [Route("api/Chat")]
-    [AllowAnonymous]
+    [Authorize]
     [ApiController]
     public class ChatController : ApiControllerBaseWithTenant
     {
@@ -147,8 +147,15 @@ namespace Selmerel.TransferServiceWebApi.Controllers
 
         private async void TriggerGrpcServerFlow(ChatMessageDTO messageContent)
         {
-            AiPythonTestScripts aiPythonTestScripts = new AiPythonTestScripts();
-            aiPythonTestScripts.SendMessageIntegration(messageContent);
+            try
+            {
+                AiPythonTestScripts aiPythonTestScripts = new AiPythonTestScripts();
+                aiPythonTestScripts.SendMessageIntegration(messageContent);
+            }
+            catch (Exception e)
+            {
+                System.Diagnostics.Trace.TraceError(e.ToString());
+            }
         }
         
         [HttpPost("SaveMessage")]
