@@ -40,9 +40,10 @@ public class FunctionInvoker
                         isMatch = false;
                         break; // Required parameter missing -> No match
                     }
+                    continue; // Optional parameter missing -> its default is used
                 }
 
-                // A missing optional parameter still has to pass the type check with a null value.
+                // A supplied value has to pass the type check.
                 if (!IsExactTypeMatch(param.ParameterType, value))
                 {
                     isMatch = false;
@@ -83,7 +84,10 @@ public class FunctionInvoker
         {
             var param = method.GetParameters()[i];
 
-            payload.TryGetValue(param?.Name, out var value);
+            if (!payload.TryGetValue(param?.Name, out var value) && param.IsOptional)
+            {
+                value = Type.Missing;
+            }
             // If conversion fails, the raw payload value is passed and Invoke may reject it.
             invocationArgs[i] = ConvertValue(value, param.ParameterType) ?? value;
         }
