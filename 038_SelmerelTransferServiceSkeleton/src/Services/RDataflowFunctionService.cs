@@ -71,12 +71,11 @@ public class RDataflowFunctionService
 
     public void AddIncomingMaps(FlowDocumentItemAction source, FlowDocumentItemAction destination, RDataflowDocument doc)
     {
-        var inbound = source?.InboundMeta?.GetReferencedIndex("Input") ?? -1;
+        var inbound = destination?.InboundMeta?.GetReferencedIndex("Input") ?? -1;
 
         if (inbound >= 0)
         {
-            // The index is looked up on the source's inbound meta but applied to the destination's
-            // inbound meta, so both must list "Input" at the same position.
+            // The index is looked up on and applied to the destination's inbound meta.
             foreach (var element in destination.InboundMeta.GetReferencedAt(inbound).Elements)
             {
                 doc.Maps.Add(new FlowDocumentItemMap
