@@ -56,15 +56,15 @@ namespace Selmerel.TransferServiceSkeleton.Services{
             base.GetCloudConnections(username).Where(c => _FirewallHandler.IsUserAuthorizedForGivenArtifact(username, _PathHandler.SanitizeConnectionName(c.sharedConnectionName))).ToArray();
         
         /// <summary>
-        /// Unlike the other lookups, this checks the firewall against the requested name as given,
-        /// without sanitizing it.
+        /// Like the other lookups, this checks the firewall against the sanitized shared connection
+        /// name.
         /// </summary>
         public DatabaseInfo GetDatabaseConnection(string username, string name)
         {
             var connection = GetDatabaseConnection(name);
             if (connection != null)
             {
-                if (!_FirewallHandler.IsUserAuthorizedForGivenArtifact(username, name))
+                if (!_FirewallHandler.IsUserAuthorizedForGivenArtifact(username, _PathHandler.SanitizeConnectionName(connection.SharedConnectionName)))
                 {
                     return null;
                 }
