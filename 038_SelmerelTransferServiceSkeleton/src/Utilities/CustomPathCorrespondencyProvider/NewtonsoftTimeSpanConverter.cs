@@ -24,7 +24,12 @@ public class NewtonsoftTimeSpanConverter : JsonConverter
             return TimeSpan.Parse((string)reader.Value);
         }
 
-        // Any other token, including a JSON null for a nullable TimeSpan, is rejected here.
+        if (reader.TokenType == JsonToken.Null && objectType == typeof(TimeSpan?))
+        {
+            return null;
+        }
+
+        // Any other token, including a JSON null for a non-nullable TimeSpan, is rejected here.
         if (reader.TokenType != JsonToken.StartObject)
         {
             throw new JsonSerializationException();
