@@ -197,9 +197,8 @@ namespace BigQuery.Ado.Net
 		{
 			try
 			{
-				// When the description does not match, the value falls back to GoogleDefault. That
-				// case matches no branch, so the credential built from an empty access token is
-				// returned.
+				// An unmatched description throws (caught below as BqException); GoogleDefault uses the
+				// application default credentials.
 				var authenticationMethod = (AuthenticationMethod)EnumExtensions.GetValueForDescription(AuthenticationMethod.GoogleDefault, builder.AuthenticationMethod);
 				var credential = GoogleCredential.FromAccessToken(string.Empty);
 				
@@ -216,6 +215,9 @@ namespace BigQuery.Ado.Net
 						RefreshCredentials(builder);
                         credential = GoogleCredential.FromAccessToken(builder.AccessToken);
                         break;
+					case AuthenticationMethod.GoogleDefault:
+						credential = GoogleCredential.GetApplicationDefault();
+						break;
 				}
 				
 				return credential;
@@ -311,7 +313,7 @@ namespace BigQuery.Ado.Net
 		/// </summary>
 		protected override DbCommand CreateDbCommand()
 		{
-			return new BqCommand();
+			return new BqCommand { Connection = this };
 		}
 
 		/// <summary>
