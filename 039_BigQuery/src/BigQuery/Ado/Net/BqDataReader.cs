@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using Selmerel.Core;
@@ -207,7 +208,7 @@ namespace BigQuery.Ado.Net
 		/// <summary>
 		/// Gets a value that indicates whether this System.Data.Common.DbDataReader contains one or more rows.
 		/// </summary>
-		public override bool HasRows { get { return !_Eof; } }
+		public override bool HasRows { get { return _ResultRows?.TotalRows > 0; } }
 
 		/// <summary>
 		/// Gets a value indicating whether the data reader is closed.
@@ -362,8 +363,8 @@ namespace BigQuery.Ado.Net
 				return null;
 			}
 			var columnValue = _Values[ordinal];
-			// An empty string is returned as null. DBNull is never produced, so IsDBNull is always
-			// false.
+			// An empty string is returned as null. DBNull is never produced, so IsDBNull treats null
+			// as a null value.
 			return columnValue?.ToString() is not {Length: 0} ? columnValue : null;
 		}
 
@@ -376,7 +377,7 @@ namespace BigQuery.Ado.Net
 			return _Values.Length;
 		}
 
-		public override bool IsDBNull(int ordinal) { return GetValue(ordinal) is DBNull; }
+		public override bool IsDBNull(int ordinal) { return GetValue(ordinal) is null or DBNull; }
 
 		public override DataTable GetSchemaTable()
 		{
@@ -384,9 +385,6 @@ namespace BigQuery.Ado.Net
 
 			schemaTable.Columns.Add("ColumnName", typeof(string));
 			schemaTable.Columns.Add("ColumnSize", typeof(object));
-
-			// Advances the shared enumerator, so a row read here is skipped by the next Read.
-			Results.MoveNext();
 
 			foreach (var value in _ResultRows.Schema.Fields)
 			{
@@ -432,12 +430,16 @@ namespace BigQuery.Ado.Net
 				}
 				for (int i = 0; i < row.Schema.Fields.Count; i++)
 				{
-					// An empty array leaves the slot holding the previous row's value.
+					// An empty array clears the slot to null.
 					if (row[i] is Array array)
 					{
 						if (array.Length > 0)
 						{
 							_Values[i] = array;
+						}
+						else
+						{
+							_Values[i] = null;
 						}
 					}
 					else
@@ -456,7 +458,7 @@ namespace BigQuery.Ado.Net
 							}
 							else if (row.Schema.Fields[i].Type == "BIGNUMERIC")
 							{
-								value = Double.Parse(value?.ToString());
+								value = Double.Parse(value?.ToString(), CultureInfo.InvariantCulture);
 							}
 						}
 						
