@@ -34,8 +34,8 @@ namespace BigQuery.Ado.Net
             dataTable.Rows.Add(fieldType.STRING.ToString(), SqlDbType.Text, typeof(string), CoreDbType.NVarChar.ToString(), true);
             // FLOAT and NUMERIC both report Numeric, and STRING and JSON both report String. A
             // lookup by CORE_DB_TYPE can therefore match more than one row.
-            dataTable.Rows.Add(fieldType.NUMERIC.ToString(), SqlDbType.Real, typeof(double), CoreDbType.Numeric.ToString(), false);
-            dataTable.Rows.Add(fieldType.TIMESTAMP.ToString(), SqlDbType.Timestamp, typeof(TimeSpan), CoreDbType.Timestamp.ToString(), false);
+            dataTable.Rows.Add(fieldType.NUMERIC.ToString(), SqlDbType.Decimal, typeof(decimal), CoreDbType.Numeric.ToString(), false);
+            dataTable.Rows.Add(fieldType.TIMESTAMP.ToString(), SqlDbType.DateTime, typeof(DateTime), CoreDbType.Timestamp.ToString(), false);
             dataTable.Rows.Add(fieldType.BIGNUMERIC.ToString(), SqlDbType.Decimal, typeof(decimal), CoreDbType.Decimal.ToString(), false);
             dataTable.Rows.Add(fieldType.JSON.ToString(), SqlDbType.Text, typeof(string), CoreDbType.NVarChar.ToString(), false);
             
