@@ -235,12 +235,12 @@ namespace Selmerel.Database
                 throw new DbProviderException(Localizable.Messages.BigQueryInvalidAuthCred.Text);
             }
 
-            var dbConnection = CreateAndOpenConnection(info);
+            using var dbConnection = CreateAndOpenConnection(info);
 
             // A second BqConnection is opened from the first connection's connection string, and
-            // the two GetSchema calls below run against it. Neither connection is closed or
-            // disposed here.
-            var connection = new BigQuery.Ado.Net.BqConnection();
+            // the two GetSchema calls below run against it. Both connections are disposed when
+            // this method exits.
+            using var connection = new BigQuery.Ado.Net.BqConnection();
 
             connection.ConnectionString = dbConnection.ConnectionString;
 
