@@ -160,7 +160,7 @@ namespace WcfSamples.DynamicProxy
             //Store the policy element if there is one
             if (package.PolicyElement != null)
             {
-                MetaDataCacheFile policyFile = new MetaDataCacheFile(StoreTempFileByFileName(package.PolicyElement.Name,
+                MetaDataCacheFile policyFile = new MetaDataCacheFile(StoreTempFileByFileName(package.PolicyElement.LocalName,
                                                               package.PolicyElement,
                                                               cacheList.MetaDataCacheDirectory.Path,
                                                               MetaDataCacheFileType.Policy),
@@ -175,6 +175,8 @@ namespace WcfSamples.DynamicProxy
         {
             Uri uri = new Uri(originalFilePath);
             string fileName = FilePath.GetFileName(uri.LocalPath);
+            if (string.IsNullOrEmpty(fileName))
+                fileName = Guid.NewGuid().ToString();
 
             return (StoreTempFileByFileName(fileName, metaDataFile, cacheDirectory, type));
         }
@@ -281,7 +283,8 @@ namespace WcfSamples.DynamicProxy
         {
             MetaDataCacheList cacheList = MetaDataDictionary.Get(metaDataUri);
 
-            if (cacheList == null)
+            if (cacheList == null ||
+                cacheList.AssemblyPath == null)
                 return null;
 
             return cacheList.AssemblyPath.Path;
