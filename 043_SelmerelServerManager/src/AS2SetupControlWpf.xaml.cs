@@ -13,6 +13,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using Selmerel.BaseControls.Common;
 
 namespace Selmerel.ServerManager
@@ -129,9 +130,13 @@ namespace Selmerel.ServerManager
 
         public bool Save()
         {
-            // Blocks on the async save; with the synchronous flag the method only awaits the AS2
-            // file save before the server call.
-            bool result = SaveInternalAsync(false).Result;
+            // Waits for the async save while the dispatcher keeps running; with the synchronous
+            // flag the method only awaits the AS2 file save before the server call.
+            Task<bool> saveTask = SaveInternalAsync(false);
+            var frame = new DispatcherFrame();
+            saveTask.ContinueWith(_ => frame.Continue = false, TaskScheduler.Default);
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
+            bool result = saveTask.Result;
             return result;
         }
 
@@ -152,19 +157,20 @@ namespace Selmerel.ServerManager
                 // The AS2 files are written before the baseline is updated and the settings are
                 // sent, so a failure here stops the whole save.
                 await SaveAS2Settings();
-                // The baseline is refreshed before the server save, so a failed server call still
-                // leaves CanClose seeing no changes.
-                OriginalSettings = XmlConverter.CloneWithXmlSerialization(RepositoryProperties, false);
+                // The baseline is refreshed only after the server save succeeds.
+                var savedSettings = XmlConverter.CloneWithXmlSerialization(RepositoryProperties, false);
 
                 if (isAsync)
                 {
                     // Perform asynchronous save
                     await ServerAsync.SaveClusterSettingsAsync(RepositoryProperties).ConfigureAwait(false);
+                    OriginalSettings = savedSettings;
                     return true;
                 }
 
                 // Perform synchronous save
                 Server.SaveClusterSettings(RepositoryProperties);
+                OriginalSettings = savedSettings;
                 return true;
             }
             catch (Exception ex)
