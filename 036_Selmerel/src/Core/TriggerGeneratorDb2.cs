@@ -9,7 +9,7 @@ class TriggerGeneratorDb2 : CdcTriggerGenerator
     protected override string GenerateCreateTrigger(Table cdcTable, ChangeTypes2 changeType, string name)
     {
         var trigger = "CREATE TRIGGER {0} " +
-                      "AFTER {2} OF {1} REFERENCING NEW AS {4}\\n" +
+                      "AFTER {2} OF {1} REFERENCING NEW AS {4}\n" +
                       "{3}";
         return string.Format(trigger, 
             name, 
