@@ -117,7 +117,7 @@ namespace Selmerel.Transfer.Dataflow
 		/// </summary>
 		protected override string GenerateCreateTrigger(Table cdcTable, ChangeTypes changeType, string name)
 		{
-			var query = string.Format( "CREATE TRIGGER {0} AFTER {2} OF {1} REFERENCING NEW AS {4}\\n{3}",
+			var query = string.Format( "CREATE TRIGGER {0} AFTER {2} OF {1} REFERENCING NEW AS {4}\n{3}",
 				name, DataTableName, GetChangeTypeStr(changeType), GetInsert(cdcTable, changeType), GetPrefix(changeType));
 			return query;
 		}
