@@ -17,4 +17,17 @@ public class ScheduleTests
         Assert.IsFalse(schedule.IsDue(DateTimeOffset.Now.AddMinutes(-4)));
     }
 
+    /// <summary>
+    /// The cron hour field 0/3 means every third hour from hour 0, as */3 does.
+    /// </summary>
+    [TestMethod]
+    public void ACronHourStepFromAStartValueRunsEveryNHours()
+    {
+        var schedule = ScheduleFactory.FromCron("15 0/3 * * *") as HourlySchedule;
+
+        Assert.IsNotNull(schedule);
+        Assert.AreEqual(RunPerHourType.EveryNHour, schedule.RunPerHourType);
+        Assert.AreEqual(3, schedule.IntervalHours);
+        Assert.AreEqual(15, schedule.StartMinute);
+    }
 }
