@@ -549,9 +549,7 @@ namespace Selmerel.Core.Files
 
                 if (access == FileAccess.Write || access == FileAccess.ReadWrite)
                 {
-                    bool overwriteIfExist = mode == FileMode.Create || mode == FileMode.OpenOrCreate ||
-                                            mode == FileMode.Truncate;
-                    return await blobClient.OpenWriteAsync(overwriteIfExist);
+                    return await blobClient.OpenWriteAsync(mode != FileMode.Append);
                 }
 
                 throw new ArgumentOutOfRangeException(nameof(access), access,
