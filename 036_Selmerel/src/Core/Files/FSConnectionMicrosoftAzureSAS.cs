@@ -39,11 +39,12 @@ namespace Selmerel.Core.Files
             try
             {
                 var blobContainerClient = new BlobContainerClient(ConnectionString, Container);
-                // First() throws when the container holds no blobs, so the test fails on an empty
-                // container even if the token works.
+                // An empty container is still a working connection once the listing has succeeded.
                 var blobs = blobContainerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None, null, null);
 
-                var pagedEnumerationBlob = blobs.First();
+                var pagedEnumerationBlob = blobs.FirstOrDefault();
+                if (pagedEnumerationBlob == null)
+                    return;
                 var cloudBlobContainer = BlobClient.GetContainerReference(Container);
                 // Checks the first listed blob through the older client too, so the token must
                 // work with both client libraries.
