@@ -806,7 +806,7 @@ namespace Selmerel.Core.Files
                                 }
                                 return await CreateStreamAsync(connection, path, tempFile, mode, access);
                             }
-                            catch (Exception)
+                            catch (FSDataNotFoundException)
                             {
                                 return await CreateStreamAsync(connection, path, tempFile, mode, access);
                             }
