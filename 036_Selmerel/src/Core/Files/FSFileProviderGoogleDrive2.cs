@@ -95,7 +95,7 @@ public class FSFileProviderGoogleDrive2 : FSFileProviderCloudBase
                 throw new DirectoryNotFoundException(options.FolderPath);
             }
             folderId = folder.Id;
-            request.Q = "'" + folderId + "' in parents";
+            request.Q = "'" + folderId + "' in parents and trashed = false";
             request.Fields = "nextPageToken, files(id, name, mimeType)";
         }
 
