@@ -243,12 +243,12 @@ public class VerticaPushdownInfo : DbProviderPushdownInfo
 
     public override SqlExpression DateToyyyymmdd(SqlExpression expression)
     {
-        return new SqlFunction("DATE_FORMAT", expression, new SqlConstant("%Y%m%d", DataType.Unknown));
+        return new SqlFunction("TO_CHAR", expression, new SqlConstant("YYYYMMDD", DataType.Unknown));
     }
 
     public override SqlExpression TimeTohhmmss(SqlExpression time)
     {
-        return new SqlFunction("DATE_FORMAT", time, new SqlConstant("%H%i%s", DataType.Unknown));
+        return new SqlFunction("TO_CHAR", time, new SqlConstant("HH24MISS", DataType.Unknown));
     }
 
     #endregion
