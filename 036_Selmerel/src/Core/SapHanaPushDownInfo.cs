@@ -205,23 +205,10 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// An integer target turns into NULLIF(expression, 0), so a zero value becomes NULL. Every
-        /// other target is handled by the base conversion.
+        /// An integer target, like every other target, is cast through the base conversion.
         /// </summary>
         public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
         {
-            if (target == DataType.Integer)
-            {
-                return new SqlFunction()
-                {
-                    Name = "NULLIF",
-                    Parameters =
-                    {
-                        expression,
-                        new SqlConstant(0)
-                    }
-                };
-            }
             return base.Convert(expression, current, target);
         }
 
