@@ -126,8 +126,8 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(IsNotNull, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN {0} is not NULL THEN 1 ELSE 0 END"));
             SqlFunctionMap.Add(IsNullOrEmpty, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN {0} is NULL or {0} = '' THEN 1 ELSE 0 END"));
             // Counts as numeric only when the first regex match covers the whole value. The
-            // unescaped '.' in the pattern matches any character, not only a decimal point.
-            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN LENGTH(SUBSTR_REGEXPR('[0-9]+.[0-9]+|[0-9]+' IN {0} )) = LENGTH({0}) THEN 1 ELSE 0 END"));
+            // '[.]' in the pattern matches only a decimal point.
+            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN LENGTH(SUBSTR_REGEXPR('[0-9]+[.][0-9]+|[0-9]+' IN {0} )) = LENGTH({0}) THEN 1 ELSE 0 END"));
             SqlFunctionMap.Add(If, new FunctionMap(true, new[] { typeof(object), typeof(object), typeof(object) }, "CASE WHEN {0} THEN {1} ELSE {2} END"));
             SqlFunctionMap.Add(IsInteger, new FunctionMap(true, new Type[] { typeof(string) }, "IFF(LENGTH(SUBSTR_REGEXPR('[0-9]+' IN {0} )) = LENGTH({0}) , TRUE , FALSE)"));
             SqlFunctionMap.Add(ToInteger, new FunctionMap(true, new []{ typeof(string) }, "TO_INTEGER({0})"));
