@@ -138,19 +138,10 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
     }
 
     /// <summary>
-    /// An Integer target becomes nullif(expression, '0'), and every other target uses the base
-    /// conversion.
+    /// An Integer target, like every other target, uses the base conversion.
     /// </summary>
     public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
     {
-        if(target == DataType.Integer)
-        {
-            return new SqlFunction
-            {
-                Name = "nullif",
-                Parameters = { expression, new SqlConstant('0') }
-            };
-        }
         return base.Convert(expression, current, target);
     }
 
