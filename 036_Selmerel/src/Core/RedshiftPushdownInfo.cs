@@ -33,9 +33,10 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(TrimEnd, new FunctionMap(true, [typeof(string)], "trim(trailing from ({0}))"));
             SqlFunctionMap.Add(Trim, new FunctionMap(true, [typeof(string)], "trim(both from ({0}))"));
             // Both Substring overloads are kept. The three-argument form takes a length and the
-            // two-argument form runs to the end of the string. SQL positions start at 1.
-            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "SUBSTRING({0}, {1}, {2} )"));
-            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long)], "SUBSTRING({0} FROM {1} )"));
+            // two-argument form runs to the end of the string. SQL positions start at 1, so the
+            // zero-based start gets + 1.
+            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "SUBSTRING({0}, ({1}) + 1, {2} )"));
+            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long)], "SUBSTRING({0} FROM ({1}) + 1 )"));
             SqlFunctionMap.Add(ToUpper, new FunctionMap(true, [typeof(string)], "upper({0})"));
             SqlFunctionMap.Add(Left, new FunctionMap(true, [typeof(string), typeof(long)], "left({0},{1})"));
             SqlFunctionMap.Add(Right, new FunctionMap(true, [typeof(string), typeof(long)], "right({0},{1})"));
