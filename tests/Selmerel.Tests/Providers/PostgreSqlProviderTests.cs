@@ -117,6 +117,46 @@ public class PostgreSqlProviderTests
         }
     }
 
+    /// <summary>
+    /// A grouped query with a HAVING filter and an ORDER BY, as the generator writes it for PostgreSQL, runs and
+    /// gives the kept groups in order.
+    /// </summary>
+    [TestMethod]
+    public void AGroupedQueryWithHavingAndOrderByRunsOnPostgreSql()
+    {
+        var dbInfo = Connect();
+        var provider = dbInfo.GetProvider();
+        const string name = "h3_grouped";
+        using var connection = dbInfo.CreateAndOpenConnection();
+        provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        try
+        {
+            provider.ExecuteNonQuery($"CREATE TABLE public.\"{name}\" (\"Customer\" text, \"Quantity\" integer)", connection);
+            provider.ExecuteNonQuery($"INSERT INTO public.\"{name}\" VALUES ('a', 1), ('b', 2), ('b', 3), ('c', 4), ('c', 5)", connection);
+            var query = new SqlQuery(name);
+            query.Select.AddColumn("Customer");
+            query.GroupBy.AddColumn("Customer");
+            query.Having = new SqlHaving
+            {
+                Expression = new SqlBinaryOperator(new SqlSnippetExpression("COUNT(*)"), new SqlConstant(1, DataType.Integer),
+                    SqlBinaryOperatorType.GreaterThan)
+            };
+            query.OrderBy.AddColumn("Customer", desc: true);
+
+            var customers = new List<string>();
+            using var command = provider.CreateCommand(dbInfo.GenerateSql(query), connection);
+            using var reader = provider.ExecuteReader(command);
+            while (reader.Read())
+                customers.Add(reader.GetString(0));
+
+            CollectionAssert.AreEqual(new[] { "c", "b" }, customers);
+        }
+        finally
+        {
+            provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        }
+    }
+
     [TestMethod]
     public void AWrongPasswordGivesTheProvidersError()
     {
