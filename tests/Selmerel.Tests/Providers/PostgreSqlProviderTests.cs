@@ -157,6 +157,27 @@ public class PostgreSqlProviderTests
         }
     }
 
+    /// <summary>
+    /// A difference in minutes pushed down to PostgreSQL counts every minute between the two timestamps, the
+    /// day and the hour included.
+    /// </summary>
+    [TestMethod]
+    public void APushedDownMinuteDifferenceCountsTheWholeInterval()
+    {
+        var dbInfo = Connect();
+        // The pushdown info writes its SQL through the program's provider manager.
+        Selmerel.Transfer.DbProviderInfoSupplier.ProviderInfos = new Selmerel.Transfer.DbProviderManagerLoaderServer().LoadProviderInfos();
+        JaldaLinContext.DbProvidersFreeToUse = new Selmerel.Transfer.DbProviderManagerFreeToUse();
+        var provider = dbInfo.GetProvider();
+        var minutes = provider.PushdownInfo.DateDiff(new SqlSnippetExpression("TIMESTAMP '2024-01-01 00:00:00'"),
+            new SqlSnippetExpression("TIMESTAMP '2024-01-02 01:30:00'"), TimeInterval.Minute);
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = provider.CreateCommand("SELECT " + dbInfo.GenerateSql(minutes), connection);
+
+        Assert.AreEqual(1530d, Convert.ToDouble(command.ExecuteScalar()));
+    }
+
     [TestMethod]
     public void AWrongPasswordGivesTheProvidersError()
     {
