@@ -546,8 +546,8 @@ namespace Selmerel.WindowsControls
 
         private static void CheckandRaiseErrorWithDescription(string error, string error_description)
         {
-            // An error is shown only when both the code and the description are present.
-            if (string.IsNullOrEmpty(error) || string.IsNullOrEmpty(error_description))
+            // An error is shown even without a description; a description without an error is not.
+            if (string.IsNullOrEmpty(error))
             {
                 return;
             }
