@@ -33,9 +33,10 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(TrimEnd, new FunctionMap(true, [typeof(string)], "trim(trailing from ({0}))"));
             SqlFunctionMap.Add(Trim, new FunctionMap(true, [typeof(string)], "trim(both from ({0}))"));
             // Both Substring overloads are kept. The three-argument form takes a length and the
-            // two-argument form runs to the end of the string. SQL positions start at 1.
-            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "SUBSTRING({0}, {1}, {2} )"));
-            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long)], "SUBSTRING({0} FROM {1} )"));
+            // two-argument form runs to the end of the string. SQL positions start at 1, so the
+            // zero-based start gets + 1.
+            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long), typeof(long)], "SUBSTRING({0}, ({1}) + 1, {2} )"));
+            SqlFunctionMap.Add(Substring, new FunctionMap(true, [typeof(string), typeof(long)], "SUBSTRING({0} FROM ({1}) + 1 )"));
             SqlFunctionMap.Add(ToUpper, new FunctionMap(true, [typeof(string)], "upper({0})"));
             SqlFunctionMap.Add(Left, new FunctionMap(true, [typeof(string), typeof(long)], "left({0},{1})"));
             SqlFunctionMap.Add(Right, new FunctionMap(true, [typeof(string), typeof(long)], "right({0},{1})"));
@@ -52,7 +53,7 @@ namespace Selmerel.Core
             // CHARINDEX minus one is the number of characters before the separator, e.g. "ab,c"
             // with "," gives CHARINDEX 3, so LEFT takes 2 and returns "ab".
             SqlFunctionMap.Add(LeftOf, new FunctionMap(true, [typeof(string), typeof(string)], "LEFT({0},CHARINDEX({1},{0})-1)"));
-            SqlFunctionMap.Add(RightOf, new FunctionMap(true, [typeof(string), typeof(string)], "RIGHT({0},CHARINDEX({1},{0})-1)"));
+            SqlFunctionMap.Add(RightOf, new FunctionMap(true, [typeof(string), typeof(string)], "RIGHT({0},LEN({0})-CHARINDEX({1},{0})-LEN({1})+1)"));
 
             SqlFunctionMap.Add(STR_ToString, new FunctionMap(true, [typeof(object)], "CONVERT ( VARCHAR, {0} )"));
             SqlFunctionMap.Add(ToInteger, new FunctionMap(true, [typeof(object)], "CONVERT ( INTEGER, {0} )"));
@@ -148,12 +149,8 @@ namespace Selmerel.Core
 
         public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
         {
-            // Only an Integer target is handled here. Every other conversion goes to the base
+            // An Integer target, like every other conversion, goes to the base
             // implementation.
-            if (target == DataType.Integer)
-            {
-                return new SqlFunction() { Name = "nullif", Parameters = { expression, new SqlConstant(0) } };
-            }
             return base.Convert(expression, current, target);
         }
 

@@ -92,7 +92,7 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(Mid, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "SUBSTRING({0},{1} +1, {2})"));
             SqlFunctionMap.Add(PadLeft, new FunctionMap(true, new[] { typeof(string), typeof(string), typeof(long) }, "LPAD({0},{2},SUBSTR({1},1,1))"));
             SqlFunctionMap.Add(PadRight, new FunctionMap(true, new[] { typeof(string), typeof(string), typeof(long) }, "RPAD({0},{2},SUBSTR({1},1,1))"));
-            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "REPLACE({0}, SUBSTRING({0},{1} +1,{2}), '')"));
+            SqlFunctionMap.Add(RemoveAt, new FunctionMap(true, new[] { typeof(string), typeof(long), typeof(long) }, "CONCAT(LEFT({0},{1}), SUBSTRING({0},{1} +{2} +1))"));
             SqlFunctionMap.Add(RemoveChars, new FunctionMap(true, new[] { typeof(string), typeof(string) }, "REPLACE_REGEXPR(CONCAT(CONCAT('[',{1}),']')  IN {0} WITH '')"));
             // RPAD with the value itself as the pad string repeats it. "ab" with count 3 pads to
             // length 6, giving "ababab".
@@ -126,8 +126,8 @@ namespace Selmerel.Core
             SqlFunctionMap.Add(IsNotNull, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN {0} is not NULL THEN 1 ELSE 0 END"));
             SqlFunctionMap.Add(IsNullOrEmpty, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN {0} is NULL or {0} = '' THEN 1 ELSE 0 END"));
             // Counts as numeric only when the first regex match covers the whole value. The
-            // unescaped '.' in the pattern matches any character, not only a decimal point.
-            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN LENGTH(SUBSTR_REGEXPR('[0-9]+.[0-9]+|[0-9]+' IN {0} )) = LENGTH({0}) THEN 1 ELSE 0 END"));
+            // '[.]' in the pattern matches only a decimal point.
+            SqlFunctionMap.Add(IsNumeric, new FunctionMap(true, new[] { typeof(string) }, "CASE WHEN LENGTH(SUBSTR_REGEXPR('[0-9]+[.][0-9]+|[0-9]+' IN {0} )) = LENGTH({0}) THEN 1 ELSE 0 END"));
             SqlFunctionMap.Add(If, new FunctionMap(true, new[] { typeof(object), typeof(object), typeof(object) }, "CASE WHEN {0} THEN {1} ELSE {2} END"));
             SqlFunctionMap.Add(IsInteger, new FunctionMap(true, new Type[] { typeof(string) }, "IFF(LENGTH(SUBSTR_REGEXPR('[0-9]+' IN {0} )) = LENGTH({0}) , TRUE , FALSE)"));
             SqlFunctionMap.Add(ToInteger, new FunctionMap(true, new []{ typeof(string) }, "TO_INTEGER({0})"));
@@ -205,23 +205,10 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// An integer target turns into NULLIF(expression, 0), so a zero value becomes NULL. Every
-        /// other target is handled by the base conversion.
+        /// An integer target, like every other target, is cast through the base conversion.
         /// </summary>
         public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
         {
-            if (target == DataType.Integer)
-            {
-                return new SqlFunction()
-                {
-                    Name = "NULLIF",
-                    Parameters =
-                    {
-                        expression,
-                        new SqlConstant(0)
-                    }
-                };
-            }
             return base.Convert(expression, current, target);
         }
 
@@ -230,7 +217,7 @@ namespace Selmerel.Core
         /// </summary>
         public override SqlExpression DateToyyyymmdd(SqlExpression expression)
         {
-            return new SqlFunction("DATE_FORMAT",expression, new SqlConstant("%Y%m%d"));
+            return new SqlFunction("TO_VARCHAR",expression, new SqlConstant("YYYYMMDD"));
         }
 
         /// <summary>
@@ -238,7 +225,7 @@ namespace Selmerel.Core
         /// </summary>
         public override SqlExpression TimeTohhmmss(SqlExpression time)
         {
-            return new SqlFunction("DATE_FORMAT", time, new SqlConstant("%H%i%s"));
+            return new SqlFunction("TO_VARCHAR", time, new SqlConstant("HH24MISS"));
         }
     }
 }

@@ -117,6 +117,67 @@ public class PostgreSqlProviderTests
         }
     }
 
+    /// <summary>
+    /// A grouped query with a HAVING filter and an ORDER BY, as the generator writes it for PostgreSQL, runs and
+    /// gives the kept groups in order.
+    /// </summary>
+    [TestMethod]
+    public void AGroupedQueryWithHavingAndOrderByRunsOnPostgreSql()
+    {
+        var dbInfo = Connect();
+        var provider = dbInfo.GetProvider();
+        const string name = "h3_grouped";
+        using var connection = dbInfo.CreateAndOpenConnection();
+        provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        try
+        {
+            provider.ExecuteNonQuery($"CREATE TABLE public.\"{name}\" (\"Customer\" text, \"Quantity\" integer)", connection);
+            provider.ExecuteNonQuery($"INSERT INTO public.\"{name}\" VALUES ('a', 1), ('b', 2), ('b', 3), ('c', 4), ('c', 5)", connection);
+            var query = new SqlQuery(name);
+            query.Select.AddColumn("Customer");
+            query.GroupBy.AddColumn("Customer");
+            query.Having = new SqlHaving
+            {
+                Expression = new SqlBinaryOperator(new SqlSnippetExpression("COUNT(*)"), new SqlConstant(1, DataType.Integer),
+                    SqlBinaryOperatorType.GreaterThan)
+            };
+            query.OrderBy.AddColumn("Customer", desc: true);
+
+            var customers = new List<string>();
+            using var command = provider.CreateCommand(dbInfo.GenerateSql(query), connection);
+            using var reader = provider.ExecuteReader(command);
+            while (reader.Read())
+                customers.Add(reader.GetString(0));
+
+            CollectionAssert.AreEqual(new[] { "c", "b" }, customers);
+        }
+        finally
+        {
+            provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        }
+    }
+
+    /// <summary>
+    /// A difference in minutes pushed down to PostgreSQL counts every minute between the two timestamps, the
+    /// day and the hour included.
+    /// </summary>
+    [TestMethod]
+    public void APushedDownMinuteDifferenceCountsTheWholeInterval()
+    {
+        var dbInfo = Connect();
+        // The pushdown info writes its SQL through the program's provider manager.
+        Selmerel.Transfer.DbProviderInfoSupplier.ProviderInfos = new Selmerel.Transfer.DbProviderManagerLoaderServer().LoadProviderInfos();
+        JaldaLinContext.DbProvidersFreeToUse = new Selmerel.Transfer.DbProviderManagerFreeToUse();
+        var provider = dbInfo.GetProvider();
+        var minutes = provider.PushdownInfo.DateDiff(new SqlSnippetExpression("TIMESTAMP '2024-01-01 00:00:00'"),
+            new SqlSnippetExpression("TIMESTAMP '2024-01-02 01:30:00'"), TimeInterval.Minute);
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = provider.CreateCommand("SELECT " + dbInfo.GenerateSql(minutes), connection);
+
+        Assert.AreEqual(1530d, Convert.ToDouble(command.ExecuteScalar()));
+    }
+
     [TestMethod]
     public void AWrongPasswordGivesTheProvidersError()
     {
