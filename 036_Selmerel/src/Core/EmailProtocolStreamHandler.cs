@@ -60,7 +60,8 @@ namespace Selmerel.Core
 			var tempDownloadFile = TempFileManager.GetTempFileName("EMTemp");
 
 			// The attachment is saved under a fresh temporary name, then opened with no sharing.
-			// The close action deletes the temporary copy once the reader closes it.
+			// The email reader is closed once the download ends; the stream's close action deletes the
+			// temporary copy once the caller closes the returned stream.
 			try
 			{
 				reader.Open(new EmailFilters(), true);

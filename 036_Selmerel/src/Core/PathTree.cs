@@ -127,8 +127,8 @@ namespace Selmerel.Core
                         return match;
                 }
 
-                // When the next token has no child, this node's value is the deepest match: stored
-                // "a.b" and looked up "a.b.c" gives (value, 2).
+                // When the next token has no child, or the child path holds no value, this node's
+                // value is the deepest match: stored "a.b" and looked up "a.b.c" gives (value, 2).
                 if (Value is not null)
 
                     // If we've hit a branch and we have a Value, return it

@@ -77,7 +77,7 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
     /// <summary>
     /// Moves every object under the source prefix. Existence is checked per object just before
     /// copying it, so a clash part-way through leaves earlier objects copied to the destination
-    /// while the sources remain until the batch delete.
+    /// while the sources remain until the batch deletes.
     /// </summary>
     private void RenameFolder(FSConnectionAmazonS3 connection, ContainerAndPath source, ContainerAndPath destination)
     {
@@ -110,12 +110,12 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
 
             _ = AsyncHelpers.RunAndResult(() => connection.S3Client.CopyObjectAsync(copyRequest));
 
-            // Deletes are collected and sent as one batch after all copies succeed, so a failed
-            // copy never removes a source.
+            // Deletes are collected and sent in batches of up to 1000 keys after all copies
+            // succeed, so a failed copy never removes a source.
             deleteRequest.AddKey(obj.Key);
         }
 
-        // The batch delete targets only the source bucket, which matches where every listed key
+        // Each batch delete targets only the source bucket, which matches where every listed key
         // came from.
         foreach (var chunk in (deleteRequest.Objects ?? new List<KeyVersion>()).Chunk(1000))
         {
