@@ -46,8 +46,7 @@ public partial class AggregateGroupByEditorControlWPF
 
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
-        comboBox1.SelectionChanged -= ComboBox1_SelectionChanged;
-        dataGridView.CellEditEnding -= dataGridView_CellValueChanged;
+        OnUnloaded(sender, e);
         comboBox1.SelectionChanged += ComboBox1_SelectionChanged;
         dataGridView.CellEditEnding += dataGridView_CellValueChanged;
     }

@@ -31,6 +31,21 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
         expressionBox1.ReturnType = null;
         expressionBox1.ShowChildNodes = true;
 
+        // EnumType is set before SelectionChanged is subscribed, so filling the combo with the
+        // enum values never reaches the handler.
+        enumComboBoxAlphaCase.EnumType = (typeof(AlphaCase));
+
+        AttachHandlers();
+        Unloaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Unloaded);
+        Loaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Loaded);
+    }
+
+    /// <summary>
+    /// Subscribes the control handlers. Called from the constructor and again on Loaded after
+    /// Unloaded has detached them.
+    /// </summary>
+    private void AttachHandlers()
+    {
         textBoxRemoveCharacters.TextChanged += new TextChangedEventHandler(textBoxRemoveCharacters_TextChanged);
         checkBoxSpecifiedCharacters.Click += new RoutedEventHandler(checkBoxSpecifiedCharacters_CheckedChanged);
         checkBoxRemovePunctuationCharacters.Click += new RoutedEventHandler(checkBoxRemovePunctuationCharacters_CheckedChanged);
@@ -52,21 +67,16 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
 
         checkBoxRunExpressionOnAllFields.Click += new RoutedEventHandler(checkBoxRunExpressionOnAllFields_CheckedChanged);
 
-        // EnumType is set before SelectionChanged is subscribed, so filling the combo with the
-        // enum values never reaches the handler.
-        enumComboBoxAlphaCase.EnumType = (typeof(AlphaCase));
         enumComboBoxAlphaCase.SelectionChanged += new SelectionChangedEventHandler(enumComboBox1_SelectedIndexChanged);
         groupBoxModifyData.SizeChanged += new SizeChangedEventHandler(GroupBoxModifyData_SizeChanged);
 
         expressionBox1.ExpressionChanged += new EventHandler(ExpressionBox1_ExpressionChanged);
-        Unloaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Unloaded);
-        Loaded += new RoutedEventHandler(ApplyToAllSettingsControlWPF_Loaded);
     }
 
     /// <summary>
-    /// Detaches every handler attached in the constructor. Removing with a new delegate works
+    /// Detaches every handler attached in AttachHandlers. Removing with a new delegate works
     /// because delegates compare equal when they share the same target and method. Any handler
-    /// added to the constructor needs a matching removal here.
+    /// added to AttachHandlers needs a matching removal here.
     /// </summary>
     private void ApplyToAllSettingsControlWPF_Unloaded(object sender, RoutedEventArgs e)
     {
@@ -104,32 +114,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
     private void ApplyToAllSettingsControlWPF_Loaded(object sender, RoutedEventArgs e)
     {
         ApplyToAllSettingsControlWPF_Unloaded(sender, e);
-
-        textBoxRemoveCharacters.TextChanged += new TextChangedEventHandler(textBoxRemoveCharacters_TextChanged);
-        checkBoxSpecifiedCharacters.Click += new RoutedEventHandler(checkBoxSpecifiedCharacters_CheckedChanged);
-        checkBoxRemovePunctuationCharacters.Click += new RoutedEventHandler(checkBoxRemovePunctuationCharacters_CheckedChanged);
-        checkBoxRemoveDigits.Click += new RoutedEventHandler(checkBoxRemoveDigits_CheckedChanged);
-        checkBoxRemoveLetters.Click += new RoutedEventHandler(checkBoxRemoveLetters_CheckedChanged);
-        checkBoxRemoveAllWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveAllWhitespaces_CheckedChanged);
-        checkBoxRemoveDuplicateWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveDuplicateWhitespaces_CheckedChanged);
-        checkBoxRemoveTabsAndLineBreaks.Click += new RoutedEventHandler(checkBoxRemoveTabsAndLineBreaks_CheckedChanged);
-        checkBoxRemoveLeadingAndTrailingWhitespaces.Click += new RoutedEventHandler(checkBoxRemoveLeadingAndTrailingWhitespaces_CheckedChanged);
-        checkBoxReplaceNullNumericsWithZeros.Click += new RoutedEventHandler(checkBoxReplaceNullNumericsWithZeros_CheckedChanged);
-        checkBoxReplaceNullStringsWithBlanks.Click += new RoutedEventHandler(checkBoxReplaceNullStringsWithBlanks_CheckedChanged);
-        checkBoxFindReplaceString.Click += new RoutedEventHandler(checkBoxFindReplaceString_CheckedChanged);
-        checkBoxIsFindCaseSensitive.Click += new RoutedEventHandler(checkBoxIsFindCaseSensitive_CheckedChanged);
-        radioButtonSearchExtended.Click += new RoutedEventHandler(radioButtonSearchExtended_CheckedChanged);
-        radioButtonSearchRegex.Click += new RoutedEventHandler(radioButtonSearchRegex_CheckedChanged);
-        radioButtonSearchNormal.Click += new RoutedEventHandler(radioButtonSearchNormal_CheckedChanged);
-        textBoxReplace.TextChanged += new TextChangedEventHandler(textBoxReplace_TextChanged);
-        textBoxFind.TextChanged += new TextChangedEventHandler(textBoxFind_TextChanged);
-
-        checkBoxRunExpressionOnAllFields.Click += new RoutedEventHandler(checkBoxRunExpressionOnAllFields_CheckedChanged);
-
-        enumComboBoxAlphaCase.SelectionChanged += new SelectionChangedEventHandler(enumComboBox1_SelectedIndexChanged);
-        groupBoxModifyData.SizeChanged += new SizeChangedEventHandler(GroupBoxModifyData_SizeChanged);
-
-        expressionBox1.ExpressionChanged += new EventHandler(ExpressionBox1_ExpressionChanged);
+        AttachHandlers();
     }
 
     /// <summary>

@@ -38,8 +38,8 @@ public partial class FormApiLayoutTextEditorWPF : OKCancelDialogFormWPF
     bool isWindowClosed;
 
     /// <summary>
-    /// A failed OK leaves the window open without closing it and clears the flag, so it does not
-    /// cancel the user's next close (Cancel or the close button).
+    /// A failed OK leaves the window open without setting the flag, so it does not cancel the
+    /// user's next close (Cancel or the close button).
     /// </summary>
     private void FormApiLayoutTextEditor_FormClosing(object sender, CancelEventArgs e)
     {
@@ -89,10 +89,6 @@ public partial class FormApiLayoutTextEditorWPF : OKCancelDialogFormWPF
             {
                 base.bitmapButtonOK_Click(sender, e);
             }
-        }
-        else
-        {
-            _Error = false;
         }
     }
 

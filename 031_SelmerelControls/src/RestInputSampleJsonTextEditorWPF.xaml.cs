@@ -28,9 +28,8 @@ public partial class RestInputSampleJsonTextEditorWPF : BaseUserControlWPF
     /// </summary>
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
-        buttonProcessText.Click -= ButtonProcessText_Click;
+        OnUnloaded(sender, e);
         buttonProcessText.Click += ButtonProcessText_Click;
-        Unloaded -= OnUnloaded;
         Unloaded += OnUnloaded;
     }
 

@@ -200,7 +200,7 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
         }
         else
         {
-            EnableEmptyResponseConfiguration();
+            checkBoxEmptyResponseBody.IsEnabled = true;
             textBoxEmptyMessage.IsEnabled = !emptyResponseConfig.IsEmptyBody;
         }       
     }

@@ -23,10 +23,9 @@ public partial class EndpointBlanketErrorConfigControlWPF : BaseDataFlowItemEdit
 
     private void OnLoaded(object sender, RoutedEventArgs e)
     {
-        textBoxBodyPrefix.TextChanged -= textBoxBodyPrefix_TextChanged;
+        OnUnloaded(sender, e);
         textBoxBodyPrefix.TextChanged += textBoxBodyPrefix_TextChanged;
 
-        Unloaded -= OnUnloaded;
         Unloaded += OnUnloaded;
     }
 

@@ -54,7 +54,6 @@ public class WinAppDriverManager
                 throw new Exception(LocMessages.ExceptionMessageFailedToStartWinAppDriverProcess.Text);
             }
 
-            bool started = WinAppDriverProcess != null;
             Log.Debug(string.Format(LocMessages.WinAppDriverProcessStartedFromPath.Text, WinAppDriverPath), 2);
         }
         catch (Exception ex)

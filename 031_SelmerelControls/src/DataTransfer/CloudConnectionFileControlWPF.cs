@@ -38,22 +38,8 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
 
         comboBoxAction.EnumType = typeof(FtpFileAction);
 
-		textBoxRemotePath.TextChanged += TextBoxRemotePath_TextChanged;
-		textBoxContainer.TextChanged += TextBoxContainer_TextChanged;
-		textBoxNewFileName.TextChanged += TextBoxNewFileName_TextChanged;
-
+        AttachHandlers();
 		buttonWebInfo.Click += buttonWebInfo_Click;
-		buttonRemotePath.Click += buttonRemotePath_Click;
-
-		fileTextBoxAndButtonLocalFile.FilePathChanged += FileTextBoxAndButtonLocal_FilePathChanged;
-
-		radioButtonShared.Checked += RadioButtonShared_CheckedChanged;
-		radioButtonSpecifyConnection.Checked += RadioButtonSpecifyConnection_CheckedChanged;
-		radioButtonShared.Unchecked += RadioButtonShared_CheckedChanged;
-		radioButtonSpecifyConnection.Unchecked += RadioButtonSpecifyConnection_CheckedChanged;
-
-        comboBoxAction.SelectionChanged += ComboBoxAction_SelectedIndexChanged;
-        comboBoxSharedConnection.SelectionChanged += ComboBoxSharedConnection_SelectedIndexChanged;
 
         fileTextBoxAndButtonLocalFile.AllowFileEdit = true;
         fileTextBoxAndButtonLocalFile.AllowSkinning = true;
@@ -74,7 +60,15 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
     private void CloudConnectionFileControlWPF_Loaded(object sender, RoutedEventArgs e)
     {
         CloudConnectionFileControlWPF_Unloaded(sender, e);
+        AttachHandlers();
+    }
 
+    /// <summary>
+    /// Subscribes the handlers that Unloaded detaches. Called from the constructor and again on
+    /// Loaded.
+    /// </summary>
+    private void AttachHandlers()
+    {
         textBoxRemotePath.TextChanged += TextBoxRemotePath_TextChanged;
         textBoxContainer.TextChanged += TextBoxContainer_TextChanged;
         textBoxNewFileName.TextChanged += TextBoxNewFileName_TextChanged;

@@ -48,10 +48,7 @@ namespace Selmerel.Core
 
         private static string[] GetFileterTokens(string filterPattern)
         {
-            return filterPattern.Split(FilterSplitter, StringSplitOptions.None)
-                                .Select(token => token.Trim())
-                                .Where(token => token.Length > 0)
-                                .ToArray();
+            return filterPattern.Split(FilterSplitter, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         }
 
         private static Func<FSItem, bool> GetFileFilterPredicate(string[] extensions)

@@ -137,14 +137,6 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
             new FunctionMap(true, new[] { typeof(DateTime), typeof(object) }, "{0} + ({1}) * INTERVAL '1 year'"));
     }
 
-    /// <summary>
-    /// An Integer target, like every other target, uses the base conversion.
-    /// </summary>
-    public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
-    {
-        return base.Convert(expression, current, target);
-    }
-
     public override SqlExpression DateToyyyymmdd(SqlExpression expression)
     {
         // The expression is wrapped in parentheses before ::date is added, so the cast applies to

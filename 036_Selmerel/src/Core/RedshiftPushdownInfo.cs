@@ -147,13 +147,6 @@ namespace Selmerel.Core
 
         }
 
-        public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
-        {
-            // An Integer target, like every other conversion, goes to the base
-            // implementation.
-            return base.Convert(expression, current, target);
-        }
-
         public override SqlExpression DateToyyyymmdd(SqlExpression expression)
         {
             // Gives an eight-character string with year, month and day and no separators, so

@@ -81,7 +81,7 @@ public static class RestApiHelper
         }
         catch (UriFormatException)
         {
-            return result;
+            // A joined text that is not an absolute URI yields no parameters.
         }
 
         return result;

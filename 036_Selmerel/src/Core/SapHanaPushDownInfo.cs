@@ -205,14 +205,6 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// An integer target, like every other target, is cast through the base conversion.
-        /// </summary>
-        public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
-        {
-            return base.Convert(expression, current, target);
-        }
-
-        /// <summary>
         /// Formats a date as year, month and day digits with no separators, for example 20240105.
         /// </summary>
         public override SqlExpression DateToyyyymmdd(SqlExpression expression)

@@ -266,15 +266,6 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// Integer targets are cast through the base provider's conversion. Every other conversion
-        /// is left to the base provider.
-        /// </summary>
-        public override SqlExpression Convert(SqlExpression expression, DataType current, DataType target)
-        {
-            return base.Convert(expression, current, target);
-        }
-
-        /// <summary>
         /// Formats the date as eight digits: four for the year, two for the month, two for the day.
         /// </summary>
         public override SqlExpression DateToyyyymmdd(SqlExpression expression)

@@ -97,8 +97,9 @@ namespace Selmerel.DataContracts
 				return Version.Parse(value);
 
 			// The third argument makes enum names match regardless of case.
-			if ((Nullable.GetUnderlyingType(targetType) ?? targetType).IsEnum)
-				return Enum.Parse(Nullable.GetUnderlyingType(targetType) ?? targetType, value, true);
+			var enumType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+			if (enumType.IsEnum)
+				return Enum.Parse(enumType, value, true);
 
 			// Fallback: let Newtonsoft.Json try deserialize string into target
 			return Newtonsoft.Json.JsonConvert.DeserializeObject(value, targetType)!;
@@ -139,8 +140,9 @@ namespace Selmerel.DataContracts
 			if (targetType == typeof(decimal) || targetType == typeof(decimal?))
 				return value.GetDecimal();
 
-			if ((Nullable.GetUnderlyingType(targetType) ?? targetType).IsEnum)
-				return Enum.Parse(Nullable.GetUnderlyingType(targetType) ?? targetType, value.GetRawText());
+			var enumType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+			if (enumType.IsEnum)
+				return Enum.Parse(enumType, value.GetRawText());
 
 			// Fallback: try converting raw text to target type using Convert.ChangeType
 			return Convert.ChangeType(value.GetRawText(), targetType)!;

@@ -29,8 +29,7 @@ public partial class LLMDeploymentOptionsControlWpf : BaseDataFlowItemEditorCont
 
     private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
     {
-        textBoxAuthToken.LostFocus -= TextBoxAuthToken_LostFocus;
-        modelDeploymentDirectory.FilePathChanged -= ModelDeploymentDirectory_FilePathChanged;
+        OnUnloaded(sender, e);
         textBoxAuthToken.LostFocus += TextBoxAuthToken_LostFocus;
         modelDeploymentDirectory.FilePathChanged += ModelDeploymentDirectory_FilePathChanged;
     }

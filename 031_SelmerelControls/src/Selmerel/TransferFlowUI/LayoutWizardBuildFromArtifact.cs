@@ -53,7 +53,7 @@ namespace Selmerel.TransferFlowUI
                     // Falls back to a generic name when the artifact's text is blank.
                     string objectName = string.IsNullOrWhiteSpace(artifact?.ToString())
                         ? Strings.TheArtifact
-                        : artifact?.ToString();
+                        : artifact.ToString();
                     InfoBoxWPF.ShowMessage(
                         string.Format(Messages.P0DidNotContainAnActionWithALayout.Text, objectName));
                     return;

@@ -83,10 +83,7 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
     {
         var items = GetItemsList(connection, source, source.Path);
 
-        var deleteRequest = new DeleteObjectsRequest()
-        {
-            BucketName = source.Container
-        };
+        var keysToDelete = new List<KeyVersion>();
 
         foreach (var obj in items)
         {
@@ -112,12 +109,12 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
 
             // Deletes are collected and sent in batches of up to 1000 keys after all copies
             // succeed, so a failed copy never removes a source.
-            deleteRequest.AddKey(obj.Key);
+            keysToDelete.Add(new KeyVersion { Key = obj.Key });
         }
 
         // Each batch delete targets only the source bucket, which matches where every listed key
         // came from.
-        foreach (var chunk in (deleteRequest.Objects ?? new List<KeyVersion>()).Chunk(1000))
+        foreach (var chunk in keysToDelete.Chunk(1000))
         {
             var batchRequest = new DeleteObjectsRequest()
             {
@@ -226,9 +223,6 @@ public class FSFileProviderAmazonS3 : FSFileProviderCloudBase
         // The listing switches to the bucket's region and pages through every object under the
         // prefix.
         var regularFiles = GetItemsList(conn, bucketAndPath, bucketAndPath.Path);
-
-        // Region is switched again before the deletes, matching the bucket that was listed.
-        conn.UpdateRegion(bucketAndPath.Container);
 
         foreach (var item in regularFiles)
         {

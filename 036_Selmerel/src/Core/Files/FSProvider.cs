@@ -992,7 +992,7 @@ namespace Selmerel.Core.Files
                     PostCloseAction = item =>
                     {
                         OnFileActionPerformed?.Invoke(Messages.UploadingFileToRemoteLoction.Text);
-                        Task.Run(() => UploadAsync(connection, tempFile, FilePath.GetDirectoryName(path, true), FilePath.GetFileName(path))).GetAwaiter().GetResult();
+                        AsyncHelpers.RunAndWait(() => UploadAsync(connection, tempFile, FilePath.GetDirectoryName(path, true), FilePath.GetFileName(path)));
                         OnFileActionPerformed?.Invoke(Messages.FileUploadCompleted.Text);
                         FilePath.DeleteFile(item);
                     }

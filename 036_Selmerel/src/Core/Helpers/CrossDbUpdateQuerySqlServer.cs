@@ -72,13 +72,9 @@ namespace Selmerel.Core.Helpers
 
         private void RevertTenantSubdomainReplacement(SqlOutput output, SqlSelectItemExpression tenantSubdomain)
         {
-            if (_placeholderColumnForTenantSubDomain == null)
-            {
-                output.SelectItems.Remove(tenantSubdomain);
-                return;
-            }
-
-            if (output.SelectItems.Remove(tenantSubdomain))
+            // The expression is always removed; the placeholder column is put back only when
+            // there is one.
+            if (output.SelectItems.Remove(tenantSubdomain) && _placeholderColumnForTenantSubDomain != null)
             {
                 output.SelectItems.Add(new SqlSelectItemColumn(_placeholderColumnForTenantSubDomain));
             }

@@ -40,7 +40,7 @@ namespace Selmerel.DataContracts.Rest_Api
                 else
                 {
                     parsedValues.Add(Uri.EscapeDataString(key),
-                        collection.GetValues(key).OrderBy(v => v).SelectMany(v => GetValues(key, v)).ToList());
+                        collection.GetValues(key).OrderBy(v => v).Select(v => GetValue(key, v)).ToList());
                 }
             }
 
@@ -58,9 +58,9 @@ namespace Selmerel.DataContracts.Rest_Api
         /// <summary>
         /// Writes one encoded key=value pair; the caller sorts repeated keys, so a=2 and a=1 give a=1 then a=2.
         /// </summary>
-        private static IEnumerable<string> GetValues(string key, string value)
+        private static string GetValue(string key, string value)
         {
-            return new[] { Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value) };
+            return Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value);
         }
     }
 }

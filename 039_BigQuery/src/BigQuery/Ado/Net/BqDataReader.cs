@@ -433,14 +433,7 @@ namespace BigQuery.Ado.Net
 					// An empty array clears the slot to null.
 					if (row[i] is Array array)
 					{
-						if (array.Length > 0)
-						{
-							_Values[i] = array;
-						}
-						else
-						{
-							_Values[i] = null;
-						}
+						_Values[i] = array.Length > 0 ? array : null;
 					}
 					else
 					{
