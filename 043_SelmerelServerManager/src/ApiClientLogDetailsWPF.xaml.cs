@@ -136,8 +136,8 @@ namespace Selmerel.ServerManager
 
         /// <summary>
         /// Builds an HTTP-style text block: the method and URL line, Host, Content-Type and Date,
-        /// then the headers, then the body. Method must not be null, because ToUpper is called on
-        /// it.
+        /// then the headers, then the body. A null Method leaves the method part of the first line
+        /// empty.
         /// </summary>
         private string GetRequestData()
         {
@@ -176,7 +176,7 @@ namespace Selmerel.ServerManager
 
         private void AppendUrl(StringBuilder StrBuilder)
         {
-            StrBuilder.Append($"{currentLogItem.Method.ToUpper()} {currentLogItem.Url}");
+            StrBuilder.Append($"{currentLogItem.Method?.ToUpper()} {currentLogItem.Url}");
             StrBuilder.AppendLine();
         }
 
@@ -188,7 +188,7 @@ namespace Selmerel.ServerManager
         {
             var strBuilder = new StringBuilder();
 
-            // Status is null-checked here, unlike Method in AppendUrl.
+            // Status is null-checked here, as Method is in AppendUrl.
             strBuilder.Append($"{currentLogItem.Status?.ToUpper()}");
             strBuilder.AppendLine();
 
