@@ -371,7 +371,7 @@ namespace Selmerel.ServerManager
                 {
                     numerator = dashboard.Data[2].Value;
                 }
-                else if (boll1 || !boll4)
+                else if (boll1 || (!boll2 && !boll4))
                 {
                     numerator = (DateTime.UtcNow - fromDate.Value).TotalMilliseconds;
                 }
