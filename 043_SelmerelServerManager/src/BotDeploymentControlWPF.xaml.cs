@@ -30,7 +30,7 @@ namespace Selmerel.ServerManager
         /// </summary>
         private bool _modifiedByRefresh;
         /// <summary>
-        /// Set when a drop-down opens and cleared when a link call finishes, so a selection change
+        /// Set when a drop-down opens and cleared when a link call finishes or a Teams list closes, so a selection change
         /// only reaches the server after the user has opened a list. Selection changes made in code
         /// while this is false only update local state.
         /// </summary>
@@ -72,10 +72,13 @@ namespace Selmerel.ServerManager
             // Teams Channel Events
             DevBotComboBox.SelectionChanged += DevBotComboBox_SelectionChanged;
             DevBotComboBox.DropDownOpened += DevBotComboBox_DropDownOpened;
+            DevBotComboBox.DropDownClosed += (s, e) => _userInteractionInProgress = false;
             QaBotComboBox.SelectionChanged += QaBotComboBox_SelectionChanged;
             QaBotComboBox.DropDownOpened += QaBotComboBox_DropDownOpened;
+            QaBotComboBox.DropDownClosed += (s, e) => _userInteractionInProgress = false;
             ProdBotComboBox.SelectionChanged += ProdBotComboBox_SelectionChanged;
             ProdBotComboBox.DropDownOpened += ProdBotComboBox_DropDownOpened;
+            ProdBotComboBox.DropDownClosed += (s, e) => _userInteractionInProgress = false;
 
             // Custom Bot Events
             CustomBotComboBox.SelectionChanged += CustomBotComboBox_SelectionChanged;
@@ -423,8 +426,7 @@ namespace Selmerel.ServerManager
         private void DevBotComboBox_DropDownOpened(object sender, EventArgs e)
         {
             // This marks the next selection change as user-made. The flag stays set until a link
-            // call's finally block clears it. Closing the list without choosing anything does not
-            // clear it.
+            // call's finally block clears it or the list closes.
             _userInteractionInProgress = true;
         }
 
