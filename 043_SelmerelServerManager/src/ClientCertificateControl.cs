@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -66,21 +67,27 @@ namespace Selmerel.ServerManager
         /// </summary>
         private async void Grid_RowsRemoveRequestedEvent(object sender, RowsRemoveRequestedArgs args)
         {
+            // All rows are read back from the grid before any await so each index still
+            // refers to the row the user picked.
+            var certificates = new List<ClientCertificate>();
+            foreach (int index in args.RowIndexesToRemove)
+            {
+                certificates.Add(Grid.Rows[index].ToClientCertificate());
+            }
+            // Cancelling keeps the rows in the grid; it is refilled from the server once every
+            // removal succeeds.
+            args.Cancel = true;
             try
             {
-                foreach (int index in args.RowIndexesToRemove)
+                foreach (var certificate in certificates)
                 {
-                    // The row is read back from the grid before the await so the index still
-                    // refers to the row the user picked.
-                    var certificate = Grid.Rows[index].ToClientCertificate();
                     await ServerAsync.RemoveCertificate(certificate);
                 }
+                await FillGrid();
             }
             catch (Exception ex)
             {
                 InfoBox.ShowError(ex);
-                // Cancelling keeps the rows in the grid when the server call throws.
-                args.Cancel = true;
             }
         }
 
