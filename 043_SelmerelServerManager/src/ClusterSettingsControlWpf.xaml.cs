@@ -217,14 +217,13 @@ namespace Selmerel.ServerManager
                 // This must run before the settings are sent so that the OAuth state is included
                 // in what gets saved.
                 _oAuthEventController.PerformPreSavePrerequisiteAction();
-                // ConfigureAwait(false) means the remaining lines may run off the UI thread. The
-                // baseline clone is not a UI call, but any UI work added after this point must be
-                // marshalled back to the UI thread.
-                await ServerAsync.SaveClusterSettingsAsync(RepositoryProperties).ConfigureAwait(false);
+                // The awaits resume on the calling UI thread, so the error dialog below can be
+                // shown directly.
+                await ServerAsync.SaveClusterSettingsAsync(RepositoryProperties);
                 // The dashboard graphs are redeployed only after the settings have saved
                 // successfully. A ServerException from either call is reported, and the baseline
                 // stays unchanged.
-                await ServerAsync.DeployApiDashboardGraphsAsync().ConfigureAwait(false);
+                await ServerAsync.DeployApiDashboardGraphsAsync();
                 OriginalSettings = XmlConverter.CloneWithXmlSerialization(RepositoryProperties, false);
                 return true;
             }
