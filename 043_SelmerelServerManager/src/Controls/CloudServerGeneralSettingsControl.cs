@@ -135,24 +135,31 @@ public partial class CloudServerGeneralSettingsControl
     }
 
     /// <summary>
-    /// async void: load failures here are not caught by this method.
+    /// async void: server load failures are reported to the user here.
     /// </summary>
     protected override async void RefreshView()
     {
-        if (CurrentInstance == null)
-            CurrentInstance = await ServerAsync.LoadClusterSettingsAsync();
+        try
+        {
+            if (CurrentInstance == null)
+                CurrentInstance = await ServerAsync.LoadClusterSettingsAsync();
 
-        MailSetupControl.MailSetup = RepositoryProperties?.MailSetup;
-        ServerPropertiesControl.CurrentInstance = RepositoryProperties;
-        ApiConfigControl.CurrentInstance = RepositoryProperties;
-        LlmConfigurationControl.CurrentInstance = RepositoryProperties;
-        
-        // General configurations are loaded once and kept across refreshes.
-        _generalConfigurations ??= await ServerAsync.LoadGeneralConfigurationsAsync();
-        MasterPromptSettingsControl.CurrentInstance = _generalConfigurations;
-        
-        // Keeps an existing snapshot so refreshing does not hide pending changes.
-        OriginalSettings ??= RepositoryProperties?.CloneWithXmlSerialization(false);
+            MailSetupControl.MailSetup = RepositoryProperties?.MailSetup;
+            ServerPropertiesControl.CurrentInstance = RepositoryProperties;
+            ApiConfigControl.CurrentInstance = RepositoryProperties;
+            LlmConfigurationControl.CurrentInstance = RepositoryProperties;
+            
+            // General configurations are loaded once and kept across refreshes.
+            _generalConfigurations ??= await ServerAsync.LoadGeneralConfigurationsAsync();
+            MasterPromptSettingsControl.CurrentInstance = _generalConfigurations;
+            
+            // Keeps an existing snapshot so refreshing does not hide pending changes.
+            OriginalSettings ??= RepositoryProperties?.CloneWithXmlSerialization(false);
+        }
+        catch (ServerException se)
+        {
+            InfoBoxWPF.ShowError(se);
+        }
     }
 
     public bool CanClose()
@@ -191,14 +198,13 @@ public partial class CloudServerGeneralSettingsControl
             // Pre-save action runs before the cluster settings are written.
             _oAuthEventController.PerformPreSavePrerequisiteAction();
 
-            // ConfigureAwait(false) means the remaining lines may run off the UI thread.
-            await ServerAsync.SaveClusterSettingsAsync(RepositoryProperties).ConfigureAwait(false);
+            // The awaits resume on the UI thread, so the remaining lines may touch UI elements.
+            await ServerAsync.SaveClusterSettingsAsync(RepositoryProperties);
 
             if (_generalConfigurations != null)
-                await ServerAsync.SaveGeneralConfigurationsAsync(_generalConfigurations)
-                    .ConfigureAwait(false);
+                await ServerAsync.SaveGeneralConfigurationsAsync(_generalConfigurations);
 
-            await ServerAsync.DeployApiDashboardGraphsAsync().ConfigureAwait(false);
+            await ServerAsync.DeployApiDashboardGraphsAsync();
 
             // Refreshing the snapshot marks the current state as saved for CanClose.
             OriginalSettings = RepositoryProperties!.CloneWithXmlSerialization(false);
