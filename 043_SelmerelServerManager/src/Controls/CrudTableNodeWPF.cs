@@ -36,8 +36,8 @@ namespace Selmerel.ServerManager.Controls
             {
                 var schema = _crudInfo.DbInfo.GetProvider().GetTableSchema(_crudInfo.TableInfo, _crudInfo.DbInfo);
                 var treeViewNodes = new List<TreeViewNodeViewModel>();
-                // A null schema fails this test and continues, assigning null as the table.
-                if (schema?.Columns.Count == 0)
+                // A null or empty schema yields an empty list.
+                if (schema == null || schema.Columns.Count == 0)
                     return new List<TreeViewNodeViewModel>();
 
                 _crudInfo.Table = schema;
