@@ -34,23 +34,21 @@ public static class DataGovernanceWebBrowserConstant
     #region Data Governance Web Site Uris
 
     /// <summary>
-    /// These static fields are computed once, when the class is first used. If the current server
-    /// changes later, they keep the old host; the property itself would give the new host on each
-    /// read.
+    /// These static properties are computed on each read, so they follow the current server's host.
     /// </summary>
-    public static readonly string DataArtifactOverviewUrl = WebApplicationServer + "overview/";
-    public static readonly string DataArtifactRequestAccessUrl = WebApplicationServer + "requestaccess/";
-    public static readonly string DataProfileUrl = WebApplicationServer + "profile/";
-    public static readonly string DataQualityUrl = WebApplicationServer + "quality/";
+    public static string DataArtifactOverviewUrl => WebApplicationServer + "overview/";
+    public static string DataArtifactRequestAccessUrl => WebApplicationServer + "requestaccess/";
+    public static string DataProfileUrl => WebApplicationServer + "profile/";
+    public static string DataQualityUrl => WebApplicationServer + "quality/";
     /// <summary>
     /// These addresses have no trailing slash, unlike the ones above, which end in '/' so that an
     /// id can be added after them.
     /// </summary>
-    public static readonly string GlossaryUrl = WebApplicationServer + "tags";
-    public static readonly string SchedulerUrl = WebApplicationServer + "scheduler";
-    public static readonly string AllRequestUrl = WebApplicationServer + "allrequests";
-    public static readonly string GovernanceHomeUrl = WebApplicationServer + "home";
-    public static readonly string LineageAndImpactUrl = WebApplicationServer + "lineageimpact";
+    public static string GlossaryUrl => WebApplicationServer + "tags";
+    public static string SchedulerUrl => WebApplicationServer + "scheduler";
+    public static string AllRequestUrl => WebApplicationServer + "allrequests";
+    public static string GovernanceHomeUrl => WebApplicationServer + "home";
+    public static string LineageAndImpactUrl => WebApplicationServer + "lineageimpact";
 
     #endregion
 }
