@@ -66,7 +66,8 @@ namespace Selmerel.ServerManager.Controls
         private void textBoxAuthParam_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             char c = Convert.ToChar(KeyInterop.VirtualKeyFromKey(e.Key));
-            if (!(Char.IsLetterOrDigit(c) || c == ':' || c == ',' || Char.IsControl(c)))
+            if (!(Char.IsLetterOrDigit(c) || c == ':' || c == ',' || Char.IsControl(c) ||
+                  e.Key == Key.OemComma || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)))
             {
                 e.Handled = true;
             }
