@@ -81,9 +81,10 @@ namespace Selmerel.ServerManager.Controls
 			catch (Exception ex)
 			{
 				InfoBoxWPF.ShowError(this, ex);
-				// If GetServerInfoDetailedAsync throws, the backing field stays null and the
-				// ServerInfo getter falls back to the current server.
-				ServerInfo.ErrorMessage = ex.Message;
+				// If GetServerInfoDetailedAsync throws, the backing field keeps its earlier value;
+				// the getter is not used here, as it would call the server again and block on it.
+				if (_ServerInfo != null)
+					_ServerInfo.ErrorMessage = ex.Message;
 			}
 		}
 
