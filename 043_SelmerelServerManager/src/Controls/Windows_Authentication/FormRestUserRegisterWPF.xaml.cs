@@ -156,11 +156,11 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
                 // This reuses the control declared in XAML rather than building a new one; only
                 // its handler is replaced, so data fetched for one mode can stay on the same
                 // instance.
-                restAuthenticationUserRegisterControl = InitializeRestAuthenticationUserRegisterControl();
+                var initializedControl = InitializeRestAuthenticationUserRegisterControl();
 
                 // Null means the handler factory threw and the error was already shown, so nothing
                 // else is changed.
-                if (restAuthenticationUserRegisterControl == null)
+                if (initializedControl == null)
                 {
                     return;
                 }
