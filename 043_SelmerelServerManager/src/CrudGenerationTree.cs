@@ -37,6 +37,7 @@ namespace Selmerel.ServerManager
 
             BeforeExpand += CrudGenerationTree_BeforeExpand;
             NodeMouseClick += CrudGenerationTree_NodeMouseClick;
+            AfterSelect += (s, e) => TreeNodeSelectionChanged?.Invoke(e.Node);
             // BeforeCheck fills a table node first, so its operation nodes exist before AfterCheck
             // copies the tick down to them.
             AfterCheck += Tree_AfterCheck;
@@ -125,6 +126,8 @@ namespace Selmerel.ServerManager
 
         public void Build(DatabaseInfo dbInfo, TableInfoList tableInfos)
         {
+            Nodes.Clear();
+            CrudEndpoints = new();
             // A table whose node fails to build is reported and skipped; the remaining tables are
             // still added.
             tableInfos.ForEach(tableInfo =>
