@@ -59,14 +59,15 @@ namespace Selmerel.ServerManager
 
         private void CrudGenerationTreeWPF2_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            // Selecting a node is run as if an unchecked checkbox had been clicked, so for a
-            // method node the click path also raises TreeNodeSelectionChanged.
+            // Selecting a method node is run as if its checkbox had been clicked in its current
+            // state, so the click path also raises TreeNodeSelectionChanged.
             if (e.NewValue is not TreeViewNodeViewModel treeNode) return;
 
             CheckBox checkBox = new CheckBox();
-            ((ToggleButton)checkBox).IsChecked = false;
+            ((ToggleButton)checkBox).IsChecked = treeNode.IsChecked;
 
-            TreeAfterCheck(checkBox, treeNode);
+            if (treeNode.Tag is CrudMethodNodeWPF)
+                TreeAfterCheck(checkBox, treeNode);
         }
 
         public event SelectionChanged TreeNodeSelectionChanged;
@@ -158,14 +159,14 @@ namespace Selmerel.ServerManager
             else if (node.Tag is CrudMethodNodeWPF)
             {
                 // IsUpdating guards the IsSelected assignment, which raises SelectedItemChanged
-                // and would otherwise re-enter TreeAfterCheck with a fake unchecked box.
+                // and would otherwise re-enter TreeAfterCheck with a stand-in checkbox.
                 IsUpdating = true;
                 MethodNodeChecked(checkBox, node);
                 node.IsSelected = true;
                 IsUpdating = false;
-                // The event is raised after the guard is cleared and without a null check, so a
-                // subscriber must be attached before a method node is clicked.
-                TreeNodeSelectionChanged(node);
+                // The event is raised after the guard is cleared, only when a subscriber is
+                // attached.
+                TreeNodeSelectionChanged?.Invoke(node);
             }
         }
 
@@ -242,9 +243,10 @@ namespace Selmerel.ServerManager
 
         public void Build(DatabaseInfo dbInfo, TableInfoList tableInfos)
         {
-            // Rebuilding drops all existing nodes; a table whose node fails to construct is
-            // reported and skipped while the rest are still added.
+            // Rebuilding drops all existing nodes and ticked endpoints; a table whose node fails to
+            // construct is reported and skipped while the rest are still added.
             TreeItems.Clear();
+            CrudEndpoints.Clear();
             tableInfos.ForEach(tableInfo =>
             {
                 try
