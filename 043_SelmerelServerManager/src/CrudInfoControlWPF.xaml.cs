@@ -55,11 +55,12 @@ namespace Selmerel.ServerManager
             EndpointInfo.SetKeyColumn(selectedKey);
 
             // We need to do this asymmetrically. We let user edit the text but if we need to edit it here, we have to clear and re-write...
+            var description = EndpointInfo.Description;
             descriptionBox.Document.Blocks.Clear();
             // Setting the key column can change the description, so the box is rewritten here; the
             // text change this causes is written back to Description by
             // DescriptionBox_TextChanged.
-            descriptionBox.Document.Blocks.Add(new Paragraph(new Run(EndpointInfo.Description)));
+            descriptionBox.Document.Blocks.Add(new Paragraph(new Run(description)));
 
             // The tree header follows Resource, which may change with the key column.
             SelectedNode.HeaderText = EndpointInfo.Resource;
