@@ -11,13 +11,13 @@ namespace Selmerel.ServerManager
     /// </summary>
     public class CrudTableNode : TreeNode
     {
-        private readonly CrudDbInfo CrudInfo;
+        private readonly CrudDbInfo CrudInfo = new CrudDbInfo();
         public bool NeedsFilling { get; private set; }
 
         public CrudTableNode(TableInfo table, DatabaseInfo dbInfo) : base(table.Name ?? table.ActionName)
         {
-            // CrudDbInfo is assigned field by field here with no new instance, which needs it to
-            // be a value type; every method node gets its own copy.
+            // CrudDbInfo is filled field by field here; every method node copies its values into
+            // its own endpoint info.
             CrudInfo.DbInfo = dbInfo;
             ImageKey = SelectedImageKey = "Table";
 
