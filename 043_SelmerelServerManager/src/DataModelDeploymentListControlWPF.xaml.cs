@@ -256,9 +256,8 @@ namespace Selmerel.ServerManager
 			if (row.Item is VirtualDataModelInfoGridViewModel deploymentInfo)
 			{
                 // The row's values are worked out on a pool thread because GetCacheStatus may call
-                // the server. Only the row error message goes back through the Dispatcher, because
-                // it touches the row control. The view-model properties are set from the pool
-                // thread and raise no change notification.
+                // the server. The results are applied on the UI thread through the Dispatcher, and
+                // the view-model properties raise change notification.
                 Task.Run(() =>
 				{
 					// If the status text matches no VirtualDbStatus description, the description
@@ -278,12 +277,14 @@ namespace Selmerel.ServerManager
 
 					// CachingStatus takes the deployment status description, not the cache status
 					// worked out above.
-					deploymentInfo.CachingStatus = deploymentStatus;
-                    deploymentInfo.DeploymentLog = deploymentLog;
-                    deploymentInfo.ShowEntityCache = showEntityCache;
-                    deploymentInfo.AllowedUsers = allowedUsers;
-
-					Dispatcher.BeginInvoke(new Action(() => row.SetRowErrorMessage(errorMessage)), DispatcherPriority.Background);
+					Dispatcher.BeginInvoke(new Action(() =>
+					{
+						deploymentInfo.CachingStatus = deploymentStatus;
+						deploymentInfo.DeploymentLog = deploymentLog;
+						deploymentInfo.ShowEntityCache = showEntityCache;
+						deploymentInfo.AllowedUsers = allowedUsers;
+						row.SetRowErrorMessage(errorMessage);
+					}), DispatcherPriority.Background);
                 });
 			}
 		}
@@ -305,7 +306,7 @@ namespace Selmerel.ServerManager
 
 					if (textBlock.Text == "Show Entity Cache")
 					{
-						ShowEntityCache(deployment, string.Empty);
+						ShowEntityCache(deployment);
 					}
 				}
 			}
@@ -493,7 +494,7 @@ namespace Selmerel.ServerManager
 				SelmerelDataGridView1.ScrollIntoView(SelmerelDataGridView1.Items[_selectedRow]);
 			}
 
-			OnDeploymentSelectionChanged?.Invoke(CurrentDeployment);
+			CurrentDeployment = _observableDeployments[_selectedRow];
 			_refresh = false;
 		}
 	}
@@ -534,11 +535,16 @@ namespace Selmerel.ServerManager
 
 		}
 
-		public string DeploymentLog { get; set; }
-		public string CachingStatus { get; set; }
-		public string ShowEntityCache { get; set; }
+		private string _deploymentLog;
+		private string _cachingStatus;
+		private string _showEntityCache;
+		private string _allowedUsers;
 
-		public string AllowedUsers { get; set; }
+		public string DeploymentLog { get => _deploymentLog; set { _deploymentLog = value; OnPropertyChanged(); } }
+		public string CachingStatus { get => _cachingStatus; set { _cachingStatus = value; OnPropertyChanged(); } }
+		public string ShowEntityCache { get => _showEntityCache; set { _showEntityCache = value; OnPropertyChanged(); } }
+
+		public string AllowedUsers { get => _allowedUsers; set { _allowedUsers = value; OnPropertyChanged(); } }
 
 		public DateTime UpdateDateTime { get; set; }
 
