@@ -71,11 +71,8 @@ namespace Selmerel.ServerManager
 
         public void ShowInWindow(Core.Deployment2 deployment)
         {
-            var res = ServerDocumentWindowHelper.OpenClusterDocument(typeof(DocumentWindowDepDeployedConfig), null);
-
-            var dw = (DocumentWindowDepDeployedConfig)res.Result;
-
-            dw.ShowDataAsync();
+            ServerDocumentWindowHelper.OpenClusterDocument(typeof(DocumentWindowDepDeployedConfig), Server.ClusterInfo)
+                .ContinueWith(t => ((DocumentWindowDepDeployedConfig)t.Result).ShowDataAsync());
         }
 
         public bool CanRemove()
@@ -90,10 +87,10 @@ namespace Selmerel.ServerManager
             if (!(deploymentBrowserTree1.SelectedNode is TreeNodeDeployment selectedNode))
                 return;
 
-            // The tree is reloaded only after the delete call completes; the continuation runs
-            // whether the delete succeeded or failed.
-            await ServerAsync.DeleteDeployment2Async(selectedNode.Deployment.Id).
-                    ContinueWith(t => RefreshAsync());
+            // The tree is reloaded only after the delete call succeeds; a failure reaches the
+            // caller.
+            await ServerAsync.DeleteDeployment2Async(selectedNode.Deployment.Id);
+            await RefreshAsync();
         }
 
         public bool CanViewDeploymentConfig()
