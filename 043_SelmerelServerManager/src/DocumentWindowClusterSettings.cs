@@ -11,8 +11,8 @@ namespace Selmerel.ServerManager
         #region ISupports
 
         /// <summary>
-        /// Starts as true. It is cleared while an async save runs and afterwards reflects whether
-        /// the last async save succeeded.
+        /// Starts as true. It is cleared while an async save runs and set again when that save
+        /// finishes, whether or not it succeeded.
         /// </summary>
         public bool CanSave { get; private set; } = true;
 
@@ -68,17 +68,24 @@ namespace Selmerel.ServerManager
             // Cleared first so the save command is turned off and a second save cannot start while
             // this one is awaited.
             CanSave = false;
-            bool wasSaved = await clusterSettingsControl.SaveAsync();
-
-            if (wasSaved)
+            try
             {
-                // The reload is awaited before CanSave is set again, so saving stays off until the
-                // fresh data is displayed.
-                await ShowDataAsync();
-            }
+                bool wasSaved = await clusterSettingsControl.SaveAsync();
 
-            // A failed save leaves CanSave false until a later successful async save.
-            return CanSave = wasSaved;
+                if (wasSaved)
+                {
+                    // The reload is awaited before CanSave is set again, so saving stays off until the
+                    // fresh data is displayed.
+                    await ShowDataAsync();
+                }
+
+                // A failed save sets CanSave again so the user can retry.
+                return wasSaved;
+            }
+            finally
+            {
+                CanSave = true;
+            }
         }
         #endregion
 
