@@ -30,6 +30,7 @@ namespace Selmerel.ServerManager
 			InitializeComponent();
 
 			_Timer.Tick += _Timer_Tick;
+			this.Disposed += (s, e) => _Timer.Dispose();
 		}
 
 		public long EndpointTraceSessionID
