@@ -198,9 +198,12 @@ namespace Selmerel.ServerManager
 			// values below are copied onto it.
 			SaveFilterMru(jobListFilter);
 			jobListFilter.GetRTJobs = DisplayingRealtime;
-			// Paging is carried over from the current list filter, which must not be null here.
-			jobListFilter.Count = jobInfoListControl.JobListFilter.Count;
-			jobListFilter.StartAt = jobInfoListControl.JobListFilter.StartAt;
+			// Paging is carried over from the current list filter, when there is one.
+			if (jobInfoListControl.JobListFilter != null)
+			{
+				jobListFilter.Count = jobInfoListControl.JobListFilter.Count;
+				jobListFilter.StartAt = jobInfoListControl.JobListFilter.StartAt;
+			}
 
             var jobInfos = Server.GetJobInfos(jobListFilter);
 
