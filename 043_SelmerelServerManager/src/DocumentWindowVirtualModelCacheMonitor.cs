@@ -18,9 +18,9 @@ namespace Selmerel.ServerManager
 		protected override void SetupUI()
 		{
 			jobInfoListControl.ClusterInfo = ClusterInfo;
-			// The localized prefix is concatenated with the model name before formatting, so any
-			// braces in the name are read as format placeholders.
-			Text = string.Format(Localizable.Strings.VirtualModelCache + VirtualModelName);
+			// The localized prefix is concatenated with the model name; neither is used as a
+			// format string.
+			Text = Localizable.Strings.VirtualModelCache + VirtualModelName;
 			Controls.SetChildIndex(jobInfoListControl.toolBarJobList, 0);
 			// The job filter panel is removed, so the list is always filtered by the current
 			// virtual model.
