@@ -87,9 +87,9 @@ public class EndpointTraceControl : TransferTraceControlWPF
 
         if (traces.Count != 0)
         {
-            // Index 0 is taken as the newest trace. When a live batch is added after the first
-            // fetch, traces[0] is read after the list has been reversed.
-            MaxTraceId = (int) traces[0].Id;
+            // The newest trace is at either end, depending on whether the batch was reversed, so
+            // the larger of the two end Ids is taken.
+            MaxTraceId = (int) Math.Max(traces[0].Id, traces[^1].Id);
             // Zero means no lower bound yet, as after ClearTrace, so only the first batch sets it.
             // Later live batches leave it unchanged.
             if (MinTraceId == 0)
