@@ -185,8 +185,8 @@ public class EndpointTraceControlLogWriter : TransferTraceControlLogWriter
     }
 
     /// <summary>
-    /// Writes the rows already in the grid, not lines fetched from the monitor. Each row is assumed
-    /// to have a trace item.
+    /// Writes the rows already in the grid, not lines fetched from the monitor. Rows without a
+    /// trace item are skipped.
     /// </summary>
     protected override void ExportText()
     {
@@ -196,7 +196,13 @@ public class EndpointTraceControlLogWriter : TransferTraceControlLogWriter
         {
             foreach (var i in dataGridView.Items)
             {
-                var buff = (i as TraceWritingInfo).Item.TraceLineWithRequestId.ToByteArray();
+                var traceItem = (i as TraceWritingInfo)?.Item;
+                if (traceItem == null)
+                {
+                    continue;
+                }
+
+                var buff = traceItem.TraceLineWithRequestId.ToByteArray();
                 stream.Write(buff, 0, buff.Length);
             }
         }
