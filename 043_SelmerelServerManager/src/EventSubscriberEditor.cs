@@ -130,24 +130,30 @@ namespace Selmerel.ServerManager
             enumComboBox1.CurrentEnumValue = _CurrentItem.SubscriberType;
             // Stored parameter values are merged with the current flow document, so parameters
             // added or removed in the file since saving show up correctly. If loading fails the
-            // error is shown and the control keeps its previous parameter set.
-            if (!string.IsNullOrEmpty(_CurrentItem.ParameterInfo))
+            // error is shown and the control is left without a parameter set.
+            try
             {
-                FlowDocumentParameterInfo parameterInfo = FlowDocumentParameterInfo.GetDocumentParametersFromXml(_CurrentItem.ParameterInfo);
-                try
+                parameterInfoReplacementControl.DocumentParameterInfo = null;
+                if (!string.IsNullOrEmpty(_CurrentItem.ParameterInfo))
                 {
-                    parameterInfo.RefreshFlowDocument(FlowDocument.Load(_CurrentItem.FlowFilePath), false);
-                    parameterInfoReplacementControl.DocumentParameterInfo = parameterInfo;
-                }
-                catch (CPException exc)
-                {
-                    InfoBox.ShowError(exc);
+                    FlowDocumentParameterInfo parameterInfo = FlowDocumentParameterInfo.GetDocumentParametersFromXml(_CurrentItem.ParameterInfo);
+                    try
+                    {
+                        parameterInfo.RefreshFlowDocument(FlowDocument.Load(_CurrentItem.FlowFilePath), false);
+                        parameterInfoReplacementControl.DocumentParameterInfo = parameterInfo;
+                    }
+                    catch (CPException exc)
+                    {
+                        InfoBox.ShowError(exc);
+                    }
                 }
             }
-
-            // Not reset in a finally block: an exception other than CPException above leaves the
-            // flag set and silences every change handler until the next refresh.
-            _ModifiedByRfresh = false;
+            finally
+            {
+                // Reset in a finally block so an exception above does not leave the change
+                // handlers silenced.
+                _ModifiedByRfresh = false;
+            }
         }
 
         /// <summary>
