@@ -65,9 +65,9 @@ namespace Selmerel.ServerManager
             {
                 var generalConfigurations = await ServerAsync.LoadGeneralConfigurationsAsync();
 
-                CurrentInstance = generalConfigurations;
+                CurrentInstance = generalConfigurations ?? new GeneralConfigurations();
 
-                if (CurrentInstance == null)
+                if (generalConfigurations == null)
                 {
                     OriginalSettings = new GeneralConfigurations();
                 }
