@@ -307,7 +307,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
 
             _JobInfos = value;
 
-            if (Dispatcher.CheckAccess())
+            if (!Dispatcher.CheckAccess())
                 Dispatcher.Invoke(RefreshView);
             else
                 RefreshView();
@@ -336,7 +336,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
 
     public SelmerelDataGridWpf SelmerelDatagridView => dataGridView1;
 
-    public override bool InvokeRequired => dataGridView1.Dispatcher.CheckAccess();
+    public override bool InvokeRequired => !dataGridView1.Dispatcher.CheckAccess();
 
     // ====================================================
     // Data fetching
@@ -972,7 +972,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
     /// <summary>Opens the job monitor for the selected row.</summary>
     private async Task MonitorItem(int dataGridRowIndex)
     {
-        if (dataGridRowIndex < 0 || dataGridRowIndex > JobInfoLists.Count)
+        if (dataGridRowIndex < 0 || dataGridRowIndex >= JobInfoLists.Count)
             return;
 
         var jobInfo = JobInfoLists[dataGridRowIndex];
