@@ -40,8 +40,8 @@ namespace Selmerel.ServerManager
             // first matching launcher.
             if (document is DataflowDocument dataflowDocument)
             {
-                // The options argument is not passed on; every launcher call gets null options.
-                TransferStarter.Start(dataflowDocument, name, null, (JobOptions)null);
+                // The options argument is passed on only to the dataflow launcher; the other launchers get no job options.
+                TransferStarter.Start(dataflowDocument, name, null, options);
             }
             else if (document is WorkflowDocumentBase workflowDocument)
             {
