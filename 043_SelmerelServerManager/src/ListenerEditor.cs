@@ -61,6 +61,7 @@ namespace Selmerel.ServerManager
             enumComboBoxRestMethod.CurrentEnumValue = Listener.Method;
             textBoxResource.Text = Listener.Resource;
             checkBoxReturnsNothing.Checked = Listener.ReturnsNothing;
+            parameterInfoReplacementControl.DocumentParameterInfo = null;
 
             if (!string.IsNullOrEmpty(Listener.ParameterData))
             {
@@ -69,8 +70,7 @@ namespace Selmerel.ServerManager
                 {
                     // Saved parameter values are reconciled with the flow file as it is now, so
                     // parameters added or removed in the file since saving show up. If loading
-                    // fails, the error is shown and the parameter control keeps its earlier
-                    // content.
+                    // fails, the error is shown and the parameter control stays empty.
                     fpi.RefreshFlowDocument(FlowDocument.Load(Listener.ActionFilePath, null, null), false);
                     parameterInfoReplacementControl.DocumentParameterInfo = fpi;
                 }
