@@ -68,13 +68,15 @@ namespace Selmerel.ServerManager
         {
             Grid.CanUserDeleteRows = true;
             Grid.CanUserAddRows = false;
-            // Read-only still allows row deletion, which is the only edit this grid permits.
-            Grid.IsReadOnly = true;
+            // The grid stays editable so rows can be deleted; its columns are read-only, so
+            // deletion is the only edit this grid permits.
+            Grid.IsReadOnly = false;
             Grid.SelectionUnit = DataGridSelectionUnit.FullRow;
             // Extended selection lets several partners be deleted at once; each arrives in
             // OldItems.
             Grid.SelectionMode = DataGridSelectionMode.Extended;
             AddColumns();
+            foreach (var column in Grid.Columns) column.IsReadOnly = true;
         }
         
         private void AddColumns()
