@@ -68,9 +68,8 @@ namespace Selmerel.ServerManager
                 // this node stays visible.
                 b |= subTN.PopulateSubTree(pair.Value, searchText);
                 // A path node is kept if its own name matches the search or any descendant
-                // matched; the name is lower-cased but searchText is not, so an upper-case search
-                // text never matches by name.
-                if (pair.Value.Text.ToLower().Contains(searchText) | b)
+                // matched; the name and searchText are both lower-cased before comparing.
+                if (pair.Value.Text.ToLower().Contains(searchText.ToLower()) | b)
                 {
                     b = true ;
                     this.Nodes.Add(subTN);
@@ -88,7 +87,7 @@ namespace Selmerel.ServerManager
                     ResourceTreeNodeBase temp2 = new ResourceTreeNodeBase(method.Item1, NodeType.method, method.Item2);
                     temp2.CurrentForeColor = ProhibitedResourceColor;
                     // Method nodes that fail the search filter are created but never added.
-                    if (method.Item1.ToLower().Contains(searchText))
+                    if (method.Item1.ToLower().Contains(searchText.ToLower()))
                     {
                         this.Nodes.Add(temp2);
                         change |= flag;
