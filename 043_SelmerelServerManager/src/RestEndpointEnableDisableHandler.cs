@@ -44,10 +44,18 @@ public class RestEndpointEnableDisableHandler
             if (!deploymentStatusChanged)
             {
                 // The flag is flipped locally before the server call; if the update throws, the
-                // local flag stays flipped and the node color is not refreshed.
+                // local flag is flipped back and the node color is not refreshed.
                 endpoint.IsActive = !endpoint.IsActive;
 
-                await JaldaLinContext.Client.Servers.CurrentAsync.UpdateActiveEndpointStatus(endpoint);
+                try
+                {
+                    await JaldaLinContext.Client.Servers.CurrentAsync.UpdateActiveEndpointStatus(endpoint);
+                }
+                catch
+                {
+                    endpoint.IsActive = !endpoint.IsActive;
+                    throw;
+                }
 
                 RefreshNodeStatus(treeNodeRestOperation);
 
