@@ -61,7 +61,8 @@ public class RestTestFlowBulkGeneratorFromDeployment: RestTestFlowGenerationBase
         var flowPath = endpoint?.Endpoint.FlowPath?.Path;
         var rdoc = new RDataflowPersister().LoadXmlFromFile(flowPath);
         // The document name is set to its file path.
-        rdoc.Name = flowPath;
+        if (rdoc != null)
+            rdoc.Name = flowPath;
         SetFlowAndEndpoints(endpoint?.Endpoint, rdoc);
     }
 
