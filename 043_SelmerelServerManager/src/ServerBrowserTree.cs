@@ -187,8 +187,7 @@ namespace Selmerel.ServerManager
             {
                 var showDel = new GetSelectedNodeDelegate(GetSelectedNode);
 
-                Invoke(showDel);
-                return new TreeNode();
+                return (TreeNode)Invoke(showDel);
             }
 
             return SelectedNode;
