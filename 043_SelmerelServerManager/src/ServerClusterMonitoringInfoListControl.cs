@@ -270,10 +270,9 @@ namespace Selmerel.ServerManager
                 {
                     //Starts checking with the first child.
                     var childRow = r.GetChild(ChildRow.First);
-                    // Overwrites the flag computed from the server status, so a server with
-                    // components is coloured only by its components: a stopped server whose
-                    // components have no errors turns green.
-                    hide = AssignBackgroundColor(childRow);
+                    // Adds to the flag computed from the server status, so a server row is
+                    // flagged when it is not running or any of its components has an error.
+                    if (AssignBackgroundColor(childRow)) hide = true;
 
                     //Moves to the next child that can be found. 
                     while (childRow.HasNextSibling(true))
