@@ -24,7 +24,7 @@ namespace  Selmerel.ServerManager
 			get
 			{
 				// Shown checked while auto-refresh is paused.
-				return !ServerEventsListControl.IsAutoRefreshOn;
+				return ServerEventsListControl != null && !ServerEventsListControl.IsAutoRefreshOn;
 			}
 		}
 		public override bool Enabled
