@@ -26,6 +26,8 @@ namespace Selmerel.ServerManager
 
 		private bool _Refreshing;
 
+		private bool _LoadingIncremental;
+
 		private IContainer components;
 
 		private SelmerelDataGridView selmerelDataGridView1;
@@ -93,16 +95,24 @@ namespace Selmerel.ServerManager
 			// Loads newer rows only when the view is scrolled to the very top and the list is
 			// newest-first. Any scroll at all turns auto-refresh off, so the timer does not reload
 			// the grid under the user.
-			if (e.NewValue == 0 && ServerEventFilter.OrderByList[0].SortOrder == SortOrder.Descending)
+			if (e.NewValue == 0 && ServerEventFilter.OrderByList[0].FieldName == IdColumnName && ServerEventFilter.OrderByList[0].SortOrder == SortOrder.Descending && !_LoadingIncremental)
 			{
-				int FromId = 0;
-				// With an empty grid or a blank top Id, FromId stays 0.
-				if (selmerelDataGridView1.Rows.Count > 0 && selmerelDataGridView1.Rows[0].Cells[IdColumnName].FormattedValue != null)
+				_LoadingIncremental = true;
+				try
 				{
-					FromId = Convert.ToInt32(selmerelDataGridView1.Rows[0].Cells[IdColumnName].FormattedValue);
-				}
+					int FromId = 0;
+					// With an empty grid or a blank top Id, FromId stays 0.
+					if (selmerelDataGridView1.Rows.Count > 0 && selmerelDataGridView1.Rows[0].Cells[IdColumnName].FormattedValue != null)
+					{
+						FromId = Convert.ToInt32(selmerelDataGridView1.Rows[0].Cells[IdColumnName].FormattedValue);
+					}
 
-				InsertItemsAtTopofTheGrid(await GetItemsIncremental(FromId));
+					InsertItemsAtTopofTheGrid(await GetItemsIncremental(FromId));
+				}
+				finally
+				{
+					_LoadingIncremental = false;
+				}
 			}
 		}
 
@@ -115,6 +125,7 @@ namespace Selmerel.ServerManager
 		{
 			// Resuming discards any user filter and goes back to the default.
 			BuildDefaultFilter();
+			selmerelDataGridView1.Sort(selmerelDataGridView1.Columns[IdColumnName], ListSortDirection.Descending);
 			AutoRefresh = true;
 		}
 
@@ -718,6 +729,10 @@ namespace Selmerel.ServerManager
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				IdeManager.Instance.SelectedDocumentChanged -= Instance_SelectedDocumentChanged;
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
