@@ -275,12 +275,11 @@ public class ServerExplorer : BaseDockableControlWithBanner
 		if (Count++ >= TimerMultiplier)
 		{
 			// The status pass is chained after the tree rebuild so it walks the fresh nodes;
-			// ContinueWith runs it whether or not RefreshTree failed, and may run off the UI
-			// thread.
+			// ContinueWith runs it whether or not RefreshTree failed, on the UI thread.
 			AsyncHelpers.Start(RefreshTree).ContinueWith(delegate
 			{
 				RefreshServerStatus(serverExplorerTree.Nodes);
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 			Count = 0;
 		}
 	}
@@ -314,6 +313,11 @@ public class ServerExplorer : BaseDockableControlWithBanner
 		if (disposing && components != null)
 		{
 			components.Dispose();
+		}
+		if (disposing)
+		{
+			Timer.Tick -= Instance_TimerTick;
+			JaldaLinContext.Client.Servers.ServerConnectivityStateChanged -= ServersOnServerConnectivityStateChanged;
 		}
 		base.Dispose(disposing);
 	}
