@@ -321,7 +321,7 @@ namespace Selmerel.ServerManager
                 }
                     
                 proxy.IsConnected = serverNode.Connection.IsConnected;
-                ServerDbConfigureHelper.LoadIsDbConfiguredAsync();
+                await ServerDbConfigureHelper.LoadIsDbConfiguredAsync();
                 if (!ServerDbConfigureHelper.IsDbConfigured)
                 {
                     await Dispatcher.InvokeAsync(
@@ -586,7 +586,7 @@ namespace Selmerel.ServerManager
             IdeManager.Instance.RefreshEnabledDisabled(_toolBarServerExplorer.CommandLinks);
             // The post-increment compares before adding, so with a multiplier of 6 ticks 0 to 6
             // pass and the seventh tick triggers the refresh.
-            if (Count++ == TimerMultiplier)
+            if (Count++ >= TimerMultiplier)
             {
                 SafeExecuteAsync(async () =>
                 {
