@@ -3,17 +3,17 @@ using Selmerel.Core;
 namespace Selmerel.ServerManager
 {
     /// <summary>
-    /// Base for job list commands; the list control is reached through the grid in the context
-    /// control.
+    /// Base for job list commands; the list control is the one assigned, or else is reached through
+    /// the grid in the context control.
     /// </summary>
     public abstract class ServerJobListCommandBase : ServerCommandBase
     {
         private JobInfoListControlWPF _JobInfoListControl;
         public JobInfoListControlWPF JobInfoListControl
         {
-            // The getter ignores the assigned field and always reads from the grid; it is null
-            // when the context is not a JobListGridWPF.
-            get => JobListGrid.JobInfoListControl;
+            // The getter prefers the assigned field and otherwise reads from the grid; it is null
+            // when neither is available.
+            get => _JobInfoListControl ?? JobListGrid?.JobInfoListControl;
             set => _JobInfoListControl = value;
         }
 
