@@ -134,8 +134,8 @@ namespace Selmerel.ServerManager
         }
 
         /// <summary>
-        /// Home resets the filter; any other text is parsed as a job id, so a label holding the
-        /// arrow-joined path would make int.Parse throw.
+        /// Home resets the filter; any other text is taken as the arrow-joined path, and its last
+        /// job id is parsed.
         /// </summary>
         void ProcessLinkLabelClick(TextBlock _source)
         {
@@ -160,7 +160,8 @@ namespace Selmerel.ServerManager
                 return;
             }
 
-            JobInfoListControl.JobListFilter.Id = int.Parse(_source.Text.Replace(backSymbol + "  ", ""));
+            var pathIds = _source.Text.Replace(backSymbol + "  ", "").Split(new[] { arrowSymbol }, StringSplitOptions.None);
+            JobInfoListControl.JobListFilter.Id = int.Parse(pathIds[pathIds.Length - 1]);
         }
 
         void BuildLinks()
