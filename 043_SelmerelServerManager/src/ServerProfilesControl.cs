@@ -171,6 +171,7 @@ namespace Selmerel.ServerManager
                 await CheckAndSaveChangesAsync();
             }
             await CheckAndSaveNewProfile();
+            IsNewProfile = false;
 
             if (listBox.SelectedItem != null)
             {
@@ -383,6 +384,7 @@ namespace Selmerel.ServerManager
 
         public async Task<bool> SaveProfileAsync()
         {
+            bool saved = false;
             try
             {
                 if (!RequiredInfoFilled)
@@ -406,6 +408,7 @@ namespace Selmerel.ServerManager
                     serverProfileEditor.ResetDirtyStatus();
                     await ServerAsync.SaveServerProfileAsync(CurrentProfile);
                     OriginalProfile = CurrentProfile;
+                    saved = true;
                     await ShowListAsync();
                 }
                 else
@@ -425,11 +428,11 @@ namespace Selmerel.ServerManager
                 InfoBox.ShowError(ex);
             }
 
-            // This is reached on success, on a duplicate name and on a server error, and in each
-            // case the method still returns true; only failed validation returns false, before
+            // This is reached on success, on a duplicate name and on a server error; only a
+            // completed save returns true, and failed validation returns false before
             // IsNewProfile is reset.
             IsNewProfile = false;
-            return true;
+            return saved;
         }
 
         private bool IsDefaultProfile => CurrentProfile.Name == Localizable.Strings.DefaultServerProfileName;
