@@ -197,6 +197,7 @@ namespace Selmerel.ServerManager
 			}
 
 			await CheckAndSaveNewProfile();
+			_isNewProfile = false;
 
 			if (ListBox.SelectedItem != null)
 			{
@@ -427,6 +428,7 @@ namespace Selmerel.ServerManager
 		/// </summary>
 		public async Task<bool> SaveProfileAsync()
 		{
+			var saved = false;
 			try
 			{
 				if (!RequiredInfoFilled) return false;
@@ -446,6 +448,7 @@ namespace Selmerel.ServerManager
 					ServerProfileEditor.ResetDirtyStatus();
 
 					await ServerAsync.SaveServerProfileAsync(CurrentProfile);
+					saved = true;
 					
 					OriginalProfile = CurrentProfile;
 
@@ -470,7 +473,7 @@ namespace Selmerel.ServerManager
 			}
 
 			_isNewProfile = false;
-			return true;
+			return saved;
 		}
 
 		private bool ProfileNameProvided()
