@@ -137,6 +137,10 @@ namespace Selmerel.ServerManager
             {
                 InfoBox.ShowError(ex);
             }
+            catch (OverflowException ex)
+            {
+                InfoBox.ShowError(ex);
+            }
 
             UpdateServerURIDisplayField();
         }
@@ -342,6 +346,10 @@ namespace Selmerel.ServerManager
                 }
             }
             catch (FormatException ex)
+            {
+                InfoBox.ShowError(ex);
+            }
+            catch (OverflowException ex)
             {
                 InfoBox.ShowError(ex);
             }
