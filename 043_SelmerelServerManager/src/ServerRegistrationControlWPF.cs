@@ -188,7 +188,7 @@ namespace Selmerel.ServerManager
 				else
 					ServerConnection.Port = Convert.ToInt32(textBoxPortNumber.Text);
 			}
-			catch (FormatException ex)
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				InfoBoxWPF.ShowError(ex);
 			}
@@ -462,7 +462,7 @@ namespace Selmerel.ServerManager
 				else
 					ServerConnection.Timeout = Convert.ToInt32(textBoxTimeout.Text);
 			}
-			catch (FormatException ex)
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				InfoBoxWPF.ShowError(ex);
 			}
