@@ -115,6 +115,7 @@ namespace Selmerel.ServerManager
         {
             // Rows.Clear raises RowsRemoved; without the flag that handler would empty
             // NotificationTimes before the loop below reads it.
+            var wasModifiedByRefresh = _ModifiedByRefresh;
             _ModifiedByRefresh = true;
             selmerelDataGridView1.Rows.Clear();
 
@@ -127,7 +128,7 @@ namespace Selmerel.ServerManager
             // strings, which for times under a day is chronological: "09:00:00" sorts before
             // "17:30:00".
             selmerelDataGridView1.Sort(selmerelDataGridView1.Columns[0], ListSortDirection.Ascending);
-            _ModifiedByRefresh = false;
+            _ModifiedByRefresh = wasModifiedByRefresh;
         }
 
         private void bitmapButton1_Click(object sender, EventArgs e)
