@@ -149,6 +149,10 @@ namespace Selmerel.ServerManager
                 // this row.
                 CurrentUser = dataGridViewUsers.SelectedRows[0].Tag as ServerUser;
             }
+            else
+            {
+                CurrentUser = null;
+            }
         }
 
         private object[] GetUserValuesForDataGridRow(ServerUser user)
