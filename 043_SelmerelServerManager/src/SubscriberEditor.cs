@@ -59,14 +59,16 @@ namespace Selmerel.ServerManager{
         filePathTextBoxAndButtonControlFlowpath.FilePath = new FilePath(Subscriber.FlowFilePath, true);
         filePathTextBoxAndButtonControlListenerPath.FilePath = (CurrentInstance as SubscriberDocument).FilePath;
 
-        // With no saved parameter XML, the parameter control keeps whatever it last showed.
+        // The parameter control is cleared first, so with no saved parameter XML or a flow file
+        // that fails to load it shows nothing of the previous subscriber.
+        parameterInfoReplacementControl.DocumentParameterInfo = null;
         if (!(string.IsNullOrEmpty(Subscriber.ParameterInfo)))
         {
             var val = FlowDocumentParameterInfo.GetDocumentParametersFromXml(Subscriber.ParameterInfo);
             try
             {
                 // Saved values are reconciled against the flow file as it is now; a load failure
-                // shows an error and leaves the parameter control unchanged.
+                // shows an error and leaves the parameter control empty.
                 val.RefreshFlowDocument(FlowDocument.Load(Subscriber.FlowFilePath, null, null), false);
                 parameterInfoReplacementControl.DocumentParameterInfo = val;
             }
