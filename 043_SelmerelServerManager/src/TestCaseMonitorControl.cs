@@ -113,8 +113,17 @@ namespace Selmerel.ServerManager
 
             // Only the first match is used; an empty result leaves the row unchanged and untagged,
             // so it is retried on the next tick.
-            var monitorItem =
-                (await ServerAsync.GetRegressionInfoAsync(new RegressionInfoQueryFilter { Id = regId, RegressionType = type })).FirstOrDefault();
+            RegressionInfo monitorItem;
+            try
+            {
+                monitorItem =
+                    (await ServerAsync.GetRegressionInfoAsync(new RegressionInfoQueryFilter { Id = regId, RegressionType = type })).FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                // A failed call leaves the row untagged, so it is retried on the next tick.
+                return;
+            }
 
             if (monitorItem == null)
             {
