@@ -21,6 +21,7 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
     /// the reload.
     /// </summary>
     bool _ModifiedByRefresh = false;
+    int _previousIndex = 0;
     #endregion
 
     #region Constructor
@@ -77,12 +78,14 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
         {
             if (_ModifiedByRefresh)
             {
+                _previousIndex = SelectedIndex;
                 return;
             }
 
             // The filter's DataRange is set from the new selection first; picking a custom range
             // then opens the date dialog.
             PopulateCustomDateRangeData((ISelmerelBarComboBoxCommand)sender);
+            _previousIndex = SelectedIndex;
             
             await ApiLogListControl.ApplyFilterAsync(true);
         }
@@ -127,14 +130,13 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
     }
 
     /// <summary>
-    /// previous is read after DataRange has already been set from the new selection, so on cancel
-    /// it is the custom entry's index cast from the enum value; this assumes enum values match
-    /// combo positions.
+    /// previous is the index that was selected before the current selection, so on cancel the
+    /// combo returns to it.
     /// </summary>
     private void DialogResultAction(bool? result, FormCustomDateRangeFilterWPF customDateRange,
         ISelmerelBarComboBoxCommand combo)
     {
-        int previous = (int)ApiLogListControl.ApiClientLogFilter.DataRange;
+        int previous = _previousIndex;
         if (result == true)
         {
             // Auto refresh is paused so it does not override the chosen custom range.
@@ -166,7 +168,7 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
 
     private void SetCustomDateFields(FormCustomDateRangeFilterWPF customDateRange)
     {
-        ApiLogListControl.ApiClientLogFilter.FromDate = customDateRange.StartDate;
+        ApiLogListControl.ApiClientLogFilter.FromDate = customDateRange.StartDate.ToUniversalTimeWithMinMaxCheck();
         ApiLogListControl.ApiClientLogFilter.ToDate = GetToCustomDate(customDateRange);
     }
 
