@@ -60,6 +60,8 @@ namespace Selmerel.ServerManager
                 // This relies on item indexes matching the enum's integer values, so that the
                 // previous selection can be restored by index.
                 var previousIndex = (int)HasDateRange.DateRange;
+                var previousFromDate = HasDateRange.FromDate;
+                var previousToDate = HasDateRange.ToDate;
 
                 HasDateRange.DateRange = (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), combo.Items[combo.SelectedIndex].ToString());
 
@@ -70,8 +72,8 @@ namespace Selmerel.ServerManager
                         WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
                     };
 
-                    // The dialog's default dates are applied before it is shown, so a cancelled
-                    // dialog still leaves them assigned.
+                    // The dialog's default dates are applied before it is shown; a cancelled
+                    // dialog restores the previous values.
                     HasDateRange.FromDate = dlg.StartDate;
                     HasDateRange.ToDate = dlg.EndDate;
 
@@ -93,6 +95,9 @@ namespace Selmerel.ServerManager
                     {
                         // On cancel, the previous range is reselected under the guard and no
                         // filter is applied.
+                        HasDateRange.DateRange = (DateRangeType)previousIndex;
+                        HasDateRange.FromDate = previousFromDate;
+                        HasDateRange.ToDate = previousToDate;
                         _ModifiedByRefresh = true;
                         SelectedIndex = previousIndex;
                         _ModifiedByRefresh = false;
