@@ -84,8 +84,9 @@ namespace Selmerel.ServerManager
                 DocumentWindowjobList.jobInfoListControl.Heading.Text = Localizable.Controls.JobInfoListControl_navigationBarPanel1_Text;
                 DocumentWindowjobList.jobInfoListControl.linkLabel.Visibility = System.Windows.Visibility.Collapsed;
                 DocumentWindowjobList.jobInfoListControl.linkLabel.Text = string.Empty;
-                // Unlike the guarded blocks above, this line assumes the filter is not null.
-                DocumentWindowjobList.jobInfoListControl.JobListFilter.IsAdvanceSearchApplied = false;
+                // Like the guarded blocks above, this line checks that the filter is set.
+                if (DocumentWindowjobList.jobInfoListControl.JobListFilter != null)
+                    DocumentWindowjobList.jobInfoListControl.JobListFilter.IsAdvanceSearchApplied = false;
 
 
 
