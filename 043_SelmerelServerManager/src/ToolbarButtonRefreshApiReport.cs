@@ -25,7 +25,7 @@ namespace Selmerel.ServerManager
         private async void ToolbarButtonShowSearchResultsForServerEvents_Click(object sender, BarCommandLinkEventArgs e)
         {
             // The flag guards against overlapping refreshes: it is cleared before the reload and
-            // set again only when the reload succeeds.
+            // set again once the reload finishes.
             if (Control.FlagForRefresh)
             {
                 Control.FlagForRefresh = false;
@@ -33,13 +33,16 @@ namespace Selmerel.ServerManager
                 try
                 {
                     await this.Control.ApplyFilterAsync();
-                    this.Control.FlagForRefresh = true;
-                    this.Enabled = Control.FlagForRefresh;
                 }
                 catch (Exception exc)
                 {
-                    // If the reload throws, the flag stays false and the button stays disabled.
+                    // If the reload throws, the error is reported and the button is enabled again.
                     ServerCommandBase.HandleServerException(exc);
+                }
+                finally
+                {
+                    this.Control.FlagForRefresh = true;
+                    this.Enabled = Control.FlagForRefresh;
                 }
             }
         }
