@@ -14,7 +14,7 @@ internal class TraceCommandShowErrorInfo1 : TraceCommandBase
         Descriptor = Localizable.Commands.TraceCommandShowErrorInfo;
     }
 
-    public override bool Enabled => LogControl.CanShowErrorInfo();
+    public override bool Enabled => LogControl?.CanShowErrorInfo() ?? false;
 
     protected override void Perform()
     {
