@@ -44,9 +44,19 @@ public class TransferTraceControlLogWriter : GridLogTraceWriter
             {
                 return;
             }
-            // Export runs on a separate thread, so errors from writing the file are not caught
-            // here.
-            var thread = new Thread(ExportText);
+            // Export runs on a separate thread, so errors from writing the file are caught there
+            // and shown on the UI thread.
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    ExportText();
+                }
+                catch (System.Exception ex)
+                {
+                    TransferTraceControl.Dispatcher.BeginInvoke(new System.Action(() => InfoBoxWPF.ShowError(ex)));
+                }
+            });
             thread.Start();
         }
         catch (System.Exception ex)
