@@ -104,7 +104,7 @@ namespace Selmerel.ServerManager
 
         private void fileCopyProgress_CopyEnded(object sender, EventArgs e) {
             // Any state other than Completed ends the whole sequence and still goes through
-            // ProcessCopyEnded, which starts the job.
+            // ProcessCopyEnded, which then does not start the job.
             if (fileCopyProgress.CopyState != CopyState.Completed) {
                 _Cancelled = true;
                 ProcessCopyEnded();
@@ -124,6 +124,8 @@ namespace Selmerel.ServerManager
         private void ProcessCopyEnded() {
             WriteLogMessage();
             CopyEnded?.Invoke(this, EventArgs.Empty);
+
+            if (fileCopyProgress.CopyState != CopyState.Completed) return;
 
             // Setting takes precedence; StartBatch runs only when no single setting was assigned.
             if (Setting != null) {
