@@ -151,9 +151,12 @@ namespace Selmerel.ServerManager
 				user.IsActive = true;
 				user.IsLockedOut = false;
 				JaldaLinContext.Client.Servers.Current.ActivateUser(user);
-				// Activation calls both the current server and the on-prem proxy; if the proxy is
-				// null, awaiting the null task throws.
-				await proxy?.UpdateOnPremUserAsync(user, JaldaLinContext.Client.TenantName);
+				// Activation calls both the current server and the on-prem proxy; the proxy is
+				// skipped when it is absent.
+				if (proxy != null)
+				{
+					await proxy.UpdateOnPremUserAsync(user, JaldaLinContext.Client.TenantName);
+				}
                 (node.Tag as User).IsLockedOut = false;
 				node.ImageKey = node.ImageKey = GetUserActivateIconImage((node.Tag as User).UserAuthenticationProvider);
 			}
