@@ -269,7 +269,7 @@ namespace Selmerel.ServerManager
         public void SaveUser()
         {
             // SingleOrDefault throws if the user holds two products with this role name; a null
-            // result then fails on the next read of IsActivated.
+            // result leaves the product deactivated.
             var roleFromDatabase = CurrentUser.GetAPIProducts().SingleOrDefault(cApp => cApp.Rolename == CurrentRole.Name);
             // Only the role name and activation flag are sent; other fields of the stored product
             // for this role are not carried over.
@@ -278,7 +278,7 @@ namespace Selmerel.ServerManager
                 new APIProduct()
                 {
                     Rolename = CurrentRole.Name,
-                    IsActivated = roleFromDatabase.IsActivated
+                    IsActivated = roleFromDatabase?.IsActivated ?? false
                 }
             });
             new ClientUserManager(CurrentUser, CurrentRole).SaveUser();
