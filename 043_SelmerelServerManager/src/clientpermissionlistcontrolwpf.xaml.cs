@@ -37,6 +37,8 @@ namespace Selmerel.ServerManager
 		private void SelmerelDataGridViewPermissions_SelectedCellsChanged(object sender, System.Windows.Controls.SelectedCellsChangedEventArgs e)
 		{
             var selectedPermission = (Selmerel.Core.ClientRolesPermission)selmerelDataGridViewPermissions.SelectedItem;
+            if (selectedPermission == null || selmerelDataGridViewPermissions.CurrentColumn == null)
+                return;
 
             switch (selmerelDataGridViewPermissions.CurrentColumn.Header)
             {
@@ -119,9 +121,15 @@ namespace Selmerel.ServerManager
             var requestedPermission = Server.GetAllClientRolesPermissions();
             foreach (var request in requestedPermission)
             {
-				// The cast to the private ClientRole type only succeeds if the server returns
-				// instances of that derived type.
-				AddRow((ClientRole)request);
+				// Each request is copied into the private ClientRole row type for display.
+				AddRow(new ClientRole
+				{
+					Id = request.Id,
+					UserId = request.UserId,
+					UserName = request.UserName,
+					RoleName = request.RoleName,
+					CreateDtTm = request.CreateDtTm
+				});
 			}
         }
 
