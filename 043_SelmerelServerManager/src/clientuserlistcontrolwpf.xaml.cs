@@ -38,7 +38,7 @@ namespace Selmerel.ServerManager
 			// The bindings are evaluated when DataContext is set on the next line, so the
 			// collection must exist first; it is never replaced later because the properties raise
 			// no change notification.
-			ObservableRestUsers = [];
+			ObservableRestUsers ??= new System.Collections.ObjectModel.ObservableCollection<RestUser>();
 			DataContext = this;
 			BuildToolbar();
 			RefreshList();
