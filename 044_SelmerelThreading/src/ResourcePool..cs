@@ -66,8 +66,11 @@ namespace Selmerel.Threading
 
         public IEnumerator<T> GetEnumerator()
         {
-            // Lists only queued items, without taking the lock.
-            return _Pool.GetEnumerator();
+            // Lists only queued items, from a copy taken under the lock.
+            lock (_Locker)
+            {
+                return new List<T>(_Pool).GetEnumerator();
+            }
         }
 
         public void Add(T resource)
