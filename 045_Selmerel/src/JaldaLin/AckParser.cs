@@ -262,7 +262,7 @@ namespace JaldaLin
             // The fan bit is read only when withV12 is set; otherwise the fan always reports off.
             payload.FanByDmx = withV12 ? (CheckBit(4, ack.flags) ? DmxFan.ON : DmxFan.OFF) : DmxFan.OFF;
             payload.EnableBlueModeByIR = CheckBit(5, ack.flags);
-            payload.AlarmSilent = (silent_state_t)(byte)(ack.flags & 3);
+            payload.AlarmSilent = (silent_state_t)(byte)((ack.flags >> 6) & 3);
             payload.IntExtBattMode = (intext_batt_mode_e)ack.intext_batt_mode;
             payload.FanMode = (fan_ctrl_mode_e)ack.fan_mode;
             payload.ExtBattStatus = (intext_batt_type_e)ack.ext_batt_status;
