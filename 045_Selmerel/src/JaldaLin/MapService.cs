@@ -118,6 +118,10 @@ namespace JaldaLin
             }
             catch (System.Exception)
             {
+                // A file that exists but can't be read is set aside, so the next Save does not
+                // overwrite the stored maps.
+                if (File.Exists(MapsFilePath))
+                    File.Move(MapsFilePath, MapsFilePath + "." + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".bak");
                 return new List<TargetMap>();
             }
         }
