@@ -194,6 +194,7 @@ namespace JaldaLin {
             }
             MinBuildNumber = 0;
             MaxBuildNumber = 0;
+            if (BuildNumbers == null) return;
 
             // Without a latest firmware no light is current or outdated, every light falls under
             // "other", and the min and max builds stay 0.
@@ -207,7 +208,6 @@ namespace JaldaLin {
                 _otherVersions = string.Join(";", items1);
                 return;
             }
-            if (BuildNumbers == null) return;
             if (BuildNumbers.Any()) {
                 MinBuildNumber = BuildNumbers.Min();
                 MaxBuildNumber = BuildNumbers.Max();
