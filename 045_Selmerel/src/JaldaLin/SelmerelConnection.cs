@@ -53,6 +53,7 @@ namespace JaldaLin {
             base.DeleteAll<Target>();
             base.DeleteAll<SceneProgram>();
             base.DeleteAll<ProgramPage>();
+            base.DeleteAll<Layer>();
         }
 
 
