@@ -194,7 +194,7 @@ namespace Selmerel.Core
 
         public BlobKey Store(IDataReader reader, int ordinal)
         {
-            var key = CreateKey();
+            BlobKey key;
 
             int received = 0;
             int readPosition = 0;
@@ -204,6 +204,8 @@ namespace Selmerel.Core
 
                 lock (_Locker)
                 {
+                    key = CreateKey();
+
                     do
                     {
                         // Reads the column in chunks from readPosition onward; readPosition is an
