@@ -154,7 +154,7 @@ namespace Selmerel.Core
 		{
 			CPObject	parent = Parent;
 
-			if (parent != null && parent.TopObject != null && ((CPTopObject)Parent.TopObject).NotifyChildInserting(this, this.Count, obj) == true)
+			if (parent != null && parent.TopObject != null && ((CPTopObject)Parent.TopObject).NotifyChildInserting(this, index, obj) == true)
 			{
 				return;
 			}
@@ -166,9 +166,8 @@ namespace Selmerel.Core
 			// GetRelatedParentElementValue reads through the child's Parent.
 			SetForeignKeyElementsFromParent(obj, Parent);
 
-			// Reports Count - 1, which is the new row's position only when it was appended at the
-			// end.
-			Parent?.TopObject?.NotifyChildInserted(this, Count - 1);
+			// Reports the position at which the new row was inserted.
+			Parent?.TopObject?.NotifyChildInserted(this, index);
 		}
 	
 		private void SetForeignKeyElementsFromParent(CPObject child, CPObject parent)
