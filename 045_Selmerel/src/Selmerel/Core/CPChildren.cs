@@ -66,9 +66,9 @@ namespace Selmerel.Core
 
                 List[index] = value;
 
-                this[index].Parent = Parent;
+                value.Parent = Parent;
 
-				Parent?.TopObject?.NotifyChildSet(this[index]);
+				Parent?.TopObject?.NotifyChildSet(value);
             }
 		}
 
