@@ -182,6 +182,8 @@ namespace Selmerel.Core
 			CPElement	element		= new CPElement(_Container, Index);
 			element.Value	= Value;
 			element.DBValue	= DBValue;
+			element.IsDirty	= IsDirty;
+			element.ValueSet	= ValueSet;
 			return element;
 		}
 
