@@ -39,7 +39,15 @@ namespace Selmerel.Core
 			// Throws for an index out of range, unlike the name lookup, which throws
 			// CPInvalidElementException.
 			get => (CPMetaElement)List[index];
-            set => List[index] = value;
+            set
+            {
+                var old = (CPMetaElement)List[index];
+                List[index] = value;
+                if (_NameIndexHash.ContainsKey(old.Name))
+                    _NameIndexHash.Remove(old.Name);
+                _NameIndexHash[value.Name] = index;
+                value.Index = index;
+            }
         }
 
 		/// <summary>
