@@ -161,6 +161,9 @@ namespace Selmerel.Core
             // Every other object keeps its definition from the file.
             if (newModel.InitInfo.LoadFlag == ObjectLoadFlag.SpecifiedFromDB)
             {
+                LoadMetaObjectNames(newModel);
+                LoadQueryObjectNames(newModel);
+                LoadLookupObjectNames(newModel);
                 RefreshMetaObjects(newModel, newModel.InitInfo.FileInfo.LoadObjectsFromDatabase);
                 // Query and lookup objects based on a refreshed meta object are reloaded too, so
                 // they match its new definition.
@@ -219,9 +222,11 @@ namespace Selmerel.Core
             foreach (string name in queriesToRefresh)
             {
                 list.Remove(name);
-                // LoadMetaQueryObject adds to QueryObjects, whichever list the entry was removed
-                // from.
-                LoadMetaQueryObject(list.MetaModel, name);
+                // Each entry is reloaded into the list it was removed from.
+                if (ReferenceEquals(list, list.MetaModel.LookupObjects))
+                    LoadLookupMetaObject(list.MetaModel, name);
+                else
+                    LoadMetaQueryObject(list.MetaModel, name);
             }
         }
 
@@ -1170,7 +1175,8 @@ for xml explicit",
 
         private CPInitInfo _InitInfo;
         /// <summary>
-        /// These name lists are filled only when the model is read from the database.
+        /// These name lists are filled only when objects are read from the database (AllFromDB or
+        /// SpecifiedFromDB).
         /// </summary>
         private StringCollection _LookupObjectNames;
         private CPMetaModel _MetaModel;
