@@ -63,16 +63,17 @@ namespace Selmerel.Core
 
                     // Array size comes from PrimaryKeyCount, which counts the same IsPrimaryKey
                     // flag, so every slot gets filled.
-                    _PrimaryKeyElements = new CPMetaElement[PrimaryKeyCount];
+                    var elements = new CPMetaElement[PrimaryKeyCount];
                     int count = 0;
                     foreach (CPMetaElement element in Elements)
                     {
                         if (element.IsPrimaryKey)
                         {
-                            _PrimaryKeyElements[count] = element;
+                            elements[count] = element;
                             count++;
                         }
                     }
+                    _PrimaryKeyElements = elements;
                 }
                 return _PrimaryKeyElements;
             }
@@ -117,14 +118,15 @@ namespace Selmerel.Core
                 if (_LockNumIndex == -2)
                     lock (this)
                     {
-                        // Set to -1 before the scan so a missing lock element yields -1, not -2.
-                        _LockNumIndex = -1;
+                        // Start from -1 so a missing lock element yields -1, not -2.
+                        int index = -1;
                         for (var i = 0; i < Elements.Count; i++)
                             if (Elements[i].IsLockNum)
                             {
-                                _LockNumIndex = i;
+                                index = i;
                                 break;
                             }
+                        _LockNumIndex = index;
                     }
                 return _LockNumIndex;
             }
@@ -143,13 +145,14 @@ namespace Selmerel.Core
                 if (_LastUpdateDateIndex == -2)
                     lock (this)
                     {
-                        _LastUpdateDateIndex = -1;
+                        int index = -1;
                         for (var i = 0; i < Elements.Count; i++)
                             if (Elements[i].IsLastUpdateDate)
                             {
-                                _LastUpdateDateIndex = i;
+                                index = i;
                                 break;
                             }
+                        _LastUpdateDateIndex = index;
                     }
                 return _LastUpdateDateIndex;
             }
