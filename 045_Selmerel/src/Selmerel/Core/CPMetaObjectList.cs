@@ -96,20 +96,21 @@ namespace Selmerel.Core
                 _IndexHash.Remove(name);
                 RemoveAt(index);
 
-                // Removing shifts every later item down one place, so all stored positions are
-                // rewritten.
-                AdjustIndexes();
+                // Removing shifts every later item down one place, so the stored positions above
+                // it are rewritten.
+                AdjustIndexes(index);
             }
         }
 
-        private void AdjustIndexes()
+        private void AdjustIndexes(int removed)
         {
-            foreach (var item in List)
+            // Every key above the removed position, whether a name or an alias, moves down one
+            // place.
+            foreach (var key in new ArrayList(_IndexHash.Keys))
             {
-                var index = List.IndexOf(item);
-                // Keys by Name, so an entry added under an alias gets a Name key rather than its
-                // alias being updated.
-                _IndexHash[((CPMetaObject)item).Name] = index;
+                var index = (int)_IndexHash[key];
+                if (index > removed)
+                    _IndexHash[key] = index - 1;
             }
         }
 
