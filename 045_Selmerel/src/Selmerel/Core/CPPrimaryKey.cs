@@ -36,6 +36,7 @@ namespace Selmerel.Core
 			foreach (PKElement elem in pk.PKList)
 			{
 				PKList.Add(new PKElement(elem.Index, elem.Value));
+				_PKHash[elem.Index] = elem.Value;
 			}
 		}
 
