@@ -96,12 +96,12 @@ namespace Selmerel.Core
 		/// <param name="referencedName">Name of the referenced relationship</param>
 		public void Add(CPObject obj, string referencedName)
 		{
-			// Resolves the name through the added object's own meta, not the container's;
+			// Resolves the name through the container's meta;
 			// Hashtable.Add throws if that slot is already filled.
-			var i = obj.Meta.Referenced.IndexOf(referencedName);
+			var i = Container.Meta.Referenced.IndexOf(referencedName);
 
 			if (i < 0)
-				throw new CPInvalidReferencedException(obj.Meta.Name, referencedName);
+				throw new CPInvalidReferencedException(Container.Meta.Name, referencedName);
 
 			_IndexHash.Add(i, obj);
 		}
