@@ -167,8 +167,8 @@ namespace Selmerel.Core
 			// The primary key is built before the handler hookup so that ValueSet can copy primary
 			// key element values into it.
 			PrimaryKey = new CPPrimaryKey(Meta);
-			// The copy constructor does not hook this handler, so a copied object's key does not
-			// follow later value changes.
+			// The copy constructor hooks the same handler, so a copied object's key also
+			// follows later value changes.
 			ValueSet += SetPrimaryKeyValue;
 		}
 
@@ -183,7 +183,10 @@ namespace Selmerel.Core
 			_AutoLoad = obj.AutoLoad;
 
 			if (obj.PrimaryKey != null)
+			{
 				PrimaryKey = new CPPrimaryKey(obj.PrimaryKey);
+				ValueSet += SetPrimaryKeyValue;
+			}
 		}
 
 		public IDbProvider DbProvider
