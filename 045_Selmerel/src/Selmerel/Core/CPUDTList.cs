@@ -23,7 +23,7 @@ namespace Selmerel.Core
     {
       get
       {
-	// A name lookup returns only types added through Add; an unknown name throws rather than
+	// A name lookup returns only types added through Add or the indexer; an unknown name throws rather than
 	// returning null.
 	CPUDT udt = (CPUDT) _NameHash[name];
 	if (udt == null)
@@ -66,6 +66,34 @@ namespace Selmerel.Core
       // A duplicate Name throws from the Hashtable after the item has already been added to the
       // list.
       _NameHash.Add(udt.Name, udt);
+    }
+
+    protected override void OnSetComplete(int index, object oldValue, object newValue)
+    {
+      RemoveName(oldValue as CPUDT);
+      CPUDT udt = newValue as CPUDT;
+      if (udt != null)
+      {
+        _NameHash[udt.Name] = udt;
+      }
+    }
+
+    protected override void OnRemoveComplete(int index, object value)
+    {
+      RemoveName(value as CPUDT);
+    }
+
+    protected override void OnClearComplete()
+    {
+      _NameHash.Clear();
+    }
+
+    private void RemoveName(CPUDT udt)
+    {
+      if (udt != null && _NameHash[udt.Name] == udt)
+      {
+        _NameHash.Remove(udt.Name);
+      }
     }
 
     private readonly Hashtable _NameHash = new Hashtable();
