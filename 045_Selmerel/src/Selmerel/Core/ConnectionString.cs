@@ -62,7 +62,7 @@ namespace Selmerel.Core
             {
                 if (!String.IsNullOrEmpty(param) && param.Contains("="))
                 {
-                    parameters.Add(param.Split('=')[0].Trim(), param.Split('=')[1].Trim());
+                    parameters.Add(param.Split('=', 2)[0].Trim(), param.Split('=', 2)[1].Trim());
                 }
             }
             return parameters;
