@@ -24,6 +24,6 @@ namespace Selmerel.Core
             return TlsCertificateAcceptance.Other;
         }
 
-        public bool AcceptIfCertificateNotAuthenticated { get; set; } = true;
+        public bool AcceptIfCertificateNotAuthenticated { get; set; } = false;
     }
 }
