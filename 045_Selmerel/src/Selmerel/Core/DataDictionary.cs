@@ -6,7 +6,7 @@ namespace Selmerel.Core
 	[Serializable]
 	public class TimeZoneList	: CollectionBase
 	{
-		private static TimeZoneList		_Instance	= null;
+		private static volatile TimeZoneList		_Instance	= null;
 
 		public	TimeZone		this[int index]		{ get { return List[index] as TimeZone; } }
 		/// <summary>
@@ -28,8 +28,9 @@ namespace Selmerel.Core
 					{
 						if (_Instance == null)
 						{
-							_Instance	= new TimeZoneList();
-							_Instance.Init();
+							TimeZoneList list	= new TimeZoneList();
+							list.Init();
+							_Instance	= list;
 						}
 					}
 				}
