@@ -83,6 +83,7 @@ namespace Selmerel.Core
 				{
 					break;
 				}
+				startIndex = 0;
 				long bytesRead = reader.GetBytes(0, startIndex, buffer, 0, BufferSize);
 				while (bytesRead == BufferSize)
 				{
@@ -91,7 +92,7 @@ namespace Selmerel.Core
 					startIndex += BufferSize;
 					bytesRead = reader.GetBytes(0, startIndex, buffer, 0, BufferSize);
 				}
-				writer.Write(buffer, 0, (int)bytesRead - 1);
+				writer.Write(buffer, 0, (int)bytesRead);
 				writer.Flush();
 			}
 		}
