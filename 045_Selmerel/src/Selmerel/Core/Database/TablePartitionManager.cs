@@ -228,6 +228,7 @@ namespace Selmerel.Core.Database
                             {
                                 double failureDuration = (DateTime.UtcNow - partitionStartTime).TotalMilliseconds;
                                 onEvent?.Invoke($"Failed to drop partition {currentPartition} ({boundaryDate:yyyy-MM-dd}) after {failureDuration:F2}ms: {ex.Message}");
+                                throw;
                             }
                         }
                     
