@@ -132,7 +132,7 @@ namespace Selmerel.Core
 
 		protected override void SetParameter(string parameterName, DbParameter value)
 		{
-			base[parameterName] = value;
+			Parameters[IndexOf(parameterName)] = value;
 			OnParameterSet(parameterName, value);
 		}
 
@@ -141,7 +141,7 @@ namespace Selmerel.Core
 
 		protected override void SetParameter(int index, DbParameter value)
 		{
-			base[index] = value;
+			Parameters[index] = value;
 			OnParameterSet(index, value);
 		}
 	}
