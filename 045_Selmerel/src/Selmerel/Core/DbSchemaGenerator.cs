@@ -52,8 +52,11 @@ namespace Selmerel.Core
 			{
 				if (!index.IsPrimaryKeyConstraint)
 				{
-					index.Schema = TargetSchema;
-					index.TableSchema = TargetSchema;
+					if (!string.IsNullOrWhiteSpace(TargetSchema))
+					{
+						index.Schema = TargetSchema;
+						index.TableSchema = TargetSchema;
+					}
 					string script = TargetProvider.GetCreateIndexScript(index);
 					scripts.Add(script);
 				}
