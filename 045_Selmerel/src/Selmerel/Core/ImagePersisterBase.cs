@@ -34,7 +34,7 @@ namespace Selmerel.Core
 			{
 				byte[] pointer = GetPointer(whereClause, tableName, columnName);
 
-				string sql = $"UPDATETEXT {tableName}.{columnName} @Pointer @Offset 0 @Bytes";
+				string sql = $"UPDATETEXT {tableName}.{columnName} @Pointer @Offset NULL @Bytes";
 
 				using var command = Transaction is null
 					? provider.CreateCommand(sql, Connection) :
