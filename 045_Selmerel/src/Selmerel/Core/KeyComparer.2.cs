@@ -129,6 +129,11 @@ public abstract class KeyComparer : ComparerBase, IComparer, IComparer<ObjectKey
 
             if (diff != 0)
             {
+                if (IsDescending != null && IsDescending[idx])
+                {
+                    return 0 - diff;
+                }
+
                 return diff;
             }
         }
@@ -140,8 +145,8 @@ public abstract class KeyComparer : ComparerBase, IComparer, IComparer<ObjectKey
     {
         for (var idx = 0; idx < Count; idx++)
         {
-            var leftValue = values[idx];
-            var rightValue = GetValue(record, idx);
+            var leftValue = GetValue(record, idx);
+            var rightValue = values[idx];
 
             var diff = CompareValues(leftValue, rightValue);
 
