@@ -54,7 +54,7 @@ namespace Selmerel.Core
                 if (_cacheMap.Count >= Capacity)
                 {
                     var toRemove = _lruList.First;
-                    if (_cacheMap.TryRemove(toRemove.Value.Key, out var removedItem))
+                    if (toRemove != null && _cacheMap.TryRemove(toRemove.Value.Key, out var removedItem))
                     {
                         _lruList.RemoveFirst();
                         // Runs inside the lock, after the entry has left both the map and the
