@@ -263,7 +263,8 @@ for xml explicit";
         /// Builds a CPMetaQueryObject with FilterElements (tag 2) holding INPUT elements (tag 3)
         /// and ResultElements (tag 4) holding Output elements (tag 5). Filters carry SequenceNum
         /// while results carry SpreadColSeq as Sequence. UNION, not UNION ALL, removes duplicate
-        /// rows. There is no order by, so nesting relies on the order the rows come back in.
+        /// rows. The order by on ID then Tag puts each container before its elements, which are
+        /// then sorted by Sequence.
         /// </summary>
         public const string MetaQueryLoaderSql = @"Select Tag = 1, Parent = NULL,
 		[CPMetaQueryObject!1!ID] = SO.SearchObjId , [CPMetaQueryObject!1!Name] = SO.SearchObjName ,
@@ -345,6 +346,7 @@ and SO.BizModelId = BizModel.BizModelId and BizModel.BizModelName = @ModelName
 and SO.SearchObjName = @QueryObjName
 AND SO.SearchObjType = @SearchObjType
 
+order by [CPMetaQueryObject!1!ID], Tag, [CPMetaQueryElement!3!Sequence], [CPMetaQueryElement!5!Sequence]
 For xml explicit";
     }
 }
