@@ -39,9 +39,10 @@ namespace Selmerel.Core
 
         public void Add(object key, object value)
         {
-            // Single-key adds need a key count of one; a null key is not replaced here and reaches
-            // the dictionary as is.
+            // Single-key adds need a key count of one; a null key is replaced with the null
+            // placeholder.
             ValidateSingleKey(key);
+            key = key ?? _NullValue;
 
             if (MultipleRecordsOption == MultipleRecordsFoundOption.ReturnAll)
             {
@@ -107,7 +108,7 @@ namespace Selmerel.Core
         public bool Contains(object key)
         {
             ValidateSingleKey(key);
-            return Dictionary.ContainsKey(key);
+            return Dictionary.ContainsKey(key ?? _NullValue);
         }
 
         public bool Contains(object[] keys)
