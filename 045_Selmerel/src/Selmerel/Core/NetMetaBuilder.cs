@@ -154,7 +154,7 @@ namespace Selmerel.Core
         {
             return new MethodMetaParameter
             {
-                Name = name,
+                Name = parameter.Name,
                 Index = inbound.Elements.Count - 1,
                 Type = GetParameterType(parameter),
                 MemberType = MemberType.Element,
