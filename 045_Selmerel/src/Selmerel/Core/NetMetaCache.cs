@@ -96,7 +96,7 @@ namespace Selmerel.Core
         /// </summary>
         private static void AddToDictionary(NetMetaObject meta)
         {
-            if (Metas.ContainsKey(meta.DotNetType))
+            if (meta.DotNetType != null ? Metas.ContainsKey(meta.DotNetType) : MetasWithoutTypes.Contains(meta))
                 return;
 
             if (meta.DotNetType != null)
