@@ -27,7 +27,7 @@ namespace Selmerel.Core
         /// graph loops back on itself. Conversion stops with an error here instead of recursing
         /// without end.
         /// </summary>
-        private CDataObject ToLorlaviaInternal(object obj, NetMetaObject meta, Stack<object> seenBefore)
+        protected CDataObject ToLorlaviaInternal(object obj, NetMetaObject meta, Stack<object> seenBefore)
         {
             if (seenBefore.Contains(obj))
             {
@@ -147,7 +147,7 @@ namespace Selmerel.Core
             if (collection == null) return Array.Empty<IDataObject>();
 
             // Select is lazy, so each item is converted only when the loop above enumerates it.
-            return ((IEnumerable)collection).Cast<object>().Select(childItem => ToLorlavia(childItem, childMeta));
+            return ((IEnumerable)collection).Cast<object>().Select(childItem => ToLorlaviaInternal(childItem, childMeta, seenBefore));
         }
 
         private void ToLorlaviaSetReferencedData(object obj, int index, CDataObject container, Stack<object> seenBefore)
@@ -175,7 +175,7 @@ namespace Selmerel.Core
             if (referencedObj != null)
             {
                 var lorlaviaReferenced =
-                    ToLorlavia(referencedObj, container.Meta.Referenced[index] as NetMetaObject, seenBefore);
+                    ToLorlaviaInternal(referencedObj, container.Meta.Referenced[index] as NetMetaObject, seenBefore);
                 container.SetReferenced(lorlaviaReferenced, index);
             }
         }
@@ -215,7 +215,7 @@ namespace Selmerel.Core
             {
                 var memberIndex = referencedMeta.GetPolymorphicMemberIndex(setting.GetType());
                 var lorlaviaData =
-                    ToLorlavia(setting, container.Meta.Children[memberIndex] as NetMetaObject);
+                    ToLorlavia(setting, referencedMeta.Children[memberIndex] as NetMetaObject);
                 polymorphicData.Children[memberIndex].Add(lorlaviaData);
             }
         }
@@ -259,7 +259,7 @@ namespace Selmerel.Core
                     }
                     else if (referencedMeta.PolymorphicRole == PolymorphicRole.CollectionWrapper)
                     {
-                        ToDotNetPolymorphicCollectionWrapper(obj, meta, data, referencedMeta);
+                        ToDotNetPolymorphicCollectionWrapper(obj.GetReferenced(i), referencedMeta, data, referencedMeta);
                     }
                 }
             }
