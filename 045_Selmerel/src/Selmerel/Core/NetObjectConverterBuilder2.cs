@@ -49,7 +49,7 @@ namespace Selmerel.Core
 
             //             var res = new CDataObject(meta);
             var newExpression = Expression.New(constructor, paramMeta);
-            var newRes = Expression.Assign(ruleObjDecl, newExpression);
+            var newRes = Expression.Assign(rule, newExpression);
 
             //            var netObj = (<class>)net;
             var netObjDecl = Expression.Variable(netObject.Type, STR_netObject);
@@ -83,7 +83,7 @@ namespace Selmerel.Core
                 ToLorlaviaBuildChild(blockStarements, meta, i);
             }
 
-            blockStarements.Add(Expression.Return(Expression.Label(), rule));
+            blockStarements.Add(rule);
             return Expression.Block(blockStarements);
         }
 
@@ -100,12 +100,12 @@ namespace Selmerel.Core
         private MethodInfo SetReferenced()
         {
             // GetMethod returns null when no public method matches this exact signature.
-            return typeof(CDataObject).GetMethod("SetReferenced", new Type[] { typeof(int), typeof(IDataObject) });
+            return typeof(CDataObject).GetMethod("SetReferenced", new Type[] { typeof(IDataObject), typeof(int) });
         }
 
         private MethodInfo ChangeType()
         {
-            return typeof(Convert).GetMethod("ChangeType", BindingFlags.Public | BindingFlags.Static);
+            return typeof(Convert).GetMethod("ChangeType", new Type[] { typeof(object), typeof(Type) });
         }
 
         private MethodInfo GetValue()
@@ -125,7 +125,8 @@ namespace Selmerel.Core
             // Arrays expose their size as Length; other collections are expected to expose Count.
             var lengthProp = childMeta.CollectionType.IsArray ? "Length" : "Count";
 
-            var elementCount = Expression.Property(obj, lengthProp);
+            var collection = Expression.Property(Expression.Convert(paramNet, meta.DotNetType), childMeta.Name);
+            var elementCount = Expression.Property(collection, lengthProp);
 
             // The loop's break label carries an int, so the loop expression has type int.
             var breakLabel = Expression.Label(typeof(int));
@@ -150,38 +151,38 @@ namespace Selmerel.Core
             // Each element is typed as the child meta's DotNetType, so the collection must yield
             // values assignable to it.
             var loopvar = Expression.Variable(childMeta.DotNetType, "child");
-            var arrayIndexExpression = Expression.ArrayIndex(elementCount, index_0);
+            var arrayIndexExpression = Expression.ArrayIndex(collection, index_0);
             var assignmentExpression = Expression.Assign(loopvar, arrayIndexExpression);
             var childValue = Expression.Call(loopvar, "ToLorlavia",
                                             new Type[] { typeof(object), typeof(NetMetaObject), typeof(Stack<object>) }, loopvar, cast, seenBefore);
 
             //            <dataObj>.Children[index].Add(ToLorlavia(child));
-            var nullExp = Expression.Equal(loopvar, Expression.Constant(null));
+            var nullExp = Expression.NotEqual(loopvar, Expression.Constant(null));
             var childList = Expression.Call(Expression.ArrayIndex(Expression.Property(rule, "Children"), Expression.Constant(index)), "Add", new Type[] { typeof(object) }, childValue);
 
             //            loopExpression
             //            {
-            //                If(i < <collection>.Length)
+            //                If(!(i < <collection>.Length))
             //                {
             //                   Goto(break)
             //                }
             //                child = <collection[i]>;
-            //                if(child == null)
+            //                if(child != null)
             //                   <dataObj>.Children[index].Add(ToLorlavia(child))
             //                ++i
             //            }
             var ifExpression = Expression.IfThen(nullExp, childList);
-            var loopExpression = Expression.Loop(Expression.Block(Expression.IfThen(breakCheck,
+            var loopExpression = Expression.Loop(Expression.Block(Expression.IfThen(Expression.Not(breakCheck),
                                                                                     Expression.Goto(breakLabel)),
                                                                  assignmentExpression,
                                                                  ifExpression,
                                                                  indexInc), breakLabel);
 
-            //             if(<collection>.Length == null)
+            //             if(<collection> != null)
             //             {
             //                 loop...
             //             }
-            var ifCollectionNotNull = Expression.IfThen(Expression.Equal(elementCount, nullExpr), loopExpression);
+            var ifCollectionNotNull = Expression.IfThen(Expression.NotEqual(collection, nullExpr), loopExpression);
 
 
             blockStarements.Add(indexInit);
@@ -204,11 +205,11 @@ namespace Selmerel.Core
             //var obj = <class>.<prop>;
             var prop = Expression.Property(obj, referenced.Name);
 
-            //if(obj == null)
-            var nullCheck = Expression.Equal(prop, nullExpr);
+            //if(obj != null)
+            var nullCheck = Expression.NotEqual(prop, nullExpr);
 
             var referencedDataObject = Expression.Call(cast, ToLorlavia(), prop, cast, seenBefore);
-            var setReferenced = Expression.Call(metaRef, SetReferenced(), referencedDataObject,
+            var setReferenced = Expression.Call(rule, SetReferenced(), referencedDataObject,
                                                 Expression.Constant(referencedIndex));
             var ifStatement = Expression.IfThen(nullCheck, setReferenced);
 
@@ -222,9 +223,9 @@ namespace Selmerel.Core
         private void ToLorlaviaBuildElementSet(List<Expression> blockStatements, NetMetaObject meta, int index)
         {
             var element = meta.Elements[index];
-            var objProp = Expression.Property(obj, element.Name);
+            var objProp = Expression.Property(Expression.Convert(paramNet, meta.DotNetType), element.Name);
             var changeType =
-                Expression.Convert(objProp, element.Type, ChangeType());
+                Expression.Call(ChangeType(), Expression.Convert(objProp, typeof(object)), Expression.Constant(element.Type, typeof(Type)));
             var setValue = Expression.Call(rule, "SetValue", new Type[] { typeof(int), typeof(object) },
                                            Expression.Constant(index), changeType);
             var checkForNull = Expression.IfThen(Expression.NotEqual(Expression.Convert(objProp, typeof(object)),
@@ -279,15 +280,15 @@ namespace Selmerel.Core
             // so the conversion matches what the setter accepts.
             var type = GetElementType(meta, element);
             var set = Expression.Property(obj, element.Name);
-            var value = Expression.Call(GetValue(), Expression.Constant(index));
+            var value = Expression.Call(rule, GetValue(), Expression.Constant(index));
             // The inner conversion goes through ChangeType from the stored object; the outer one
             // fixes the expression's static type to the member type for the assignment.
             var changeType =
                 Expression.Convert(
-                                   Expression.Convert(
+                                   Expression.Call(
+                                                      ChangeType(),
                                                       value,
-                                                      type,
-                                                      ChangeType()),
+                                                      Expression.Constant(type, typeof(Type))),
                                    type);
             var equals = Expression.Assign(set, changeType);
             // A null stored value leaves the property at its constructed default instead of
@@ -369,8 +370,8 @@ namespace Selmerel.Core
             var collectionType = childMetaObject.DotNetType;
 
             // set-up logic for generated code based on whether destination type is array or collection
-            var arrayList = Expression.New(typeof(ArrayList));
-            blockStatements.Add(arrayList);
+            var arrayList = Expression.Variable(typeof(ArrayList), "arrayList");
+            blockStatements.Add(Expression.Assign(arrayList, Expression.New(typeof(ArrayList))));
             // The index suffix keeps the temporary name distinct for each child collection of the
             // same object.
             var temCollName = "tempCollection" + index;
@@ -388,6 +389,7 @@ namespace Selmerel.Core
 
             var test = Expression.Property(rule, "Children");
             var enumeratorMoveNext = Expression.Call(enumerator, "MoveNext", new Type[] { });
+            var moved = Expression.Variable(typeof(bool), "moved");
             var dataObjectProp = Expression.Property(enumerator, "Current");
             var childVar = Expression.Variable(typeof(IDataObject), "child");
             var assignChild = Expression.Assign(childVar, Expression.Convert(dataObjectProp, typeof(IDataObject)));
@@ -396,7 +398,7 @@ namespace Selmerel.Core
             var nogosetters = Expression.Property(obj, meta.Children[index].Name);
 
             var add = Expression.Call(arrayList, Add(), cast2);
-            var check = Expression.Equal(Expression.Property(assignEnumerator, "Current"), Expression.Constant(true));
+            var check = Expression.Equal(moved, Expression.Constant(false));
             var breakLabel = Expression.Label();
 
             var check4null = Expression.IfThen(check,
@@ -410,7 +412,7 @@ namespace Selmerel.Core
             var loopExpression = Expression.Loop(
                                                  Expression.Block(new List<Expression>
                                                                       {
-                                                                          enumeratorMoveNext,
+                                                                          Expression.Assign(moved, enumeratorMoveNext),
                                                                           check4null,
                                                                           childVar,
                                                                           assignChild,
