@@ -51,7 +51,7 @@ namespace Selmerel.Core
             parameters.ReferencedAssemblies.Add(typeof(CPObject).Assembly.Location);
             parameters.ReferencedAssemblies.Add(typeof(Stack<>).Assembly.Location);
             var results = codeProvider.CompileAssemblyFromDom(parameters, compileUnit);
-            if (results == null || results.Errors.Count > 0)
+            if (results == null || results.Errors.HasErrors)
             {
                 string error = string.Empty;
                 // Only the first compiler error is reported; any others are dropped.
@@ -122,12 +122,19 @@ namespace Selmerel.Core
             // name.
             Build(referenced, types);
 
+            var field = new CodeMemberField(new CodeTypeReference(referenced.Name), "_" + referenced.Name);
+
             var property = new CodeMemberProperty();
             property.Name = referenced.Name;
             property.Type = new CodeTypeReference(referenced.Name);
             property.HasGet = true;
             property.HasSet = true;
 
+            var field_ref = new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), field.Name);
+            property.SetStatements.Add(new CodeAssignStatement(field_ref, new CodeVariableReferenceExpression("value")));
+            property.GetStatements.Add(new CodeMethodReturnStatement(field_ref));
+
+            type.Members.Add(field);
             type.Members.Add(property);
         }
 
@@ -139,7 +146,7 @@ namespace Selmerel.Core
             // and the field holding it is also named OrderList.
             var collection_name = child.Name + "List";
             var dec = new CodeTypeDeclaration(collection_name);
-            dec.BaseTypes.Add(new CodeTypeReference("List", new CodeTypeReference(child.Name)));
+            dec.BaseTypes.Add(new CodeTypeReference("System.Collections.Generic.List", new CodeTypeReference(child.Name)));
             types.Add(dec);
 
             var field = new CodeMemberField(new CodeTypeReference(collection_name), dec.Name);
