@@ -117,10 +117,11 @@ namespace Selmerel.Core
 			try
 			{
 				var asyncToken = context.AcquireTokenAsync(resource, clientId, uri, platformParameters);
-				// Reading Result blocks until sign-in finishes, so the returned task is already
+				// Waiting blocks until sign-in finishes, so the returned task is already
 				// complete; token and expiry go to the shared Instance, not to this object.
-				Instance.Token = asyncToken.Result.AccessToken;
-				Instance.ExpireOn = asyncToken.Result.ExpiresOn;
+				var authResult = asyncToken.GetAwaiter().GetResult();
+				Instance.Token = authResult.AccessToken;
+				Instance.ExpireOn = authResult.ExpiresOn;
 				return asyncToken;
 			}
 			catch (AdalException ex)
@@ -184,7 +185,7 @@ namespace Selmerel.Core
 					for (int k = vlCount; k < arr.Length; k++)
 					{
 						itCount++;
-						if (itCount != table.Columns.Count - 1)
+						if (itCount <= table.Columns.Count)
 						{
 							// A field that fails to parse or names an unknown column leaves that
 							// cell unset instead of failing the row.
