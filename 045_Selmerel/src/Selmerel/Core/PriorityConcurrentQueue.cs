@@ -13,14 +13,17 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
 {
     /// <summary>
     /// A SortedSet keeps one copy per comparer value, so an item that compares equal to one already
-    /// queued is silently dropped.
+    /// queued waits in _ties, in arrival order, until the one in the set is dequeued.
     /// </summary>
     private readonly SortedSet<T> _prioritySet;
+    private readonly SortedDictionary<T, Queue<T>> _ties;
+    private int _tieCount;
     private readonly object _lock;
 
     public PriorityConcurrentQueue(IComparer<T> comparer)
     {
         _prioritySet = new SortedSet<T>(comparer);
+        _ties = new SortedDictionary<T, Queue<T>>(comparer);
         _lock = new object();
     }
 
@@ -28,8 +31,31 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
     {
         lock (_lock)
         {
-            _prioritySet.Add(item);
+            if (!_prioritySet.Add(item))
+            {
+                if (!_ties.TryGetValue(item, out var tied))
+                {
+                    tied = new Queue<T>();
+                    _ties.Add(item, tied);
+                }
+                tied.Enqueue(item);
+                _tieCount++;
+            }
         }
+    }
+
+    private List<T> Snapshot()
+    {
+        var items = new List<T>(_prioritySet.Count + _tieCount);
+        foreach (var item in _prioritySet)
+        {
+            items.Add(item);
+            if (_ties.TryGetValue(item, out var tied))
+            {
+                items.AddRange(tied);
+            }
+        }
+        return items;
     }
 
     public bool TryDequeue(out T result)
@@ -42,6 +68,15 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
                 // could both take the same item.
                 result = _prioritySet.Min;
                 _prioritySet.Remove(result);
+                if (_ties.TryGetValue(result, out var tied))
+                {
+                    _prioritySet.Add(tied.Dequeue());
+                    _tieCount--;
+                    if (tied.Count == 0)
+                    {
+                        _ties.Remove(result);
+                    }
+                }
                 return true;
             }
         }
@@ -50,7 +85,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
     }
 
     /// <summary>
-    /// Always reports success, even when the set dropped the item as a duplicate.
+    /// Always reports success.
     /// </summary>
     public bool TryAdd(T item)
     {
@@ -67,7 +102,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
     {
         lock (_lock)
         {
-            _prioritySet.CopyTo(array, index);
+            Snapshot().CopyTo(array, index);
         }
     }
 
@@ -75,7 +110,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
     {
         lock (_lock)
         {
-            return _prioritySet.ToArray();
+            return Snapshot().ToArray();
         }
     }
 
@@ -85,7 +120,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
         {
             // Enumerates a snapshot copied under the lock, so later enqueues and dequeues do not
             // affect an enumeration already in progress.
-            return _prioritySet.ToList().GetEnumerator();
+            return Snapshot().GetEnumerator();
         }
     }
 
@@ -98,7 +133,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
     {
         lock (_lock)
         {
-            ((ICollection)_prioritySet).CopyTo(array, index);
+            ((ICollection)Snapshot()).CopyTo(array, index);
         }
     }
 
@@ -110,7 +145,7 @@ public class PriorityConcurrentQueue<T> : IProducerConsumerCollection<T>
         {
             lock (_lock)
             {
-                return _prioritySet.Count;
+                return _prioritySet.Count + _tieCount;
             }
         }
     }
