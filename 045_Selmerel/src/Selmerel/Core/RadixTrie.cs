@@ -206,11 +206,8 @@ namespace Selmerel.Core
 				{
 					return false;
 				}
-				// True on the first matching character anywhere, not only the first position.
-				if (context.IsMatch(str1[i], str2[i + str2Start]))
-				{
-					return true;
-				}
+				// Only the first position decides whether the fragment matches.
+				return context.IsMatch(str1[i], str2[i + str2Start]);
 			}
 			return false;
 		}
