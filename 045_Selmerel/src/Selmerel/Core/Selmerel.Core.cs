@@ -131,7 +131,8 @@ namespace Selmerel.Core
 			if (metasVisited.ContainsKey(meta.Meta))
 				return true;
 			metasVisited.Add(meta.Meta, meta.Meta);
-			Visit(meta, memberType);
+			if (!Visit(meta, memberType))
+				return false;
 			foreach (IMetaObject childMeta in meta.Meta.Children)
 			{
 				// Contained children are walked before referenced ones; each kind is passed to the
@@ -183,7 +184,7 @@ namespace Selmerel.Core
 		/// <param name="message">The <see cref="Rebex.Mail.MailMessage"/></param>
 		public void Send(Rebex.Mail.MailMessage message)
 		{
-			Rebex.Net.Smtp client = CreateClient();
+			using Rebex.Net.Smtp client = CreateClient();
 
 			try
 			{
@@ -249,9 +250,9 @@ namespace Selmerel.Core
 
 		private Rebex.Net.Smtp AuthenticateOAuth2User()
 		{
-			// The token refresh is started and not awaited. The connection below does not wait for
-			// it, and any failure in it is not observed here.
-			_ = Task.Run(() => _Setup.RefreshToken().Wait());
+			// The token refresh completes before the connection below is created, and any failure
+			// in it surfaces here.
+			Task.Run(async () => await _Setup.RefreshToken()).Wait();
 
             // Blocking on Task.Run keeps Send synchronous. A failure surfaces wrapped in an
             // AggregateException and is then wrapped again by Send.
@@ -604,6 +605,16 @@ namespace Selmerel.Core
 		{
 			base.ClearItems();
 			_Resources.Clear();
+		}
+
+		/// <summary>
+		/// Removes an item from the collection and the lookup.
+		/// </summary>
+		/// <param name="index"></param>
+		protected override void RemoveItem(int index)
+		{
+			_Resources.Remove(Items[index].ResourceCd);
+			base.RemoveItem(index);
 		}
 	}
 
@@ -1016,6 +1027,12 @@ namespace Selmerel.Core
 		/// <param name="obj">The object to apply masking on.</param>
 		private static void ApplyMasking(object obj)
 		{
+			ApplyMasking(obj, new HashSet<object>(System.Collections.Generic.ReferenceEqualityComparer.Instance));
+		}
+
+		private static void ApplyMasking(object obj, HashSet<object> visited)
+		{
+			if (!visited.Add(obj)) return;
 			var type = obj.GetType();
 
 			// Mask Properties
@@ -1033,7 +1050,7 @@ namespace Selmerel.Core
 
 				if (ShouldRecurse(value, prop.PropertyType))
 				{
-					ApplyMasking(value);
+					ApplyMasking(value, visited);
 				}
 			}
 
@@ -1046,7 +1063,7 @@ namespace Selmerel.Core
 
 				if (ShouldRecurse(value, field.FieldType))
 				{
-					ApplyMasking(value);
+					ApplyMasking(value, visited);
 				}
 			}
 		}
