@@ -154,7 +154,7 @@ public class XmlCustomSerializer
         {
             var itemName = GetCollectionItemName(item, attributes);
             var itemType = item.GetType();
-            if (itemType.IsPrimitive)
+            if (itemType.IsSingleValue())
             {
                 WriteXmlElement(item, itemName, itemType, attributes, writer);
                 continue;
@@ -178,7 +178,7 @@ public class XmlCustomSerializer
             // <Id>5</Id>.
             if (xmlElement.Type == fieldValue.GetType() ||  (fieldValue.GetType().IsPrimitive && xmlElement.Type == null))
             {
-                return xmlElement.ElementName;
+                return string.IsNullOrEmpty(xmlElement.ElementName) ? fieldValue.GetType().Name : xmlElement.ElementName;
             }
         }
         return fieldValue.GetType().Name;
