@@ -28,6 +28,9 @@ namespace Selmerel.UserInterface.WrapperContainers.Commands
         public UiBarButtonCommand(string category, string name, string text, int imageIndex, bool enabled, bool checkable, bool isChecked) : base(SelmerelCommandType.Button, category, name, text, imageIndex)
         {
             ((ISelmerelBarButtonCommand)Wrapper).Click += OnClick;
+            Enabled = enabled;
+            Checkable = checkable;
+            Checked = isChecked;
         }
 
         /// <summary>
