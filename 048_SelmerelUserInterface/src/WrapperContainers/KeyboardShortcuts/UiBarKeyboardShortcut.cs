@@ -17,7 +17,12 @@ namespace Selmerel.UserInterface.WrapperContainers.KeyboardShortcuts
         /// Constructor providing all keys for shortcut will be created
         /// </summary>
         public UiBarKeyboardShortcut(string mode, AKeys chordKey, AKeys key)
-            => Wrapper = _factory.CreateKeyboardShortcut(mode, chordKey, key);
+        {
+            Mode = mode;
+            ChordKey = chordKey;
+            Key = key;
+            Wrapper = _factory.CreateKeyboardShortcut(mode, chordKey, key);
+        }
 
         /// <summary>
         /// wrapper for ShortcutDescriptionText of UI component belonging to other kind of UI
@@ -27,7 +32,7 @@ namespace Selmerel.UserInterface.WrapperContainers.KeyboardShortcuts
         /// <summary>
         /// wrapper for Enabled status of UI component belonging to other kind of UI
         /// </summary>
-        public bool Enabled { get; set; }
+        public bool Enabled { get => Wrapper.Enabled; set => Wrapper.Enabled = value; }
 
         /// <summary>
         /// wrapper for Keyboard Shortcut GetMode for UI component belonging to other kind of UI
