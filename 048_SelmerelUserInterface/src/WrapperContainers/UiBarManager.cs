@@ -196,7 +196,11 @@ namespace Selmerel.UserInterface.WrapperContainers
         /// <summary>
         /// event fires when popup button appears on the Toolbar, wrapped for other type of UI
         /// </summary>
-        public event EventHandler<SelmerelBarCommandLinkEventArgs> CommandPopup;
+        public event EventHandler<SelmerelBarCommandLinkEventArgs> CommandPopup
+        {
+            add => Wrapper.CommandPopup += value;
+            remove => Wrapper.CommandPopup -= value;
+        }
 
         /// <summary>
         ///wrapper for any specific control provided by other kind of UI
