@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -66,7 +67,7 @@ namespace Selmerel.VectorDb.Embedding
             }
             else
             {
-                return string.Join(", ", list);
+                return string.Join(", ", list.Select(x => Convert.ToString(x, CultureInfo.InvariantCulture)));
             }
         }
 
