@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -226,7 +227,12 @@ namespace Selmerel.VectorDb
 
                 var response = _client.PostAsync(url, jsonData).GetAwaiter().GetResult();
                 if (response.IsSuccessStatusCode)
+                {
+                    var baseUrl = _connectInfo.BaseUrl;
                     DescribeIndex(vectorDbIndex.Name);
+                    if (vectorDbIndex.Name != _index)
+                        _connectInfo.BaseUrl = baseUrl;
+                }
                 else
                     throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
             }
@@ -251,16 +257,19 @@ namespace Selmerel.VectorDb
                 if (response.IsSuccessStatusCode)
                 {
                     // Polls every 100 ms for up to one minute. The loop ends once the described
-                    // name differs from the configured index, which includes the empty result
+                    // name differs from the index being deleted, which includes the empty result
                     // after the index is gone.
+                    var baseUrl = _connectInfo.BaseUrl;
                     var timer = new System.Threading.CancellationTokenSource(TimeSpan.FromMinutes(1));
                     do
                     {
                         System.Threading.Thread.Sleep(100);
                         var index = DescribeIndex(name);
-                        if (index.Name != _index) break;
+                        if (index.Name != name) break;
                     }
                     while (!timer.IsCancellationRequested);
+                    if (name != _index)
+                        _connectInfo.BaseUrl = baseUrl;
                 }
                 else
                     throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
@@ -321,9 +330,9 @@ namespace Selmerel.VectorDb
         }
         /// <summary>
         /// Expects comma-separated numbers and throws on empty or malformed parts. Parsing uses the
-        /// current culture.
+        /// invariant culture.
         /// </summary>
-        internal static double[] ParseEmbedding(string embedding) => embedding.Split(',').Select(double.Parse).ToArray();
+        internal static double[] ParseEmbedding(string embedding) => embedding.Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
     }
 
     /// <summary>
