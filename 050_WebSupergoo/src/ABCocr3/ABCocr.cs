@@ -159,8 +159,8 @@ namespace WebSupergoo.ABCocr3
 				lock (bitmap)
 				{
 					dummy = OptimizationAndResize(bitmap, ref exceptionOptimized);
-					originalWidth = dummy.Width;
-					originalHeight = dummy.Height;
+					originalWidth = bitmap.Width;
+					originalHeight = bitmap.Height;
 					dummy.Save(mTask.File);
 					// Only a copy made by OptimizationAndResize is disposed here; the caller's
 					// bitmap is disposed only when asked.
@@ -466,7 +466,7 @@ namespace WebSupergoo.ABCocr3
 					string block = textBlock.Trim();
 					if (block.Length > 0)
 					{
-						mWords.Add(new Word(block, height, scaleFactor));
+						mWords.Add(new Word(block, (int)(height * scaleFactor), scaleFactor));
 					}
 				}
 			}
