@@ -104,15 +104,14 @@ namespace WebSupergoo.ABCocr3.Internal
             // Read data and write it
             byte[] data = null;
             // With a known size, data moves in 32768-byte blocks and then a remainder; 70000 bytes
-            // gives two full blocks and a 4464-byte tail. Each block assumes Read fills the buffer
-            // completely.
+            // gives two full blocks and a 4464-byte tail. Each block is read repeatedly until it is
+            // filled or the stream ends.
             if (size >= 32768)
             {
                 data = new byte[32768];
                 do
                 {
-                    input.Read(data, 0, 32768);
-                    output.Write(data, 0, 32768);
+                    output.Write(data, 0, ReadBlock(input, data, 32768));
                     size -= 32768;
                 } while (size >= 32768);
             }
@@ -122,9 +121,17 @@ namespace WebSupergoo.ABCocr3.Internal
                 int i = (int)size;
                 if (data == null)
                     data = new byte[i];
-                input.Read(data, 0, i);
-                output.Write(data, 0, i);
+                output.Write(data, 0, ReadBlock(input, data, i));
             }
+        }
+
+        private static int ReadBlock(System.IO.Stream input, byte[] data, int count)
+        {
+            int got = 0;
+            int n;
+            while (got < count && (n = input.Read(data, got, count - got)) > 0)
+                got += n;
+            return got;
         }
 
         /// <summary>
