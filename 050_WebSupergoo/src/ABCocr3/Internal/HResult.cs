@@ -54,8 +54,8 @@ namespace WebSupergoo.ABCocr3.Internal
         /// </summary>
         public static int GetSeverity(int hrCode)
         {
-            // This returns bit 0 of the value, not the top bit that IsError tests.
-            return (hrCode & 0x00000001);
+            // This returns the top bit of the value, the same bit that IsError tests.
+            return ((hrCode >> 31) & 0x00000001);
         }
 
         /// <summary>
