@@ -46,11 +46,35 @@ namespace WebSupergoo.ABCocr3.Internal {
 				}
 
 				if (cleanup) {
-					// Opening and then disposing a throwaway file forces GetTempPath and creation
-					// of the folder, and the empty file is deleted again at once.
+					// The folder is created and old files removed; opening and then disposing a
+					// throwaway file checks it, and the empty file is deleted again at once.
+					Directory.CreateDirectory(path);
+					TempFile.RemoveOldFiles(path);
 					using(TempFile temp = new TempFile()) {
 						temp.GetFileStream();
 					}
+				}
+			}
+		}
+
+		private static void RemoveOldFiles(string folder) {
+			TimeSpan tooOld = TimeSpan.FromDays(1);
+			foreach(string file in Directory.GetFiles(folder)) {
+				try {
+					if ((DateTime.Now.Subtract(File.GetCreationTime(file)) > tooOld)) {
+						File.Delete(file);
+					}
+				} catch {
+					// ignore
+				}
+			}
+			foreach(string dir in Directory.GetDirectories(folder)) {
+				try {
+					if ((DateTime.Now.Subtract(Directory.GetCreationTime(dir)) > tooOld)) {
+						Directory.Delete(dir, true);
+					}
+				} catch {
+					// ignore
 				}
 			}
 		}
@@ -215,7 +239,7 @@ namespace WebSupergoo.ABCocr3.Internal {
 		}
 
 		public static string GetTempFileName(string ext) {
-			return TempFile.GetTempPath() + Guid.NewGuid().ToString() + ext;
+			return System.IO.Path.Combine(TempFile.GetTempPath(), Guid.NewGuid().ToString() + ext);
 		}
 
 		private static string GetTempPath() {
