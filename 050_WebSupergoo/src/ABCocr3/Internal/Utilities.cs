@@ -154,8 +154,8 @@ namespace WebSupergoo.ABCocr3.Internal {
 		}
 
 		public static DateTime ParsePdfDate(string s, bool utc) {
-			// Strings holding "D:" give default(DateTime), as does any colon not preceded by a D.
-			if (string.IsNullOrEmpty(s) || (s.IndexOf("D:", StringComparison.Ordinal) != -1)) {
+			// Empty strings give default(DateTime), as does any colon not preceded by a D.
+			if (string.IsNullOrEmpty(s)) {
 				return new DateTime();
 			}
 
@@ -166,17 +166,22 @@ namespace WebSupergoo.ABCocr3.Internal {
 				}
 			}
 
-			// Apostrophes become colons so an offset such as +05'30' reads as +05:30:.
-			s= s.Replace('\'', ':');
+			int dp = s.IndexOf("D:", StringComparison.Ordinal);
+			if (dp >= 0) {
+				s = s.Remove(dp, 2);
+			}
+
+			// Apostrophes become colons and a trailing one is cut, so an offset such as +05'30' reads as +05:30.
+			s= s.Replace('\'', ':').TrimEnd(':');
 
 			int end = s.IndexOf('Z');
 			if (end >= 0) {
 				// After a Z only whitespace, digits and apostrophes may follow; the tail is then
 				// cut off and the text parsed as UTC.
-				for (int i = end; i < s.Length; i++) {
+				for (int i = end + 1; i < s.Length; i++) {
 					if (!Utilities.IsParsedWhite(s[i])) {
 						if (s[i] < '0' || s[i] > '9') {
-							if (s[i] != '\'') {
+							if (s[i] != ':') {
 								return new DateTime();
 							}
 						}
@@ -212,7 +217,8 @@ namespace WebSupergoo.ABCocr3.Internal {
 				"yyyy'-'MM'-'dd' 'H':'mm':'ss K", "yyyy'-'M'-'d' 'H':'m':'s K",
 				"yyyy'-'MM'-'dd'T'H':'mm':'ss K", "yyyy'-'M'-'d'T'H':'m':'s K",
 				"yyyyMMdd'T'HHmmss K", "yyyyMdTHms K",
-				"yyyyMMdd'T'HHmmss.FFFFFFFK", "yyyyMdTHms.FFFFFFFK"
+				"yyyyMMdd'T'HHmmss.FFFFFFFK", "yyyyMdTHms.FFFFFFFK",
+				"yyyyMMddHHmmss", "yyyyMMddHHmmssK"
 			};
 			DateTime val;
 			// On failure val stays default(DateTime), so a parse failure and an empty input look
@@ -234,7 +240,7 @@ namespace WebSupergoo.ABCocr3.Internal {
 					TimeSpan offset = val.Subtract(val.ToUniversalTime());
 					return (offset == TimeSpan.Zero) ? string.Format(DateTimeFormatInfo.InvariantInfo,
 						"{0:'D:'yyyyMMddHHmmss'Z'}", val)
-						: string.Format(CultureInfo.InvariantCulture, "{0:'D:'yyyyMMddHHmmss0}{1:'" + ((offset >= TimeSpan.Zero) ? '+' : '-') + "'00''}{2:'" + ((offset >= TimeSpan.Zero) ? '+' : '-') + "00'''}", val, offset.Hours, offset.Minutes);
+						: string.Format(CultureInfo.InvariantCulture, "{0:'D:'yyyyMMddHHmmss}" + ((offset >= TimeSpan.Zero) ? '+' : '-') + "{1:00}'{2:00}'", val, Math.Abs(offset.Hours), Math.Abs(offset.Minutes));
 				default: return string.Format(DateTimeFormatInfo.InvariantInfo,
 					"{0:'D:'yyyyMMddHHmmss}", val);
 			}
