@@ -32,9 +32,14 @@ namespace WebSupergoo.TaskGarden.Core {
     return x.Invoke(instance, y);
    } else {
     object result = null;
+    Exception error = null;
 
     Thread thread = new Thread(delegate() {
-     result = x.Invoke(instance, y);
+     try {
+      result = x.Invoke(instance, y);
+     } catch (Exception e) {
+      error = e;
+     }
     });
 
     thread.Start();
@@ -45,6 +50,7 @@ namespace WebSupergoo.TaskGarden.Core {
      throw new OperationTimedOutException();
     }
 
+    if (error != null) throw error;
     return result;
    }
   }
