@@ -43,7 +43,7 @@ namespace WebSupergoo.TaskGarden.Core {
     case Framework.DotNet20:
      return "6";
     case Framework.DotNet40:
-     return "8";
+     return "v4.0";
     default:
      throw new ArgumentException(@"Unexpected framework.");
    }
@@ -62,7 +62,7 @@ namespace WebSupergoo.TaskGarden.Core {
    using (CSharpCodeProvider p = new CSharpCodeProvider(compilerOptions)) {
     CompilerParameters epa = new CompilerParameters();
 
-    epa.CompilerOptions = string.Format(CultureInfo.InvariantCulture, @"/platform:{0} /define:{1}", "anycpu", ConvertToCommandLineArg(platform));
+    epa.CompilerOptions = string.Format(CultureInfo.InvariantCulture, @"/platform:{0}", ConvertToCommandLineArg(platform));
     epa.GenerateExecutable = true;
     epa.GenerateInMemory = false;
     epa.OutputAssembly = y;
@@ -76,7 +76,7 @@ namespace WebSupergoo.TaskGarden.Core {
     }
 
     loadStatement = string.Format(CultureInfo.InvariantCulture, loadStatement,
-     new Uri(x.DeclaringType.Assembly.CodeBase).LocalPath);
+     new Uri(x.DeclaringType.Assembly.CodeBase).LocalPath.Replace(@"\", @"\\"));
 
     string source = string.Format(CultureInfo.InvariantCulture, @"
 using System;
@@ -87,7 +87,8 @@ using System.Threading;
 using WebSupergoo.TaskGarden;
 namespace WebSupergoo.TaskGarden.Core {{
   static class LocalInvoker1 {{
-	static void Main(string a2) {{
+	static void Main(string[] a2) {{
+	  Assembly a;
 	  {0}
 	  Type type = a.GetType(""{1}"");
 	  MethodInfo method = type.GetMethod(""{2}"");
