@@ -165,9 +165,14 @@ namespace WebSupergoo.TaskGarden.Core {
 			var waitEvent = new ManualResetEvent(false);
 			var sourceWaitHandle = Ipc.DuplicateWaitHandle(request.RequestorProcessHandle, waitEvent.SafeWaitHandle);
 			WaitCallback beginCall = delegate{
-				var returnValue = m_target.GetType().InvokeMember(methodInfo.Name, BindingFlags.InvokeMethod, null, m_target, parameters);
-				m_machine.Set(ticket, RpcReturnValue.FromObject(returnValue));
-				waitEvent.Set();
+				try {
+					var returnValue = m_target.GetType().InvokeMember(methodInfo.Name, BindingFlags.InvokeMethod, null, m_target, parameters);
+					m_machine.Set(ticket, RpcReturnValue.FromObject(returnValue));
+				} catch (Exception ex) {
+					m_machine.Set(ticket, RpcReturnValue.FromException(Utils.SerializeException(ex)));
+				} finally {
+					waitEvent.Set();
+				}
 			};
 			try {
 				var queued = ThreadPool.QueueUserWorkItem(beginCall);
