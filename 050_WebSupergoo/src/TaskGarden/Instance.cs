@@ -102,6 +102,7 @@ namespace WebSupergoo.TaskGarden {
 
 		public int? Timeout {
 			get {
+				Start();
 				return m_caller.Timeout;
 			}
 			set {
