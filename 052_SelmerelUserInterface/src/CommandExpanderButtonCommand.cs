@@ -23,10 +23,11 @@ namespace Selmerel.UserInterface
         /// <param name="commandLink">The command link associated with the button.</param>
         public CommandExpanderButtonCommand(ISelmerelBarCommandLink commandLink)
         {
-            // This overload binds no click handler and no tooltip, so a button built from a
-            // command link shows its text but runs nothing when clicked.
+            // This overload binds no tooltip.
             Header = commandLink.CommandCore.Text;
             UiCommand = commandLink.CommandCore;
+
+            Click += MenuItemCommand_Click;
         }
 
         /// <summary>
