@@ -140,9 +140,9 @@ namespace Selmerel.UserInterface
         }
 
         /// <summary>
-        /// Always reports 2; with the tooltip option, child 1 is null.
+        /// Reports 2, or 1 with the tooltip option, where no text block exists.
         /// </summary>
-        protected override int VisualChildrenCount => 2;
+        protected override int VisualChildrenCount => _showTextInToolTip ? 1 : 2;
 
         public static void ResetError(Control control)
         {
