@@ -170,7 +170,7 @@ internal class MenuComboBoxCommand : ComboBox, IDisposable
     {
         if (Refreshing) return;
         Refreshing = true;
-        Text = UiCommand.SelectedItem.ToString();
+        Text = UiCommand.SelectedItem?.ToString() ?? string.Empty;
         Refreshing = false;
     }
 
