@@ -88,6 +88,7 @@ namespace Selmerel.UserInterface.WPFWrappers.BarControls
         {
             _contextMenu.Items.Clear();
             WPFUIHelper.AddPopupMenu(CommandLinks, _contextMenu, MenuItem_SubmenuOpened);
+            _contextMenu.Placement = PlacementMode.MousePoint;
 
             if (ownerControl is FrameworkElement element)
             {
