@@ -56,7 +56,7 @@ namespace Selmerel.UserInterface.WPFWrappers.BarControls
 
             //If the width of the content is greater than the width of the toolbar, 
             //show the overflow tray with children items.
-            if ((VisualTreeHelper.GetChild(this, 0) is FrameworkElement itemsControl && itemsControl.ActualWidth > ActualWidth) || HasOverflowItems)
+            if ((VisualTreeHelper.GetChild(this, 0) is FrameworkElement itemsControl && GetContentWidth(itemsControl) > ActualWidth) || HasOverflowItems)
             {
                 // Reset to default template to ensure items are visible
                 Template = DefaultTemplate;
@@ -71,6 +71,25 @@ namespace Selmerel.UserInterface.WPFWrappers.BarControls
         public WPFToolbar(string name) : this()
         {
             Name = name;
+        }
+
+        // The arrow-less StackPanel is arranged to the toolbar width, so sum its children's desired widths.
+        private static double GetContentWidth(FrameworkElement element)
+        {
+            if (!(element is StackPanel panel))
+            {
+                return element.ActualWidth;
+            }
+
+            double width = 0;
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(panel); i++)
+            {
+                if (VisualTreeHelper.GetChild(panel, i) is UIElement child)
+                {
+                    width += child.DesiredSize.Width;
+                }
+            }
+            return width;
         }
 
         /// <summary>
