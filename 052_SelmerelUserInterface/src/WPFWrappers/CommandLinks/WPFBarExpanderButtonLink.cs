@@ -40,6 +40,6 @@ namespace Selmerel.UserInterface.WPFWrappers.CommandLinks
         /// <summary>
         /// ISelmerelBarCommand
         /// </summary>
-        public new ISelmerelBarCommand CommandCore => ((IIsBarCommandWrapper)Command)?.UiBarCommand;
+        public new ISelmerelBarCommand CommandCore => ((IIsBarCommandWrapper)Command)?.UiBarCommand ?? base.CommandCore;
     }
 }
