@@ -112,8 +112,8 @@ namespace Selmerel.UserInterface.WPFWrappers.Commands
 
                 return _selectedIndex;
             }
-            // The value is used as an index into Items before anything checks it, so -1 or an
-            // index past the end throws after the inner command has been updated.
+            // The value is used as an index into Items only when it lies within range; -1 or an
+            // index past the end raises no item.
             set
             {
                 if (_barComboBoxCommand != null)
@@ -123,7 +123,7 @@ namespace Selmerel.UserInterface.WPFWrappers.Commands
 
                 _selectedIndex = value;
                 _initSelectedIndex = true;
-                RaiseSelectedIndexChanged(Items[value] ?? null);
+                RaiseSelectedIndexChanged(value >= 0 && value < Items.Count ? Items[value] : null);
             }
         }
 
