@@ -183,7 +183,7 @@ namespace Selmerel.Parser
 
         private static bool AreEqual(AtlDatasetColumnKey c1, AtlDatasetColumnKey c2)
         {
-            return AreEqual(c1.Column, c2.Column) && AreEqual(c2.Column, c2.Column);
+            return AreEqual(c1.Column, c2.Column) && AreEqual(c1.Dataset, c2.Dataset);
         }
 
         private static bool AreEqual(AtlDataQualityRule c1, AtlDataQualityRule c2)
