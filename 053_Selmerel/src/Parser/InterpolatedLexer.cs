@@ -63,7 +63,18 @@ namespace Selmerel.Parser
 			}
 			else
 			{
+				var n = LReader.Peek();
+				var escaped = c == '\\' && (n == '\\' || n == '{' || n == '}' || EndToken == LexerTokenKind.InterpolatedEnd && n == '\"');
+				if (escaped)
+				{
+					sb.Append(LReader.Read());
+				}
 				ReadStringOutsideBrackets(sb);			
+				// As for an escape later in the run, the text keeps only the escaped character.
+				if (escaped)
+				{
+					sb.Remove(0, 1);
+				}
 			}
         }
 
