@@ -102,8 +102,8 @@ namespace Selmerel.Parser
 		private void ValidateTokensInsideBrackets(List<LexerToken> tokensInsideBrackets, LexerToken openingBracketToken, LangException languageException)
 		{
 			// Groups have at least 1 token, the CloseBracket; since the code indexes [1], a count
-			// of 1 ("{}") would overrun the list.
-			if (tokensInsideBrackets.Count > 2)
+			// of 1 ("{}") is rejected here as well.
+			if (tokensInsideBrackets.Count != 2)
 			{
 				AddLangErrorInfo(languageException, openingBracketToken, Messages.InvalidTokenSequenceInsideBrackets.Text);
 				return;
