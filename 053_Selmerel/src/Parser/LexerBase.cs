@@ -139,7 +139,8 @@ namespace Selmerel.Parser
 
             if (PendingTokens.Count > 0)
             {
-                Token = PendingTokens.Dequeue();
+                _Token = PendingTokens.Dequeue();
+                _Token.Previous ??= PreviousToken;
                 return;
             }
 
@@ -185,10 +186,12 @@ namespace Selmerel.Parser
                 // Reading ahead must not change Token. The current token is restored after the
                 // next one is buffered.
                 var temp = Token;
+                var tempPrevious = PreviousToken;
                 Read();
                 _Peeked = Token;
                 _Peeked.Previous ??= temp;
                 _Token = temp;
+                PreviousToken = tempPrevious;
             }
 
             return _Peeked;
@@ -220,7 +223,8 @@ namespace Selmerel.Parser
             var tok = _EofToken ?? (_EofToken = new LexerToken
                 {Kind = LexerTokenKind.Eof});
 
-            Token = tok;
+            _Token = tok;
+            tok.Previous ??= PreviousToken;
             MarkTokenPosition(Token);
         }
 
@@ -256,6 +260,7 @@ namespace Selmerel.Parser
             // The flag is inverted, so a lexer built from a non-embedded lexer records its tokens
             // in EmbeddedTokens.
             _isEmbedded = !lexer._isEmbedded;
+            _Peeked = lexer._Peeked;
 
             while (lexer.PendingTokens.Any())
             {
