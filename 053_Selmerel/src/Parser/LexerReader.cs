@@ -23,8 +23,8 @@ namespace Selmerel.Parser
 		public bool Eof { get; private set; }
 
 		/// <summary>
-		/// A peeked character is consumed here without going through the line and column update
-		/// below, so only Position advances for it.
+		/// A peeked character is consumed here with the same line, column and position update
+		/// as a character read directly.
 		/// </summary>
 		public char Read()
 		{
@@ -32,6 +32,13 @@ namespace Selmerel.Parser
 			{
 				int result = Peeked;
 				Peeked = -1;
+				if (result == '\n')
+				{
+					Line++;
+					Column = 0;
+				}
+				else
+					Column++;
 				Position = Position + 1;
 				return (char)result;
 			}
