@@ -106,7 +106,7 @@ public static class LexerTokenExtensions
         {
             LexerTokenKind.CloseParen => LexerTokenKind.OpenParen,
             LexerTokenKind.CloseBracket => LexerTokenKind.OpenBracket,
-            LexerTokenKind.CloseBrace => LexerTokenKind.OpenBracket,
+            LexerTokenKind.CloseBrace => LexerTokenKind.OpenBrace,
             _ => kind
         };
     }
