@@ -448,7 +448,7 @@ namespace Selmerel.Parser
                 Lexer.Read();
                 SetExpressionStart();
 
-                var expr = Unary();
+                var expr = Process(Unary);
                 return new AeUnaryOp(opToken.GetUnaryOpType(), expr)
                 {
                     TextRange = EditorTextRange.CreateRange(opToken.TextRange, expr.TextRange)
@@ -523,7 +523,7 @@ namespace Selmerel.Parser
 
         /// <summary>
         /// Depth is raised before the depth check and lowered in finally, so it stays balanced even
-        /// when parsing throws. Only parentheses and argument lists are counted; unary chains and
+        /// when parsing throws. Only parentheses, argument lists and unary operators are counted;
         /// interpolation holes recurse without raising Depth.
         /// </summary>
         protected T Process<T>(Func<T> expr) where T: AlBase
