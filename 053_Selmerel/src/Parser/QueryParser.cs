@@ -185,9 +185,9 @@ public class QueryParser : ParserBase
         orderByItem.TextRange =
             end == null ? orderByItem.Expression.TextRange : EditorTextRange.CreateRange(start.TextRange, end.TextRange);
 
-        // Only skip, comma or end may follow an item; a misspelled direction such as "ascend"
+        // Only group, skip, comma, semicolon or end may follow an item; a misspelled direction such as "ascend"
         // fails here.
-        Expect(ExpectedTokenTypes.Kind(LexerTokenKind.Skip, LexerTokenKind.Comma, LexerTokenKind.Eof));
+        Expect(ExpectedTokenTypes.Kind(LexerTokenKind.Group, LexerTokenKind.Skip, LexerTokenKind.Comma, LexerTokenKind.Semicolon, LexerTokenKind.Eof));
         return orderByItem;
     }
 
