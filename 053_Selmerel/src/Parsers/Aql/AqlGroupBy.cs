@@ -7,7 +7,7 @@ namespace Selmerel.Parsers.Aql;
 public class AqlGroupBy : AqlBase
 {
 	/// <summary>
-	/// Items are given the expression visitor directly, so GroupByItem callbacks never fire from
+	/// Items are given the statement visitor directly, so GroupByItem callbacks fire from
 	/// here.
 	/// </summary>
 	public List<AqlGroupByItem> Items = new List<AqlGroupByItem>();
@@ -15,7 +15,7 @@ public class AqlGroupBy : AqlBase
 	public override void Accept(AqlVisitorBase visitor)
 	{
 		foreach (var item in Items)
-			item.Accept(visitor.ExpressionVisitor);
+			item.Accept(visitor);
 
 		visitor.GroupBy(this);
 	}

@@ -10,7 +10,6 @@ public class AqlGroupByItem : AqlBase
 
 	public override void Accept(AqlVisitorBase visitor)
 	{
-		// Never called by AqlGroupBy, which passes the expression visitor to its items instead.
 		Expression?.Accept(visitor.ExpressionVisitor);
 		visitor.GroupByItem(this);
 	}
