@@ -208,7 +208,7 @@ public class AqlNodeInfo
 	    if (startAt == 0)
 	    {
 		    Path ??= new ObjectPath(objectPath.TopMeta);
-		    return object.ReferenceEquals(objectPath.Meta, Path.Meta) ? this : GetInfo(objectPath, startAt: 1);
+		    return object.ReferenceEquals(objectPath.Meta, Path.Meta) ? this : GetInfo(objectPath, startAt: 1, stopAtLastChild: stopAtLastChild);
 	    }
 
 	    // Filters on a collection stop at that collection when only one segment remains below it,
@@ -236,7 +236,7 @@ public class AqlNodeInfo
 
 	    if (objectPath.Nodes.Count != startAt + 1)
 	    {
-		    return info.GetInfo(objectPath, startAt + 1);
+		    return info.GetInfo(objectPath, startAt + 1, stopAtLastChild);
 	    }
 	    
 	    return info;
