@@ -119,7 +119,7 @@ namespace Selmerel.Parsers.Aql
 
             // Options may come in any order and may repeat; a later value overwrites an earlier
             // one. The terminating semicolon is not consumed and is left for the caller.
-            while (Lexer.TokenKind != LexerTokenKind.Semicolon)
+            while (Lexer.TokenKind != LexerTokenKind.Semicolon && Lexer.TokenKind != LexerTokenKind.Eof)
             {
                 var kind = Lexer.TokenKind;
                 // Kept before the read so that an error points at the offending option token, not
@@ -251,9 +251,10 @@ namespace Selmerel.Parsers.Aql
         {
             var modifyColumn = new AtlModifyColumn();
             Accept(LexerTokenKind.Column);
+            modifyColumn.SelectedColumns = SingleColumn();
             // Like AddColumn, options run until the semicolon in any order, and the last value
             // wins.
-            while (Lexer.TokenKind != LexerTokenKind.Semicolon)
+            while (Lexer.TokenKind != LexerTokenKind.Semicolon && Lexer.TokenKind != LexerTokenKind.Eof)
             {
                 switch (Lexer.TokenKind)
                 {
@@ -275,6 +276,7 @@ namespace Selmerel.Parsers.Aql
                         break;
                     default:
                         RaiseError(LangErrorType.UnexpectedToken);
+                        Lexer.Read();
                         break;
                 }
             }
@@ -369,6 +371,7 @@ namespace Selmerel.Parsers.Aql
 
             void Replace()
             {
+                Lexer.Read();
                 Accept(LexerTokenKind.Null);
 
                 // "replace null strings with blanks" is the string form; any other token after
@@ -382,7 +385,6 @@ namespace Selmerel.Parsers.Aql
                     return;
                 }
 
-                Lexer.Read();
                 Accept(LexerTokenKind.Numerics);
                 Accept(LexerTokenKind.With);
                 Accept(LexerTokenKind.Zeros);
@@ -424,8 +426,7 @@ namespace Selmerel.Parsers.Aql
                         break;
                     case LexerTokenKind.StringLiteral:
                         //Removes specified character
-                        command.CharactersToRemove = Lexer.Token.Text;
-                        Lexer.Read();
+                        command.CharactersToRemove = remove.Text;
                         command.RemoveSpecifiedCharacters = true;
                         break;
                     default:
