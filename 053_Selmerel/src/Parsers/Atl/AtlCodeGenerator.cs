@@ -157,7 +157,7 @@ public class AtlCodeGenerator : AtlVisitor
 
 		if (command.DestinationColumn?.Name?.Value != null)
 		{
-			_builder.Append($"INTO " +
+			_builder.Append($" INTO " +
 							$"{command.DestinationColumn.Name.Value.ExpressionText} ");
 		}
 
