@@ -115,13 +115,13 @@ public abstract class AtlCommand : AtlBase
             VerifyCommandInCaseOfActiveDataset();
         }
 
+        Messages.Clear();
         if (count < script.Messages.Count)
         {
             Messages.AddRange(script.Messages.Skip(count));
         }
 
-        // Messages builds up over repeated calls, so this count includes errors from earlier
-        // verifications too.
+        // Messages holds only this verification's messages, so this count covers this run alone.
         return Messages.ErrorCount;
 
 		void VerifyCommandInCaseOfActiveDataset()
