@@ -147,9 +147,8 @@ namespace Selmerel.Parsers.Atl
         protected override void OnGenerateCode(StringBuilder builder)
         {
             builder.Append($"COMPUTE ALL");
-            // Assumes ApplyExpression is set; a null expression passes verification but throws
-            // here.
-            builder.Append($"{Tab}AS {ApplyExpression.RawExpressionText}");
+            // A null expression passes verification and is emitted as empty text here.
+            builder.Append($"{Tab}AS {ApplyExpression?.RawExpressionText}");
             AppendOptionalDestinationDataset(builder, DestinationDataset);
             builder.Append($";\n");
         }
@@ -165,8 +164,8 @@ namespace Selmerel.Parsers.Atl
         public override string ToString()
         {
             var str = new StringBuilder();
-            // Same assumption as code generation: throws if ApplyExpression is null.
-            str.Append($"Compute the expression{Space}{ApplyExpression.RawExpressionText.SurroundWith("\"")}");
+            // As in code generation, a null ApplyExpression is described as empty text.
+            str.Append($"Compute the expression{Space}{(ApplyExpression?.RawExpressionText ?? string.Empty).SurroundWith("\"")}");
             str.Append($" for the entire dataset");
             return str.ToString();
         }
