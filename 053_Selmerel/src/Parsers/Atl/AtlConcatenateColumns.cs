@@ -55,9 +55,9 @@ public class AtlConcatenateColumns : AtlCommand, ISupportsDestinationDataset
 
 	private string GetMergeExpression()
     {
-        var columnNames = Columns.Nodes.Select(item => item.Name.Token).ToList();
+        var columnNames = Columns.Nodes.Select(item => $"[{item.Name.Token}]").ToList();
 		// The delimiter token sits between every pair of names, e.g. columns A, B, C with ',' give
-		// "Concatenate(A,',',B,',',C)".
+		// "Concatenate([A],',',[B],',',[C])".
 		string expr = string.Join("," + Delimiter.Token + ",", columnNames);
 		return $"Concatenate({expr})";
     }
