@@ -24,14 +24,14 @@ public class AtlFindReplace : AtlCleanseData
 	{
 		base.OnVerify(script, previousCommand);
 
-		// A null constant and a constant whose value renders empty are both rejected, so an empty
-		// replacement text is also an error.
+		// For the find value, a null constant and a constant whose value renders empty are both
+		// rejected; an empty replacement text is allowed.
 		if (FindString == null || string.IsNullOrEmpty(FindString.Value?.ToString()))
 		{
 			script.AddError(FindString?.TextRange ?? this.TextRange, $"Find value must be provided.");
 		}
 
-		if (ReplaceString == null || string.IsNullOrEmpty(ReplaceString.Value?.ToString()))
+		if (ReplaceString?.Value == null)
 		{
 			script.AddError(ReplaceString?.TextRange ?? this.TextRange, $"Replace value must be provided.");
 		}
