@@ -103,9 +103,10 @@ public class AtlReadFromTable : AtlReadWithConnection
     public override string ToString()
     {
         StringBuilder builder = new StringBuilder();
-        // Text for the embedded form starts with this prefix; the non-embedded form appends the
-        // READ sentence after it.
-        builder.Append($"{Commands.RETURN.ToTitleCase()}  {Words.RECORDS.ToTitleCase()}");
+        // Text for the embedded form starts with this prefix; the non-embedded form starts with
+        // the READ sentence instead.
+        if (IsEmbedded)
+            builder.Append($"{Commands.RETURN.ToTitleCase()} {Words.RECORDS.ToTitleCase()} ");
 
         string schema = string.Empty;
         if (!string.IsNullOrEmpty(Table.Schema?.ExpressionText))
