@@ -91,7 +91,7 @@ namespace Selmerel.ServerManager.Controls
 		private void Hyperlink_Click(object sender, RoutedEventArgs e)
 		{
 			var selectedItem = selmerelDataGridView.SelectedItem as RtEventInfo;
-			if (string.IsNullOrEmpty(selectedItem.Error)) return;
+			if (selectedItem == null || string.IsNullOrEmpty(selectedItem.Error)) return;
 			InfoBoxWPF.ShowError(null, selectedItem.ErrorInfo);
 		}
 
@@ -115,7 +115,7 @@ namespace Selmerel.ServerManager.Controls
 			labelIdValue.Text = _CurrentInfo.EventId.ToString();
 			// GetListener returns null when no listener matches the id, unlike GetSubscriber,
 			// which returns an empty subscriber.
-			labelListenerDetailsValue.Text = GetListener(_CurrentInfo.ListenerId).DisplayDetails;
+			labelListenerDetailsValue.Text = GetListener(_CurrentInfo.ListenerId)?.DisplayDetails;
 			labelSubscriberDetailsValue.Text = GetSubscriber(_CurrentInfo.SubscriberId).DisplayDetails;
 			labelTimeValue.Text = _CurrentInfo.Date.ToString();
 			textBoxValue.Text = XmlConverter.GetXml(_CurrentInfo.Value);
@@ -126,7 +126,7 @@ namespace Selmerel.ServerManager.Controls
 		/// </summary>
 		private EventListener GetListener(long id)
 		{
-			foreach (var listener in _Listeners)
+			foreach (var listener in _Listeners ?? Enumerable.Empty<EventListener>())
 			{
 				if (listener.Id == id)
 				{
@@ -141,7 +141,7 @@ namespace Selmerel.ServerManager.Controls
 		/// </summary>
 		private EventSubscriber GetSubscriber(long id)
 		{
-			foreach (var s in _Subscribers)
+			foreach (var s in _Subscribers ?? Enumerable.Empty<EventSubscriber>())
 			{
 				if (s.Id == id)
 				{
