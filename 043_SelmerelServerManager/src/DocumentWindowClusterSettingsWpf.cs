@@ -45,18 +45,23 @@ namespace Selmerel.ServerManager
         public async Task<bool> SaveAsync()
         {
             // CanSave is false for the whole save and reload so a second save cannot start
-            // meanwhile. An exception from SaveAsync leaves it false.
+            // meanwhile. It is set again even when SaveAsync throws.
             CanSave = false;
-            var wasSaved = await ClusterSettingsControl.SaveAsync();
-
-            if (wasSaved)
+            try
             {
-                await ShowDataAsync();
+                var wasSaved = await ClusterSettingsControl.SaveAsync();
+
+                if (wasSaved)
+                {
+                    await ShowDataAsync();
+                }
+
+                return wasSaved;
             }
-            
-            CanSave = true;
-            
-            return wasSaved;
+            finally
+            {
+                CanSave = true;
+            }
         }
         
         public event EventHandler Saving;
