@@ -49,6 +49,23 @@ namespace Selmerel.ServerManager
             _Timer.Start();
         }
 
+        /// <summary>
+        /// The trace timer stops with the window's own timer on unload or close, and starts again
+        /// when the window is loaded again.
+        /// </summary>
+        public override void Closing()
+        {
+            base.Closing();
+            _Timer.Stop();
+        }
+
+        public override void Initializing()
+        {
+            base.Initializing();
+            if (_Endpoint != null)
+                _Timer.Start();
+        }
+
         private void CreateAndAssignTraceMonitor()
         {
             // Each call replaces the control's monitor, so calling StartMonitortingTrace again
