@@ -145,10 +145,18 @@ namespace Selmerel.ServerManager
             currentEndpoint.DeploymentId = deploymentId;
 
             // The flag is flipped on the node's own Endpoint before the server call. If the call
-            // fails, the local value stays flipped.
+            // fails, the local value is flipped back.
             currentEndpoint.RequiresNoAuth = !currentEndpoint.RequiresNoAuth;
 
-            await JaldaLinContext.Client.Servers.CurrentAsync.UpdateActiveEndpointStatus(currentEndpoint);
+            try
+            {
+                await JaldaLinContext.Client.Servers.CurrentAsync.UpdateActiveEndpointStatus(currentEndpoint);
+            }
+            catch
+            {
+                currentEndpoint.RequiresNoAuth = !currentEndpoint.RequiresNoAuth;
+                throw;
+            }
         }
     }
 }
