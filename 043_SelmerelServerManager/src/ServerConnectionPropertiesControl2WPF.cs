@@ -865,7 +865,7 @@ namespace Selmerel.ServerManager
 
                 AnyChanges = true;
             }
-            catch (FormatException ex)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 InfoBoxWPF.ShowError(ex);
             }
