@@ -15,7 +15,7 @@ internal class TraceCommandShowRecordText1 : TraceCommandBase
         Descriptor = Localizable.Commands.TraceCommandShowRecordText;
     }
 
-    public override bool Enabled => LogControl.CanShowRecordText();
+    public override bool Enabled => LogControl?.CanShowRecordText() ?? false;
 
     protected override void Perform()
     {
