@@ -15,7 +15,7 @@ internal class TraceCommandShowSqlStatement1 : TraceCommandBase
         Descriptor = Localizable.Commands.TraceCommandShowSqlStatement;
     }
 
-    public override bool Enabled => LogControl.CanShowSqlStatement();
+    public override bool Enabled => LogControl?.CanShowSqlStatement() ?? false;
 
     protected override void Perform()
     {
