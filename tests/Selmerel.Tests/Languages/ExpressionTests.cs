@@ -32,6 +32,21 @@ public class ExpressionTests
     }
 
     /// <summary>
+    /// In interpolated text a backslash escapes a brace, at the start of the text as after other text.
+    /// </summary>
+    [TestMethod]
+    public void AnEscapedBraceInInterpolatedTextIsText()
+    {
+        JaldaLinContext.Functions = new FunctionManager();
+        var meta = new CPMetaObject { Name = "Item" };
+        meta.Elements.Add(new CPMetaElement { Name = "Name", ColumnName = "Name", DataType = DataType.String });
+        var item = new CDataObject(meta);
+        item["Name"] = "bolt";
+
+        Assert.AreEqual("{Name} is bolt", new NetInterpreter(item).RunExpression("$\"\\{Name} is {Name}\""));
+    }
+
+    /// <summary>
     /// Sum-of-years-digits depreciation is largest in the first year: cost 1100, salvage 100 and
     /// life 4 give 4/10 of 1000 in year 1 and 1/10 in year 4.
     /// </summary>
