@@ -36,6 +36,16 @@ public class AqlTests
         Assert.IsTrue(AstComparer.AreAstsEqual(query, prog.Accept(new AqlTreeBuilder())), text);
     }
 
+    /// <summary>
+    /// Clauses run where, order by, group by, skip, and a query may end in a semicolon.
+    /// </summary>
+    [TestMethod]
+    public void OrderByMayBeFollowedByGroupByOrASemicolon()
+    {
+        Assert.AreEqual(1, LangProcessor.ParseQuery("select City from Customers order by City group by City").GroupBy.Items.Count);
+        Assert.AreEqual(1, LangProcessor.ParseQuery("select City from Customers order by City;").OrderBy.Items.Count);
+    }
+
     [TestMethod]
     public void MalformedQueryGivesSyntaxError()
     {
