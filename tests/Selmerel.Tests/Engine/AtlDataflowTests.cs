@@ -130,6 +130,20 @@ public class AtlDataflowTests
     }
 
     /// <summary>
+    /// An empty replacement deletes the text found, so FIND ... REPLACE WITH '' is a valid command.
+    /// </summary>
+    [TestMethod]
+    public void FindAndReplaceTakesAnEmptyReplacement()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        File.WriteAllText(sourcePath, "Item,Qty\r\nm4.bolt,21\r\n");
+
+        var info = Compile($"READ FILE '{sourcePath}';\nFIND '.' REPLACE WITH '' FOR Item;");
+
+        Assert.AreEqual(0, info.Messages.Count, string.Join("; ", info.Messages.Select(m => m.Message)));
+    }
+
+    /// <summary>
     /// AtlReadFromFile.BuildInfo reads the file's meta while the script compiles; a file that is not there becomes
     /// the script's error at the path, and the step keeps the dataset before it.
     /// </summary>
