@@ -41,9 +41,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
         }
 
         /// <summary>
-        /// Setting this rebuilds the tree in category mode. A null value is stored but returns
-        /// before the rebuild, toolbar build and timer start. Each non-null set builds the toolbar
-        /// again.
+        /// Setting this rebuilds the tree in category mode. A null value is stored and clears the
+        /// tree and the property grid, with no rebuild, toolbar build or timer start. Each non-null
+        /// set builds the toolbar again.
         /// </summary>
         public virtual FlowDocumentParameterInfo DocumentParameterInfo
         {
@@ -52,7 +52,12 @@ namespace Selmerel.WindowsControls.ScheduleUI
             {
                 _DocumentParameterInfo = value;
                 if (value == null)
+                {
+                    metaObjectTree.NetContext = null;
+                    CurrentInfos = null;
+                    propertyGridParameters.SelectedObject = null;
                     return;
+                }
                 BuildActionBasedMeta();
                 RefreshTreeView();
                 BuildToolbars();
