@@ -54,10 +54,14 @@ namespace Selmerel.Core
             if (results == null || results.Errors.HasErrors)
             {
                 string error = string.Empty;
-                // Only the first compiler error is reported; any others are dropped.
-                if (results.Errors.Count > 0)
+                // Only the first compiler error is reported; warnings and any other errors are dropped.
+                foreach (CompilerError compilerError in results.Errors)
                 {
-                    error = results.Errors[0].ErrorText;
+                    if (!compilerError.IsWarning)
+                    {
+                        error = compilerError.ErrorText;
+                        break;
+                    }
                 }
                 throw new CPException(error);
             }
