@@ -30,9 +30,9 @@ namespace Selmerel.ServerManager
         /// </summary>
         private bool _modifiedByRefresh;
         /// <summary>
-        /// Set when a drop-down opens and cleared when a link call finishes or a Teams list closes, so a selection change
-        /// only reaches the server after the user has opened a list. Selection changes made in code
-        /// while this is false only update local state.
+        /// Set when a drop-down opens and cleared when a link call finishes or a Teams list
+        /// closes, so a selection change only reaches the server after the user has opened a list.
+        /// Selection changes made in code while this is false only update local state.
         /// </summary>
         private bool _userInteractionInProgress;
 

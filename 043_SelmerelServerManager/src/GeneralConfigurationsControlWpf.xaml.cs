@@ -57,7 +57,7 @@ namespace Selmerel.ServerManager
 
         /// <summary>
         /// In this async path, CurrentInstance holds the loaded object and OriginalSettings holds a
-        /// clone. When the load returns null, the baseline is an empty GeneralConfigurations.
+        /// clone. When the load returns null, both are new empty GeneralConfigurations.
         /// </summary>
         public async Task ShowRepositoryPropertiesAsync()
         {

@@ -40,7 +40,8 @@ namespace Selmerel.ServerManager
             // first matching launcher.
             if (document is DataflowDocument dataflowDocument)
             {
-                // The options argument is passed on only to the dataflow launcher; the other launchers get no job options.
+                // The options argument is passed on only to the dataflow launcher; the other
+                // launchers get no job options.
                 TransferStarter.Start(dataflowDocument, name, null, options);
             }
             else if (document is WorkflowDocumentBase workflowDocument)

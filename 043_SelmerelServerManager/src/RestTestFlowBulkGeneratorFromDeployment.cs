@@ -60,7 +60,8 @@ public class RestTestFlowBulkGeneratorFromDeployment: RestTestFlowGenerationBase
     {
         var flowPath = endpoint?.Endpoint.FlowPath?.Path;
         var rdoc = new RDataflowPersister().LoadXmlFromFile(flowPath);
-        // The document name is set to its file path.
+        // A loaded document's name is set to its file path; a null one is passed on unchanged and
+        // is reported and skipped by SetFlowAndEndpoints.
         if (rdoc != null)
             rdoc.Name = flowPath;
         SetFlowAndEndpoints(endpoint?.Endpoint, rdoc);

@@ -543,7 +543,7 @@ namespace Selmerel.Parser
         private void CheckForMaxDepth()
         {
             // The check uses >=, so the 256th nested level already throws; at most 255 levels of
-            // parentheses or argument lists are accepted.
+            // parentheses, argument lists or unary operators are accepted.
             if (Depth >= MaxDepth)
             {
                 throw ParserException(LangErrorType.MaxDepthExceeded);

@@ -96,8 +96,8 @@ namespace Selmerel.Core
 		/// <param name="referencedName">Name of the referenced relationship</param>
 		public void Add(CPObject obj, string referencedName)
 		{
-			// Resolves the name through the container's meta;
-			// Hashtable.Add throws if that slot is already filled.
+			// Resolves the name through the container's meta; Hashtable.Add throws if that slot is
+			// already filled.
 			var i = Container.Meta.Referenced.IndexOf(referencedName);
 
 			if (i < 0)

@@ -23,8 +23,8 @@ namespace Selmerel.Core
     {
       get
       {
-	// A name lookup returns only types added through Add or the indexer; an unknown name throws rather than
-	// returning null.
+	// A name lookup returns only types added through Add or the indexer; an unknown name
+	// throws rather than returning null.
 	CPUDT udt = (CPUDT) _NameHash[name];
 	if (udt == null)
 	{

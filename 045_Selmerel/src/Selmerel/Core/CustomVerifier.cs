@@ -11,7 +11,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Customer Verifier
         /// Verifies the certificate from SSL Certificate Store
-        /// This is done to accept untrusted certificates which else are rejected
+        /// Untrusted certificates are accepted only when AcceptIfCertificateNotAuthenticated is set
         /// </summary>
         public TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, CertificateChain certChain)
         {

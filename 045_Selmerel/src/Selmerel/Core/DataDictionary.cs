@@ -15,8 +15,8 @@ namespace Selmerel.Core
 		/// </summary>
 		public	TimeZone		this[string name]	{ get { return _NameHash[name] as TimeZone; } }
 		/// <summary>
-		/// Double-checked lazy creation. Init runs inside the lock, so the list is filled before
-		/// any caller gets past the outer check with the new instance.
+		/// Double-checked lazy creation. Init fills a local list that is published only afterwards,
+		/// so no caller gets past the outer check with an unfilled instance.
 		/// </summary>
 		public	static TimeZoneList		Instance
 		{

@@ -6,7 +6,8 @@ namespace Selmerel.Core
     public class LruCache<TKey, TValue>
     {
         /// <summary>
-        /// With capacity zero or less, every Add first tries to evict from an empty list.
+        /// With capacity zero or less, every Add first evicts the cached entry, if any, so at most
+        /// one entry is kept.
         /// </summary>
         public int Capacity { get; set; }
 

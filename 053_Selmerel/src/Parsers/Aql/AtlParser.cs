@@ -252,8 +252,8 @@ namespace Selmerel.Parsers.Aql
             var modifyColumn = new AtlModifyColumn();
             Accept(LexerTokenKind.Column);
             modifyColumn.SelectedColumns = SingleColumn();
-            // Like AddColumn, options run until the semicolon in any order, and the last value
-            // wins.
+            // Like AddColumn, options run until the semicolon or end of input in any order, and
+            // the last value wins.
             while (Lexer.TokenKind != LexerTokenKind.Semicolon && Lexer.TokenKind != LexerTokenKind.Eof)
             {
                 switch (Lexer.TokenKind)
