@@ -60,8 +60,6 @@ namespace Selmerel.ServerManager
                 // This relies on item indexes matching the enum's integer values, so that the
                 // previous selection can be restored by index.
                 var previousIndex = (int)HasDateRange.DateRange;
-                var previousFromDate = HasDateRange.FromDate;
-                var previousToDate = HasDateRange.ToDate;
 
                 HasDateRange.DateRange = (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), combo.Items[combo.SelectedIndex].ToString());
 
@@ -72,11 +70,8 @@ namespace Selmerel.ServerManager
                         WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
                     };
 
-                    // The dialog's default dates are applied before it is shown; a cancelled
-                    // dialog restores the previous values.
-                    HasDateRange.FromDate = dlg.StartDate;
-                    HasDateRange.ToDate = dlg.EndDate;
-
+                    // The dates are set only when the dialog is confirmed, so a cancelled dialog
+                    // leaves the previous values.
                     if (dlg.ShowDialog() == true)
                     {
                         HasDateRange.FromDate = dlg.StartDate;
@@ -96,8 +91,6 @@ namespace Selmerel.ServerManager
                         // On cancel, the previous range is reselected under the guard and no
                         // filter is applied.
                         HasDateRange.DateRange = (DateRangeType)previousIndex;
-                        HasDateRange.FromDate = previousFromDate;
-                        HasDateRange.ToDate = previousToDate;
                         _ModifiedByRefresh = true;
                         SelectedIndex = previousIndex;
                         _ModifiedByRefresh = false;

@@ -54,7 +54,7 @@ public class TransferTraceControlLogWriter : GridLogTraceWriter
                 }
                 catch (System.Exception ex)
                 {
-                    TransferTraceControl.Dispatcher.BeginInvoke(new System.Action(() => InfoBoxWPF.ShowError(ex)));
+                    InfoBoxWPF.ShowError(ex);
                 }
             });
             thread.Start();

@@ -64,7 +64,7 @@ namespace Selmerel.Parser
 			else
 			{
 				var n = LReader.Peek();
-				var escaped = c == '\\' && (n == '\\' || n == '{' || n == '}' || EndToken == LexerTokenKind.InterpolatedEnd && n == '\"');
+				var escaped = c == '\\' && IsEscapable(n);
 				if (escaped)
 				{
 					sb.Append(LReader.Read());
@@ -82,6 +82,9 @@ namespace Selmerel.Parser
         {
             return new InterpolatedLexer(new StringReader(tokenText));
         }
+
+        // A backslash escapes a backslash, a brace, or the closing quote of an interpolated string.
+        private bool IsEscapable(char ch) => ch == '\\' || ch == '{' || ch == '}' || EndToken == LexerTokenKind.InterpolatedEnd && ch == '\"';
 
         /// <summary>
         /// Accumulates literal text until an unescaped brace, an ending quote or end of input, so a
@@ -105,7 +108,7 @@ namespace Selmerel.Parser
                     LReader.Read();
                     var p2 = LReader.Peek();
                     stringBuilder.Append(p2);
-                    if (p2 == '\\' || p2 == '{' || p2 =='}' || EndToken == LexerTokenKind.InterpolatedEnd && p2 =='\"')
+                    if (IsEscapable(p2))
                     {
                         sb.Append(LReader.Read());
                         continue;

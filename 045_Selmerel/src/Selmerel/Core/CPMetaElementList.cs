@@ -43,8 +43,7 @@ namespace Selmerel.Core
             {
                 var old = (CPMetaElement)List[index];
                 List[index] = value;
-                if (_NameIndexHash.ContainsKey(old.Name))
-                    _NameIndexHash.Remove(old.Name);
+                _NameIndexHash.Remove(old.Name);
                 _NameIndexHash[value.Name] = index;
                 value.Index = index;
             }

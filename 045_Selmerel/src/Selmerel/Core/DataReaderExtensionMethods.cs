@@ -75,7 +75,6 @@ namespace Selmerel.Core
 		public static void CopyLongData(this IDataReader reader, BinaryWriter writer)
 		{
 			byte[] buffer = new byte[BufferSize];
-			long startIndex = 0;
 
 			while (reader.Read())
 			{
@@ -83,7 +82,7 @@ namespace Selmerel.Core
 				{
 					break;
 				}
-				startIndex = 0;
+				long startIndex = 0;
 				long bytesRead = reader.GetBytes(0, startIndex, buffer, 0, BufferSize);
 				while (bytesRead == BufferSize)
 				{

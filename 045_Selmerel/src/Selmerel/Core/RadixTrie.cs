@@ -200,16 +200,8 @@ namespace Selmerel.Core
 
 		private static bool AnyCharsMatch(string str1, string str2, RadixContext context, int str2Start = 0)
 		{
-			for (var i = 0; i < str1.Length; i++)
-			{
-				if (i + str2Start >= str2.Length)
-				{
-					return false;
-				}
-				// Only the first position decides whether the fragment matches.
-				return context.IsMatch(str1[i], str2[i + str2Start]);
-			}
-			return false;
+			// Only the first position decides whether the fragment matches.
+			return str1.Length > 0 && str2Start < str2.Length && context.IsMatch(str1[0], str2[str2Start]);
 		}
 
 		private static int GetMatchingCharCount(string str1, string str2, int str2StartAt, RadixContext context)

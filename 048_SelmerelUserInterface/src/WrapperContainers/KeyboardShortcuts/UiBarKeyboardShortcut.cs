@@ -17,12 +17,7 @@ namespace Selmerel.UserInterface.WrapperContainers.KeyboardShortcuts
         /// Constructor providing all keys for shortcut will be created
         /// </summary>
         public UiBarKeyboardShortcut(string mode, AKeys chordKey, AKeys key)
-        {
-            Mode = mode;
-            ChordKey = chordKey;
-            Key = key;
-            Wrapper = _factory.CreateKeyboardShortcut(mode, chordKey, key);
-        }
+            => Wrapper = _factory.CreateKeyboardShortcut(mode, chordKey, key);
 
         /// <summary>
         /// wrapper for ShortcutDescriptionText of UI component belonging to other kind of UI
@@ -37,7 +32,7 @@ namespace Selmerel.UserInterface.WrapperContainers.KeyboardShortcuts
         /// <summary>
         /// wrapper for Keyboard Shortcut GetMode for UI component belonging to other kind of UI
         /// </summary>
-        public string Mode { get; }
+        public string Mode => Wrapper.Mode;
 
         /// <summary>
         /// wrapper for specific UI component belonging to other kind of UI
@@ -47,11 +42,11 @@ namespace Selmerel.UserInterface.WrapperContainers.KeyboardShortcuts
         /// <summary>
         /// wrapper for chord key of UI component belonging to other kind of UI
         /// </summary>
-        public AKeys ChordKey { get; }
+        public AKeys ChordKey => Wrapper.ChordKey;
 
         /// <summary>
         /// wrapper for key of UI component belonging to other kind of UI
         /// </summary>
-        public AKeys Key { get; }
+        public AKeys Key => Wrapper.Key;
     }
 }

@@ -59,19 +59,21 @@ namespace WebSupergoo.ABCocr3.Internal {
 
 		private static void RemoveOldFiles(string folder) {
 			TimeSpan tooOld = TimeSpan.FromDays(1);
-			foreach(string file in Directory.GetFiles(folder)) {
+			foreach(string path in Directory.GetFiles(folder)) {
 				try {
-					if ((DateTime.Now.Subtract(File.GetCreationTime(file)) > tooOld)) {
-						File.Delete(file);
+					// Age is measured by creation time in local time, so anything
+					// created more than 24 hours ago is removed, whoever left it.
+					if ((DateTime.Now.Subtract(File.GetCreationTime(path)) > tooOld)) {
+						File.Delete(path);
 					}
-				} catch {
+				} catch { 
 					// ignore
 				}
 			}
-			foreach(string dir in Directory.GetDirectories(folder)) {
+			foreach(string path in Directory.GetDirectories(folder)) {
 				try {
-					if ((DateTime.Now.Subtract(Directory.GetCreationTime(dir)) > tooOld)) {
-						Directory.Delete(dir, true);
+					if ((DateTime.Now.Subtract(Directory.GetCreationTime(path)) > tooOld)) {
+						Directory.Delete(path,true);
 					}
 				} catch {
 					// ignore
@@ -257,27 +259,7 @@ namespace WebSupergoo.ABCocr3.Internal {
 
 						// remove files older than 1 day...
 						try {
-							TimeSpan tooOld = TimeSpan.FromDays(1);
-							foreach(string path in Directory.GetFiles(TempFile.path)) {
-								try {
-									// Age is measured by creation time in local time, so anything
-									// created more than 24 hours ago is removed, whoever left it.
-									if ((DateTime.Now.Subtract(File.GetCreationTime(path)) > tooOld)) {
-										File.Delete(path);
-									}
-								} catch { 
-									// ignore
-								}
-							}
-							foreach(string path in Directory.GetDirectories(TempFile.path)) {
-								try {
-									if ((DateTime.Now.Subtract(Directory.GetCreationTime(path)) > tooOld)) {
-										Directory.Delete(path,true);
-									}
-								} catch {
-									// ignore
-								}
-							}
+							TempFile.RemoveOldFiles(TempFile.path);
 						} catch {
 							// ignore
 						}
