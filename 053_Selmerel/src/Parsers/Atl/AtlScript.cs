@@ -311,7 +311,7 @@ namespace Selmerel.Parsers.Atl
             if (Messages.Count > 0 && Messages?.Any(x => x.Message == message) == true)
                 return;
 
-            var messager = new LangMessageInfo(textRange, string.Format(message, args))
+            var messager = new LangMessageInfo(textRange, args == null || args.Length == 0 ? message : string.Format(message, args))
             {
                 Severity = severity
             };
