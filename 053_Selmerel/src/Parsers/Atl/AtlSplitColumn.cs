@@ -50,8 +50,9 @@ public class AtlSplitColumn : AtlCommand, ISupportsDestinationDataset
     {
         SplitColumn.Accept(visitor);
         NewColumns.Accept(visitor);
-        // Both Accept and OnVerify append to SplitExpressions, so one verify followed by one visit
-        // holds each expression twice.
+        // Accept rebuilds SplitExpressions, so it holds each expression once even after OnVerify
+        // or an earlier visit has filled it.
+        SplitExpressions.Nodes.Clear();
         SplitExpressions.Nodes.AddRange(GetSplitExpressions().Select(item => new AtlExpression(LangProcessor.ParseExpression(item))));
         visitor.SplitColumn(this);
     }
