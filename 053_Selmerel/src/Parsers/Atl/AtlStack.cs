@@ -110,9 +110,14 @@ namespace Selmerel.Parsers.Atl
         {
             if (GroupMappings < 2)
             {
-                // First() throws when there are no value groups, so this relies on GroupMappings
-                // being at least 2 whenever the list is empty.
-                var range = ValueGroups.Nodes.First().ValueRange;
+                // With no value groups the error is reported on the columns instead.
+                var firstGroup = ValueGroups.Nodes.FirstOrDefault();
+                if (firstGroup == null)
+                {
+                    script.AddError(Columns.TextRange, Localizable.Messages.InputCountEqualsToOutputStack.Text);
+                    return;
+                }
+                var range = firstGroup.ValueRange;
                 script.AddError(range, Localizable.Messages.InputCountEqualsToOutputStack.Text);
             }
         }
