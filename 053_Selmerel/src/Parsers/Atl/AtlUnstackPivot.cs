@@ -76,9 +76,11 @@ namespace Selmerel.Parsers.Atl
             var outputCount = Columns.Nodes.Count * DriverValues.Nodes.Count;
             if (Output.Nodes.Count != outputCount)
             {
-                // Last() throws if Output is empty while the expected count is non-zero.
+                // With no output columns, the error is placed on the last driver value.
                 script.AddError(
-                    Output.Nodes.Last()
+                    Output.Nodes.Count == 0
+                        ? DriverValues.Nodes.Last().Constant.TextRange
+                        : Output.Nodes.Last()
                         .Name.TextRange,
                     string.Format(Localizable.Messages.OutputColumnsMustBeEqual.Text,
                         outputCount
