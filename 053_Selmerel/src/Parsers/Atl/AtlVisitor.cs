@@ -72,11 +72,13 @@ public abstract class AtlVisitor
 
     protected virtual void ProcessIntermediateCommands()
     {
+        var succeeded = false;
         try
         {
             // Each command moves to the next one by recursion, not a loop, so very long scripts
             // deepen the call stack.
             CurrentCommand?.Accept(this);
+            succeeded = true;
         }
         catch (LangException lx)
         {
@@ -93,9 +95,8 @@ public abstract class AtlVisitor
         }
         finally
         {
-            // Advancing only when continuing means that setting ContinueOnError to false also
-            // stops the walk after a command that succeeds.
-            if (ContinueOnError)
+            // The walk advances after a command that succeeds, or after an error when continuing.
+            if (succeeded || ContinueOnError)
             {
                 MoveToNextCommand();
                 RunVisitor();
