@@ -63,7 +63,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
                 return;
         }
 
-        if (binary.Right.NetType == null)
+        if (binary.Right.NetType == null && !(binary.Right is AeConstant && binary.Right.Token.ToLower() == "null"))
             throw new LangException(binary.Right.TextRange, string.Format(Messages.InvalidExpression_P0.Text, binary.Right.Expression));
                     
         var op = binary.Operator;
