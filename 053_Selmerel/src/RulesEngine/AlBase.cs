@@ -22,7 +22,7 @@ namespace Selmerel.RulesEngine
 		{
 			// Nullable types are reported by their underlying type, so int? reads back as int; the
 			// setter keeps the original type.
-			get => _NetType is { IsGenericType: true } ? Nullable.GetUnderlyingType(_NetType) : _NetType;
+			get => _NetType is { IsGenericType: true } ? Nullable.GetUnderlyingType(_NetType) ?? _NetType : _NetType;
 			set => _NetType = value;
 		}
 
