@@ -198,7 +198,7 @@ namespace Selmerel.RulesEngine
   public class FirstIfDecimal : FirstIfBase
   {
     public FirstIfDecimal()
-    { ReturnDataType = typeof(double); }
+    { ReturnDataType = typeof(decimal); }
   }
 
   public class FirstIfDate : FirstIfBase
@@ -256,7 +256,7 @@ namespace Selmerel.RulesEngine
   public class LastIfDecimal : LastIfBase
   {
     public LastIfDecimal()
-    { ReturnDataType = typeof(double); }
+    { ReturnDataType = typeof(decimal); }
   }
 
   public class LastIfDate : LastIfBase
