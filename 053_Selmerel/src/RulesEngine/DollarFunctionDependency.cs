@@ -92,11 +92,11 @@ public class DollarFunctionGraph : NamedObjectList<DollarFunctionDependency>
                 return dollarFunctionDependency;
             }
 
-            // A call to a function that is not in the graph ends the search of this node, and its
-            // later calls are not checked.
+            // A call to a function that is not in the graph is skipped, and its
+            // later calls are still checked.
             if (!Contains(dollarFunctionDependency.Name))
             {
-                return null;
+                continue;
             }
 
             var group = this[dollarFunctionDependency.Name];
