@@ -76,7 +76,7 @@ namespace Selmerel.RulesEngine
                 // Folds a double or decimal zero, including negative zero, into a boxed int 0, so
                 // for example -0.0 and 0.0m both come back as 0 and no longer keep their original
                 // type.
-                if (result is double doubleResult && Math.Sign(doubleResult) == 0 ||
+                if (result is double doubleResult && doubleResult == 0 ||
                     result is decimal decimalResult && Math.Sign(decimalResult) == 0)
                 {
                     return 0;
