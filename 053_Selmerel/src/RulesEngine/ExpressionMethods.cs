@@ -124,9 +124,9 @@ public static class ExpressionMethods
             return toFindIn.Where((object item) => item != null).Cast<string>().Any((string item) => JaldaLinContext.Comparers.CaseInsensitiveComparer.Compare(item, str) == 0);
         }
 
-        // Non-string values match by the item's own CompareTo, so the item's type sets the
-        // comparison rules.
-        return toFindIn.Where((object item) => item != null).Where((object item) => item is IComparable).Any((object item) => ((IComparable)item).CompareTo(toFind) == 0);
+        // Non-string values match through CompareTo, which converts each item to the searched
+        // value's type, so that type sets the comparison rules.
+        return toFindIn.Where((object item) => item != null).Where((object item) => item is IComparable).Any((object item) => CompareTo(toFind, item) == 0);
     }
 
     public static string BuildInterpolated(params object[] components)
