@@ -259,8 +259,8 @@ namespace Selmerel.RulesEngine
 
                 try
                 {
-                    // Compile checks the text, but the result is not stored; _Expression is set
-                    // only by MakeRelativeTo, so Run needs that call first.
+                    // Compile checks the text only; Initialize builds the expression that Run
+                    // uses.
                     interpreter.Compile(statement, false);
                 }
                 catch (LangException e)
@@ -268,6 +268,13 @@ namespace Selmerel.RulesEngine
                     throw new LangException(
                         string.Format("Parameter expression <{0}>. {1}", statement, e.Message), e);
                 }
+            }
+
+            internal void Initialize(NetInterpreter interpreter)
+            {
+                var expression = new Expression(ExpressionText);
+                expression.Initialize(interpreter);
+                _Expression = expression;
             }
 
             internal object Run(Core.IRuntimeInterpreter interpreter)
@@ -399,6 +406,10 @@ namespace Selmerel.RulesEngine
                         else
                         {
                             parsedStatement.Append(c);
+                            if (c == '{' || c == '}')
+                            {
+                                parsedStatement.Append(c);
+                            }
                         }
 
                         break;
@@ -426,6 +437,22 @@ namespace Selmerel.RulesEngine
             }
         }
 
+        /// <summary>
+        /// Builds each parameter's expression for Run; call it after MakeRelativeTo.
+        /// </summary>
+        public void Initialize(NetInterpreter interpreter)
+        {
+            if (string.IsNullOrEmpty(_Parsed))
+            {
+                Parse();
+            }
+
+            foreach (var parameter in Parameters)
+            {
+                parameter.Initialize(interpreter);
+            }
+        }
+
         public string GetResolved(Core.IRuntimeInterpreter interpreter)
         {
             // Parses lazily only while nothing is parsed yet; after a change to Statement, Parse
@@ -437,8 +464,8 @@ namespace Selmerel.RulesEngine
 
             object[] values = GetValues(interpreter);
 
-            // The values fill the numbered placeholders in order; escaped literal braces in
-            // _Parsed would be read as format syntax by string.Format.
+            // The values fill the numbered placeholders in order; escaped literal braces are
+            // stored doubled in _Parsed so string.Format prints them once.
             return string.Format(_Parsed, values);
         }
 
