@@ -58,8 +58,8 @@ namespace Selmerel.RulesEngine
 		/// </summary>
 		internal void AddFunctions()
 		{
-			// Each call to LoadFunctions also scans the plug-in folder; repeated plug-in loads are
-			// served from the LoadedAssemblies cache.
+			// Each call to LoadFunctions also scans the plug-in folder; plug-ins already in the
+			// LoadedAssemblies cache are skipped.
 			new string[] { "Selmerel.dll" }.ForEach(LoadFunctions);
 		}
 
@@ -103,7 +103,7 @@ namespace Selmerel.RulesEngine
 				thisDll = "/" + thisDll;
 			}
 
-			foreach (System.Reflection.Assembly thisAssemBly in new[] { thisDll }.Concat(GetAssembliesInPluginDirectory()).Select(s =>
+			foreach (System.Reflection.Assembly thisAssemBly in new[] { thisDll }.Concat(GetAssembliesInPluginDirectory().Where(p => !LoadedAssemblies.ContainsKey(p))).Select(s =>
 			         {
 				         var loadedAssembly = LoadAssembly(s);
 
