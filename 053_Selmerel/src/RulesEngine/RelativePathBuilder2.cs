@@ -27,9 +27,9 @@ namespace Selmerel.RulesEngine
         {
             if (node.Path != null && node.Path.IsElement && node.Path.TopMetaName == ReferencePath.TopMetaName)
             {
-                // An identifier path is taken relative to itself, not to ReferencePath, unlike in
+                // An identifier path is taken relative to ReferencePath, as in
                 // MemberAccess.
-                return ConvertObjectPathToExpression(ObjectPath.BuildRelativeTo(node.Path, node.Path));
+                return ConvertObjectPathToExpression(ObjectPath.BuildRelativeTo(node.Path, ReferencePath));
             }
 
             return base.Identifier(node);
