@@ -235,7 +235,7 @@ namespace Selmerel.RulesEngine
 					Name = Name,
 					MethodName = MethodName,
 					IsStatic = IsStatic,
-					ReturnTypeName = ReturnType.FullName,
+					ReturnTypeName = ReturnType?.FullName ?? ReturnTypeName,
 					Description = Description,
 					ReturnDescription = ReturnDescription,
 					Display = Display,
