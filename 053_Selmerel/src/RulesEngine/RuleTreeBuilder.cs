@@ -99,7 +99,10 @@ namespace Selmerel.RulesEngine {
       Node array = node.GetChildAt(1);
       var args = BuildArguments(array);
 
-      ((AeIdentifier)expr).IsFunction = true;
+      var ident = expr as AeIdentifier;
+      if (ident != null) {
+        ident.IsFunction = true;
+      }
       expr = new AeFunction(expr, args);
       expr.TextRange = GetTextRange(array);
 
