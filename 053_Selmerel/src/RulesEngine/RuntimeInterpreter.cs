@@ -197,7 +197,7 @@ public class RuntimeInterpreter : IRuntimeInterpreter
     [Parameter("path", "Object path", GenerateAsText = true, PathObjectType = PathObjectType.Path)]
     public string GetPath(string path)
     {
-        return path.GetLastNode('.');
+        return path;
     }
 
     [Function("Returns the value of element at the specified path")]
