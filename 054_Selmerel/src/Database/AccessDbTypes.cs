@@ -38,7 +38,7 @@ namespace Selmerel.Database
                 CoreDbType.Double,
                 OdbcType.Real);
 
-            // "float", "Real" and "double" all bind as OdbcType.Real; only the core type differs
+            // "float" and "Real" both bind as OdbcType.Real; only the core type differs
             // between them.
             Add("float",
                 CoreDbType.Single,
@@ -46,7 +46,7 @@ namespace Selmerel.Database
 
             Add("double",
                 CoreDbType.Double,
-                OdbcType.Real);
+                OdbcType.Double);
 
             Add("smallint",
                 CoreDbType.Int16,
