@@ -107,7 +107,7 @@ namespace Selmerel.Database
                 OdbcType.TinyInt);
 
             Add("varbinary",
-                CoreDbType.Guid,
+                CoreDbType.Binary,
                 OdbcType.VarBinary,
                 8000, true);
 
