@@ -46,7 +46,7 @@ namespace Selmerel.Database
             // DatabaseInfo holds.
             connectionStr.TrustServerCertificate = false;
             connectionStr.Encrypt = SqlConnectionEncryptOption.Mandatory;
-            connectionStr.PersistSecurityInfo = true;
+            connectionStr.PersistSecurityInfo = false;
             connectionStr.ConnectTimeout = dbInfo.ConnectionTimeOut;
             connectionStr.CommandTimeout = dbInfo.CommandTimeOut;
 
