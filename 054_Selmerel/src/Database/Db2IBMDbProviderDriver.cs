@@ -64,7 +64,7 @@ namespace Selmerel.Database
 
             Add("clob", CoreDbType.NChar, DB2Type.Clob, 2147483647, true, 0, 0, null, true, false);
 
-            Add("Blob", CoreDbType.Guid, DB2Type.Blob, 2147483647, true, 0, 0, null, true, false);
+            Add("Blob", CoreDbType.Binary, DB2Type.Blob, 2147483647, true, 0, 0, null, true, false);
 
             Add("dbclob", CoreDbType.NChar, DB2Type.DbClob, 1073741823, true, 0, 0, null, true, false);
         }
