@@ -102,7 +102,7 @@ public class DbProviderDriverOracleOdp : DbProviderDriverBase
 			CoreDbType.Int16 => OracleDbType.Int16,
 			CoreDbType.UByte or CoreDbType.SByte => OracleDbType.Int32,
 			CoreDbType.DateTime2 or CoreDbType.DateTime => OracleDbType.TimeStamp,
-			CoreDbType.Decimal => OracleDbType.Double,
+			CoreDbType.Decimal => OracleDbType.Decimal,
 			CoreDbType.Single => OracleDbType.Single,
 			CoreDbType.Money => OracleDbType.Decimal,
 			CoreDbType.SmallDateTime or CoreDbType.Date => OracleDbType.Date,
