@@ -29,7 +29,7 @@ public class SapHanaDataTypes : DbDataTypeList
         Add("clob", CoreDbType.VarChar, HanaDbType.Clob, 0, true);
         Add("date", CoreDbType.Date, HanaDbType.Date, 0, true);
         Add("decimal", CoreDbType.Decimal, HanaDbType.Decimal, 0, true);
-        Add("double", CoreDbType.Single, HanaDbType.Double, 0, true);
+        Add("double", CoreDbType.Double, HanaDbType.Double, 0, true);
         Add("integer", CoreDbType.Int32, HanaDbType.Integer, 0, true);
         Add("nclob", CoreDbType.NClob, HanaDbType.NClob, 0, true);
         Add("seconddate", CoreDbType.DateTime, HanaDbType.SecondDate, 0, true);
