@@ -23,8 +23,8 @@ namespace Selmerel.Database.Drivers
             Add("money", CoreDbType.Money, SqlDbType.Money, 0, true);
             Add("nchar", CoreDbType.NChar, SqlDbType.NChar, 4000, true);
             Add("ntext", CoreDbType.VarChar, SqlDbType.NText, 0, true);
-            // The name numeric maps to CoreDbType.Single and the native Real type.
-            Add("numeric", CoreDbType.Single, SqlDbType.Real, 0, true);
+            // The name numeric maps to CoreDbType.Decimal and the native Decimal type.
+            Add("numeric", CoreDbType.Decimal, SqlDbType.Decimal, 0, true);
             Add("nvarchar", CoreDbType.NVarChar, SqlDbType.NVarChar, 4000, true);
             Add("smallint", CoreDbType.Int16, SqlDbType.SmallInt, 0, true);
             Add("tinyint", CoreDbType.UByte, SqlDbType.TinyInt, 0, true);
