@@ -71,7 +71,7 @@ public class SqlServerDataTypes : DbDataTypeList
         smallMoney.MaxLengthOrPrecision = 10;
         smallMoney.MaxScale = 4;
 
-        Add("sql_variant", CoreDbType.StructuredString, SqlDbType.VarBinary, 8000, false)
+        Add("sql_variant", CoreDbType.StructuredString, SqlDbType.Variant, 8000, false)
             .First().IsLengthOrPrecisionSupported = true;
 
         Add("text", CoreDbType.Text, SqlDbType.Text, 0, false);
