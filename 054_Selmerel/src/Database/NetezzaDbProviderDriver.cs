@@ -80,7 +80,7 @@ namespace Selmerel.Database
 
             Add("float", CoreDbType.Single, OdbcType.Real, 0, true, 0, 0, null, false, false);
             Add("real", CoreDbType.Single, OdbcType.Real, 0, true, 0, 0, null, false, false);
-            Add("double", CoreDbType.Double, OdbcType.Real, 0, true, 0, 0, null, false, false);
+            Add("double", CoreDbType.Double, OdbcType.Double, 0, true, 0, 0, null, false, false);
 
             Add("smallint", CoreDbType.Int16, OdbcType.SmallInt, 0, true, 0, 0, null, false, false);
             Add("integer", CoreDbType.Int32, OdbcType.Int, 0, true, 0, 0, null, false, false);
