@@ -29,7 +29,7 @@ public class OleDbDataTypes : DbDataTypeList
 		Add("nchar", CoreDbType.NChar, OleDbType.BSTR, 255, true, 0);
 		Add("timestamp", CoreDbType.DateTime2, OleDbType.DBTimeStamp, 0, true, 0);
 		Add("tinyint", CoreDbType.Int16, OleDbType.TinyInt, 0, true, 0);
-		Add("varbinary", CoreDbType.VariableNumeric, OleDbType.VarBinary, 8000, true, 0);
+		Add("varbinary", CoreDbType.Binary, OleDbType.VarBinary, 8000, true, 0);
 		Add("date", CoreDbType.Date, OleDbType.DBDate, 0, true, 0);
 		Add("time", CoreDbType.Date, OleDbType.DBTime, 0, true, 0);
 		Add("decimal", CoreDbType.Money, OleDbType.Decimal, 0, true, 0);
@@ -38,7 +38,7 @@ public class OleDbDataTypes : DbDataTypeList
 
 /// <summary>
 /// Builds an OLE DB connection string either from a full connection string or, in DSN mode, from
-/// the user and password alone.
+/// the data source name, user and password.
 /// </summary>
 public class OleConnectionStringBuilder : ConnectionStringBuilder
 {
@@ -55,6 +55,7 @@ public class OleConnectionStringBuilder : ConnectionStringBuilder
 			}
 			else
 			{
+				settings.DataSource = info.OdbcDataSource;
 				// Empty user or password values are left out, so no empty Uid= or Pwd= key is
 				// written.
 				if (!string.IsNullOrEmpty(info.User))
