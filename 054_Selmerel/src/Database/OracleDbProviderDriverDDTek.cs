@@ -76,9 +76,10 @@ namespace Selmerel.Database
                 case CoreDbType.Int64:
                     return OracleDbType.Decimal;
 
-                // DateTime falls through to Double here, and that overrides the base mapping for
-                // both DateTime and Timestamp-as-DateTime.
+                // DateTime returns zero here, so the base mapping for DateTime stays.
                 case CoreDbType.DateTime:
+                    return 0;
+
                 case CoreDbType.Double:
                     return OracleDbType.Double;
 
