@@ -297,17 +297,16 @@ namespace Selmerel.Database2
                         serializer.Write(Convert.ToSingle(val), NpgsqlDbType.Real);
                         break;
                     case CoreDbType.Money: // money datatype was giving error value too long for types real
-                        // Currency values are converted to whole Int64 values, so any fractional
-                        // part does not reach the column.
-                        serializer.Write(Convert.ToInt64(val), NpgsqlDbType.Bigint);
+                        // Currency values are written as numeric, so the fractional part is kept.
+                        serializer.Write(Convert.ToDecimal(val), NpgsqlDbType.Numeric);
                         break;
                     case CoreDbType.Decimal:
                         serializer.Write(Convert.ToDecimal(val), NpgsqlDbType.Numeric);
                         break;
                     case CoreDbType.Date:
-                    case CoreDbType.DateTime:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlDbType.Date);
                         break;
+                    case CoreDbType.DateTime:
                     case CoreDbType.DateTime2:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlDbType.Timestamp);
                         break;
@@ -328,10 +327,10 @@ namespace Selmerel.Database2
                         serializer.Write(Convert.ToBoolean(val), NpgsqlDbType.Boolean);
                         break;
                     case CoreDbType.Blob:
-                        serializer.Write(val, NpgsqlDbType.Boolean);
+                        serializer.Write((byte[])val, NpgsqlDbType.Bytea);
                         break;
                     case CoreDbType.Binary:
-                        serializer.Write(val, NpgsqlDbType.Boolean);
+                        serializer.Write((byte[])val, NpgsqlDbType.Bytea);
                         break;
                     case CoreDbType.RowNumber:
                         serializer.Write(Convert.ToString(val), NpgsqlDbType.Text);
