@@ -31,6 +31,8 @@ namespace Sap.Data.SQLAnywhere
 
         public string Encryption { get => GetString("Encryption"); set => this["Encryption"] = value; }
 
+        public string DatabaseKey { get => GetString("DatabaseKey"); set => this["DatabaseKey"] = value; }
+
         /// <summary>The command line that starts a local database server.</summary>
         public string StartLine { get => GetString("StartLine"); set => this["StartLine"] = value; }
 

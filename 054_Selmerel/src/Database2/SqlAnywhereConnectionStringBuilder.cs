@@ -33,7 +33,7 @@ public class SqlAnywhereConnectionStringBuilder : ConnectionStringBuilder
             csb.DatabaseFile = dbInfo.DatabaseFileName;
 
         if (dbInfo.EncryptionKey != null)
-            csb.Encryption = dbInfo.EncryptionKey;
+            csb.DatabaseKey = dbInfo.EncryptionKey;
 
         if (dbInfo.StartLine != null)
             csb.StartLine = dbInfo.StartLine;
