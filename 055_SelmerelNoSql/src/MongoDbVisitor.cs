@@ -12,11 +12,11 @@ namespace Selmerel.NoSql;
 public class MongoDbVisitor(IMongoCollection<BsonDocument> mongoCollection) : AeVisitorBase
 {
     /// <summary>
-    /// Static, so the type found for one member carries over to later constants and to every other
-    /// visitor instance until the next member access resets it.
+    /// Per instance, so the type found for one member carries over to later constants until the
+    /// next member access or identifier resets it.
     /// </summary>
-    private static bool NeedTypeConversion;
-    private static BsonType BsonType; 
+    private bool NeedTypeConversion;
+    private BsonType BsonType; 
     private readonly IMongoCollection<BsonDocument> MongoCollection = mongoCollection;
     protected readonly Stack<FilterDefinition<BsonDocument>> MongoFilterStack = new Stack<FilterDefinition<BsonDocument>>();
 
@@ -90,6 +90,7 @@ public class MongoDbVisitor(IMongoCollection<BsonDocument> mongoCollection) : Ae
 
     public override void Identifier(AeIdentifier node)
     {
+        NeedTypeConversion = false;
         if (node.Path != null)
         {
             // The expression text serves as both key and value, so a later comparison can read the
@@ -118,9 +119,13 @@ public class MongoDbVisitor(IMongoCollection<BsonDocument> mongoCollection) : Ae
     {
         var projection = Builders<BsonDocument>.Projection.Include(member);
         //check data type to convert it
-        var firstBsonDoc = MongoCollection.Find(new BsonDocument()).Project(projection).Limit(1).ToList().ToArray()[0].Elements.ToArray();
+        var firstBsonDoc = MongoCollection.Find(new BsonDocument()).Project(projection).Limit(1).FirstOrDefault()?.Elements.ToArray();
+        if (firstBsonDoc == null || (firstBsonDoc.Length < 2 && firstBsonDoc.FirstOrDefault().Name != member))
+        {
+            return;
+        }
         // The projection keeps _id next to the field, so the field is normally the second element;
-        // with one element the first is used.
+        // with one element the first is used only when it is the field itself.
         BsonType = firstBsonDoc.Length > 1 ? firstBsonDoc[1].Value.BsonType : firstBsonDoc[0].Value.BsonType;
         NeedTypeConversion = true;
     }
