@@ -62,7 +62,7 @@ internal class EchartsRadarRenderer : EchartsPlotRenderer
     name: 'Radar',
     type: 'radar',
     areaStyle: {{
-        opacity: {opacity},
+        opacity: {opacity.ToString(System.Globalization.CultureInfo.InvariantCulture)},
     }},
     data: [
 ");
