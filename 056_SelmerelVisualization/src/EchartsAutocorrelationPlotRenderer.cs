@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
@@ -47,9 +48,9 @@ namespace Selmerel.Visualization
             Strings.Symbolnonen +
             Strings.LineStyle +
             Strings.Color00fn + @"        },
-" + Strings.Data1 + $@"            yAxis: {plotProperties.Significance}
+" + Strings.Data1 + $@"            yAxis: {plotProperties.Significance.ToString(CultureInfo.InvariantCulture)}
         }},{{
-" + $@"            yAxis: {-plotProperties.Significance}
+" + $@"            yAxis: {(-plotProperties.Significance).ToString(CultureInfo.InvariantCulture)}
         }}]
     }}
 ";
