@@ -63,14 +63,16 @@ namespace Selmerel.Visualization
             // If the plot is a stacked bar plot
             if (plotProperties is StackedBarProperties)
             {
-                // Only stacked charts get the click drill-down handler here; plain bars get just
-                // the RollUp function.
+                // Stacked charts get the stacked click drill-down handler; plain bars get their
+                // own handler and MoveBack/RollUp functions below.
                 text = AssignClickEventBarStack(text);
 
                 text = AssignBackEventBarStack(text, plotProperties);
             }
             else
             {
+                text = AssignClickEventBar(text);
+
                 text = AssignBackEventBar(text, plotProperties);
             }
 
@@ -413,7 +415,15 @@ namespace Selmerel.Visualization
             // RollUp expects data to already be the parent level; depth is still the child level
             // while running, so the parent level's name is at depth-1 and its own parent's at
             // depth-2.
-            text.Append("function RollUp(data){\n    if (horizontalBars)\n      option.yAxis.data = data.map(dat => dat.Category);\n    else\n" +
+            text.Append("function MoveBack(){\n" +
+                "    if (data[0].Parent !== null) {\n" +
+                "        data = eval(data[0].Parent);\n" +
+                "        let current_options = myChart" + num + ".getOption();\n" +
+                "        RollUp(data);\n" +
+                "        PreserveOptions(current_options);\n" +
+                "    }\n" +
+                "}\n" +
+                "function RollUp(data){\n    if (horizontalBars)\n      option.yAxis.data = data.map(dat => dat.Category);\n    else\n" +
                 "      option.xAxis.data = data.map(dat => dat.Category);\n" +
                         "    option.series[0].data = data.map(dat => dat.Data);\n" +
                         "    if (data[0].Parent !== null) {\n" +
