@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Web;
@@ -211,9 +212,9 @@ internal class EchartsHeatMapRenderer : EchartsPlotRenderer
 
     protected StringBuilder AddVisualMapOptionsHeatMap(StringBuilder text, double min, double max, string show, int precision)
     {
-        // min and max are written with the current culture; under a culture that uses a decimal
-        // comma this writes invalid JavaScript.
-        text.Append("visualMap: { \n    min: " + min.ToString() + ",\n    max: " + max.ToString() +
+        // min and max are written with the invariant culture so the emitted JavaScript stays valid
+        // whatever the current culture is.
+        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) +
                     ",\n    calculable: true,\n    orient: 'horizontal',\n    left: 'center',\n" +
                     "    inRange: {\n" +
                     "       color: ['#96f2eb','#1c3ead']\n" +
@@ -222,7 +223,7 @@ internal class EchartsHeatMapRenderer : EchartsPlotRenderer
                     "    precision: " + precision.ToString() + ",\n" +
                     $"    text: ['{max.ToString("0.00")}', '{min.ToString("0.00")}'],\n" +
                     "    formatter: function(value) {\n" +
-                   $"        if (value == {min} || value == {max})\n" +
+                   $"        if (value == {min.ToString(CultureInfo.InvariantCulture)} || value == {max.ToString(CultureInfo.InvariantCulture)})\n" +
                     "            return '';\n" +
                     "        return Math.round((value + Number.EPSILON) * 100) / 100;\n" +
                     "    }\n" +
