@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -35,11 +36,11 @@ namespace Selmerel.Visualization
                 {
                     if (j == column - 1)
                     {
-                        text.Append($"[{i}, {j}, {correlation[i, column-j-1]}]");
+                        text.Append($"[{i}, {j}, {correlation[i, column-j-1].ToString(CultureInfo.InvariantCulture)}]");
                     }
                     else
                     {
-                        text.Append($"[{i}, {j}, {correlation[i, column - j - 1]}], ");
+                        text.Append($"[{i}, {j}, {correlation[i, column - j - 1].ToString(CultureInfo.InvariantCulture)}], ");
                     }
                 }
                 // A trailing comma follows every row, which a JavaScript array literal accepts.
