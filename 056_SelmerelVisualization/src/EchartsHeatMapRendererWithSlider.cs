@@ -56,11 +56,11 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
 
     protected override StringBuilder AddToggleXAxisLabels(StringBuilder text)
     {
-        // Reads the name from baseOption, but the toggle restores from option.xAxis, which does
-        // not exist on a timeline option.
+        // Reads the name from baseOption, and the toggle restores from there too, since option.xAxis
+        // does not exist on a timeline option.
         text.Append("var lastXLabel = option.baseOption.xAxis.name;\n" +
                     "function ToggleXAxisLabels(){\n" +
-                    "  lastXLabel = lastXLabel == '' ? option.xAxis.name : '';\n" +
+                    "  lastXLabel = lastXLabel == '' ? option.baseOption.xAxis.name : '';\n" +
                     "  myChart.setOption({\n" +
                     "      xAxis: {\n" +
                     "          name: lastXLabel\n" +
@@ -74,7 +74,7 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
     {
         text.Append("var lastYLabel = option.baseOption.yAxis.name;\n" +
                     "function ToggleYAxisLabels(){\n" +
-                    "  lastYLabel = lastYLabel == '' ? option.yAxis.name : '';\n" +
+                    "  lastYLabel = lastYLabel == '' ? option.baseOption.yAxis.name : '';\n" +
                     "  myChart.setOption({\n" +
                     "      yAxis: {\n" +
                     "          name: lastYLabel\n" +
