@@ -40,10 +40,10 @@ namespace Selmerel.Visualization
             // not rotated.
             var showAxisLabel = plotProperties.IsLarge ? "false" : "true";
             var showSeriesLabel = plotProperties.AxisLabelRotation == 0 ? "true" : "false";
-            text.Append($"var min = {plotProperties.Min};\n");
-            text.Append($"var max = {plotProperties.Max};\n");
+            text.Append(FormattableString.Invariant($"var min = {plotProperties.Min};\n"));
+            text.Append(FormattableString.Invariant($"var max = {plotProperties.Max};\n"));
             // The bin interval comes from Height.
-            text.Append($"var interval = {plotProperties.Height};\n");
+            text.Append(FormattableString.Invariant($"var interval = {plotProperties.Height};\n"));
             text.Append($"var showAxisLabel = {showAxisLabel};\n");
             text.Append($"var showSeriesLabel = {showSeriesLabel};\n");
             text.Append($"var rotateAxisLabel = {plotProperties.AxisLabelRotation};\n");
