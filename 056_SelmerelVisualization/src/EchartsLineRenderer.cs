@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Selmerel.Visualization;
@@ -72,7 +73,7 @@ internal class EchartsLineRenderer : EchartsStackPlotRendererBase
         string name, string arrayname, bool IsTooLarge = false)
     {
         // Without IncludeArea, the area is still emitted, but with opacity 0 so it is invisible.
-        var opacity = properties.IncludeArea ? properties.Opacity : 0.0m;
+        var opacity = (properties.IncludeArea ? properties.Opacity : 0.0m).ToString(CultureInfo.InvariantCulture);
         text.Append($$"""
             {
                 name: {{name}},
