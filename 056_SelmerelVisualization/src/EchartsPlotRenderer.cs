@@ -72,7 +72,7 @@ public class EchartsPlotRenderer : PlotRenderer
             $"            type: 'dashed'\n" +
             $"        }}\n" +
             $"    }},\n" +
-            $"    scaleY: {scale.ToLower()},\n" +
+            $"    scale: {scale.ToLower()},\n" +
             $"    name: \"{EncodeJsString(options.Name)}\",\n" +
             $"    nameLocation: 'middle',\n" +
             $"    nameGap: 50,\n" +
@@ -111,7 +111,7 @@ public class EchartsPlotRenderer : PlotRenderer
             $"            type: 'dashed'\n" +
             $"        }}\n" +
             $"    }},\n" +
-            $"    scaleY: {scale.ToLower()},\n" +
+            $"    scale: {scale.ToLower()},\n" +
             $"    name: \"{EncodeJsString(options.Name)}\",\n" +
             $"    nameLocation: 'middle',\n" +
             $"    nameGap: 50,\n" +
