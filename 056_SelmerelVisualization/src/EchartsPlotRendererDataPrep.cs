@@ -334,7 +334,7 @@ public class EchartsPlotRendererDataPrep : PlotRenderer
 
     private StringBuilder AddUpdateDivOptions(StringBuilder text)
     {
-        text.Append("dom"+ num + ".style.justifyContent = 'center';\ndom.style.align = 'center';\ndom.style.display = 'flex';\ndom.style.alignItems = 'center';\n");
+        text.Append("dom"+ num + ".style.justifyContent = 'center';\ndom"+ num + ".style.align = 'center';\ndom"+ num + ".style.display = 'flex';\ndom"+ num + ".style.alignItems = 'center';\n");
         return text;
     }
 
