@@ -74,9 +74,11 @@ internal class EchartsCustomStackBarRenderer : EchartsStackPlotRendererBase
 
     protected StringBuilder AddSeries(StringBuilder text, string name, string data)
     {
+        // name comes wrapped in double quotes (CustomStackBarPlotProcessor); the quotes are
+        // dropped and the name itself is encoded.
         text.Append(
             "{\n" +
-            "    name: " + name + ",\n" +
+            "    name: " + ToJsString(name[1..^1]) + ",\n" +
             "    type: 'bar',\n" +
             "    stack: 'total',\n" +
             "    label: {\n" +
