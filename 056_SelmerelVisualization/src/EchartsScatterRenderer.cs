@@ -12,10 +12,10 @@ internal class EchartsScatterRenderer: EchartsPlotRenderer
     {
         var plotPropertiesS = (ScatterProperties)plotProperties;
         if(obj.Length > 2){
-            if(plotPropertiesS.IncludeSize){
-                obj[3] = "\"" + obj[3].ToString().UnEscapeString() + "\"";
+            if(plotPropertiesS.IncludeSize && obj.Length > 3){
+                obj[3] = JsonSerializer.Serialize(obj[3].ToString().UnEscapeString());
             }else if(!plotPropertiesS.IncludeSize){
-                obj[2] = "\"" + obj[2].ToString().UnEscapeString() + "\"";
+                obj[2] = JsonSerializer.Serialize(obj[2].ToString().UnEscapeString());
             }
         }
         return base.GetSingleDataRecord(obj, plotProperties);
