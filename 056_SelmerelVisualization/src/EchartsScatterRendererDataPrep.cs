@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -60,7 +61,8 @@ namespace Selmerel.Visualization
             jsonData.Append("[");
             for (int i = 0; i < Column2.Count; i++)
             {
-                var values = new string[] { Column1[i], Column2[i].ToString() };
+                var x = double.TryParse(Column1[i], NumberStyles.Float, CultureInfo.CurrentCulture, out var d) ? d.ToString(CultureInfo.InvariantCulture) : Column1[i];
+                var values = new string[] { x, Column2[i].ToString(CultureInfo.InvariantCulture) };
                 jsonData.Append(GetSingleDataRecord(values, plotProperties));
             }
             jsonData.Append("],\n");
@@ -135,7 +137,7 @@ namespace Selmerel.Visualization
    selectedColumn = selected;
    option.series[0].data = dataScatter[selectedColumn];
    option.yAxis.name = numericColumns[selectedColumn];
-   myChart4.setOption(option, true);
+   myChart" + num + @".setOption(option, true);
 }
 ");
             return javascriptfiletext;
