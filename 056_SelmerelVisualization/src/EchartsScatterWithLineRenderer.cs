@@ -60,7 +60,7 @@ internal class EchartsScatterWithLineRenderer : EchartsScatterRenderer
 
         // Scatter Properties to be Added
         var datasetCounter = plotPropertiesS.IncludeCategories ? 1 : 0;
-        var plotColumnName = plotPropertiesS.CategoriesData[0].UnEscapeString();
+        var plotColumnName = plotPropertiesS.CategoriesData.Any() ? plotPropertiesS.CategoriesData[0].UnEscapeString() : yLabel;
         javascriptfiletext = AddScatterSeries(javascriptfiletext, plotPropertiesS, "data" + datasetCounter, plotColumnName).Append(",\n");
         datasetCounter++;
         
