@@ -26,7 +26,7 @@ internal class EchartsStackPlotRendererBase : EchartsPlotRenderer
   var scale = myChart.getOption().yAxis[0].scale;
   myChart.setOption({
       yAxis:{
-          scaleY: !scale
+          scale: !scale
       }
   });
 }
@@ -82,7 +82,7 @@ internal class EchartsStackPlotRendererBase : EchartsPlotRenderer
        },
        yAxis:{
            name: lastYLabel,
-           scaleY: current_options.yAxis[0].scale
+           scale: current_options.yAxis[0].scale
        }
    });
 };
