@@ -22,8 +22,8 @@ public partial class PythonFunctionParser : IDisposable
         }
         if (annotation.GetPythonType().Name == "Subscript")
         {
-            // Assumes the subscripted base is a plain Name; a dotted base has no id.
-            var baseType = annotation.value.id.ToString();
+            // The subscripted base may be a plain Name or a dotted Attribute.
+            var baseType = GetTypeAnnotation(annotation.value);
             if (annotation.slice != null)
             {
                 string sliceType;
@@ -45,8 +45,11 @@ public partial class PythonFunctionParser : IDisposable
                     sliceType = string.Join(", ", elements);
                     return $"{baseType}[{sliceType}]";
                 }
+                // Without an Index wrapper the slice node is the single argument itself.
+                sliceType = GetTypeAnnotation(annotation.slice);
+                return $"{baseType}[{sliceType}]";
             }
-            // Any other slice node drops the arguments and yields only the base name.
+            // A missing slice yields only the base name.
             return baseType;
         }
 
