@@ -19,6 +19,13 @@ namespace Selmerel.AI.Tools
                 case "Constant":
                     if (node.value == null)
                         return null;
+                    string constantType = (string)node.value.GetPythonType().Name;
+                    if (constantType == "bool")
+                        return node.value.ToString() == "True";
+                    if (constantType == "int")
+                        return ((PyObject)node.value).As<long>();
+                    if (constantType == "float")
+                        return ((PyObject)node.value).As<double>();
                     return node.value;
                 case "Num":
                     return node.n;
