@@ -31,7 +31,23 @@ namespace Selmerel.AI.Tools
             // Parse arguments
             var args = functionNode.args;
 
-            // args.args = positional-only + positional (required ones first, then defaulted)
+            // args.posonlyargs = positional-only parameters, which come before args.args
+            foreach (var arg in args.posonlyargs)
+            {
+                var param = new FunctionParameter
+                {
+                    Name = arg.arg.ToString(),
+                    IsRequired = true
+                };
+
+                param.Type = arg.annotation != null
+                    ? GetTypeAnnotation(arg.annotation)
+                    : "Any";
+
+                function.Parameters.Add(param);
+            }
+
+            // args.args = positional (required ones first, then defaulted)
             foreach (var arg in args.args)
             {
                 var param = new FunctionParameter
@@ -47,7 +63,7 @@ namespace Selmerel.AI.Tools
                 function.Parameters.Add(param);
             }
 
-            // args.defaults belong to the trailing ones in args.args
+            // args.defaults belong to the trailing ones in posonlyargs + args.args
             dynamic defaults = args.defaults;
 
             if (defaults != null)
