@@ -35,6 +35,10 @@ public class AiTemplateManager
         foreach (var file in files)
         {
             var template = LoadTemplate(file);
+            if (template == null)
+            {
+                continue;
+            }
             Templates[template.Name] = template;
         }
     }
@@ -42,6 +46,10 @@ public class AiTemplateManager
     public AiTemplate LoadTemplate(string file)
     {
         var template = new AiTemplateDocumentPersister().LoadXmlFromFile(file)?.Template;
+        if (template == null)
+        {
+            return null;
+        }
         // The file name becomes the name, e.g. "Reports/summary.atem" gives "summary", replacing
         // whatever Name the load produced.
         var name = Path.GetFileNameWithoutExtension(file);
