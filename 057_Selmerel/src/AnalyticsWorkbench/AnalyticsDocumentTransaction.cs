@@ -149,10 +149,17 @@ public class AnalyticsDocumentTransaction : DocumentTransactionBase
 
             case AnalyticsActionType.RenameView:
             case AnalyticsActionType.ChangeView:
-            // ChampionModelSelected only swaps names, so a toggled ChampionModelUnselected stays
-            // Selected on every later toggle. Its original action type is never restored.
+                SwapName();
+                break;
+
+            // Undoing a switch from one champion to another selects the former one again; only
+            // with no former champion is the inverse a deselection.
             case AnalyticsActionType.ChampionModelSelected:
                 SwapName();
+                if (Current.Name == null)
+                {
+                    ActionType = AnalyticsActionType.ChampionModelUnselected;
+                }
                 break;
 
             case AnalyticsActionType.CardAdded:
