@@ -85,7 +85,9 @@ namespace Selmerel.Core
                 Expression.Convert(value.Expression, typeof(object))
             );
 
-            return new DynamicMetaObject(setterExpr, restrictions);
+            return new DynamicMetaObject(
+                Expression.Block(setterExpr, Expression.Convert(value.Expression, typeof(object))),
+                restrictions);
         }
 
         public override IEnumerable<string> GetDynamicMemberNames()
