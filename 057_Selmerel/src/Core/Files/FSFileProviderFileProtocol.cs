@@ -388,12 +388,11 @@ public abstract class FSFileProviderFileProtocol : FSFileProviderCloudBase
             if (options.Recursive)
             {
                 // Recursion goes only into directories whose Path is filled in. Child listings use
-                // the pattern but not the other options, such as Recursive, so only one extra
-                // level is listed.
+                // the same options, so the whole tree is listed.
                 if (item.IsDirectory && !string.IsNullOrWhiteSpace(item.Path))
                 {
                     var newPath = CloudHelper.Join(options.FolderPath, item.Name);
-                    var newOption = new ListOptions(newPath, options.Pattern);
+                    var newOption = new ListOptions(newPath, options.Pattern, options) { IncludeRoot = false };
                     foreach (var curItemInner in OnGetList(connection, newOption))
                     {
                         yield return curItemInner;
