@@ -207,7 +207,7 @@ namespace Selmerel.Core.Files
                 }
                 catch (Exception e)
                 {
-
+                    throw;
                 }
             }
 
