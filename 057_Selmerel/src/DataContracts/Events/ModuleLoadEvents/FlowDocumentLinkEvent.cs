@@ -52,6 +52,7 @@ namespace Selmerel.DataContracts.Events.ModuleLoadEvents
         protected FlowDocumentLinkEvent(FlowDocumentLinkEvent linkEvent)
             : base(linkEvent)
         {
+            LinkId = linkEvent.LinkId;
             Start = linkEvent.Start;
             End = linkEvent.End;
             LinkType = linkEvent.LinkType;
