@@ -92,15 +92,25 @@ internal abstract class AiRunFlowProcessor : AiAgentNodeProcessor, ITaskProcesso
             return;
 
         ProcessId = host.StartJobViaQueueMessage(job);
+
+        // Subscribers are keyed by ProcessId, so registration follows the start. A job that ended
+        // before it found no subscriber; its stored state completes the wait instead.
+        var waitForExecution = Node.ItemData is IHasWaitForExecution iType && iType.WaitForExecution;
+        if (waitForExecution)
+        {
+            _jobCompletionSource = new TaskCompletionSource<IJobMonitoringInfo>();
+            host.TaskNotifier.RegisterSubscriber(this);
+            var info = host.Proxy?.GetJobMonitoringInfo(new MonitoringRequestInfo { ProcessId = ProcessId, ReturnActionLevelInfo = true,
+                TraceFilter = new TraceItemFilter { JobId = ProcessId, Orientation = FilterOrientation.End, MaxItems = 50 } });
+            if (info != null && info.Status.HasRun())
+                OnTaskExecuted(info.Status, info);
+        }
         
         Started?.Invoke(this, EventArgs.Empty);
         session.AiFlowProcess?.ActiveItems.TryAdd(Node.Name, this);
 
-        if (Node.ItemData is IHasWaitForExecution iType && iType.WaitForExecution)
+        if (waitForExecution)
         {
-            _jobCompletionSource = new TaskCompletionSource<IJobMonitoringInfo>();
-            host.TaskNotifier.RegisterSubscriber(this);
-            
             // This task completes only through OnTaskExecuted. If no notification ever arrives,
             // the await never returns and the subscriber stays registered.
             var jobMonitoringInfo = await _jobCompletionSource.Task;
