@@ -6,6 +6,7 @@ namespace Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 class CounterReader : BaseReader
 {
     private long _counter;
+    private long _iterations;
     private readonly IHasCounterConfig _itemData;
     private readonly BaseLayout _layout;
     public CounterReader(IHasCounterConfig itemData)
@@ -29,8 +30,9 @@ class CounterReader : BaseReader
     {
         var record = new RecordObject(_layout.Meta);
         _counter += _itemData.IncrementBy;
+        _iterations++;
         
-        if (_counter > _itemData.MaxIterations)
+        if (_iterations > _itemData.MaxIterations)
             return null;
 
         record.SetValue("Counter", _counter);
