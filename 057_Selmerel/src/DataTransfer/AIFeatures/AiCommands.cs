@@ -173,9 +173,9 @@ namespace Selmerel.DataTransfer.AIFeatures
         private static string SanitizeExpression(string? expression)
         {
             const string prefix = "output:";
-            if (!expression.StartsWith(prefix))
+            if (expression == null || !expression.StartsWith(prefix))
             {
-                return expression;
+                return expression!;
             }
             
             // Remove the prefix from the start of the string
