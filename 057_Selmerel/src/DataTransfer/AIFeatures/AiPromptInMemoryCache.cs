@@ -33,8 +33,7 @@ public class AiPromptInMemoryCache : AiPromptCache
 
     public override bool TryGetResult(string key, out ResultCacheItem resultCacheItem)
     {
-        // Only hits refresh the access time; the expiration check walks _lastAccessTimes, so an
-        // entry that is set but never read is not removed by it.
+        // Hits and sets refresh the access time; the expiration check walks _lastAccessTimes.
         if (_resultCache.TryGetValue(key, out resultCacheItem))
         {
             _lastAccessTimes[key] = DateTime.UtcNow;
@@ -49,6 +48,7 @@ public class AiPromptInMemoryCache : AiPromptCache
     {
         // Overwrites any existing item for the key, unlike the file cache.
         _resultCache[key] = result;
+        _lastAccessTimes[key] = DateTime.UtcNow;
     }
 
     // Timer callback to clear cache items not used for more than 10 minutes
