@@ -45,7 +45,7 @@ public class AiPromptManager
     {
         // Template and parameters are joined with commas before hashing, e.g. "Hi {0}" with
         // "a","b" hashes "Hi {0}a,b".
-        var sb = text + parameters.ToDelimitedString(",");
+        var sb = text + parameters.Select(p => p?.Replace("\\", "\\\\").Replace(",", "\\,")).ToArray().ToDelimitedString(",");
 
         var hash = sb.ToSha256();
 
