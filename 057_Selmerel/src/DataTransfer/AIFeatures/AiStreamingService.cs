@@ -162,14 +162,14 @@ public class AiStreamingService : IAiStreamingService
             var chatChoice = res.Choices.FirstOrDefault();
             var content = chatChoice?.Delta?.Content;
 
-            // Because empty-content chunks are dropped, a finish reason carried on a chunk with no
-            // text is never yielded, so IsComplete may never appear as true.
-            if (string.IsNullOrEmpty(content))
+            // Empty-content chunks are dropped unless they carry a finish reason, so completion
+            // is still reported when the final chunk has no text.
+            if (string.IsNullOrEmpty(content) && chatChoice?.FinishReason == null)
                 continue;
 
             yield return new StreamingToken
             {
-                Content = content,
+                Content = content ?? string.Empty,
                 IsComplete = chatChoice?.FinishReason != null,
                 FinishReason = chatChoice?.FinishReason,
                 Model = res.Model
