@@ -35,10 +35,12 @@ namespace Selmerel.DataTransfer.AIFeatures
             var sqlBinaryOperator = new SqlBinaryOperator
             {
                 Left = new SqlSnippetExpression("Hash"),
-                Right = new SqlSnippetExpression(hash)
+                Right = new SqlCommandParameter("Hash")
             };
             sqlDelete.Where= new SqlWhere { Expression = sqlBinaryOperator };
-            RunSqlNonQuery(sqlDelete, connection);
+            using var command = Provider.CreateCommand(SqlDomBuilder.GenerateSqlText(sqlDelete), connection);
+            command.Parameters.Add(Provider.CreateParameter("Hash", hash));
+            Provider.ExecuteNonQuery(command);
         }
         public void DeleteUnused(DateTime lastAccessed , IDbConnection connection)
         {
