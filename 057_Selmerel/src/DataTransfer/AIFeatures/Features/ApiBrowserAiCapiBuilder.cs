@@ -162,11 +162,14 @@ public class ApiBrowserAiCapiBuilder : OpenAiProcessor
 		// The model's reply is treated as curl commands separated by "###"; empty pieces are
 		// dropped, so a reply without the separator yields one entry.
 		string[] array = apiEndpoints.Split("###", StringSplitOptions.RemoveEmptyEntries);
-		foreach (string item in array)
+		// ApiCurlCommands is a plain List shared by concurrent category tasks, so adds to it
+		// are made under a lock.
+		lock (_apiInfo.ApiCurlCommands)
 		{
-			// ApiCurlCommands is a plain List shared by concurrent category tasks, and up to six
-			// of them may add to it at once.
-			_apiInfo.ApiCurlCommands.Add(item);
+			foreach (string item in array)
+			{
+				_apiInfo.ApiCurlCommands.Add(item);
+			}
 		}
 	}
 
