@@ -43,19 +43,19 @@ public class DimensionModelBuilderAI : OpenAiProcessor
     private List<DimModelEntity> Build(string result)
 	{
 		// The model is expected to reply with one "Name,Type" pair per line; any line that does
-		// not split into exactly two parts is skipped.
+		// not split into exactly two parts, or names no known type, is skipped.
 		string[] array = result.Split("\n");
 		List<DimModelEntity> list = new List<DimModelEntity>();
 		string[] array2 = array;
 		foreach (string text in array2)
 		{
 			string[] array3 = text.Split(",");
-			if (array3.Length == 2)
+			if (array3.Length == 2 && Enum.TryParse<DataModelEntityType>(array3[1], out var entityType))
 			{
 				list.Add(new DimModelEntity
 				{
 					Name = array3[0],
-					Type = (DataModelEntityType)Enum.Parse(typeof(DataModelEntityType), array3[1])
+					Type = entityType
 				});
 			}
 		}
