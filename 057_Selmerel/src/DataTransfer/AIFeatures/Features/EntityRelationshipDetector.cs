@@ -33,11 +33,11 @@ public class EntityRelationshipDetector : OpenAiProcessor
 	private List<ForeignKeyResponse> ParseResultString(string result)
 	{
 		string[] lines = result.Split("\n");
-		return lines.Select(delegate(string line)
+		return lines.Where(l => l.Split(" ").Length >= 4).Select(delegate(string line)
 		{
 			// Each reply line must contain at least four space-separated words (parent, parent
 			// field, child, child field). A blank or shorter line, such as a trailing newline,
-			// throws IndexOutOfRangeException.
+			// is skipped.
 			string[] array = line.Split(" ");
 			return new ForeignKeyResponse
 			{
