@@ -41,7 +41,7 @@ public class FieldLengthDetector : OpenAiProcessor
 		// The header values are tried first, but only when the caller said the file has a header.
 		// After that come the field values, then the individual words of the field values. The
 		// first match decides ContainsHeader for the position calculation.
-		string text = FindCandidateLine(list2);
+		string text = ContainsHeader ? FindCandidateLine(list2) : null;
 		if (ContainsHeader && text != null)
 		{
 			ContainsHeader = true;
