@@ -42,9 +42,8 @@ namespace Selmerel.DataTransfer.AIFeatures.Features
         {
             var detectDataStructureAsync = Detect(data);
 
-            // Reading .Result blocks the thread until Detect finishes, even though this method is
-            // async.
-            var fieldInfo = JsonConvert.DeserializeObject<FieldNames>(detectDataStructureAsync.Result);
+            // Awaits Detect so that the thread is not blocked while the model call runs.
+            var fieldInfo = JsonConvert.DeserializeObject<FieldNames>(await detectDataStructureAsync);
             var layout = new FixedLayout();
             // field_names must be non-null or the loop below throws.
             layout.ReaderOptions.FirstRowContainsHeaders = fieldInfo.has_headers;
