@@ -284,9 +284,16 @@ public class OpenAiProcessor : AiProcessor
     /// <param name="token">The cancellation token.</param>
     /// <param name="options">The AI SDK options.</param>
     /// <returns>An asynchronous enumerable stream of tokens.</returns>
-    public override async IAsyncEnumerable<string> StreamResultFromAPI(
+    public override IAsyncEnumerable<string> StreamResultFromAPI(
         string prompt,
-        [EnumeratorCancellation] CancellationToken? token = default, AiSdkOptions options = null)
+        CancellationToken? token = default, AiSdkOptions options = null)
+    {
+        return StreamResultCore(prompt, token ?? CancellationToken.None, options);
+    }
+
+    private async IAsyncEnumerable<string> StreamResultCore(
+        string prompt,
+        [EnumeratorCancellation] CancellationToken token, AiSdkOptions options)
     {
         if (options != null) Sdk.Options = options;
 
@@ -294,7 +301,7 @@ public class OpenAiProcessor : AiProcessor
 
         // Enumerated by hand so the enumerator is disposed in finally even when the consumer stops
         // early or cancels.
-        var responseEnumerator = Sdk.StreamResult(this._authInfo, [chatMessage], token ?? CancellationToken.None).GetAsyncEnumerator();
+        var responseEnumerator = Sdk.StreamResult(this._authInfo, [chatMessage], token).GetAsyncEnumerator();
         try
         {
             while (await responseEnumerator.MoveNextAsync())
@@ -308,15 +315,20 @@ public class OpenAiProcessor : AiProcessor
         }
     }
 
-    public override async IAsyncEnumerable<StreamingToken> StreamCompletionResult(
+    public override IAsyncEnumerable<StreamingToken> StreamCompletionResult(
         string prompt,
-        [EnumeratorCancellation] CancellationToken? token = default,
+        CancellationToken? token = default,
         AiSdkOptions options = null,
         bool useJsonFormat = false)
     {
+        return StreamCompletionCore(prompt, token ?? CancellationToken.None, options, useJsonFormat);
+    }
+
+    private async IAsyncEnumerable<StreamingToken> StreamCompletionCore(
+        string prompt,
+        [EnumeratorCancellation] CancellationToken ct, AiSdkOptions options, bool useJsonFormat)
+    {
         if (options != null) Sdk.Options = options;
-        // The nullable token is resolved once so the same token reaches the Sdk stream.
-        CancellationToken ct = token ?? CancellationToken.None;
 
         var chatMessage = ChatMessage.FromUser(prompt);
 
