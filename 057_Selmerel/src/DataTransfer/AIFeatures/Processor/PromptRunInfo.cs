@@ -29,7 +29,7 @@ public class PromptRunInfo
     }
 
     /// <summary>
-    /// Copies every property except UseJsonFormat, which is false on the copy. Data refers to the
+    /// Copies every property, including UseJsonFormat. Data refers to the
     /// same array.
     /// </summary>
     public PromptRunInfo(PromptRunInfo info)
@@ -39,6 +39,7 @@ public class PromptRunInfo
         IsPreview = info.IsPreview;
         StartIndex = info.StartIndex;
         SdkOptions = info.SdkOptions;
+        UseJsonFormat = info.UseJsonFormat;
     }
 
     public Prompt Prompt { get; set; }
