@@ -193,7 +193,7 @@ internal abstract class PromptRunStrategy
             sb.Append(result.Result ?? string.Empty);
         }
 
-        if (maxTries == 0)
+        if (maxTries < 0)
         {
             throw new CPException("The response from the AI service is incomplete. Please try again.");
         }
