@@ -103,9 +103,9 @@ public class AIHttpRequestsHandler
             using var requestMessage =
                 CreateHttpRequestMessage(httpMethod.Post, completeUrl, requestId, request, headers);
             
-            // The header is set on the shared client, and the finally block clears all default
-            // headers after every call.
-            _httpClient.DefaultRequestHeaders.Authorization = !string.IsNullOrWhiteSpace(token) ? new AuthenticationHeaderValue("Bearer", token) : null;
+            // The header is set on this request only, so calls running at the same time do not
+            // share it.
+            requestMessage.Headers.Authorization = !string.IsNullOrWhiteSpace(token) ? new AuthenticationHeaderValue("Bearer", token) : null;
 
             var resp = await _httpClient.SendAsync(requestMessage, cancellationToken);
             var result = await resp.Content.ReadAsStringAsync();
@@ -145,10 +145,6 @@ public class AIHttpRequestsHandler
         {
             throw new Exception($"Request failed: {ex.Message}");
         }
-        finally
-        {
-            _httpClient.DefaultRequestHeaders.Clear();
-        }
     }
 
     private HttpRequestMessage CreateHealthCheckRequest()
@@ -178,7 +174,7 @@ public class AIHttpRequestsHandler
             await retryPolicy.ExecuteAsync(async () =>
             {
                 var request = CreateHealthCheckRequest();
-                _httpClient.DefaultRequestHeaders.Authorization = 
+                request.Headers.Authorization = 
                     AuthToken != null ? 
                         new AuthenticationHeaderValue("Bearer", AuthToken):
                         null;
@@ -282,8 +278,6 @@ public class AIHttpRequestsHandler
             SetBaseUrl();
             var token = AuthToken ?? (JaldaLinContext.IsServer ? TenantContext.AuthToken : JaldaLinContext.AuthToken);
 
-            _httpClient.DefaultRequestHeaders.Authorization = !string.IsNullOrWhiteSpace(token) ? new AuthenticationHeaderValue("Bearer", token) : null;
-
             var stopId = Guid.NewGuid().ToString();
 
             Dictionary<string, string> headers = new()
@@ -293,6 +287,7 @@ public class AIHttpRequestsHandler
 
             var requestMessage =
                 CreateHttpRequestMessage<object>(httpMethod.Get, _baseUrl + "/stop", stopId, null, headers);
+            requestMessage.Headers.Authorization = !string.IsNullOrWhiteSpace(token) ? new AuthenticationHeaderValue("Bearer", token) : null;
 
             await _httpClient.SendAsync(requestMessage);
         }
