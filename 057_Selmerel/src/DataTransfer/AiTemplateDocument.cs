@@ -434,12 +434,13 @@ public class AiTemplateDocument : ObservedDocument, IHasTemplateText, IProvidesD
             await Task.WhenAll(_allTasks.ToArray());
             _allTasks.Clear();
 
-            foreach (var (evaluationResult,resolvedPrompt, expectedResponse) in testPrompts)
+            foreach (var (promptResult,resolvedPrompt, expectedResponse) in testPrompts)
             {
                 foreach (var llmModel in llms)
                 {
                     _allTasks.Add(Task.Run(async () =>
                     {
+                        var evaluationResult = new EvaluationResult { VersionName = promptResult.VersionName };
 
                         var clientFactory = new LlmClientFactory(new CancellationTokenSource());
                         var llmClient = clientFactory.CreateClient(llmModel.Name, AiProviderType.OpenAi, "gpt-4o");
@@ -549,8 +550,10 @@ public class AiTemplateDocument : ObservedDocument, IHasTemplateText, IProvidesD
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Trace.TraceError(ex.ToString());
+            throw;
         }
     }
 
