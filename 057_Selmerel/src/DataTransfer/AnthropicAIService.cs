@@ -89,10 +89,9 @@ public class AnthropicAIService : IAnthropicAiService
             using var timeoutTokenSource = new CancellationTokenSource(timeout);
             using var linkedToken = CancellationTokenSource.CreateLinkedTokenSource(timeoutTokenSource.Token, token);
 
-            // Use the passed auth token if provided, otherwise fall back to the default from settings
-            if (authToken is not null) _settings.ApiKey = authToken.Value;
-
             var request = CreateHttpRequest(prompt, options);
+            // Use the passed auth token if provided, otherwise fall back to the default from settings
+            if (authToken is not null && request.Headers.Remove("x-api-key")) request.Headers.Add("x-api-key", authToken.Value);
             var response = await _httpClient.SendAsync(request, linkedToken.Token);
             responseContent = await response.Content.ReadAsStringAsync();
             response.EnsureSuccessStatusCode();
@@ -170,9 +169,6 @@ public class AnthropicAIService : IAnthropicAiService
         string responseContent = string.Empty;
         try
         {
-            // override API key only when provided
-            if (authToken is not null) _settings.ApiKey = authToken.Value;
-
             using var linked = BuildLinkedCts(token, opts?.Timeout);
             IReadOnlyList<AnthropicTool> tools = BuildTools(opts);
 
@@ -192,7 +188,7 @@ public class AnthropicAIService : IAnthropicAiService
 
             var payload = new
             {
-                model = _settings.Endpoint,
+                model = opts?.Model ?? _settings.Endpoint,
                 max_tokens = opts?.MaxTokens ?? 1500,
                 temperature = opts?.Temperature ?? 0.0,
                 system = systemPrompt,
@@ -202,6 +198,8 @@ public class AnthropicAIService : IAnthropicAiService
             };
 
             using var request = BuildRequest(payload);
+            // override API key only when provided
+            if (authToken is not null && request.Headers.Remove("x-api-key")) request.Headers.Add("x-api-key", authToken.Value);
             var response = await _httpClient.SendAsync(request, linked.Token);
             responseContent = await response.Content.ReadAsStringAsync(linked.Token);
             response.EnsureSuccessStatusCode();
@@ -524,10 +522,9 @@ public class AnthropicAIService : IAnthropicAiService
             using var timeoutTokenSource = new CancellationTokenSource(timeout);
             using var linkedToken = CancellationTokenSource.CreateLinkedTokenSource(timeoutTokenSource.Token, token);
 
-            // Use the passed auth token if provided, otherwise fall back to the default from settings
-            if (authToken is not null) _settings.ApiKey = authToken.Value;
-
             var request = CreateStreamingHttpRequest(prompt, options);
+            // Use the passed auth token if provided, otherwise fall back to the default from settings
+            if (authToken is not null && request.Headers.Remove("x-api-key")) request.Headers.Add("x-api-key", authToken.Value);
 
             // ResponseHeadersRead returns once headers arrive, so the body can be read line by
             // line as it streams.
@@ -721,7 +718,7 @@ public class AnthropicAIService : IAnthropicAiService
     {
         var payload = new
         {
-            model = _settings.Endpoint,
+            model = options?.Model ?? _settings.Endpoint,
             messages = new[] { new { role = _settings.Role, content = prompt } },
             max_tokens = options?.MaxTokens ?? 1500,
             temperature = options?.Temperature ?? 0.0
