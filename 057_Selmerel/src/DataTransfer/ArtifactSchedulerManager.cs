@@ -149,7 +149,7 @@ public class ArtifactSchedulerManager
         {
             var job = _scheduledJobTransferPersister.LoadJob(id) ?? throw new Exception(string.Format(Localizable.Messages.ArtifactScheduleNotFound.Text, id));
             var artifact = _resourceCatalogArtifactManager.GetArtifactByPath(job.Schedule.Name);
-            if (IsUserAuthorize(artifact, username))
+            if (artifact != null ? IsUserAuthorize(artifact, username) : IsUserAuthorize(job, username))
             {
                 var disposableJob = CreateDisposableJob(job);
                 _scheduledJobManager.SaveScheduledJob(disposableJob, new UserInfo(){UserName = username});
