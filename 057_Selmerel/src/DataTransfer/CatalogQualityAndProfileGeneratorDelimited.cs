@@ -21,6 +21,7 @@ public class CatalogQualityAndProfileGeneratorDelimited : CatalogQualityAndProfi
 
     public CatalogQualityAndProfileGeneratorDelimited(IServerComponentHost host) : base(host)
     {
+        _ServerComponentHost = host;
     }
 
     // For Profiling
@@ -28,7 +29,7 @@ public class CatalogQualityAndProfileGeneratorDelimited : CatalogQualityAndProfi
     protected override DataflowDocument BuildProfilingFlow(
         IFlowItemData flowItemData, string profilePath)
     {
-        // _ServerComponentHost is never assigned in this class, so the builder gets null as its
+        // _ServerComponentHost is assigned in the constructor, so the builder gets the generator's
         // host.
         var profilingHelper = 
             new DataProfilingCatalogBuilderDelimited((DataflowItemDataSourceDelimited)flowItemData,
