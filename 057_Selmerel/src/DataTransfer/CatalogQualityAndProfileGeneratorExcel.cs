@@ -19,13 +19,14 @@ namespace Selmerel.DataTransfer
 
         public CatalogQualityAndProfileGeneratorExcel(IServerComponentHost host) : base(host)
         {
+            _ServerComponentHost = host;
         }
         
         // For Profiling
         protected override DataflowDocument BuildProfilingFlow(IFlowItemData flowItemData, string profilePath)
         {
-            // _ServerComponentHost is never assigned in this class, so every builder here gets
-            // null as its host.
+            // _ServerComponentHost is assigned in the constructor, so every builder here gets
+            // the server host.
             DataProfilingCatalogBuilderExcel profilingHelper = new DataProfilingCatalogBuilderExcel(
                 (DataflowItemDataSourceExcel)flowItemData, profilePath, _ServerComponentHost);
 
