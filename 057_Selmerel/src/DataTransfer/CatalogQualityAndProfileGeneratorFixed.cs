@@ -19,6 +19,7 @@ namespace Selmerel.DataTransfer
 
         public CatalogQualityAndProfileGeneratorFixed(IServerComponentHost host) : base(host)
         {
+            _ServerComponentHost = host;
         }
 
         /// <summary>
@@ -33,8 +34,8 @@ namespace Selmerel.DataTransfer
         // For Profiling
         protected override DataflowDocument BuildProfilingFlow(IFlowItemData flowItemData, string profilePath)
         {
-            // _ServerComponentHost is never assigned in this class, so every builder here gets
-            // null as its host.
+            // _ServerComponentHost is assigned only by the host constructor; the parameterless
+            // constructor leaves it null.
             DataProfilingCatalogBuilderFixed profilingHelper = new DataProfilingCatalogBuilderFixed(
                 (DataflowItemDataSourceFixed)flowItemData, profilePath, _ServerComponentHost);
 
