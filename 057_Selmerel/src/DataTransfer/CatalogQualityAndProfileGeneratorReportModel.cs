@@ -16,6 +16,7 @@ public class CatalogQualityAndProfileGeneratorReportModel : CatalogQualityAndPro
     
     public CatalogQualityAndProfileGeneratorReportModel(IServerComponentHost host) : base(host)
     {
+        _ServerComponentHost = host;
     }
 
     public CatalogQualityAndProfileGeneratorReportModel()
