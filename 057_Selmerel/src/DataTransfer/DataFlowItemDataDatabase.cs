@@ -335,6 +335,7 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
         dbLayout = (DbLayout) layoutBuilder.BuildRecordLayout();
         dbLayout.ReaderOptions = options;
         Layout = dbLayout;
+        _TransformationMeta = null;
     }
 
     public override void RefreshItemDataLayout(IFlowContext context) => BuildLayout(context);
