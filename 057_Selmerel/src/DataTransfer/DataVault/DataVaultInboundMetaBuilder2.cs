@@ -112,7 +112,7 @@ internal class DataVaultInboundMetaBuilder2 : IDbLayoutBuilder
     {
         var dependentFieldTypes = new[]
         {
-            ScdFieldType.Foreign_Key_Field
+            ScdFieldType.Primary_Key_Field
         };
 
         var parents = Relationships.GetAllForChildAction(entity.Name);
@@ -131,7 +131,7 @@ internal class DataVaultInboundMetaBuilder2 : IDbLayoutBuilder
                 return GetDependentKeys(parentEntity);
             }
 
-            // First throws if the parent has no foreign key field.
+            // First throws if the parent has no primary key field.
             var primaryKeyField = parentEntity.Elements.Cast<DbMetaElement>().First(element =>
                 dependentFieldTypes.Contains(element.ScdFieldType));
 
