@@ -109,13 +109,16 @@ public class DataVaultInsertInfoBuilder
         }
         
         //we check if any relationship value already exists in infos, and add new ones if needed
-        foreach (var relationship in insertInfo.RawVaultRelationships.Concat(insertInfo.BusinessVaultRelationships))
+        foreach (var relationship in insertInfo.RawVaultRelationships)
         {
             if (!existInfo.RawVaultRelationships.Contains(relationship))
             {
                 existInfo.RawVaultRelationships.Add(relationship);
             }
+        }
 
+        foreach (var relationship in insertInfo.BusinessVaultRelationships)
+        {
             if (!existInfo.BusinessVaultRelationships.Contains(relationship))
             {
                 existInfo.BusinessVaultRelationships.Add(relationship);
