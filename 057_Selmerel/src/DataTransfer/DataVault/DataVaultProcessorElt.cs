@@ -108,7 +108,7 @@ internal class DataVaultProcessorElt : SyncProcessorEltBase
 
     /// <summary>
     /// All raw vault inserts share one transaction. A failing command is reported and the loop goes
-    /// on, and the commit is still attempted afterward.
+    /// on, and any failure rolls back the whole raw vault load.
     /// </summary>
     protected override void BuildAndRunSqlScripts()
     {
@@ -119,6 +119,8 @@ internal class DataVaultProcessorElt : SyncProcessorEltBase
             using var tx = Provider.BeginTransaction(Connection,
                 Localizable.Strings.RawVault, System.Data.IsolationLevel.Unspecified);
 
+            var errorOccurred = false;
+
             foreach (var sql in Loader.BuildInsertToDvTableCommands())
             {
                 try
@@ -128,7 +130,14 @@ internal class DataVaultProcessorElt : SyncProcessorEltBase
                 catch (Exception ex)
                 {
                     RaiseUnhandledExceptionWithCommand(ex, sql);
+                    errorOccurred = true;
                 }
+            }
+
+            if (errorOccurred)
+            {
+                tx.Rollback();
+                return;
             }
             
             tx.Commit();
