@@ -134,6 +134,7 @@ namespace Selmerel.DataTransfer.Dataflow
 		protected override void OnTerminate()
 		{
 			// This stage removes the source file on terminate only.
+			Writer?.Close();
 			DeleteFiles();
 			base.OnTerminate();
 		}
