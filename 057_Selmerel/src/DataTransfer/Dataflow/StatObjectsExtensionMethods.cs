@@ -94,9 +94,12 @@ namespace Selmerel.DataTransfer.Dataflow
                     lastDate = DateTime.Parse(lastdate.ToString()).AddYears(1);
                     break;
 
-                // Minutes and unknown frequencies do not advance. They parse obj rather than
-                // lastdate and return obj itself when it cannot be parsed.
                 case TimeFrequency.Minutes:
+                    lastDate = DateTime.Parse(lastdate.ToString()).AddMinutes(1);
+                    break;
+
+                // Unknown frequencies do not advance. They parse obj rather than
+                // lastdate and return obj itself when it cannot be parsed.
                 default:
                     lastDate = DateTime.TryParse(obj.ToString(), out date) ? date : obj;
                     break;
@@ -135,6 +138,10 @@ namespace Selmerel.DataTransfer.Dataflow
 
                 case TimeFrequency.Yearly:
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddYears(1);
+                    break;
+
+                case TimeFrequency.Minutes:
+                    lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddMinutes(1);
                     break;
 
                 default:
