@@ -348,7 +348,7 @@ namespace Selmerel.DataTransfer
 
 		public bool Modified(ProjectItem item)
 		{
-			if (item is ProjectItemFile file)
+			if (item is ProjectItemFile file && (file.Name.GetFileType() == FileType.Dp || file.Name.GetFileType() == FileType.ReportMining || file.Name.GetFileType() == FileType.Df))
 			{
 				var itemPath = Project.Current.GetPath(file);
 				Repository.ModifyItem(itemPath);
@@ -379,17 +379,15 @@ namespace Selmerel.DataTransfer
 			{
 				foreach (ProjectItem folderMember in sharedFolder.Members)
 				{
-					// The key is the text before the first dot, which can differ from the
-					// extension-stripped name used when adding if the name holds more than one
-					// dot.
-					Repository.RemoveItem(folderMember.Name.Split('.')[0]);
+					// The key is the extension-stripped name, matching the one used when adding.
+					Repository.RemoveItem(Path.GetFileNameWithoutExtension(folderMember.Name));
 				}
 			}
 			else if (dsls != null)
 			{
 				foreach (var dsl in dsls)
 				{
-					Repository.RemoveItem(dsl.Name.Split('.')[0]);
+					Repository.RemoveItem(Path.GetFileNameWithoutExtension(dsl.Name));
 				}
 			}
 			return true;
@@ -404,6 +402,7 @@ namespace Selmerel.DataTransfer
 			// A new dictionary is created, but LoadDictionary and the other members write into the
 			// static SharedSourceDictionary.
 			Repository = new SharedSourcesDictionary();
+			SharedSourcesDictionary.SharedSourceDictionary.Clear();
 			Repository.LoadDictionary();
 		}
 
