@@ -361,8 +361,8 @@ namespace Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep
 
         public override int GetHashCode()
         {
-	        // The hash mixes fields that Equals ignores, so equal items can hash differently.
-	        return HashCode.Combine(Dataset, NamedDatasets, Variables, _commandText, CommandIndex, Command);
+	        // The hash uses only the fields that Equals compares: text and index.
+	        return HashCode.Combine(_commandText ?? string.Empty, CommandIndex);
         }
         
         private static bool DoCommandsMatch(ReadOnlySpan<char> atlCommandText, int commandIndex, DataPrepUICommandInfo item)
