@@ -53,9 +53,9 @@ namespace Selmerel.DataTransfer
 
 			void AddBasedOnEvaluation(T item)
 			{
-				// TryAdd keeps an already cached item with the same Id, so a changed row does not
-				// replace the cached copy.
-				_CurrentItems.TryAdd(item.Id, item);
+				// Assigning by Id replaces an already cached item with the same Id, so a changed row
+				// replaces the cached copy.
+				_CurrentItems[item.Id] = item;
 			}
 		}
 	}
