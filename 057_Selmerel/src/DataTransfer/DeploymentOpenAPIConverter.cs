@@ -135,7 +135,7 @@ namespace Selmerel.DataTransfer
         {
             if (parameter == RestParameterLocationType.Header)
             {
-                return ParameterLocation.Path;
+                return ParameterLocation.Header;
             }
 
             if (parameter == RestParameterLocationType.Query || parameter == RestParameterLocationType.Form)
