@@ -275,7 +275,7 @@ namespace Selmerel.DataTransfer
             if (value == 0)
                 return null;
 
-            while (value.ToString().Length < elementRef.Element.MaxLength)
+            while (value.ToString().Length < elementRef.Element.MaxLength && value <= int.MaxValue / 10)
                 value *= 10;
 
             return value;
