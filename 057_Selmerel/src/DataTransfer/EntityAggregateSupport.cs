@@ -48,10 +48,8 @@ public static class DataModelItemEntityAggregateFactSupport
         // If rel is still null here (none found and addRelationship false), reading
         // ParentActionName throws.
         var selectedFact = dataModelDocument.Actions.FirstOrDefault(x => x.Name == rel.ParentActionName)?.ItemData;
-        // Writes the resolved name back onto the fact table, or an empty string when no action
-        // matches.
-        factDataModelItemEntityTable.Name = selectedFact?.Name??string.Empty;
-        return selectedFact;
+        // A relationship whose parent action no longer exists falls back to the found fact.
+        return selectedFact ?? factDataModelItemEntityTable;
     }
     /// <summary>
     /// Replaces the aggregate's relationships with every date-dimension relationship in the
