@@ -29,6 +29,10 @@ public class FieldLineageManager : LineageManagerBase, ILineageManager
         }
 
         var rootElement = FilteredGraph.Elements.GetValueOrDefault(resolvedItemPath);
+        if (rootElement == null)
+        {
+            throw new Exception(Messages.LineageNotExists.Text);
+        }
         // This mutates the element stored in the filtered graph, so its template and action stay
         // rewritten for later callers too.
         var fixedElement = FixElementTemplateTypes(showImpact, showLineage, rootElement);
