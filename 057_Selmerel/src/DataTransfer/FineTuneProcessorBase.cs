@@ -95,11 +95,20 @@ internal abstract class FineTuneProcessorBase
         FineTuner = CreateFineTuner();
         FineTuner.UnhandledException += (_, args) => RaiseUnhandledException(args);
 
-        // Runs without being awaited. Failures in RunJob escape the try block below, so they
-        // neither reach RaiseUnhandledException nor trigger RaiseCompleted.
+        // Runs without being awaited. Failures in RunJob are reported through
+        // RaiseUnhandledException and still trigger RaiseCompleted.
         Task.Run(async () =>
         {
-            await FineTuner.RunJob(TrainingTempFilePath, GetValidationTempFilePath());
+            try
+            {
+                await FineTuner.RunJob(TrainingTempFilePath, GetValidationTempFilePath());
+            }
+            catch (Exception e)
+            {
+                RaiseUnhandledException(e);
+                RaiseCompleted();
+                return;
+            }
             await WaitForJobCompletion();
         });
     }
