@@ -23,7 +23,7 @@ namespace Selmerel.DataTransfer
         }
 
         /// <summary>
-        /// A path that resolves to no artifact leads to a null reference in the overload below.
+        /// A path that resolves to no artifact is denied, except to a super user.
         /// </summary>
         public bool IsUserAuthorizedForGivenArtifact(string username, string artifactPath)
         {
@@ -46,6 +46,8 @@ namespace Selmerel.DataTransfer
             if(user.IsSuperUser(_Host))
                 return true;
             if (user.IsLockedOut)
+                return false;
+            if (artifact == null)
                 return false;
             
             if(_ResourceCatalogArtifactPersister.IsGivenUserIsOwner(username ?? string.Empty,artifact.Id))
