@@ -185,8 +185,8 @@ public class GitBookProvider : IGitBookProvider
     private static bool IsItemValuesValid(JToken item)
     {
         return !string.IsNullOrWhiteSpace(item["id"]?.ToString()) &&
-               !string.IsNullOrWhiteSpace(item["title"]?.ToString()) &&
-               item["title"].ToString().Contains("Version");
+               !string.IsNullOrWhiteSpace(item["space"]?["title"]?.ToString()) &&
+               item["space"]["title"].ToString().Contains("Version");
     }
 
     /// <summary>
