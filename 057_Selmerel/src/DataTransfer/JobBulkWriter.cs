@@ -109,12 +109,8 @@ public class JobBulkWriter : DisposableBase
 
         var jobWithSignal = new JobWithFlushSignal(item);
 
-        // The channel's Wait full-mode does not apply to TryWrite. When the queue is at capacity,
-        // this throws immediately and does not apply backpressure.
-        if (!_writer.TryWrite(jobWithSignal))
-        {
-            throw new InvalidOperationException("Bulk writer channel is full");
-        }
+        // When the queue is at capacity, this waits for room, which applies backpressure.
+        await _writer.WriteAsync(jobWithSignal, cancellationToken);
 
         // Wait for flush completion
         using var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(
@@ -209,7 +205,20 @@ public class JobBulkWriter : DisposableBase
 
                 if (buffer.Count > 0)
                 {
-                    await FlushBatchAsync(buffer, _cancellationTokenSource.Token);
+                    try
+                    {
+                        await FlushBatchAsync(buffer, _cancellationTokenSource.Token);
+                    }
+                    catch (Exception ex) when (ex is not OperationCanceledException)
+                    {
+                        _host.RaiseErrorEvent(new ErrorInfo($"Error processing job queue bulk writer: {ex.Message}", ex));
+
+                        foreach (var failedJob in buffer)
+                        {
+                            failedJob.FlushSignal.TrySetException(ex);
+                        }
+                    }
+
                     buffer.Clear();
                 }
             }
@@ -218,6 +227,11 @@ public class JobBulkWriter : DisposableBase
         {
             // shutting down,
             // Final flush
+            while (_reader.TryRead(out var remainingJob))
+            {
+                buffer.Add(remainingJob);
+            }
+
             if (buffer.Count > 0)
             {
                 // CancellationToken.None lets the last buffered items still be written after the
