@@ -123,7 +123,7 @@ internal class JsonlConversionJobExecutor
 
     private void Writer_UnhandledException(object sender, UnhandledErrorEventArgs e)
     {
-        throw new Exception();
+        _ErrorInfo ??= e.ErrorInfo;
     }
 
     private void Pipeline_UnhandledException(object sender, UnhandledErrorEventArgs e)
