@@ -32,7 +32,7 @@ public class LLMSourceFileConverter
     /// <summary>
     /// Builds a string expression that produces one JSON object per record. For keys A and B the
     /// result has the form '{"A": "' + ReplaceAll(A, ...) + '", "B": ...}'. Each field value is
-    /// inlined with its double quotes escaped.
+    /// inlined with its backslashes, double quotes and line breaks escaped.
     /// </summary>
     public string AddJsonlConverterExpression(Dictionary<string, string> layout)
     {
@@ -46,7 +46,7 @@ public class LLMSourceFileConverter
         for (int i = 0; i < layout.Count; i++)
         {
             expression += @"""" + layout.ElementAt(i).Key + @"""" + ":" + jsonQuote +
-                          $" + ReplaceAll( {layout.ElementAt(i).Key} , \"\\\"\", \"\\\\\\\"\")+ " + jsonQuote2 + ",";
+                          $" + ReplaceAll(ReplaceAll(ReplaceAll(ReplaceAll( {layout.ElementAt(i).Key} , \"\\\\\", \"\\\\\\\\\"), \"\\\"\", \"\\\\\\\"\"), \"\\n\", \"\\\\n\"), \"\\r\", \"\\\\r\")+ " + jsonQuote2 + ",";
         }
 
         // Drops the trailing comma after the last pair; an empty layout gives '{}'.
