@@ -107,31 +107,11 @@ public class McpCloudFileSystemUtilities: McpServiceServer, IMcpInternalSessionS
             var (connectionName, rawPath, provider, connection) = ParseCloudPath(cloudFilePath);
             targetConnection = connection;
 
-            // First read the existing content
-            string existingContent = string.Empty;
-            // Any failure while reading the existing file is treated as an empty file, not only a
-            // missing one. The write below then stores just the new content.
-            try
-            {
-                using (var fileStream = provider.Open(targetConnection, rawPath, FileMode.Open, FileAccess.Read))
-                using (var reader = new StreamReader(fileStream))
-                {
-                    existingContent = reader.ReadToEnd();
-                }
-            }
-            catch
-            {
-                // File doesn't exist, that's okay - we'll create it
-            }
-
-            // Then write the combined content
-            using var writeStream = provider.Open(targetConnection, rawPath, FileMode.OpenOrCreate, FileAccess.Write);
+            // Append mode downloads an existing file first and uploads it with the new text on
+            // close; a failed download is reported, never taken for a missing file.
+            using var writeStream = provider.Open(targetConnection, rawPath, FileMode.Append, FileAccess.Write);
             using var writer = new StreamWriter(writeStream);
-            
-            // Append is done by rewriting the whole file as the old text followed by the new text.
-            // An existing file of n characters is read fully and written back as n plus
-            // content.Length characters.
-            writer.Write(existingContent + content);
+            writer.Write(content);
             
             return Task.FromResult(new McpToolResponse 
             { 
