@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
@@ -156,8 +157,8 @@ public class McpJobService : McpServiceServer
     {
         try
         {
-            // With no status given the filter stays empty, and the limit parameter is not applied
-            // to the result.
+            // With no status given the filter stays empty; the limit parameter caps the number of
+            // returned entries.
             JobListFilter filter = new JobListFilter();
 
             if (!string.IsNullOrEmpty(status))
@@ -181,7 +182,7 @@ public class McpJobService : McpServiceServer
 
             Response<JobInfo[]> response = ((TransferServer)Host).JobManager.GetJobInfos(filter, UserInfo.CurrentUser);
 
-            return await Task.FromResult(new McpToolResponse { Success = true, Result = response.Result });
+            return await Task.FromResult(new McpToolResponse { Success = true, Result = response.Result?.Take(limit).ToArray() });
         }
         catch (Exception ex)
         {
