@@ -30,8 +30,8 @@ public class McpServiceBuilderServer : McpServiceBuilder
 
     protected override bool AllowedInOptions(Type t)
     {
-        return _options.IncludeInternal ||
-               !typeof(IMcpInternalService).IsAssignableFrom(t) ||
-               _options.IncludeExternal;
+        return typeof(IMcpInternalService).IsAssignableFrom(t)
+               ? _options.IncludeInternal
+               : _options.IncludeExternal;
     }
 }
