@@ -131,9 +131,9 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
                 right: new SqlConstant(childAgentSessionId),
                 oper: SqlBinaryOperatorType.Equal), connection).FirstOrDefault();
 
-            if (context == null)
+            if (context == null || !context.IsActive || context.ExpiresAt <= DateTime.UtcNow)
             {
-                // When no row matches, an empty SharedContext is returned rather than null, so
+                // When no active, unexpired row matches, an empty SharedContext is returned, so
                 // callers must check its fields instead of testing for null.
                 var tempContext = new SharedContext();
                 return DeserializeContext(tempContext);
@@ -172,8 +172,8 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
             var currentSessionId = childAgentSessionId;
 
             // Walks child to parent: each found context's ParentAgentId becomes the next session
-            // id. The list runs nearest ancestor first and stops at the first missing or inactive
-            // context.
+            // id. The list runs nearest ancestor first and stops at the first missing, inactive or
+            // expired context.
             while (true) {
                 cancellationToken.ThrowIfCancellationRequested();
                 var context = _sharedContextPersister.Query(whereClause: new SqlBinaryOperator(
@@ -181,7 +181,7 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
                     right: new SqlConstant(currentSessionId),
                     oper: SqlBinaryOperatorType.Equal), connection).FirstOrDefault();
 
-                if (context == null || !context.IsActive)
+                if (context == null || !context.IsActive || context.ExpiresAt <= DateTime.UtcNow)
                     break;
 
                 var ancestorContext = DeserializeContext(context);
