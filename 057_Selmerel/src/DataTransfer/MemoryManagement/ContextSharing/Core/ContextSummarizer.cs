@@ -213,16 +213,16 @@ namespace Selmerel.DataTransfer.MemoryManagement.ContextSharing.Core
 
                 // Check cache for chat summary component
 
-                var cacheKey = $"chat_messages_{request.AgentId}_{request.ChatMessages.Count}";
+                // Each line is "Role: Content", joined with newlines, in list order.
+                var chatContent = string.Join("\n",
+                    request.ChatMessages.Select(m => $"{m.Role}: {m.Content}"));
 
-                // The key holds only agent id and message count, so two different conversations of
-                // equal length for one agent get the same cached transcript.
+                var cacheKey = $"chat_messages_{request.AgentId}_{request.ChatMessages.Count}_{chatContent}";
+
+                // The key holds agent id, message count and the transcript itself, so only an
+                // identical conversation for one agent reuses a cached transcript.
                 if (!_componentCache.TryGet(cacheKey, out ContextComponent chatComponent))
                 {
-                    // Each line is "Role: Content", joined with newlines, in list order.
-                    var chatContent = string.Join("\n",
-                        request.ChatMessages.Select(m => $"{m.Role}: {m.Content}"));
-
                     chatComponent = new ContextComponent
                     {
                         Type = ContextComponentType.ChatHistory,
