@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Oql;
@@ -430,9 +431,8 @@ namespace Selmerel.DataTransfer.MemoryManagement
         }
 
         /// <summary>
-        /// MaxItems is applied in the database before the similarity filter, and with no ordering.
-        /// So at most limit candidates are scored, and fewer than limit matches can come back even
-        /// when more similar entries exist.
+        /// All candidates are scored. Matches are ordered by similarity, most similar first, and
+        /// capped at limit.
         /// </summary>
         public async Task<IReadOnlyList<MemoryEntry>> FindSimilarMemoriesAsync(
             Guid userId,
@@ -448,7 +448,7 @@ namespace Selmerel.DataTransfer.MemoryManagement
                 var filter = new PersistableFilterBase
                 {
                     WhereClause = $"\"UserId\" = '{userId}' AND \"IsArchived\" = false",
-                    MaxItems = limit
+                    MaxItems = int.MaxValue
                 };
 
                 if (memoryType != null)
@@ -459,8 +459,13 @@ namespace Selmerel.DataTransfer.MemoryManagement
                 var memories = memoryPersister.Query(filter, connection).ToList();
                 // Entries without an embedding are skipped. Entries whose embedding length differs
                 // from the query score 0, so they pass only when threshold is 0 or below.
-                return memories.Where(m => m.Embedding != null &&
-                    CosineSimilarity(m.Embedding, embedding) >= threshold).ToList();
+                return memories.Where(m => m.Embedding != null)
+                    .Select(m => (Memory: m, Score: CosineSimilarity(m.Embedding, embedding)))
+                    .Where(x => x.Score >= threshold)
+                    .OrderByDescending(x => x.Score)
+                    .Take(limit)
+                    .Select(x => x.Memory)
+                    .ToList();
             }
             catch
             {
@@ -557,15 +562,15 @@ namespace Selmerel.DataTransfer.MemoryManagement
 
         /// <summary>
         /// Disposes the static per-tenant caches, so disposing any single instance tears down the
-        /// writers shared by every other instance. The caches are not set back to null, so later
-        /// accesses keep using the disposed objects.
+        /// writers shared by every other instance. The caches are set back to null, so later
+        /// accesses create fresh ones.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (!_disposed && disposing)
             {
-                _memoryBulkWriterStore?.Dispose();
-                _userPersonaBulkWriterStore?.Dispose();
+                Interlocked.Exchange(ref _memoryBulkWriterStore, null)?.Dispose();
+                Interlocked.Exchange(ref _userPersonaBulkWriterStore, null)?.Dispose();
                 _disposed = true;
             }
         }
