@@ -20,6 +20,7 @@ namespace Selmerel.DataTransfer.MemoryManagement
         private IServerComponentHost _host = null!;
         private IMemoryService _memoryService = null!;
         private IChatService _chatService = null!;
+        private readonly ConcurrentDictionary<Guid, SemaphoreSlim> _sessionLocks = new();
         private bool _disposed = false;
 
         public static WorkingMemoryTracker Instance  => _instance.Value;
@@ -83,20 +84,33 @@ namespace Selmerel.DataTransfer.MemoryManagement
             if (context.ContextWindow == 0)
                 return true;
 
-            context.MessageCount++;
+            int messageCount;
+            lock (context)
+            {
+                messageCount = ++context.MessageCount;
+            }
 
             // Extraction runs once every ContextWindow messages. With a window of 4 it fires on
             // the 4th, 8th and 12th message of the session.
-            if (context.MessageCount % context.ContextWindow == 0)
+            if (messageCount % context.ContextWindow == 0)
             {
                 // This runs in the background, so the caller returns before extraction or saving
                 // finishes. Anything thrown inside the task is never seen by the caller.
                 _ = Task.Run(async () =>
                 {
-                    await ExtractEntitiesAndFactsAsync(context);
-                    // The save looks the session up in the cache again. If the entry has expired
-                    // by then, nothing is written.
-                    await UpsertInDatabase(sessionId);
+                    var gate = _sessionLocks.GetOrAdd(sessionId, _ => new SemaphoreSlim(1, 1));
+                    await gate.WaitAsync();
+                    try
+                    {
+                        await ExtractEntitiesAndFactsAsync(context);
+                        // The save looks the session up in the cache again. If the entry has expired
+                        // by then, nothing is written.
+                        await UpsertInDatabase(sessionId);
+                    }
+                    finally
+                    {
+                        gate.Release();
+                    }
                 });
             }
 
@@ -112,7 +126,7 @@ namespace Selmerel.DataTransfer.MemoryManagement
             {
                 // Content added directly to an unknown session gets a "system" user, the session
                 // id as agent and a window of 4.
-                context = new WorkingContext("system", sessionId) { ContextWindow = 4 };
+                context = new WorkingContext("system", sessionId) { SessionId = sessionId, ContextWindow = 4 };
                 _sessionContexts.Set(sessionId, context);
             }
 
@@ -128,10 +142,19 @@ namespace Selmerel.DataTransfer.MemoryManagement
             // Trigger immediate background extraction
             _ = Task.Run(async () =>
             {
-                // The raw content serves as both the extraction input and the user content. This
-                // means entity filtering always has user text to check against.
-                await ExtractEntitiesAndFactsFromContent(context, content, content);
-                await UpsertInDatabase(sessionId);
+                var gate = _sessionLocks.GetOrAdd(sessionId, _ => new SemaphoreSlim(1, 1));
+                await gate.WaitAsync();
+                try
+                {
+                    // The raw content serves as both the extraction input and the user content. This
+                    // means entity filtering always has user text to check against.
+                    await ExtractEntitiesAndFactsFromContent(context, content, content);
+                    await UpsertInDatabase(sessionId);
+                }
+                finally
+                {
+                    gate.Release();
+                }
             });
 
             return true;
