@@ -46,9 +46,9 @@ public record StartJobQueueMessage(long JobId, string TenantName, string AuthTok
 		builder.Append("JobId = ");
 		builder.Append(JobId.ToString());
 		builder.Append(", AuthToken = ");
-		// The auth token is written as plain text into ToString, so it shows up anywhere the
+		// The auth token is masked in ToString, so its value does not show up anywhere the
 		// message is logged.
-		builder.Append((object?) AuthToken);
+		builder.Append(AuthToken is null ? "null" : "***");
 		builder.Append(", User = ");
 		builder.Append((object?) User);
 		return true;
