@@ -10,7 +10,7 @@ public abstract class ConsoleProcessMessage
 
 	protected ConsoleProcessMessage()
 	{
-		MessageTypeName = GetType().Name;
+		MessageTypeName = GetType().AssemblyQualifiedName;
 	}
 
 	protected ConsoleProcessMessage(string str)
@@ -66,8 +66,7 @@ public abstract class ConsoleProcessMessage
 
 	public override string ToString()
 	{
-		// This writes the assembly qualified name, while the default constructor stores the short
-		// type name, so a message written and then parsed back may not equal the one it came from.
+		// This writes the assembly qualified name, which the default constructor also stores.
 		return $"MessageType: [{GetType().AssemblyQualifiedName}]";
 	}
 }
