@@ -14,6 +14,9 @@ public class JsonWriterOptions : FileWriterOptions
 
   public JsonWriterOptions(JsonWriterOptions other) : base(other)
   {
+    // A null source leaves the default, as in the base copy constructor.
+    if (other != null)
+      LayoutGenerateOption = other.LayoutGenerateOption;
   }
 
   public LayoutGenerateOption LayoutGenerateOption { get; set; }
