@@ -49,8 +49,11 @@ public class PathResolver
             if (column != null &&
                 action.ItemData is IHasDbLayout dbLayoutItem)
             {
-                // A missing field leaves field null and the cast below throws.
-                dbLayoutItem.DbLayout.Fields.TryGet(column.Name, out var field);
+                // A column with no matching field in the layout has no path.
+                if (!dbLayoutItem.DbLayout.Fields.TryGet(column.Name, out var field))
+                {
+                    return null;
+                }
 
                 return $"Consolidated Data Source||" +
                        $"{admDbInfo.GetDetailWithTableName()}||" +
