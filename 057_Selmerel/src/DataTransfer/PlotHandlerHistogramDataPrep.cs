@@ -93,7 +93,7 @@ namespace Selmerel.DataTransfer
         {
             if (plotProperties.plotType == PlotType.Pareto)
             {
-                htmlWriter.Write($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],"));
             }
             var sum = 0.0;
             for (int i = 0; i < intervalInfo.bins; i++)
@@ -116,12 +116,12 @@ namespace Selmerel.DataTransfer
                 {
                     sum = count;
                 }
-                htmlWriter.Write($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {sum}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2.0}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {sum}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2.0}],"));
                 intervalInfo.lowerBound = intervalInfo.upperBound;
             }
             if (plotProperties.plotType == PlotType.Pareto)
             {
-                htmlWriter.Write($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],"));
             }
         }
 
