@@ -149,7 +149,7 @@ namespace Selmerel.DataTransfer
         {
             if (plotProperties.plotType == PlotType.HeatMap)
             {
-                htmlWriter.Write($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],"));
             }
             double count = 0;
 
@@ -158,7 +158,8 @@ namespace Selmerel.DataTransfer
                 intervalInfo.upperBound = intervalInfo.lowerBound + intervalInfo.height;
 
                 int currentCount = plotProperties.XAxisData
-                    .Where(num => num >= intervalInfo.lowerBound && num < intervalInfo.upperBound)
+                    .Where(num => num >= intervalInfo.lowerBound &&
+                        (num < intervalInfo.upperBound || (i == intervalInfo.bins - 1 && num <= intervalInfo.upperBound)))
                     .Count();
 
                 if (plotProperties.IsCumulative)
@@ -171,7 +172,7 @@ namespace Selmerel.DataTransfer
                 }
 
                 htmlWriter.Write(
-                    $"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {count}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],");
+                    FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {count}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],"));
 
                 intervalInfo.lowerBound = intervalInfo.upperBound;
 
@@ -179,7 +180,7 @@ namespace Selmerel.DataTransfer
 
             if (plotProperties.plotType == PlotType.HeatMap)
             {
-                htmlWriter.Write($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],");
+                htmlWriter.Write(FormattableString.Invariant($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],"));
             }
         }
         private void WriteStopEmbedData(HTMLWriter htmlWriter)
