@@ -1,6 +1,7 @@
 using Selmerel.Localization;
 using Selmerel.Visualization;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Web;
 using Selmerel.Core;
@@ -38,7 +39,7 @@ namespace Selmerel.DataTransfer
         {
             var tuple = plotProperties.GetValuePair(key);
             double offset = tuple.Item1 * 1.1;
-            writer.Write($"{{name: \"{HttpUtility.JavaScriptStringEncode(key)}\", max: {offset}, values:[{string.Join(",", tuple.Item2.Select(x => x))}]  }},\n");
+            writer.Write($"{{name: \"{HttpUtility.JavaScriptStringEncode(key)}\", max: {offset.ToString(CultureInfo.InvariantCulture)}, values:[{string.Join(",", tuple.Item2.Select(x => x.ToString(CultureInfo.InvariantCulture)))}]  }},\n");
             plotProperties.ValuePair.Clear();
 
             categoriesCount++;
