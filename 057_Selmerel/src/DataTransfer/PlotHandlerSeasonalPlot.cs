@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Visualization;
@@ -106,6 +107,7 @@ namespace Selmerel.DataTransfer
 		protected EChartsPlotProvider plotProvider;
 		protected HTMLWriter Writer;
 		protected int previous = -1;
+		private int previousYear = -1;
 		protected bool first = true;
 
 		public SeasonalAggregate(EChartsPlotProvider plotProvider)
@@ -133,16 +135,16 @@ namespace Selmerel.DataTransfer
 			CurrentDate = DateTime.Parse(obj[timeindex].ToString() ?? string.Empty);
 
 			SetIndex(CurrentDate);
-			// For a yearly axis each year becomes one series. When Index comes back to 1 after at
+			// For a yearly axis each year becomes one series. When the year changes after at
 			// least one record, the previous year's row is written and the slots are cleared.
 			if (TimeFrequency == TimeFrequency.Yearly)
 			{
-				if (Index == 1 && previous != -1)
+				if (CurrentDate.Year != previousYear && previous != -1)
 				{
 					WriteRecord(Records, first, last: false);
-					// The row just written belongs to the year before the record that started the
-					// new cycle.
-					var year = CurrentDate.Year - 1;
+					// The row just written belongs to the year of the record before the one that
+					// started the new cycle.
+					var year = previousYear;
 					plotProperties.Dimensions.Add($@"""{year}""");
 					Records.SetAll(null);
 					first = false;
@@ -158,6 +160,7 @@ namespace Selmerel.DataTransfer
 			}
 
 			previous = Index;
+			previousYear = CurrentDate.Year;
 		}
 
 		protected virtual void SetIndex(DateTime currentDate)
@@ -229,7 +232,7 @@ namespace Selmerel.DataTransfer
 
 			// Empty slots become empty entries, so the comma-separated row keeps one position per
 			// tick.
-			var data = obj.Select(x => x?.ToString()).Aggregate((a, b) => a + "," + b);
+			var data = obj.Select(x => Convert.ToString(x, CultureInfo.InvariantCulture)).Aggregate((a, b) => a + "," + b);
 			Writer.Write(data ?? "");
 			if (!last)
 			{
