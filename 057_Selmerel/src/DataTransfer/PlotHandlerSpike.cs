@@ -48,9 +48,9 @@ namespace Selmerel.DataTransfer
             {
                 upperBound = lowerBound + width;
 	            // Lower bounds are inclusive and upper bounds exclusive. A value equal to max is
-	            // counted only if the rounding pushes the last upper bound above it.
-	            var numCount = plotProperties.XAxisData.Where(num => num >= lowerBound && num < upperBound).Count();
-                htmlWriter.Write($"[{lowerBound}, {upperBound}, {numCount}, {(upperBound + lowerBound) / 2}],");
+	            // always counted in the last bin.
+	            var numCount = plotProperties.XAxisData.Where(num => num >= lowerBound && (num < upperBound || (i == binsCount - 1 && num == max))).Count();
+                htmlWriter.Write(FormattableString.Invariant($"[{lowerBound}, {upperBound}, {numCount}, {(upperBound + lowerBound) / 2}],"));
                 if (lowerBound < plotProperties.Min) { plotProperties.Min = lowerBound; }
                 if (upperBound > plotProperties.Max) { plotProperties.Max = upperBound; }
                 lowerBound = upperBound;
