@@ -18,6 +18,9 @@ namespace Selmerel.DataTransfer
   {
     public override bool ProcessAllFields => true;
 
+    // Separates category levels in a key; a control character that ordinary text does not contain.
+    private const char KeySeparator = '\u001F';
+
     public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
     {
       // Drops the first and last elements: the middle ones are the category path, the last is the
@@ -29,9 +32,8 @@ namespace Selmerel.DataTransfer
       var xValue = "";
       var yValue = double.Parse(obj[^1].ToString());
 
-      // Joins the path with commas, so a category containing a comma would split into extra levels
-      // later.
-      xValue = string.Join(",", properties.Select(x => x.ToString().UnEscapeString()));
+      // Joins the path with a control separator, so a category containing a comma stays one level.
+      xValue = string.Join(KeySeparator, properties.Select(x => x.ToString().UnEscapeString()));
       plotProperties.AddKeyValuePair(xValue, yValue);
     }
     
@@ -55,8 +57,8 @@ namespace Selmerel.DataTransfer
     }
 
     /// <summary>
-    /// Writes one level per call and recurses until depth exceeds categoryDepth; keys "A,X"=2 and
-    /// "A,Y"=3 give A=5 with children X=2, Y=3.
+    /// Writes one level per call and recurses until depth exceeds categoryDepth; keys for paths A/X=2
+    /// and A/Y=3 give A=5 with children X=2, Y=3.
     /// </summary>
     private void WriteTreeDataSet(HTMLWriter writer, Dictionary<string, double> valuePair, int categoryDepth, int depth = 1, string path = "", string parent = "", string prev = "")
     {
@@ -64,15 +66,15 @@ namespace Selmerel.DataTransfer
         return;
 
       var totalCategories = valuePair.Keys
-        .Select(k => string.Join(",", k.Split(',').Take(depth)))
+        .Select(k => string.Join(KeySeparator, k.Split(KeySeparator).Take(depth)))
         .Distinct();
 
       int i = 0;
       foreach (var key in totalCategories)
       {
         // Depth is 1-based, so the category name at this level is element depth - 1 of the key.
-        var x_value = key.Split(',')[depth - 1];
-        var y_value = valuePair.Where(x => string.Join(",", x.Key.Split(',').Take(depth)).Equals(key)).Select(x => x.Value).Sum();
+        var x_value = key.Split(KeySeparator)[depth - 1];
+        var y_value = valuePair.Where(x => string.Join(KeySeparator, x.Key.Split(KeySeparator).Take(depth)).Equals(key)).Select(x => x.Value).Sum();
 
         string current = depth == 1 ? $"dataSet[{i}]" : $"{prev}.Subcategory[{i}]"; 
         string parent_current = depth == 1 ? null : string.Join("[", current.Split('[').Take(depth - 1));
@@ -80,9 +82,9 @@ namespace Selmerel.DataTransfer
         writer.Write("\n" + "{\"name\": \"" + JavaScriptEncoder.Default.Encode(x_value) + "\",");
         writer.Write("\"value\": " + y_value.ToString() + ",");
         writer.Write("\"children\":[");
-        // Only keys under "key," are passed down, so siblings sharing a text prefix such as "A"
-        // and "AB" stay apart.
-        WriteTreeDataSet(writer, valuePair.Where(x => x.Key.StartsWith(key + ",")).ToDictionary(dict => dict.Key, dict => dict.Value), categoryDepth, depth + 1, path + x_value + ",", $"{parent_current}[{i}].Subcategory", current);
+        // Only keys under key plus the separator are passed down, so siblings sharing a text prefix
+        // such as "A" and "AB" stay apart.
+        WriteTreeDataSet(writer, valuePair.Where(x => x.Key.StartsWith(key + KeySeparator, StringComparison.Ordinal)).ToDictionary(dict => dict.Key, dict => dict.Value), categoryDepth, depth + 1, path + x_value + ",", $"{parent_current}[{i}].Subcategory", current);
         // Every object ends with a comma, including the last in a list.
         writer.Write("]},");
 
