@@ -53,7 +53,7 @@ public class ProjectCatalogAutoAdderAsync : ResourceCatalogAutoAdderAsync
     /// </summary>
     private ProjectCatalog GetExistingProjectCatalogByDeployment(long deploymentId)
     {
-        if (!GetProjectFromDeployment(deploymentId, out var project))
+        if (!GetProjectFromDeployment(deploymentId, out var project) || project is null)
         {
             return null;
         }
