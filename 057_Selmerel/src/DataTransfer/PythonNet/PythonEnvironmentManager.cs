@@ -2,6 +2,7 @@ using System;
 using System.Collections.Immutable;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 using Selmerel.Core;
@@ -20,6 +21,7 @@ namespace Selmerel.DataTransfer.PythonNet;
 public class PythonEnvironmentManager : PythonEnvironmentManagerBase
 {
     private readonly ILogger<PythonEnvironmentManager>? _logger;
+    private static readonly SemaphoreSlim _initLock = new(1, 1);
 
     private string _baseDir = string.Empty;
     private string _venvPath = string.Empty;
@@ -129,6 +131,7 @@ public class PythonEnvironmentManager : PythonEnvironmentManagerBase
         if (!JaldaLinContext.IsServer && !JaldaLinContext.IsUserLoggedIn)
             return;
 
+        await _initLock.WaitAsync();
         try
         {
             // Each run gets a fresh completion source. Every exit below, including failures, calls
@@ -225,6 +228,10 @@ public class PythonEnvironmentManager : PythonEnvironmentManagerBase
             // never faults.
             _logger?.LogError(ex, ex.Message);
             TrySetResult();
+        }
+        finally
+        {
+            _initLock.Release();
         }
     }
 
