@@ -127,9 +127,8 @@ public sealed class PythonGlobalEnvironmentManager : PythonEnvironmentManagerBas
             {
                 if (Directory.Exists(_buildEnvDir))
                     Directory.Delete(_buildEnvDir, true);
-                // The new hash is stored right after deleting the venv, before any recreation, so
-                // a later failure still leaves the hash recorded as current.
-                File.WriteAllText(hashPath, curHash);
+                // The new hash is stored only after the steps below succeed, so a failure
+                // leaves the rebuild pending.
             }
             else
             {
@@ -141,6 +140,9 @@ public sealed class PythonGlobalEnvironmentManager : PythonEnvironmentManagerBas
             await CopyStandardDependenciesAsync(_newScriptDir, _sitePackagesDir, false);
             
             GenerateTools(Path.Combine(_sitePackagesDir, "tools.py"));
+
+            if (needsRebuild)
+                File.WriteAllText(hashPath, curHash);
 
             _logger?.LogInformation("Global Python environment initialised successfully (without deployment wrappers).");
             // The completion source is signalled before the final log line, so waiters may resume
