@@ -124,15 +124,21 @@ namespace Selmerel.DataTransfer.REST
         }
 
         /// <summary>
-        /// Compares the ToString results of the two objects, so equality depends entirely on what
-        /// ToString returns.
+        /// Compares the connection settings of the two objects.
         /// </summary>
         public bool IsSameConnection(AS2ConnectInfo other)
         {
-            var params1 = ToString();
-            var params2 = other.ToString();
+            var params1 = ConnectionSettings();
+            var params2 = other.ConnectionSettings();
 
-            return params1 == params2;
+            return params1.Equals(params2);
+        }
+
+        private (string, string, string, string, string, string, string) ConnectionSettings()
+        {
+            return (EDIFilePath?.ToString(), PartnerServerUrl, AS2From, AS2To,
+                PartnerCertificateFilePath?.ToString(), SenderCertificateFilePath?.ToString(),
+                SenderCertificatePassword);
         }
     }
 }
