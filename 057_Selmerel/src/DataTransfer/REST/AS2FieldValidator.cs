@@ -5,12 +5,14 @@ using System.Security.Cryptography.X509Certificates;
 namespace Selmerel.DataTransfer.REST;
 
 /// <summary>
-/// Keeps the current field in static members, so calls running at the same time can read each
-/// other's values.
+/// Keeps the current field in per-thread static members, so calls running at the same time on
+/// different threads do not read each other's values.
 /// </summary>
 public class AS2FieldValidator
 {
+	[System.ThreadStatic]
 	private static string _fieldValue;
+	[System.ThreadStatic]
 	private static string _errorMessage;
 
 	/// <summary>
