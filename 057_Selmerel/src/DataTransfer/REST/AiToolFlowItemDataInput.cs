@@ -258,7 +258,7 @@ namespace Selmerel.DataTransfer.REST
             
             foreach (var element in sourceMeta.Elements.Cast<IMetaElement>())
             {
-                AddElement(layout.Name, element, prefix);
+                AddElement(endPath.ToStringWithoutDefault(), element, prefix);
             }
         }
 
