@@ -54,10 +54,10 @@ public class APIKeyAuthenticator : IAuthenticator
 	    foreach (var parameter in request.Parameters.Where(RemoveParameter).ToList())
 		    request.RemoveParameter(parameter);
 
-	    // As a header, the key name becomes a prefix of the Authorization value, e.g. "X-API-KEY
-	    // abc123", and is not its own header name.
+	    // As a header, the key name is the header name and the key value is the header value, e.g.
+	    // "X-API-KEY: abc123".
 	    if (ParameterType == ParameterType.HttpHeader)
-		    request.AddParameter("Authorization", APIKey + " " + Value, ParameterType);
+		    request.AddParameter(APIKey, Value, ParameterType);
 	    else
 		    request.AddParameter(APIKey, Value, ParameterType);
 	    return ValueTask.CompletedTask;
