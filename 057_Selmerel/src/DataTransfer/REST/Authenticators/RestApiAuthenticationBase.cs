@@ -131,11 +131,11 @@ namespace Selmerel.DataTransfer.REST.Authenticators
 
             var tokenResponse = AsyncHelpers.RunAndResult(() => client.SendAsync(req));
             // A 415 on a form post is retried once as JSON; the retry sets IsJson, so it cannot
-            // loop, but it also drops IncludeSSLCertificate.
+            // loop, and it keeps IncludeSSLCertificate.
             if (tokenResponse.StatusCode == HttpStatusCode.UnsupportedMediaType && !options.IsJson)
             {
                 //some API support Json format rather then x-plain/text
-                RequestOptions requestOptions = new RequestOptions() { IsJson = true };
+                RequestOptions requestOptions = new RequestOptions() { IsJson = true, IncludeSSLCertificate = options.IncludeSSLCertificate };
                 return MakeRequest(uri, payload, requestOptions);
             }
 
