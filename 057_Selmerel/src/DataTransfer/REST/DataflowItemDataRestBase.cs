@@ -793,7 +793,7 @@ namespace Selmerel.DataTransfer.REST
                 }
             }
 
-            Accepts = "*/*";
+            if (string.IsNullOrWhiteSpace(Accepts)) Accepts = "*/*";
             if (!string.IsNullOrWhiteSpace(Accepts))
             {
                 request.AddHeader("Accept", Accepts); //content types like application/json, text/xml, etc.
@@ -834,9 +834,8 @@ namespace Selmerel.DataTransfer.REST
                 // NumberOfRetries = 3 the request can run up to 4 times.
                 if (DidResponseTimeOut(response) && attempt < NumberOfRetries)
                 {
-                    // Context is dereferenced here without a null check. This path assumes a
-                    // runtime context is set whenever retries are configured.
-                    var isCanceled = Context.CancellationToken.IsCancellationRequested;
+                    // Without a runtime context the request is treated as not canceled.
+                    var isCanceled = Context?.CancellationToken.IsCancellationRequested == true;
 
                     if (!isCanceled)
                     {
@@ -851,7 +850,7 @@ namespace Selmerel.DataTransfer.REST
                 // trace and then carries on. The unauthorized and status-code checks below still
                 // run, and the response is still wrapped and returned.
                 if (DidResponseTimeOut(response) && ContinueOnRetryFailure &&
-                    !Context.CancellationToken.IsCancellationRequested)
+                    Context?.CancellationToken.IsCancellationRequested != true)
                 {
                     Context?.AddTrace($"Request retries of {NumberOfRetries} exhausted for {resolvedResource}.  " +
                                       "Moving on.");
@@ -982,7 +981,7 @@ namespace Selmerel.DataTransfer.REST
             var client = new RestClient(new Uri(TokenUrl));
             var request = new RestRequest { Method = RestSharp.Method.Post };
             string encodedContent =
-                $"grant_type=refresh_token&client_id={ConsumerKey}&client_secret={ConsuerSecret}&refresh_token={AccessSecret}";
+                $"grant_type=refresh_token&client_id={Uri.EscapeDataString(ConsumerKey)}&client_secret={Uri.EscapeDataString(ConsuerSecret)}&refresh_token={Uri.EscapeDataString(AccessSecret)}";
             request.AddStringBody(encodedContent, "application/x-www-form-urlencoded");
             request.Timeout = TimeoutMilliseconds;
             request.RequestFormat = DataFormat.Json;
