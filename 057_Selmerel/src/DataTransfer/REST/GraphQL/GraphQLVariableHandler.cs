@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using GraphQLParser;
 using GraphQLParser.AST;
 using Newtonsoft.Json.Linq;
@@ -58,17 +59,19 @@ public partial class GraphQLVariableHandler
 
     /// <summary>
     /// Maps each variable type to the default value converted to the matching .NET type; every
-    /// conversion runs when the table is built.
+    /// conversion runs when the table is built, so the numeric and boolean ones parse the literal
+    /// text and give 0 or false when it does not parse or is absent.
     /// </summary>
     private Dictionary<GraphQLVariableType, object?> GetGraphQLVariableTypes(GraphQLValue variableDefaultValue)
     {
+        var literal = (variableDefaultValue as IHasValueNode)?.Value.ToString();
         return new Dictionary<GraphQLVariableType, object?>
         {
             { GraphQLVariableType.Object, Convert.ToString(variableDefaultValue) },
             { GraphQLVariableType.Interface, Convert.ToString(variableDefaultValue) },
-            { GraphQLVariableType.Int, Convert.ToInt32(variableDefaultValue) },
-            { GraphQLVariableType.Float, Convert.ToDouble(variableDefaultValue) },
-            { GraphQLVariableType.Boolean, Convert.ToBoolean(variableDefaultValue) },
+            { GraphQLVariableType.Int, int.TryParse(literal, NumberStyles.Integer, CultureInfo.InvariantCulture, out var intValue) ? intValue : 0 },
+            { GraphQLVariableType.Float, double.TryParse(literal, NumberStyles.Float, CultureInfo.InvariantCulture, out var floatValue) ? floatValue : 0d },
+            { GraphQLVariableType.Boolean, bool.TryParse(literal, out var boolValue) && boolValue },
             { GraphQLVariableType.Union, Convert.ToString(variableDefaultValue) },
             { GraphQLVariableType.NotNull, Convert.ToString(variableDefaultValue) },
             { GraphQLVariableType.List, Convert.ToString(variableDefaultValue) },
