@@ -83,7 +83,7 @@ namespace Selmerel.DataTransfer.REST.HttpContext
                 var index = 0;
                 foreach (var (key, value) in Form)
                 {
-                    formItems[index] = new FormItem { StringValues = value };
+                    formItems[index] = new FormItem { StringValues = StringValues.Concat(new StringValues(key), value) };
                     index++;
                 }
 
@@ -93,7 +93,7 @@ namespace Selmerel.DataTransfer.REST.HttpContext
             set
             {
                 Form = new RequestFormContext(new Dictionary<string, StringValues>());
-                value.ForEach(i => Form.Add(i.StringValues[0], i.StringValues));
+                value.ForEach(i => Form.Add(i.StringValues[0], new StringValues(i.StringValues.Skip(1).ToArray())));
             }
         }
 
