@@ -47,7 +47,15 @@ internal class NameValueParser : ProcessorBase
                 value = string.Empty;
             }
 
-            if (isFirst) isFirst = false;
+            if (isFirst)
+            {
+                isFirst = false;
+                if (NVParser.IsHttpUrl)
+                {
+                    builder.Append(separator);
+                    separator = "&";
+                }
+            }
             else
             {
                 builder.Append(separator);
@@ -140,9 +148,9 @@ internal class NameValueParser : ProcessorBase
                 continue;
             }
 
-            string[] nameValue = pair.Split(new [] { valueSeparator }, StringSplitOptions.None);
-            // A value that itself contains the separator splits into more than two parts, and the
-            // pair is then dropped without a message.
+            string[] nameValue = pair.Split(new [] { valueSeparator }, 2, StringSplitOptions.None);
+            // Only the first separator splits the name from the value, so a value may itself
+            // contain the separator.
             if (nameValue.Length != 2) continue;
             RecordField field = null;
             var headerName = (NVParser.IsCaseSensitiveHeaderMatch ? nameValue[0] : nameValue[0].ToLower());
