@@ -131,10 +131,10 @@ public class RestApiFlowGeneration(Endpoint endpoint, bool isBulkGeneration)
                 return;
             }
 
-            // String Replace swaps every occurrence of the request action name. For example, an
+            // Only the leading request action name is swapped. For example, an
             // end of "R.Body.Id" for request action R becomes "<client>.Input.Body.Id".
             dataflow.Maps.Add(new FlowDocumentItemMap(incoming.Start,
-                incoming.End.Replace(RequestAction.Name,
+                ReplaceLeadingName(incoming.End, RequestAction.Name,
                     consumptionAction.Name + ".Input"), MapType.Data));
         });
 
@@ -162,7 +162,7 @@ public class RestApiFlowGeneration(Endpoint endpoint, bool isBulkGeneration)
             }
 
             dataflow.Maps.Add(new FlowDocumentItemMap(
-                outgoing.Start.Replace(OkResponseAction.Name,
+                ReplaceLeadingName(outgoing.Start, OkResponseAction.Name,
                     consumptionAction.Name + ".Output"),
                 outgoing.End, MapType.Data));
         });
@@ -195,6 +195,13 @@ public class RestApiFlowGeneration(Endpoint endpoint, bool isBulkGeneration)
         };
         
         return dataflow;
+    }
+
+    private static string ReplaceLeadingName(string path, string oldName, string newName)
+    {
+        return path.StartsWith(oldName, StringComparison.Ordinal)
+            ? newName + path.Substring(oldName.Length)
+            : path;
     }
 
     private void SetSharedConnection(FlowDocumentItemAction api)
