@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
 
@@ -138,7 +139,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
         {
             // An empty variables object ("{}") is dropped, so the payload is {"query": ...} alone
             // rather than carrying an empty variables member.
-            return queryVariables == null || (string)queryVariables == "{}" ? new { query } : (object)new { query, variables = queryVariables };
+            return queryVariables == null || (string)queryVariables == "{}" ? new { query } : (object)new { query, variables = JsonConvert.DeserializeObject<Dictionary<string, object>>((string)queryVariables, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) };
         }
     }
 }
