@@ -72,7 +72,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
         /// </summary>
         private void ExtractInput()
         {
-            Input = Input.GetReferenced("Body").GetReferenced("root") as RecordObject;
+            Input = Input?.GetReferencedOrNull("Body")?.GetReferencedOrNull("root") as RecordObject;
         }
 
         private bool IsSource => Input?.GetReferenced(0).Meta.Name == "root";
