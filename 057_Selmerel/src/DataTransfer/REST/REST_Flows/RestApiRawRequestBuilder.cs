@@ -41,7 +41,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
             
             // The first element of the input wins; an input record with no elements falls back to
             // the configured raw content.
-            string rawContent = Input.Meta.Elements.Count > 0 ? Input[0].ToString() : ItemData.InputRawContent;
+            string rawContent = Input.Meta.Elements.Count > 0 ? Input[0]?.ToString() ?? string.Empty : ItemData.InputRawContent;
             string contentType = ItemData.InputRawContentType;
             Request.AddParameter(new BodyParameter(contentType, rawContent, contentType, DataFormat.None));
         }
