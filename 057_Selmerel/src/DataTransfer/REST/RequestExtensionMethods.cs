@@ -52,7 +52,8 @@ namespace Selmerel.DataTransfer.REST
         public static string GetFullResourceWithParams(this DataflowItemDataRestRequest request)
         {
             var pathParamString = GetParametersByLocation(request, RestParameterLocationType.Path)
-                                  .Select(p => $"{{{p.Name}}}").ToDelimitedPath();
+                                  .Select(p => $"{{{p.Name}}}")
+                                  .Where(p => !request.Resource.Contains(p)).ToDelimitedPath();
 
             var queryParamString = GetParametersByLocation(request, RestParameterLocationType.Query)
                                   .Select(p => p.Name + "=<" + p.DataType + ">").ToDelimitedPath("&");
