@@ -158,6 +158,9 @@ namespace Selmerel.Transfer
             try
             {
                 base.Initialize(interpreter);
+                // Parameters are built here, after MakePathsRelativeTo, so Process can run them.
+                if (!string.IsNullOrEmpty(_Statement))
+                    _ParamStatement?.Initialize(interpreter);
             }
             catch (Parser.LangException le)
             {
