@@ -137,7 +137,7 @@ namespace Selmerel.Database
                 SqlDbType.UniqueIdentifier);
 
             Add("varbinary",
-                CoreDbType.Guid,
+                CoreDbType.Binary,
                 SqlDbType.VarBinary,
                 8000);
 
