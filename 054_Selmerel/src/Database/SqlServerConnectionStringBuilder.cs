@@ -40,7 +40,7 @@ namespace Selmerel.Database
                 }
             }
 
-            connectionStr.PersistSecurityInfo = true;
+            connectionStr.PersistSecurityInfo = false;
             connectionStr.ConnectTimeout = dbInfo.ConnectionTimeOut;
             connectionStr.CommandTimeout = dbInfo.CommandTimeOut;
 
