@@ -89,4 +89,37 @@ public class ExpressionTests
         Assert.AreEqual(LangErrorType.SyntaxError, error.ErrorType);
         Assert.AreEqual(ParserProductType.Expression, error.LangErrorInfos.First().ExpectedProduct);
     }
+
+    /// <summary>
+    /// The decimal First of a collection gives back the decimal item, not a double.
+    /// </summary>
+    [TestMethod]
+    public void TheDecimalFirstOfACollectionIsADecimal()
+    {
+        var first = new FirstIfDecimal();
+
+        first.NextItem(0, [1.1m, true]);
+
+        Assert.AreEqual(1.1m, first.Value);
+    }
+
+    /// <summary>
+    /// The bracketed parameter of a SQL statement map runs against the record.
+    /// </summary>
+    [TestMethod]
+    public void ABracketedParameterResolvesAgainstTheRecord()
+    {
+        JaldaLinContext.Functions = new FunctionManager();
+        var meta = new CPMetaObject { Name = "Item" };
+        meta.Elements.Add(new CPMetaElement { Name = "Qty", ColumnName = "Qty", DataType = DataType.Integer });
+        var item = new CDataObject(meta);
+        item["Qty"] = 21L;
+        var interpreter = new NetInterpreter(item);
+        var statement = new BracketedParameteredString("select * from t where qty = {Qty * 2}");
+
+        statement.Compile(interpreter);
+        statement.Initialize(interpreter);
+
+        Assert.AreEqual("select * from t where qty = 42", statement.GetResolved(interpreter));
+    }
 }
