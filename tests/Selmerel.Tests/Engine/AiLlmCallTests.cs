@@ -4,6 +4,7 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Database;
 using Selmerel.DataContracts;
+using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Licensing;
 using Selmerel.Transfer;
@@ -135,5 +136,19 @@ public class AiLlmCallTests
             JaldaLinContext.Client.EmbeddedHost = null;
             Directory.Delete(dir, true);
         }
+    }
+
+    /// <summary>
+    /// A counter loop (CounterReader) gives its loop count of records, whatever value it starts at.
+    /// </summary>
+    [TestMethod]
+    public void ACounterLoopStartingAboveZeroGivesItsLoopCountOfRecords()
+    {
+        var reader = new CounterReader(new AiFlowItemDataLoop { Name = "Loop", StartValue = 5, IncrementBy = 1, MaxIterations = 3 });
+        var counters = new List<long>();
+        for (RecordObject record; (record = reader.Read()) != null;)
+            counters.Add(Convert.ToInt64(record["Counter"]));
+
+        CollectionAssert.AreEqual(new long[] { 6, 7, 8 }, counters);
     }
 }
