@@ -151,4 +151,20 @@ public class AiLlmCallTests
 
         CollectionAssert.AreEqual(new long[] { 6, 7, 8 }, counters);
     }
+
+    /// <summary>
+    /// A session state (DynamicDataObject) takes a referenced record assigned through dynamic binding.
+    /// </summary>
+    [TestMethod]
+    public void AReferencedRecordIsAssignedToTheStateThroughDynamicBinding()
+    {
+        var meta = new MetaObject("State");
+        meta.Referenced.Add(new MetaObject("Input"));
+        var input = new CDataObject((IMetaObject)meta.Referenced[0]);
+        dynamic state = new DynamicDataObject(meta);
+
+        state.Input = input;
+
+        Assert.AreSame(input, ((DynamicDataObject)state.Input).UnderlyingObject);
+    }
 }
