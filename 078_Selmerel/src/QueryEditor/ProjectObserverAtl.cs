@@ -212,9 +212,8 @@ namespace Selmerel.QueryEditor
 
             itemsToDelete.ForEach(item =>
             {
-                // The key is the text before the first dot, so "Orders.v2.spt" removes
-                // "Orders".
-                SharedItemsManager?.RemoveItem(item.Name.Split('.')[0]);
+                // The key is the extension-stripped name, matching the one used when adding.
+                SharedItemsManager?.RemoveItem(Path.GetFileNameWithoutExtension(item.Name));
                 SharedItemsManager?.RemoveAtlInfo(item);
             });
         }
