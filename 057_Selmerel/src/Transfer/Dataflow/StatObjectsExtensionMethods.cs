@@ -36,7 +36,7 @@ namespace Selmerel.Transfer.Dataflow
         }
 
         /// <summary>
-        /// The obj value is only used for unmatched frequencies (including Minute), where it is
+        /// The obj value is only used for unmatched frequencies, where it is
         /// parsed as a date if possible and otherwise returned as is. lastdate must parse as a date
         /// for every listed frequency.
         /// </summary>
@@ -51,6 +51,7 @@ namespace Selmerel.Transfer.Dataflow
                     TimeFrequency.Quarterly => DateTime.Parse(lastdate.ToString()).AddMonths(3),
                     TimeFrequency.Monthly => DateTime.Parse(lastdate.ToString()).AddMonths(1),
                     TimeFrequency.Yearly => DateTime.Parse(lastdate.ToString()).AddYears(1),
+                    TimeFrequency.Minutes => DateTime.Parse(lastdate.ToString()).AddMinutes(1),
                     _ => DateTime.TryParse(obj.ToString(), out var x) ? x : obj,
                 };
         }
@@ -66,6 +67,7 @@ namespace Selmerel.Transfer.Dataflow
                      TimeFrequency.Quarterly => DateTimeOffset.Parse(lastdate.ToString()).AddMonths(3),
                      TimeFrequency.Monthly => DateTimeOffset.Parse(lastdate.ToString()).AddMonths(1),
                      TimeFrequency.Yearly => DateTimeOffset.Parse(lastdate.ToString()).AddYears(1),
+                     TimeFrequency.Minutes => DateTimeOffset.Parse(lastdate.ToString()).AddMinutes(1),
                      _ => DateTimeOffset.TryParse(obj.ToString(), out var x) ? x : obj,
                  };
         }
