@@ -152,6 +152,7 @@ internal class StatsProcessor : ExpressionListSetProcessor
 			TimeFrequency.Quarterly => DateTime.Parse(lastdate.ToString()).AddMonths(3 * record), 
 			TimeFrequency.Monthly => DateTime.Parse(lastdate.ToString()).AddMonths(record), 
 			TimeFrequency.Yearly => DateTime.Parse(lastdate.ToString()).AddYears(record), 
+			TimeFrequency.Minutes => DateTime.Parse(lastdate.ToString()).AddMinutes(record), 
 			_ => DateTime.TryParse(obj[0].ToString(), out var result) ? ((object)result) : ((object)obj[0]), 
 		};
 	}
@@ -166,6 +167,7 @@ internal class StatsProcessor : ExpressionListSetProcessor
 			TimeFrequency.Quarterly => DateTime.Parse(lastdate.ToString()).AddMonths(3), 
 			TimeFrequency.Monthly => DateTime.Parse(lastdate.ToString()).AddMonths(1), 
 			TimeFrequency.Yearly => DateTime.Parse(lastdate.ToString()).AddYears(1), 
+			TimeFrequency.Minutes => DateTime.Parse(lastdate.ToString()).AddMinutes(1.0), 
 			_ => DateTime.TryParse(obj.ToString(), out var result) ? ((object)result) : obj, 
 		};
 	}
