@@ -602,6 +602,17 @@ public class DataflowTests
         Assert.IsTrue(daily.Execute(new DailyTimeSeries(), TimeSeriesRecord(new DateTime(2024, 1, 31, 23, 0, 0), 2)));
     }
 
+    /// <summary>
+    /// A series with minute frequency steps its next date a minute on from the last date.
+    /// </summary>
+    [TestMethod]
+    public void AMinuteSeriesNextDateIsAMinuteAfterTheLastDate()
+    {
+        var last = new DateTime(2024, 1, 1, 10, 0, 0);
+
+        Assert.AreEqual(last.AddMinutes(1), Selmerel.DataTransfer.Dataflow.StatObjectsExtensionMethods.GetNextDate("42", last, TimeFrequency.Minutes));
+    }
+
     [TestMethod]
     public void TheMedianOfAPeriodIsTheMiddleValueWhateverTheOrderOfArrival()
     {
