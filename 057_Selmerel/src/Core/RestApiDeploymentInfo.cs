@@ -44,9 +44,9 @@ namespace Selmerel.Core
 
             if (deployment.Id == 0)
             {
-                // The key returned by the insert is stored back on the deployment, so the next
-                // save updates the row instead of inserting it again.
-                deployment.Id = (long)InsertWithParameters(deployment, true, connection, transaction);
+                // The insert stores the generated key on the deployment (it returns the row
+                // count), so the next save updates the row instead of inserting it again.
+                InsertWithParameters(deployment, true, connection, transaction);
             }
             else
                 UpdateWithParameters(deployment, false, connection, transaction);
