@@ -29,7 +29,7 @@ namespace Selmerel.Transfer
 			// generated key.
 			if (info.Id == 0)
 			{
-				info.Id = (long)InsertWithParameters(info, true, connection, transaction);
+				InsertWithParameters(info, true, connection, transaction);
 			}
 			else
 			{
