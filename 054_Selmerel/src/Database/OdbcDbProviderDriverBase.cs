@@ -40,7 +40,7 @@ public class OdbcDataTypes : DbDataTypeList
 		Add("timestamp", CoreDbType.DateTime2, OdbcType.Timestamp, 0, true, 0);
 		Add("tinyint", CoreDbType.Int16, OdbcType.TinyInt, 0, true, 0);
 		Add("uniqueidentifier", CoreDbType.Binary, OdbcType.UniqueIdentifier, 0, true, 0);
-		Add("varbinary", CoreDbType.VariableNumeric, OdbcType.VarBinary, 8000, true, 0);
+		Add("varbinary", CoreDbType.Binary, OdbcType.VarBinary, 8000, true, 0);
 		Add("varchar", CoreDbType.VarChar, OdbcType.VarChar, 256, true, 0);
 	}
 }
