@@ -251,8 +251,8 @@ namespace Selmerel.Visualization
         protected StringBuilder AddVisualMapOptionsHeatMap(StringBuilder text, double min, double max, string show, int precision)
         {
             text.Append("visualMap: { \n" +
-                    "    min: " + min.ToString() + ",\n" +
-                        "    max: " + max.ToString() + ",\n" +
+                    "    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n" +
+                        "    max: " + max.ToString(CultureInfo.InvariantCulture) + ",\n" +
                         "    calculable: true,\n" +
                         "    orient: 'horizontal',\n" +
                         "    left: 'center',\n" +
