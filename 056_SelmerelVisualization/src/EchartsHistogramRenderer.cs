@@ -28,9 +28,9 @@ internal class EchartsHistogramRenderer : EchartsPlotRenderer
         // Series labels show only when axis labels are unrotated (rotation 0), which keeps them
         // from overlapping rotated labels.
         var rotate = plotProperties.AxisLabelRotation == 0 ? "true" : "false";
-        text.Append($"var min = {plotProperties.Min};\n");
-        text.Append($"var max = {plotProperties.Max};\n");
-        text.Append($"var interval = {plotProperties.Height};\n");
+        text.Append(FormattableString.Invariant($"var min = {plotProperties.Min};\n"));
+        text.Append(FormattableString.Invariant($"var max = {plotProperties.Max};\n"));
+        text.Append(FormattableString.Invariant($"var interval = {plotProperties.Height};\n"));
         text.Append($"var showAxisLabel = {show};\n");
         text.Append($"var showSeriesLabel = {rotate};\n");
         text.Append($"var rotateAxisLabel = {plotProperties.AxisLabelRotation};\n");
