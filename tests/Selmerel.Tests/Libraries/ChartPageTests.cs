@@ -78,4 +78,22 @@ public class ChartPageTests
         StringAssert.Contains(text, "values:[1.5,2]");
         StringAssert.Contains(text, "values:[2.25,3]");
     }
+
+    [TestMethod]
+    public void ARadarChartWithAnAreaWrittenUnderACommaCultureHoldsItsOpacityWithAPoint()
+    {
+        var properties = new RadarProperties { IncludeArea = true, Opacity = 0.4m };
+        properties.Dimensions.Add("North");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StringAssert.Contains(new EChartsPlotProvider(properties).SetRestofOptions(), "opacity: 0.4,");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
 }
