@@ -96,4 +96,19 @@ public class ChartPageTests
         }
     }
 
+    [TestMethod]
+    public void HeatMapDataWrittenUnderACommaCultureHoldsItsFractionalValuesWithPoints()
+    {
+        var provider = new EChartsPlotProvider(new HeatMapProperties(), "1");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.AreEqual("[0, 0, 0.25], ", provider.AddHeatMapData(new[,] { { 0.25 } }, 1));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
 }
