@@ -503,8 +503,7 @@ public static class APITokenProviderWPF
 
     /// <summary>
     /// Always sends a POST. A form body is tried first, and a 415 reply triggers one retry with a
-    /// JSON body. The retry creates a new RequestOptions, so IncludeSSLCertificate is not carried
-    /// over.
+    /// JSON body. The retry keeps IncludeSSLCertificate.
     /// </summary>
     public static string MakeRequest(
         string uri,
@@ -548,7 +547,8 @@ public static class APITokenProviderWPF
         {
             options = new RequestOptions
             {
-                IsJson = true
+                IsJson = true,
+                IncludeSSLCertificate = options.IncludeSSLCertificate
             };
             return MakeRequest(uri, payload, options);
         }
