@@ -19,7 +19,7 @@ namespace MultitenantLandlordService.Services
         private const string OAuthTokenEndpoint = "token";
 
         /// <summary>
-        /// Only the redirect URI is escaped; code, scopes and client id are inserted exactly as
+        /// Only the redirect URI and secret are escaped; code, scopes and client id are inserted as
         /// given, so ScopesQuery must already be encoded.
         /// </summary>
         public string BuildAccessTokenQuery(TokenRequest tokenRequestData) => string.Format(
@@ -28,17 +28,17 @@ namespace MultitenantLandlordService.Services
             tokenRequestData.ScopesQuery,
             Uri.EscapeDataString(tokenRequestData.RedirectUri),
             tokenRequestData.ClientId
-        ) + (string.IsNullOrEmpty(tokenRequestData.ClientSecret) ? string.Empty : "&client_secret=" + tokenRequestData.ClientSecret);
+        ) + (string.IsNullOrEmpty(tokenRequestData.ClientSecret) ? string.Empty : "&client_secret=" + Uri.EscapeDataString(tokenRequestData.ClientSecret));
 
         /// <summary>
-        /// No invariant culture is passed here, unlike the access-token builder; every argument is
-        /// inserted as it stands with no escaping.
+        /// No invariant culture is passed here, unlike the access-token builder; only the refresh
+        /// token and secret are escaped.
         /// </summary>
         public string BuildRefreshTokenQuery(TokenRequest tokenRequestData) => string.Format(
             RefreshTokenQuery,
             tokenRequestData.ClientId,
-            tokenRequestData.RefreshToken,
-            tokenRequestData.ClientSecret,
+            Uri.EscapeDataString(tokenRequestData.RefreshToken ?? string.Empty),
+            Uri.EscapeDataString(tokenRequestData.ClientSecret ?? string.Empty),
             tokenRequestData.ScopesQuery
         );
 
@@ -51,8 +51,8 @@ namespace MultitenantLandlordService.Services
             "urn:ietf:params:oauth:grant-type:jwt-bearer",
             tokenRequestData.ClientId,
             tokenRequestData.ScopesQuery,
-            tokenRequestData.ClientSecret,
-            tokenRequestData.RefreshToken
+            Uri.EscapeDataString(tokenRequestData.ClientSecret ?? string.Empty),
+            Uri.EscapeDataString(tokenRequestData.RefreshToken ?? string.Empty)
         );
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace MultitenantLandlordService.Services
         public string BuildRefreshTokenQueryForPublicClient(TokenRequest tokenRequestData) => string.Format(
             RefreshTokenPublicClientQuery,
             tokenRequestData.ClientId,
-            tokenRequestData.RefreshToken,
+            Uri.EscapeDataString(tokenRequestData.RefreshToken ?? string.Empty),
             tokenRequestData.ScopesQuery
             );
 
