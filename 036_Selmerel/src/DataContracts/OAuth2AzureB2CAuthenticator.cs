@@ -152,8 +152,8 @@ public class OAuth2AzureB2CAuthenticator : OAuth2AzureLoginAuthenticator
 
     protected override string BuildAccessTokenQuery(string authorizationCode)
     {
-        // Only the redirect URI is escaped; the code, scopes, client id and secret are inserted as
-        // given.
+        // The redirect URI and secret are escaped here and the scopes query already is; the code and
+        // client id are inserted as given.
         return string.Format(
             CultureInfo.InvariantCulture,
             "grant_type=authorization_code" +
@@ -168,7 +168,7 @@ public class OAuth2AzureB2CAuthenticator : OAuth2AzureLoginAuthenticator
             EscapeDataString(OAuth2AutheticatorInfo.RedirectUrl),
             OAuth2AutheticatorInfo.ClientId,
             ScopesQuery,
-            OAuth2AutheticatorInfo.ClientSecret
+            EscapeDataString(OAuth2AutheticatorInfo.ClientSecret ?? string.Empty)
         );
     }
 
