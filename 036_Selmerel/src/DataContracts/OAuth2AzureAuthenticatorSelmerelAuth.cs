@@ -99,7 +99,7 @@ public class OAuth2AzureAuthenticatorSelmerelAuth(OAuth2AutheticatorInfoBase aut
     protected override string BuildAccessTokenQuery(string authorizationCode) => string.Format(CultureInfo.InvariantCulture,
         "grant_type=authorization_code&code={0}&scope={1}&redirect_uri={2}&client_id={3}&scopesQuery={4}&client_secret={5}",
         authorizationCode, ScopesQuery, Uri.EscapeDataString(OAuth2AutheticatorInfo.RedirectUrl),
-        OAuth2AutheticatorInfo.ClientId, ScopesQuery, OAuth2AutheticatorInfo.ClientSecret);
+        OAuth2AutheticatorInfo.ClientId, ScopesQuery, Uri.EscapeDataString(OAuth2AutheticatorInfo.ClientSecret ?? string.Empty));
 
     protected override string SetupAuthorizationUri()
     {
