@@ -176,9 +176,9 @@ namespace Selmerel.Transfer
                     continue;
                 }
 
-                // A pair with more than one separator, such as "a=b=c", splits into more than two
-                // parts and is dropped without a message.
-                var pair = name.Split(new[] { valueSep }, System.StringSplitOptions.None);
+                // Only the first separator splits the name from the value, so "a=b=c" gives a
+                // the value "b=c".
+                var pair = name.Split(new[] { valueSep }, 2, System.StringSplitOptions.None);
                 if (pair.Length != 2)
                     continue;
 
