@@ -71,7 +71,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
 
         private void ExtractInput()
         {
-            BodyInput = Input?.GetReferenced("Body").GetReferenced("root") as RecordObject;
+            BodyInput = Input?.GetReferencedOrNull("Body")?.GetReferencedOrNull("root") as RecordObject;
         }
 
         private void ProcessMaps()
