@@ -1,6 +1,7 @@
 using System.Text;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST.GraphQL;
 using Selmerel.Transfer.Rest;
 
 namespace Selmerel.Tests.Engine;
@@ -95,5 +96,17 @@ public class OpenApiReaderTests
 
         var owner = aObject.Types["owner"];
         CollectionAssert.AreEqual(new[] { "first", "last" }, owner.columns.Select(column => column.name).ToArray());
+    }
+
+    /// <summary>
+    /// A GraphQL query whose variable has a default value, as the designer builds the request layout from its
+    /// variables (GraphQLLayoutBuilder): the default value comes out as the variable's sample value.
+    /// </summary>
+    [TestMethod]
+    public void AGraphQLVariableWithADefaultValueGivesThatValue()
+    {
+        var json = new GraphQLVariableHandler().GetGraphQLVariablesAsJSON("query Pets($limit: Int = 5) { pets { name } }");
+
+        Assert.AreEqual("{\"limit\":5}", json);
     }
 }
