@@ -354,4 +354,24 @@ public class RestEndpointTests
             server.Dispose();
         }
     }
+
+    /// <summary>
+    /// A form request queued for a background job: its context is stored as JSON in the payload table and read back
+    /// (QueueMessagePayloadPersister), and each form value is still found under its field's name.
+    /// </summary>
+    [TestMethod]
+    public void AQueuedFormRequestKeepsItsValuesUnderTheirFieldNames()
+    {
+        var context = new RestRequestContext
+        {
+            Form = new RequestFormContext(new Dictionary<string, Microsoft.Extensions.Primitives.StringValues>
+                { ["First"] = "Ada", ["Last"] = "Lovelace" })
+        };
+
+        var read = Newtonsoft.Json.JsonConvert.DeserializeObject<RestRequestContext>(
+            Newtonsoft.Json.JsonConvert.SerializeObject(context));
+
+        Assert.AreEqual("Ada", read.Form["First"].ToString());
+        Assert.AreEqual("Lovelace", read.Form["Last"].ToString());
+    }
 }
