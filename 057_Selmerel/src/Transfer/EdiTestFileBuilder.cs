@@ -301,7 +301,7 @@ namespace Selmerel.Transfer
             var value = Random.Next(Math.Min(min, 2), Math.Min(max, 8));
             if (value == 0) return null;
 
-            while (value.ToString().Length < elementRef.Element.MaxLength) value *= 10;
+            while (value.ToString().Length < elementRef.Element.MaxLength && value <= int.MaxValue / 10) value *= 10;
 
             return value;
         }
