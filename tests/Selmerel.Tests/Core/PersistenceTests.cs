@@ -161,4 +161,15 @@ public class PersistenceTests
 
         Assert.AreEqual("red", note.GetValue("Color"));
     }
+
+    [TestMethod]
+    public void AReloadReplacesACachedRowThatChanged()
+    {
+        var items = new Selmerel.DataTransfer.DbItems<PersistableTableBase>();
+        items.Synchronize([new PersistableTableBase { Id = 1, Status = "old" }], []);
+
+        items.Synchronize([new PersistableTableBase { Id = 1, Status = "new" }], []);
+
+        Assert.AreEqual("new", items[1].Status);
+    }
 }
