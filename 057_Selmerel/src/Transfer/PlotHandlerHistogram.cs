@@ -112,7 +112,7 @@ public class PlotHandlerHistogram : PlotHandlerBase
         if (plotProperties.plotType == PlotType.Bar)
         {
             htmlWriter.Write(
-                $"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],");
+                FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],"));
         }
 
         double previousBinCount = 0;
@@ -149,14 +149,14 @@ public class PlotHandlerHistogram : PlotHandlerBase
             else
                 previousBinCount = currentBinCount;
             htmlWriter.Write(
-                $"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {previousBinCount}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],");
+                FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {previousBinCount}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],"));
             intervalInfo.lowerBound = intervalInfo.upperBound;
         }
 
         if (plotProperties.plotType == PlotType.Bar)
         {
             htmlWriter.Write(
-                $"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],");
+                FormattableString.Invariant($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],"));
         }
     }
 }
