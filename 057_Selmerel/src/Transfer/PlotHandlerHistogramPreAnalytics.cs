@@ -116,9 +116,9 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
 
             // Values are written with a trailing comma and the arrays are closed only after the
             // loop.
-            intervalMin.Append(plotProperties.Min.ToString() + ",");
-            intervalMax.Append(plotProperties.Max.ToString() + ",");
-            intervalWidth.Append(plotProperties.Height.ToString() + ",");
+            intervalMin.Append(FormattableString.Invariant($"{plotProperties.Min},"));
+            intervalMax.Append(FormattableString.Invariant($"{plotProperties.Max},"));
+            intervalWidth.Append(FormattableString.Invariant($"{plotProperties.Height},"));
         }
 
         htmlWriter.Write(intervalMin + "];\n");
@@ -157,7 +157,7 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
         if (plotProperties.plotType == PlotType.Bar)
         {
             htmlWriter.Write(
-                $"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],");
+                FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.lowerBound}, {0}, {intervalInfo.lowerBound}],"));
         }
 
         double previousBinCount = 0;
@@ -177,14 +177,14 @@ public class PlotHandlerHistogramPreAnalytics : PlotHandlerHistogram
             else
                 previousBinCount = currentBinCount;
             htmlWriter.Write(
-                $"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {previousBinCount}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],");
+                FormattableString.Invariant($"[{intervalInfo.lowerBound}, {intervalInfo.upperBound}, {previousBinCount}, {(intervalInfo.upperBound + intervalInfo.lowerBound) / 2}],"));
             intervalInfo.lowerBound = intervalInfo.upperBound;
         }
 
         if (plotProperties.plotType == PlotType.Bar)
         {
             htmlWriter.Write(
-                $"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],");
+                FormattableString.Invariant($"[{intervalInfo.upperBound}, {intervalInfo.upperBound}, {0}, {intervalInfo.upperBound}],"));
         }
     }
 
