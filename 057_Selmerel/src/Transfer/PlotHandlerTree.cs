@@ -12,6 +12,9 @@ namespace Selmerel.Transfer
 {
     public class PlotHandlerTree : PlotHandlerBase
     {
+        // Separates category levels in a key; a control character that ordinary text does not contain.
+        private const char KeySeparator = '\u001F';
+
         public override bool ProcessAllFields
         {
             get { return true; }
@@ -20,15 +23,15 @@ namespace Selmerel.Transfer
         public override void AssignProperties(object?[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
             // The first field and the last field are left out of the category. The last field is
-            // the measure, and the remaining fields form the comma-joined path.
+            // the measure, and the remaining fields form the path.
             var subset = obj.Skip(1).Take(obj.Length - 2);
             var treeProperties = ((TreeProperties)((ISupportsVisualization)visualizationModel).PlotProperties);
 
             var index = treeProperties.DataIndex;
             var measure = double.Parse(obj[obj.Length - 1].ToString());
-            // Commas split the path into levels, so a comma inside a category value would add an
-            // extra tree level.
-            var category = string.Join(",", subset.Select(x => x.ToString().UnEscapeString()));
+            // A control separator splits the path into levels, so a category containing a comma
+            // stays one level.
+            var category = string.Join(KeySeparator, subset.Select(x => x.ToString().UnEscapeString()));
 
             treeProperties.AddKeyValuePair(category, measure);
         }
@@ -80,7 +83,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Writes one node per distinct path prefix at this depth. Each node's value is the sum of
         /// every leaf under it, and its children are the entries whose key starts with the prefix
-        /// plus a comma.
+        /// plus the separator.
         /// </summary>
         private void WriteTreeDataSet(HTMLWriter writer, Dictionary<string, double> valuePair, int categoryDepth, int depth = 1, string path = "", string parent = "", string prev = "")
         {
@@ -89,13 +92,13 @@ namespace Selmerel.Transfer
                 return;
             }
 
-            var key = valuePair.Keys.Select(k => string.Join(",", k.Split(',').Take(depth))).Distinct();
+            var key = valuePair.Keys.Select(k => string.Join(KeySeparator, k.Split(KeySeparator).Take(depth))).Distinct();
 
             int count = 0;
             foreach (var item in key)
             {
-                var itemName = item.Split(',')[depth - 1];
-                var value = valuePair.Where(x => string.Join(",", x.Key.Split(',').Take(depth)).Equals(item))
+                var itemName = item.Split(KeySeparator)[depth - 1];
+                var value = valuePair.Where(x => string.Join(KeySeparator, x.Key.Split(KeySeparator).Take(depth)).Equals(item))
                     .Select(x => x.Value).Sum();
                 // name and newParent only feed later recursion arguments and never reach the
                 // output.
@@ -105,7 +108,7 @@ namespace Selmerel.Transfer
                 writer.Write($"\"value\": {value.ToString(CultureInfo.InvariantCulture)},");
                 writer.Write($"\"children\":[");
 
-                WriteTreeDataSet(writer, valuePair.Where(x => x.Key.StartsWith(item + ","))
+                WriteTreeDataSet(writer, valuePair.Where(x => x.Key.StartsWith(item + KeySeparator, StringComparison.Ordinal))
                     .ToDictionary(dict => dict.Key, dict => dict.Value),
                  categoryDepth, depth + 1, $"{path}{itemName},", $"{newParent}[{count}].Subcategory", name);
                 
