@@ -23,6 +23,7 @@ namespace Selmerel.Transfer
         protected HTMLWriter Writer;
         protected bool first = true;
         protected int previous = -1;
+        private int previousYear = -1;
 
         public SeasonalAggregate(EChartsPlotProvider plotProvider)
         {
@@ -49,7 +50,7 @@ namespace Selmerel.Transfer
 
         /// <summary>
         /// Records must arrive in date order for the yearly grouping, because a new year is
-        /// detected only when slot 1 comes after another slot.
+        /// detected when the year changes after another record.
         /// </summary>
         public void Execute(object?[] obj, PlotPropertiesBase plotProperties, int timeindex, int dataIndex)
         {
@@ -59,15 +60,15 @@ namespace Selmerel.Transfer
 
             if (this.TimeFrequency == TimeFrequency.Yearly)
             {
-                // Reaching slot 1 again after any earlier record means a new year has started, so
+                // A change of year after any earlier record means a new year has started, so
                 // the completed year is written and labelled with the previous year. Example: a
                 // record dated in January 2021 after December 2020 writes the series labelled
                 // "2020".
-                if (Index == 1 && previous != -1)
+                if (CurrentDate.Year != previousYear && previous != -1)
                 {
                     WriteRecord(Records, first, last: false);
 
-                    var year = CurrentDate.Year - 1;
+                    var year = previousYear;
 
                     plotProperties.Dimensions.Add($"\"{year}\"");
                     // Cleared so slots the new year never fills are written as empty values rather
@@ -89,6 +90,7 @@ namespace Selmerel.Transfer
             // previous stays -1 until the first record, which keeps the very first record in slot
             // 1 from flushing an empty year.
             previous = Index;
+            previousYear = CurrentDate.Year;
         }
         protected virtual void SetIndex(DateTime currentDate)
         {
@@ -175,7 +177,7 @@ namespace Selmerel.Transfer
             var s = obj.Select(x =>
             {
                 if (x == null) return null;
-                return x.ToString();
+                return Convert.ToString(x, System.Globalization.CultureInfo.InvariantCulture);
             }).Aggregate((a, b) => a + "," + b);
 
             Writer.Write(s ?? "");
