@@ -23,4 +23,13 @@ public record StartNonJobQueueMessage(long JobId, string TenantName, string Auth
     /// </summary>
     public string AuthToken { get; set; } = AuthToken;
     public User User { get; set; } = User;
+
+    // The auth token is masked, as in StartJobQueueMessage, so its value does not show up where
+    // the message is logged.
+    protected override bool PrintMembers(System.Text.StringBuilder builder)
+    {
+        base.PrintMembers(builder);
+        builder.Append($", JobId = {JobId}, AuthToken = {(AuthToken is null ? "null" : "***")}, User = {User}");
+        return true;
+    }
 }
