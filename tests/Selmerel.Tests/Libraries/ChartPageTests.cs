@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
@@ -111,4 +112,24 @@ public class ChartPageTests
             CultureInfo.CurrentCulture = culture;
         }
     }
+
+    [TestMethod]
+    public void ASeasonalChartOnAYearlyAxisKeepsAYearWithoutDataForJanuaryFirst()
+    {
+        // Business-day data: 2021 has no record dated January 1, yet it is a year row of its own.
+        var properties = new SeasonalPlotProperties();
+        var writer = new HTMLWriter(Path.Combine(_dir, "Seasons.html"), new StringBuilder());
+        writer.Open();
+        var aggregate = new DailyAggregate(new EChartsPlotProvider(properties));
+        aggregate.Initialize(TimeFrequency.Daily, writer, TimeFrequency.Yearly);
+        foreach (var row in new object[][] { ["2020-12-31", 1.0], ["2021-01-04", 2.0] })
+        {
+            aggregate.Execute(row, properties, 0, 1);
+        }
+        aggregate.Release(properties);
+        writer.Close();
+
+        CollectionAssert.AreEqual(new[] { "\"2020\"", "\"2021\"" }, properties.Dimensions);
+    }
+
 }
