@@ -132,4 +132,28 @@ public class ChartPageTests
         CollectionAssert.AreEqual(new[] { "\"2020\"", "\"2021\"" }, properties.Dimensions);
     }
 
+    [TestMethod]
+    public void ATreeChartKeepsACategoryThatContainsACommaAsOneNode()
+    {
+        // The calls are those of the contingency table step: one row per combination, then the end.
+        object[][] table = [[1, "Smith, John", "Books", 5.0], [2, "Smith, John", "Music", 3.0], [3, "Lee", "Books", 2.0]];
+        var model = new DataflowItemDataContingencyTable();
+        foreach (var name in new[] { "Id", "Customer", "Category", "Amount" })
+        {
+            model.Layout.Fields.Add(new RecordField { Name = name });
+        }
+        var writer = new HTMLWriter(Path.Combine(_dir, "Customers.html"), new StringBuilder());
+        writer.Open();
+        var handler = new PlotHandlerTree();
+        foreach (var row in table)
+        {
+            handler.AssignProperties(row, model, writer);
+        }
+        handler.EndOfInputCalculation(model, writer);
+        writer.Close();
+
+        var text = writer.HtmlText.ToString();
+        StringAssert.Contains(text, "{\"name\": \"Smith, John\",\"value\": 8,");
+        StringAssert.Contains(text, "{\"name\": \"Lee\",\"value\": 2,");
+    }
 }
