@@ -85,10 +85,17 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="token">Cancellation token</param>
     /// <param name="options">Additional options for the AI SDK</param>
     /// <returns>An async enumerable of streamed chunks</returns>
-    public virtual async IAsyncEnumerable<string> StreamResultFromAPI(
+    public virtual IAsyncEnumerable<string> StreamResultFromAPI(
         string prompt,
-        [EnumeratorCancellation] CancellationToken? token = default,
+        CancellationToken? token = default,
         AiSdkOptions options = null)
+    {
+        return StreamResultCore(prompt, token ?? CancellationToken.None, options);
+    }
+
+    private async IAsyncEnumerable<string> StreamResultCore(
+        string prompt,
+        [EnumeratorCancellation] CancellationToken token, AiSdkOptions options)
     {
         // The default waits for the complete response and yields it as a single chunk. Callers get
         // real incremental output only from connectors that override this method.
@@ -106,11 +113,18 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="options">Additional options for the AI SDK</param>
     /// <param name="useJsonFormat">Whether to request JSON format from the API</param>
     /// <returns>An async enumerable of streaming tokens</returns>
-    public virtual async IAsyncEnumerable<StreamingToken> StreamCompletionResult(
+    public virtual IAsyncEnumerable<StreamingToken> StreamCompletionResult(
         string prompt,
-        [EnumeratorCancellation] CancellationToken? token = default,
+        CancellationToken? token = default,
         AiSdkOptions options = null,
         bool useJsonFormat = false)
+    {
+        return StreamCompletionCore(prompt, token ?? CancellationToken.None, options, useJsonFormat);
+    }
+
+    private async IAsyncEnumerable<StreamingToken> StreamCompletionCore(
+        string prompt,
+        [EnumeratorCancellation] CancellationToken token, AiSdkOptions options, bool useJsonFormat)
     {
         // Relies on the prompt overload of GetCompletionResult, so this throws when enumerated if
         // a connector has not overridden that method.
