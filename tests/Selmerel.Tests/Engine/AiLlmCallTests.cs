@@ -5,6 +5,8 @@ using Selmerel.Core.AI.Tools;
 using Selmerel.Database;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
+using Selmerel.DataTransfer.AIFeatures;
+using Selmerel.DataTransfer.AIFeatures.Processor;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Licensing;
 using Selmerel.Transfer;
@@ -166,5 +168,34 @@ public class AiLlmCallTests
         state.Input = input;
 
         Assert.AreSame(input, ((DynamicDataObject)state.Input).UnderlyingObject);
+    }
+
+    /// <summary>
+    /// A model that answers each call with the next of the given replies.
+    /// </summary>
+    private sealed class ScriptedAiProcessor(params string[] replies) : AiProcessor
+    {
+        private int _next;
+
+        public override Task<string> GetResultFromAPI(string prompt, CancellationToken? token, AiSdkOptions options = null)
+            => Task.FromResult(replies[_next++]);
+
+        public override Task<LLMCompletionResponse> GetCompletionResult(string prompt, CancellationToken? token, AiSdkOptions options = null, bool useJsonFormat = false)
+            => Task.FromResult(new LLMCompletionResponse { Result = replies[_next++] });
+    }
+
+    /// <summary>
+    /// A JSON reply that the third and last follow-up request completes is the prompt's result (PromptRunStrategy).
+    /// </summary>
+    [TestMethod]
+    public void AReplyThatTheLastFollowUpCompletesIsTheResult()
+    {
+        var context = new PromptRunContext(null, new ScriptedAiProcessor("[1,", "2,", "3,", "4]"), null);
+        var strategy = PromptRunStrategy.Create(new Selmerel.Transfer.Prompt { RunStrategyType = PromptRunStrategyType.Once }, context);
+        var run = typeof(PromptRunStrategy).GetMethod("GetResultFromLlmAsync", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+        var result = ((Task<LLMCompletionResponse>)run.Invoke(strategy, ["List them", null, new AiSdkOptions(), false])!).Result;
+
+        Assert.AreEqual("[1,2,3,4]", result.Result);
     }
 }
