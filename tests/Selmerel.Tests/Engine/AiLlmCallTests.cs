@@ -1,11 +1,14 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
+using Selmerel.Core.CommonAIModels;
 using Selmerel.Database;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer.AIFeatures;
+using Selmerel.DataTransfer.AIFeatures.Features;
 using Selmerel.DataTransfer.AIFeatures.Processor;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Licensing;
@@ -197,5 +200,20 @@ public class AiLlmCallTests
         var result = ((Task<LLMCompletionResponse>)run.Invoke(strategy, ["List them", null, new AiSdkOptions(), false])!).Result;
 
         Assert.AreEqual("[1,2,3,4]", result.Result);
+    }
+
+    /// <summary>
+    /// The model's list of relationships, one per line, ends with a newline; the relationships are read all the same.
+    /// </summary>
+    [TestMethod]
+    public void RelationshipsInAReplyEndingWithANewlineAreRead()
+    {
+        // The parser needs no model connection, so the detector is made without its constructor.
+        var detector = RuntimeHelpers.GetUninitializedObject(typeof(EntityRelationshipDetector));
+        var parse = typeof(EntityRelationshipDetector).GetMethod("ParseResultString", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+        var relationships = (List<ForeignKeyResponse>)parse.Invoke(detector, ["Customer Id Order CustomerId\n"])!;
+
+        Assert.AreEqual("CustomerId", relationships.Single().ChildField);
     }
 }
