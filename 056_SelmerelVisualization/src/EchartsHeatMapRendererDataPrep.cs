@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -35,11 +36,11 @@ namespace Selmerel.Visualization
                 {
                     if (j == column - 1)
                     {
-                        text.Append($"[{i}, {j}, {correlation[i, column-j-1]}]");
+                        text.Append($"[{i}, {j}, {correlation[i, column-j-1].ToString(CultureInfo.InvariantCulture)}]");
                     }
                     else
                     {
-                        text.Append($"[{i}, {j}, {correlation[i, column - j - 1]}], ");
+                        text.Append($"[{i}, {j}, {correlation[i, column - j - 1].ToString(CultureInfo.InvariantCulture)}], ");
                     }
                 }
                 // A trailing comma follows every row, which a JavaScript array literal accepts.
@@ -250,8 +251,8 @@ namespace Selmerel.Visualization
         protected StringBuilder AddVisualMapOptionsHeatMap(StringBuilder text, double min, double max, string show, int precision)
         {
             text.Append("visualMap: { \n" +
-                    "    min: " + min.ToString() + ",\n" +
-                        "    max: " + max.ToString() + ",\n" +
+                    "    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n" +
+                        "    max: " + max.ToString(CultureInfo.InvariantCulture) + ",\n" +
                         "    calculable: true,\n" +
                         "    orient: 'horizontal',\n" +
                         "    left: 'center',\n" +

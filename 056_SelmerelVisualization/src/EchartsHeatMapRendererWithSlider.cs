@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Web;
 
@@ -56,11 +57,11 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
 
     protected override StringBuilder AddToggleXAxisLabels(StringBuilder text)
     {
-        // Reads the name from baseOption, but the toggle restores from option.xAxis, which does
-        // not exist on a timeline option.
+        // Reads the name from baseOption, and the toggle restores from there too, since option.xAxis
+        // does not exist on a timeline option.
         text.Append("var lastXLabel = option.baseOption.xAxis.name;\n" +
                     "function ToggleXAxisLabels(){\n" +
-                    "  lastXLabel = lastXLabel == '' ? option.xAxis.name : '';\n" +
+                    "  lastXLabel = lastXLabel == '' ? option.baseOption.xAxis.name : '';\n" +
                     "  myChart.setOption({\n" +
                     "      xAxis: {\n" +
                     "          name: lastXLabel\n" +
@@ -74,7 +75,7 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
     {
         text.Append("var lastYLabel = option.baseOption.yAxis.name;\n" +
                     "function ToggleYAxisLabels(){\n" +
-                    "  lastYLabel = lastYLabel == '' ? option.yAxis.name : '';\n" +
+                    "  lastYLabel = lastYLabel == '' ? option.baseOption.yAxis.name : '';\n" +
                     "  myChart.setOption({\n" +
                     "      yAxis: {\n" +
                     "          name: lastYLabel\n" +
@@ -86,7 +87,7 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
 
     protected StringBuilder AddVisualMapOptionsHeatMap(StringBuilder text, double min, double max)
     {
-        text.Append("visualMap: { \n    min: " + min.ToString() + ",\n    max: " + max.ToString() + ",\n    calculable: true,\n" +
+        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) + ",\n    calculable: true,\n" +
                     "    orient: 'vertical',\n    left: '20%',\n    bottom: '50%',\n    show: false,\n" +
                     "    inRange: {\n" +
                        "       color: ['#96f2eb','#1c3ead']\n" +

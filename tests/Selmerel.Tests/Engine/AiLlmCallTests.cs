@@ -1,9 +1,15 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
+using Selmerel.Core.CommonAIModels;
 using Selmerel.Database;
 using Selmerel.DataContracts;
+using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
+using Selmerel.DataTransfer.AIFeatures;
+using Selmerel.DataTransfer.AIFeatures.Features;
+using Selmerel.DataTransfer.AIFeatures.Processor;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Licensing;
 using Selmerel.Transfer;
@@ -135,5 +141,79 @@ public class AiLlmCallTests
             JaldaLinContext.Client.EmbeddedHost = null;
             Directory.Delete(dir, true);
         }
+    }
+
+    /// <summary>
+    /// A counter loop (CounterReader) gives its loop count of records, whatever value it starts at.
+    /// </summary>
+    [TestMethod]
+    public void ACounterLoopStartingAboveZeroGivesItsLoopCountOfRecords()
+    {
+        var reader = new CounterReader(new AiFlowItemDataLoop { Name = "Loop", StartValue = 5, IncrementBy = 1, MaxIterations = 3 });
+        var counters = new List<long>();
+        for (RecordObject record; (record = reader.Read()) != null;)
+            counters.Add(Convert.ToInt64(record["Counter"]));
+
+        CollectionAssert.AreEqual(new long[] { 6, 7, 8 }, counters);
+    }
+
+    /// <summary>
+    /// A session state (DynamicDataObject) takes a referenced record assigned through dynamic binding.
+    /// </summary>
+    [TestMethod]
+    public void AReferencedRecordIsAssignedToTheStateThroughDynamicBinding()
+    {
+        var meta = new MetaObject("State");
+        meta.Referenced.Add(new MetaObject("Input"));
+        var input = new CDataObject((IMetaObject)meta.Referenced[0]);
+        dynamic state = new DynamicDataObject(meta);
+
+        state.Input = input;
+
+        Assert.AreSame(input, ((DynamicDataObject)state.Input).UnderlyingObject);
+    }
+
+    /// <summary>
+    /// A model that answers each call with the next of the given replies.
+    /// </summary>
+    private sealed class ScriptedAiProcessor(params string[] replies) : AiProcessor
+    {
+        private int _next;
+
+        public override Task<string> GetResultFromAPI(string prompt, CancellationToken? token, AiSdkOptions options = null)
+            => Task.FromResult(replies[_next++]);
+
+        public override Task<LLMCompletionResponse> GetCompletionResult(string prompt, CancellationToken? token, AiSdkOptions options = null, bool useJsonFormat = false)
+            => Task.FromResult(new LLMCompletionResponse { Result = replies[_next++] });
+    }
+
+    /// <summary>
+    /// A JSON reply that the third and last follow-up request completes is the prompt's result (PromptRunStrategy).
+    /// </summary>
+    [TestMethod]
+    public void AReplyThatTheLastFollowUpCompletesIsTheResult()
+    {
+        var context = new PromptRunContext(null, new ScriptedAiProcessor("[1,", "2,", "3,", "4]"), null);
+        var strategy = PromptRunStrategy.Create(new Selmerel.Transfer.Prompt { RunStrategyType = PromptRunStrategyType.Once }, context);
+        var run = typeof(PromptRunStrategy).GetMethod("GetResultFromLlmAsync", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+        var result = ((Task<LLMCompletionResponse>)run.Invoke(strategy, ["List them", null, new AiSdkOptions(), false])!).Result;
+
+        Assert.AreEqual("[1,2,3,4]", result.Result);
+    }
+
+    /// <summary>
+    /// The model's list of relationships, one per line, ends with a newline; the relationships are read all the same.
+    /// </summary>
+    [TestMethod]
+    public void RelationshipsInAReplyEndingWithANewlineAreRead()
+    {
+        // The parser needs no model connection, so the detector is made without its constructor.
+        var detector = RuntimeHelpers.GetUninitializedObject(typeof(EntityRelationshipDetector));
+        var parse = typeof(EntityRelationshipDetector).GetMethod("ParseResultString", BindingFlags.NonPublic | BindingFlags.Instance)!;
+
+        var relationships = (List<ForeignKeyResponse>)parse.Invoke(detector, ["Customer Id Order CustomerId\n"])!;
+
+        Assert.AreEqual("CustomerId", relationships.Single().ChildField);
     }
 }

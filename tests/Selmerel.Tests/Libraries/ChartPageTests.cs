@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
@@ -77,5 +78,82 @@ public class ChartPageTests
         StringAssert.Contains(text, "name: \"North\"");
         StringAssert.Contains(text, "values:[1.5,2]");
         StringAssert.Contains(text, "values:[2.25,3]");
+    }
+
+    [TestMethod]
+    public void ARadarChartWithAnAreaWrittenUnderACommaCultureHoldsItsOpacityWithAPoint()
+    {
+        var properties = new RadarProperties { IncludeArea = true, Opacity = 0.4m };
+        properties.Dimensions.Add("North");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StringAssert.Contains(new EChartsPlotProvider(properties).SetRestofOptions(), "opacity: 0.4,");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [TestMethod]
+    public void HeatMapDataWrittenUnderACommaCultureHoldsItsFractionalValuesWithPoints()
+    {
+        var provider = new EChartsPlotProvider(new HeatMapProperties(), "1");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.AreEqual("[0, 0, 0.25], ", provider.AddHeatMapData(new[,] { { 0.25 } }, 1));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [TestMethod]
+    public void ASeasonalChartOnAYearlyAxisKeepsAYearWithoutDataForJanuaryFirst()
+    {
+        // Business-day data: 2021 has no record dated January 1, yet it is a year row of its own.
+        var properties = new SeasonalPlotProperties();
+        var writer = new HTMLWriter(Path.Combine(_dir, "Seasons.html"), new StringBuilder());
+        writer.Open();
+        var aggregate = new DailyAggregate(new EChartsPlotProvider(properties));
+        aggregate.Initialize(TimeFrequency.Daily, writer, TimeFrequency.Yearly);
+        foreach (var row in new object[][] { ["2020-12-31", 1.0], ["2021-01-04", 2.0] })
+        {
+            aggregate.Execute(row, properties, 0, 1);
+        }
+        aggregate.Release(properties);
+        writer.Close();
+
+        CollectionAssert.AreEqual(new[] { "\"2020\"", "\"2021\"" }, properties.Dimensions);
+    }
+
+    [TestMethod]
+    public void ATreeChartKeepsACategoryThatContainsACommaAsOneNode()
+    {
+        // The calls are those of the contingency table step: one row per combination, then the end.
+        object[][] table = [[1, "Smith, John", "Books", 5.0], [2, "Smith, John", "Music", 3.0], [3, "Lee", "Books", 2.0]];
+        var model = new DataflowItemDataContingencyTable();
+        foreach (var name in new[] { "Id", "Customer", "Category", "Amount" })
+        {
+            model.Layout.Fields.Add(new RecordField { Name = name });
+        }
+        var writer = new HTMLWriter(Path.Combine(_dir, "Customers.html"), new StringBuilder());
+        writer.Open();
+        var handler = new PlotHandlerTree();
+        foreach (var row in table)
+        {
+            handler.AssignProperties(row, model, writer);
+        }
+        handler.EndOfInputCalculation(model, writer);
+        writer.Close();
+
+        var text = writer.HtmlText.ToString();
+        StringAssert.Contains(text, "{\"name\": \"Smith, John\",\"value\": 8,");
+        StringAssert.Contains(text, "{\"name\": \"Lee\",\"value\": 2,");
     }
 }
