@@ -214,7 +214,8 @@ internal class EchartsHeatMapRenderer : EchartsPlotRenderer
     {
         // min and max are written with the invariant culture so the emitted JavaScript stays valid
         // whatever the current culture is.
-        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) +
+        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) +
+                    ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) +
                     ",\n    calculable: true,\n    orient: 'horizontal',\n    left: 'center',\n" +
                     "    inRange: {\n" +
                     "       color: ['#96f2eb','#1c3ead']\n" +

@@ -87,7 +87,8 @@ internal class EchartsHeatMapRendererWithSlider : EchartsHeatMapRenderer
 
     protected StringBuilder AddVisualMapOptionsHeatMap(StringBuilder text, double min, double max)
     {
-        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) + ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) + ",\n    calculable: true,\n" +
+        text.Append("visualMap: { \n    min: " + min.ToString(CultureInfo.InvariantCulture) +
+                    ",\n    max: " + max.ToString(CultureInfo.InvariantCulture) + ",\n    calculable: true,\n" +
                     "    orient: 'vertical',\n    left: '20%',\n    bottom: '50%',\n    show: false,\n" +
                     "    inRange: {\n" +
                        "       color: ['#96f2eb','#1c3ead']\n" +

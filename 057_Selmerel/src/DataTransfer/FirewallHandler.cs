@@ -33,8 +33,9 @@ namespace Selmerel.DataTransfer
         }
 
         /// <summary>
-        /// Checks in order: unknown user denied, super user allowed, locked out denied, owner
-        /// allowed, approved request allowed, then the authorization provider decides.
+        /// Checks in order: unknown user denied, super user allowed, locked out denied, missing
+        /// artifact denied, owner allowed, approved request allowed, then the authorization
+        /// provider decides.
         /// </summary>
         public bool IsUserAuthorizedForGivenArtifact(string username, ResourceCatalogArtifact artifact)
         {

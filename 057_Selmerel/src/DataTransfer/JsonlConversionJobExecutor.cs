@@ -109,8 +109,8 @@ internal class JsonlConversionJobExecutor
 
         if (_ErrorInfo != null)
         {
-            // The pipeline error is recorded only after completion, and it replaces nothing thrown
-            // earlier because exceptions bypass this path.
+            // The error, from the pipeline or else from the writer, is reported only after
+            // completion.
             OutputError = _ErrorInfo.Message;
         }
     }

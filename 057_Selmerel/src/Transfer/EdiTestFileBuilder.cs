@@ -297,7 +297,7 @@ namespace Selmerel.Transfer
             if (max < 0 || min < 0) return null;
 
             // The bounds work out to at most 2 and 8, so the value is 0 to 7 before it is widened
-            // to MaxLength digits below; 0 gives null.
+            // toward MaxLength digits below, stopping before it would overflow an int; 0 gives null.
             var value = Random.Next(Math.Min(min, 2), Math.Min(max, 8));
             if (value == 0) return null;
 

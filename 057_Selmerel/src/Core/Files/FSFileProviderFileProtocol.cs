@@ -388,7 +388,7 @@ public abstract class FSFileProviderFileProtocol : FSFileProviderCloudBase
             if (options.Recursive)
             {
                 // Recursion goes only into directories whose Path is filled in. Child listings use
-                // the same options, so the whole tree is listed.
+                // the same options apart from IncludeRoot, so the whole tree is listed.
                 if (item.IsDirectory && !string.IsNullOrWhiteSpace(item.Path))
                 {
                     var newPath = CloudHelper.Join(options.FolderPath, item.Name);

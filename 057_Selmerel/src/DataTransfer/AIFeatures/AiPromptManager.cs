@@ -43,8 +43,8 @@ public class AiPromptManager
 
     private string BuildUniqueKey(string text, string[] parameters)
     {
-        // Template and parameters are joined with commas before hashing, e.g. "Hi {0}" with
-        // "a","b" hashes "Hi {0}a,b".
+        // Template and parameters are joined with commas before hashing, each parameter's "\" and
+        // "," escaped with a backslash, e.g. "Hi {0}" with "a","b" hashes "Hi {0}a,b".
         var sb = text + parameters.Select(p => p?.Replace("\\", "\\\\").Replace(",", "\\,")).ToArray().ToDelimitedString(",");
 
         var hash = sb.ToSha256();

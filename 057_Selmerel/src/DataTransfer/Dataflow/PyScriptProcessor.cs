@@ -133,7 +133,7 @@ namespace Selmerel.DataTransfer.Dataflow
 
 		protected override void OnTerminate()
 		{
-			// This stage removes the source file on terminate only.
+			// On terminate this stage closes the writer, then removes the source file.
 			Writer?.Close();
 			DeleteFiles();
 			base.OnTerminate();

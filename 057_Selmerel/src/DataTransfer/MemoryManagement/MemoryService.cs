@@ -475,7 +475,7 @@ namespace Selmerel.DataTransfer.MemoryManagement
 
         /// <summary>
         /// Unlike FindSimilarMemoriesAsync, this filters by agent as well as user and orders newest
-        /// first before applying limit.
+        /// first, not by similarity, before applying limit.
         /// </summary>
         public async Task<IReadOnlyList<MemoryEntry>> GetRecentMemoriesAsync(
             Guid userId,

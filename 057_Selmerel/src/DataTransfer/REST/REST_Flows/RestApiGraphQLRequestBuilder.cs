@@ -139,7 +139,10 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
         {
             // An empty variables object ("{}") is dropped, so the payload is {"query": ...} alone
             // rather than carrying an empty variables member.
-            return queryVariables == null || (string)queryVariables == "{}" ? new { query } : (object)new { query, variables = JsonConvert.DeserializeObject<Dictionary<string, object>>((string)queryVariables, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) };
+            return queryVariables == null || (string)queryVariables == "{}"
+                ? new { query }
+                : (object)new { query, variables = JsonConvert.DeserializeObject<Dictionary<string, object>>(
+                    (string)queryVariables, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) };
         }
     }
 }

@@ -136,8 +136,8 @@ internal abstract class AiRunFlowProcessor : AiAgentNodeProcessor, ITaskProcesso
     }
 
     /// <summary>
-    /// TrySetResult keeps only the first result. Notifications that arrive before waiting starts
-    /// find no source and are dropped.
+    /// TrySetResult keeps only the first result, so a notification arriving after the stored state
+    /// already completed the wait is ignored.
     /// </summary>
     public void OnTaskExecuted(JobStatus status, IJobMonitoringInfo info)
     {
