@@ -105,7 +105,7 @@ namespace Selmerel.VectorDb
             {
                 var response = FetchIndex(indexName);
                 return response.IsSuccessStatusCode
-                    ? SetVectorIndexProperties(response)
+                    ? SetVectorIndexProperties(response, indexName)
                     : new VectorDbIndex();
             }
             catch (Exception ex)
@@ -182,7 +182,7 @@ namespace Selmerel.VectorDb
             {
                 var response = FetchIndex(_index);
                 if (response.IsSuccessStatusCode)
-                    SetVectorIndexProperties(response);
+                    SetVectorIndexProperties(response, _index);
                 else
                     throw new Exception(response.Content.ReadAsStringAsync().Result);
             }
@@ -192,15 +192,20 @@ namespace Selmerel.VectorDb
             }
         }
 
-        private VectorDbIndex SetVectorIndexProperties(HttpResponseMessage response)
+        /// <summary>
+        /// BaseUrl follows the configured index only; describing another index leaves it as it is.
+        /// </summary>
+        private VectorDbIndex SetVectorIndexProperties(HttpResponseMessage response, string indexName)
         {
             var jresponse = JObject.Parse(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
             var host = (string)jresponse["status"]["host"];
-            _connectInfo.BaseUrl = VectorDbConstants.STR_HTTPs + host;
+            var siteUrl = VectorDbConstants.STR_HTTPs + host;
+            if (indexName == _index)
+                _connectInfo.BaseUrl = siteUrl;
 
             // A missing "database" section yields a default VectorDbIndex instead of null.
             var index = JsonConvert.DeserializeObject<VectorDbIndex>(jresponse["database"]?.ToString()) ?? new VectorDbIndex();
-            index.SiteUrl = _connectInfo.BaseUrl;
+            index.SiteUrl = siteUrl;
 
             return index;
         }
@@ -227,12 +232,7 @@ namespace Selmerel.VectorDb
 
                 var response = _client.PostAsync(url, jsonData).GetAwaiter().GetResult();
                 if (response.IsSuccessStatusCode)
-                {
-                    var baseUrl = _connectInfo.BaseUrl;
                     DescribeIndex(vectorDbIndex.Name);
-                    if (vectorDbIndex.Name != _index)
-                        _connectInfo.BaseUrl = baseUrl;
-                }
                 else
                     throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
             }
@@ -259,7 +259,6 @@ namespace Selmerel.VectorDb
                     // Polls every 100 ms for up to one minute. The loop ends once the described
                     // name differs from the index being deleted, which includes the empty result
                     // after the index is gone.
-                    var baseUrl = _connectInfo.BaseUrl;
                     var timer = new System.Threading.CancellationTokenSource(TimeSpan.FromMinutes(1));
                     do
                     {
@@ -268,8 +267,6 @@ namespace Selmerel.VectorDb
                         if (index.Name != name) break;
                     }
                     while (!timer.IsCancellationRequested);
-                    if (name != _index)
-                        _connectInfo.BaseUrl = baseUrl;
                 }
                 else
                     throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());

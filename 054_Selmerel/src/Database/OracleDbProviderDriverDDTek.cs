@@ -76,10 +76,6 @@ namespace Selmerel.Database
                 case CoreDbType.Int64:
                     return OracleDbType.Decimal;
 
-                // DateTime returns zero here, so the base mapping for DateTime stays.
-                case CoreDbType.DateTime:
-                    return 0;
-
                 case CoreDbType.Double:
                     return OracleDbType.Double;
 

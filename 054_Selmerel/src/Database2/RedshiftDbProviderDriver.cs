@@ -327,8 +327,6 @@ namespace Selmerel.Database2
                         serializer.Write(Convert.ToBoolean(val), NpgsqlDbType.Boolean);
                         break;
                     case CoreDbType.Blob:
-                        serializer.Write((byte[])val, NpgsqlDbType.Bytea);
-                        break;
                     case CoreDbType.Binary:
                         serializer.Write((byte[])val, NpgsqlDbType.Bytea);
                         break;

@@ -348,7 +348,7 @@ namespace Selmerel.DataTransfer
 
 		public bool Modified(ProjectItem item)
 		{
-			if (item is ProjectItemFile file && (file.Name.GetFileType() == FileType.Dp || file.Name.GetFileType() == FileType.ReportMining || file.Name.GetFileType() == FileType.Df))
+			if (item is ProjectItemFile file && file.Name.GetFileType() is FileType.Dp or FileType.ReportMining or FileType.Df)
 			{
 				var itemPath = Project.Current.GetPath(file);
 				Repository.ModifyItem(itemPath);
