@@ -133,11 +133,7 @@ namespace Selmerel.ServerManager
                     ServerConnection.Port = Convert.ToInt32(textBoxPortNumber.Text);
                 }
             }
-            catch (FormatException ex)
-            {
-                InfoBox.ShowError(ex);
-            }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 InfoBox.ShowError(ex);
             }
@@ -345,11 +341,7 @@ namespace Selmerel.ServerManager
                     ServerConnection.Timeout = Convert.ToInt32(textBoxTimeout.Text);
                 }
             }
-            catch (FormatException ex)
-            {
-                InfoBox.ShowError(ex);
-            }
-            catch (OverflowException ex)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 InfoBox.ShowError(ex);
             }
