@@ -35,7 +35,7 @@ public class CommandExecutorApp : ICommandExecutor
     }
 
     /// <summary>
-    /// Loads and logs the stored lights but returns a null Task.
+    /// Loads and logs the stored lights; a name never stored throws the store's "not found".
     /// </summary>
     public Task ExecuteLoad(string name)
     {
@@ -43,7 +43,7 @@ public class CommandExecutorApp : ICommandExecutor
 
         var lights = KeypadStore.Load(name);
         Logger.Info(TAG, $"store: {name}, count: {lights.Count()}");
-        return null;
+        return Task.CompletedTask;
     }
 
     public void ExecuteRuntime(List<KeypadLight> selection, int runtimeValue)

@@ -35,6 +35,24 @@ public class KeypadTests
 
         var selected = DataService.Instance.GetLights().Where(l => l.Uuid > 0x7100 && l.Uuid <= 0x7105 && l.IsIdentifyActive).Select(l => l.Name);
         CollectionAssert.AreEquivalent(new[] { "1", "2", "3", "4" }, selected.ToArray());
+
+        // 1 + 2 STORE with the store name 7, then LOAD 7 ENTER
+        // loads it without an alert; LOAD 8 ENTER, never stored, gives the store's own message.
+        // KeypadLogging ticked, as the logging features popup sets it.
+        var categories = Logger.ActiveCategories;
+        Logger.ActiveCategories = ["KeypadLogging"];
+        var store = new Input();
+        foreach (var token in new[] { Token.Digit_1, Token.Plus, Token.Digit_2 })
+            KeypadInput.HandleInput(store, token);
+        KeypadInput.HandleInput(store, Token.STORE, "7");
+        KeypadInput.HandleInput(store, Token.ENTER);
+        await CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(store));
+        await CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(Type(Token.LOAD, Token.Digit_7, Token.ENTER)));
+        Logger.ActiveCategories = categories;
+        StringAssert.Contains(Logger.GetContent(), "store: 7, count: 2");
+        var missing = await Assert.ThrowsExceptionAsync<Exception>(() =>
+            CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(Type(Token.LOAD, Token.Digit_8, Token.ENTER))));
+        Assert.AreEqual("Store with name 8 was not found", missing.Message);
     }
 
     [TestMethod]
