@@ -37,7 +37,8 @@ namespace Selmerel.Oql
         public PersisterSqlCodeDomBuilder(Type type, DatabaseInfo dbInfo = null)
         {
             Type = type;
-            DbInfo = dbInfo ?? JaldaLinContext.ServerDbInfo;
+            // As DbPersister2 does, a persister made without database info takes the host's.
+            DbInfo = dbInfo ?? JaldaLinContext.ServerDbInfo ?? JaldaLinContext.Host?.DbInfo;
             Provider = DbInfo.GetProvider();
             SystemGeneratedColumn = GetSystemGeneratedField(Type);
         }

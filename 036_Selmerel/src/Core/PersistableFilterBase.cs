@@ -37,14 +37,15 @@ namespace Selmerel.Core
 		public void SetNameFilter(string value)
 		{
 			// Replaces any earlier WhereClause. Single quotes are doubled for the SQL literal:
-			// it's becomes Name='it''s', and null gives Name=''.
-			this.WhereClause = "Name='" + value?.Replace("'", "''") + "'";
+			// it's becomes "Name"='it''s', and null gives "Name"=''. The column is quoted, as the
+			// repository's tables name it ("Name"), so that PostgreSQL does not fold it to name.
+			this.WhereClause = "\"Name\"='" + value?.Replace("'", "''") + "'";
 		}
 
 		public void SetIdFilter(long id)
 		{
-			// Replaces any earlier WhereClause; id 42 gives "Id = 42".
-			this.WhereClause = $"Id = { id}";
+			// Replaces any earlier WhereClause; id 42 gives "Id" = 42, the column quoted as for the name.
+			this.WhereClause = $"\"Id\" = { id}";
 		}
 		#endregion
 

@@ -82,7 +82,8 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
 		{
 			var username = GetUsername();
 			group.CreatedBy = username;
-			var task = this.RunAsync(() =>
+			// A refused save (a name already taken) answers 400 with the product's message.
+			var task = this.RunAsyncV(() =>
 			{
 				return _userRoleManager.SaveGroup(group);
 			});
@@ -126,7 +127,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
 		{
 			var task = this.RunAsync(() =>
 			{
-				return _userRoleManager.GetSpecificResourceUsers(id);
+				return _userRoleManager.GetSpecificGroupUsers(id);
 			});
 			return await task;
 		}

@@ -46,7 +46,7 @@ namespace Selmerel.Transfer
             {
                 var query = new SqlQuery();
                 query.Select = new SqlSelect();
-                query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT AP.ResourcePermissionsID")), "Count");
+                query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT \"AP\".\"ResourcePermissionsID\"")), "Count");
                 query.From = new SqlFrom(new TableInfo("ApiPermissions"), "AP");
                 query.Where.AddBinaryExpression("GroupId", id.ToString(), SqlBinaryOperatorType.Equal, "AP");
                 query.Where.AddBinaryExpression("Name", "%" + SearchedText + "%", SqlBinaryOperatorType.Like, "AP");

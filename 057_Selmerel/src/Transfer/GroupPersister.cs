@@ -82,14 +82,14 @@ namespace Selmerel.Transfer
             };
             // DISTINCT is required because the membership join yields one row per member; a group
             // with four members would otherwise count four times.
-            query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT GR.Id")), "Count");
+            query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT \"GR\".\"Id\"")), "Count");
             query.AddJoin(CreateRoleUserGroupJoin());
             if (requestDTO.MyGroups)
             {
                 // Throws if the user lookup returned null, since only the owner branch reads the
                 // user id.
-                query.Where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.EqualStrings, "RUG");
-                query.Where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
+                query.Where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.Equal, "RUG");
+                query.Where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.Equal, "RUG");
             }
             else
             {

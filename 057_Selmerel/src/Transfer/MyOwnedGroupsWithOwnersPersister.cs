@@ -49,7 +49,7 @@ namespace Selmerel.Transfer
             select.AddColumn("Name", "GR");
             // STRING_AGG exists on SQL Server 2017+ and PostgreSQL; the order of names is not
             // fixed.
-            select.AddColumn(new SqlFunction("STRING_AGG", new SqlSnippetExpression("RU.Name, ', '")), "Owners");
+            select.AddColumn(new SqlFunction("STRING_AGG", new SqlSnippetExpression("\"RU\".\"Name\", ', '")), "Owners");
 
             return select;
         }
@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
         private static SqlWhere CreateSqlWhere()
         {
             var where = new SqlWhere();
-            where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
+            where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.Equal, "RUG");
             return where;
         }
 

@@ -61,9 +61,10 @@ namespace Selmerel.Transfer
             select.AddColumn("Name", "GR");
             select.AddColumn("Description", "GR");
             select.AddColumn("CreatedBy", "GR");
-            // Left joins make these counts 0 for groups with no permissions or members.
-            select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT P.ResourcePermissionsID")), "NoOfPermissions");
-            select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT RUG.RoleUserId")), "NoOfUsers");
+            // Left joins make these counts 0 for groups with no permissions or members. The names
+            // are quoted as the joins quote them, so that PostgreSQL does not fold them.
+            select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT \"P\".\"ResourcePermissionsID\"")), "NoOfPermissions");
+            select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT \"RUG\".\"RoleUserId\"")), "NoOfUsers");
 
             return select;
         }
@@ -83,8 +84,8 @@ namespace Selmerel.Transfer
             // the caller replaces.
             if (requestDTO.MyGroups)
             {
-                where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.EqualStrings, "RUG");
-                where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.EqualStrings, "RUG");
+                where.AddBinaryExpression("RoleUserId", user.Id.ToString(), SqlBinaryOperatorType.Equal, "RUG");
+                where.AddBinaryExpression("Role", "Owner", SqlBinaryOperatorType.Equal, "RUG");
             }
             else
             {

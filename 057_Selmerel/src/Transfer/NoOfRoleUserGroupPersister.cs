@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
                     Select = new SqlSelect()
                 };
                 
-                query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT RoleUserId")), "NoOfUsers");
+                query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT \"RoleUserId\"")), "NoOfUsers");
                 query.From = new SqlFrom(new TableInfo(RoleUserGroup.RoleUserGroupTableName));
 
                 query.Where.AddBinaryExpression(nameof(RoleUserGroup.GroupId),

@@ -37,7 +37,8 @@ namespace Selmerel.Transfer
 
                 query.From = new SqlFrom(User.UserTable);
 
-                query.Where.AddBinaryExpression(nameof(User.Name), userName);
+                // The login name is kept in UserName; Name holds its upper-cased (normalized) form.
+                query.Where.AddBinaryExpression(nameof(User.UserName), userName);
 
                 // Returns the first user with that exact name; see LoadFirst for the no-match
                 // result.

@@ -677,6 +677,47 @@ public class ServerTests
         StringAssert.Contains((string)task["errorInfo"]!["message"], Path.Combine(dir, "items.csv"), job);
     }
 
+    /// <summary>
+    /// The admin's user groups on the PostgreSQL repository: two saved and listed, both owned by the admin, a third
+    /// under a taken name refused with the product's message, the admin added to one and listed as its user, and one
+    /// deleted. (The name filter's unquoted column did not resolve there, the owner lookup read the normalized name
+    /// column, and the owner filter's operator had no SQL text.)
+    /// </summary>
+    [TestMethod]
+    public void TheAdminSavesListsJoinsAndDeletesUserGroups()
+    {
+        var token = AdminToken();
+        var names = new[] { "Mechanics", "Drivers" }.Select(name => name + Guid.NewGuid().ToString("N")[..6]).ToArray();
+        foreach (var name in names)
+        {
+            var save = Send(HttpMethod.Post, "api/UserRole/SaveGroup", new Group { Id = -1, Name = name, Description = "shop floor" }, token);
+            Assert.AreEqual(HttpStatusCode.OK, save.StatusCode, Body(save));
+        }
+        Group[] Saved() => JsonConvert.DeserializeObject<Group[]>(Body(Send(HttpMethod.Get, "api/UserRole/AllGroups", token: token)))
+            .Where(group => names.Contains(group.Name)).ToArray();
+        var groups = Saved();
+        CollectionAssert.AreEquivalent(names, groups.Select(group => group.Name).ToArray());
+
+        var owned = Send(HttpMethod.Post, "api/UserRole/MyOwnedGroups", new MyOwnedGroupsRequestDTO { Take = 100, MyGroups = true }, token);
+        Assert.AreEqual(HttpStatusCode.OK, owned.StatusCode, Body(owned));
+        foreach (var name in names)
+            StringAssert.Contains(Body(owned), name);
+
+        var taken = Send(HttpMethod.Post, "api/UserRole/SaveGroup", new Group { Id = -1, Name = names[0] }, token);
+        Assert.AreEqual(HttpStatusCode.BadRequest, taken.StatusCode, Body(taken));
+        StringAssert.Contains(Body(taken), Selmerel.Localization.Localizable.Messages.UniqueNameForGroup.Text);
+
+        var admin = JsonConvert.DeserializeObject<User[]>(Body(Send(HttpMethod.Get, "api/UserRole/AllUsers", token: token))).Single(user => user.UserName == AdminUser);
+        var join = Send(HttpMethod.Post, "api/UserRole/AddUserInGroup", new[] { new RoleUserGroup { RoleUserId = admin.Id, GroupId = groups[0].Id, Role = "Member", CreatedBy = AdminUser } }, token);
+        Assert.AreEqual(HttpStatusCode.OK, join.StatusCode, Body(join));
+        var members = JsonConvert.DeserializeObject<JArray>(Body(Send(HttpMethod.Get, $"api/UserRole/Users/{groups[0].Id}", token: token)));
+        Assert.IsTrue(members.Any(member => (string)member["userName"] == AdminUser), members.ToString());
+
+        var delete = Send(HttpMethod.Post, "api/UserRole/DeleteGroup", new[] { groups[1] }, token);
+        Assert.AreEqual(HttpStatusCode.OK, delete.StatusCode, Body(delete));
+        CollectionAssert.AreEqual(new[] { groups[0].Name }, Saved().Select(group => group.Name).ToArray());
+    }
+
     [TestMethod]
     public void AJobStatusRequestWithoutATokenIsRefusedAndAnUnknownJobIsNotFound()
     {
