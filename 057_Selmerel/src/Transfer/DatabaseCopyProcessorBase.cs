@@ -94,7 +94,8 @@ namespace Selmerel.Transfer
             TableInfo tableInfo = GetSourceTableInfo(itemName);
 
             var src = BuildSource(tableInfo, itemName);
-            doc.AddAction(src);
+            // A generated flow skips the designer's template check (the server loads no templates).
+            doc.AddAction(src, false);
 
             var dest = CreateWriteToDbAction(entityName);
             // The destination is inserted after the source action so the flow runs source to

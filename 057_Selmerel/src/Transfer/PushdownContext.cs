@@ -81,7 +81,8 @@ internal class PushdownContext : DisposableBase
         };
 
         pdInfo.BuildQueryAction(pushed, dbInfo);
-        Document.AddAction(pushed);
+        // No designer template check: the server, which runs pushdown, loads no templates.
+        Document.AddAction(pushed, false);
         ReRouteIncompingMap(source.Name, pushed.Name);
 
         // The query action replaces the source; staging tables stay in the document, as in

@@ -678,6 +678,55 @@ public class ServerTests
     }
 
     /// <summary>
+    /// The data model tasks on the server: a workflow reverse engineers a PostgreSQL schema into a .mdl, and a Database
+    /// Delete task given that .mdl truncates its tables; both jobs end Completed. (The tasks' output did not fit the
+    /// meta the workflow holds for them, and the server's file cache had no loader for .mdl, which threw on the pool
+    /// thread that starts tasks and left the job Running.)
+    /// </summary>
+    [TestMethod]
+    public void AWorkflowReverseEngineersASchemaAndADatabaseDeleteTruncatesItsTablesFromTheModel()
+    {
+        var token = AdminToken();
+        var dir = Path.GetDirectoryName(SaveFlow())!;
+        var settings = (Environment.GetEnvironmentVariable("SELMEREL_TEST_POSTGRES") ?? "127.0.0.1;5432;selmerel_test;selmerel;selmerel").Split(';');
+        var schema = "models_" + Guid.NewGuid().ToString("N")[..8];
+        var dbInfo = new DatabaseInfo
+        {
+            DataProvider = DataProviderType.PostgreSql, Server = settings[0], Port = int.Parse(settings[1]), Database = settings[2],
+            User = settings[3], Password = settings[4], Schema = schema
+        };
+        long Count(string table) => Convert.ToInt64(dbInfo.GetProvider().ExecuteScalar($"SELECT COUNT(*) FROM {schema}.\"{table}\"", dbInfo));
+        using (var connection = dbInfo.CreateAndOpenConnection())
+            dbInfo.GetProvider().ExecuteNonQuery($"CREATE SCHEMA {schema}; CREATE TABLE {schema}.\"Parts\" (\"Id\" int PRIMARY KEY, \"Name\" varchar(50)); " +
+                $"CREATE TABLE {schema}.\"Orders\" (\"Id\" int PRIMARY KEY, \"PartId\" int REFERENCES {schema}.\"Parts\", \"Qty\" int); " +
+                $"INSERT INTO {schema}.\"Parts\" VALUES (1, 'bolt'), (2, 'nut'); INSERT INTO {schema}.\"Orders\" VALUES (1, 1, 5), (2, 2, 7)", connection, dbInfo);
+        var modelPath = Path.Combine(dir, "model.mdl");
+        var reverse = new FlowDocumentItemAction("DataModelOperations", "Reverse");
+        var operations = ((WorkflowItemDataDataModelOperations)reverse.ItemData).DataModelOperationsContext;
+        (operations.Action, operations.DbInfo, operations.OutputDataModelFilePath) = (DataModelAction.ReverseEngineer, dbInfo, new FilePath(modelPath));
+        var reverseWorkflow = new WorkflowDocument();
+        reverseWorkflow.Actions.Add(reverse);
+
+        var (reverseId, reverseStatus) = RunWorkflow(reverseWorkflow, dir, token);
+
+        Assert.AreEqual(JobStatus.Completed, reverseStatus, $"job {reverseId}: " + Body(Send(HttpMethod.Get, $"api/Job/{reverseId}", token: token)));
+        var model = (DataModelDocument)DataModelDocument.Load(modelPath);
+        CollectionAssert.AreEquivalent(new[] { "Orders", "Parts" }, model.Entities.Select(entity => entity.Name).ToArray());
+
+        var delete = new FlowDocumentItemAction("DatabaseDelete", "Truncate");
+        var deleteContext = ((WorkflowItemDatabaseDelete)delete.ItemData).DeleteContext;
+        (deleteContext.DbInfo, deleteContext.DataModelFilePath) = (dbInfo, new FilePath(modelPath));
+        deleteContext.DatabaseDeleteConfigurationOptions.TruncateTables = true;
+        var deleteWorkflow = new WorkflowDocument();
+        deleteWorkflow.Actions.Add(delete);
+
+        var (deleteId, deleteStatus) = RunWorkflow(deleteWorkflow, dir, token);
+
+        Assert.AreEqual(JobStatus.Completed, deleteStatus, $"job {deleteId}: " + Body(Send(HttpMethod.Get, $"api/Job/{deleteId}", token: token)));
+        Assert.AreEqual(0, Count("Orders") + Count("Parts"));
+    }
+
+    /// <summary>
     /// The admin's user groups on the PostgreSQL repository: two saved and listed, both owned by the admin, a third
     /// under a taken name refused with the product's message, the admin added to one and listed as its user, and one
     /// deleted. (The name filter's unquoted column did not resolve there, the owner lookup read the normalized name

@@ -54,7 +54,7 @@ public class FlowPersisterFactory
         // treated as Wfpartition.
         var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Wf;
 
-        fileType = fileType == FileType.NotDefined ? FileType.Wfpartition : fileType;
+        fileType = fileType == FileType.None ? FileType.Wfpartition : fileType;
 
         return fileType switch
         {
@@ -71,7 +71,7 @@ public class FlowPersisterFactory
         // With no path, or a type that cannot be detected, a dataflow is treated as Df.
         var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Df;
 
-        fileType = fileType == FileType.NotDefined ? FileType.Df : fileType;
+        fileType = fileType == FileType.None ? FileType.Df : fileType;
 
         return fileType switch
         {

@@ -2652,8 +2652,8 @@ namespace Selmerel.Transfer.Server
         protected IPersistableFileCache CreatePersistableFileCache()
         {
             var cache = new PersistableFileCache();
-            cache.AddDocumentType(FileType.LorlaviaDataModel, DataModelDocument.Load);
-            cache.AddDocumentType(FileType.LorlaviaFlow, FlowDocument.Load);
+            cache.AddDocumentType(FileType.Mdl, DataModelDocument.Load);
+            cache.AddDocumentType(FileType.Flow, FlowDocument.Load);
             return cache;
         }
 

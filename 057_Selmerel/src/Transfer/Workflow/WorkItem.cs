@@ -193,7 +193,8 @@ internal class WorkItem : Processor, INamed
 
     /// <summary>
     /// Handlers are attached before Initialize and Start, so no event raised early is lost; Start
-    /// runs on the thread pool so the caller is not blocked.
+    /// runs on the thread pool so the caller is not blocked, and a start that throws ends the item
+    /// in error as an unhandled exception of the processor does.
     /// </summary>
     protected override void OnStart()
     {
@@ -203,7 +204,11 @@ internal class WorkItem : Processor, INamed
 
         Processor.Initialize();
 
-        Task.Run(() => Processor.Start());
+        Task.Run(() =>
+        {
+            try { Processor.Start(); }
+            catch (Exception ex) { UpdateMonitoringInfoAndTerminate(Processor, new UnhandledErrorEventArgs(new ErrorInfo(ex))); }
+        });
     }
 
     /// <summary>

@@ -121,7 +121,8 @@ public abstract class WorkflowItemDataWithParameters
     {
         var output = this.FillOutboundDataObject();
         var outboundBase = CreateOutputObject(output.Meta, info);
-        output.SetReferenced(outboundBase, 0);
+        // Slot 0 holds the parameters; the outbound meta's "Output" comes second.
+        output.SetReferenced(outboundBase, 1);
         return output;
     }
 
