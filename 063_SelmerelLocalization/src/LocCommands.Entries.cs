@@ -10,7 +10,7 @@ namespace Selmerel.Localization
         public LocalizableCommand ServerCommandRestApiDeployment = Command("REST API Deployment");
 
         /// <summary>
-        /// Gives the commands declared without a value in LocCommands.2.cs their English texts; a
+        /// Gives the commands declared without a value in LocCommands.Declarations.cs their English texts; a
         /// loaded translation file then replaces them.
         /// </summary>
         public LocCommands()

@@ -1,238 +1,608 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Text.RegularExpressions;
-using Selmerel.Core.Files;
-using Selmerel.Localization;
+namespace Selmerel.Core;
 
-namespace Selmerel.Core
+public enum FileType
 {
-	/// <summary>
-	/// Shared file-type sets that back dialog filters and the IsXxx checks below; the descriptions
-	/// are display text and do not always list every member.
-	/// </summary>
-	public static class FileTypeGroups
-	{
-        /// <summary>
-        /// Sact appears twice; GetWildCardStrings removes duplicates, but FileTypeList.Length still
-        /// counts both.
-        /// </summary>
-        public static readonly FileTypeGroup FlowDocuments = new FileTypeGroup("FlowDocument types .df, .wf,.wfs, .sact, .sf, .car", FileType.Df, FileType.Wf, FileType.Wfs, FileType.Sact, FileType.Sf, FileType.Car, FileType.Edi, FileType.Sact, FileType.Rmd);
-        public static readonly FileTypeGroup ExcelFiles = new FileTypeGroup("Excel Files (*.xls, *.xlsx, *.xlsm, *.xlsb)", FileType.Xls, FileType.Xlsx, FileType.Xlsm, FileType.Xlsb);
-        public static readonly FileTypeGroup DelimitedFiles = new FileTypeGroup("Delimited Files .csv, .txt", FileType.Csv, FileType.Txt);
-        public static readonly FileTypeGroup DataModels = new FileTypeGroup("Data Models .mdl, .model, .dmv, .dms, .rmd", FileType.Mdl, FileType.Model, FileType.Vmdl, FileType.Dms, FileType.Rmd);
-        public static readonly FileTypeGroup TextFiles = new FileTypeGroup("Text Files (*.csv, *.txt, *.doc, *.docx)", FileType.Csv, FileType.Txt, FileType.Sql, FileType.Xhtml, FileType.Html, FileType.Doc, FileType.Docx);
-        public static readonly FileTypeGroup XmlFiles = new FileTypeGroup("Xml files (*.xml, *.xsd, *.json)", FileType.Xml, FileType.Xsd, FileType.Json);
-        public static readonly FileTypeGroup ProjectFiles = new FileTypeGroup("Project files (.cprj)", FileType.Cprj);
-        public static readonly FileTypeGroup AllFiles = new FileTypeGroup("All (*.*)", FileType.All);
-        public static readonly FileTypeGroup RecordLevelLogFile = new FileTypeGroup("Transfer Profile Files (*.prof)", FileType.Prof);
-        public static readonly FileTypeGroup OracleConfigFile = new FileTypeGroup("Oracle Configuration File (*.ora)", FileType.Ora);
-        public static readonly FileTypeGroup CatalogFile = new FileTypeGroup("Resource Catalog File (*.catalog)", FileType.Catalog);
+    /// <summary>
+    /// None is 0, the value for an unrecognised type.
+    /// </summary>
+    None,
+    AI,
+    Aif,
+    Aac,
+    API,
+    Accdb,
+    All,
+    Capi,
+    Car,
+    Catdsc,
+    Cdc,
+    Cfg,
+    Cprj,
+    Csv,
+    Ctst,
+    Db,
+    Dbf,
+    Dep,
+    Deploy,
+    Df,
+    Dhd,
+    Dls,
+    Dmap,
+    Dms,
+    Doc,
+    Docx,
+    Dp,
+    Dpws,
+    Edi,
+    Flac,
+    Format,
+    Htm,
+    Html,
+    Jpg,
+    Jpeg,
+    Json,
+    Jsonl,
+    Jinja2,
+    LlmDep,
+    Markdown,
+    /// <summary>
+    /// Several markdown extensions appear as separate members.
+    /// </summary>
+    Md,
+    Mdb,
+    Mdl,
+    Mdown,
+    Mdwn,
+    Mkd,
+    Mkdn,
+    Mod,
+    Model,
+    Mp3,
+    Ogg,
+    Pdf,
+    Png,
+    Prn,
+    Prof,
+    Py,
+    Rds,
+    Pkl,
+    Rmd,
+    Rtf,
+    Sact,
+    Schd,
+    Sched,
+    Sdf,
+    Sf,
+    Smd,
+    Sql,
+    Sqlite,
+    Syn,
+    Tde,
+    Tpp,
+    Txt,
 
-        /// <summary>
-        /// Any group type not listed here throws, so a new FileTypeGroupType needs a case here as
-        /// well.
-        /// </summary>
-        public static FileTypeGroup GetGroup(FileTypeGroupType groupType)
-		{
-			return groupType switch
-			{
-				FileTypeGroupType.FlowDocuments => FlowDocuments,
-				FileTypeGroupType.ExcelFiles => ExcelFiles,
-				FileTypeGroupType.DelimitedFiles => DelimitedFiles,
-				FileTypeGroupType.DataModels => DataModels,
-				FileTypeGroupType.TextFiles => TextFiles,
-				FileTypeGroupType.XmlFiles => XmlFiles,
-				FileTypeGroupType.ProjectFiles => ProjectFiles,
-				FileTypeGroupType.OracleConfigurationFiles => OracleConfigFile,
-				FileTypeGroupType.All => AllFiles,
-				FileTypeGroupType.RecordLevelLogFile => RecordLevelLogFile,
-				FileTypeGroupType.CatalogFile => CatalogFile,
-				_ => throw new ArgumentOutOfRangeException(nameof(groupType), groupType, null)
-			};
-		}
-	}
+    /// <summary>
+    /// Members take implicit values; adding one in the middle renumbers every later member.
+    /// </summary>
+    VirtualDeploy,
 
-	public class FileTypeGroup
-	{
-		public FileTypeGroup(string description, params FileType[] fileTypeList)
-		{
-			Description = description;
-			FileTypeList = fileTypeList;
-		}
-
-		public string Description { get; }
-
-		public FileType[] FileTypeList { get; }
-	}
-
-    public static class FileTypesExtensionMethods
-    {
-        /// <summary>
-        /// Uses the localized FileTypeStr field with the enum's name when there is one; otherwise
-        /// builds "Csv Files (*.Csv)|*.Csv" from the enum name, keeping its case.
-        /// </summary>
-        public static string GetFilterString(this FileType fileType)
-        {
-            var name = fileType.ToString();
-
-            var info = typeof(FileTypeStr).GetField(name);
-
-            if (info != null)
-            {
-                var filterString = (string)info.GetValue(Localizable.FileTypes);
-                return filterString;
-            }
-            else
-            {
-                return $"{name} Files (*.{name})|*.{name}";
-            }
-        }
-
-        /// <summary>
-        /// An empty array means no restriction ("*.*"); several types are joined as "*.csv;*.txt"
-        /// without a description part.
-        /// </summary>
-        public static string GetFilterString(this FileType[] fileTypes)
-		{
-			return fileTypes.Length switch
-			{
-				0 => "*.*",
-				1 => GetFilterString(fileTypes.First()),
-				_ => GetWildCardString(fileTypes)
-			};
-		}
-
-        public static string GetFilterWithDescription(this FileType[] fileTypes, string description)
-        {
-            var filterString = fileTypes.GetFilterString();
-            // The result has the "text|pattern" form of a dialog filter; with no description the
-            // pattern is used as its own text.
-            return string.IsNullOrEmpty(description) ? filterString + "|" + filterString : $"{description} ({filterString})|{filterString}";
-        }
-
-        public static bool ContainsFileType(this FileTypeGroupType fileTypeGroup, FileType fileType)
-        {
-            var result = FileTypeGroups.GetGroup(fileTypeGroup).FileTypeList.Contains(fileType);
-            return result;
-        }
-
-        public static bool ContainsFlag(this FileType[] fileTypes, FileType fileType)
-        {
-            return fileTypes.Contains(fileType);
-        }
-
-        /// <summary>
-        /// Groups not listed here have no default and return FileType.None.
-        /// </summary>
-        public static FileType GetDefaultFileType(this FileTypeGroupType fileTypeGroup)
-        {
-            return fileTypeGroup switch
-            {
-                FileTypeGroupType.DataModels => FileType.Mdl,
-                FileTypeGroupType.ExcelFiles => FileType.Xls,
-                FileTypeGroupType.FlowDocuments => FileType.Df,
-                FileTypeGroupType.TextFiles => FileType.Csv,
-                FileTypeGroupType.XmlFiles => FileType.Xml,
-                _ => FileType.None
-            };
-        }
-
-        public static int GetFlagsCount(this FileType[] fileTypes)
-        {
-            return fileTypes.Length;
-        }
-
-        public static IEnumerable<string> GetWildCardStrings(this FileType[] fileTypes)
-        {
-            // All and None are dropped and the names are lower-cased, so { Csv, Csv, All } gives
-            // only "*.csv".
-            return fileTypes.Distinct().Where(item => item != FileType.All && item != FileType.None).Select(fileType => "*." + fileType.ToString().ToLower());
-        }
-
-        public static string GetWildCardString(this FileType[] fileTypes)
-        {
-            return GetWildCardStrings(fileTypes).ToDelimitedString(";");
-        }
-
-        public static bool IsFlowDocument(this FileType fileType)
-        {
-            return FileTypeGroups.FlowDocuments.FileTypeList.Contains(fileType);
-        }
-
-        public static bool IsExcelFile(this FileType fileType)
-        {
-            return FileTypeGroups.ExcelFiles.FileTypeList.Contains(fileType);
-        }
-
-        public static bool IsDelimitedFile(this FileType fileType)
-		{
-			return FileTypeGroups.DelimitedFiles.FileTypeList.Contains(fileType);
-		}
-
-		public static bool IsProfFile(this FileType fileType)
-		{
-			return FileTypeGroups.RecordLevelLogFile.FileTypeList.Contains(fileType);
-		}
-
-        public static bool IsCatalogFile(this FileType fileType)
-        {
-            return FileTypeGroups.CatalogFile.FileTypeList.Contains(fileType);
-        }
-
-        public static bool IsDataModel(this FileType fileType)
-		{
-			return FileTypeGroups.DataModels.FileTypeList.Contains(fileType);
-		}
-
-		public static string GetExtention(this FileType fileType)
-		{
-			// Built from the enum name, so the case matches the enum member: FileType.Csv gives
-			// ".Csv".
-			return "." + Enum.GetName(typeof(FileType), fileType);
-		}
-
-		public static string GetExtentionWithoutDot(this FileType fileType)
-		{
-			return Enum.GetName(typeof(FileType), fileType);
-		}
-
-		public static IEnumerable<string> GetExtensionsWithDots()
-		{
-			return Enum.GetNames(typeof(FileType)).Select(value => "." + value);
-		}
-
-		/// <summary>
-		/// The pattern is used as a raw regular expression, not as a wildcard.
-		/// </summary>
-		public static bool MatchesFilter(string str, string pattern)
-		{
-			return Regex.IsMatch(str, pattern, RegexOptions.Compiled);
-		}
-
-		public static bool MatchesWildcard(string str, string pattern)
-		{
-			var regex_pattern = WildcardToRegex(pattern);
-			return Regex.IsMatch(str, regex_pattern, RegexOptions.Compiled);
-		}
-
-		/// <summary>
-		/// Unlike the helper used to filter listings, this match is case-sensitive.
-		/// </summary>
-		public static string WildcardToRegex(string pattern)
-		{
-			return "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
-		}
-        public static bool IsSharedSource(this FileType fileType)
-        {
-            switch (fileType)
-            {
-                case FileType.Dp:
-                case FileType.Rmd:
-                case FileType.Sact:
-                    return true;
-            }
-            return false;
-        }
-    }
+    Vmdl,
+    Wav,
+    Wf,
+    Wfs,
+    Wsdl,
+    Xfer,
+    Xhtml,
+    Xls,
+    Xlsb,
+    Xlsm,
+    Xlsx,
+    Xml,
+    Xmod,
+    Xps,
+    Xsd,
+    Yaml,
+    /// <summary>
+    /// Newer types are appended after Yaml so earlier numbers stay unchanged.
+    /// </summary>
+    Parquet,
+    Avro,
+    Glossary,
+    Exe,
+    Dtsx,
+    Pem,
+    Pfx,
+    Ora,
+    Catalog,
+    Tmp1,
+    Cer,
+    Template,
+    Mp4,
+    Pa,
+    Agnt,
+    Ptem,
+    Prmpt,
+    McpTest,
+    AiTool,
+    Tf,
+    Flow,
+    Workflow2,
+    ReportMining,
+    Excel,
+    DataModelView,
+    qulaty,
+    Wfstd,
+    Wfpartition,
+    SharedTransformation,
+    SelmerelFile,
+    RDLX,
+    R,
+    Dfstd,
+    DataPrepFlowTemplate,
+    Dashboard,
+    AllFlow,
+    profile,
+    dataflw,
+    XmlMappingFileX,
+    WorkflowJob,
+    WorkflowFile,
+    Unknown,
+    Selmerel_Delimited,
+    SelmerelNativeAccelerator,
+    ProjectFile,
+    Project,
+    ProcessFlow,
+    NotDefined,
+    Module,
+    ModernWorkflow,
+    MapDefinition,
+    FlowFile,
+    Delimited,
+    DataPipelineSchedule,
+    DataFlowDocument,
+    CDeploy,
+    AiToolFlow,
+    cal,
+    XsdFile,
+    XmlFile,
+    WorkflowTask,
+    WorkflowDocument,
+    WorkFlowDesign,
+    WordX,
+    Word,
+    Wfd,
+    Vda,
+    Undefined,
+    UmlSchema,
+    UmlAssociationSchema,
+    UDM,
+    Transform,
+    TransferSettings,
+    TransferLog,
+    Tool,
+    TextFile,
+    TestFlow,
+    TemplateDataModel,
+    TdrMapFormatCompatable,
+    TdrMapFormat,
+    TaskFlowChart,
+    TabDelimited,
+    SynonymDictionary,
+    StylesFile,
+    StarOfficeSSpreadsheetTemplate,
+    StarOfficeSPreadSheet,
+    SqlScript,
+    SqlEngine,
+    Spreadsheet,
+    SpParameterFile,
+    SourceFile,
+    SinkFlow,
+    SharedObject,
+    SharedActionFile,
+    ServerDataFlowDesign,
+    SelmerelSchedule,
+    SelmerelProject,
+    SelmerelProj,
+    SelmerelNativeWorkflow,
+    SelmerelNativeBatchProcessing,
+    SelmerelDataModel,
+    SecureActions,
+    SdrFormat,
+    SchemaFile,
+    ScheduledJobTransferFile,
+    Schedule,
+    SDSA,
+    ReusableDataflow,
+    RestTestClient,
+    RestTestCaseDocument,
+    ReportTemplate,
+    ReportModelDocument,
+    ReportFile,
+    ReferenceModel,
+    RealTime,
+    RdfFile,
+    Rdash,
+    RESTRegressionTest,
+    RDataFlow,
+    RCF,
+    QvdFile,
+    Python,
+    PromptTemplateFile,
+    PromptAgentFile,
+    PromptAgent,
+    ProcessFile,
+    Printreport,
+    PaymentLayout,
+    ODS,
+    NotSpecified,
+    NetWsdlFile,
+    ModelFile,
+    MetaData,
+    MarkdownAlternate,
+    MappingsFile,
+    MappingFormat,
+    Mapping,
+    MapFile,
+    MFDFormat,
+    LorlaviaFlow,
+    LorlaviaDataModel,
+    LlmModeConfiguration,
+    LiteDataFlow,
+    LengthDelimited,
+    LayoutFile,
+    LTMap,
+    LOG,
+    KeyOrList,
+    JobPackage,
+    InternetData,
+    HtmlCSSFile,
+    HierarchyFlatDocument,
+    HierarchicalSchema,
+    FromClipboard,
+    FlowJob,
+    FlexibleWithSubtypeFixedLength,
+    FlexibleWithSubtypeDelimited,
+    FlexibleSubtypeNodeInFixedLengthWithOccurrence,
+    FlexibleSubtypeNodeInFixedLength,
+    FlexibleSubtypeNodeInDelimitedWithOccurrence,
+    FlexibleSubtypeNodeInDelimited,
+    FixedWidthFile,
+    FixedLength,
+    FixedFile,
+    FileSyncTransactionLog,
+    File,
+    FdlFile,
+    FSM,
+    FSD,
+    ExpressionLibrary,
+    Excelx,
+    Excelm,
+    Excelb,
+    ExcelStream,
+    ExcelFile,
+    Excel2007Binary,
+    EntityFile,
+    EdiSchema,
+    EdiFlatDocument,
+    EDIMappingDocument,
+    EC2,
+    DtdFile,
+    Dqp,
+    Dfstdev,
+    Dfsrdash,
+    Dfsharedaction,
+    DfdlFile,
+    Dfcustomaction,
+    Destination,
+    Deps,
+    Deployment,
+    DefaultFile,
+    DatastoreProject,
+    DatabaseConnection,
+    DataSource,
+    DataModelSyncSettingDocument,
+    DataModelSyncSetting,
+    DataModelSchema,
+    DataModelMapping,
+    DataModelFormat,
+    DataModelFile,
+    DataModelDocumentVirtualFile,
+    DataFlowTask,
+    DataFlowDesign,
+    DWAgent,
+    DTSAgent,
+    DTF,
+    DM,
+    DFM,
+    DFL,
+    CxlFile,
+    ConnectionFile,
+    Connection,
+    CompiledMapping,
+    CloudConnection,
+    CatalogArtifactDbScript,
+    CapiSource,
+    CProject,
+    COText,
+    BuiltInAPI,
+    BIFF8,
+    BIFF5,
+    AtlTestCase,
+    ApiResourceFile,
+    ApiEndpoint,
+    AiToolFlowFile,
+    AiToolDefinition,
+    AiMcpFlow,
+    AiJob,
+    AiAgentSkillFile,
+    AiAgentFile,
+    AiAgent,
+    AgentFlow,
+    AgentChat,
+    Access,
+    ASTR,
+    ASD,
+    ADMDL,
+    Pac,
+    Acm,
+    AiToolFlowLegacy,
+    AstFlow,
+    Diagram,
+    TransferFlow,
+    Transfer,
+    Object,
+    Directory,
+    GdeLocalDirectory,
+    AllSupported,
+    ACProgram,
+    ADwb,
+    AGR,
+    APL,
+    AProject,
+    AQLFile,
+    AccessCompiled,
+    AgencyData,
+    AgentDefinition,
+    AgentFile,
+    AgentMemory,
+    AgentPrimitive,
+    AgentTemplate,
+    AgentWorkflowFile,
+    AiFlowDesigner,
+    AiSQLAgentFlow,
+    AllTypes,
+    AnalyticsData,
+    AnalyticsWorkbenchFile,
+    Any,
+    ApiFlow,
+    ApiflowDocument,
+    Archive,
+    ArchiveFileGeneric,
+    ArchiveProjectFile,
+    ArithmeticExpressions,
+    ArtifactApiClient,
+    Atl,
+    Avro_Binary,
+    Basic,
+    BigFile,
+    Bmp,
+    CCharp,
+    COBOLData,
+    CPROJ,
+    CRT,
+    CacheSchedule,
+    CatalogDocument,
+    CatalogInActive,
+    ChunkedJson,
+    Cobol,
+    CommandProvider,
+    Component,
+    ConfigFile,
+    ConfigurationJson,
+    DBConnection,
+    DCFX,
+    DEPLOYMENT_ARCHIVE,
+    DYF,
+    Dat,
+    DataAnalyticsDocument,
+    DataAppBuilder,
+    DataBaseModel,
+    DataModelMappings,
+    DataModelOld,
+    DataModelVirtual,
+    DataPrepFlow,
+    DataProfile,
+    DataTransfer,
+    DataUnificationFlow,
+    Database,
+    DataflowAction,
+    DataflowToSubDiagramStync_File,
+    DataflowXml,
+    DbTemplate,
+    DelimitedPositional,
+    DepConfig,
+    DependencyConfiguration,
+    Dflx,
+    Dfx,
+    Dma,
+    DtAiFlow,
+    DteSchedule,
+    Dvt,
+    EDITRPPROFILE,
+    EDI_OUT,
+    ERwinModelFile,
+    Ebr,
+    EdiFile,
+    EdiFileHeaderContent,
+    EdiPartner,
+    EdiRepository,
+    Efx,
+    EmbeddedScript,
+    ErrorChecker,
+    ExcelR2,
+    ExcelRNoHeader,
+    ExcelXml,
+    ExportFile,
+    FFS,
+    Fblw,
+    Fbwf,
+    FileDrop,
+    FileStorage,
+    Flat,
+    Flatfile,
+    Fldm,
+    Flo,
+    FlowDocument,
+    FlowRShared,
+    Flw,
+    Fsts,
+    GenericBigFile,
+    Gif,
+    GraphQLFlow,
+    H,
+    Hprm,
+    HttpConfig,
+    INI,
+    Image,
+    InformationVaultModel,
+    IntegrationProject,
+    IntegratorReportModel,
+    Job,
+    Js,
+    JsonOrXmlFile,
+    LLMGenerationTemplate,
+    LOGGING,
+    Layout,
+    LayoutXsd,
+    LegacyAiFlow,
+    LegacyAiTemplate,
+    LegacyToolAiFlow,
+    LineageFile,
+    LoadSetting,
+    LocalFileIndex,
+    LogicVisualizer,
+    LorlaviaProject,
+    LorlaviaXml,
+    MCPServer,
+    MachInt,
+    Manager,
+    MapDocument,
+    MappingFile,
+    ModelActivity,
+    ModelDefinition,
+    ModelDocument,
+    Monitor,
+    MultiFlat,
+    MultiXml,
+    NativeExe,
+    Oracle,
+    PSql,
+    Paradox,
+    PartnerCertificateFile,
+    PartnerFile,
+    Pcf,
+    PhiAnonymizer,
+    PiiMask,
+    Positional,
+    PositionalTemplate,
+    PrivateCertificateFile,
+    ProfiledData,
+    ProjectDatabase,
+    Query,
+    QueryFile,
+    QuickCompiledDataflow,
+    RdataflowFile,
+    RealtimeDataflowFile,
+    RecordConfiguration,
+    RecordDescription,
+    RemoteMCPServer,
+    Report,
+    ReportMiner,
+    ReportMinerFile,
+    ReportMinerFileLegacy,
+    Repository,
+    Resource,
+    ResourceCatalog,
+    RestAPIFlow,
+    RestApi,
+    RestApiSet,
+    RestRequest,
+    RestTest,
+    ResultCSV,
+    ReverseEngineering,
+    RtJobVal,
+    SPT,
+    SQLFile,
+    SRC,
+    SSISPackage,
+    SavedDfsFile,
+    SchedulableJob,
+    ScheduleFile,
+    ScheduledTaskFile,
+    Scheduler,
+    SchedulerJob,
+    Schema,
+    Script,
+    SelmerelArchive,
+    SelmerelClusterFile,
+    SelmerelClusterMetadata,
+    SelmerelDataModelDocument,
+    Server,
+    ServerPathMapping,
+    ServerSchedule,
+    Sfx,
+    Shared,
+    SharedActionsFile,
+    SharedConnection,
+    SharedConnection1,
+    SharedMemory,
+    SpreadsheetOrDelimited,
+    SqlQuery,
+    StructuredDataFlow,
+    SubDataflowFile,
+    SubWorkflow,
+    SubflowFile,
+    SynonymGroup,
+    TDS,
+    TarFolder,
+    Task,
+    TemplatePdf,
+    Test,
+    TestCaseDocumentRestApi,
+    TextDelimited,
+    Tiff,
+    TradePartnerProfile,
+    TransferFromTemplate,
+    TransferMap,
+    TransformationFlow,
+    Trd,
+    Tsql,
+    Tss,
+    UDR,
+    UcfOracle,
+    Udf,
+    UncDirectory,
+    Undetermined,
+    Unspecified,
+    UnstructuredData,
+    Unsupported,
+    VirtualCacheSchedule,
+    VirtualDataModelFolder,
+    VirtualModel,
+    VisualizationDashboard,
+    VisualizationView,
+    Web,
+    WebIndex,
+    Wfx,
+    WorkTask,
+    Workflow2File,
+    WorkflowLegacy,
+    Workspace,
+    Xliff,
+    XmlSource,
+    Xslt,
+    Zip,
+    ddarchive,
+    ddconfig,
+    PSqlcfg
 }

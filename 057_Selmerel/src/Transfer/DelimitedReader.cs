@@ -1,509 +1,778 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Collections;
-using System.Diagnostics;
 using System.Text;
+using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Edi;
 using Selmerel.Localization;
-using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.UiSupport;
+using static Selmerel.Localization.Localizable;
 
-namespace Selmerel.Transfer;
-
-/// <summary>
-/// Settings for one delimited reader. Field and record delimiters are limited to one or two
-/// characters when multi-character matching is used.
-/// </summary>
-public class DelimitedOptions
+namespace Selmerel.Transfer
 {
-    public string FieldDelimiter { get; set; } = ",";
-    /// <summary>
-    /// Init-only, so the record delimiter cannot change once the options are built.
-    /// </summary>
-    public string RecordDelimiter { get; init; } = "\r\n";
-    public char QuoteChar { get; set; } = '"';
-    public string Encoding { get; set; } = "utf-8";
-    public bool TreatEmptyStringAsNull { get; set; } = false;
-    public string NullValueString { get; set; } = null;
-    public bool TrimStrings { get; set; } = true;
-    public long StartOffset { get; set; } = 0;
-    public int AdditionalLength { get; set; } = 5;
-    public bool AllowRecordDelimiterInsideField { get; set; }
-}
-
-internal class DelimitedLineReader : ProcessorBase, IEnumerable<DelimitedLine>
-{
-    public DelimitedLineReader(TextReader reader, DelimitedOptions options)
-    {
-        StreamReader = reader;
-        Options = options;
-        // The UTF-7 flag is set once here. It controls whether bytes above 127 are skipped and
-        // whether smart quotes count as quote characters.
-        IsUtf7 = Options.Encoding == STR_Utf7;
-    }
-
-    public DelimitedLineReader(TextReader reader, EdiReaderWriterOptions ediOptions)
-    {
-        Options = ediOptions.BuildDelimitedOptions();
-        EdiOptions = ediOptions;
-        IsUtf7 = Options.Encoding == STR_Utf7;
-        StreamReader = reader;
-    }
-
-    /// <summary>
-    /// This overload opens the file itself, so it owns the reader and closes it on dispose. The
-    /// other constructors leave the caller's reader open. It sets IsUtf7 like the other constructors.
-    /// </summary>
-    public DelimitedLineReader(string filePath, EdiReaderWriterOptions options)
-    {
-        StreamReader = CPStreamReader.Create(
-            CreateReadStream(filePath,null), System.Text.Encoding.GetEncoding(options.EncodingName));
-
-        Options = options.BuildDelimitedOptions();
-        EdiOptions = options;
-        IsUtf7 = Options.Encoding == STR_Utf7;
-        OwnsReader = true;
-    }
-
-    private readonly EdiReaderWriterOptions? EdiOptions;
-
-    private const string STR_Utf7 = "utf-7";
-    private readonly bool IsUtf7;
-    private readonly DelimitedOptions Options;
-    private readonly bool OwnsReader;
-    private readonly TextReader StreamReader;
-    private readonly Stack<DelimitedLine> _UnreadLines = new Stack<DelimitedLine>();
-    private int CurrentIndex;
-    /// <summary>
-    /// Holds one character read ahead by PeekAhead. A value of -1 means nothing is held, and
-    /// ReadCharFromFile returns the held character before reading the stream again.
-    /// </summary>
-    private int PeekedChar = -1;
-
-    private bool IsEof { get; set; }
-
-    public IEnumerator<DelimitedLine> GetEnumerator()
-    {
-        while (true)
-        {
-            var line = ReadDelimitedLine();
-            if (line is null)
-                yield break;
-
-            yield return line;
-        }
-    }
-
-    IEnumerator IEnumerable.GetEnumerator()
-    {
-        return GetEnumerator();
-    }
-
-    protected override void Dispose(bool disposing)
-    {
-        if (disposing && StreamReader != null && OwnsReader) StreamReader.Close();
-        base.Dispose(disposing);
-    }
-
-    protected override void OnClose()
-    {
-        if (OwnsReader) StreamReader?.Close();
-    }
-
-    public void UnreadDelimitedLine(DelimitedLine line)
-    {
-        _UnreadLines.Push(line);
-    }
-
-    /// <summary>
-    /// Reads the next line and pushes it back, so the next read returns the same line.
-    /// </summary>
-    public DelimitedLine Peek()
-    {
-        var line = ReadDelimitedLine();
-        if (line is not null)
-            UnreadDelimitedLine(line);
-
-        return line;
-    }
-
-    internal List<string> ReadRecord()
-    {
-        // At end of input ReadDelimitedLine returns null, so this line throws instead of returning
-        // an empty list.
-        return ReadDelimitedLine().Values;
-    }
-
-    public IEnumerable<DelimitedLine> ReadUntil(params string[] segmentNames)
-    {
-        var lines = new List<DelimitedLine>();
-        // Returns null, not an empty sequence, once end of file has been reached by an earlier
-        // read.
-        if (IsEof) return null;
-
-        while (true)
-        {
-            var newLine = ReadDelimitedLine();
-            if (newLine == null) break;
-
-            lines.Add(newLine);
-            // The terminating segment is included in the result. If no segment matches, all
-            // remaining lines are returned.
-            if (newLine.Values.Count > 0 && segmentNames.AreAnyEqual(newLine.FirstField)) break;
-        }
-
-        return lines.ToArray();
-    }
-
-    internal DelimitedLine ReadDelimitedLine()
-    {
-        // Lines pushed back are returned in last-in, first-out order before any new input is read.
-        if (_UnreadLines.Count > 0) return _UnreadLines.Pop();
-
-        var line = new DelimitedLine
-        {
-            Options = EdiOptions,
-            PositionInStream = CurrentIndex++, 
-            StartOffset = (StreamReader as FileStreamReader)?.Position ?? -1,
-        };
-
-        var builder = new StringBuilder(50);
-        long quoteBegan = -1;
-        var insideQuote = false;
-        var fieldsProcessed = 0;
-        var charsProcessedInRecord = 0;
-        var fieldDelimiter = Options.FieldDelimiter;
-        var recordDelimiter = Options.RecordDelimiter;
-        var quoteChar = Options.QuoteChar;
-
-        while (true)
-        {
-            var c = ReadCharFromFile(line.RecordText);
-            
-            if (c == -1)
-            {
-                // At end of input with fields already split off, the partial last field is flushed
-                // and the record is returned without checking for quote termination.
-                if (fieldsProcessed > 0)
-                {
-                    SetField(builder, line.Values);
-                    return line;
-                }
-
-                if (builder.Length == 0)
-                {
-                    IsEof = true;
-                    return line.Values.Count > 0 ? line : null;
-                }
-            }
-
-            // Count this character as a character to be part of this record.
-            charsProcessedInRecord++;
-            
-            // The check runs before the character is appended, so a field can grow one character
-            // past the limit before the error is thrown.
-            CheckRecordForLargestSupported(builder);
-
-            // bypass binary characters
-            if (IsBinary(c)) continue;
-
-            if (c == -1)
-            {
-                if (charsProcessedInRecord > 0)
-                {
-                    // An open quote at end of input is an error. It is never silently closed.
-                    if (insideQuote) ThrowUnterminatedQuoteError(quoteBegan);
-
-                    SetField(builder, line.Values);
-
-                    // don't return lines that do not contain any values at all.
-                    // this check is here because this scenario specifically is how extra empty lines at the end
-                    // of a file look like, there is no value in rerunning this entire loop again, so we exit it.
-                    if (!IsEveryFieldNull(line.Values))
-                    {
-                        return line;
-                    }
-
-                    // Trailing empty lines at end of file yield null, ending enumeration.
-                    return null;
-                }
-
-                IsEof = true;
-                return null;
-            }
-
-            //test record terminator first, because it might be just a single character
-            if (IsRecordTerminator(c, recordDelimiter, line.RecordText))
-            {
-                if (insideQuote)
-                {
-                    if (Options.AllowRecordDelimiterInsideField)
-                    {
-                        // The configured delimiter is appended rather than the character read, so
-                        // a lone LF inside quotes when the delimiter is CRLF is stored as CRLF.
-                        builder.Append(recordDelimiter);
-                        continue;
-                    }
-                    ThrowUnterminatedQuoteError(quoteBegan);
-                }
-
-                // Add the final field on this line if there's anything to add
-                // Trailing whitespace will most likely cause the TestRecordTerminator to pass, so don't add
-                // the final field on the line if we are at the end of the file and compare with 32 (whitespace 13 is pure CR, 10 is pure LF)
-                if (builder.Length != 0 || (StreamReader.Peek() != 32 && StreamReader.Peek() != 13))
-                    SetField(builder, line.Values);
-
-                //reset for the next read
-                charsProcessedInRecord = 0;
-
-                // ignore if every field is empty
-                if (IsEveryFieldNull(line.Values))
-                {
-                    // Blank records are discarded and reading continues into the next line within
-                    // the same call.
-                    line.Values.Clear();
-                    fieldsProcessed = 0;
-                    continue;
-
-                }
-
-                return line;
-            }
-
-            var isQuote = IsQuoteChar(c, quoteChar);
-
-            // Not currently in a quoted field, check to see if one is starting
-            if (insideQuote == false)
-            {
-                if (IsFieldTerminator(c, fieldDelimiter, line.RecordText))
-                {
-                    SetField(builder, line.Values);
-                }
-                else if (isQuote && (builder.Length == 0 || string.IsNullOrWhiteSpace(builder.ToString())))
-                {
-                    insideQuote = true;
-                    // The position recorded here is the character count within the record, and it
-                    // is reported if the quote is never closed.
-                    quoteBegan = charsProcessedInRecord;
-                }
-                else
-                {
-                    builder.Append((char)c);
-                }
-            }
-
-            // Currently in a quoted field, but we found a new quote
-            else if (isQuote)
-            {
-                // The lookahead character is stored in PeekedChar. If it is not a quote, the next
-                // ReadCharFromFile call returns it.
-                if (IsQuoteChar(PeekAhead(), quoteChar))
-                {
-                    // RFC 4180 double-quote escaping: "" = literal "
-                    builder.Append((char)c);
-                    // Consumes the second quote of the escaped pair.
-                    ReadCharFromFile(line.RecordText);
-                }
-                else
-                {
-                    // Closing quote
-                    insideQuote = false;
-                    quoteBegan = -1;
-                }
-            }
-            else
-            {
-                builder.Append((char)c);
-            }
-        }
-    }
-
-    private void SetField(StringBuilder builder, List<string> record)
-    {
-        var stringValue = builder.ToString();
-
-        if (Options.TrimStrings)
-            stringValue = stringValue.Trim();
-        // Only under trimming does an empty or whitespace-only field become null. Without
-        // trimming, empty strings are kept.
-        if (Options.TrimStrings)
-            stringValue = stringValue.Length == 0 ? null : stringValue;
-        // The null marker is compared after trimming, so surrounding spaces do not stop a match.
-        if (!string.IsNullOrEmpty(Options.NullValueString) && stringValue == Options.NullValueString)
-            stringValue = null;
-
-        record.Add(stringValue);
-        builder.Clear();
-    }
-
-    private int ReadCharFromFile(StringBuilder recordText)
-    {
-        if (PeekedChar != -1)
-        {
-            var temp = PeekedChar;
-            PeekedChar = -1;
-            AddChar(recordText, temp);
-            return temp;
-        }
-        var c = StreamReader.Read();
-        AddChar(recordText, c);
-        return c;
-    }
-   
-    
-
-    private void AddChar(StringBuilder recordText, int character)
-    {
-        // Appends char -1 at end of input as well, so RecordText may end with U+FFFF.
-        recordText?.Append((char) character);
-          
-    }
-    
-    private int PeekAhead()
-    {
-        PeekedChar = StreamReader.Read();
-        return PeekedChar;
-    }
-
-    private bool IsFieldTerminator(int charFromFile, string delimiter, StringBuilder recordText)
-    {
-        if (delimiter.Length == 1) return charFromFile == delimiter[0];
-        return charFromFile == delimiter[0] && IsDelimiter(delimiter, recordText);
-    }
-
-    private bool IsRecordTerminator(int charFromFile, string delimiter, StringBuilder recordText)
-    {
-        if (string.IsNullOrEmpty(delimiter)) return false;
-
-        // shortcut for single character recordTerminator
-        if (delimiter.Length == 1) return charFromFile == delimiter[0]; 
-        
-        // additional safeguard against any partially formed files from Windows
-        if (charFromFile == '\n' && delimiter == "\r\n") return true; 
-
-        // Verify second part of record terminator if terminator is two characters
-        // .Peek() here peeks at the second character of the delimiter to test if we are
-        // at the end of a line. e.g. for "\r\n" delimiter it will check if we are at "\n" character.
-        if (delimiter.Length == 2 && charFromFile == delimiter[0] && StreamReader.Peek() == delimiter[1])
-        {
-            // if we did have our delimiter at peek position we should read that character in order to move
-            // to the next one.
-            ReadCharFromFile(recordText);
-            return true;
-        }
-        
-        // Delimiters of three or more characters reach IsDelimiter, which throws.
-        return charFromFile == delimiter[0] && IsDelimiter(delimiter, recordText);
-    }
-
-    private bool IsDelimiter(string delimiter, StringBuilder recordText)
-    {
-        switch (delimiter.Length)
-        {
-            case 1:
-                return true;
-            case 2:
-                if (StreamReader.Peek() == delimiter[1])
-                {
-                    ReadCharFromFile(recordText);
-                    return true;
-                }
-
-                return false;
-            default:
-                throw new TransferException(
-                    string.Format(Localizable.Messages.DelimitersLargerThanTwoCharactersAreNotSupported.Text,
-                        Name),
-                    null);
-        }
-    }
-    
-    private void ThrowUnterminatedQuoteError(long quoteBegan)
-    {
-        string errorMsg = Localizable.Messages.UnterminatedTextQualifierStartedOnPositionP0.Text;
-        throw new ReaderException(string.Format(errorMsg, quoteBegan));
-    }
-
-    private bool IsBinary(int c)
-    {
-        return IsUtf7 && c > 127;
-    }
-
-    private bool IsQuoteChar(int charFromFile, int quote)
-    {
-        if (quote == '\0') return false;
-
-        if (charFromFile == quote) return true;
-
-        // UTF 7 has different quotes "smart quotes" that we have to look out for
-        if (IsUtf7 && quote == '"') 
-            return charFromFile is 147 or 148;                                   // "smart quotes" are 147 and 148
-
-        return false;
-    }
-
-
-    // Check if every element in the list is NULL.
-    private bool IsEveryFieldNull(IEnumerable<string> record)
-    {
-        // Whitespace-only values count as non-empty here, so they keep a record alive unless
-        // trimming has already turned them into null.
-        return !record.Any(item => item?.Length > 0);
-    }
-
-    // Check if a record has crossed a safe limit of what we support. This is done for protection against extremely
-    // large files that do not carry a record delimiter.
-    private void CheckRecordForLargestSupported(StringBuilder record)
-    {
-        // Limits a single field buffer to one million characters, which guards against input that
-        // has the wrong delimiter or encoding.
-        if (record.Length <= 1000000) return;
-
-        throw new ReaderException(
-            string.Format(
-                Localizable.Messages
-            .RecordTooLarge_MaximumRecordCannotExceedP0_didYouSpecifyCorrectEncodingDelimitersAndTextQualifier.Text,
-                1000000));
-    }
-}
-
-[DebuggerDisplay("{RecordText?.ToString()?.Trim()}")]
-public class DelimitedLine
-{
-    public EdiReaderWriterOptions Options;
-
-    /// <summary>
-    /// Indicates the position of this line in the entire data stream. This is an incrementing index that starts from 0.
-    /// </summary>
-    public int PositionInStream;
-
-    public int PositionInTransaction;
-    public readonly StringBuilder RecordText;
-    public readonly List<string> Values = new();
-    public long StartOffset;
-
-    public DelimitedLine()
-    {
-        RecordText = new StringBuilder();
-    }
-
-    /// <summary>
-    /// Throws when Values is empty, so callers check Count first.
-    /// </summary>
-    public virtual string FirstField => Values[0];
-
-    public object GetValueSafe(int index, Type type)
-    {
-        // Out-of-range, null or unconvertible values fall back to the type's initial value instead
-        // of throwing.
-        if (index >= Values.Count || Values[index] == null) return type.GetInitValue();
-        return ValueConverter.TryConvertIncomingData(Values[index], type, out var result) ? result : type.GetInitValue();
-    }
-
-    public virtual string GetValueSafe(int index)
-    {
-        return index < Values.Count ? Values[index] : null;
-    }
+	internal class DelimitedReader : FileReader
+	{
+		private DelimitedReaderOptions _DelimitedOptions;
+		private bool _IsUtf7;
+		private string _RecordText;
+		private long BytesRead;
+		private bool IsDelimiterCrLf;
+		private int longestRecord = 50;
+		private int PeekedChar = -1;
+
+		public DelimitedReader(DelimitedLayout layout, IFlowRuntimeContext context = null, long startOffset = 0,
+			long endOffset = 0) : base(layout, context, startOffset, endOffset)
+		{
+			Init(layout);
+			StartOffset = startOffset;
+			EndOffset = endOffset;
+		}
+
+		public DelimitedReader(DelimitedLayout layout, string filePath, IFlowRuntimeContext context) 
+			: base(layout, filePath, null)
+		{
+			Context = context;
+			Init(layout);
+		}
+
+		public DelimitedReader(DelimitedLayout layout, IFlowRuntimeContext context, Stream stream, bool ownsStream = false) :
+			base(layout, stream, ownsStream)
+		{
+			Context = context;
+			Init(layout);
+		}
+
+		public DelimitedReader(DelimitedLayout layout, TextReader reader) : base(layout, reader)
+		{
+			Options = layout.ReaderOptions;
+		}
+
+		public DelimitedReader(string filePath, DelimitedReaderOptions options) : base(filePath, options)
+		{
+			// it is assumed that at this point RecordDelimiter is encoded json escape sequence i.e.
+			// [tab] -> "\t"
+			// T     -> "T"
+			Options.RecordDelimiter = Core.ValueConverter.ConvertRecordDelimiter(Options.RecordDelimiter);
+			_IsUtf7 = Options.Encoding == "utf-7";
+		}
+
+		public DelimitedReader(DelimitedReaderOptions options) : base(options)
+		{
+			_IsUtf7 = Options.Encoding == "utf-7";
+		}
+
+
+		private DelimitedReaderOptions Options
+		{
+			get { return _DelimitedOptions ?? (_DelimitedOptions = (DelimitedReaderOptions) _Options); }
+			set { _Options = _DelimitedOptions = value; }
+		}
+
+		private long CurrentPosition => BytesRead + StartOffset;
+
+		private void Init(DelimitedLayout layout)
+		{
+			Options = layout.ReaderOptions;
+			Layout = layout;
+			CanProvidePercentComplete = true;
+			_IsUtf7 = Options.Encoding == "utf-7";
+		}
+
+		public override void Open()
+		{
+			Options.RecordDelimiter = Core.ValueConverter.ConvertRecordDelimiter(Options.RecordDelimiter);
+			IsDelimiterCrLf = Options.RecordDelimiter == "\r\n";
+			base.Open();
+		}
+
+		public override async Task OpenAsync()
+		{
+			Options.RecordDelimiter = Core.ValueConverter.ConvertRecordDelimiter(Options.RecordDelimiter);
+			IsDelimiterCrLf = Options.RecordDelimiter == "\r\n";
+			await base.OpenAsync();
+		}
+
+		protected override void ReadHeaderRecord()
+		{
+			for (int i = 0; i < Math.Max(Options.HeaderRowCount, 1); i++)
+			{
+				var record = ReadLine();
+				if (record == null)
+				{
+					break;
+				}
+
+				if (string.IsNullOrEmpty(record))
+				{
+					throw new ReaderException(string.Format(Messages.FileP0DoesNotContainSpecifiedHeaderRows.Text, FilePath));
+				}
+
+				if (i == 0)
+				{
+					HeaderRecord = new Record();
+
+					// We use BreakAtDelimiters directly on RecordValues to avoid adding escape chars during record parse
+					BreakAtDelimiters(HeaderRecord.RecordValues, record);
+
+					HeaderRecord.RecordText = record;
+				}
+				else
+				{
+					var headerFieldsRecord = new Record {RecordText = record};
+					BreakRecord(headerFieldsRecord);
+
+					for (int j=0; j< headerFieldsRecord.RecordValues.Count;j++)
+					{
+						SetHeaderFieldValue(i,j,headerFieldsRecord.RecordValues[j]);
+					}
+				}
+			}
+		}
+
+		protected override Record ReadRecord()
+		{
+			Record record;
+
+			if (Layout == null || Options.PreparserFilterType != PreparseFilterType.ProcessAll)
+			{
+				string recordText;
+
+				do
+				{
+					recordText = _RecordText = ReadLine();
+					if (string.IsNullOrWhiteSpace(recordText))
+					{
+						return null;
+					}
+
+					record = Layout == null ? new Record() : new Record(Layout);
+					record.RecordText = recordText;
+				} while (!IsPreparseValid(recordText));
+
+				BreakRecord(record);
+			}
+			else
+			{
+				record = ReadRecord2();
+				if (record != null && Options.ColumnMatching == ColumnMatching.UseFieldHeaders && record.RecordValues.Count == 0)
+				{
+					record.RecordValues.AddRange(record.Values);
+				}
+			}
+
+			if (record == null)
+			{
+				return null;
+			}
+
+			int recordIndex = ++_CurrentRecordNumber;
+			record.RecordIndex = recordIndex;
+
+			return record;
+		}
+
+		internal override void ParseRecord(Record record)
+		{
+			// handled prior to record object creation
+		}
+
+		private Record ReadRecord2()
+		{
+			// Builder capacity starts at the longest record seen so far (at least 50), so later
+			// records rarely need the buffer to grow.
+			var builder = new StringBuilder(longestRecord);
+			var record = Layout == null ? new Record() : new Record(Layout);
+			long quoteBegan = -1;
+			bool inQuotes = false;
+			int fieldIndex = 0, charactersRead = 0;
+			string delimiter = Options.FieldDelimiter;
+			string recordTerminator = Options.RecordDelimiter;
+			char quote = Options.QuoteChar;
+			// Records the start position so the record length can be measured once its terminator
+			// is found.
+			long recordStart = BytesRead;
+			while (true)
+			{
+				int charFromFile = ReadCharFromFile();
+				// At end of input with fields already split, the last field is stored and the
+				// record returned; an empty builder with no fields means no more data.
+				if (charFromFile == -1)
+				{
+					if (fieldIndex > 0)
+					{
+						SetField(builder, record, fieldIndex);
+						return record;
+					}
+
+					if (builder.Length == 0)
+					{
+						return null;
+					}
+				}
+
+				charactersRead++;
+				CheckRecordForLargestSupported(builder);
+
+				if (IsBinary(charFromFile))
+				{
+					continue;
+				}
+
+				// This branch is reached only when fields are zero and the builder holds text; a
+				// quote still open at this point is reported as an error.
+				if (charFromFile == -1) // EOF
+				{
+					if (charactersRead > 0)
+					{
+						if (inQuotes)
+						{
+							ThrowUnterminatedQuoteError(builder, quoteBegan);
+						}
+						else
+						{
+							SetField(builder, record, fieldIndex);
+							if (!IsEveryFieldNull(record))
+							{
+								return record;
+							}
+
+							return null;
+						}
+					}
+					else
+					{
+						return null;
+					}
+				}
+
+				// A terminator inside quotes is either kept as data, when the options allow it, or
+				// treated as an unterminated quote.
+				if (IsRecordTerminator(charFromFile, recordTerminator))
+				{
+					if (inQuotes)
+					{
+						if (Options.AllowRecordDelimiterInsideField)
+						{
+							builder.Append(recordTerminator);
+							continue;
+						}
+						ThrowUnterminatedQuoteError(builder, quoteBegan);
+					}
+					SetField(builder, record, fieldIndex);
+					charactersRead = 0;
+					// Lines whose every field is null or empty are dropped and reading goes on, so
+					// blank lines never produce records.
+					if (IsEveryFieldNull(record))
+					{
+						record.RecordValues.Clear();
+						fieldIndex = 0;
+						continue;
+					}
+
+					// For example, a record spanning positions 100 to 180 raises the next builder
+					// capacity to 80.
+					longestRecord = (int) Math.Max(longestRecord, BytesRead - recordStart);
+					return record;
+				}
+
+				bool charIsQuote = IsQuoteChar(charFromFile, quote);
+				if (!inQuotes && IsFieldTerminator(charFromFile, delimiter))
+				{
+					SetField(builder, record, fieldIndex++);
+					continue;
+				}
+
+				// A quote opens a quoted field only when nothing but whitespace precedes it in the
+				// field; a quote in the middle of a field is kept as text.
+				if (!inQuotes && charIsQuote && IsBuilderEmptyOrWhitespace(builder))
+				{
+					inQuotes = true;
+					quoteBegan = charactersRead;
+					continue;
+				}
+
+				if (inQuotes && charIsQuote)
+				{
+					// A doubled quote inside a quoted field stands for one literal quote. The
+					// peeked character is then consumed through ReadCharFromFile so BytesRead
+					// stays in step.
+					if (IsQuoteChar(PeekAhead(), quote))
+					{
+						builder.Append((char) charFromFile);
+						ReadCharFromFile();
+						continue;
+					}
+
+					inQuotes = false;
+					quoteBegan = -1;
+					continue;
+				}
+
+				builder.Append((char) charFromFile);
+			}
+		}
+
+		private static bool IsBuilderEmptyOrWhitespace(StringBuilder sb)
+		{
+			if (sb.Length == 0)
+			{
+				return true;
+			}
+
+			for (int i = 0; i < sb.Length; i++)
+			{
+				if (!char.IsWhiteSpace(sb[i]))
+				{
+					return false;
+				}
+			}
+
+			return true;
+		}
+
+		private void SetField(StringBuilder builder, Record record, int fieldIndex)
+		{
+			// An empty field starts as null, not "", so TreatEmptyStringAsNull only affects values
+			// that become empty after trimming.
+			var recordString = builder.Length == 0 ? null : builder.ToString();
+			if (Options.TrimStrings)
+			{
+				recordString = recordString?.Trim();
+			}
+			if (Options.TreatEmptyStringAsNull && recordString != null)
+			{
+				recordString = recordString.Length == 0 ? null : recordString;
+			}
+			// NullValueString is checked after trimming, so " NULL " matches "NULL" when
+			// TrimStrings is on.
+			if (!string.IsNullOrEmpty(Options.NullValueString))
+			{
+				if (recordString == Options.NullValueString)
+				{
+					recordString = null;
+				}
+			}
+			record.RecordValues.Add(recordString);
+
+			// There are cases when fields aren't predefined, e.g. CalculatedFieldLayout
+			if (fieldIndex < record.Meta.Elements.Count)
+			{
+				record[fieldIndex] = recordString;
+			}
+			builder.Clear();
+		}
+
+		private int ReadCharFromFile()
+		{
+			// BytesRead counts characters, not encoded bytes, and it is incremented even for a
+			// peeked character, so each character is counted once when it is consumed.
+			BytesRead++;
+			if (PeekedChar != -1)
+			{
+				var res = PeekedChar;
+				PeekedChar = -1;
+				return res;
+			}
+
+			return StreamReader.Read();
+		}
+
+		private int PeekAhead()
+		{
+			// Only one character of lookahead is held; the next ReadCharFromFile returns it before
+			// the stream is read again.
+			PeekedChar = StreamReader.Read();
+			return PeekedChar;
+		
+		}
+
+		private bool IsFieldTerminator(int charFromFile, string delimiter)
+		{
+			if (delimiter.Length == 1)
+			{
+				return charFromFile == delimiter[0];
+			}
+
+			return charFromFile == delimiter[0] && IsDelimiter(delimiter);
+		}
+
+		private bool IsRecordTerminator(int charFromFile, string delimiter)
+		{
+			if (delimiter.Length == 1)
+			{
+				return charFromFile == delimiter[0];
+			}
+
+			// With a CRLF delimiter a bare LF also ends the record, so files using Unix line
+			// endings still split correctly.
+			if (charFromFile == '\n' && IsDelimiterCrLf)
+			{
+				return true;
+			}
+
+			if (delimiter.Length == 2)
+			{
+				// Here the second character is checked with the stream's Peek, which does not see
+				// PeekedChar; this branch relies on no doubled-quote lookahead being pending.
+				if (charFromFile == delimiter[0] && StreamReader.Peek() == delimiter[1])
+				{
+					// Consume the 2nd character
+					ReadCharFromFile();
+					return true;
+				}
+				return false;
+			}
+
+			return charFromFile == delimiter[0] && IsDelimiter(delimiter);
+		}
+
+		private bool IsEveryFieldNull(RecordObject record)
+		{
+			foreach (var value in record.Values)
+			{
+				if (value is string s)
+				{
+					if (s.Length > 0)
+					{
+						return false;
+					}
+				}
+				else if (value != null)
+				{
+					return false;
+				}
+			}
+
+			return true;
+		}
+
+		protected override void MoveToRecordStart()
+		{
+			int charFromFile;
+			do
+			{
+				charFromFile = ReadCharFromFile();
+			} while (charFromFile != -1 && !IsRecordTerminator(charFromFile));
+		}
+
+		internal override string ReadLine()
+		{
+			// In ranged reads, a record that starts before EndOffset is read in full even if it
+			// runs past EndOffset. The next reader's MoveToRecordStart skips that partial record.
+			if (EndOffset != 0 && CurrentPosition >= EndOffset)
+			{
+				return null;
+			}
+
+			StringBuilder record = new StringBuilder(1024);
+			long quoteBegan = -1;
+			bool inQuotes = false;
+
+			while (true)
+			{
+				int charFromFile = ReadCharFromFile();
+
+				CheckRecordForLargestSupported(record);
+
+				if (IsBinary(charFromFile))
+				{
+					continue;
+				}
+
+				if (charFromFile == -1) // EOF
+				{
+					if (record.Length > 0)
+					{
+						if (inQuotes)
+						{
+							ThrowUnterminatedQuoteError(record, quoteBegan);
+						}
+						else // no quotes
+						{
+							string lastLine = record.ToString();
+							if (!IsAllWhiteSpace(lastLine))
+							{
+								return lastLine;
+							}
+						}
+						return null;
+					}
+					else
+					{
+						return null;
+					}
+				}
+
+				if (IsRecordTerminator(charFromFile))
+				{
+					if (inQuotes)
+					{
+						ThrowUnterminatedQuoteError(record, quoteBegan);
+					}
+					// Empty and whitespace-only lines are skipped, not returned, so a returned
+					// null always means end of data or end of range.
+					if (record.Length == 0)
+					{
+						continue;
+					}
+
+					var str = record.ToString();
+					if (IsAllWhiteSpace(str))
+					{
+						continue;
+					}
+
+					return str;
+				}
+
+				bool charIsQuote = IsQuoteChar(charFromFile);
+				if (!inQuotes)
+				{
+					if (charIsQuote)
+					{
+						inQuotes = true;
+						quoteBegan = record.Length;
+					}
+				}
+				else if (charIsQuote && quoteBegan != record.Length)
+				{
+					inQuotes = false;
+					quoteBegan = -1;
+				}
+
+				record.Append((char)charFromFile);
+			}
+		}
+
+		private bool IsRecordTerminator(int charFromFile)
+		{
+			return charFromFile == '\n' && Options.RecordDelimiter == "\r\n" ||
+				   (charFromFile == Options.RecordDelimiter[0] && IsDelimiter(Options.RecordDelimiter));
+		}
+
+		private bool IsDelimiter(string delimiter)
+		{
+			switch (delimiter.Length)
+			{
+				case 1:
+					return true;
+				case 2:
+					if (StreamReader.Peek() == delimiter[1])
+					{
+						// Consume the 2nd character
+						ReadCharFromFile();
+						return true;
+					}
+					return false;
+				default:
+					// Delimiters longer than two characters are rejected here.
+					throw new TransferException(string.Format(Messages.DelimitersLargerThanTwoCharactersAreNotSupported.Text, Name), Name);
+			}
+		}
+
+		private void ThrowUnterminatedQuoteError(StringBuilder record, long quoteBegan)
+		{
+			var readerRecord = Layout != null ? new Record(Layout) : new Record();
+			readerRecord.RecordText = record.ToString();
+			var logEntry = string.Format(Messages.UnterminatedTextQualifierStartedOnPositionP0.Text, quoteBegan);
+			readerRecord.Messages.Add(new LogMessageInfo(-1, null, logEntry, ProcessingStep.Reading));
+			throw new ReaderRecordException(readerRecord);
+		}
+
+		protected override bool IsBinary(int c)
+		{
+			// In UTF-7 mode, characters above 127 are dropped from the data.
+			return _IsUtf7 && c > 127;
+		}
+
+		private bool IsQuoteChar(int charFromFile)
+		{
+			int quote = Options.QuoteChar;
+
+			return IsQuoteChar(charFromFile, quote);
+		}
+
+		private bool IsQuoteChar(int charFromFile, int quote)
+		{
+			if (quote == 0)
+			{
+				return false;
+			}
+
+			if (charFromFile == quote)
+			{
+				return true;
+			}
+
+			// In UTF-7 mode with a double-quote qualifier, codes 147 and 148 also count as quotes.
+			if (_IsUtf7 && quote == '\"')
+			{
+				return (charFromFile >= 147 && charFromFile <= 148);
+			}
+
+			return false;
+		}
+
+		private bool IsAllWhiteSpace(string str)
+		{
+			return str.All(char.IsWhiteSpace);
+		}
+
+		private void BreakRecord(Record record)
+		{
+			var cachedRecord = record.RecordText;
+
+			// We use  BreakAtDelimiters directly on RecordValues to avoid adding escape chars during record parse
+			var error = BreakAtDelimiters(record.RecordValues, cachedRecord);
+			// Short records are padded with nulls up to the layout's field count, so indexing by
+			// field position stays in range.
+			if (Layout != null && record.RecordValues.Count < Layout.Fields.Count)
+			{
+				for (int i = record.RecordValues.Count; i < Layout.Fields.Count; i++)
+				{
+					record.RecordValues.Add(null);
+				}
+			}
+
+			if (!string.IsNullOrEmpty(error))
+			{
+				record.RecordText = cachedRecord;
+				record.Messages.Add(new LogMessageInfo(-1, null, error, ProcessingStep.Reading));
+				throw new ReaderRecordException(record);
+			}
+
+			// RecordText is kept only when parsing fails, so the error can show the raw line.
+			record.RecordText = null;
+		}
+
+		protected override void ProcessingExpressions(Record record)
+		{
+			_RecordText = record.RecordText ?? record.GetRecordText();
+
+			base.ProcessingExpressions(record);
+		}
+
+		[Function("Returns text of the current record.")]
+		[Category("Action Specific")]
+		public virtual string GetRecordText(NetContext context)
+		{
+			return _RecordText;
+		}
+
+		internal string BreakAtDelimiters(ArrayList record, string recordText)
+		{
+			return BreakAtDelimiters(record, recordText, Options.FieldDelimiter, Options.QuoteChar, true);
+		}
+
+		internal static string BreakAtDelimiters(ArrayList record, string recordText, string fieldDelimiter,
+			char quoteChar, bool ignoreLeadingSpaces = true)
+		{
+			switch (fieldDelimiter)
+			{
+				// This delimiter value means the whole line is one field.
+				case "\uffff\uffff":
+					record.Add(recordText);
+					return null;
+				// "#9" is accepted as another way to write a tab delimiter.
+				case "#9":
+					fieldDelimiter = "\t";
+					break;
+			}
+
+			bool inQuotes = false;
+			var sb = new StringBuilder(64);
+			int quotesBegan = -1;
+
+			for (int i = 0; i < recordText.Length; i++)
+			{
+				char c = recordText[i];
+				bool charIsQuote = quoteChar == c;
+
+				if (!inQuotes)
+				{
+					if (charIsQuote)
+					{
+						// A quote after field text has started is kept as a literal character and
+						// does not open quoting.
+						if (sb.Length != 0)
+						{
+							sb.Append(c);
+						}
+						else
+						{
+							inQuotes = true;
+							quotesBegan = i;
+						}
+					}
+					else if (c == fieldDelimiter[0] && Common.IsDelimiter(recordText, fieldDelimiter, i))
+					{
+						// With ignoreLeadingSpaces, fields are trimmed at both ends; the last
+						// field, added after the loop, is not trimmed.
+						record.Add(ignoreLeadingSpaces ? sb.ToString().Trim() : sb.ToString());
+						sb.Length = 0;
+						i += fieldDelimiter.Length - 1;
+					}
+					else if (!(char.IsWhiteSpace(c) && sb.Length == 0 && ignoreLeadingSpaces))
+					{
+						// Do not add space if it's first and ignoreLeadingSpaces == true
+						sb.Append(c);
+					}
+				}
+				else if (!charIsQuote)
+				{
+					sb.Append(c);
+				}
+				else
+				{
+					// A quote as the final character closes the quoted field, even without a
+					// matching opening quote at the same position.
+					if (i >= recordText.Length - 1)
+					{
+						inQuotes = false;
+						quotesBegan = -1;
+						break;
+					}
+
+					if (quoteChar == recordText[i + 1])
+					{
+						sb.Append(c);
+						i++;
+					}
+					else
+					{
+						inQuotes = false;
+						quotesBegan = -1;
+					}
+				}
+			}
+
+			// Adding the last value the Stream Reader reads to the Record
+			if (!inQuotes)
+			{
+				record.Add(sb.ToString());
+			}
+
+			sb.Length = 0;
+			var error = string.Empty;
+			if (inQuotes)
+			{
+				error = string.Format(Messages.UnterminatedTextQualifierStartingAtP0.Text, quotesBegan);
+			}
+
+			return error;
+		}
+
+		protected override ILayout BuildLayoutFromFile()
+		{
+			DelimitedReaderOptions options = Options.CloneObject();
+			// Layout detection samples a fixed 1000 records, using a copy of the options so the
+			// reader's own options are not changed.
+			options.NumberOfRecordsToReadForLayoutBuilding = 1000;
+
+			var builder = new DelimitedLayoutBuilder(options);
+			return builder.Build(new DesignerContext {DocumentContext = Context.DocumentContext});
+		}
+	}
 }

@@ -1,150 +1,283 @@
 using System;
-using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Xml;
 using Selmerel.Core;
+using Selmerel.Localization;
 
 namespace Selmerel.Transfer
 {
-	public class ElementBuilderOptions
-	{
-		public const string ChildArrayPrefix = "ArrayOf";
+    /// <summary>
+    /// Builds an element tree from a sample document, merging repeated sibling elements by name so
+    /// each distinct child appears once with combined data type and occurrence counts.
+    /// </summary>
+    internal class ElementBuilder
+    {
+        private const string STR_Type = "type";
 
-		/// <summary>
-		/// Child collections are wrapped in an ArrayOf element unless this is turned off.
-		/// </summary>
-		public ElementBuilderOptions() => AddChildArrayElement = true;
+        public ElementBuilder()
+        {
+        }
 
-		public string ObjectNode { get; set; }
+        public string EncodingName = Encoding.UTF8.WebName;
 
-		public string RootElement { get; set; }
+        public bool IsJson { get; set; }
 
-		public string NamespaceUri { get; set; }
+        /// <summary>
+        /// Positions the reader on the first element, builds its subtree, then for JSON input
+        /// rewrites types from the converted type attributes. Any failure is wrapped in a
+        /// TransferException with the reader error text.
+        /// </summary>
+        public Element BuildElement(XmlReader reader)
+        {
+            try
+            {
+                reader.MoveToContent(); //Search for first element open tag
 
-		public string NamespacePrefix { get; set; }
+                while (!reader.EOF && reader.NodeType != XmlNodeType.Element)
+                {
+                    reader.Read(); //Continue searching for element open tag
+                }
 
-		public FieldToXmlConversion FieldToXmlConversion { get; set; }
+                Element element = new Element(reader.LocalName, reader.Prefix, reader.NamespaceURI);
+                BuildElement(reader, element);
+                if (IsJson)
+                    ProcessJson(element);
+                return element;
+            }
+            catch (Exception ex)
+            {
+                string message = string.Format(Localizable.Messages.ErrorReadingXMLFromReader_P0.Text, ex.Message);
+                throw new TransferException(message, ex);
+            }
+        }
 
-		public bool AddChildArrayElement { get; set; }
+        //Used for handling json types because of the way json is serialized into xml.
+        void ProcessJson(Element element)
+        {
+            if (element.Children.Count == 0)
+            {
+                ProcessJsonElement(element);
+            }
+            else
+            {
+                // On containers the type attribute only marks object or array, so it is removed
+                // rather than kept as a mapped attribute.
+                if (element.Attributes.Contains(STR_Type))
+                    element.Attributes.Remove(STR_Type);
 
-        public bool IsJavascript { get; set; }
-	}
+                foreach (Element child in element.Children)
+                    ProcessJson(child);
+            }
+        }
 
-	internal class BuildElementFromMetaObject
-	{
-		public Element Build(IMetaObject meta, ElementBuilderOptions options)
-		{
-			Element Element = BuildObject(meta, options);
+        private void ProcessJsonElement(Element element)
+        {
+            SchemaAttribute typeAttribute = element.Attributes.Contains(STR_Type) ? element.Attributes[STR_Type] : null;
 
-			if (!string.IsNullOrEmpty(options.ObjectNode))
-			{
-				Element.Name = options.ObjectNode;
-				Element.LocalName = options.ObjectNode;
-			}
+            // The type from the attribute is assigned, but the following line replaces it with the
+            // type built from all sample values, so the sample values decide.
+            if (typeAttribute?.LastValue != null)
+                element.DataType = GetJsonDataType(typeAttribute.LastValue);
 
-			if (string.IsNullOrEmpty(options.RootElement))
-				return Element;
+            //Build the datatype from all the sample values.
+            element.DataType = element.TypeBuilder.DataType;
+            // Leaves keep no attributes, so the JSON type marker never appears as a field.
+            element.Attributes.Clear();
+        }
 
-			Element root = new Element(options.RootElement, string.Empty, string.Empty);
-			root.Children.Add(Element);
-			return root;
-		}
+        private DataType GetJsonDataType(string jsonName)
+        {
+            return jsonName switch
+            {
+                "number" => DataType.Real,
+                "boolean" => DataType.Boolean,
+                _ => DataType.String, //We use string always for null since we make use of the sample values for building
+                //the datatype. Samples with null values while others have valid values will throw exceptions.
+            };
+        }
 
-		/// <summary>
-		/// Caches each object's element so cyclic or shared metadata is built once and recursion
-		/// stops.
-		/// </summary>
-		private readonly Dictionary<IMetaObject, Element> _PriorElements = new Dictionary<IMetaObject, Element>();
+        /// <summary>
+        /// Opens the file through CPFileStream so the file context is honoured. TransferExceptions
+        /// from the inner call pass through unchanged so they are not wrapped twice, and other
+        /// errors get the file path added.
+        /// </summary>
+        public Element BuildElement(string xmlFilePath, IFileContext context = null)
+        {
+            try
+            {
+                using (var stream = CPFileStream.CreateRead(xmlFilePath, context))
+                {
+                    using (XmlReader reader = CreateReader(stream))
+                    {
+                        return BuildElement(reader);
+                    }
+                }
+            }
+            catch (TransferException)
+            {
+                throw;
+            }
+            catch (Exception ex)
+            {
+                var message = string.Format(Localizable.Messages.ErrorReadingXMLFileP0_P1.Text, xmlFilePath, ex.Message);
+                throw new TransferException(message, ex);
+            }
+        }
 
-		private Element BuildObject(IMetaObject meta, ElementBuilderOptions options)
-		{
-			if (_PriorElements.ContainsKey(meta))
-				return _PriorElements[meta];
+        private XmlReader CreateReader(Stream stream)
+        {
+            if (IsJson)
+            {
+                // The string content quota is raised to int.MaxValue so large JSON string values
+                // do not exceed the default reader quota.
+                return JsonReaderWriterFactory.CreateJsonReader(stream, Encoding.GetEncoding(EncodingName),
+                    new XmlDictionaryReaderQuotas { MaxStringContentLength = int.MaxValue }, null);
+            }
+            return XmlReader.Create(stream, GetSettings());
+        }
 
-			Element Element = new Element(meta.Name, options.NamespacePrefix, options.NamespaceUri);
-			// Stored before the children are built so a cycle back to this object returns the
-			// element under construction.
-			_PriorElements[meta] = Element;
+        /// <summary>
+        /// Recursive step: on return the reader has moved past this element, either past its empty
+        /// tag or onto its end tag, which the caller checks.
+        /// </summary>
+        void BuildElement(XmlReader reader, Element element)
+        {
+            int depth = reader.Depth;
+            ReadAttributes(reader, element);
 
-			foreach (IMetaElement elem in meta.Elements)
-			{
-				if (options.FieldToXmlConversion == FieldToXmlConversion.ConvertFieldsToElements)
-				{
-					Element.Children.Add(BuildElement(elem, options));
-				}
-				else
-				{
-					Element.Attributes.Add(BuildAttribute(elem, options));
-				}
-			}
+            // A self-closing element has no content or children, so the reader steps past it and
+            // returns at once.
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
+            else if (reader.NodeType == XmlNodeType.Element)
+            {
+                element.UpdateDataType(reader.Value);
+            }
 
-			foreach (IMetaObject child in meta.Children)
-			{
-				// Skipping the parent keeps the tree from nesting back up.
-				if ((child == meta.Parent))
-					continue;
+            while (!reader.EOF)
+            {
+                // A child start tag already under the reader is taken as is, so a sibling that
+                // shares this element's name is not stepped over.
+                if (!(reader.NodeType == XmlNodeType.Element && reader.Depth > depth)
+                    && !MoveToNextChildElement(element, reader, element.Name)) break;
 
-				Element.Children.Add(BuildChild(child, options));
-			}
+                // Children are merged by name. A repeated child rebuilds into the same Element, so
+                // its attributes, types and counts build up across all samples.
+                if (element.Children.Contains(reader.Name))
+                {
+                    var child = element.Children[reader.Name];
+                    BuildElement(reader, child);
+                    child.IncrementMinMaxOccurs();
+                }
+                else
+                {
+                    var child = new Element(reader.LocalName, reader.Prefix, reader.NamespaceURI);
+                    BuildElement(reader, child);
+                    element.Children.Add(child);
+                    child.IncrementMinMaxOccurs();
+                }
 
-			foreach (IMetaObject referenced in meta.Referenced)
-			{
-				if ((referenced == meta.Parent))
-					continue;
+                // The child's end tag is stepped past, so it is never taken as this element's end.
+                if (reader.NodeType == XmlNodeType.EndElement && reader.Depth > depth)
+                    reader.Read();
 
-				Element.Children.Add(BuildReferenced(referenced, options));
-			}
+                // The end tag of this element has been reached, so the loop stops and the end tag
+                // is not read as part of the parent's content.
+                if (reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
+                {
+                    break;
+                }
+            }
 
-			return Element;
-		}
+            // Reset the per-parent counts after all children are read, so the next occurrence of
+            // this element starts counting from zero while min and max stay accumulated.
+            foreach (Element child in element.Children)
+            {
+                child.ResetObjectOccurs();
+            }
+        }
 
-		private Element BuildReferenced(IMetaObject referenced, ElementBuilderOptions options)
-		{
-			Element e = BuildObject(referenced, options);
-			e.MinOccurs = 0;
-			e.MaxOccurs = 1;
-			return e;
-		}
+        /// <summary>
+        /// Advances to the next child start tag and returns true. Text along the way counts toward
+        /// this element's data type. Returns false at this element's own end tag or at the end of
+        /// input.
+        /// </summary>
+        bool MoveToNextChildElement(Element element, XmlReader reader, string elementName)
+        {
+            // When the reader is still on the parent's own start tag it is stepped over, so the
+            // parent is not taken as its own child.
+            if (reader.Name == elementName && reader.NodeType == XmlNodeType.Element)
+            {
+                reader.Read();
+            }
 
-		private Element BuildChild(IMetaObject child, ElementBuilderOptions options)
-		{
-			// A shared cached element has its occurs values changed for each use, the last caller
-			// winning.
-			Element e = BuildObject(child, options);
-			e.MinOccurs = 0;
-			// A MaxOccurs of 2 marks the child as repeating.
-			e.MaxOccurs = 2;
+            do
+            {
+                switch (reader.NodeType)
+                {
+                    case XmlNodeType.Element:
+                        return true;
+                    case XmlNodeType.Text:
+                        element.UpdateDataType(reader.Value);
+                        element.HasText = true;
+                        break;
+                    case XmlNodeType.EndElement:
+                        // Only this element's own end tag stops the scan. Inner end tags are
+                        // skipped.
+                        if (elementName == reader.Name) return false;
+                        break;
+                }
+            } while (reader.Read());
 
-			if (options.AddChildArrayElement)
-			{
-				Element wrapper = new Element()
-				{
-					Name = $"{ElementBuilderOptions.ChildArrayPrefix}{e.Name}",
-					MinOccurs = 0,
-					MaxOccurs = 1
-				};
-				wrapper.Children.Add(e);
+            return false;
+        }
 
-				return wrapper;
-			}
+        XmlReaderSettings GetSettings()
+        {
+            // Sample files are read without validation, character checks or DTD processing, and
+            // whitespace-only nodes are skipped so that indentation does not count as text
+            // samples.
+            return new XmlReaderSettings
+            {
+                CheckCharacters = false,
+                ValidationType = ValidationType.None,
+                IgnoreWhitespace = true,
+                CloseInput = true,
+                DtdProcessing = DtdProcessing.Ignore
+            };
+        }
 
-			return e;
-		}
+        static void ReadAttributes(XmlReader reader, Element element)
+        {
+            var hasAttributes = reader.MoveToFirstAttribute();
+            if (!hasAttributes) return;
 
-		private SchemaAttribute BuildAttribute(IMetaElement element, ElementBuilderOptions options)
-		{
-			var attr = new SchemaAttribute(element.Name, string.Empty)
-			{
-				DataType = element.DataType
-			};
-			return attr;
-		}
+            do
+            {
+                // Namespace declarations and xsi attributes are excluded so they never become data
+                // attributes.
+                if (reader.Name.StartsWith("xmlns") || reader.Name.StartsWith("xsi:"))
+                    continue;
 
-		private Element BuildElement(IMetaElement element, ElementBuilderOptions options)
-		{
-			Element elem = new Element(element.Name, options.NamespacePrefix, options.NamespaceUri)
-			{
-				DataType = element.DataType
-			};
-			return elem;
-		}
-	}
+                // The check, the lookup and the add all use LocalName.
+                if (!element.Attributes.Contains(reader.LocalName))
+                {
+                    element.Attributes.Add(new SchemaAttribute(reader.LocalName, reader.Value));
+                }
+                else
+                {
+                    element.Attributes[reader.LocalName].UpdateDataType(reader.Value);
+                }
+            } while (reader.MoveToNextAttribute());
+
+            // Return to the element node so the caller's IsEmptyElement and NodeType checks see
+            // the element, not the last attribute.
+            reader.MoveToElement();
+        }
+    }
 }

@@ -1,269 +1,213 @@
-using System;
-using System.Linq;
-using Selmerel.Localization;
+using System.Collections;
+using System.Diagnostics.CodeAnalysis;
 
 namespace Selmerel.Core;
 
-/// <summary>
-/// Shared settings and metadata helpers for key comparers; a change to the null-ordering or case
-/// setting rebuilds the value comparer.
-/// </summary>
-public abstract class ComparerBase
+public abstract class KeyComparer : ComparerBase, IComparer, IComparer<ObjectKey>, IComparer<IDataObject>
 {
-    private ValueComparer ValueComparer;
-        
-    public abstract int Count { get; }
-    protected abstract IMetaElement GetKeyMetaElement(IMetaObject meta, int keyIndex);
-
-    protected ComparerBase(bool isCaseSensitive, bool[] isDescending)
+    protected KeyComparer(bool isCaseSensitive = true, bool[] isDescending = null) : base(isCaseSensitive, isDescending)
     {
-        IsCaseSensitive = isCaseSensitive;
         IsDescending = isDescending;
-        CreateValueComparer();
-    }
-
-    private bool _isNullHighest;
-    public bool IsNullHighest
-    {
-        get => _isNullHighest;
-        set
-        {
-            _isNullHighest = value;
-            // The value comparer copies its settings when built, so it has to be rebuilt here or
-            // the new setting would be ignored.
-            CreateValueComparer();
-        }
-    }
-
-    private bool _IsCaseSensitive;
-    public bool IsCaseSensitive
-    {
-        get => _IsCaseSensitive;
-        set
-        {
-            _IsCaseSensitive = value;
-            CreateValueComparer();
-        }
-    }
-
-    private bool[] _IsDescending;
-    public bool[] IsDescending
-    {
-        get
-        {
-            // If no directions were given, it defaults to all ascending, one entry per key field.
-            if (_IsDescending == null)
-                _IsDescending = new bool[Count];
-
-            return _IsDescending;
-        }
-        set => _IsDescending = value;
-    }
-
-    private void CreateValueComparer()
-    {
-        ValueComparer = new ValueComparer(IsCaseSensitive, IsNullHighest);
-    }
-
-    protected int CompareValues(object x, object y)
-    {
-        return ValueComparer.CompareValues(x, y);
-    }
-
-    public Type[] GetKeyTypes(IMetaObject meta)
-    {
-        var types = new Type[Count];
-        for (var i = 0; i < types.Length; i++)
-        {
-            types[i] = GetKeyMetaElement(meta, i).Type;
-        }
-
-        return types;
+        IsCaseSensitive = isCaseSensitive;
     }
 
     /// <summary>
-    /// Joins the key field names with commas, for example "Id,Name".
+    /// keyIndex runs from 0 to Count - 1.
     /// </summary>
-    public string BuildKeyString(IMetaObject meta)
+    protected abstract object GetValue(IDataObject record, int keyIndex);
+
+    public int Compare(object xr, object yr)
     {
-        var key = string.Empty;
-        for (int i = 0; i < Count; i++)
+        if (xr is ObjectKey left1 && yr is ObjectKey right1)
         {
-            var field_name = GetKeyMetaElement(meta, i).Name;
+            return Compare(left1, right1);
+        }
 
-            // Checking key rather than i means an empty field name adds no comma before the next
-            // name.
-            if (!String.IsNullOrEmpty(key))
-                key += ',';
+        if (xr is IDataObject leftd && yr is object[] arrayr)
+        {
+            return Compare(leftd, arrayr);
+        }
 
-            key += field_name;
+        if (xr is IDataObject leftr2 && yr is IDataObject rightr2)
+        {
+            return Compare(leftr2, rightr2);
+        }
+
+        if (xr is ObjectKey leftk && yr is IDataObject rightkr)
+        {
+            return Compare(leftk, rightkr);
+        }
+
+        // Last case: a record against an ObjectKey. Any other pair of types makes one of these
+        // casts throw InvalidCastException.
+        return Compare((IDataObject)xr, (ObjectKey)yr);
+    }
+
+    public int Compare(IDataObject left, IDataObject right)
+    {
+        for (var idx = 0; idx < Count; idx++)
+        {
+            var leftValue = GetValue(left, idx);
+            var rightValue = GetValue(right, idx);
+
+            var diff = CompareValues(leftValue, rightValue);
+
+            // A descending field flips the sign, e.g. a diff of 1 becomes -1, before deciding
+            // whether this field settles the order.
+            if (IsDescending != null && IsDescending[idx])
+            {
+                diff = 0 - diff;
+            }
+
+            if (diff != 0)
+            {
+                return diff;
+            }
+        }
+
+        return 0;
+    }
+
+    public int Compare(ObjectKey left, ObjectKey right)
+    {
+        // The loop length comes from left, so right needs at least as many key values or indexing
+        // throws.
+        for (var idx = 0; idx < left.KeyValues.Length; idx++)
+        {
+            var leftValue = left.KeyValues[idx];
+            var rightValue = right.KeyValues[idx];
+
+            var diff = CompareValues(leftValue, rightValue);
+
+            if (diff != 0)
+            {
+                // The flip only matters once a field differs. Zero stays zero either way.
+                if (IsDescending != null && IsDescending[idx])
+                {
+                    return 0 - diff;
+                }
+
+                return diff;
+            }
+        }
+
+        return 0;
+    }
+
+    /// <summary>
+    /// Returns true at the first key field whose value is null. With no key fields it returns
+    /// false.
+    /// </summary>
+    public bool IsAnyKeyNull(IDataObject obj)
+    {
+        for (var idx = 0; idx < Count; idx++)
+        {
+            if (GetValue(obj, idx) == null)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    private int Compare(IDataObject record, ObjectKey key)
+    {
+        // Negates the key-versus-record result so the record-first order gets the opposite sign
+        // without a second loop.
+        return 0 - Compare(key, record);
+    }
+
+    private int Compare(ObjectKey key, IDataObject record)
+    {
+        for (var idx = 0; idx < Count; idx++)
+        {
+            var leftValue = key.KeyValues[idx];
+            var rightValue = GetValue(record, idx);
+
+            var diff = CompareValues(leftValue, rightValue);
+
+            if (diff != 0)
+            {
+                if (IsDescending != null && IsDescending[idx])
+                {
+                    return 0 - diff;
+                }
+
+                return diff;
+            }
+        }
+
+        return 0;
+    }
+
+    private int Compare(IDataObject record, object[] values)
+    {
+        for (var idx = 0; idx < Count; idx++)
+        {
+            var leftValue = GetValue(record, idx);
+            var rightValue = values[idx];
+
+            var diff = CompareValues(leftValue, rightValue);
+
+            if (diff != 0)
+            {
+                return diff;
+            }
+        }
+
+        return 0;
+    }
+
+    public ObjectKey BuildKey(IDataObject record)
+    {
+        // The key holds one value per key field, in key order, so it lines up index by index with
+        // GetValue in later comparisons.
+        var key = new ObjectKey(Count);
+        for (var idx = 0; idx < Count; idx++)
+        {
+            key.KeyValues[idx] = GetValue(record, idx);
         }
 
         return key;
     }
-}
-    
-/// <summary>
-/// Orders single values: nulls go first, or last when IsNullHighest is set; strings use the case
-/// rule, byte arrays are compared element by element, and anything else goes through IComparable.
-/// </summary>
-public class ValueComparer
-{
-    private readonly System.StringComparer StringComparer;
-    public ValueComparer(bool isCaseSensitive = true, bool isNullHighest = false)
+
+    public static KeyComparer Create(IMetaObject meta)
     {
-        IsCaseSensitive = isCaseSensitive;
-        IsNullHighest = isNullHighest;
-        StringComparer =
-            IsCaseSensitive
-                ? JaldaLinContext.Comparers.CaseSensitiveComparer
-                : JaldaLinContext.Comparers.CaseInsensitiveComparer;
-    }
-
-    public bool IsCaseSensitive { get; }
-
-    public bool IsNullHighest { get; }
-
-    public int CompareValues(object x, object y)
-    {
-        if (x == null && y == null)
+        // Primary-key elements are taken in the layout's element order. That order becomes the
+        // comparison order.
+        var list = new List<int>();
+        for (var i = 0; i < meta.Elements.Count; i++)
         {
-            return 0;
-        }
-
-        if (x == null)
-        {
-            if (!IsNullHighest)
-                return -1;
-
-            return 1;
-        }
-
-        if (y == null)
-        {
-            if (!IsNullHighest)
-                return 1;
-
-            return -1;
-        }
-
-        int compare;
-        switch (x)
-        {
-            case string s when y is string:
-                compare = StringComparer.Compare(x, y);
-                break;
-
-            default:
-                if (x is byte[] b1 && y is byte[] b2)
-                    compare = System.Collections.StructuralComparisons.StructuralComparer.Compare((object)b1, (object)b2);
-                else
-                    compare = ((IComparable) x).CompareTo(y);
-                break;
-        };
-
-        return compare;
-    }
-
-    public int GetMinIndex(object[] values)
-    {
-        return GetMinOrMaxIndex(values, false);
-    }
-
-    public int GetMaxIndex(object[] values)
-    {
-        return GetMinOrMaxIndex(values, true);
-    }
-
-    /// <summary>
-    /// Returns -1 for an empty array; when values tie, the earliest index is kept because only a
-    /// strict win replaces it.
-    /// </summary>
-    private int GetMinOrMaxIndex(object[] values, bool isMax)
-    {
-        var index = -1;
-
-        if (values.Length == 0)
-            return index;
-
-        var target = values[0];
-        index = 0;
-        for (int i = 1; i < values.Length; i++)
-        {
-            var compare = CompareValues(target, values[i]);
-            if (isMax && compare < 0 || !isMax && compare > 0)
+            if (meta.Elements[i] is IMetaElementWithKey me && me.IsPrimaryKey)
             {
-                target = values[i];
-                index = i;
+                list.Add(i);
             }
         }
 
-        return index;
-    }
-}
-
-public class KeyComparerFlat : KeyComparer
-{
-    /// <summary>
-    /// When zero or more, the key fields are read from that referenced object instead of from the
-    /// record itself.
-    /// </summary>
-    public int ReferencedIndex;
-
-    public KeyComparerFlat(
-        int[] keyFieldIndexes,
-        bool[] isDescending = null,
-        bool isCaseSensitive = true,
-        int referencedIndex = -1) : base(isCaseSensitive, isDescending)
-    {
-        KeyFieldIndexes = keyFieldIndexes;
-        ReferencedIndex = referencedIndex;
+        return new KeyComparerFlat(list.ToArray(), null);
     }
 
-    public override int Count => KeyFieldIndexes.Length;
-
-    public int[] KeyFieldIndexes { get; }
-
-    protected override object GetValue(IDataObject record, int keyIndex)
+    public static KeyComparer Create(ObjectPath[] paths, bool isCaseSensitive = true, bool[] isDescending = null)
     {
-        return (ReferencedIndex >= 0 ? record.GetReferenced(ReferencedIndex) : record).GetValue(KeyFieldIndexes[keyIndex]);
+        return new KeyComparerTree(paths, isDescending, isCaseSensitive);
     }
 
-    protected override IMetaElement GetKeyMetaElement(IMetaObject meta, int keyIndex)
+    public static KeyComparerFlat Create(int[] keyFieldIndexes, bool isCaseSensitive = true, bool[] isDescending = null,
+        int referencedIndex = -1)
     {
-        return (ReferencedIndex >= 0 ? meta.GetReferencedAt(ReferencedIndex) : meta).GetElementAt(KeyFieldIndexes[keyIndex]);
-    }
-}
-
-public class KeyComparerTree : KeyComparer
-{
-    private readonly ObjectPath[] Paths;
-
-    public KeyComparerTree(         
-        ObjectPath[] paths,
-        bool[] isDescending = null,
-        bool isCaseSensitive = true) : base(isCaseSensitive, isDescending)
-    {
-        Paths = paths;
-
-        if (paths == null)
-            throw new ArgumentNullException(nameof(paths));
-
-        // Every path must be present and valid, so value lookups never have to handle an
-        // unresolved path.
-        if (paths.Any(path => path == null || path.Status != ObjectPath.ValidationStatus.Valid))
-            throw new CPException(Localizable.Messages.NullOrInvalidPathInKeyComparison.Text);
+        return new KeyComparerFlat(keyFieldIndexes, isDescending, isCaseSensitive, referencedIndex);
     }
 
-    public override int Count => Paths.Length;
-
-    protected override object GetValue(IDataObject record, int keyIndex)
+    public static KeyComparer Create(IMetaObject meta, string[] fieldNames, bool isCaseSensitive = true,
+        bool[] isDescending = null, int referencedIndex = -1)
     {
-        return Paths[keyIndex].GetValue(record);
-    }
+        var fieldIndexes = new int[fieldNames.Length];
+        for (int i = 0; i < fieldNames.Length; i++)
+        {
+            fieldIndexes[i] = meta.GetElementIndex(fieldNames[i]);
+        }
 
-    protected override IMetaElement GetKeyMetaElement(IMetaObject meta, int keyIndex)
-    {
-        return Paths[keyIndex].MetaElement;
+        return Create(fieldIndexes, isCaseSensitive, isDescending, referencedIndex);
     }
 }

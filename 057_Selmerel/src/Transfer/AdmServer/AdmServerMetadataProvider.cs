@@ -1,199 +1,356 @@
 using Selmerel.Core;
-using DatabaseTableInfo = Selmerel.Core.DatabaseTableInfo;
-using DatabaseColumnInfo = Selmerel.Core.DatabaseColumnInfo;
-using Selmerel.Transfer.DataModel;
+using Selmerel.Oql.Ado;
+using Selmerel.Parsers.Aql;
+using Selmerel.Transfer.Server;
+using Adm.Ado.Net;
 using System;
+using System.Collections.Generic;
 using System.Data;
-using DataModelInfo = Selmerel.Transfer.DataModel.DataModelInfo;
+using System.Linq;
 
 namespace Selmerel.Transfer.AdmServer
 {
-	internal class AdmServerMetadataProvider
-	{
-		private DataModelInfo _DataModelInfo;
-		private readonly IServerComponentHost _Host;
-		private readonly AdmDataModelCache _DataModels;
+    internal class AdmServerMetadataProvider
+    {
+        protected const string TABLE_NAME = nameof(TABLE_NAME);
+        private const string DESCRIPTION = nameof(DESCRIPTION);
+        private const string TABLE_SCHEMA = nameof(TABLE_SCHEMA);
+        private const string TABLE_TYPE = nameof(TABLE_TYPE);
+        private const string ENTITY_TYPE = nameof(ENTITY_TYPE);
+        private const string DIMENSION_TYPE = nameof(DIMENSION_TYPE);
+        private const string TABLE = nameof(TABLE);
 
-		public AdmServerMetadataProvider(IServerComponentHost host, AdmDataModelCache dataModels)
-		{
-			_Host = host;
-			_DataModels = dataModels;
-		}
+        private const string USERCACHESTATUS = nameof(USERCACHESTATUS);
+        private const string SYSTEMCACHESTATUS = nameof(SYSTEMCACHESTATUS);
+        private const string CACHEERRORINFO = nameof(CACHEERRORINFO);
+        private const string CACHELASTUPDATE = nameof(CACHELASTUPDATE);
+        private const string CACHEDISPLAYERROR = nameof(CACHEDISPLAYERROR);
 
-		private IDataModel GetDataModel(AdmServerConnectionInfo info)
-		{
-			return _DataModels[info.Database].ModelDocument;
-		}
+        private readonly IServerComponentHost Host;
+        private readonly AdmDataModelCache Models;
 
-		public System.Data.DataTable GetColumns(AdmServerConnectionInfo info, string dataModelName, string objectName)
-		{
-			if (objectName == null)
-			{
-				throw new ArgumentNullException(nameof(objectName), "Table name not specified.");
-			}
-			var datamodel = GetDataModel(info);
+        public AdmServerMetadataProvider(IServerComponentHost host, AdmDataModelCache models)
+        {
 
-			var table = datamodel.BuildTable(objectName);
-			DataTable dt = XmlConverter.ConvertStringToDataTable(SerializeTable(table));
+            Models = models;
+            Host = host;
+        }
 
-			return dt;
-		}
+        public DataTable GetTables(AdmServerConnectionInfo connection, string databaseName)
+        {
+            DataTable schemaTable = new DataTable("Tables");
 
-		public static System.Data.DataTable GetDataTypes()
-		{
-			var types = new System.Data.DataTable { TableName = "DataTypes" };
-			types.Columns.Add("TYPE_NAME", typeof(string));
-			types.Columns.Add("DATA_TYPE", typeof(int));
-			types.Columns.Add("COLUMN_SIZE", typeof(int));
-			types.Columns.Add("LITERAL_PREFIX", typeof(string));
-			types.Columns.Add("LITERAL_SUFFIX", typeof(string));
+            schemaTable.Columns.Add(TABLE_NAME, typeof(string));
+            schemaTable.Columns.Add(TABLE_SCHEMA, typeof(string));
+            schemaTable.Columns.Add(TABLE_TYPE, typeof(string));
+            schemaTable.Columns.Add(DESCRIPTION, typeof(string));
+            schemaTable.Columns.Add(USERCACHESTATUS, typeof(string));
+            schemaTable.Columns.Add(SYSTEMCACHESTATUS, typeof(string));
+            schemaTable.Columns.Add(CACHEERRORINFO, typeof(string));
+            schemaTable.Columns.Add(CACHEDISPLAYERROR, typeof(string));
+            schemaTable.Columns.Add(CACHELASTUPDATE, typeof(DateTime));
+            schemaTable.Columns.Add(ENTITY_TYPE, typeof(string));
+            schemaTable.Columns.Add(DIMENSION_TYPE, typeof(string));
 
-			foreach (var member in Enum.GetNames(typeof(DataTypes)))
-			{
-				if (member != nameof(DataTypes.MultiValueVirtualObject) && member != nameof(DataTypes.VirtualObject))
-				{
-					types.Rows.Add(member, (int)Enum.Parse(typeof(DataTypes), member), 0, null, null);
-				}
-			}
-			return types;
-		}
+            // Uses the explicit database name when given, otherwise the connection's database. The
+            // indexer result is used without a null check.
+            var dataModelInfo = Models[databaseName ?? connection.Database];
+            DataModelDocumentBase database = dataModelInfo.ModelDocument;
+            var cacheInfos = dataModelInfo.EntityCacheInfo;
+            var cacheHost = database.CacheInfo;
+            // Lazily evaluated: the casts to DataModelItemDataEntityTable run per entity inside
+            // the loop, so a non-table entity throws there.
+            var tableInfos = database.Actions.Where(action => action.IsEntity).Select(item => new TableInfo(item.Name)
+            {
+                Schema = ((DataModelItemDataEntityTable)item.ItemData).TableInfo.Schema,
+                DataModelEntityType = ((DataModelItemDataEntityTable)item.ItemData).EntityType,
+                DimensionType = ((DataModelItemDataEntityTable)item.ItemData).DimensionType
+            });
+            foreach (var tableInfo in tableInfos)
+            {
+                // An entity missing from the model's cache configuration is reported as Disabled,
+                // the same as one present but not active.
+                var virtualDataModelEntityInfo = cacheHost.Actions.GetValueOrDefault(tableInfo.Name);
+                var userStatus = virtualDataModelEntityInfo is null || !virtualDataModelEntityInfo.IsActive
+                    ? CacheUserStatus.Disabled
+                    : CacheUserStatus.Active;
+                // Entities with no cache entry still get a row; the system status, error, display
+                // info and last update columns stay null.
+                if (!cacheInfos.TryGetValue(tableInfo.Name, out var cacheOptInfo))
+                {
+                    // Values are positional and must follow the column order added above;
+                    // TABLE_TYPE is always TABLE and DESCRIPTION always empty.
+                    schemaTable.Rows.Add(tableInfo.Name, tableInfo.Schema,
+                        TABLE, string.Empty, userStatus.ToString(), null, null, null, null, tableInfo.DataModelEntityType.ToString(), tableInfo.DimensionType.ToString());
+                    continue;
+                }
+                string displayedError = cacheOptInfo.ErrorMessage;
+                schemaTable.Rows.Add(tableInfo.Name, tableInfo.Schema,
+                    TABLE, string.Empty, userStatus.ToString(), cacheOptInfo.SystemStatus.ToString(), displayedError,
+                    cacheOptInfo.DisplayInfo, cacheOptInfo.LastUpdated,tableInfo.DataModelEntityType.ToString(),  tableInfo.DimensionType.ToString());
+            }
 
-		public DataTable GetForeignKeys(AdmServerConnectionInfo info, string dataModelName, string parentObject)
-		{
-			var datamodel = GetDataModel(info);
+            return schemaTable;
+        }
 
-			var table = new DataTable("ForeignKeys");
-			table.Columns.Add("PK_TABLE_NAME");
-			table.Columns.Add("PK_COLUMN_NAME");
-			table.Columns.Add("FK_TABLE_NAME");
-			table.Columns.Add("FK_COLUMN_NAME");
+        /// <summary>
+        /// Get Cache info (system,user status) for a table
+        /// </summary>
+        public EntityCacheInfo GetCacheInfo(AdmServerConnectionInfo connection, string databaseName, string entityName)
+        {
+            // An unknown entity yields a NotCached, Disabled placeholder rather than null, so
+            // callers can read the status without a null check.
+            var dataModelInfo = Models[databaseName ?? databaseName ?? connection.Database];
 
-			foreach (var relation in datamodel.GetRelations())
-			{
-				if (parentObject.Equals(relation.ChildObject.Name) || parentObject.Equals(relation.ParentObject.Name))
-				{
-					table.Rows.Add(relation.ParentObject.Name, relation.ParentField.Name, relation.ChildObject.Name, relation.ChildField.Name);
-				}
-			}
+            var cacheInfos = dataModelInfo.EntityCacheInfo;
 
-			return table;
-		}
+            if (!cacheInfos.TryGetValue(entityName, out var cacheOptInfo))
+            {
+                return new EntityCacheInfo()
+                {
+                    Name = entityName,
+                    SystemStatus = CacheSystemStatus.Disabled,
+                    UserStatus = CacheUserStatus.Disabled
+                };
+            }
 
-		public DataTable GetTables(AdmServerConnectionInfo info, string dataModelName)
-		{
-			if (info.DataModelInfo is { DeployedInfo: { UpdateDtTm: var stamp } })
-			{
-				if (info.DataModelInfo.UpdateDtTm < stamp)
-				{
-					info.DataModelInfo.UpdateDtTm = stamp;
-				}
-			}
+            return cacheOptInfo;
+        }
+        public EntityCacheInfo[] GetCacheInfos(AdmServerConnectionInfo connection, string databaseName)
+        {
 
-			var api = GetDataModel(info);
-			var list = new DataTable("Tables");
-			api.WriteTableList(list);
+            try
+            {
+                var model = databaseName ?? databaseName ?? connection.Database;
+                // A model that does not exist yields an empty array. An existing model with no
+                // cache dictionary yields null.
+                if (!Models.Exists(model)) return Array.Empty<EntityCacheInfo>();
+                var dataModelInfo = Models[model];
+                return dataModelInfo.EntityCacheInfo?.Values.ToArray();
+            }
+            catch(Exception e)
+            {
+                // Any failure, including from the model lookup, is rethrown as AdmException with
+                // the original as inner exception.
+                throw new AdmException(e.Message, e);
+            }
+        }
+        /// <summary>
+        /// It returns information about columns of a given object.
+        /// </summary>
+        public DataTable GetColumns(AdmServerConnectionInfo connection, string databaseName, string objectName)
+        {
+            var dataModelInfo = Models[databaseName ?? connection.Database].ModelDocument;
 
-			return list;
-		}
+            var dataModelEntity = dataModelInfo.GetTable(objectName);
 
-		public EntityCacheInfo GetCacheInfo(AdmServerConnectionInfo info, string dataModelName, string objectName)
-		{
-			var dataModel = new Server.DataModel(dataModelName, _Host);
+            var columnMetaDataProvider = new AdmColumnSchema();
+            return columnMetaDataProvider.GetColumns(dataModelEntity);
+        }
 
-			var cacheInfo = new EntityCacheInfo
-			{
-				Status = dataModel.GetCacheStatus(objectName),
-				LastCacheDateTime = dataModel.GetLastCachedDate(objectName)
-			};
+        /// <summary>
+        /// This method gets relationship/foreign key information for the given object.
+        /// </summary>
+        public DataTable GetForeignKeys(AdmServerConnectionInfo connection, string databaseName, string childObjectName)
+        {
 
-			return cacheInfo;
-		}
+            var dataModelInfo = Models[databaseName ?? connection.Database].ModelDocument;
 
-		public EntityCacheInfoDetailed GetCacheInfoDetailed(AdmServerConnectionInfo info, string dataModelName, string objectName)
-		{
-			var connStr = Server.DataModel.GetDataModelConnectionString(dataModelName);
-			var tableName = Server.DataModel.GetCachetableName(objectName);
+            // Only relationships whose child is the given object are kept, so this lists foreign
+            // keys held by that object.
+            var result = dataModelInfo.Relationships.Cast<IRelationship>().Where(item => item.ChildObjectName == childObjectName);
 
-			using (var conn = new Adm.Ado.Net.AdmConnection(connStr))
-			{
-				conn.Open();
-				var sql = $"SELECT TOP(1) CacheStatus, LastCacheDtTm, RecordsAffected, LogFile FROM {tableName} ORDER BY LastCacheDtTm DESC";
-				var cmd = new Adm.Ado.Net.AdmCommand(sql, conn);
+            return AdmForeignKeySchema.GetForeignKeys(result);
+        }
 
-				var reader = cmd.ExecuteReader();
-				if (!reader.Read())
-				{
-					return new EntityCacheInfoDetailed();
-				}
+        /// <summary>
+        /// This method returns the information on cached table (also systemStatus, userStatus).
+        /// </summary>
+        public EntityCacheInfoDetailed GetCacheInfoDetailed(AdmServerConnectionInfo connection, string databaseName, string entityName)
+        {
+            // The table name comes from the provider's builder; COUNT(*) is cast to int, so the
+            // provider must return a boxed int for the cast to succeed.
+            int GetCacheTableRecordCount(TableInfo tableInfo, DatabaseInfo databaseInfo)
+            {
+                var provider = Host.Provider;
+                return (int)provider.ExecuteScalar("SELECT COUNT(*) FROM " + provider.BuildTableName(tableInfo), databaseInfo);
+            }
+            JobMonitoringInfoBase GetDetailedJobInfo(long jobId)
+            {
+                var jobInfoPersister = new JobInfoPersister(Host);
+                var jobInfo = jobInfoPersister.Load(jobId);
+                return jobInfo?.MonitoringInfo;
+            }
+            ScheduledJobTransfer GetScheduledTask(long modelId)
+            {
+                var scheduledJobPersister = new Selmerel.Transfer.Server.ScheduledJobTransferPersister();
+                return scheduledJobPersister.LoadForVirtualModelEntity(modelId, entityName);
+            }
+            // Newest first: ordered by Id descending and capped at count, so index 0 is the latest
+            // job.
+            JobInfo[] GetRecentJobs(long virtualModelId, long scheduledJobid, int count)
+            {
+                var filter = new JobListFilter { VirtualDataModelId = virtualModelId, Count = count, ScheduledTaskId = scheduledJobid, OrderByColumn = "Id", SortOrder = SortOrder.Descending };
+                var jobInfoPersister = new JobInfoPersister(Host);
+                return jobInfoPersister.GetJobInfoList(filter);
+            }
+            try
+            {
+                // Unlike the other lookups, this has no fallback to connection.Database, so
+                // databaseName must be given.
+                var virtualModelInfo = Models[databaseName].DeployedInfo;
+                var virtualModelId = virtualModelInfo.Id;
+                var entityCacheInfo = GetCacheInfo(connection, databaseName, entityName);
+                var entityCacheInfoDetailed = new EntityCacheInfoDetailed(entityCacheInfo);
 
-				return new EntityCacheInfoDetailed
-				{
-					Status = Convert.ToString(reader["CacheStatus"]),
-					LastCacheDateTime = Convert.ToDateTime(reader["LastCacheDtTm"]),
-					RecordsAffected = Convert.ToInt64(reader["RecordsAffected"]),
-					LogFile = Convert.ToString(reader["LogFile"])
-				};
-			}
-		}
+                // Disabled entities return early with no scheduled task, jobs or record count
+                // filled in.
+                if (entityCacheInfoDetailed.UserStatus == Core.CacheUserStatus.Disabled)
+                {
+                    return entityCacheInfoDetailed;
+                }
+                entityCacheInfoDetailed.ScheduledTask = GetScheduledTask(virtualModelId);
 
-		public long GetCacheCount(AdmServerConnectionInfo info, string dataModelName, string objectName)
-		{
-			var connStr = Server.DataModel.GetDataModelConnectionString(dataModelName);
-			var tableName = Server.DataModel.GetCachetableName(objectName);
+                if (entityCacheInfoDetailed.ScheduledTask != null)
+                {
+                    // The ten most recent jobs; only the first, which is the latest, gets its full
+                    // monitoring detail loaded.
+                    entityCacheInfoDetailed.JobInfos = GetRecentJobs(virtualModelId, entityCacheInfoDetailed.ScheduledTask.Id, 10);
+                    if (entityCacheInfoDetailed.JobInfos.Length > 0)
+                    {
+                        entityCacheInfoDetailed.LastJobInfoDetail = GetDetailedJobInfo(entityCacheInfoDetailed.JobInfos[0].Id);
+                    }
+                }
 
-			using (var conn = new Adm.Ado.Net.AdmConnection(connStr))
-			{
-				conn.Open();
-				var sql = $"SELECT COUNT(*) FROM {tableName}";
-				var cmd = new Adm.Ado.Net.AdmCommand(sql, conn);
-				var result = cmd.ExecuteScalar();
+                var databaseInfo = virtualModelInfo.CacheDbInfo;
+                // The record count is queried only when a cache table is known; otherwise it keeps
+                // its default.
+                if (entityCacheInfoDetailed.CacheTableInfo != null)
+                {
+                    entityCacheInfoDetailed.CacheTableRecordCount = GetCacheTableRecordCount(entityCacheInfoDetailed.CacheTableInfo, virtualModelInfo.CacheDbInfo);
+                }
 
-				return Convert.ToInt64(result);
-			}
-		}
+                return entityCacheInfoDetailed;
 
-		public EntityCacheInfo[] GetCacheInfos(AdmServerConnectionInfo info, string dataModelName)
-		{
-			var model = _DataModels[dataModelName];
+            }
+            catch (Exception e)
+            {
+                throw new AdmException(e.Message, e);
+            }
+        }
 
-			if (!model.IsVirtualModel)
-			{
-				return null;
-			}
+        public static DataTable GetDataTypes()
+        {
+            var dataTypeSchema = new AdmDataTypeSchema();
+            return dataTypeSchema.GetSchema();
+        }
 
-			var entityCache = new EntityCacheInfo[model.ModelDocument.Actions.Count];
-			var vModel = (DataModelDocumentVirtual)model.ModelDocument;
+        /// <summary>
+        /// Builds a query that, per cached entity of the model, picks the highest JobInfo Id
+        /// through its scheduled task, then joins back to JobInfo to read that job's status, end
+        /// time and error.
+        /// </summary>
+        private static SqlQuery BuildQuery(long virtualModelId)
+        {
+            var maxSql = new SqlQuery("JobInfo", "ji");
+            maxSql.Select.AddColumn(new SqlFunction("MAX", new SqlColumn("Id", "ji")), "JobId");
+            maxSql.Select.AddColumn("VirtualModelEntity", "st", "Entity");
+            maxSql.AddJoin("ScheduledTask", "st", "ScheduledTaskId", "Id");
+            maxSql.Where.AddBinaryExpression("VirtualModelId", virtualModelId, SqlBinaryOperatorType.Equal);
+            maxSql.GroupBy.AddColumn("VirtualModelEntity", "st");
 
-			for (var index = 0; index < model.ModelDocument.Actions.Count; ++index)
-			{
-				var objectName = model.ModelDocument.Actions[index].Name;
-				var cacheInfo = new EntityCacheInfo();
-				var cachedata = vModel.GetCacheInfo(objectName);
-				cacheInfo.Status = cachedata.CacheStatus.ToString();
-				cacheInfo.LastCacheDateTime = cachedata.LastCacheDateTime;
-				cacheInfo.RecordsAffected = cachedata.RecordsAffected;
-				cacheInfo.LogFile = cachedata.LogFile;
-				cacheInfo.DateCreated = cachedata.DateCreated;
-				cacheInfo.TableName = cachedata.TableName;
-				entityCache[index] = cacheInfo;
-			}
+            var sql = new SqlQuery("JobInfo", "ji1");
+            sql.Select.DefaultTableAlias = "ji1";
+            sql.Select.AddColumn("Id");
+            sql.Select.AddColumn("Entity", "st1");
+            sql.Select.AddColumns("Status", "EndTime", "ErrorMessage");
 
-			return entityCache;
-		}
+            var join = new SqlJoinEx
+            {
+                JoinQuery = new SqlDerivedTable(maxSql, "st1"),
+            };
 
-		public static string SerializeTable(Table dt)
-		{
-			var stringwriter = new System.IO.StringWriter();
-			var xmlwriter = new System.Xml.XmlTextWriter(stringwriter);
+            join.AddKey("st1", "JobId", "ji1", "Id");
 
-			XmlConverter.SerializeDataTable(xmlwriter, dt);
+            sql.AddJoin(join);
 
-			var ret = stringwriter.ToString();
-			xmlwriter.Close();
-			stringwriter.Dispose();
+            return sql;
+        }
 
-			return ret;
-		}
+        private IEnumerable<EntityCacheInfo> GetCacheStatusImp(long virtualModelid)
+        {
+            var dbInfo = Host.DbInfo;
+            var sql = BuildQuery(virtualModelid);
+            var commandText = dbInfo.GenerateSql(sql);
+            using var cn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Automatic);
+            using var command = dbInfo.GetProvider().CreateCommand(commandText, cn);
+            command.CommandTimeout = dbInfo.CommandTimeOut;
+            using var reader = dbInfo.GetProvider().ExecuteReader(command, cn);
 
-	}
+            // Column order matches BuildQuery: 0 job id, 1 entity, 2 status, 3 end time, 4 error
+            // message.
+            while (reader.Read())
+            {
+                EntityCacheInfo status = new EntityCacheInfo
+                {
+                    LastJobId = reader.GetInt64Safe(0),
+                    Name = reader.GetString(1),
+                };
+
+                string cacheStatus = reader.GetString(2);
+
+                // An aborted job reports DateTime.MinValue as its last update instead of its end
+                // time.
+                status.LastUpdated = cacheStatus == global::Selmerel.Core.JobStatus.AbortedByUser.GetDescription() ? DateTime.MinValue : reader.GetDateTimeSafe(3);
+                SetStatus(status, cacheStatus);
+                status.ErrorMessage = reader.GetStringSafe(4);
+                yield return status;
+            }
+        }
+
+        /// <summary>
+        /// Maps job status text to cache status. Running, Pausing and Paused count as in progress,
+        /// and Stopping and Stopped as not cached. Any other text, including unknown values, is
+        /// treated as Error.
+        /// </summary>
+        private static void SetStatus(EntityCacheInfo status, string cacheStatus)
+        {
+            if (cacheStatus == JobStatus.Cached.GetDescription())
+            {
+                status.SystemStatus = CacheSystemStatus.Current;
+            }
+            else if (cacheStatus == JobStatus.Running.GetDescription()
+                     || cacheStatus == JobStatus.Pausing.GetDescription()
+                     || cacheStatus == JobStatus.Paused.GetDescription())
+            {
+                status.SystemStatus = CacheSystemStatus.InProgress;
+            }
+            else if (cacheStatus == JobStatus.Terminating.GetDescription()
+                     || cacheStatus == JobStatus.AbortedByUser.GetDescription())
+            {
+                status.SystemStatus = CacheSystemStatus.Disabled;
+            }
+            else
+            {
+                status.SystemStatus = CacheSystemStatus.Error;
+            }
+        }
+
+        /// <summary>
+        /// Gets the system status for a virtual data model cache
+        /// </summary>
+        public IEnumerable<EntityCacheInfo> GetCacheStatus(long virtualModelId)
+        {
+            // GetCacheStatusImp is an iterator, so nothing runs here; errors surface while the
+            // caller enumerates, outside this try block.
+            try
+            {
+                return GetCacheStatusImp(virtualModelId);
+            }
+            catch (Exception e)
+            {
+                throw new DbProviderException(e.Message, e);
+            }
+        }
+    }
 }

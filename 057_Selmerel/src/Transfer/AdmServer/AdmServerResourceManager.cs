@@ -1,155 +1,204 @@
-using System;
-using System.Collections.Generic;
-using Adm.Ado.Net.Queries;
 using Selmerel.Core;
-using Selmerel.Transfer.DataModel;
+using Selmerel.Localization;
+using Selmerel.OData.Ado;
+using Selmerel.Parsers.Aql;
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Selmerel.Transfer.AdmServer
 {
-	internal class AdmServerResourceManager : DisposableBase
-	{
-		private readonly IServerComponentHost _Host;
-		private readonly List<AdmServerObject> _Resources;
+    /// <summary>
+    /// Holds a live record reader, its metadata and an enumerator over its records; the enumerator
+    /// starts out empty until a reader is set up.
+    /// </summary>
+    internal class AdmServerReaderInfo(IRecordReader dataReader, AdmReaderMetadata meta)
+    {
+        public AdmReaderMetadata Meta { get; set; } = meta;
 
-		public AdmServerResourceManager(IServerComponentHost host)
-		{
-			_Host = host;
-			_Resources = new List<AdmServerObject>();
-		}
+        internal IRecordReader DataReader { get; } = dataReader;
+        public IEnumerator<IDataObject> Enumerator { get; set; } = Enumerable.Empty<IDataObject>().GetEnumerator();
+        public bool IsEof { get; set; }
+        public ErrorInfo ErrorInfo { get; set; }
+    }
 
-		public AdmServerConnection CreateConnection()
-		{
-			var result = new AdmServerConnection();
-			AttachResource(result);
-			return result;
-		}
+    internal class AdmServerResourceInfo(AdmServerObject serverResource, AdmServerConnectionInfo connectionInfo, AdmServerReaderInfo readerInfo)
+    {
+        public DateTime LastUsed { get; set; }
 
-		public AdmServerReaderInfo GetReaderInfo(Guid readerId)
-		{
-			return (AdmServerReaderInfo)Find(readerId);
-		}
+        public TimeSpan IdleTimeout { get; init; }
 
-		public void Dispose(Guid resourceId)
-		{
-			DeleteResource(resourceId);
-		}
+        public AdmServerObject ServerResource { get; init; } = serverResource;
+        public AdmServerResourceType ResourceType { get; init; }
+        public AdmServerConnectionInfo ConnectionInfo { get; set; } = connectionInfo;
+        public AdmServerReaderInfo ReaderInfo { get; set; } = readerInfo;
+    }
 
-		public AdmServerReaderInfo CreateReader(AdmServerConnectionInfo connInfo, string query, EventHandler<UnhandledErrorEventArgs> unhandledErrorEvent)
-		{
-			VirtualDataReaderAdapter readerAdapter = null;
-			IDisposable openedReader = null;
-			try
-			{
-				readerAdapter = new VirtualDataReaderAdapter(_Host, connInfo.DataModelInfo.DataModel, (DataModelDocumentVirtual)connInfo.DataModelInfo.ModelDocument,
-					connInfo.DataModelInfo.DeployedInfo, "VirtualDB");
+    /// <summary>
+    /// Tracks server-side connections and readers by Guid so later calls can find them. Entries
+    /// that go unused past their idle timeout are dropped by PurgeIdle.
+    /// </summary>
+    internal class AdmServerResourceManager
+    {
+        private readonly IServerComponentHost _Host;
+        private readonly TimeSpan _DefaultIdleTimeout = new(0, 30, 0);
+        private readonly ConcurrentDictionary<Guid, AdmServerResourceInfo> _Resources = new();
+        /// <summary>
+        /// Purges are throttled to once a minute, measured from this time.
+        /// </summary>
+        private DateTime _LastPurge = DateTime.Now;
 
-				if (unhandledErrorEvent != null)
-						readerAdapter.UnhandledError += unhandledErrorEvent;
+        public AdmServerResourceManager(IServerComponentHost host)
+        {
+            _Host = host;
+        }
 
-				var reader = readerAdapter.ExecuteReader(query, out var meta);
-				openedReader = (object)reader as IDisposable;
-				var metaSnippet = meta.GetSnippet(false);
-				var readerInfo = new AdmServerReaderInfo
-				{
-					Adapter = readerAdapter,
-					DataReader = reader,
-					Meta = new AdmReaderMetadata
-					{
-						NumberOfFields = metaSnippet.NumberOfFields,
-						FieldAttributes = metaSnippet.FieldAttributes,
-						FieldDefinitionItems = metaSnippet.FieldDefinitionItems
-					},
-					DynamicQuery = DynamicQuery.Parse(query)
-				};
+        public void Dispose(Guid id)
+        {
+            // An unknown or already removed id is ignored, so disposing twice has no effect.
+            if (!_Resources.TryRemove(id, out var info)) return;
 
-				AttachResource(readerInfo);
-				return readerInfo;
-			}
-			catch (Exception ex)
-			{
-				openedReader?.Dispose();
-				if (readerAdapter != null)
-				{
-					if (unhandledErrorEvent != null)
-						readerAdapter.UnhandledError -= unhandledErrorEvent;
-					((object)readerAdapter as IDisposable)?.Dispose();
-				}
+            info.ReaderInfo.DataReader.Dispose();
+        }
 
-				return new AdmServerReaderInfo
-				{
-					ErrorInfo = new ErrorInfo(ex)
-				};
-			}
-		}
+        public AdmServerConnection CreateConnection()
+        {
+            return new AdmServerConnection { Host = _Host };
+        }
 
-		protected override void Dispose(bool disposing)
-		{
-			for (var n = _Resources.Count - 1; n >= 0; n--)
-			{
-				_Resources[n].Dispose();
-				_Resources.RemoveAt(n);
-			}
+        public AdmServerReader CreateReader(AdmServerConnectionInfo connectionInfo, string queryText, EventHandler<UnhandledErrorEventArgs> errorHandler)
+        {
+            bool IsODataUrl()
+            {
+                // Query text that starts with "/" after trimming is treated as an OData URL and
+                // converted to the native query language.
+                return queryText.Trim().StartsWith("/");
+            }
 
-			base.Dispose(disposing);
-		}
+            string ConvertODataUrlToQuery()
+            {
+                // With no data model there is nothing to convert against, and the reader lookup
+                // below yields null as well.
+                if (connectionInfo.DataModelInfo == null)
+                    return string.Empty;
 
-		private void AttachResource(AdmServerObject resource)
-		{
-			lock (_Resources)
-			{
-				if (_Resources.Contains(resource))
-				{
-					return;
-				}
+                // The base address only lets the relative path be parsed as a URI; it is never
+                // contacted.
+                var query = ODataToAqlConverter.BuildQueryFromUri(connectionInfo.DataModelInfo, "https://localhost", queryText.Trim());
+                var codeGenerator = new AqlCodeGenerator(connectionInfo.DataModelInfo);
+                return codeGenerator.Generate(query);
+            }
 
-				_Resources.Add(resource);
-			}
-		}
+            if (IsODataUrl())
+            {
+                queryText = ConvertODataUrlToQuery();
+            }
 
-		private void DetachResource(AdmServerObject resource)
-		{
-			lock (_Resources)
-			{
-				_Resources.Remove(resource);
-			}
-		}
+            // A null reader still returns an AdmServerReader, but it is not registered, so later
+            // lookups by its id throw not found.
+            var reader = connectionInfo.DataModelInfo?.CreateReader(queryText);
 
-		private void DeleteResource(Guid resourceId)
-		{
-			var resource = Find(resourceId);
-			resource.Dispose();
+            if (reader is IProcessor processor)
+            {
+                processor.UnhandledException += errorHandler;
+                processor.Initialize();
+            }
 
-			lock (_Resources)
-			{
-				_Resources.Remove(resource);
-			}
-		}
+            var result = new AdmServerReader();
 
-		private AdmServerObject Find(Guid id)
-		{
-			lock (_Resources)
-			{
-				return _Resources.Find(r => r.Id == id) ??
-					   throw new AdmServerException($"Resource {id} is not registered with this process.");
-			}
-		}
+            if (reader is not null)
+            {
+                var meta = new AdmReaderMetadata((MetaObject)reader.Meta);
+                var info = new AdmServerReaderInfo(reader, meta);
 
-		public void PurgeIdle()
-		{
-			lock (_Resources)
-			{
-				for (var n = _Resources.Count - 1; n >= 0; n--)
-				{
-					if (!_Resources[n].IsIdle)
-					{
-						continue;
-					}
+                var resourceInfo = CreateResourceInfo(result, AdmServerResourceType.Reader, new AdmServerConnectionInfo(), info);
 
-					_Resources[n].Dispose();
-					_Resources.RemoveAt(n);
-				}
-			}
+                // Replaces the reader info just stored on the registered resource, so the
+                // enumerator is set on the instance the manager returns.
+                var readerInfo = resourceInfo.ReaderInfo = new AdmServerReaderInfo(reader, meta);
+                readerInfo.Enumerator = ReadRecords().GetEnumerator();
+            }
 
-		}
-	}
+            result.Host = _Host;
+
+            return result;
+
+            IEnumerable<IDataObject> ReadRecords()
+            {
+                while (reader.Read())
+                {
+                    yield return reader.CurrentRecord;
+                }
+            }
+        }
+
+        public void PurgeIdle()
+        {
+            if ((DateTime.Now - _LastPurge).TotalSeconds < 60)
+                return;
+
+            _LastPurge = DateTime.Now;
+
+            // Each entry's own IdleTimeout is used. Removing an entry also disposes its reader.
+            var list = _Resources.Values.Where(item => (DateTime.Now - item.LastUsed).TotalMilliseconds > item.IdleTimeout.TotalMilliseconds);
+
+            foreach (var info in list)
+            {
+                Dispose(info.ServerResource.Id);
+            }
+        }
+
+        public AdmServerConnectionInfo GetConnectionInfo(AdmServerConnection connection)
+        {
+            return GetConnectionInfo(connection.Id);
+        }
+
+        private AdmServerConnectionInfo GetConnectionInfo(Guid id)
+        {
+            var info = GetResourceInfo(id, AdmServerResourceType.Connection);
+
+            return info.ConnectionInfo;
+        }
+
+        private AdmServerResourceInfo CreateResourceInfo(AdmServerObject obj, AdmServerResourceType resourceType, AdmServerConnectionInfo connectionInfo, AdmServerReaderInfo readerInfo)
+        {
+            var info = new AdmServerResourceInfo(obj, connectionInfo, readerInfo)
+            {
+                LastUsed = DateTime.Now,
+                IdleTimeout = _DefaultIdleTimeout,
+                ResourceType = resourceType
+            };
+            _Resources.TryAdd(obj.Id, info);
+
+            return info;
+        }
+
+        public AdmServerReaderInfo GetReaderInfo(Guid reader)
+        {
+            var info = GetResourceInfo(reader, AdmServerResourceType.Reader);
+
+            return info.ReaderInfo;
+        }
+
+        private AdmServerResourceInfo GetResourceInfo(Guid id, AdmServerResourceType resourceType)
+        {
+            var exists = _Resources.TryGetValue(id, out var info);
+
+            if (!exists)
+                throw new AdmServerException(string.Format(Localizable.Messages.ADMServer_P0P1NotFound_ThisP0MayHaveBeenDeletedOrTimedOut.Text, resourceType, id));
+
+            // An id registered as a different resource type is rejected with its own message,
+            // separate from not found.
+            if (info.ResourceType != resourceType)
+                throw new AdmServerException(string.Format(Localizable.Messages.ADMServer_InvalidResourceRequest_ThereIsNoP0ForIdP1.Text, resourceType, id));
+
+            // Each successful lookup refreshes LastUsed, which keeps active resources safe from
+            // PurgeIdle.
+            info.LastUsed = DateTime.Now;
+
+            return info;
+        }
+    }
 }

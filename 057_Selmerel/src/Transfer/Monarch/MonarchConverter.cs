@@ -1,389 +1,468 @@
+using System;
 using System.Collections.Generic;
-using System.Xml.Serialization;
+using System.Linq;
+using System.Text;
+using Selmerel.Core;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Monarch;
 
-public class Measure
-{
-	/// <summary>
-	/// Element name comes from the member name, so lower-case names must stay as they are to match
-	/// the model XML.
-	/// </summary>
-	public string name { get; set; }
-
-	public string title { get; set; }
-
-	public int display_length { get; set; }
-
-	public bool hide { get; set; }
-
-	public Sort sort { get; set; }
-
-	public Color color { get; set; }
-
-	public Calculation calculation { get; set; }
-}
-
 /// <summary>
-/// Holds the expression text of a summary measure's calculation.
+/// Turns .mod, .xmod and .dpws model files into a UdDocument whose first referenced layout is the
+/// detail region.
 /// </summary>
-public class measure_calculation
+public class MonarchConverter
 {
-	public string expression;
-}
-
-/// <summary>
-/// Root of the model as read from .xmod files, built from .mod files or mapped from workspace
-/// definitions; member names double as XML element names.
-/// </summary>
-public class model
-{
-	public string author;
-
-	public string description;
-
-	public export export;
-
-	public List<table_field> fields;
-
-	public List<filter> filters;
-
-	public List<function> functions;
-
-	public settings settings;
-
-	public List<Summary> summaries;
-
-	public List<template> templates;
-}
-
-/// <summary>
-/// Both members are XML attributes, so renaming either changes which attribute is read.
-/// </summary>
-public class Filter
-{
-	[XmlAttribute]
-	public bool @default { get; set; }
-
-	[XmlAttribute]
-	public string name { get; set; }
-}
-
-public class Export
-{
-	public int size { get; set; }
-
-	public bool portrait { get; set; }
-}
-
-public class model_input
-{
-	public string active_patterns;
-
-	public bool case_sensitive_traps;
-
-	public string date_pattern;
-
-	public string decimal_char;
-
-	public int first_year_of_century;
-
-	public bool ignore_ctrl_chars;
-
-	public bool ignore_form_feeds;
-
-	public bool input_ascii;
-
-	public string leading_chars;
-
-	public pdf_profile pdf_profile;
-}
-
-public class Options
-{
-	public bool gridlines { get; set; }
-
-	public bool column_titles { get; set; }
-
-	public bool row_numbers { get; set; }
-
-	public bool repeat { get; set; }
-}
-
-public class PageSetup
-{
-	[XmlAttribute]
-	public bool portrait { get; set; }
-
-	public Header header { get; set; }
-
-	public Footer footer { get; set; }
-
-	public Margins margins { get; set; }
-
-	public Options options { get; set; }
-
-	public Export export { get; set; }
-}
-
-/// <summary>
-/// The name is the element's text content while type is an attribute; expression is a child
-/// element.
-/// </summary>
-public class parameter
-{
-	public string expression;
-
-	[XmlText]
-	public string name;
-
-	[XmlAttribute]
-	public string type;
-}
-
-/// <summary>
-/// output_points is copied into the document's PDF scaling factor during conversion.
-/// </summary>
-public class pdf_profile
-{
-	[XmlAttribute]
-	public bool fixed_font;
-
-	[XmlAttribute]
-	public bool free_form;
-
-	[XmlAttribute]
-	public int output_points;
-}
-
-/// <summary>
-/// Each line element becomes one array entry; the entry count sets the region's line count.
-/// </summary>
-public class sample
-{
-	[XmlElement("line")]
-	public string[] line;
-}
-
-public class settings
-{
-	public grid grid;
-
-	public model_input input;
-}
-
-public class Sort
-{
-	[XmlAttribute]
-	public string direction { get; set; }
-
-	public SortBySelf sort_by_self { get; set; }
-}
-
-public class SortBySelf
-{
-	[XmlAttribute]
-	public bool list_position { get; set; }
-
-	[XmlAttribute]
-	public bool interval_expansion { get; set; }
-}
-
-public class start
-{
-	[XmlAttribute]
-	public string @string;
-
-	[XmlAttribute]
-	public string type;
-}
-
-public class State
-{
-	[XmlAttribute]
-	public int drill { get; set; }
-
-	[XmlAttribute]
-	public bool show_items { get; set; }
-
-	[XmlAttribute]
-	public int header_lines { get; set; }
-
-	[XmlAttribute]
-	public int data_lines { get; set; }
-
-	[XmlAttribute]
-	public int active_measure_index { get; set; }
-
-	[XmlAttribute]
-	public string show_across_measures { get; set; }
-}
-
-public class stop
-{
-	[XmlAttribute]
-	public int count;
-
-	[XmlAttribute]
-	public string type;
-}
-
-/// <summary>
-/// Deserializes from a "summary" element even though the class is named Summary.
-/// </summary>
-[XmlRoot("summary")]
-public class Summary
-{
-	public string name { get; set; }
-
-	public string comment { get; set; }
-
-	public Font font { get; set; }
-
-	public Freeze freeze { get; set; }
-
-	public Color color { get; set; }
-
-	public Filter filter { get; set; }
-
-	public Total total { get; set; }
-
-	public State state { get; set; }
-
-	public PageSetup page_setup { get; set; }
-
-	/// <summary>
-	/// Repeated key elements map straight into the list, with no wrapping container element.
-	/// </summary>
-	[XmlElement("key")]
-	public List<Key> key { get; set; }
-
-	public Measure measure { get; set; }
-}
-
-public class summary_filter
-{
-	[XmlAttribute]
-	public bool @default;
-
-	[XmlAttribute]
-	public string name;
-}
-
-public class summary_key
-{
-	public int display_length;
-
-	public string name;
-
-	public string title;
-}
-
-public class summary_measure
-{
-	public measure_calculation calculation;
-
-	public int display_length;
-
-	public string title;
-}
-
-public class summary_sort
-{
-	[XmlAttribute]
-	public string direction;
-}
-
-public class summary_total
-{
-	[XmlAttribute]
-	public bool apply_style_across;
-
-	[XmlAttribute]
-	public int blank_lines_before;
-
-	[XmlAttribute]
-	public bool insert;
-
-	[XmlAttribute]
-	public string label;
-}
-
-public class table
-{
-	[XmlAttribute]
-	public int data_lines;
-
-	[XmlAttribute]
-	public int header_lines;
-}
-
-/// <summary>
-/// Field order in the output follows sequence, not list order.
-/// </summary>
-[System.Diagnostics.DebuggerDisplay("{name}")]
-public class table_field
-{
-	public string alignment;
-	public int @decimal;
-	public int display_length;
-	public string format_type;
-	public formula_field formula_field;
-	public field_input input;
-	public string name;
-	public int sequence;
-	public int size;
-	public string type;
-}
-
-/// <summary>
-/// number selects the region kind: 0 header, 10 footer, 11 detail, anything else append.
-/// </summary>
-[System.Diagnostics.DebuggerDisplay("{name}")]
-public class template
-{
-	public bool is_float;
-
-	public bool is_multicolumn;
-
-	public string mask;
-
-	public string name;
-
-	public int number;
-
-	public sample sample;
-
-	/// <summary>
-	/// Read as one-based; the converter subtracts one for the pattern's line index.
-	/// </summary>
-	public int trap_line;
-}
-
-public class text
-{
-	[XmlAttribute]
-	public string character_set;
-
-	public delimited delimited;
-
-	[XmlAttribute]
-	public bool eof;
-
-	[XmlAttribute]
-	public bool names_row;
-
-	[XmlAttribute]
-	public bool pad_with_zeros;
-
-	[XmlAttribute]
-	public bool spacing;
-}
-
-public class Title : Default
-{
-}
-
-public class Total : Default
-{
+    /// <summary>
+    /// Any failure, including a missing detail region or multicolumn template, reaches the caller
+    /// as TransferException with the inner exception kept.
+    /// </summary>
+    public UdDocument ConvertMonarch(string filePath)
+    {
+        try
+        {
+            model monarchModel = null;
+
+            // Extension match ignores case; any other extension leaves the model null, and
+            // building the document then fails and is wrapped.
+            if (FilePath.GetExtension(filePath).ToLower() == ".mod")
+            {
+                var xmodBuilder = new XmodBuilder(filePath);
+                monarchModel = xmodBuilder.Build();
+            }
+            else if (FilePath.GetExtension(filePath).ToLower() == ".xmod")
+            {
+                monarchModel = (model)XmlConverter.XmlFileToClassObject(filePath, typeof(model));
+            }
+            else if (FilePath.GetExtension(filePath).ToLower() == ".dpws")
+            {
+                var newModel = (MonarchModelDefinition)XmlConverter.XmlFileToClassObject(filePath, typeof(MonarchModelDefinition));
+                monarchModel = ConvertToModel(newModel);
+            }
+
+            return BuildUdDocument(monarchModel, filePath);
+        }
+        catch (Exception ex)
+        {
+            throw new TransferException(ex.Message, ex);
+        }
+    }
+
+    /// <summary>
+    /// Only templates, fields and the input settings are mapped; filters, summaries and export stay
+    /// null.
+    /// </summary>
+    private model ConvertToModel(MonarchModelDefinition newModel)
+    {
+        var model = new model()
+        {
+            templates = new List<template>(),
+            fields = new List<table_field>(),
+            settings = GetSettings(newModel.Settings)
+        };
+
+        foreach (var template in newModel.Templates)
+        {
+            model.templates.Add(BuildTemplate(template));
+        }
+
+        foreach (var field in newModel.Fields)
+        {
+            model.fields.Add(BuildField(field));
+        }
+
+        return model;
+    }
+
+    private settings GetSettings(MonarchModelDefinition.SettingsDefinition settingsNew)
+    {
+        var settings = new settings()
+        {
+            input = GetModelInput(settingsNew.Input),
+        };
+
+        return settings;
+    }
+
+    /// <summary>
+    /// Assumes PdfProfile is present; a null one throws here.
+    /// </summary>
+    private model_input GetModelInput(MonarchModelDefinition.SettingsDefinition.InputDefinition input)
+    {
+        var inputNew = new model_input()
+        {
+            case_sensitive_traps = input.CaseSensitiveTraps,
+            pdf_profile = new pdf_profile()
+            {
+                output_points = input.PdfProfile.OutputPoints
+            }
+        };
+
+        return inputNew;
+    }
+
+    private table_field BuildField(MonarchModelDefinition.FieldDefinition fieldNew)
+    {
+        var field = new table_field()
+        {
+            alignment = fieldNew.Alignment,
+            @decimal = fieldNew.DecimalPrecision,
+            display_length = fieldNew.DisplayLength,
+            name = fieldNew.Name,
+            sequence = fieldNew.Sequence,
+            size = fieldNew.Size,
+            type = fieldNew.DataType,
+            input = ConvertToInput(fieldNew)
+        };
+
+        return field;
+    }
+
+    private field_input ConvertToInput(MonarchModelDefinition.FieldDefinition fieldNew)
+    {
+        var input = new field_input()
+        {
+            ditto = fieldNew.Ditto,
+        };
+
+        if (fieldNew.Extraction != null)
+        {
+            input.length = fieldNew.Extraction.Length;
+            input.level = fieldNew.Extraction.TemplateNumber;
+            input.line = fieldNew.Extraction.Line;
+            input.offset = fieldNew.Extraction.Offset;
+
+            input.line_advanced = GetAdvancedLine(fieldNew.Extraction.Advanced);
+        }
+
+        return input;
+    }
+
+    /// <summary>
+    /// When both start strings are set, the preceding-line one wins because it is applied last.
+    /// </summary>
+    private line_advanced GetAdvancedLine(MonarchModelDefinition.FieldDefinition.ExtractionDefinition.AdvancedDefinition advanced)
+    {
+        var advancedLine = new line_advanced()
+        {
+            start = new start()
+        };
+
+        if (!string.IsNullOrWhiteSpace(advanced.CurrentLineStartString))
+        {
+            advancedLine.start.type = "current_line";
+            advancedLine.start.@string = advanced.CurrentLineStartString;
+        }
+
+        if (!string.IsNullOrWhiteSpace(advanced.PreviousLineStartString))
+        {
+            advancedLine.start.type = "preceding";
+            advancedLine.start.@string = advanced.PreviousLineStartString;
+        }
+
+        return advancedLine;
+    }
+
+    private template BuildTemplate(MonarchModelDefinition.TemplateDefinition templateNew)
+    {
+        var template = new template()
+        {
+            is_float = templateNew.IsFloating,
+            is_multicolumn = templateNew.IsMulticolumn,
+            mask = templateNew.Mask,
+            name = templateNew.Name,
+            number = templateNew.TemplateNumber,
+            trap_line = templateNew.TrapLine
+        };
+
+        return template;
+    }
+
+    private UdDocument BuildUdDocument(model model, string filePath)
+    {
+        var document = new UdDocument
+        {
+            Name = FilePath.ChangeExtension(filePath, Selmerel.Core.FileType.UDM.ToString())
+        };
+
+        var layouts = new List<ReportLayout>();
+        var monarchRegionTypes = new List<MonarchRegionType>();
+
+        ReportLayout dataRegion = null;
+
+        // Scaling keeps its default unless a PDF profile was read.
+        if (model.settings?.input?.pdf_profile != null)
+        {
+            document.Options.PdfOptions.ScalingFactor = model.settings.input.pdf_profile.output_points;
+        }
+
+        // Templates with number 11 become the detail region; with several, the last one is used.
+        foreach (var template in model.templates)
+        {
+            var regionType = GetMonarchRegionType(template.number);
+
+            var layout = CreateLayout(model, template);
+            layouts.Add(layout);
+            monarchRegionTypes.Add(regionType);
+
+            if (regionType == MonarchRegionType.Detail)
+            {
+                dataRegion = layout;
+            }
+        }
+
+        if (dataRegion == null)
+        {
+            throw new TransferException(Messages.MonarchModelDoesNotContainAnyDetailRegion_CannotLoadThisModel.Text);
+        }
+
+        // Detail region goes first so it is the leading referenced layout; the others follow in
+        // template order.
+        document.ReportLayout.Referenced.Add(dataRegion);
+
+        foreach (var layout in layouts
+                     .Where(layout => layout != dataRegion))
+        {
+            document.ReportLayout.Referenced.Add(layout);
+        }
+
+        // Runs after all layouts are attached so expressions can resolve against the full layout
+        // tree.
+        ConvertExpressions(document.ReportLayout);
+
+        return document;
+    }
+
+    private void ConvertExpressions(ReportLayout layout)
+    {
+        foreach (ReportLayoutField field in layout.Fields)
+        {
+            ConvertExpression(field, layout);
+        }
+
+        foreach (ReportLayout refLayout in layout.Referenced)
+        {
+            ConvertExpressions(refLayout);
+        }
+
+        foreach (ReportLayout childLayout in layout.Children)
+        {
+            ConvertExpressions(childLayout);
+        }
+    }
+
+
+    /// <summary>
+    /// Only calculated fields with non-blank expressions are rewritten, in place.
+    /// </summary>
+    private void ConvertExpression(ReportLayoutField field, ReportLayout layout)
+    {
+        if (!field.IsCalculated || string.IsNullOrWhiteSpace(field.Expression))
+        {
+            return;
+        }
+
+        var exprConverter = new MonarchExpressionConverter(field.Expression, layout);
+
+        var newExpr = exprConverter.ExpressionText;
+
+        field.Expression = newExpr;
+    }
+    /// <summary>
+    /// Fields without input are formula fields and go into every region; input fields only into the
+    /// region whose number matches their level.
+    /// </summary>
+    private ReportLayout CreateLayout(model model, template template)
+    {
+        var layout = BuildRegion(model, template);
+
+        var regionType = GetMonarchRegionType(template.number);
+
+        var fields = model.fields.OrderBy(field => field.sequence);
+
+        foreach (var field in fields)
+        {
+            if (field.input == null || field.input.level == template.number)
+            {
+                var reportField = CreateField(field, layout);
+
+                // On a name clash after MakeValidName the first field by sequence is kept and
+                // later ones dropped.
+                if (!layout.Fields.Contains(reportField.Name))
+                {
+                    layout.Fields.Add(reportField);
+                }
+            }
+        }
+
+        return layout;
+    }
+
+    private ReportLayout BuildRegion(model model, template template)
+    {
+        var region = new ReportLayout
+        {
+            Name = Common.MakeValidName(template.name),
+            RegionType = GetRegionType(template.number),
+            Pattern = new LinePattern
+            {
+                IsFloatingPattern = template.is_float,
+                FloatFields = false,
+                IsCaseSensitiveMatch = model.settings.input.case_sensitive_traps,
+                ApplyToLine = template.trap_line - 1
+            }
+        };
+
+        if (template.sample?.line != null)
+        {
+            region.LineCount = template.sample.line.Length;
+        }
+
+        ((LinePattern)region.Pattern).PatternText = GetPattern(template.mask);
+
+        // Checked after the region is built, so a multicolumn template always aborts the whole
+        // conversion.
+        if (template.is_multicolumn)
+        {
+            throw new TransferException(Messages.CannotConvertThisMonarchModel_LorlaviaDoesNotSupportMulticolumnTemplates.Text);
+        }
+
+        return region;
+    }
+
+    /// <summary>
+    /// The vertical bar is mapped to 'Æ'; every other character passes through unchanged, including
+    /// the explicitly listed ones.
+    /// </summary>
+    private string GetPattern(string monarchTrap)
+    {
+        StringBuilder mask = new StringBuilder();
+
+        foreach (char pattern in monarchTrap)
+        {
+            switch (pattern)
+            {
+                case 'ß':
+                    mask.Append('ß');
+                    break;
+                case 'Ñ':
+                    mask.Append('Ñ');
+                    break;
+                case 'Ø':
+                    mask.Append('Ø');
+                    break;
+                case '|':
+                    mask.Append('Æ');
+                    break;
+                case 'Ã':
+                    mask.Append('Ã');
+                    break;
+                default:
+                    mask.Append(pattern);
+                    break;
+            }
+        }
+
+        return mask.ToString();
+    }
+
+    private ReportLayoutField CreateField(table_field field, ReportLayout layout)
+    {
+        var reportField = ConstructField(field);
+
+        // Input position wins: a field with both input and a formula is treated as extracted, not
+        // calculated.
+        if (field.input != null)
+        {
+            SetInputProperties(field, reportField);
+        }
+        else if (field.formula_field != null && !string.IsNullOrWhiteSpace(field.formula_field.expression))
+        {
+            reportField.IsCalculated = true;
+            reportField.Expression = field.formula_field.expression;
+        }
+
+        return reportField;
+    }
+
+    private ReportLayoutField ConstructField(table_field field)
+    {
+        var reportField = new ReportLayoutField
+        {
+            Name = Common.MakeValidName(field.name),
+            DataType = GetDataType(field)
+        };
+
+        return reportField;
+    }
+
+    private static void SetInputProperties(table_field field, ReportLayoutField reportField)
+    {
+        // Offsets and lines are one-based in the source; offset 5, line 2 become column 4, line 1.
+        reportField.StartColumn = field.input.offset - 1;
+        reportField.StartLine = field.input.line - 1;
+        reportField.Length = field.input.length;
+
+        if (field.input.ditto)
+        {
+            reportField.ValueIfNull = FieldValueIfNullType.UseFromPreviousRecord;
+        }
+
+        if (field.input.line_advanced?.start == null)
+        {
+            return;
+        }
+
+        // An unknown start type keeps the current position type, but the preceding string is still
+        // copied.
+        reportField.PositionType = field.input.line_advanced.start.type switch
+        {
+            "current_line" => FieldPositionType.FollowsStringInCurrentLine,
+            "previous" or "preceding" => FieldPositionType.StringInPreviousLine,
+            _ => reportField.PositionType
+        };
+
+        reportField.PrecedingString = field.input.line_advanced.start.@string;
+    }
+
+    private DataType GetDataType(table_field monarchField)
+    {
+        switch (monarchField.type)
+        {
+            case "C":
+            case "M":
+                return DataType.String;
+            // Zero or negative decimals give an integer; e.g. "N" with 2 decimals gives Decimal.
+            case "N" when monarchField.@decimal <= 0:
+                return DataType.Integer;
+            case "N":
+                return DataType.Decimal;
+            case "D":
+                return DataType.Date;
+            default:
+                // Any type code outside C, M, N and D stops the import.
+                throw new TransferException(string.Format(Messages.InvalidDataTypeP0.Text, monarchField.type));
+        }
+    }
+
+    private RegionType GetRegionType(int templateNumber) => templateNumber switch
+    {
+        0 => RegionType.PageHeader,
+        10 => RegionType.PageFooter,
+        11 => RegionType.Data,
+        _ => RegionType.Append,
+    };
+
+    /// <summary>
+    /// Same number mapping as GetRegionType; the two must stay in step for the detail region to be
+    /// found.
+    /// </summary>
+    private MonarchRegionType GetMonarchRegionType(int templateNumber)
+        => templateNumber switch
+        {
+            0 => MonarchRegionType.Header,
+            10 => MonarchRegionType.Footer,
+            11 => MonarchRegionType.Detail,
+            _ => MonarchRegionType.Append,
+        };
 }

@@ -3,11 +3,9 @@ using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer.Server;
 
-public interface IPythonComponent
+internal interface IPythonComponent
 {
-    /// <summary>
-    /// On success, both calls return the process id as Result.
-    /// </summary>
-    Response<long> StartProcess(IMLProcessInfo newDeployment);
+    int RunningCount { get; }
+    Response<long> StartProcess(IMLProcessInfo processInfo);
     Response<long> TerminateProcess(long processId);
 }

@@ -1,135 +1,71 @@
 using System;
-using System.Net.Security;
+using System.Collections.Generic;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
 
 namespace Selmerel.Transfer.Server
 {
 	/// <summary>
-	/// Wraps a pipeline process for reuse; usage count and last-used time drive cache handling.
+	/// Cache of non-paginated pipelines, also indexed by endpoint so any request to the same
+	/// resource and method can reuse one.
 	/// </summary>
-	internal abstract class CachedProcessBase : DisposableBase, ICachedProcess
+	internal class ProcessCache : ProcessCacheBase
 	{
-		internal CachedProcessBase(PipelineServerProcess pipelineProcess)
+		private readonly EndpointCacheCollection _Endpoints = new EndpointCacheCollection();
+		private readonly object _Locker = new object();
+
+		public ProcessCache(IServerComponentHost host) : base(host)
 		{
-			PipelineProcess = pipelineProcess;
-		}
-		internal PipelineServerProcess PipelineProcess { get; }
-
-		public Guid Id { get; set; } = Guid.NewGuid();
-		/// <summary>
-		/// Empty means no parameter set is bound to this pipeline yet.
-		/// </summary>
-		public virtual string ParamsKey { get; protected set; } = string.Empty;
-
-		private long Usages { get; set; }
-		public DateTime LastUsedAt { get; private set; }
-
-		public JobStatus Status => PipelineProcess.Status;
-		public Guid FirstRequestId { get; protected set; }
-
-		private void IncrementUsage()
-		{
-			Usages++;
 		}
 
-		public void UpdateLastUsedTime()
-		{
-			LastUsedAt = DateTime.Now;
-		}
+		protected override int TimeToLive => Policy.TimeToLiveNonPagintatedPipeline;
 
-		public virtual void Reset()
+		protected override bool IsOverflowing
 		{
-			PipelineProcess.Reset();
-			UpdateLastUsedTime();
-		}
-
-		public void ValidateProcessState()
-		{
-			IncrementUsage();
-		}
-
-		public void Initialize()
-		{
-			// Initialization uses the app-wide master token; a per-request token is set later
-			// through SetCancellationToken.
-			PipelineProcess.SetCancellationToken(JaldaLinContext.MasterCancellationToken.Token);
-			PipelineProcess.Initialize();
-		}
-
-		public void Reinitialize()
-		{
-			PipelineProcess.SetCancellationToken(JaldaLinContext.MasterCancellationToken.Token);
-			PipelineProcess.ReInitialize();
-		}
-
-		/// <summary>
-		/// Disposal errors are swallowed so cache eviction never throws.
-		/// </summary>
-		protected override void Dispose(bool disposing)
-		{
-			try
+			get
 			{
-				if (disposing)
+				lock (_Locker)
 				{
-					var jobArchivePath = PipelineProcess.Job.ArchivePath;
-					PipelineProcess.Job.Dispose();
-					PipelineProcess.Dispose();
+					return MruList.Count > Policy.NonPaginatedPipelineCapacity;
 				}
-
-				base.Dispose(disposing);
-			}
-			catch (Exception)
-			{
-				// ignored
 			}
 		}
 
-		public void SetCancellationToken(EndpointRequest request)
+		public override CachedProcessEndpoint GetOrDefault(IEndpointRequest request)
 		{
-			PipelineProcess.SetCancellationToken(request.CancellationToken);
+			var process = _Endpoints.GetOrDefault(request);
+			if (process != null)
+				Remove(process.Id);
+			return process;
 		}
 
-		public abstract string GetCacheKey();
-	}
-
-	internal class CachedProcessEndpoint : CachedProcessBase
-	{
-		private EndpointServerProcess EpProcess => (EndpointServerProcess)PipelineProcess;
-		public bool IsPaginated => EpProcess.IsPaginated;
-		public bool IsRunning => EpProcess.IsPaginatedRunning;
-		public string Endpoint { get; }
-		/// <summary>
-		/// True until the paginated run has started, i.e. while the first page is still to be
-		/// served.
-		/// </summary>
-		internal bool IsServingFirstPage => !EpProcess.IsPaginatedRunning;
-		
-		internal CachedProcessEndpoint(EndpointServerProcess pipelineProcess, EndpointRequest info) : base(pipelineProcess)
+		protected override CachedProcessEndpoint Remove(Guid requestId)
 		{
-			FirstRequestId = info.RequestId;
-			// Same format as EndpointCacheCollection.GetRequestKey, so cached processes and
-			// incoming requests map to the same key.
-			Endpoint = info.Resource + info.Method;
-			ParamsKey = info.GetParamsKey();
+			var process = base.Remove(requestId);
+			// Keeps the endpoint index in step with the base cache.
+			if (process != null)
+				_Endpoints.Remove(process);
+			return process;
 		}
 
-		public override string GetCacheKey()
+		public override void Add(CachedProcessEndpoint pipeline, IEndpointRequest request)
 		{
-			return Endpoint;
+			base.Add(pipeline, request);
+			_Endpoints.Add(pipeline);
 		}
 
-		public void Process(ApiRuntimeContext context)
+		public override void ClearEndpoint(string endPoint)
 		{
-			EpProcess.ProcessRestRequest(context);
+			base.ClearEndpoint(endPoint);
+			// Both stores are cleared by the endpoint key, so this key must match what GetCacheKey
+			// returns.
+			_Endpoints.Clear(endPoint);
 		}
 
-		public override void Reset()
+		protected override bool IsExpired(CachedProcessEndpoint pipeline)
 		{
-			base.Reset();
-			// Clears the bound parameters so a reset pipeline matches any request's parameters
-			// again.
-			ParamsKey = string.Empty;
+			return (DateTime.Now - pipeline.LastUsedAt).TotalMilliseconds >= Policy.TimeToLiveNonPagintatedPipeline;
 		}
 	}
 }

@@ -1,206 +1,348 @@
 using Selmerel.Core;
-using Selmerel.Localization;
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
+using Selmerel.Transfer;
 using System.Linq;
+using System.Collections.Generic;
 using System.Xml.Serialization;
+using Selmerel.Localization;
 
-namespace Selmerel.Transfer.DataModel.Schema
+namespace Selmerel.Transfer.DataModel.Schema;
+
+
+/// <summary>
+/// Holds the tables of one side of a compare, keyed by schema-qualified name with the context's
+/// string comparer. A null value is a database table that is known to exist but whose schema has
+/// not been loaded yet.
+/// </summary>
+public class SchemaInfo
 {
     /// <summary>
-    /// Contains information about the difference of two schemas.
-    /// Source and Target denote source values and target values, respectively.
+    /// Returned through the out parameter when a lookup fails, so callers never receive null from
+    /// TryGetTable.
     /// </summary>
-    public class DbSchemaDiff
+    private static readonly Table NullTable = new();
+    private readonly bool _isSource;
+    [XmlIgnore]
+    private readonly DataModelDocument _model;
+    private readonly IDataModelOperation _operation;
+    private readonly ForwardEngineerContext _context;
+    [XmlIgnore]
+    private readonly Dictionary<string, Table> _actionToTable = [];
+
+    [XmlIgnore]
+    public readonly Dictionary<string, Table> Tables;
+
+    public SchemaInfo(ForwardEngineerContext context, IDataModelOperation operation, bool isSource)
     {
-        /// <summary>
-        /// Holds all schema items found in the scripts.
-        /// </summary>
-        public readonly HashSet<string> SchemasUsed = new(StringComparer.OrdinalIgnoreCase);
+        _context = context;
+        _operation = operation;
 
-        public NamedObjectList<TableDiff> Tables { get; set; } = new();
+        _isSource = isSource;
 
-        public DbSchemaDiff(SchemaInfo source, SchemaInfo target, ForwardEngineerContext context)
+        // Must run before the compare type is read below, because that type comes from the
+        // context.
+        context.SetSourceAndTargetCompareType();
+        var compareType = _isSource ? context.SourceCompareType : context.TargetCompareType;
+        var model = isSource ? context.DataModelFilePath : context.ForwardEngineerTargetOptions.TargetDataModelFilePath;
+        if (compareType == CompareItemType.DataModel)
         {
-            Source = source;
-            Target = target;
-            Options = context;
+            // With no model path, _model stays null and GetModelActions yields nothing, so Tables
+            // ends up empty.
+            if (model is not null)
+            {
+                _model = (DataModelDocument)DataModelDocument.Load(model.Path, context.FlowContext?.DocumentContext?.Archive, context.FlowContext?.DocumentContext);
+                _model.DbInfo = _context.TargetDbInfo;
+            }
+            Tables = new(context.StringComparer);
+
+            // DistinctBy is needed because several actions can map to the same table, and
+            // Dictionary.Add throws on a duplicate key.
+            GetModelActions()
+                .Select(item => _model.BuildModelTable(item.Name))
+                .Where(item => item is not null)
+                .DistinctBy(item => item.SchemaTableName)
+                .ForEach(item => Tables.Add(item.SchemaTableName, item));
+
+            // An action whose table was dropped by the null filter above gets no entry here.
+            GetModelActions().ForEach(item =>
+            {
+                if (Tables.TryGetValue(_model.GetTableInfo(item.Name).SchemaTableName, out var actionTable))
+                    _actionToTable[item.Name] = actionTable;
+            });
+
+            // Dimension types are set in a separate pass after all tables exist. When two actions
+            // share one table, the last dimension action wins.
+            GetModelActions().ForEach(action =>
+            {
+                var itemData = action.ItemData;
+                var schemaTableName = ((DataModelItemDataEntityTable)action.ItemData).TableInfo?.SchemaTableName;
+                
+                if (schemaTableName == null || !Tables.ContainsKey(schemaTableName)) 
+                    return;
+                
+                var table = Tables[schemaTableName];
+
+                // Set dimension type based on item data type
+                table.DimensionType = itemData switch
+                {
+                    DataModelItemDataDateDimension => DimensionType.Date,
+                    DataModelItemDataTimeDimension => DimensionType.Time,
+                    DataModelItemDataDateWeekDimension => DimensionType.Week,
+                    DataModelItemDataDateMonthDimension => DimensionType.Month,
+                    DataModelItemDataDateQuarterDimension => DimensionType.Quarter,
+                    DataModelItemDataDateYearDimension => DimensionType.Year,
+                    _ => Tables[schemaTableName].DimensionType, // preserve existing value
+                };
+            });
+
+            // A data-model side never runs the database loading below, so Tables only ever holds
+            // built model tables here.
+            return;
+
+            // Only the source side enumerates model actions. A target data model gets an empty
+            // table set.
+            IEnumerable<FlowDocumentItemAction> GetModelActions()
+            {
+                if (!_isSource || _model is null)
+                {
+                    return [];
+                }
+
+                // when source is data model. Transfer using selected actions if there is one or else it will
+                // compare and transfer all actions.
+                if (_isSource && _model is not null && context.GetEntities().Any())
+                {
+                    var modelActions = context.GetEntities()
+                        .Where(item => _model.Actions.Contains(item) )
+                        .Select(item=> _model.Actions[item])
+                        .Where(item => item.ItemData is DataModelItemDataEntityTable);
+
+                    return modelActions;
+                }
+
+                if (string.IsNullOrWhiteSpace(context.DataModelViewName))
+                    return _model.Entities;
+
+                return _model.GetView(context.DataModelViewName).ActionNames.Select(item => _model.Actions[item]);
+            }
         }
 
-        public ForwardEngineerContext Options { get; }
-        public SchemaInfo Source { get; }
-        public SchemaInfo Target { get; }
+        // The table-name filter applies only to a database source, yet it is consulted below only
+        // on the target. For a target it is therefore always empty and every table is listed.
+        Dictionary<string, TableInfo> tableInfos = (string.IsNullOrWhiteSpace(context.TableNames) || !isSource || compareType != CompareItemType.Database) 
+            ? []
+            : context.TableNames.Split(",", StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                .DistinctBy(item => item)
+                .Select(item => TableInfo.CreateFromFullName(item))
+                .ToDictionary(ti => ti.FullName, ti => ti);
+        
+        Tables = new(context.StringComparer);
+
+        if(!isSource && compareType == CompareItemType.Database)
+        {
+            // Table names are registered with null values so that schemas load lazily on first
+            // lookup in TryGetTable.
+            Provider.GetTables(DbInfo, TableObjectTypes.Table)
+                .Where(tableInfo => tableInfos.Count == 0 || tableInfos.ContainsKey(tableInfo.FullName))
+                .DistinctBy(item => item.SchemaTableName)
+                .ForEach(tableInfo => Tables[tableInfo.SchemaTableName] = null!);
+        }
+        
     }
 
     /// <summary>
-    /// Base for one compared item, with Source and Target holding the two sides; either may be null
-    /// when the item was added or deleted.
+    /// The loaded data model of a data-model side; null for a database side.
     /// </summary>
-    public abstract class SchemaItemDiff<T> : NamedBase
-        where T : class, ISchemaItem
+    [XmlIgnore]
+    public DataModelDocument Model => _model;
+
+    /// <summary>
+    /// The table built for each model action, by action name.
+    /// </summary>
+    [XmlIgnore]
+    public IReadOnlyDictionary<string, Table> ActionToTable => _actionToTable;
+
+    [XmlIgnore]
+    public DatabaseInfo DbInfo
     {
-        [XmlIgnore]
-        public T Source { get; set; } = null;
-        [XmlIgnore]
-        public T Target { get; set; } = null;
-        public IEnumerable<string> ChangeDetails
+        get
         {
-            get
+            if (!_isSource)
             {
-                // Modified items list their detailed changes; other states produce a single
-                // "TypeName Name state" line, e.g. "Table dbo.Orders added".
-                if (DiffType == CompareDiffType.Modified)
-                {
-                    return GetChangeDetails();
-                }
-
-                string decision = DiffType switch
-                {
-                    CompareDiffType.NoChanges => Localizable.Strings.unchanged,
-                    CompareDiffType.Added => Localizable.Strings.added,
-                    CompareDiffType.Deleted => Localizable.Strings.deleted,
-                    _ => null
-                };
-
-                // An unrecognised DiffType yields no lines rather than a line with a null state.
-                return decision != null ? new[] { $"{TypeName} {Name} {decision}" } : Array.Empty<string>();
-            }
-        }
-
-        protected abstract string TypeName { get; }
-
-        public CompareDiffType DiffType { get; set; }
-
-        public bool Renamed { get; set; }
-
-        public abstract bool IsModified { get; }
-
-        protected virtual IEnumerable<string> GetChangeDetails()
-        {
-            yield break;
-        }
-    }
-
-    public class IndexDiff : SchemaItemDiff<Selmerel.Core.Index>
-    {
-        /// <summary>
-        /// Dereferences Source, so it must only be read when Source is set.
-        /// </summary>
-        public override bool IsModified => Source.IsDifferent(Target);
-
-        /// <summary>
-        /// Will be false if the index does not have an underlying column in the db.
-        /// </summary>
-        public bool IsValid { get; set; }
-
-        protected override string TypeName => "Index";
-
-        /// <summary>
-        /// Returns nothing when either side is missing, since property differences need both
-        /// indexes.
-        /// </summary>
-        protected override IEnumerable<string> GetChangeDetails()
-        {
-            if (Source == null || Target == null)
-            {
-                return Enumerable.Empty<string>();
+                return _context.TargetDbInfo;
             }
 
-            return Source.GetPropertyDifferences(Target);
+            return _context.DbInfo;        
         }
     }
 
-    public class ForeignKeyDiff : SchemaItemDiff<ForeignKey>
+    [XmlIgnore]
+    public IDbProvider Provider => DbInfo.GetProvider();
+
+    public bool TryGetTable(string schemaAndName, out Table table)
     {
-        /// <summary>
-        /// Passes false as the second argument to IsDifferent, unlike the index and column
-        /// comparisons.
-        /// </summary>
-        public override bool IsModified => Source.IsDifferent(Target, false);
+        return TryGetTable(TableInfo.CreateFromFullName(schemaAndName), out table);
+    }
+    /// <summary>
+    /// Unlike TryGetTable, this never loads a schema. For a name whose schema is not loaded yet, it
+    /// builds the info from the name itself.
+    /// </summary>
+    public bool TryGetTableInfo(string schemaAndName, out TableInfo tableInfo)
+    {
+        tableInfo = null;
 
-        /// <summary>
-        /// Will be false if the key does not have an underlying column in the db.
-        /// </summary>
-        public bool IsValid { get; set; }
-        protected override string TypeName => "Foreign Key";
-
-        protected override IEnumerable<string> GetChangeDetails()
+        if (!Tables.TryGetValue(schemaAndName, out var table))
         {
-            yield return $"{TypeName} {Name} modified";
+            return false;
         }
+
+        // Model cannot have missing tables
+        tableInfo = table ?? TableInfo.CreateFromFullName(schemaAndName);
+
+        return true;
     }
 
-    public class TableDiff : SchemaItemDiff<Table>
+    private Table GetTable(TableInfo tableInfo)
     {
-        public TableInfo TemporaryTableInfo { get; set; }
-        public TableInfo DeletedTableInfo { get; set; }
-
-        public bool ModifiedByVirtual { get; set; }
-
-        public NamedObjectList<ColumnDiff> Columns { get; } = new();
-        public NamedObjectList<IndexDiff> Indexes { get; } = new();
-        public NamedObjectList<ForeignKeyDiff> ForeignKeys { get; } = new();
-
-        /// <summary>
-        /// Contains a collection of (source, target) pairs which may include dependent tables, so that data copying
-        /// from these tables to target can be done via transforms and mappings.
-        /// </summary>
-        public readonly List<SourceTargetPair> InsertToTempPairs = new();
-        public NamedObjectList<ForeignKeyDiff> ReferencedForeignKeys { get; } = new();
-
-        /// <summary>
-        /// ReferencedForeignKeys counts as a modification but is not listed in GetChangeDetails.
-        /// </summary>
-        public override bool IsModified => Columns.Count > 0 || Indexes.Count > 0 ||
-                                           ForeignKeys.Count > 0 || ReferencedForeignKeys.Count > 0;
-
-        /// <summary>
-        /// Any column change requires staging the data through a temporary table.
-        /// </summary>
-        public bool NeedsStaging => Columns.Count > 0;
-        public bool CanUseAlterTable => false;
-
-        protected override string TypeName => "Table";
-
-        protected override IEnumerable<string> GetChangeDetails()
-        {
-            var sb = new List<string>() { $"{TypeName} {Name} modified" };
-
-            // Details appear in the order columns, then foreign keys, then indexes, after the
-            // table header line.
-            Columns.Select(item => item.ChangeDetails).ForEach(item => sb.AddRange(item));
-            ForeignKeys.Select(item => item.ChangeDetails).ForEach(item => sb.AddRange(item));
-            Indexes.Select(item => item.ChangeDetails).ForEach(item => sb.AddRange(item));
-
-            return sb;
-        }
+        return TryGetTable(tableInfo, out var table) ? table : null;
     }
 
-    public class ColumnDiff : SchemaItemDiff<IColumn>
+    /// <summary>
+    /// Resolves a table from the cache, loading the database schema on first access for the target
+    /// database side only.
+    /// </summary>
+    private bool TryGetTable(TableInfo tableInfo, out Table table)
     {
-        /// <summary>
-        /// Needs both Source and Target set.
-        /// </summary>
-        public override bool IsModified => Source.IsDifferent(Target);
+        var compareType = _isSource ? _context.SourceCompareType : _context.TargetCompareType;
 
-        public string[] ModifiedProperties { get; set; } = Array.Empty<string>();
-        protected override string TypeName => "Column";
-        protected override IEnumerable<string> GetChangeDetails()
+        table = NullTable;
+
+        // If table is in the dictionary
+        if (!Tables.TryGetValue(tableInfo.SchemaTableName, out var p))
         {
-            // ModifiedProperties defaults to an empty array, so a column with no recorded
-            // properties still produces a line.
-            yield return string.Format(Localizable.Strings.ColumnP0Modified_PropertiesModifiedP1, Name, ModifiedProperties.ToDelimitedPath());
+            return false;
         }
 
-        /// <summary>
-        /// Determines if source data can be exported to target table without any issues.
-        /// </summary>
-        public bool CanCopyDataToTarget { get; set; }
+        // If table was already loaded
+        if (p is not null)
+        {
+            table = p;
 
-        /// <summary>
-        /// This should hold an error message in case data can't be copied
-        /// </summary>
-        public string CanCopyDataToTargetMessage { get; set; }
+            return true;
+        }
+
+        // If it's a model (and table was not loaded yet - it's missing from model)
+        if (_isSource || compareType != CompareItemType.Database)
+        {
+            return false;
+        }
+
+        // If it's not a model - load from database
+        var dbTable = LoadDbTable(tableInfo);
+
+        if (dbTable == null)
+        {
+            // Return false, so we don't cache "null tables"
+            return false;
+        }
+        
+        // Caches the loaded table, so later lookups return it without another database round trip.
+        Tables[tableInfo.SchemaTableName] = dbTable;
+        table = dbTable;
+
+        return true;
+    }
+
+    private Table? LoadDbTable(TableInfo tableInfo)
+    {
+        _operation.RaiseProgressEvent(string.Format(Localizable.Strings.LoadingSchemaForTableP0, tableInfo.SchemaTableName));
+
+        var table = Provider.GetTableSchema(tableInfo, DbInfo);
+
+        if (table == null)
+        {
+            return null;
+        }
+
+        table.Database = DbInfo.Database;
+        
+        // Column types are overwritten with the layout's values, so the database-reported types
+        // are replaced by the layout mapping. Layout fields with no matching column are ignored.
+        var layout = DataModelDocumentBase.DbLayout(DbInfo, table, false);
+
+        layout.Fields.Cast<DbLayoutField>().ForEach(field =>
+        {
+            if (!table.Columns.TryGet(field.ColumnName, out var column))
+            {
+                return;
+            }
+
+            column.DataType = field.DataType;
+            column.DbDataTypeName = field.DbDataTypeName;
+            column.Length = field.Length;
+            column.DecimalLength = field.DecimalLength;
+        });
+
+        return table;
+    }
+
+    /// <summary>
+    /// A key is valid only if both tables resolve, it has at least one column, and each column pair
+    /// exists on its respective table. Looking up the tables may trigger schema loads.
+    /// </summary>
+    public bool IsForeignKeyValid(ForeignKey key)
+    {
+        if (!TryGetTable(key.Table, out var child))
+        {
+            return false;
+        }
+
+        if (!TryGetTable(key.ReferencedTable, out var parent))
+        {
+            return false;
+        }
+
+        if (key.Columns.Count == 0)
+        {
+            return false;
+        }
+
+        return key.Columns.All(item => parent.Columns.Contains(item.PrimaryColumn) && child.Columns.Contains(item.ForeignColumn));
+    }
+
+    public IEnumerable<ForeignKey> GetDependentForeignKeys(TableInfo tableInfo)
+    {
+        if (tableInfo is null)
+        {
+            return [];
+        }
+
+        var table = GetTable(tableInfo);
+
+        if (table is null)
+        {
+            return [];
+        }
+
+        // Combines outgoing and incoming keys. A self-referencing key can appear in both, so
+        // DistinctBy on Name keeps one copy.
+        var result = table.ForeignKeys.Concat(table.ReferencingForeignKeys)
+            .DistinctBy(item => item.Name)
+            .Where(item => item is not null);
+
+        return result;
+    }
+
+    /// <summary>
+    /// Throws if the action is missing or is not an entity table. It also needs a loaded source
+    /// model.
+    /// </summary>
+    private DataModelItemDataEntityTable GetItemData(string actionName)
+    {
+        return (DataModelItemDataEntityTable)_model.Actions[actionName].ItemData;
+    }
+
+    public DbLayout GetLayout(string actionName)
+    {
+        return GetItemData(actionName).DbLayout;
     }
 }
