@@ -37,9 +37,9 @@ public static class AlarmHelper
         // The siren state is sent only when locking. Unlocking sends only disarm.
         if (locked)
         {
-            theftCommand.AddParam((int)BoxCommandParam.ALARM_SILENT, (int)state);
+            theftCommand.AddParam(BoxCommandParam.ALARM_SILENT, (int)state);
         }
-        theftCommand.AddParam((int)BoxCommandParam.ALARM_ARM, locked ? 1 : 0);
+        theftCommand.AddParam(BoxCommandParam.ALARM_ARM, locked ? 1 : 0);
         
         if (timeless)
         {
@@ -70,12 +70,12 @@ public static class AlarmHelper
             int theftEvents = BuildEvents();
             int theftSireState = (int)SelmerelPref.alarm_siren_state;
             int theftThreshold = BuildThreshold();
-            theftCommand.AddParam((int)BoxCommandParam.ALARM_EVENTS, theftEvents);
-            theftCommand.AddParam((int)BoxCommandParam.ALARM_SILENT, theftSireState);
-            theftCommand.AddParam((int)BoxCommandParam.ALARM_THRESHOLD, theftThreshold);
+            theftCommand.AddParam(BoxCommandParam.ALARM_EVENTS, theftEvents);
+            theftCommand.AddParam(BoxCommandParam.ALARM_SILENT, theftSireState);
+            theftCommand.AddParam(BoxCommandParam.ALARM_THRESHOLD, theftThreshold);
         }
         
-        theftCommand.AddParam((int)BoxCommandParam.ALARM_ARM, arm);
+        theftCommand.AddParam(BoxCommandParam.ALARM_ARM, arm);
 
         return theftCommand;
     }

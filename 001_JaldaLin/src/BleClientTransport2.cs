@@ -35,7 +35,7 @@ public class BleClientTransport2 : IBluetoothAdminClient, IControllerClient
             // Incoming data reaches DataReceived only through this buffer's callback.
             _buffer.DataReceivedAction += BufferCommandReceivedHandler;
             
-            _scanner = SelmerelContainer.Current.Resolve<IConnectionFactory>().CreateBridgeScanners((BridgeScanFlags)10).First();
+            _scanner = SelmerelContainer.Current.Resolve<IConnectionFactory>().CreateBridgeScanners(BridgeScanFlags.PassControl | BridgeScanFlags.Bluetooth).First();
         }
         catch (Exception e)
         {

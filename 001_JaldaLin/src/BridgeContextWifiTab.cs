@@ -163,7 +163,7 @@ namespace JaldaLin
 				var st = Bridge.Runtime.WifiStatus;
 				// The configured mode is a flag set, so access point and station can both be on at
 				// once.
-				var mode = (WifiMode)st.GetConfiguredMode();
+				var mode = st.GetConfiguredMode();
 				var apEnabled = mode.HasFlag(WifiMode.AP);
 				var staEnabled = mode.HasFlag(WifiMode.STA);
 				var protocol = (WifiProtocol)st.wifi_standard;

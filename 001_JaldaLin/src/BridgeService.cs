@@ -288,7 +288,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
                         Logger.Info(TAG, $"Check Version {index}...");
                         BoxCommand versionCheck = new BoxCommand() { IsNoTargetCommand = true, SendToFront = true };
                         versionCheck.AddParam(1002, null);
-                        var vcres = (CoreServiceResponse)await CoreService.Current.Async_SendCommand(
+                        var vcres = await CoreService.Current.Async_SendCommand(
                             1002, versionCheck, _connectCts, 500);
                         if (vcres != null)
                         {
@@ -785,12 +785,12 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
 
     public BridgeViewModel? GetBridgeByName(string name)
     {
-        return ((BridgeCollection)_storage).GetByName(name);
+        return _storage.GetByName(name);
     }
 
     public BridgeViewModel? GetBridgeById(string id)
     {
-        return ((BridgeCollection)_storage).GetById(id);
+        return _storage.GetById(id);
     }
 
     private void ProcessInitResult(uint uuid, InitResult result)

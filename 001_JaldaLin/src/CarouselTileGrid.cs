@@ -577,7 +577,7 @@ public abstract class CarouselTileGrid<TItem, TView, TPage> : BaseCarouselGrid<I
         borderView.IsVisible = true;
         // Any length above 20 is treated as the long blink: 250 ms fade-in plus 500 ms hold.
         // Anything else gives 20 ms plus 20 ms.
-        borderAppearLength = borderAppearLength > 20 ? (uint)250 : (uint)20;
+        borderAppearLength = borderAppearLength > 20 ? 250 : (uint)20;
         await borderView.FadeTo(1, borderAppearLength);
         await Task.Delay(borderAppearLength > 20 ? 500 : 20);
 

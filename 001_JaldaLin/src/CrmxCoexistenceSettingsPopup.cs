@@ -18,7 +18,7 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
         var ib = new byte[11];
         ib[0] |= 0xFF & 28;
         ib[3] |= 0xFF & 31;
-        ib[9] |= unchecked((byte)0xFF & 192);
+        ib[9] |= unchecked(0xFF & 192);
         ib[10] |= 1;
         var ob = CrmxTools.BlacklistFromBytes(ib);
 

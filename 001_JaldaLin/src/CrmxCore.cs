@@ -119,7 +119,7 @@ public static class CrmxCore
             {
                 // A null parameter value is used when no new value is given, and the current value
                 // is parsed from the reply.
-                command.AddParam(1502, (string)null);
+                command.AddParam(1502, null);
             }
             else
             {
@@ -170,7 +170,7 @@ public static class CrmxCore
             };
             if (tx == null)
             {
-                command.AddParam(1503, (string)null);
+                command.AddParam(1503, null);
             }
             else
             {

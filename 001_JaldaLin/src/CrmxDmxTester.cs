@@ -88,7 +88,7 @@ public static class CrmxDmxTester
         {
             IsNoTargetCommand = true
         };
-        command.AddParam(1513, (string)null);
+        command.AddParam(1513, null);
         CoreService.Current.SendCommand(command);
     }
 
@@ -98,7 +98,7 @@ public static class CrmxDmxTester
         {
             IsNoTargetCommand = true
         };
-        command.AddParam(1514, (string)null);
+        command.AddParam(1514, null);
         CoreService.Current.SendCommand(command);
     }
 }

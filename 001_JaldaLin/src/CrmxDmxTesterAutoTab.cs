@@ -90,7 +90,7 @@ public class CrmxDmxTesterAutoTab : SelmerelTab
     {
         CrmxDmxTesterAutoElement element = sender as CrmxDmxTesterAutoElement;
 
-        IntegerValueEntryPopup popup = new IntegerValueEntryPopup((int)element.Value, 0, 255)
+        IntegerValueEntryPopup popup = new IntegerValueEntryPopup(element.Value, 0, 255)
         {
             Title = Localization.Current.todo_crmx_speed
         };

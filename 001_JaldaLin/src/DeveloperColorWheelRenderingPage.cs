@@ -56,7 +56,7 @@ public class DeveloperColorWheelRenderingPage : SelmerelPage
         SKCanvas canvas = args.Surface.Canvas;
 
         // Geometry is recomputed on every paint so the wheel follows size changes of the canvas.
-        _center = new SKPoint(skImageInfo.Rect.MidX, (float)skImageInfo.Rect.MidY);
+        _center = new SKPoint(skImageInfo.Rect.MidX, skImageInfo.Rect.MidY);
         _size = Math.Min(skImageInfo.Width, skImageInfo.Height);
         // Ring stroke is 15% of the half-size; at a 400 px square that is 30 px, giving an inner
         // disc radius of 200 - 60 = 140 px.

@@ -370,17 +370,17 @@ public class DmxController
     {
         // Keys are DmxInputSelect values plus -1 for an undefined source; wired DMX and CRMX
         // entries are added only when the fixture supports them.
-        var dict = new Dictionary<int, string> { { -1, "--" }, { (int)DmxInputSelect.AUTO, Localization.Current.dmx_settings_input_source_auto } };
+        var dict = new Dictionary<int, string> { { -1, "--" }, { DmxInputSelect.AUTO, Localization.Current.dmx_settings_input_source_auto } };
         if (xlr)
-            dict.Add((int)DmxInputSelect.XLR, Localization.Current.dmx_settings_input_source_wired_dmx);
+            dict.Add(DmxInputSelect.XLR, Localization.Current.dmx_settings_input_source_wired_dmx);
 
-        dict.Add((int)DmxInputSelect.REMOTE, Localization.Current.dmx_settings_input_source_app_control);
-        dict.Add((int)DmxInputSelect.STANDALONE, Localization.Current.dmx_settings_input_source_standalone);
+        dict.Add(DmxInputSelect.REMOTE, Localization.Current.dmx_settings_input_source_app_control);
+        dict.Add(DmxInputSelect.STANDALONE, Localization.Current.dmx_settings_input_source_standalone);
 
         if (crmx)
-            dict.Add((int)DmxInputSelect.CRMX, Localization.Current.dmx_settings_input_source_crmx);
+            dict.Add(DmxInputSelect.CRMX, Localization.Current.dmx_settings_input_source_crmx);
 
-        dict.Add((int)DmxInputSelect.SELMEREL_WIRELESS_DMX, Localization.Current.dmx_settings_input_source_art3_dmx);
+        dict.Add(DmxInputSelect.SELMEREL_WIRELESS_DMX, Localization.Current.dmx_settings_input_source_art3_dmx);
 
         _inputSelectControl.UpdateItems(dict);
     }
@@ -389,17 +389,17 @@ public class DmxController
     {
         // Same keys as UpdateInputSource, with icon file names instead of text, for the image
         // variant of the input box.
-        var dict = new Dictionary<int, string>() { { -1, "icon_input_undefined.png" }, { (int)DmxInputSelect.AUTO, "icon_input_auto.png" } };
+        var dict = new Dictionary<int, string>() { { -1, "icon_input_undefined.png" }, { DmxInputSelect.AUTO, "icon_input_auto.png" } };
         if (xlr)
-            dict.Add((int)DmxInputSelect.XLR, "icon_input_xlr.png");
+            dict.Add(DmxInputSelect.XLR, "icon_input_xlr.png");
 
-        dict.Add((int)DmxInputSelect.REMOTE, "icon_input_app.png");
-        dict.Add((int)DmxInputSelect.STANDALONE, "icon_input_standalone.png");
+        dict.Add(DmxInputSelect.REMOTE, "icon_input_app.png");
+        dict.Add(DmxInputSelect.STANDALONE, "icon_input_standalone.png");
 
         if (crmx)
-            dict.Add((int)DmxInputSelect.CRMX, "icon_input_crmx.png");
+            dict.Add(DmxInputSelect.CRMX, "icon_input_crmx.png");
 
-        dict.Add((int)DmxInputSelect.SELMEREL_WIRELESS_DMX, "icon_input_selmerel_dmx.png");
+        dict.Add(DmxInputSelect.SELMEREL_WIRELESS_DMX, "icon_input_selmerel_dmx.png");
 
         _inputSelectControl.UpdateItems(dict);
     }

@@ -38,7 +38,7 @@ public class DmxInputSelectImageComboBox : DmxInputSelectComboBoxBase<Image>
     public DmxInputSelectImageComboBox()
     {
         // Auto stays selectable in the image box whatever else the item list holds.
-        AlwaysSelectableValue = (int)DmxInputSelect.AUTO;
+        AlwaysSelectableValue = DmxInputSelect.AUTO;
         AutomationId = "dmx_input_select_image";
     }
 

@@ -25,7 +25,7 @@ public class DownloadProgressArgs
     /// <summary>
     /// Gives NaN or infinity when TotalBytes is 0, which is the default.
     /// </summary>
-    public float PercentCompleteBytes => (float)BytesReceived / (float)TotalBytes;
+    public float PercentCompleteBytes => BytesReceived / (float)TotalBytes;
 
     public string FileName { get; set; }
     public string Source { get; set; }

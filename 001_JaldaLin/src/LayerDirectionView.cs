@@ -64,7 +64,7 @@ public class LayerDirectionView : Grid {
 	private void KnightRiderButtonClickedHandler() {
 		// Leaving the stopped state always turns the back-and-forth bit on; when the layer is
 		// running, the button toggles that bit instead.
-		byte value = IsStopped ? (byte)BitUtils.SetBit(Value, 2 ) : BitUtils.ToggleBit(Value, 2);
+		byte value = IsStopped ? BitUtils.SetBit(Value, 2) : BitUtils.ToggleBit(Value, 2);
 		SetValue(value);
 	}
 

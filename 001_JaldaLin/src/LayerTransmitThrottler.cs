@@ -44,13 +44,13 @@ namespace JaldaLin
 		
 		public void SendResetLayer(ILayer layer)
 		{
-			// Uses parameter 254 as a marker; any queued edit for this layer is discarded because
+			// Uses Extra_ResetLayer as a marker; any queued edit for this layer is discarded because
 			// the reset supersedes it.
 			var package = new LayerTransmitPackage()
 			{
 				Type = LayerTransmitPackageType.Edit,
 				LayerId = layer.Id,
-				LayerEditParameter = (LayerParam)254,
+				LayerEditParameter = LayerParam.Extra_ResetLayer,
 				Payload = LayersCommander.GetPayload_ExtraResetLayer(layer.Id)
 			};
 
@@ -60,12 +60,12 @@ namespace JaldaLin
 		
 		public void SendCopyLayer(ILayer layer, int originalLayerId)
 		{
-			// Parameter 255 marks a copy; earlier queued edits for the target layer are dropped.
+			// Extra_CopyLayer marks a copy; earlier queued edits for the target layer are dropped.
 			var package = new LayerTransmitPackage()
 			{
 				Type = LayerTransmitPackageType.Edit,
 				LayerId = layer.Id,
-				LayerEditParameter = (LayerParam)255,
+				LayerEditParameter = LayerParam.Extra_CopyLayer,
 				Payload = LayersCommander.GetPayload_ExtraCopyLayer(originalLayerId, layer.Id)
 			};
 

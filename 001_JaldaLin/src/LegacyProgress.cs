@@ -42,7 +42,7 @@ namespace JaldaLin {
         {
             if (BytesTotal != 0)
             {
-                return (float)BytesTransmitted / (float)BytesTotal;
+                return BytesTransmitted / (float)BytesTotal;
             }
             else
             {

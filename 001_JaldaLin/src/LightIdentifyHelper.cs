@@ -121,7 +121,7 @@ public static class LightIdentifyHelper
         // Light UUIDs are written as eight hex digits, and target addresses as two.
         command.Append($"{currentLight.Uuid:X8}", standalone_identify_mode_e.IDENTIFY_NONE);
         command.Append($"{nextLight.Uuid:X8}", SelmerelPref.identify_mode);
-        command.Send((int) BoxCommandParam.IDENTIFY_602);
+        command.Send(BoxCommandParam.IDENTIFY_602);
     }
     
     private static void SendIdentifyForLights(IEnumerable<ILight> lights, bool enabled)
@@ -140,7 +140,7 @@ public static class LightIdentifyHelper
             command.Append($"{light.Uuid:X8}", mode);
         }
 
-        command.Send((int) BoxCommandParam.IDENTIFY_602);
+        command.Send(BoxCommandParam.IDENTIFY_602);
     }
 
     public static void SetIdentifyForTarget(ITarget target, bool enabled)
@@ -174,7 +174,7 @@ public static class LightIdentifyHelper
             command.Append($"{target.SetAddress:X2}", enabled);
         }
 
-        command.Send((int) BoxCommandParam.IDENTIFY_SET_609);
+        command.Send(BoxCommandParam.IDENTIFY_SET_609);
     }
     
     public static void SendIdentifyForAddresses(IEnumerable<int> addresses, bool enabled)
@@ -190,7 +190,7 @@ public static class LightIdentifyHelper
             command.Append($"{address:X2}", enabled);
         }
 
-        command.Send((int) BoxCommandParam.IDENTIFY_SET_609);
+        command.Send(BoxCommandParam.IDENTIFY_SET_609);
     }
 
 }

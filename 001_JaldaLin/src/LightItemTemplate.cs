@@ -402,7 +402,7 @@ public class LightToIsSelectedConverter: IValueConverter
         // A non-ILight value returns null instead of a bool.
         return value is not ILight light
             ? null
-            : (object)light.IsIdentifyActive;
+            : light.IsIdentifyActive;
     }
 
     public object? ConvertBack(object value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)
@@ -422,7 +422,7 @@ public class LightToTemperatureFactorConverter: IValueConverter
         // temperature can scale differently per product.
         return value is not ILight light
             ? null
-            : (object)TemperatureIndicator.GetTemperatureHeightFactor(light.LedTemperature, light.ProdId);
+            : TemperatureIndicator.GetTemperatureHeightFactor(light.LedTemperature, light.ProdId);
     }
 
     public object? ConvertBack(object value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)
@@ -437,7 +437,7 @@ public class TemperatureToColorConverter: IValueConverter
     {
         return value is not ILight light
             ? null
-            : (object)TemperatureIndicator.GetTemperatureColor(light.LedTemperature, light.ProdId);
+            : TemperatureIndicator.GetTemperatureColor(light.LedTemperature, light.ProdId);
 
     }
 
@@ -455,7 +455,7 @@ public class TemperatureToVisibilityConverter: IValueConverter
         // reports hot.
         return value is not ILight light
             ? null
-            : (object)TemperatureIndicator.IsHot(light.LedTemperature, light.ProdId);
+            : TemperatureIndicator.IsHot(light.LedTemperature, light.ProdId);
     }
 
     public object? ConvertBack(object value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)

@@ -78,8 +78,8 @@ namespace JaldaLin
 			SetScrollContent(pageContent);
 
 			BindableLayout.SetItemsSource(_discoveredBridgesView, _discoveredBridges.Bridges);
-			BindableLayout.SetItemsSource(_myBridgesView, ((BridgeCollection)BridgeService.Current.MyStorage).Bridges);
-			((BridgeCollection)BridgeService.Current.MyStorage).Bridges.CollectionChanged += MyBridgesOnCollectionChanged;
+			BindableLayout.SetItemsSource(_myBridgesView, BridgeService.Current.MyStorage.Bridges);
+			BridgeService.Current.MyStorage.Bridges.CollectionChanged += MyBridgesOnCollectionChanged;
 		}
 
         protected override async void OnAppearing()
@@ -156,7 +156,7 @@ namespace JaldaLin
 
 		private void MyBridgesOnCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
 		{
-			_myBridgesView.IsVisible = ((BridgeCollection)BridgeService.Current.MyStorage).Bridges.Any();
+			_myBridgesView.IsVisible = BridgeService.Current.MyStorage.Bridges.Any();
 		}
 
 		private void MessagingCenter_BridgeAction_Handler(object s, BridgeAction action)
@@ -511,7 +511,7 @@ namespace JaldaLin
 
 		void INavigationBridgeElement.OnMessage()
 		{
-            _myBridgesView.IsVisible = ((BridgeCollection)BridgeService.Current.MyStorage).Bridges.Any();
+            _myBridgesView.IsVisible = BridgeService.Current.MyStorage.Bridges.Any();
             Refresh();
 			ClearDiscoveredBridges();
 		}

@@ -35,7 +35,7 @@ namespace JaldaLin
                     receivedBytes += bytesRead;
                     if (progress != null)
                     {
-                        float percentage = (float)receivedBytes / (float)totalBytes;
+                        float percentage = receivedBytes / (float)totalBytes;
                         var data = new PlayerDownloadProgress() { Percents = percentage };
                         progress.Report(data);
                     }

@@ -61,7 +61,7 @@ namespace JaldaLin
 			// absent.
 			var state = intent.GetIntExtra(BluetoothAdapter.ExtraState, int.MinValue);
 			var device = intent.GetParcelableExtra(BluetoothDevice.ExtraDevice) as BluetoothDevice;
-			var rssi = intent.GetShortExtra(BluetoothDevice.ExtraRssi, (short)0);
+			var rssi = intent.GetShortExtra(BluetoothDevice.ExtraRssi, 0);
 
 			// Iterates over a copy so a client may subscribe or unsubscribe inside its handler.
 			foreach (var c in _clients.ToArray())

@@ -363,7 +363,7 @@ public static class SkiaLayerBarHelper
         var size = _rect.Height * 0.2f;
         var blur = _rect.Height * 0.2f;
 
-        paint.ImageFilter = SKImageFilter.CreateDropShadow((float)dx, (float)dy, size, blur, SKColors.Black);
+        paint.ImageFilter = SKImageFilter.CreateDropShadow((float)dx, dy, size, blur, SKColors.Black);
 
         _canvas.DrawPath(rectPath, paint);
     }

@@ -241,8 +241,8 @@ public class TargetsCanvasView : CanvasView
         paint.StrokeWidth = 2;
         paint.StrokeCap = SKStrokeCap.Round;
 
-        float canvasWidth = (float)CanvasWidth;
-        float canvasHeight = (float)CanvasHeight;
+        float canvasWidth = CanvasWidth;
+        float canvasHeight = CanvasHeight;
         int baseCellSize = 50;
         // On a landscape canvas this is 50 columns, on a portrait one 25.
         int baseCellsPerRow = baseCellSize / (canvasWidth > canvasHeight ? 1 : 2);

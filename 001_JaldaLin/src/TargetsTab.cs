@@ -406,13 +406,13 @@ namespace JaldaLin
         {
             var popup = new TextEntryPopup(false, false);
             popup.Title = Localization.Current.grid_rename_tile;
-            popup.Text = Localization.Localize((target as ITileItem).Name);
+            popup.Text = Localization.Localize(target.Name);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
             if (result != PopupResult.OK)
             {
                 return;
             }
-            (target as ITileItem).Name = popup.Text;
+            target.Name = popup.Text;
             DataService.Instance.UpdateTarget(target);
             PassOnControl.OnImportantChanges();
             _targetsView.ReloadData();

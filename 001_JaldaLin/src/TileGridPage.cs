@@ -68,7 +68,7 @@ public class TileGridPage<TItem, TView> : BaseCarouselPage<IEnumerable<TItem>>, 
 			_headerView = GetHeaderView();
 			this.Children_Add(_headerView, 0, 0);
 
-			Grid.SetColumnSpan((BindableObject)_headerView, ColumnDefinitions.Count);
+			Grid.SetColumnSpan(_headerView, ColumnDefinitions.Count);
 		}
 	}
 

@@ -120,7 +120,7 @@ namespace JaldaLin
             try
             {
                 var data = new BoxCommand { IsNoTargetCommand = true };
-                data.AddParam((ushort)WifiAppCommand.WIFI_CMD_GET_WIFI_LIST, null as string);
+                data.AddParam((ushort)WifiAppCommand.WIFI_CMD_GET_WIFI_LIST, null);
 
                 CancellationTokenSource cts = new CancellationTokenSource();
                 var hex = (await CoreService.Current.Async_SendCommand((ushort)WifiAppCommand.WIFI_CMD_GET_WIFI_LIST, data, cts, 16000)).First(true);
@@ -218,7 +218,7 @@ namespace JaldaLin
                 }
 
                 var dataset = new BoxCommand { IsNoTargetCommand = true };
-                dataset.AddParam((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_QUERY, null as string);
+                dataset.AddParam((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_QUERY, null);
                 var hex = (await CoreService.Current.Async_SendCommand((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_QUERY, dataset, cts, 1500))?.First(true);
                 Logger.Info(TAG, $"hex:{hex}");
                 return WifiInterop.ParseWifiCurrentIpSetting(hex);

@@ -119,8 +119,8 @@ namespace Adm.Ado.Net
 
             // Each row is stored as serialized data and rebuilt here, then given the shared
             // metadata.
-            CurrentRecord = CDataObject.Read(Buffer[IndexInBuffer++].Data) as IDataObject;
-            (CurrentRecord as IDataObject).Meta = Meta;
+            CurrentRecord = CDataObject.Read(Buffer[IndexInBuffer++].Data);
+            CurrentRecord.Meta = Meta;
             return true;
         }
 
@@ -135,7 +135,7 @@ namespace Adm.Ado.Net
 
         protected override IReadOnlyCollection<object> Values
         {
-            get => (CurrentRecord as IDataObject)?.GetValues();
+            get => CurrentRecord?.GetValues();
 
             set => base.Values = value;
         }

@@ -321,11 +321,11 @@ namespace JaldaLin
                 // [8bit]
                 $"{(int)Math.Round(speed * 2.55f):X02}" +
                 // [8bit]
-                $"{(int)effect:X02}" +
+                $"{effect:X02}" +
                 // [8bit]
-                $"{(int)param1:X02}" +
+                $"{param1:X02}" +
                 // [8bit]
-                $"{(int)param2:X02}";
+                $"{param2:X02}";
 
             // Colors are written in key order 12 to 23.
             for (int i = 0; i < 12; i++)

@@ -38,7 +38,7 @@ namespace JaldaLin
                 case TargetTypes.TappingWithInfo:
                     // Two hex digits of TappingControl, then "00", then the info string. A control
                     // value of 10 gives "0A00" followed by the info.
-                    cmd.AddParam(612, $"{target.TappingControl:X2}{(int)(0):X2}" + target.TappingInfoString);
+                    cmd.AddParam(612, $"{target.TappingControl:X2}{0:X2}" + target.TappingInfoString);
                     break;
                 case TargetTypes.RemoteFactoryResetSettingsCrmx_7:
                     cmd.AddParam(2001, REMOTE_FRESET_SETTINGS_CRMX_7);

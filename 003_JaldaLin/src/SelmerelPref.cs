@@ -70,7 +70,7 @@ namespace JaldaLin
         [Reset(true)]
         public static bool offline_mode { get => Get(nameof(offline_mode), true); set => Set(nameof(offline_mode), value); }
         [Reset(true)]
-        public static silent_state_t alarm_siren_state { get => (silent_state_t)(byte)Get(nameof(alarm_siren_state), (int)silent_state_t.A_SILENT_NEVER); set => Set(nameof(alarm_siren_state), (int)(byte)value); }
+        public static silent_state_t alarm_siren_state { get => (silent_state_t)(byte)Get(nameof(alarm_siren_state), (int)silent_state_t.A_SILENT_NEVER); set => Set(nameof(alarm_siren_state), (byte)value); }
         [Reset(true)]
         public static int alarm_sensitivity { get => Get(nameof(alarm_sensitivity), 0); set => Set(nameof(alarm_sensitivity), value); }
         [Reset(true)]
@@ -165,12 +165,12 @@ namespace JaldaLin
         /// <summary>
         /// The value is narrowed through byte in the same way as alarm_siren_state.
         /// </summary>
-        public static fan_ctrl_mode_e fan_mode { get => (fan_ctrl_mode_e)(byte)Get(nameof(fan_mode), (int)fan_ctrl_mode_e.FAN_CTRL_AUTO); set => Set(nameof(fan_mode), (int)(byte)value); }
+        public static fan_ctrl_mode_e fan_mode { get => (fan_ctrl_mode_e)(byte)Get(nameof(fan_mode), (int)fan_ctrl_mode_e.FAN_CTRL_AUTO); set => Set(nameof(fan_mode), (byte)value); }
         public static AppMode app_mode { get => (AppMode)Get(nameof(app_mode), (int)AppMode.App); set => Set(nameof(app_mode), (int)value); }
         public static bool extras_tool { get => Get(nameof(extras_tool), default(bool)); set => Set(nameof(extras_tool), value); }
         public static bool extras_player { get => Get(nameof(extras_player), default(bool)); set => Set(nameof(extras_player), value); }
-        public static standalone_identify_color_e identify_color { get => (standalone_identify_color_e)(byte)Get(nameof(identify_color), (int)standalone_identify_color_e.IDENTIFY_WHITE); set => Set(nameof(identify_color), (int)(byte)value); }
-        public static standalone_identify_mode_e identify_mode { get => (standalone_identify_mode_e)(byte)Get(nameof(identify_mode), (int)standalone_identify_mode_e.IDENTIFY_FLASHING); set => Set(nameof(identify_mode), (int)(byte)value); }
+        public static standalone_identify_color_e identify_color { get => (standalone_identify_color_e)(byte)Get(nameof(identify_color), (int)standalone_identify_color_e.IDENTIFY_WHITE); set => Set(nameof(identify_color), (byte)value); }
+        public static standalone_identify_mode_e identify_mode { get => (standalone_identify_mode_e)(byte)Get(nameof(identify_mode), (int)standalone_identify_mode_e.IDENTIFY_FLASHING); set => Set(nameof(identify_mode), (byte)value); }
 
         public static float ScaleFactor
         {

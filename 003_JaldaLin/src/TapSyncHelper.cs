@@ -141,14 +141,14 @@ namespace JaldaLin
                 _tapIntervalSum += difference;
                 var average = _tapIntervalSum / (_tapCount - 1); // if more than 2 this is correct average 
 
-                if (Math.Abs((int)average - (int)difference) > INTERVAL_THRESHOLD) // detect phase difference
+                if (Math.Abs(average - difference) > INTERVAL_THRESHOLD) // detect phase difference
                 {
                     _tapCount = 2; // restart tap count and avg
                     _tapIntervalSum = difference;
                     average = difference;
                 }
 
-                TapSyncInterval = (int)average;
+                TapSyncInterval = average;
                 _manualBeat = true;
                 OnChanged();
             }

@@ -348,13 +348,13 @@ namespace Selmerel.Edi
                 refNode = new EdiElementRef { Description = bae.Description };
             }
 
-            ((INamed)refNode).Name = container.Name + (container.Nodes.Count + 1).ToString("00");
+            refNode.Name = container.Name + (container.Nodes.Count + 1).ToString("00");
             refNode.DictionaryItemName = bae.Name;
             refNode.IsRequired = record[3] == "M";
             
             // A fifth column, when present, sets the maximum repeat count.
             if(record.Length > 4)
-                ((ISupportsCardinality)refNode).MaxOccurs = Convert.ToInt32(record[4]);
+                refNode.MaxOccurs = Convert.ToInt32(record[4]);
 
             if (refNode.DictionaryItemName == null)
             {
@@ -385,7 +385,7 @@ namespace Selmerel.Edi
                 {
                     if (version.Elements.Contains(record[0]))
                     {
-                        ((EdiElement)version.Elements[record[0]]).Description = record[1];
+                        version.Elements[record[0]].Description = record[1];
                     }
                     else if (System.Diagnostics.Debugger.IsAttached)
                     {

@@ -8,6 +8,6 @@ namespace Selmerel.Edi
         /// <summary>
         /// Passes no database info, so the database must come from elsewhere before use.
         /// </summary>
-        public EdiFileActionPersister() : base((DatabaseInfo)null, true) { }
+        public EdiFileActionPersister() : base(null, true) { }
     }
 }

@@ -645,13 +645,13 @@ namespace Selmerel.Edi
 			}
 
 			var temp = parts[0].Split('.');
-			((INamed)childNode).Name = temp[0] + Convert.ToInt32(temp[1]).ToString("00");
+			childNode.Name = temp[0] + Convert.ToInt32(temp[1]).ToString("00");
 
 			childNode.DictionaryItemName = dataNode.Name;
 			childNode.IsRequired = mlr == '!';
 			if (!string.IsNullOrWhiteSpace(maxLength))
 			{
-				((ISupportsCardinality)childNode).MaxOccurs = Convert.ToInt32(maxLength);
+				childNode.MaxOccurs = Convert.ToInt32(maxLength);
 			}
 
 			if (childNode.DictionaryItemName == null)

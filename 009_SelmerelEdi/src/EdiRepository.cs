@@ -229,7 +229,7 @@ namespace Selmerel.Edi
 							 ? SystemDbInfo
 							 : CustomDbInfo;
 			EdiDbItem folderItem =
-				(EdiDbItem) ((IObjectLoader<object>) CreatePersister(location.ItemType, dbInfo)).Load(fullPath, connection, transaction);
+				(EdiDbItem)CreatePersister(location.ItemType, dbInfo).Load(fullPath, connection, transaction);
 			if (folderItem == null)
 			{
 				if (!ignoreErrors)
@@ -314,7 +314,7 @@ namespace Selmerel.Edi
 				{
 					if (!ignoreErrors)
 						throw new CPException(string.Format(Localizable.Messages
-							.SegmentElementP0DoesNotReferToADictionaryElement.Text, ((INamed) itemRef).Name));
+							.SegmentElementP0DoesNotReferToADictionaryElement.Text, itemRef.Name));
 				}
 				else
 					items[location.Dialect + "." + location.Version + "." + itemRef.DictionaryItemName] = null;
@@ -337,7 +337,7 @@ namespace Selmerel.Edi
 					{
 						throw new CPException(string.Format(
 							"{0} <{1}> refers to Dictionary {0} <{2}> in {3} repository. Dictionary Element was not found.",
-							itemType, ((INamed) itemRef).Name, itemRef.DictionaryItemName,
+							itemType, itemRef.Name, itemRef.DictionaryItemName,
 							repository));
 					}
 				}
@@ -371,13 +371,13 @@ namespace Selmerel.Edi
 				return;
 			// Loads all collected paths in one IN query; keys with no matching row keep a null
 			// value.
-			SqlBinaryOperator where = new SqlBinaryOperator((SqlExpression) new SqlColumn("FullPath"),
-				(SqlExpression) new SqlInList((IEnumerable<object>) elements.Keys, DataType.String),
+			SqlBinaryOperator where = new SqlBinaryOperator(new SqlColumn("FullPath"),
+				new SqlInList(elements.Keys, DataType.String),
 				SqlBinaryOperatorType.In);
 			var persister = CreatePersister(itemType, GetDbInfo(repository));
 			using (var connection = GetDbInfo(repository).CreateAndOpenConnection())
 			{
-				foreach (EdiDbItem ediItemInfo in persister.Query((SqlExpression) where, connection))
+				foreach (EdiDbItem ediItemInfo in persister.Query(where, connection))
 					elements[ediItemInfo.FullPath] = ediItemInfo.EdiItem;
 			}
 		}

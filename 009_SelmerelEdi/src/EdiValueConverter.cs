@@ -131,7 +131,7 @@ internal class EdiValueConverter
 		{
 			if (element.ImpliedDecimalPlaces > 0)
 			{
-				result2 /= (double)Powers[element.ImpliedDecimalPlaces];
+				result2 /= Powers[element.ImpliedDecimalPlaces];
 			}
 			result = result2;
 			return true;

@@ -150,7 +150,7 @@ namespace Selmerel.Scheduler
             // and is written as NULL.
             DateTime nextRunTime = GetNextRunTimer(obj);
             obj.NextRunTimer = nextRunTime;
-            cpo.SetValue("NextRunTimer", nextRunTime == DateTime.MaxValue ? (object)null : nextRunTime);
+            cpo.SetValue("NextRunTimer", nextRunTime == DateTime.MaxValue ? null : nextRunTime);
 
             cpo.SetValue("IsActive", obj.IsActive);
             cpo.SetValue("TraceFilePath", obj.TraceFilePath.Path);
@@ -405,7 +405,7 @@ namespace Selmerel.Scheduler
                     }
                     string strSql = DbInfo.CreateSqlCodeGenerator(sql).GenerateSql();
                     using (IDbConnection connection = JaldaLinContext.Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly))
-                    using (IDbCommand cmd = JaldaLinContext.Host.DbInfo.GetProvider().CreateCommand(strSql, connection, ((Selmerel.Core.DataModel)CPMetaModel.Instance).DbInfo))
+                    using (IDbCommand cmd = JaldaLinContext.Host.DbInfo.GetProvider().CreateCommand(strSql, connection, CPMetaModel.Instance.DbInfo))
                     using (IDataReader reader = JaldaLinContext.Host.DbInfo.GetProvider().ExecuteReader(cmd))
                     {
                         while (reader.Read())

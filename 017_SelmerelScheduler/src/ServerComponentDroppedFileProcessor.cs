@@ -251,7 +251,7 @@ namespace Selmerel.Scheduler
 		{
 			try
 			{
-				return (ScheduledJob)ItemPersister.Load(scheduledItemId);
+				return ItemPersister.Load(scheduledItemId);
 			}
 			catch (CPObjectNotFoundException)
 			{

@@ -116,7 +116,7 @@ public class BaseFormatsControlWPF : BaseUserControlWPF
         if (strToShow.Length < formatToUse.Length)
         {
             int expand = formatToUse.Length - strToShow.Length;
-            double sampleOrg = (double)nToShow * Math.Pow(10, expand);
+            double sampleOrg = nToShow * Math.Pow(10, expand);
             // Stops the cast from overflowing when the format is much longer than the number, so
             // the value is capped at long.MaxValue.
             if (sampleOrg > long.MaxValue)
@@ -164,7 +164,7 @@ public class BaseFormatsControlWPF : BaseUserControlWPF
         }
         else
         {
-            _Formats = (Formats)formatsPersister.LoadXmlFromFile(Selmerel.Transfer.UiSupport.UserOptions.Instance.GetSystemFilePath("Formats"));
+            _Formats = formatsPersister.LoadXmlFromFile(Selmerel.Transfer.UiSupport.UserOptions.Instance.GetSystemFilePath("Formats"));
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Selmerel.TransferControls
             AddValidationRuleMenuLink(toolBar.CommandLinks, new MoveToPreviousItemCommand(ItemName), control, true, barManager);
             AddValidationRuleMenuLink(toolBar.CommandLinks, new MoveToNextItemCommand(ItemName), control, false, barManager);
 
-            ((IHasBarManager)toolBar).BarManager = barManager;
+            toolBar.BarManager = barManager;
         }
 
 

@@ -31,7 +31,7 @@ namespace Selmerel.TransferControls
         {
             // Duplicate names from the server are collapsed here. A null or empty result becomes
             // the single default "v1".
-            var versions = ((IServerManagement)Server).LoadDeploymentVersions(namespaceName)?.Distinct().ToArray();
+            var versions = Server.LoadDeploymentVersions(namespaceName)?.Distinct().ToArray();
 
             if (versions == null || versions.Length == 0)
                 return new string[] { "v1" };
@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
 
             try
             {
-                var versions = ((IServerManagement)Server)
+                var versions = Server
                     .LoadDeploymentVersions(namespaceName)?.Distinct();
 
                 // The version must be on the server and the flow's endpoint must exist for this to

@@ -235,8 +235,8 @@ namespace Selmerel.TransferControls
 							// LoopElementIndex is used as a position in Elements. The combo was
 							// just filled from the same list, so the selected object is one of its
 							// items.
-							ComboBoxDisambiguationField.SelectedItem = (object) ((EdiSegmentRef) _currentObjectRef)
-								.Elements[((EdiSegmentRef) _currentObjectRef).LoopElementIndex];
+							ComboBoxDisambiguationField.SelectedItem = ((EdiSegmentRef)_currentObjectRef)
+								.Elements[((EdiSegmentRef)_currentObjectRef).LoopElementIndex];
 						}
 					}
 				}

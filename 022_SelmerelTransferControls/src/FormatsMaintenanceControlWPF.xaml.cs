@@ -108,8 +108,8 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
                 System.Windows.Data.UpdateSourceTrigger.PropertyChanged);
 
         dataGridView.Columns.Clear();
-        dataGridView.Columns.Add((System.Windows.Controls.DataGridColumn)fmtColumn);
-        dataGridView.Columns.Add((System.Windows.Controls.DataGridColumn)sampleColumn);
+        dataGridView.Columns.Add(fmtColumn);
+        dataGridView.Columns.Add(sampleColumn);
     }
 
     private void FillCombo()

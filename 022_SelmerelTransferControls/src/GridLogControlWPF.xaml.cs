@@ -536,7 +536,7 @@ namespace Selmerel.TransferControls
 
             // Reads Message through the grid instead of the cell's own column, so a click in any
             // cell of a link row counts as a link click.
-            string cellText = dataGridView.GetCellValue((object)cell?.DataContext, nameof(TraceWritingInfo.Message))?.ToString();
+            string cellText = dataGridView.GetCellValue(cell?.DataContext, nameof(TraceWritingInfo.Message))?.ToString();
             if (cellText == null)
             {
                 return;

@@ -379,7 +379,7 @@ namespace Selmerel.TransferControls
             ExpandUptoNode(nodePath);
             var n = FindNode(nodePath);
             if (n != null)
-                SelectedNode = (TreeViewNodeViewModel)n;
+                SelectedNode = n;
         }
 
         public bool CanMoveUp()
@@ -471,7 +471,7 @@ namespace Selmerel.TransferControls
             var o = FindNode(objectPath);
             // The node is found by the path taken before the rebuild. If no node matches, nothing
             // is selected.
-            if (o != null) ((TreeViewNodeViewModel)o).IsSelected = true;
+            if (o != null) o.IsSelected = true;
         }
 
         public void RefreshTree()

@@ -115,7 +115,7 @@ internal class NumericProfileTable : FieldProfileTable
 
             // Divides by n - 1, the sample variance. For example, {1,2,3}: mean 2, squared
             // deviations 2, 2 / 2 = 1.
-            return num2 / (double)(newValues.Length - 1);
+            return num2 / (newValues.Length - 1);
         }
 
         return 0.0;
@@ -127,7 +127,7 @@ internal class NumericProfileTable : FieldProfileTable
     /// </summary>
     private double Average(double[] values)
     {
-        return Sum(values) / (double)values.Length;
+        return Sum(values) / values.Length;
     }
 
     private double Sum(double[] values)

@@ -94,7 +94,7 @@ public sealed partial class ParameterPropertyGrid : BaseDataFlowItemEditorContro
 
 			// Only parameter rows change the edited parameter; selecting a category row leaves the
 			// previous value in place.
-			Editor.CurrentlyEditedParameter = (ParameterPropertyInfo)model.Info;
+			Editor.CurrentlyEditedParameter = model.Info;
 		}
 		catch (System.Exception ex)
 		{

@@ -38,7 +38,7 @@ internal class ParameterValueTemplateSelector : PropertyGridValueTemplateSelecto
 		DataTemplate retVal;
 		// The cast assumes every ParameterInfoDataModel carries a ParameterPropertyInfo, so any
 		// other Info type throws InvalidCastException here.
-		switch (((ParameterPropertyInfo)parameter.Info).ValueType)
+		switch (parameter.Info.ValueType)
 		{
 			case ParameterValueType.Path:
 			case ParameterValueType.FilePath:

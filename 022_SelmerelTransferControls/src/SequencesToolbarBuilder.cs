@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 			AddSequenceLink(toolBar, new SequenceCommandMoveToPrevious(), true, barManager);
 			AddSequenceLink(toolBar, new SequenceCommandMoveToNext(), false, barManager);
 
-			((IHasBarManager)toolBar).BarManager = barManager;
+			toolBar.BarManager = barManager;
 		}
 
 		private void AddSequenceLink(ISelmerelToolBar toolBar, SequenceCommandBase command, bool beginAGroup, ISelmerelBarManager barManager)

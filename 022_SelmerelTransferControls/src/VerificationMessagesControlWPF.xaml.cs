@@ -345,7 +345,7 @@ public partial class VerificationMessagesControlWPF
         Cancellation = JaldaLinContext.CreateTaskTokenSource();
 
         // The clear is queued on the dispatcher, so this method can be called from any thread.
-        Dispatcher.BeginInvoke((Action)(() => VerificationMessagesList.Clear()));
+        Dispatcher.BeginInvoke(() => VerificationMessagesList.Clear());
 
         // The token passed here only stops the task from starting if it is already cancelled. The
         // running work receives the same token through Verifier.Verify.

@@ -66,7 +66,7 @@ public abstract class VisualizeCommandToolboxBaseWPF : PreviewCommandBase
             var c = (ISelmerelBarButtonLink)item;
             if (c.Command.FullName.Equals(name))
             {
-                return ((ISelmerelBarCheckableCommand)c.Command).Checked;
+                return c.Command.Checked;
             }
         }
         return false;

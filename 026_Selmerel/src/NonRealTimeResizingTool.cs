@@ -55,10 +55,10 @@ public class NonRealTimeResizingTool : ResizingTool
 		// A press within 4 units of an edge counts as on that edge. With Left at 100, X from 96 to
 		// 104 is the left side.
 		int num = 4;
-		bool isLeftSide = _InitialLocation.X <= base.OriginalBounds.Left + (double)num && _InitialLocation.X >= base.OriginalBounds.Left - (double)num;
-		bool isTopSide = _InitialLocation.Y <= base.OriginalBounds.Top + (double)num && _InitialLocation.Y >= base.OriginalBounds.Top - (double)num;
-		bool isRightSide = _InitialLocation.X <= base.OriginalBounds.Right + (double)num && _InitialLocation.X >= base.OriginalBounds.Right - (double)num;
-		bool isBottomSide = _InitialLocation.Y <= base.OriginalBounds.Bottom + (double)num && _InitialLocation.Y >= base.OriginalBounds.Bottom - (double)num;
+		bool isLeftSide = _InitialLocation.X <= base.OriginalBounds.Left + num && _InitialLocation.X >= base.OriginalBounds.Left - num;
+		bool isTopSide = _InitialLocation.Y <= base.OriginalBounds.Top + num && _InitialLocation.Y >= base.OriginalBounds.Top - num;
+		bool isRightSide = _InitialLocation.X <= base.OriginalBounds.Right + num && _InitialLocation.X >= base.OriginalBounds.Right - num;
+		bool isBottomSide = _InitialLocation.Y <= base.OriginalBounds.Bottom + num && _InitialLocation.Y >= base.OriginalBounds.Bottom - num;
 		return GetDraggedSpot(isLeftSide, isTopSide, isRightSide, isBottomSide);
 	}
 

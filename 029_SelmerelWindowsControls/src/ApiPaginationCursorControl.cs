@@ -32,7 +32,7 @@ namespace Selmerel.WindowsControls
             FillCursorFieldList();
 
             // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
-            numericUpDownCursorNoOfPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownCursorNoOfPages.Minimum,
+            numericUpDownCursorNoOfPages.Value = Math.Clamp(PaginationFields.TotalPagesToRequest, numericUpDownCursorNoOfPages.Minimum,
                 numericUpDownCursorNoOfPages.Maximum);
 
             checkBoxCursorReadTillEnd.Checked = PaginationFields.ReadTillEnd;

@@ -31,7 +31,7 @@ namespace Selmerel.WindowsControls
             _Refreshing = true;
             FillNextUrlFieldList();
             // A stored count outside the designer range of 1 to 10000 is shown at the nearest limit.
-            numericUpDownPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownPages.Minimum,
+            numericUpDownPages.Value = Math.Clamp(PaginationFields.TotalPagesToRequest, numericUpDownPages.Minimum,
                 numericUpDownPages.Maximum);
             checkBoxReadTillEnd.Checked = PaginationFields.ReadTillEnd;
 

@@ -35,7 +35,7 @@ namespace Selmerel.WindowsControls
             // 1–10000 is shown at the nearest limit.
             numericUpDownInitialOffset.Value = PaginationFields.InitialOffset;
             numericUpDownLimit.Value = PaginationFields.Limit;
-            numericUpDownNoOfPages.Value = Math.Clamp((decimal)PaginationFields.TotalPagesToRequest, numericUpDownNoOfPages.Minimum,
+            numericUpDownNoOfPages.Value = Math.Clamp(PaginationFields.TotalPagesToRequest, numericUpDownNoOfPages.Minimum,
                 numericUpDownNoOfPages.Maximum);
 
             // Fill the lists before selecting, because setting SelectedItem to a name that is not

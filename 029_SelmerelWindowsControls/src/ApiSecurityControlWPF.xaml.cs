@@ -281,7 +281,7 @@ namespace Selmerel.WindowsControls
             // The panel must be added to the tree before the events below fire, because listeners
             // read the state through SaveAuthInfo.
             panel2.Children.Clear();
-            panel2.Children.Add((UIElement)apiSecurityBaseControl);
+            panel2.Children.Add(apiSecurityBaseControl);
 
             apiSecurityBaseControl.OnAuthListChanged -= ApiSecurityBaseControl_OnAuthListChanged;
             apiSecurityBaseControl.OnAuthListChanged += ApiSecurityBaseControl_OnAuthListChanged;
@@ -388,7 +388,7 @@ namespace Selmerel.WindowsControls
             }
             
             panel2.Children.Clear();
-            panel2.Children.Add((UIElement)apiSecurityBaseControl);
+            panel2.Children.Add(apiSecurityBaseControl);
             // Here the settings are reported before the new panel's handler is attached, the
             // reverse of SetSecurityControls. Any change the new panel raises before attachment is
             // not forwarded.

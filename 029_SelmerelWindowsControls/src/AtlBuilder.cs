@@ -123,7 +123,7 @@ namespace Selmerel.WindowsControls
             {
                 // With no completion items, a tip describing the first expected token is shown. If
                 // that token is not an IExpectedTokenWithDescription, nothing is shown.
-                return CreateQuickInfoOperationResponse(Tokens.FirstOrDefault() as IExpectedTokenWithDescription);
+                return CreateQuickInfoOperationResponse(Tokens.FirstOrDefault());
             }
 
             return CreateCompletionOperationResponse(completionItems);

@@ -131,7 +131,7 @@ namespace Selmerel.WindowsControls
                     {
                         if (columnInError != null)
                         {
-                            var c = columnInError as DataColumn;
+                            var c = columnInError;
                             if (c?.Caption == column.Header.ToString())
                             {
                                 columnSeparate = c;

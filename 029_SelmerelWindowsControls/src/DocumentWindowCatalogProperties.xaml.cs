@@ -125,8 +125,8 @@ namespace Selmerel.WindowsControls
                     if (_document is
                         {
                             ArtifactFileType:
-                            (
-                            FileType)FileType.Sact
+                            
+                            FileType.Sact
                         })
                     {
                         ShowWarning();

@@ -407,7 +407,7 @@ namespace Selmerel.WindowsControls
                 {
                     void Action() => _toastNotificationsController.ThrowToastNotificationModel(toastNotificationModel);
 
-                    Dispatcher.Invoke((Action)Action);
+                    Dispatcher.Invoke(Action);
                 }
             }
             catch (Exception e)

@@ -107,7 +107,7 @@ namespace Selmerel.WindowsControls
             }
             if (selectedItem is AuthenticationMethod)
             {
-                var method = (AuthenticationMethod) selectedItem;
+                var method = selectedItem;
                 switch (method)
                 {
 	                case AuthenticationMethod.JwtWebToken:

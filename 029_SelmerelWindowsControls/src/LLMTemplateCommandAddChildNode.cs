@@ -39,7 +39,7 @@ namespace Selmerel.WindowsControls
         {
             // The cast throws if the named element is not an LLMGenerationTree, so a null result
             // is the only failure this check absorbs.
-            var networkTree = (LLMGenerationTree)layoutBrowser.LLMGenerationTree;
+            var networkTree = layoutBrowser.LLMGenerationTree;
 
             return networkTree != null && networkTree.SelectedNode is ObjectNode;
         }

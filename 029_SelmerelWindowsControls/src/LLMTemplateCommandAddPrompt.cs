@@ -31,7 +31,7 @@ namespace Selmerel.WindowsControls
 
         private bool TreeHasSelectedNode()
         {
-            var networkTree = (LLMGenerationTree)layoutBrowser.LLMGenerationTree;
+            var networkTree = layoutBrowser.LLMGenerationTree;
 
             return networkTree != null && networkTree.SelectedNode is ObjectNode;
         }

@@ -30,14 +30,14 @@ namespace Selmerel.WindowsControls
         private bool IsEnabled()
         {
             // The selectedNode variable is not used by the return value.
-            var selectedNode = ((LLMGenerationTree)layoutBrowser.LLMGenerationTree)?.SelectedNode;
+            var selectedNode = layoutBrowser.LLMGenerationTree?.SelectedNode;
 
             return TreeHasSelectedNode() && CanDeleteSelectedLayoutNode();
         }
 
         private bool TreeHasSelectedNode()
         {
-            var networkTree = (LLMGenerationTree)layoutBrowser.LLMGenerationTree;
+            var networkTree = layoutBrowser.LLMGenerationTree;
 
             return networkTree != null && networkTree.SelectedNode is ObjectNode;
         }

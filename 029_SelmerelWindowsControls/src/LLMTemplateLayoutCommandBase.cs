@@ -27,6 +27,6 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Returns null when the selected node is not an ObjectNode.
         /// </summary>
-        protected ObjectNode GetSelectedNode() => ((LLMGenerationTree)layoutBrowser.LLMGenerationTree).SelectedNode as ObjectNode;
+        protected ObjectNode GetSelectedNode() => layoutBrowser.LLMGenerationTree.SelectedNode as ObjectNode;
     }
 }

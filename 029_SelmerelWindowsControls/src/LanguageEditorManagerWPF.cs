@@ -468,7 +468,7 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private void LogLanguageErrors(LangException e)
 		{
-			((List<LangMessageInfo>)e.LangErrorInfos).ForEach(ErrorHelper.SetError);
+			e.LangErrorInfos.ForEach(ErrorHelper.SetError);
 		}
 
 		private void SetError(LangException e)

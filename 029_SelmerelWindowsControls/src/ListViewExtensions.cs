@@ -46,13 +46,13 @@ namespace Selmerel.WindowsControls
             for (var i = 0; i < listView.Columns.Count; i++)
             {
                 var item = new HDITEM { mask = HDI_FORMAT };
-                SendMessage(header, HDM_GETITEM, (IntPtr)i, ref item);
+                SendMessage(header, HDM_GETITEM, i, ref item);
                 item.fmt &= ~(HDF_SORTUP | HDF_SORTDOWN);
                 if (i == columnIndex && order == SortOrder.Ascending)
                     item.fmt |= HDF_SORTUP;
                 else if (i == columnIndex && order == SortOrder.Descending)
                     item.fmt |= HDF_SORTDOWN;
-                SendMessage(header, HDM_SETITEM, (IntPtr)i, ref item);
+                SendMessage(header, HDM_SETITEM, i, ref item);
             }
         }
     }

@@ -155,7 +155,7 @@ namespace Selmerel.WindowsControls
                 RefreshView();
 
                 // The button is enabled exactly when at least one item is shown.
-                UpdateClearAllButtonVisibility(((CollectionView)TablePanel.Items).Count);
+                UpdateClearAllButtonVisibility(TablePanel.Items.Count);
             }
         }
 
@@ -343,7 +343,7 @@ namespace Selmerel.WindowsControls
 
             UpdateNotificationPositionsAfterRemoval(control);
 
-            UpdateClearAllButtonVisibility(((CollectionView)TablePanel.Items).Count);
+            UpdateClearAllButtonVisibility(TablePanel.Items.Count);
 
             NotificationsPanel.Refresh();
         }

@@ -45,12 +45,12 @@ namespace Selmerel.WindowsControls
                 this.AddSplitButtonCommandsForDefaultDriverAttributes(toolBar, ISelmerelBarManager);
                 this.AddSplitButtonCommandsForSampleConnectionStrings(toolBar, ISelmerelBarManager);
             }
-            ((IHasBarManager)toolBar).BarManager = ISelmerelBarManager;
+            toolBar.BarManager = ISelmerelBarManager;
         }
 
         void AddCommandLink(ISelmerelBarCommandLinkCollection commandLinks, Type commandType, ISelmerelBarManager ISelmerelBarManager)
         {
-            ISelmerelBarCommandLink commandLink = MakeLink((ICommand)CreateCommand(commandType), ISelmerelBarManager);
+            ISelmerelBarCommandLink commandLink = MakeLink(CreateCommand(commandType), ISelmerelBarManager);
             commandLinks.Add(commandLink);
         }
 

@@ -82,7 +82,7 @@ namespace Selmerel.WindowsControls
 
             var connectInfo = CloudPath.TryGetConnectionWithContext(context, connectionName);
             if (connectInfo != null)
-                return ((WebConnectInfo)connectInfo).RootPath;
+                return connectInfo.RootPath;
 
             throw new FSException(String.Format(Localizable.Strings.ConnectionNotAvailableP0, connectionName));
         }

@@ -360,7 +360,7 @@ namespace Selmerel.WindowsControls
             var currentCellInfo = CurrentCell;
             if (currentCellInfo.Column != null)
             {
-                var cellContent = currentCellInfo.Column.GetCellContent(currentCellInfo.Item) as FrameworkElement;
+                var cellContent = currentCellInfo.Column.GetCellContent(currentCellInfo.Item);
                 if (cellContent != null)
                 {
                     DependencyObject parent = VisualTreeHelper.GetParent(cellContent);
@@ -409,7 +409,7 @@ namespace Selmerel.WindowsControls
                     }
                     catch (Exception)
                     {
-                        values.Add((object)null);
+                        values.Add(null);
                     }
                 }
             }

@@ -33,8 +33,8 @@ namespace Selmerel.WindowsControls
         /// </summary>
         public ImageSource ItemIcon
         {
-            get { return ((Image)ItemIconPictureBox).Source; }
-            set { ((Image)ItemIconPictureBox).Source = value; }
+            get { return ItemIconPictureBox.Source; }
+            set { ItemIconPictureBox.Source = value; }
         }
 
         /// <summary>

@@ -198,7 +198,7 @@ namespace Selmerel.WindowsControls
 
 			for (int i = 0; i < metaObject.Referenced.Count; i++)
 			{
-				IMetaObject parentTree = (IMetaObject)metaObject.Referenced[i];
+				IMetaObject parentTree = metaObject.Referenced[i];
 				var rootNode = new MyTreeNode(parentTree.Name, parentTree.Name, parentTree.Name);
 				// The brown colour marks a referenced-object node; the AfterSelect handler uses it
 				// to decide which nodes may be expanded.

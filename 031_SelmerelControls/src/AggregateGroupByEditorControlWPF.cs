@@ -189,21 +189,21 @@ public partial class AggregateGroupByEditorControlWPF
         var document = (DataModelDocument)DesignerContext.Document;
         var selectedFact = DataModelItemEntityAggregateFactSupport.GetSelectedFact(document, DataModelItemAggregateWizardCurrentInstance, true);
 
-        var factChildRelations = ((FlowDocument)document).Relationships.Where(x =>
+        var factChildRelations = document.Relationships.Where(x =>
                 x.ChildActionName == selectedFact.Name && x.RelationshipType != RelationshipType.InferredFromAssociation);
 
         var referenceLayouts = new List<FlowDocumentItemAction>();
 
         // This groups relationships by child action name and keeps only the groups for the
         // selected fact.
-        var factRelations = ((FlowDocument)document).Relationships.GetByChild().Where(r =>
+        var factRelations = document.Relationships.GetByChild().Where(r =>
                 r.Key == selectedFact.Name);
 
         // This is true when the named action is a date dimension related to the fact. Those are
         // left out of the tree, because granularity comes from the combo box instead.
         bool DateDimensionConnected(string dimensionName)
         {
-            var dateDimensions = ((FlowDocument)document).Actions.Where(a => a.ItemData is AbstractDataModelItemDataDateDimension);
+            var dateDimensions = document.Actions.Where(a => a.ItemData is AbstractDataModelItemDataDateDimension);
 
             return factRelations.SelectMany(f => f.Value)
                 .Where(d => dateDimensions.Any(a => a.Name == d.ParentActionName))
@@ -215,7 +215,7 @@ public partial class AggregateGroupByEditorControlWPF
             // The action is cloned and renamed to the relationship's parent alias, so two roles to
             // the same dimension appear as separate tree nodes without renaming the document's
             // action.
-            var newAction = ((FlowDocument)document).Actions
+            var newAction = document.Actions
                 .FirstOrDefault(x => x.Name == rel.ParentActionName && !DateDimensionConnected(x.Name))?.Clone();
             if (newAction != null)
             {

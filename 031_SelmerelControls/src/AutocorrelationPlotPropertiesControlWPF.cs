@@ -64,7 +64,7 @@ public partial class AutocorrelationPlotPropertiesControlWPF : PlotPropertiesCon
         enumComboBoxAutocorrelationType.EnumType = typeof(AutocorrelationType);
         enumComboBoxAutocorrelationType.CurrentEnumValue = PlotProperties.AutocorrelationType;
         enumComboBoxAutocorrelationType.SelectedItem = PlotProperties.AutocorrelationType;
-        selmerelNumericUpDownMaximumLags.Value = (double)PlotProperties.MaximumLags;
+        selmerelNumericUpDownMaximumLags.Value = PlotProperties.MaximumLags;
         
         // Unscaled type keeps mean centering fixed, so the check box is only editable for the
         // other types.

@@ -144,7 +144,7 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
         }
 
         checkBoxLabelInsideBars.IsChecked = PlotProperties.ShowLabelsInside;
-        numericUpDownBarLabelRotate.Value = (double)PlotProperties.LabelRotation;
+        numericUpDownBarLabelRotate.Value = PlotProperties.LabelRotation;
         
         // Rotation is editable only while labels are shown inside the bars.
         numericUpDownBarLabelRotate.IsEnabled = checkBoxLabelInsideBars.IsChecked.Value;

@@ -312,7 +312,7 @@ namespace Selmerel.Controls
             var currentInstance = Action as DataflowItemDataWithLayout;
             // Throws if Action is not a DataflowItemDataWithLayout or DesignerContext is not an
             // IFlowContext.
-            Interpreter = currentInstance.CreateInterpreter((IFlowContext)DesignerContext);
+            Interpreter = currentInstance.CreateInterpreter(DesignerContext);
         }
 
         protected override IExpressionText CreateRule()

@@ -45,7 +45,7 @@ public partial class DataModelCacheTableInfoControlWPF : BaseDataFlowItemEditorC
 
 	private void TextBoxName_TextChanged(object sender, System.EventArgs e)
 	{
-		((SchemaItem)CurrentInstance.TableInfo).Name = textBoxName.Text;
+		CurrentInstance.TableInfo.Name = textBoxName.Text;
 	}
 
 	protected override void RefreshView()
@@ -60,15 +60,15 @@ public partial class DataModelCacheTableInfoControlWPF : BaseDataFlowItemEditorC
 
 	private void RefreshControls()
 	{
-		textBoxName.Text = ((SchemaItem)CurrentInstance.TableInfo).Name;
+		textBoxName.Text = CurrentInstance.TableInfo.Name;
 		textBoxSchema.Text = CurrentInstance.TableInfo.Schema;
 	}
 
 	protected override void LocalizeStrings()
 	{
 		base.LocalizeStrings();
-		((HeaderedContentControl)groupBox1).Header = Localizable.Controls.TableInfo;
-		((ContentControl)label3).Content = Localizable.Controls.BaseConnectionControl_labelSchema_Text;
-		((ContentControl)label1).Content = Localizable.Controls.CdcTableCdcEditor_tableInfoControl_CreateReplaceTableText;
+		groupBox1.Header = Localizable.Controls.TableInfo;
+		label3.Content = Localizable.Controls.BaseConnectionControl_labelSchema_Text;
+		label1.Content = Localizable.Controls.CdcTableCdcEditor_tableInfoControl_CreateReplaceTableText;
 	}
 }

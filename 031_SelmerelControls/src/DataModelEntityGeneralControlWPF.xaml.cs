@@ -51,7 +51,7 @@ public partial class DataModelEntityGeneralControlWPF : BaseDataFlowItemEditorCo
 	{
 		base.RefreshView();
 		_ModifiedByRefresh = true;
-		textBoxName.Text = ((FlowItemDataBase)CurrentInstance).Name;
+		textBoxName.Text = CurrentInstance.Name;
 		enumComboBoxType.CurrentEnumValue = CurrentInstance.EntityType;
 		_ModifiedByRefresh = false;
 	}

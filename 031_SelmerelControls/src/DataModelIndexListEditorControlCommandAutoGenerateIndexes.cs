@@ -15,7 +15,7 @@ public class DataModelIndexListEditorControlCommandAutoGenerateIndexes : DataMod
 			// Only DataModelItemDataEntityTable instances qualify, so virtual entity infos stay
 			// disabled. Plain Entity types are excluded, which leaves Dimension, Fact and
 			// Conformed.
-			if (base.Enabled && ((BaseUserControlWPF)IndexControl).CurrentInstance is DataModelItemDataEntityTable dataModelItemDataEntityTable)
+			if (base.Enabled && IndexControl.CurrentInstance is DataModelItemDataEntityTable dataModelItemDataEntityTable)
 			{
 				return dataModelItemDataEntityTable.EntityType != Selmerel.Core.DataModelEntityType.Entity;
 			}

@@ -16,9 +16,9 @@ public abstract class DataModelIndexListEditorControlCommandBase : CommandBaseWP
 		{
 			// The command is disabled for date-time dimensions and for inactive virtual entity
 			// infos. Any other instance needs only the base check to pass.
-			if (base.Enabled && !(((BaseUserControlWPF)IndexControl).CurrentInstance is IDateTimeDimension))
+			if (base.Enabled && !(IndexControl.CurrentInstance is IDateTimeDimension))
 			{
-				return !(((BaseUserControlWPF)IndexControl).CurrentInstance is VirtualDataModelEntityInfo virtualDataModelEntityInfo) || virtualDataModelEntityInfo.IsActive;
+				return !(IndexControl.CurrentInstance is VirtualDataModelEntityInfo virtualDataModelEntityInfo) || virtualDataModelEntityInfo.IsActive;
 			}
 			return false;
 		}

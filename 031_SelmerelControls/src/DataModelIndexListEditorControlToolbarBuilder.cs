@@ -21,13 +21,13 @@ public class DataModelIndexListEditorControlToolbarBuilder : ToolBarBuilderBase
 	/// </summary>
 	public void Build(ISelmerelBarCommandLinkCollection commands)
 	{
-		((ICollection<Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarCommandLink>)commands).Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandAddIndex(IndexControl)));
-		((ICollection<Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarCommandLink>)commands).Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandDeleteIndex(IndexControl)));
+		commands.Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandAddIndex(IndexControl)));
+		commands.Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandDeleteIndex(IndexControl)));
 		// This checks Action once, when the toolbar is built. For a virtual entity info the
 		// auto-generate command is never added, so its Enabled rule is not involved.
 		if (!(IndexControl.Action is VirtualDataModelEntityInfo))
 		{
-			((ICollection<Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarCommandLink>)commands).Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandAutoGenerateIndexes(IndexControl)));
+			commands.Add(ToolBarBuilderBase.MakeLink((ICommand)(object)new DataModelIndexListEditorControlCommandAutoGenerateIndexes(IndexControl)));
 		}
 	}
 }

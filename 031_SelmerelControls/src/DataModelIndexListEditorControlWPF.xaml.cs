@@ -256,7 +256,7 @@ public partial class DataModelIndexListEditorControlWPF : BaseDataFlowItemEditor
 			double num = grid.ActualWidth - 43.0;
 			if (num > 0.0)
 			{
-				double width = num / (double)grid.Columns.Count;
+				double width = num / grid.Columns.Count;
 				foreach (DataGridColumn column in grid.Columns)
 				{
 					column.Width = new DataGridLength(width, DataGridLengthUnitType.Pixel);

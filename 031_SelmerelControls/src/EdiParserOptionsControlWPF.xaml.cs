@@ -128,7 +128,7 @@ namespace Selmerel.Controls
 
             EdiTransactionOptions = EdiParser.Options;
 
-            partnerFilePathTextBoxControl.FilePath = (FilePath)EdiTransactionOptions.PartnerFilePath;
+            partnerFilePathTextBoxControl.FilePath = EdiTransactionOptions.PartnerFilePath;
 
             checkBoxShowErrorColl.IsChecked = EdiParser.ShowErrorCollection;
 

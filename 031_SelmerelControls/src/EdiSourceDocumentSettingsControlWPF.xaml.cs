@@ -231,7 +231,7 @@ namespace Selmerel.Controls
             try
             {
                 _Refreshing = true;
-                filePathTextBoxAndButtonControl2.FilePath = (FilePath)Options.PartnerFilePath;
+                filePathTextBoxAndButtonControl2.FilePath = Options.PartnerFilePath;
 
                 // EnumType must be set before CurrentEnumValue so that the combo box holds the
                 // dialect values when one is selected.

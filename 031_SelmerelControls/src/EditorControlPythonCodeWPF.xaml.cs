@@ -42,7 +42,7 @@ public partial class EditorControlPythonCodeWPF : BaseDataFlowItemEditorControlW
         base.RefreshView();
 
         // The cast throws when DesignerContext does not implement IProvidesFileContext.
-        pythonEditor.FileContextProvider = (IProvidesFileContext)DesignerContext;
+        pythonEditor.FileContextProvider = DesignerContext;
         pythonEditor.CurrentInstance = _currentInstance;
 
         _isModifiedByRefresh = false;

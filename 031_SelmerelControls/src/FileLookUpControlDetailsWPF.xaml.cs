@@ -76,7 +76,7 @@ namespace Selmerel.Controls
                 base.DesignerContext = value;
                 // A null context leaves the previous FileContextProvider in place instead of
                 // clearing it.
-                var context = value as DesignerContext;
+                var context = value;
                 if (context != null)
                 {
                     fileTextBoxWithButtonControl.FileContextProvider = context;

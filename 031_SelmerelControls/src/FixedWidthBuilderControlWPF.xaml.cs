@@ -291,7 +291,7 @@ public partial class FixedWidthBuilderControlWPF
 
     private void ShowProgress(CancellationTokenSource tokenSource)
     {
-        ChatGptProgress = new((CancellationTokenSource)null);
+        ChatGptProgress = new(null);
         var dr = ChatGptProgress.ShowDialog();
         
         // A false dialog result means the user closed the dialog, which cancels the pending

@@ -62,7 +62,7 @@ namespace Selmerel.Controls
             // Only XML gets the XML toolbar; every other format uses the JSON toolbar.
             IToolBarSampleTextWPF builder = FormatType != RestFormatType.Xml ?
                 new ToolbarBuilderJsonVisualizerWPF() :
-                (IToolBarSampleTextWPF)new ToolbarBuilderXmlVisualizerWPF();
+                new ToolbarBuilderXmlVisualizerWPF();
             return builder;
         }
 

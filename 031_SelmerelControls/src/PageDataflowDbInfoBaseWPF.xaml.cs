@@ -78,7 +78,7 @@ public partial class PageDataflowDbInfoBaseWPF : BaseDataFlowItemEditorControlWP
         try
         {
 	        pageDbConnection.ConnectionInfoCollControl.FileContextProvider =
-		        (IProvidesFileContext)DesignerContext;
+		        DesignerContext;
 
             // A shared connection is not edited here, so the control gets a blank DatabaseInfo
             // instead of the action's own.

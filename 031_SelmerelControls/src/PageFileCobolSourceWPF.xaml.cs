@@ -165,7 +165,7 @@ namespace Selmerel.Controls;
 
             // Encoding names are compared case-insensitively, so a selection differing only in
             // case leaves the option untouched.
-            if (string.Compare((string)Encoding, comboBoxEncoding.SelectedEncodingName, ignoreCase:true) != 0)
+            if (string.Compare(Encoding, comboBoxEncoding.SelectedEncodingName, ignoreCase:true) != 0)
             {
                 Encoding = comboBoxEncoding.SelectedEncodingName;
             }

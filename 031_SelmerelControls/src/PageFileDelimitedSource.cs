@@ -181,7 +181,7 @@ namespace Selmerel.Controls
 			}
 			set
 			{
-				((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).Encoding = value;
+				((DelimitedLayout)DelimitedData.Layout).ReaderOptions.Encoding = value;
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Selmerel.Controls
 			}
 			set
 			{
-				((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).FirstRowContainsHeaders = value;
+				((DelimitedLayout)DelimitedData.Layout).ReaderOptions.FirstRowContainsHeaders = value;
 			}
 		}
 
@@ -217,7 +217,7 @@ namespace Selmerel.Controls
 			}
 			set
 			{
-				((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).NullValueString = value;
+				((DelimitedLayout)DelimitedData.Layout).ReaderOptions.NullValueString = value;
 			}
 		}
 
@@ -225,11 +225,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return ((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).FilePathResolved;
+				return ((DelimitedLayout)DelimitedData.Layout).ReaderOptions.FilePathResolved;
 			}
 			set
 			{
-				((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).FilePathResolved = value;
+				((DelimitedLayout)DelimitedData.Layout).ReaderOptions.FilePathResolved = value;
 			}
 		}
 
@@ -421,7 +421,7 @@ namespace Selmerel.Controls
 		{
 			if (_Refreshing)
 				return;
-			((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).UseMemoryMappedFile = (delimitedSourceOptions.checkBoxMemoryMappedFile.IsChecked.Value);
+			((DelimitedLayout)DelimitedData.Layout).ReaderOptions.UseMemoryMappedFile = (delimitedSourceOptions.checkBoxMemoryMappedFile.IsChecked.Value);
 		}
 
 		private void checkBoxIsHierarchicalFile_CheckedChanged(object sender, System.EventArgs e)
@@ -458,14 +458,14 @@ namespace Selmerel.Controls
 		{
 			if (_Refreshing)
 				return;
-			((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).PartitionFile = (delimitedSourceOptions.checkBoxPartition.IsChecked.Value);
+			((DelimitedLayout)DelimitedData.Layout).ReaderOptions.PartitionFile = (delimitedSourceOptions.checkBoxPartition.IsChecked.Value);
 		}
 
         private void numericUpDownPartitionCount_ValueChanged(object sender, System.EventArgs e)
 		{
 			if (_Refreshing)
 				return;
-			((FileReaderOptions)((DelimitedLayout)DelimitedData.Layout).ReaderOptions).PartitionCount = (int)delimitedSourceOptions.numericUpDownPartitionCount.Value.Value;
+			((DelimitedLayout)DelimitedData.Layout).ReaderOptions.PartitionCount = (int)delimitedSourceOptions.numericUpDownPartitionCount.Value.Value;
 		}
 
 		public override Selmerel.Transfer.DesignerContext DesignerContext

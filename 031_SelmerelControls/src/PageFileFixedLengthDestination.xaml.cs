@@ -266,7 +266,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).MaintainOriginalSequenceForWriting =
+            ((FixedLayout)FixedData.Layout).WriterOptions.MaintainOriginalSequenceForWriting =
                 pageFileFixedLength.checkBoxWriteInSequence.IsChecked.Value;
         }
 
@@ -277,7 +277,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).Append =
+            ((FixedLayout)FixedData.Layout).WriterOptions.Append =
                 pageFileFixedLength.checkBoxAppend.IsChecked.Value;
         }
 
@@ -288,7 +288,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).OmitBOM =
+            ((FixedLayout)FixedData.Layout).WriterOptions.OmitBOM =
                 pageFileFixedLength.checkBoxOmitBOM.IsChecked.Value;
         }
 
@@ -342,7 +342,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((FixedLayout)FixedData.Layout).WriterOptions as FixedWriterOptions).TruncateToLength =
+            ((FixedLayout)FixedData.Layout).WriterOptions.TruncateToLength =
                 pageFileFixedLength.checkBoxTruncateToLength.IsChecked.Value;
         }
 

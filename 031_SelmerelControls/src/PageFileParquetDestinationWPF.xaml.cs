@@ -135,7 +135,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((ParquetLayout)ItemData.Layout).WriterOptions as FileWriterOptions).Append = checkBoxAppend.IsChecked.Value;
+            ((ParquetLayout)ItemData.Layout).WriterOptions.Append = checkBoxAppend.IsChecked.Value;
         }
 
         private void checkBoxNumericNull_CheckedChanged(object sender, EventArgs e)
@@ -144,7 +144,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            (((ParquetLayout)ItemData.Layout).WriterOptions as FileWriterOptions).WriteNullNumericValuesAsZeros = checkBoxNumericNull.IsChecked.Value;
+            ((ParquetLayout)ItemData.Layout).WriterOptions.WriteNullNumericValuesAsZeros = checkBoxNumericNull.IsChecked.Value;
         }
         private void checkBoxBooleanNull_CheckedChanged(object sender, EventArgs e)
         {
@@ -152,7 +152,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            (((ParquetLayout)ItemData.Layout).WriterOptions as ParquetWriterOptions).WriteNullBooleanAsFalse = checkBoxBooleanNull.IsChecked.Value;
+            ((ParquetLayout)ItemData.Layout).WriterOptions.WriteNullBooleanAsFalse = checkBoxBooleanNull.IsChecked.Value;
         }
     }
 }

@@ -92,7 +92,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (((ParquetLayout)ItemData.Layout).ReaderOptions as ParquetReaderOptions).BatchReadSize =
+            ((ParquetLayout)ItemData.Layout).ReaderOptions.BatchReadSize =
 	            (int)(((double)batchSizeNumericUpDown.Value!));
         }
 

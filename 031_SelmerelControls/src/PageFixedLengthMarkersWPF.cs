@@ -153,7 +153,7 @@ namespace Selmerel.Controls
                 var readerOptions = ((FixedLayout)Setting.Layout).ReaderOptions;
                 // The layout built from the spec keeps the current reader options, so file path,
                 // encoding and delimiter survive the rebuild.
-                var fixedLayout = (FixedLayout)new FixedLayoutBuilderFromSpec(layoutSpecInfo).Build((IFlowContext)context);
+                var fixedLayout = (FixedLayout)new FixedLayoutBuilderFromSpec(layoutSpecInfo).Build(context);
 
                 fixedLayout.ReaderOptions = readerOptions;
                 Setting.Layout = fixedLayout;

@@ -88,7 +88,7 @@ namespace Selmerel.Controls
             // CurrentEnumValue is set to Standard first, and only then is the stored type selected
             // by its description.
             enumComboBoxPieChartType.CurrentEnumValue = PieType.Pie;
-            enumComboBoxPieChartType.SelectedItem = EnumProcessor.GetDescription(typeof(PieType), (object)PlotProperties.PieType);
+            enumComboBoxPieChartType.SelectedItem = EnumProcessor.GetDescription(typeof(PieType), PlotProperties.PieType);
 
             checkBoxShowLabels.IsChecked = PlotProperties.ShowLabels;
 

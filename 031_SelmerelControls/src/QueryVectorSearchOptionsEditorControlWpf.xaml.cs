@@ -300,7 +300,7 @@ public partial class QueryVectorSearchOptionsEditorControlWpf : BaseDataFlowItem
         // rows are saved in grid order.
         SearchOptions.SearchFields.Clear();
         
-        foreach (VectorSearchField field in (IEnumerable)SearchFieldsGrid.ItemsSource)
+        foreach (VectorSearchField field in SearchFieldsGrid.ItemsSource)
         {
             // Rows with no vector field chosen are dropped rather than saved.
             if (string.IsNullOrWhiteSpace(field.VectorFieldName))

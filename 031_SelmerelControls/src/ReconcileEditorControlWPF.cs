@@ -57,7 +57,7 @@ public partial class ReconcileEditorControlWPF : BaseDataFlowItemEditorControlWP
         // EnumType must be set before CurrentEnumValue so the combo holds the ReconcileOutputType
         // entries the value is chosen from.
         enumComboBoxOutputType.EnumType = typeof (ReconcileOutputType);
-        enumComboBoxOutputType.CurrentEnumValue = (Enum) Reconcile.OutputType;
+        enumComboBoxOutputType.CurrentEnumValue = Reconcile.OutputType;
         // Filters are flag enums; Enum.ToObject boxes the stored value as ReconcileResultType so
         // combined flags keep their bits in the list box.
         flagEnumListBoxRecordFilter.EnumValue =

@@ -145,7 +145,7 @@ namespace Selmerel.Controls
         /// </summary>
         private void apiSecurityControl_OnSecuritySchemeChanged()
         {
-            ((ContentControl)groupBox2).Height = apiSecurityControl.GetApiSecurityObject().Height + 40;
+            groupBox2.Height = apiSecurityControl.GetApiSecurityObject().Height + 40;
         }
     }
 }

@@ -183,7 +183,7 @@ namespace Selmerel.Controls
         protected override void RefreshView()
         {
             // The designer context must implement IProvidesFileContext; the cast throws otherwise.
-            FilePathControl.FileContextProvider = (IProvidesFileContext)DesignerContext;
+            FilePathControl.FileContextProvider = DesignerContext;
 
             // Items are filled before SetProperties so the stored template name and match sequence
             // can be selected among them.

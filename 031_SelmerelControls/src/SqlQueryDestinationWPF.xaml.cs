@@ -113,7 +113,7 @@ namespace Selmerel.Controls
 			}
 			catch (Exception ex)
 			{
-				InfoBoxWPF.ShowError((Exception)ex);
+				InfoBoxWPF.ShowError(ex);
 				return false;
 			}
 

@@ -105,7 +105,7 @@ public partial class SeasonalPlotPropertiesControlWPF : PlotPropertiesControlWPF
         }
 
         var fieldDataType =
-            ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
+            ((DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxDataField.SelectedIndex].DataType;
 
         if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&

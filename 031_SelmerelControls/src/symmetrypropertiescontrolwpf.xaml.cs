@@ -53,7 +53,7 @@ public partial class SymmetryPropertiesControlWPF : PlotPropertiesControlWPF
             return true;
         }
 
-        var fieldDataType = ((DataflowItemDataWithLayout)(DataflowItemDataDistributionPlots)Action).Layout.Fields[
+        var fieldDataType = ((DataflowItemDataDistributionPlots)Action).Layout.Fields[
             comboBoxDataField.SelectedIndex].DataType;
 
         if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&

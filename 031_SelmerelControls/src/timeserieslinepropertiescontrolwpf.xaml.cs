@@ -109,7 +109,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         // Field types are read from the layout at the same position as the selected index, so the
         // combo box order must match Layout.Fields.
         var fieldDataType =
-            ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
+            ((DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxDataField.SelectedIndex].DataType;
         if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
@@ -120,7 +120,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         }
 
         fieldDataType =
-            ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
+            ((DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxLowerBoundField.SelectedIndex].DataType;
         if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
@@ -131,7 +131,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         }
 
         fieldDataType =
-            ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
+            ((DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxUpperBoundField.SelectedIndex].DataType;
         if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))

@@ -342,7 +342,7 @@ namespace Selmerel.Functions
 			{
 				// Null or empty returns null without parsing. Other failures, whitespace included,
 				// also return null.
-				return string.IsNullOrEmpty(dateStr) ? (DateTime?)null : Convert.ToDateTime(dateStr);
+				return string.IsNullOrEmpty(dateStr) ? null : Convert.ToDateTime(dateStr);
 			}
 			catch (Exception)
 			{
@@ -993,8 +993,8 @@ namespace Selmerel.Functions
             {
                 // An empty string on either side leaves a null whose .Value throws below. The
                 // catch turns that, and any parse failure, into null.
-                DateTime? dateTime = string.IsNullOrEmpty(dateTimeString) ? (DateTime?)null : Convert.ToDateTime(dateTimeString);
-                TimeSpan? offset = string.IsNullOrEmpty(offsetString) ? (TimeSpan?)null : TimeSpan.Parse(offsetString);
+                DateTime? dateTime = string.IsNullOrEmpty(dateTimeString) ? null : Convert.ToDateTime(dateTimeString);
+                TimeSpan? offset = string.IsNullOrEmpty(offsetString) ? null : TimeSpan.Parse(offsetString);
                 // This constructor reads the Kind. Text carrying its own zone parses to a local
                 // value, and the constructor then throws, giving null, unless the offset matches
                 // the local one.
@@ -1036,7 +1036,7 @@ namespace Selmerel.Functions
             {
                 // A string without an offset takes the local zone's offset. Any failure gives
                 // null.
-                return string.IsNullOrEmpty(dateTimeOffsetStr) ? (DateTimeOffset?)null : DateTimeOffset.Parse(dateTimeOffsetStr);
+                return string.IsNullOrEmpty(dateTimeOffsetStr) ? null : DateTimeOffset.Parse(dateTimeOffsetStr);
             }
             catch (Exception)
             {

@@ -360,7 +360,7 @@ namespace Selmerel.Functions
 				// the result is capped at max. For example, min 1 and max 3 can give 2.7, but a
 				// raw 3.x is not reachable. If min equals max, Next returns min, and min +
 				// fraction is then capped back to max. Null bounds or min > max return null.
-				return Min((double)RandomInt(min.Value, max.Value) + randomSeed.NextDouble(), max == null ? null : max.Value + 0.0);
+				return Min(RandomInt(min.Value, max.Value) + randomSeed.NextDouble(), max == null ? null : max.Value + 0.0);
 			}
 			catch (Exception)
 			{

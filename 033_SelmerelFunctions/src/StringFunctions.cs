@@ -1455,7 +1455,7 @@ namespace Selmerel.Functions
 		{
 			// Returns the UTF-16 code of the character, or 0 for a blank string or an index out of
 			// range.
-			return (!string.IsNullOrWhiteSpace(str) && index >=0 && index < str.Length ? (int) str[index] : 0);
+			return (!string.IsNullOrWhiteSpace(str) && index >=0 && index < str.Length ? str[index] : 0);
 		}
 		
 		[Function("Returns a single-character string that contains the character representing the specified ASCII value")]

@@ -117,7 +117,7 @@ namespace WcfSamples.DynamicProxy
             XmlSchemas schemaResult = DeserializeStandardObject<XmlSchemas>(schemaText);
 	        if (schemaResult != null)
 	        {
-	            return schemaResult as XmlSchemas;
+	            return schemaResult;
 	        }
 
 	        return new XmlSchemas();

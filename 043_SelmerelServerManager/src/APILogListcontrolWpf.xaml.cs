@@ -606,7 +606,7 @@ namespace Selmerel.ServerManager
                 if (OnRowSelectionChange is not null)
                 {
                 // After every apply, listeners get the first item, or null when the list is empty.
-                var selectedRow = (ApiClientLogItem) _apiLogItems?.FirstOrDefault();
+                var selectedRow = _apiLogItems?.FirstOrDefault();
 
               
                 OnRowSelectionChange(selectedRow);

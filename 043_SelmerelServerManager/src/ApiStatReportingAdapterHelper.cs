@@ -398,7 +398,7 @@ namespace Selmerel.ServerManager
             private void CalculateAvgRespTime(double numerator, MeasureValueDataSet aggregates)
             {
                 // With no events the count is zero and 0/0 gives NaN, which is set to zero below.
-                Adapter.avgResponseTime = Math.Round((double)aggregates.Data[1].Value / (double)aggregates.Data[0].Value);
+                Adapter.avgResponseTime = Math.Round(aggregates.Data[1].Value / (double)aggregates.Data[0].Value);
                 Adapter.total = aggregates.Data[0].Value;
                 if (double.IsNaN(Adapter.avgResponseTime))
                 {
@@ -413,7 +413,7 @@ namespace Selmerel.ServerManager
                 // minute.
                 if (numerator > 6000000 || aggregates.Data[0].Value < 100) //cal per min
                 {
-                    Adapter.requestPerSecond = ((decimal)aggregates.Data[0].Value / (decimal)numerator) * 60 * 1000;
+                    Adapter.requestPerSecond = (aggregates.Data[0].Value / (decimal)numerator) * 60 * 1000;
                     Adapter.requestPerSecond = Math.Round(Adapter.requestPerSecond, 4);
                     // Parsing the rounded value back from text strips trailing zeros left after
                     // rounding to four places.
@@ -426,7 +426,7 @@ namespace Selmerel.ServerManager
                 {
                     // Per second: 500 requests over 100,000 ms gives 500/100000*1000 = 5 per
                     // second.
-                    Adapter.requestPerSecond = ((decimal)aggregates.Data[0].Value / (decimal)numerator) * 1000;
+                    Adapter.requestPerSecond = (aggregates.Data[0].Value / (decimal)numerator) * 1000;
                     Adapter.requestPerSecond = Math.Round(Adapter.requestPerSecond, 4);
                     var newReqPerS = decimal.Parse(Adapter.requestPerSecond.ToString(), NumberStyles.Float);
                     Adapter.requestPerSecond = newReqPerS;

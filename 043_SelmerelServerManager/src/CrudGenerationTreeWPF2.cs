@@ -64,7 +64,7 @@ namespace Selmerel.ServerManager
             if (e.NewValue is not TreeViewNodeViewModel treeNode) return;
 
             CheckBox checkBox = new CheckBox();
-            ((ToggleButton)checkBox).IsChecked = treeNode.IsChecked;
+            checkBox.IsChecked = treeNode.IsChecked;
 
             if (treeNode.Tag is CrudMethodNodeWPF)
                 TreeAfterCheck(checkBox, treeNode);
@@ -99,7 +99,7 @@ namespace Selmerel.ServerManager
             // fill from the tableNode
             tableNode.Fill().ForEach(node => { AddMethodNode(node, item); });
             // refresh the view
-            ((CollectionView)Items).Refresh();
+            Items.Refresh();
             UpdateLayout();
             return item;
         }

@@ -52,7 +52,7 @@ namespace Selmerel.ServerManager
 
             foreach (ListViewItemRole itm in selItems)
             {
-                var _itm = itm as ListViewItemRole;
+                var _itm = itm;
                 // Skips names already assigned so repeated moves add no duplicates.
                 if (!_AdmUsers.Contains(_itm.Text)) _AdmUsers.Add(_itm.Text);
             }
@@ -66,7 +66,7 @@ namespace Selmerel.ServerManager
             if (selItems.Count <= 0) return;
             foreach (ListViewItemRole itm in selItems)
             {
-                var _itm = itm as ListViewItemRole;
+                var _itm = itm;
                 // A name absent from the server gets removed only after the user answers Yes; No
                 // leaves it assigned.
                 if (!_ServerUsers.Contains(_itm.Text))
@@ -120,7 +120,7 @@ namespace Selmerel.ServerManager
                 var result = new List<string>();
                 foreach (ListViewItemRole item in listViewUser.Items)
                 {
-                    var _item = item as ListViewItemRole;
+                    var _item = item;
                     if (_item?.Text != null) result.Add(_item.Text);
                 }
                 dModel.SetUsers(result.ToArray());

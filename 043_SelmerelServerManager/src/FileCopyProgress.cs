@@ -203,7 +203,7 @@ namespace Selmerel.ServerManager
 			strTimeRemaining = strTimeRemaining + string.Format("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
 
 			this.labelTimeLeft.Text = strTimeRemaining;
-			this.labelPercentComplete.Text = (string)String.Format("{0}%", percentCopied);
+			this.labelPercentComplete.Text = String.Format("{0}%", percentCopied);
 		}
 		#endregion
 

@@ -73,7 +73,7 @@ public class GroupCommandManager
 		// Cancelling returns null, and then no node is added under the parent.
 		if (copyAPIProductUIWindow.GetCopiedAPIProduct() != null)
 		{
-			((treenode.Parent as TreeViewNode).Items as ItemCollection).Add(
+			(treenode.Parent as TreeViewNode).Items.Add(
 				new TreeSubNodeAPIProducts(copyAPIProductUIWindow.GetCopiedAPIProduct()));
 		}
 	}

@@ -36,6 +36,6 @@ public class JobListGridWPF : SelmerelDataGridWpf
         var builder = new ServerToolbarBuilder();
         builder.BuildJobListPopupMenu(popupMenu);
 
-        popupMenu.Show(this as object);
+        popupMenu.Show(this);
     }
 }

@@ -46,7 +46,7 @@ namespace Selmerel.ServerManager
             }
             else if (document is WorkflowDocumentBase workflowDocument)
             {
-                TransferStarter.Start(workflowDocument, name, null, (WorkflowRunOptions)null);
+                TransferStarter.Start(workflowDocument, name, null, null);
             }
             else if (document is UdDocument udDocument)
             {

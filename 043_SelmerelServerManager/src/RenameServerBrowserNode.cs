@@ -27,7 +27,7 @@ namespace Selmerel.ServerManager
             var oldName = role.Name;
             role.Name = name;
 
-            ((IServerManagement)JaldaLinContext.Client.Servers.Current).SaveRole(role);
+            JaldaLinContext.Client.Servers.Current.SaveRole(role);
             EditResourceWindowNotifier.RoleRemoved(role);
 
             node.Tag = role;

@@ -113,7 +113,7 @@ public class RestEndpointEnableDisableHandler
         {
             var restNode = isConflictPresent.First() as TreeNodeRestOperation;
             // Reports the parent of the first match only, even when several deployments conflict.
-            LastDeployment = ((restNode as TreeNodeRestOperation).Parent as TreeViewNode).Text;
+            LastDeployment = (restNode.Parent as TreeViewNode).Text;
         }
 
         return isConflictPresent.GetCount() != 0;

@@ -71,7 +71,7 @@ namespace Selmerel.ServerManager
         private bool IsTreeExpanded()
         {
             // With no expandable nodes both counts are 0, so the tree counts as expanded.
-            var sum = ExpandableNodes.Where(currentNode => ((TreeViewItem)currentNode).IsExpanded).Count();
+            var sum = ExpandableNodes.Where(currentNode => currentNode.IsExpanded).Count();
             return sum == ExpandableNodes.Count();
         }
 

@@ -173,7 +173,7 @@ namespace Selmerel.ServerManager
 		private SortOrder GridSortOrder => GetSortOrder();
 
 
-		public SelmerelDataGridWpf SelmerelDatagridView => (SelmerelDataGridWpf)SelmerelDataGridView;
+		public SelmerelDataGridWpf SelmerelDatagridView => SelmerelDataGridView;
 
 
 		public DispatcherTimer Timer { get; set; }
@@ -531,7 +531,7 @@ namespace Selmerel.ServerManager
 				BuildDefaultFilter();
 				var beginResult = await ServerAsync.GetEventsAsync(ServerEventFilter);
 				navigationBarPanel1.Text = string.Format(Localizable.Controls.JobInfoListControl_navigationBarPanel1_Text, string.Empty);
-				ServerEvents = (ServerEvent[])beginResult;
+				ServerEvents = beginResult;
 				SortDataGrid(SelmerelDataGridView, IdColumnName, ListSortDirection.Descending);
 			}
 			catch (Exception ex)
@@ -556,7 +556,7 @@ namespace Selmerel.ServerManager
 				BuildDefaultFilter(sortDescending: false);
 				var beginResult = await ServerAsync.GetEventsAsync(ServerEventFilter);
 				navigationBarPanel1.Text = string.Format(Localizable.Controls.JobInfoListControl_navigationBarPanel1_Text, string.Empty);
-				ServerEvents = (ServerEvent[])beginResult;
+				ServerEvents = beginResult;
 				SortDataGrid(SelmerelDataGridView, IdColumnName, ListSortDirection.Ascending);
 			}
 			catch (Exception ex)

@@ -73,7 +73,7 @@ namespace Selmerel.ServerManager
 
                     // The list switches to MyJobs mode only when the filter user matches the
                     // logged-in user; a null filter user means AllJobs.
-                    JobInfoListControl.Mode = advanceSearchFilter.FilterUser?.FullUserName == ((IUserInfo)new UserInfo(JaldaLinContext.Client.UserContext.Name)).FullUserName? 
+                    JobInfoListControl.Mode = advanceSearchFilter.FilterUser?.FullUserName == new UserInfo(JaldaLinContext.Client.UserContext.Name).FullUserName? 
                         JobInfoListControlWPF.JobInfoListMode.MyJobs : JobInfoListControlWPF.JobInfoListMode.AllJobs;
 
                     JobInfoListControl.DocumentWindowJobList.EnableCommands();

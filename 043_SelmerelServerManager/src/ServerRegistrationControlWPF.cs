@@ -41,8 +41,8 @@ namespace Selmerel.ServerManager
 		protected ServerRegistrationControlWPF()
 		{
 			InitializeComponent();
-			(imageHelp as System.Windows.Controls.Image).Source =
-				(WPFUIHelper.ToWpfImage(Properties.Resources.questionMark) as System.Windows.Controls.Image).Source;
+			imageHelp.Source =
+				WPFUIHelper.ToWpfImage(Properties.Resources.questionMark).Source;
             textBoxHost.KeyDown += TextBoxHost_KeyDown;
             textBoxTimeout.TextChanged += textBoxTimeout_TextChanged;
 			buttonTestConnection.Click += buttonTestConnection_Click;

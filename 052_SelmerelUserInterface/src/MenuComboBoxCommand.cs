@@ -78,7 +78,7 @@ internal class MenuComboBoxCommand : ComboBox, IDisposable
     private void LoadItemsAsync()
     {
         Items.Clear();
-        Dispatcher.BeginInvoke((Action)(() =>
+        Dispatcher.BeginInvoke(() =>
         {
             try
             {
@@ -113,7 +113,7 @@ internal class MenuComboBoxCommand : ComboBox, IDisposable
                 Refreshing = false;
             }
           
-        }), System.Windows.Threading.DispatcherPriority.Normal);
+        }, System.Windows.Threading.DispatcherPriority.Normal);
     }
 
     /// <summary>

@@ -123,7 +123,7 @@ public static class MenuControlFactory
         // popup interface, and the plain button interface comes last as the widest match.
         var menuItem = command switch
         {
-            WPFLoginInfoButtonCommand button => new MenuItemCommand((WPFBarPopupButtonCommand)button),
+            WPFLoginInfoButtonCommand button => new MenuItemCommand(button),
             ISelmerelBarPopupButtonCommand selmerelBarPopupButtonCommand => new MenuItemCommand(selmerelBarPopupButtonCommand),
             ISelmerelBarSplitButtonCommand barSplitButtonCommand => new MenuItemCommand(barSplitButtonCommand),
             ISelmerelBarExpanderButtonCommand barExpanderButtonCommand => new MenuItemCommand(barExpanderButtonCommand),

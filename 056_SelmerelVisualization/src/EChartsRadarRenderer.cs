@@ -57,7 +57,7 @@ internal class EchartsRadarRenderer : EchartsPlotRenderer
 
     private StringBuilder AddRadarSeries(StringBuilder text, RadarProperties plotProperties)
     {
-        var opacity = plotProperties.IncludeArea ? plotProperties.Opacity:(decimal)0;
+        var opacity = plotProperties.IncludeArea ? plotProperties.Opacity: 0;
         text.Append($@"{{
     name: 'Radar',
     type: 'radar',

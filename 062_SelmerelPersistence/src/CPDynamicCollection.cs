@@ -33,7 +33,7 @@ namespace Selmerel.Persistence
 		public new int Count
 		{
 			// Count and RemoveAt act on the wrapped list, not on CollectionBase's own inner list.
-			get { return ((CollectionBase)BusinessObjects).Count; }
+			get { return BusinessObjects.Count; }
 		}
 
 		[XmlIgnore]
@@ -63,7 +63,7 @@ namespace Selmerel.Persistence
 
 		public new void RemoveAt(int index)
 		{
-			((CollectionBase)BusinessObjects).RemoveAt(index);
+			BusinessObjects.RemoveAt(index);
 		}
 	}
 }

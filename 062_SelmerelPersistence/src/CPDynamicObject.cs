@@ -50,7 +50,7 @@ namespace Selmerel.Persistence
 		{
 			// Throws if objectName is not a known meta object; only objects without a meta parent
 			// get an AutoPersistObject, so only they can be saved directly.
-			var metaObject = ((Selmerel.Core.DataModel)CPMetaModel.Instance).MetaObjects[objectName];
+			var metaObject = CPMetaModel.Instance.MetaObjects[objectName];
 
 			// Check to see if this is a top level object.
 			if (metaObject.Parent == null)

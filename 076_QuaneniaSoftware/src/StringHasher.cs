@@ -18,7 +18,7 @@ internal sealed class StringHasher
 			result = 2166136261;
 			// We can't cast the string to a byte[] because of the Unicode, so we'll do a manual cast as we iterate the chars
 			for (Int32 i = 0; i < s.Length; i++)
-				result = ((UInt32)s[i] ^ result) * 16777619;
+				result = (s[i] ^ result) * 16777619;
 		}
 		return result;
 	}

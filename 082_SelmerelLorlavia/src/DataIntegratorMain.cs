@@ -928,8 +928,8 @@ namespace Selmerel.Lorlavia.WPF
 					// deposited and only the returned value travels in wparam. Returning true here
 					// still runs the finally block of RunApplication.
 					NativeMethods.PostMessage(
-						 (IntPtr)NativeMethods.HWND_BROADCAST, NativeMethods.WM_SHOWME,
-						 (IntPtr)ParamKeeper.DepositArgs( args ), IntPtr.Zero );
+						 NativeMethods.HWND_BROADCAST, NativeMethods.WM_SHOWME,
+						 ParamKeeper.DepositArgs(args), IntPtr.Zero );
 
 					return true;
 				}

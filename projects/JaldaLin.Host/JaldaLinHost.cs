@@ -130,7 +130,7 @@ public static class JaldaLinHost
         var dispatcher = new MainThreadDispatcher();
         DispatcherProvider.SetCurrent(dispatcher);
         typeof(Microsoft.Maui.ApplicationModel.MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
-            .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)MainQueue.Add });
+            .Invoke(null, new object[] { () => !dispatcher.IsDispatchRequired, (Action<Action>)MainQueue.Add });
     }
 
     /// <summary>

@@ -314,7 +314,7 @@ namespace Northwoods.Go
     {
         public virtual Pen Pen { get; set; } = Pens.Black;
         public virtual Brush Brush { get; set; }
-        public virtual Color PenColor { get => (Pen as Pen)?.Color ?? Color.Empty; set => Pen = new Pen(value, PenWidth); }
+        public virtual Color PenColor { get => Pen?.Color ?? Color.Empty; set => Pen = new Pen(value, PenWidth); }
         public virtual float PenWidth { get => Pen?.Width ?? 0; set => Pen = new Pen(PenColor, value); }
         public virtual Color BrushColor { get => (Brush as SolidBrush)?.Color ?? Color.Empty; set => Brush = new SolidBrush(value); }
         public virtual Color BrushForeColor { get; set; }

@@ -23,7 +23,7 @@ public class ArtNetPacket
     {
         // The 12 header bytes (8 + 2 + 2) are excluded, so 30 received bytes give 18. For
         // PollReply only 10 header bytes are read.
-        this.DataLength = (int)data.DataLength - 12;
+        this.DataLength = data.DataLength - 12;
 
         var stream = new MemoryStream(data.buffer);
         var reader = new ArtNetBinaryReader(stream);

@@ -207,7 +207,7 @@ namespace Selmerel.BaseControls
             }
 
             for (var i = 0; i < Meta.Referenced.Count; i++) {
-                var reference = Meta.Referenced[i] as IMetaObject;
+                var reference = Meta.Referenced[i];
                 var alias = Meta.Referenced.GetAlias(i);
                 // A non-empty alias replaces the referenced object's own name as the node label.
                 var name = string.IsNullOrEmpty(alias) ? reference.Name : alias;

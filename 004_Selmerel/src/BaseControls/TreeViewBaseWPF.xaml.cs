@@ -497,7 +497,7 @@ namespace Selmerel.BaseControls
             {
                 if (child != null)
                 {
-                    var childNode = (TreeViewNodeViewModel)child;
+                    var childNode = child;
                     children.Add(childNode);
                 }
             }

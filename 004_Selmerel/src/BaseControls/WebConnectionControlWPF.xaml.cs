@@ -39,7 +39,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
     {
         // Tab index 1 is Modern Authentication and 0 is Basic. TabControlAuth_Selected maps the
         // index back the same way.
-        tabControlAuth.SelectedIndex = (bool)OAuth2AuthenticatorInfo.UseOAuth2Authentication ? 1 : 0;
+        tabControlAuth.SelectedIndex = OAuth2AuthenticatorInfo.UseOAuth2Authentication ? 1 : 0;
     }
     
     public Grid PanelProtocolAuthInfo => panelProtocolAuthInfo;

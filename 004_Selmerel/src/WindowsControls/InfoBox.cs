@@ -26,7 +26,7 @@ namespace Selmerel.WindowsControls
 			// ISynchronizeInvoke, or a null owner, shows the dialog on the calling thread.
 			if (owner is ISynchronizeInvoke && ((ISynchronizeInvoke)owner).InvokeRequired)
 			{
-				((ISynchronizeInvoke)owner).Invoke((Delegate)new ShowErrorDelegate(PerformShowError), new object[2] { owner, errorInfo });
+				((ISynchronizeInvoke)owner).Invoke(new ShowErrorDelegate(PerformShowError), new object[2] { owner, errorInfo });
 			}
 			else
 			{
@@ -70,7 +70,7 @@ namespace Selmerel.WindowsControls
 		{
 			if (owner is ISynchronizeInvoke && ((ISynchronizeInvoke)owner).InvokeRequired)
 			{
-				((ISynchronizeInvoke)owner).Invoke((Delegate)new ShowExceptionDelegate(PerformShowError), new object[2] { owner, ex });
+				((ISynchronizeInvoke)owner).Invoke(new ShowExceptionDelegate(PerformShowError), new object[2] { owner, ex });
 			}
 			else
 			{
@@ -247,7 +247,7 @@ namespace Selmerel.WindowsControls
 			// Same thread marshalling as ShowError(owner, errorInfo).
 			if (owner is ISynchronizeInvoke && ((ISynchronizeInvoke)owner).InvokeRequired)
 			{
-				((ISynchronizeInvoke)owner).Invoke((Delegate)new ShowMessageDelegate(PerformShowMessage), new object[2] { owner, message });
+				((ISynchronizeInvoke)owner).Invoke(new ShowMessageDelegate(PerformShowMessage), new object[2] { owner, message });
 			}
 			else
 			{

@@ -258,7 +258,7 @@ namespace Selmerel.WindowsControls
                 // can be read.
                 for(int i = 0; i < Meta.Referenced.Count; i ++)
                 {
-                    var referenced = (IMetaObject)Meta.Referenced[i];
+                    var referenced = Meta.Referenced[i];
                     var alias = Meta.Referenced.GetAlias(i);
                     // An empty or null alias falls back to the referenced object's own name; that
                     // name becomes the node text and the path segment.
@@ -504,7 +504,7 @@ namespace Selmerel.WindowsControls
                         }
                         else
                         {
-                            el = (IMetaElement)parent.Elements[index];
+                            el = parent.Elements[index];
                         }
                         dataType = string.Format("({0})", el.DataType);
                     }

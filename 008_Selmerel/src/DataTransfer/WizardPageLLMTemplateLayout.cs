@@ -56,9 +56,9 @@ public class WizardPageLLMTemplateLayout : WizardPageFlowBaseWPF
 
         // The cloned links belong only to the new menu, so the grid's own menu keeps its original
         // command links.
-        foreach (var item in ((UiPopupMenu)basePopupMenu!).CommandLinks)
+        foreach (var item in basePopupMenu!.CommandLinks)
         {
-            ((UiPopupMenu)popupMenu).CommandLinks.Add(item.Clone());
+            popupMenu.CommandLinks.Add(item.Clone());
         }
 
         var builder = new MetaObjectTreeToolbarBuilderWPF(null)
@@ -70,7 +70,7 @@ public class WizardPageLLMTemplateLayout : WizardPageFlowBaseWPF
 
         if (commandsToAdd != null && commandsToAdd.Count > 0)
         {
-            ((UiPopupMenu)popupMenu).CommandLinks.AddRange(commandsToAdd.ToArray());
+            popupMenu.CommandLinks.AddRange(commandsToAdd.ToArray());
         }
 
         // Every opened menu is registered with the bar manager and nothing here removes it, so the

@@ -348,7 +348,7 @@ namespace Selmerel.TransferControls{
             }
 
             _ftp.Disconnect();
-            ((IDisposable)_ftp).Dispose();
+            _ftp.Dispose();
             _ftp = null;
         }
 

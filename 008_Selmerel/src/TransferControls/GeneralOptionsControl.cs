@@ -74,7 +74,7 @@ namespace Selmerel.TransferControls
             {
                 // The check box is shown only for loops, and its handler returns early when IsLoop
                 // is false, so a non-loop step never has this flag written.
-                checkBoxIteratorContinueOnError.Visible = ((ActionProperties)DesignerContext.Action).IsLoop;
+                checkBoxIteratorContinueOnError.Visible = DesignerContext.Action.IsLoop;
                 flowLayoutPanel1.Visible = true;
                 // The CheckedChanged handler is attached once in InitializeComponent.
                 checkBoxIteratorContinueOnError.Checked = ((ISupportsIteratorOptions)Action).ContinueIterationOnError;
@@ -100,7 +100,7 @@ namespace Selmerel.TransferControls
             if (DesignerContext?.Document is DataModelDocumentBase)
             {
                 panelEntity.Visible = true;
-                txtEntityName.Text = (Action as IEntityNamed).EntityName;
+                txtEntityName.Text = Action.EntityName;
             }
             else
                 panelEntity.Visible = false;
@@ -155,7 +155,7 @@ namespace Selmerel.TransferControls
         {
             // Casts without a type check, so DesignerContext.Action must be ActionProperties and
             // Action must implement ISupportsIteratorOptions whenever this runs.
-            if (_ModifiedByRefresh || !((ActionProperties)DesignerContext.Action).IsLoop) return;
+            if (_ModifiedByRefresh || !DesignerContext.Action.IsLoop) return;
 
             ((ISupportsIteratorOptions)Action).ContinueIterationOnError = checkBoxIteratorContinueOnError.Checked;
         }
@@ -453,7 +453,7 @@ namespace Selmerel.TransferControls
             if (_ModifiedByRefresh || !(DesignerContext.Document is DataModelDocumentBase))
                 return;
 
-            (Action as IEntityNamed).EntityName = txtEntityName.Text.Trim();
+            Action.EntityName = txtEntityName.Text.Trim();
         }
     }
 }

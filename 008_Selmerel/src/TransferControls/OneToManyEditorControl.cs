@@ -115,8 +115,8 @@ namespace Selmerel.TransferControls
             // 
             // comboBox1
             // 
-            ((Selmerel.WindowsControls.BaseUserControl)comboBox1).AllowSkinning = true;
-            ((Selmerel.WindowsControls.BaseUserControl)comboBox1).ApplyControlFormatting = false;
+            comboBox1.AllowSkinning = true;
+            comboBox1.ApplyControlFormatting = false;
             comboBox1.BackColor = System.Drawing.SystemColors.Window;
             comboBox1.Location = new System.Drawing.Point(242, 17);
             comboBox1.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);

@@ -161,11 +161,11 @@ namespace Selmerel.Oql
 				// This requires the left side of = to be an identifier and the right side a constant.
 				// Any other shape returns false.
 				var element = (IDbMetaElement)left.Path.MetaElement;
-				if (!((IMetaElementWithKey)element).IsPrimaryKey)
+				if (!element.IsPrimaryKey)
 				{
 					return false;
 				}
-				keysFound.Add((IMetaElement)element);
+				keysFound.Add(element);
 
 				var right = cond.Right as OqlConstant;
 				if (right == null)
@@ -176,7 +176,7 @@ namespace Selmerel.Oql
 
 				// This is filled as a side effect of the check, and entries stay even when the
 				// overall result is false.
-				DmlKeyValues[(IMetaElement)element] = value;
+				DmlKeyValues[element] = value;
 			}
 
 			return true;

@@ -1044,7 +1044,7 @@ namespace Selmerel.Oql
 
                 if (
                     info.GetCustomAttributes(typeof(PersistableColumnIgnoreAttribute), true).FirstOrDefault() !=
-                    (PersistableColumnIgnoreAttribute)null)
+                    null)
                 {
                     continue;
                 }

@@ -116,7 +116,7 @@ namespace Selmerel.Oql
 
 			for (var i = 0; i < _ElementIndexMap.Length; i++)
 			{
-				var element = (IMetaElement) Meta.Elements[i];
+				var element = Meta.Elements[i];
 				_ElementIndexMap[i] = GetElementIndexInDependencies(dependencies, element.Name);
 			}
 		}
@@ -314,7 +314,7 @@ namespace Selmerel.Oql
 			if (_ElementIndexMap[elementIndex] == -1 || _ValueArray == null) return null;
 
 			var value = ValueArray[_ElementIndexMap[elementIndex]];
-			var destinationType = ((IMetaElement) _Meta.Elements[elementIndex]).Type;
+			var destinationType = _Meta.Elements[elementIndex].Type;
 
 			if (value == null) return null;
 			if (value.GetType() == destinationType) return value;
@@ -397,7 +397,7 @@ namespace Selmerel.Oql
 		public IDataObject GetReferenced(int referencedIndex)
 		{
 			var referenced = _Referenced[referencedIndex];
-			return referenced ?? ((IMetaObject) Meta.Referenced[referencedIndex]).NullObject;
+			return referenced ?? Meta.Referenced[referencedIndex].NullObject;
 		}
 
 		public IDataObject Parent { get; set; }

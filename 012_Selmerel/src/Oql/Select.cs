@@ -937,7 +937,7 @@ namespace Selmerel.Oql
 		{
 			foreach (Table existing in this)
 			{
-				if (existing.Equals((object)toAdd))
+				if (existing.Equals(toAdd))
 					return;
 			}
 			base.Add(toAdd);

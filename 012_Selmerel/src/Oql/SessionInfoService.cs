@@ -52,7 +52,7 @@ public class SessionInfoService : IAiSessionInfoService
         // UpdateSessionInfo used by Update below.
         if (existing is not null)
         {
-            ((DbPersister2<AiSessionInfo>)_persister).Update(aiSessionInfo, connection);
+            _persister.Update(aiSessionInfo, connection);
         }
         else
         {
@@ -75,7 +75,7 @@ public class SessionInfoService : IAiSessionInfoService
         var sessionInfo = _persister.Load(sessionId, connection);
         if (sessionInfo is not null)
         {
-            ((DbPersister2<AiSessionInfo>)_persister).Delete(sessionInfo, connection);
+            _persister.Delete(sessionInfo, connection);
         }
     }
     /// <summary>

@@ -14,7 +14,7 @@ namespace Selmerel.Oql;
         {
             if (JaldaLinContext.IsFullClient)
             {
-                return new SessionInfoService(((ICreatesConnection)JaldaLinContext.GetInstance(TenantContext.TenantName)).DbInfo);
+                return new SessionInfoService(JaldaLinContext.GetInstance(TenantContext.TenantName).DbInfo);
             }
             // Throws ArgumentNullException when databaseInfo is null on the non-full-client path.
             ArgumentNullException.ThrowIfNull(databaseInfo);

@@ -56,7 +56,7 @@ namespace Selmerel.Oql
             var persistableColumnHasFullSerializedData = type.GetCustomAttributes(typeof(PersistableColumnHasFullSerializedData), true).Any();
             if (persistableColumnHasFullSerializedData == false)
             {
-                return (T)(object)XmlConverter.XmlToClassObject(xmlString, type);
+                return (T)XmlConverter.XmlToClassObject(xmlString, type);
             }
 
             // Handling inheritance to return the type T
@@ -64,7 +64,7 @@ namespace Selmerel.Oql
 
             if (parentType is null || parentType == typeof(object))
             {
-                return (T)(object)XmlConverter.XmlToClassObject(xmlString, type);
+                return (T)XmlConverter.XmlToClassObject(xmlString, type);
             }
 
             var parentObject = XmlConverter.XmlToClassObject(xmlString, parentType);

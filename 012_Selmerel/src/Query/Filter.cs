@@ -124,7 +124,7 @@ namespace Selmerel.Query
                 {
                     // Each element gets its own copy of every node, so paths never share node
                     // instances.
-                    var node = new ObjectPathNode(nodes[i]) as ObjectPathNode;
+                    var node = new ObjectPathNode(nodes[i]);
                     path.Nodes.Insert(0, node);
                 }
             }

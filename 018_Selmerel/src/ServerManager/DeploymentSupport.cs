@@ -37,7 +37,7 @@ namespace Selmerel.ServerManager
 			string cprj = null;
 			// Cluster settings are loaded synchronously from the current server before uploading;
 			// CopyFiles receives them and the base implementation does not read them.
-			var clusterSettings = ((IServerManagement) JaldaLinContext.Client.Servers.Current).LoadClusterSettings();
+			var clusterSettings = JaldaLinContext.Client.Servers.Current.LoadClusterSettings();
 			await CopyFiles(deployment, clusterSettings);
 
 			// Saving happens only after both uploads succeed, so the saved record already carries

@@ -847,8 +847,8 @@ public class IdeManagerWpf : IIdeManager
         void AddGroup(string groupName, List<DockableWindowProperties> list)
         {
             var groupCommand = new WPFToolBarPopupButtonCommand("DockableWindows", groupName) { Text = groupName };
-            list.ForEach(properties => ((ISelmerelCompositeCommand)groupCommand).Add(ToolBarBuilderBase.MakeLink(CreateViewItemCommand(properties))));
-            ((ISelmerelCompositeCommand)dockableWindows).Add(groupCommand, false);
+            list.ForEach(properties => groupCommand.Add(ToolBarBuilderBase.MakeLink(CreateViewItemCommand(properties))));
+            dockableWindows.Add(groupCommand, false);
         }
     }
 
@@ -1942,7 +1942,7 @@ public class IdeManagerWpf : IIdeManager
     /// </summary>
     public async Task RefreshGitBrowser(string dockWindowKey)
     {
-        await Task.Run((Action)(() => ((IGitBrowser)this.GetDockableWindowInnerControl(dockWindowKey)).RefreshControl()));
+        await Task.Run(() => ((IGitBrowser)this.GetDockableWindowInnerControl(dockWindowKey)).RefreshControl());
     }
 
     private QuaneniaSoftware.Windows.Controls.Docking.ToolWindow FocusToolWindow

@@ -109,32 +109,32 @@ namespace Selmerel.IDE
         /// </summary>
         public virtual MetroLightDockRenderer Assigncolors(MetroLightDockRenderer renderer)
         {
-            ((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarPadding = 7;
-            ((VisualStudio2002DockRenderer)renderer).AutoHideSplitterBorderBaseColor = this.HairLineColor;
-            ((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarActiveButtonNormalGlyphColor = this.BackgroundColor2;
-            ((SimpleBorder)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarActiveBorder).Color = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarActiveBackgroundFill).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarButtonHotBackgroundFill).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockContainerBackgroundFill).Color = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).AutoHideTabUnselectedBackgroundFill).Color = this.BackgroundColor2;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).AutoHideTabStripPanelBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).AutoHideTabSelectedBackgroundFill).Color = this.BackgroundColor2;
-            ((VisualStudio2002DockRenderer)renderer).AutoHideTabSelectedForeColor = this.ActiveColor;
-            ((VisualStudio2002DockRenderer)renderer).AutoHideTabSelectedBorderColor = this.ActiveColor;
-            ((SimpleBorder)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarButtonHotBorder).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarButtonHotPressedBackgroundFill).Color = this.ActiveColor;
-            ((SimpleBorder)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarButtonHotPressedBorder).Color = this.HairLineColor;
-            ((VisualStudio2002DockRenderer)renderer).TabbedMdiRootContainerInnerBorderColor = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).TabbedMdiRootContainerBackgroundFill).Color = this.PanelBackColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockObjectSplitterBackgroundFill).Color = this.BackgroundColor;
-            ((SimpleBorder)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarInactiveBorder).Color = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarInactiveBackgroundFill).Color = this.BackgroundColor2;
-            ((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarInactiveButtonNormalGlyphColor = this.ForeColor;
-            ((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarInactiveButtonHotPressedGlyphColor = this.ForeColor;
-            ((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarInactiveButtonHotGlyphColor = this.ForeColor;
-            ((SimpleBorder)((VisualStudio2002DockRenderer)renderer).DockContainerTitleBarButtonNormalBorder).Color = this.HairLineColor;
-            ((VisualStudio2002DockRenderer)renderer).TabbedMdiRootContainerOuterBorderColor = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002DockRenderer)renderer).TabbedMdiWindowBackgroundFill).Color = this.PanelBackColor;
+            renderer.DockContainerTitleBarPadding = 7;
+            renderer.AutoHideSplitterBorderBaseColor = this.HairLineColor;
+            renderer.DockContainerTitleBarActiveButtonNormalGlyphColor = this.BackgroundColor2;
+            ((SimpleBorder)renderer.DockContainerTitleBarActiveBorder).Color = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.DockContainerTitleBarActiveBackgroundFill).Color = this.ActiveColor;
+            ((SolidColorBackgroundFill)renderer.DockContainerTitleBarButtonHotBackgroundFill).Color = this.ActiveColor;
+            ((SolidColorBackgroundFill)renderer.DockContainerBackgroundFill).Color = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.AutoHideTabUnselectedBackgroundFill).Color = this.BackgroundColor2;
+            ((SolidColorBackgroundFill)renderer.AutoHideTabStripPanelBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.AutoHideTabSelectedBackgroundFill).Color = this.BackgroundColor2;
+            renderer.AutoHideTabSelectedForeColor = this.ActiveColor;
+            renderer.AutoHideTabSelectedBorderColor = this.ActiveColor;
+            ((SimpleBorder)renderer.DockContainerTitleBarButtonHotBorder).Color = this.ActiveColor;
+            ((SolidColorBackgroundFill)renderer.DockContainerTitleBarButtonHotPressedBackgroundFill).Color = this.ActiveColor;
+            ((SimpleBorder)renderer.DockContainerTitleBarButtonHotPressedBorder).Color = this.HairLineColor;
+            renderer.TabbedMdiRootContainerInnerBorderColor = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.TabbedMdiRootContainerBackgroundFill).Color = this.PanelBackColor;
+            ((SolidColorBackgroundFill)renderer.DockObjectSplitterBackgroundFill).Color = this.BackgroundColor;
+            ((SimpleBorder)renderer.DockContainerTitleBarInactiveBorder).Color = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.DockContainerTitleBarInactiveBackgroundFill).Color = this.BackgroundColor2;
+            renderer.DockContainerTitleBarInactiveButtonNormalGlyphColor = this.ForeColor;
+            renderer.DockContainerTitleBarInactiveButtonHotPressedGlyphColor = this.ForeColor;
+            renderer.DockContainerTitleBarInactiveButtonHotGlyphColor = this.ForeColor;
+            ((SimpleBorder)renderer.DockContainerTitleBarButtonNormalBorder).Color = this.HairLineColor;
+            renderer.TabbedMdiRootContainerOuterBorderColor = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.TabbedMdiWindowBackgroundFill).Color = this.PanelBackColor;
             
 
             // The grippers use the lighter background colours so they stay faint against the title
@@ -150,7 +150,7 @@ namespace Selmerel.IDE
             renderer.SplitterExtent = 5;
             
             // The cast only restates the parameter type. The same object comes back.
-            return (MetroLightDockRenderer)renderer;
+            return renderer;
         }
         /// <summary>
         /// Properties reached through VisualStudio2005ToolWindowTabStripRenderer need the cast.
@@ -158,22 +158,22 @@ namespace Selmerel.IDE
         /// </summary>
         public virtual NewMetroLightDocumentWindowTabStripRenderer Assigncolors(NewMetroLightDocumentWindowTabStripRenderer renderer)
         {
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripBackgroundFill).Color = this.BackgroundColor2;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripPageDefaultBackgroundFill).Color = this.BackgroundColor2;
+            ((SolidColorBackgroundFill)renderer.TabStripBackgroundFill).Color = this.BackgroundColor2;
+            ((SolidColorBackgroundFill)renderer.TabStripPageDefaultBackgroundFill).Color = this.BackgroundColor2;
             ((SolidColorBackgroundFill)renderer.TabStripTabSelectedUnfocusedBackgroundFill).Color = this.HairLineColor;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripButtonHotBackgroundFill).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripButtonHotPressedBackgroundFill).Color = this.ActiveColor;
-            ((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripButtonNormalBackgroundFill = (BackgroundFill) new SolidColorBackgroundFill();
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripButtonNormalBackgroundFill).Color = this.BackgroundColor2;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabContainerBackgroundFill).Color = this.BackgroundColor2;
+            ((SolidColorBackgroundFill)renderer.TabStripButtonHotBackgroundFill).Color = this.ActiveColor;
+            ((SolidColorBackgroundFill)renderer.TabStripButtonHotPressedBackgroundFill).Color = this.ActiveColor;
+            renderer.TabStripButtonNormalBackgroundFill = new SolidColorBackgroundFill();
+            ((SolidColorBackgroundFill)renderer.TabStripButtonNormalBackgroundFill).Color = this.BackgroundColor2;
+            ((SolidColorBackgroundFill)renderer.TabStripTabContainerBackgroundFill).Color = this.BackgroundColor2;
             ((SolidColorBackgroundFill)renderer.TabStripTabHotBackgroundFill).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabSelectedBackgroundFill).Color = this.ActiveColor;
-            ((SolidColorBackgroundFill)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabUnselectedBackgroundFill).Color = this.BackgroundColor2;
-            ((SimpleBorder)((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripButtonNormalBorder).Color = this.HairLineColor;
-            ((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabUnselectedBorderColor = this.BackgroundColor;
-            ((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabContainerBorderVisible = false;
-            ((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabSelectedBorderColor = this.HairLineColor;
-            ((VisualStudio2005ToolWindowTabStripRenderer)renderer).TabStripTabUnselectedBorderColor = this.HairLineColor;
+            ((SolidColorBackgroundFill)renderer.TabStripTabSelectedBackgroundFill).Color = this.ActiveColor;
+            ((SolidColorBackgroundFill)renderer.TabStripTabUnselectedBackgroundFill).Color = this.BackgroundColor2;
+            ((SimpleBorder)renderer.TabStripButtonNormalBorder).Color = this.HairLineColor;
+            renderer.TabStripTabUnselectedBorderColor = this.BackgroundColor;
+            renderer.TabStripTabContainerBorderVisible = false;
+            renderer.TabStripTabSelectedBorderColor = this.HairLineColor;
+            renderer.TabStripTabUnselectedBorderColor = this.HairLineColor;
             // Selected and unselected tabs share the same font, so switching tabs does not change
             // the text size.
             renderer.TabStripTabSelectedFont = this.overall;
@@ -197,43 +197,43 @@ namespace Selmerel.IDE
         /// </summary>
         public virtual NewMetroLightBarRenderer Assigncolors(NewMetroLightBarRenderer renderer)
         {
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).DockAreaBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkHotBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkCheckedBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultAddRemoveButtonsColumnBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultImageColumnBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultLabelLinkBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkHotPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkCheckedBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultOptionsButtonBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultFloatingTitleBarBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkSelectedBackgroundFill).Color = this.BackgroundColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkHotPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultOptionsButtonHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultOptionsButtonPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
-            ((SolidColorBackgroundFill)((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkSelectedBackgroundFill).Color = this.BackgroundColor;
-            ((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkHotPressedBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkHotBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).MenuDefaultCommandLinkCheckedBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).MenuDefaultBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultFloatingBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkSelectedBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkHotPressedBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkHotBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultCommandLinkCheckedBorder.Color = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).DecorationLightColor = this.BackgroundColor;
-            ((VisualStudio2002BarRenderer)renderer).DecorationDarkColor = this.HairLineColor;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarImageMargin = 5;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultFloatingBackColor = this.BackgroundColor2;
-            ((BarRenderer)renderer).DockableToolBarFloatingPadding = new Padding(5);
-            ((BarRenderer)renderer).DockableToolBarFloatingTitleBarPadding = new Padding(5);
-            ((BarRenderer)renderer).DockableToolBarDockedPadding = new Padding(5);
-            ((VisualStudio2002BarRenderer)renderer).BarDefaultFont = this.overall;
-            ((VisualStudio2002BarRenderer)renderer).ToolBarDefaultFloatingTitleBarFont = this.overall;
+            ((SolidColorBackgroundFill)renderer.DockAreaBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultCommandLinkHotBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultCommandLinkCheckedBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultAddRemoveButtonsColumnBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultImageColumnBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultLabelLinkBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultCommandLinkHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.MenuDefaultCommandLinkHotPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultCommandLinkCheckedBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultOptionsButtonBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultFloatingTitleBarBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultCommandLinkSelectedBackgroundFill).Color = this.BackgroundColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultCommandLinkHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultCommandLinkHotPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultOptionsButtonHotBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultOptionsButtonPressedBackgroundFill).Color = this.ActiveToolBoxItemColor;
+            ((SolidColorBackgroundFill)renderer.ToolBarDefaultCommandLinkSelectedBackgroundFill).Color = this.BackgroundColor;
+            renderer.MenuDefaultCommandLinkHotPressedBorder.Color = this.HairLineColor;
+            renderer.MenuDefaultCommandLinkHotBorder.Color = this.HairLineColor;
+            renderer.MenuDefaultCommandLinkCheckedBorder.Color = this.HairLineColor;
+            renderer.MenuDefaultBorder.Color = this.HairLineColor;
+            renderer.ToolBarDefaultFloatingBorder.Color = this.HairLineColor;
+            renderer.ToolBarDefaultCommandLinkSelectedBorder.Color = this.HairLineColor;
+            renderer.ToolBarDefaultCommandLinkHotPressedBorder.Color = this.HairLineColor;
+            renderer.ToolBarDefaultCommandLinkHotBorder.Color = this.HairLineColor;
+            renderer.ToolBarDefaultCommandLinkCheckedBorder.Color = this.HairLineColor;
+            renderer.DecorationLightColor = this.BackgroundColor;
+            renderer.DecorationDarkColor = this.HairLineColor;
+            renderer.ToolBarImageMargin = 5;
+            renderer.ToolBarDefaultFloatingBackColor = this.BackgroundColor2;
+            renderer.DockableToolBarFloatingPadding = new Padding(5);
+            renderer.DockableToolBarFloatingTitleBarPadding = new Padding(5);
+            renderer.DockableToolBarDockedPadding = new Padding(5);
+            renderer.BarDefaultFont = this.overall;
+            renderer.ToolBarDefaultFloatingTitleBarFont = this.overall;
             // Returns the renderer it was given, with padding, margins and fonts also changed.
             return renderer;
             

@@ -84,7 +84,7 @@ namespace Selmerel.QueryEditor
                 return true;
             }
             
-            var result = InfoBoxWPF.ShowYesNo(string.Format(Localizable.Messages.LoginUserOnServerConnectP0.Text, ((ISchedulerServer<ScheduledJobTransfer>)JaldaLinContext.Client.Servers.Current).Name));
+            var result = InfoBoxWPF.ShowYesNo(string.Format(Localizable.Messages.LoginUserOnServerConnectP0.Text, JaldaLinContext.Client.Servers.Current.Name));
 
             if (result != MessageBoxResult.Yes)
                 return true;
@@ -112,7 +112,7 @@ namespace Selmerel.QueryEditor
 
             if (job.TransferJobType == Core.ServerJobType.Dataflow)
             {
-                job.XferJobInfo.RedirectLocalOutputFilesToStaging = ((ISchedulerServer<ScheduledJobTransfer>)Server).IsRemote;
+                job.XferJobInfo.RedirectLocalOutputFilesToStaging = Server.IsRemote;
             }
 
             // For jobs coming from a scheduler item we need to transfer the user info that

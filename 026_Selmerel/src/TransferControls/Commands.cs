@@ -401,7 +401,7 @@ namespace Selmerel.TransferControls
             try
             {
                 var sql = (DataflowView?.FlowDocument as DataflowDocument)
-                    .GetDataModelSql((ItemData as INamed).Name);
+                    .GetDataModelSql(ItemData.Name);
                 sqlPreviewWindow.SetSqlText(sql);
 
                 IdeManager.Instance.ActivateDockableWindow("SQLPreview", true);

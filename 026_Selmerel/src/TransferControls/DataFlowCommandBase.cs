@@ -40,7 +40,7 @@ namespace Selmerel.TransferControls
             {
                 // Throws when the view is not a flow diagram or its document holds no flow
                 // document; callers rely on Enabled first.
-                return ((IContainsFlowDocument)((DiagramViewFlowBaseWpf)DiagramView).DiagramDocument)
+                return ((DiagramViewFlowBaseWpf)DiagramView).DiagramDocument
                     .FlowDocument;
             }
         }

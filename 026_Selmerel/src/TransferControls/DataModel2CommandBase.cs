@@ -30,7 +30,7 @@ public abstract class DataModel2CommandBase : DocumentSpecificCommandBase
     public            FlowDocumentItemAction Action { get; set; }
     public FlowDocumentItemAction[] Actions { get; init; }
 
-    protected DataModelDocumentBase DataModelDocumentBase => (DataModelDocumentBase)DataModelView?.DataModel?.FlowDocument;
+    protected DataModelDocumentBase DataModelDocumentBase => DataModelView?.DataModel?.FlowDocument;
 
     internal DiagramViewDataModelBaseWpf DiagramViewDataModel => (DiagramViewDataModelBaseWpf)DataModelView?.DiagramDocument?.DefaultView;
 

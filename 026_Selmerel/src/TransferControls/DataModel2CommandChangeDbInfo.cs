@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
 
 				// Documents that are not a DiagramDocumentDataModelGeneral are skipped without a
 				// message.
-				var documentWithDiagram = DataFlowView.DataModel as DiagramDocumentDataModelGeneral;
+				var documentWithDiagram = DataFlowView.DataModel;
 				documentWithDiagram?.ChangeDbInfo();
 
                 // The browser panel may be closed; in that case its connection text is simply not

@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 				if (Document is DataModelDocumentVirtual)
 					return ; 
 				DataModelView.DataModelDiagramDocument.FlowDocument.InferRelationshipsFromNames();
-				((IDiagramDocument)DataModelView.DiagramDocument).RefreshDiagram(false);
+				DataModelView.DiagramDocument.RefreshDiagram(false);
 			}
 			catch (Exception e)
 			{

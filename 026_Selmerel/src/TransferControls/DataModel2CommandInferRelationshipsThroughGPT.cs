@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
                 // relationships are included.
                 await aiForm.Start(CancellationToken.None);
 
-                ((IDiagramDocument)DataModelView.DiagramDocument).RefreshDiagram(false);
+                DataModelView.DiagramDocument.RefreshDiagram(false);
             }
             catch (Exception e)
             {

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
         {
             // Cast and null checks run in this order, so a null view leads to a false return
             // before the provider is used.
-            var flowDocument = (DataModelDocument)DataFlowView?.DataModel?.FlowDocument;
+            var flowDocument = DataFlowView?.DataModel?.FlowDocument;
 
             if (DataFlowViewBase == null)
             {

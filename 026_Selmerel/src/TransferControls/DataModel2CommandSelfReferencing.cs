@@ -53,7 +53,7 @@ namespace Selmerel.TransferControls
 
                 AddRelationshipElements(reference);
 
-                ((DataModelDocument)DataFlowView.FlowDocument).AssignUniqueNames((IRelationship)reference);
+                ((DataModelDocument)DataFlowView.FlowDocument).AssignUniqueNames(reference);
                 DataFlowView.AddSelfReference(reference);
             }
             catch (Exception e)

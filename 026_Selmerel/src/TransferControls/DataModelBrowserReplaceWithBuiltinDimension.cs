@@ -18,7 +18,7 @@ public abstract class DataModelBrowserReplaceWithBuiltinDimension : DataModelBro
 	/// <summary>
 	/// A non-null Table must be a DataModelItemDataEntityTable, otherwise the cast throws.
 	/// </summary>
-	public override bool Enabled => Table != null && ((DataModelItemDataEntityTable)Table).EntityType == DataModelEntityType.Fact && BrowserBaseControl.Tree.SelectedItems.Count > 0 && EnsureSameTable() && ((FlowItemDataBase)(DataModelItemDataEntityTable)Table).CanAddRemoveElements(ObjectPaths);
+	public override bool Enabled => Table != null && ((DataModelItemDataEntityTable)Table).EntityType == DataModelEntityType.Fact && BrowserBaseControl.Tree.SelectedItems.Count > 0 && EnsureSameTable() && ((DataModelItemDataEntityTable)Table).CanAddRemoveElements(ObjectPaths);
 
 	public override bool PopupEnabled => Enabled;
 
@@ -73,7 +73,7 @@ public class DataModelBrowserReplaceWithDateDimRelationship : DataModelBrowserRe
 	/// <summary>
 	/// Adds the document's own check on the table name and the chosen element names.
 	/// </summary>
-	public override bool PopupEnabled => base.PopupEnabled && ((DataModelDocument)Document).CanCreateDateDimRelationship(((FlowItemDataBase)(DataModelItemDataEntityTable)Table).Name, ElementNames);
+	public override bool PopupEnabled => base.PopupEnabled && ((DataModelDocument)Document).CanCreateDateDimRelationship(((DataModelItemDataEntityTable)Table).Name, ElementNames);
 
 	public DataModelBrowserReplaceWithDateDimRelationship()
 	{
@@ -85,7 +85,7 @@ public class DataModelBrowserReplaceWithDateDimRelationship : DataModelBrowserRe
 		DataModelDocument dataModelDocument = (DataModelDocument)DataModelDocumentBase;
 		// Only a null document skips the call. The view's control name and a localized caption are
 		// passed through.
-		dataModelDocument?.CreateDateDimRelationship(Table.Name, ElementNames, ((Control)base.DiagramView).Name, Localizable.Strings.ConnectToDateDimension);
+		dataModelDocument?.CreateDateDimRelationship(Table.Name, ElementNames, DiagramView.Name, Localizable.Strings.ConnectToDateDimension);
 	}
 }
 
@@ -94,7 +94,7 @@ public class DataModelBrowserReplaceWithTimeDimRelationship : DataModelBrowserRe
 	/// <summary>
 	/// Adds the document's own check on the table name and the chosen element names.
 	/// </summary>
-	public override bool PopupEnabled => base.PopupEnabled && ((DataModelDocument)Document).CanCreateTimeDimRelationship(((FlowItemDataBase)(DataModelItemDataEntityTable)Table).Name, ElementNames);
+	public override bool PopupEnabled => base.PopupEnabled && ((DataModelDocument)Document).CanCreateTimeDimRelationship(((DataModelItemDataEntityTable)Table).Name, ElementNames);
 
 	public DataModelBrowserReplaceWithTimeDimRelationship()
 	{
@@ -106,6 +106,6 @@ public class DataModelBrowserReplaceWithTimeDimRelationship : DataModelBrowserRe
 		DataModelDocument dataModelDocument = (DataModelDocument)DataModelDocumentBase;
 		// Only a null document skips the call. The view's control name and a localized caption are
 		// passed through.
-		dataModelDocument?.CreateTimeDimRelationship(Table.Name, ElementNames, ((Control)base.DiagramView).Name, Localizable.Strings.ConnectToTimeDimension);
+		dataModelDocument?.CreateTimeDimRelationship(Table.Name, ElementNames, DiagramView.Name, Localizable.Strings.ConnectToTimeDimension);
 	}
 }

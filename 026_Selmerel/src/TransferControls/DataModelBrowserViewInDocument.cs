@@ -18,7 +18,7 @@ namespace Selmerel.TransferControls
                 // Offered only when a single item is selected and its text matches the name of a
                 // task in the open diagram. A missing diagram gives false.
                 return base.Enabled && BrowserBaseControl.Tree.SelectedItems.Count == 1 &&
-                       (DataModelView?.DiagramDocument?.Tasks.Any(o => ((IActionNode)o).Item.Name == BrowserBaseControl.SelectedNodeText) ?? false);
+                       (DataModelView?.DiagramDocument?.Tasks.Any(o => o.Item.Name == BrowserBaseControl.SelectedNodeText) ?? false);
             }
         }
 

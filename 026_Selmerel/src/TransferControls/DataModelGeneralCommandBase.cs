@@ -13,11 +13,11 @@ namespace Selmerel.TransferControls
 	public abstract class DataModelGeneralCommandBase : DataModel2CommandBase
 	{
 		protected DataModelGeneralCommandBase() => Category = "DataModel";
-		public DataModelDocument DataModelDocument => (DataModelDocument)DataFlowView?.DataModel?.FlowDocument;
+		public DataModelDocument DataModelDocument => DataFlowView?.DataModel?.FlowDocument;
 		public DiagramViewDataModelGeneralWpf DataFlowView => DiagramView as DiagramViewDataModelGeneralWpf;
 		protected DiagramViewDataModelBaseWpf DataFlowViewBase => DiagramView as DiagramViewDataModelBaseWpf;
 		protected bool IsDissectedDimension => Action.ItemData is AbstractDataModelItemDataDateDimension ||Actions.Any(a => a.ItemData is AbstractDataModelItemDataDateDimension);
-		protected DataModelDocument DataModel => ((IContainsFlowDocument)DataFlowViewBase.DiagramDocument).FlowDocument as DataModelDocument;
+		protected DataModelDocument DataModel => DataFlowViewBase.DiagramDocument.FlowDocument as DataModelDocument;
 		/// <summary>
 		/// Saves into the open project only when a project path is set and the project reports the
 		/// document's file as its own; otherwise the user is asked for a location.

@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
 			set
 			{
 				// A null assignment is ignored, so the control keeps showing the previous object.
-				if ((object)value == null)
+				if (value == null)
 				{
 					return;
 				}

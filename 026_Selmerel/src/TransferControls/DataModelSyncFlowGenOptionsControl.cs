@@ -36,7 +36,7 @@ namespace Selmerel.TransferControls
 			{
 				// A null assignment is ignored, and the previous options and check box states are
 				// kept.
-				if ((object)value == null)
+				if (value == null)
 				{
 					return;
 				}

@@ -68,7 +68,7 @@ public class DataModelVirtualModule : DiagramModuleBase, ILicensedModule
         toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelDeploymentForStudioToolbar));
         toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelCacheSchedulesStudioToolbar));
 
-        ((IList<ISelmerelBarCommandLink>)linkCollection).Insert (3, toolbar.CreateCommandLink());
+        linkCollection.Insert (3, toolbar.CreateCommandLink());
         IdeManager.Instance.AddCommandToMainMenu (toolbar.Wrapper, 3);
     }
 

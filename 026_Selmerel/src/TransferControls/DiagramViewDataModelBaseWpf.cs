@@ -219,7 +219,7 @@ namespace Selmerel.TransferControls
 			{
 				if (base.Selection.Count > 1)
 				{
-					return Enumerable.ToList(Enumerable.OfType<DataModelLinkControl>((IEnumerable)base.Selection));
+					return Enumerable.ToList(Enumerable.OfType<DataModelLinkControl>(Selection));
 				}
 				return new List<DataModelLinkControl> { SelectedLink };
 			}
@@ -260,7 +260,7 @@ namespace Selmerel.TransferControls
 
 		private void DiagramViewDataflow_FlowDocumentReplaced(object sender, EventArgs e)
 		{
-			((ObservedDocument)base.FlowDocument).UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
+			FlowDocument.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
 		}
 
 		private void Init()
@@ -423,7 +423,7 @@ namespace Selmerel.TransferControls
 				// The duplicate check looks only at the first dropped table (name and schema). If
 				// it is already in the model, the user must confirm a refresh, or the whole drop
 				// is abandoned.
-				if (Enumerable.FirstOrDefault(((FlowDocument)DataModelDiagramDocument.FlowDocument).Actions, (FlowDocumentItemAction flowDocumentItemAction) => flowDocumentItemAction.ItemData is DataModelItemDataEntityTable dataModelItemDataEntityTable && dataModelItemDataEntityTable.Name == tableList[0].Name && dataModelItemDataEntityTable.TableInfo?.Schema == tableList[0].Schema) != null && !new RefreshEntityControlWPF(tableList).ShowDialog().GetValueOrDefault())
+				if (Enumerable.FirstOrDefault(DataModelDiagramDocument.FlowDocument.Actions, (FlowDocumentItemAction flowDocumentItemAction) => flowDocumentItemAction.ItemData is DataModelItemDataEntityTable dataModelItemDataEntityTable && dataModelItemDataEntityTable.Name == tableList[0].Name && dataModelItemDataEntityTable.TableInfo?.Schema == tableList[0].Schema) != null && !new RefreshEntityControlWPF(tableList).ShowDialog().GetValueOrDefault())
 				{
 					return;
 				}
@@ -477,7 +477,7 @@ namespace Selmerel.TransferControls
 					// Entities already in this view are skipped. The return value is true only if
 					// at least one entity was added, which is what tells callers whether to merge
 					// the undo transactions.
-					if (!((FlowDocument)DataModelDiagramDocument.FlowDocument).Views[base.Name].Contains(actionInfo.Name))
+					if (!DataModelDiagramDocument.FlowDocument.Views[base.Name].Contains(actionInfo.Name))
 					{
 						list.Add(new ActionViewInfo
 						{
@@ -493,7 +493,7 @@ namespace Selmerel.TransferControls
 						result2 = true;
 					}
 				}
-				((FlowDocument)DataModelDiagramDocument.FlowDocument).AddToView(list, base.Name);
+				DataModelDiagramDocument.FlowDocument.AddToView(list, base.Name);
 				return result2;
 			}
 			catch (Exception ex)
@@ -665,7 +665,7 @@ namespace Selmerel.TransferControls
 		protected List<IDbRelationshipField> GetRelationshipFields(FlowdocumentRelationshipElementList elements)
 		{
 			List<IDbRelationshipField> fields = new List<IDbRelationshipField>();
-			((List<FlowDocumentRelationshipElement>)elements).ForEach((Action<FlowDocumentRelationshipElement>)delegate(FlowDocumentRelationshipElement o)
+			elements.ForEach(delegate (FlowDocumentRelationshipElement o)
 			{
 				fields.Add(new CPRelationshipField
 				{
@@ -772,8 +772,8 @@ namespace Selmerel.TransferControls
 
 		private void DiagramViewDataModel2_FlowDocumentReplaced(object sender, EventArgs e)
 		{
-			((ObservedDocument)base.FlowDocument).UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
-			DataModelTraverser = new DataModelTraverser<DataModelItemDataEntityTable>((IDataModel)((IContainsFlowDocument)base.DiagramDocument).FlowDocument);
+			FlowDocument.UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
+			DataModelTraverser = new DataModelTraverser<DataModelItemDataEntityTable>((IDataModel)DiagramDocument.FlowDocument);
 		}
 
 		private void DiagramViewDataModel_ObjectDoubleClicked(object sender, DiagramObjectEventArgs evt)
@@ -868,7 +868,7 @@ namespace Selmerel.TransferControls
 			{
 				SelectedByDefault = selectAllByDefault
 			};
-			bool? dialogResult = ((Window)formReverseEngineeringWpf).ShowDialog();
+			bool? dialogResult = formReverseEngineeringWpf.ShowDialog();
 			if (dialogResult == false)
 			{
 				return;
@@ -886,8 +886,8 @@ namespace Selmerel.TransferControls
 		public void PrimaryKeyConflictResolution()
 		{
 			FormPrimaryKeyConflictResolutionWPF formPrimaryKeyConflictResolutionWPF = new FormPrimaryKeyConflictResolutionWPF(DataModelDiagramDocument.FlowDocument);
-			((Window)formPrimaryKeyConflictResolutionWPF).ShowDialog();
-			bool? dialogResult = ((Window)formPrimaryKeyConflictResolutionWPF).DialogResult;
+			formPrimaryKeyConflictResolutionWPF.ShowDialog();
+			bool? dialogResult = formPrimaryKeyConflictResolutionWPF.DialogResult;
 			if (dialogResult == false)
 			{
 				return;
@@ -907,7 +907,7 @@ namespace Selmerel.TransferControls
 		{
 			DataModelDocument dataModelDocument = (DataModelDocument)(object)DataModelDiagramDocument.FlowDocument;
 			FlowDocumentRelationshipList flowDocumentRelationshipList = dataModelDocument.Relationships.GetGhostFilteredRelationships();
-			if (!DataModelDiagramDocument.IsDefaultSubjectArea() && ((FlowDocument)dataModelDocument).Views[Name] is DataModelFlowDiagramInfo dataModelFlowDiagramInfo)
+			if (!DataModelDiagramDocument.IsDefaultSubjectArea() && dataModelDocument.Views[Name] is DataModelFlowDiagramInfo dataModelFlowDiagramInfo)
 			{
 				flowDocumentRelationshipList = dataModelFlowDiagramInfo.GetRelationships(flowDocumentRelationshipList);
 			}
@@ -933,7 +933,7 @@ namespace Selmerel.TransferControls
 		public void ManageViewOptions()
 		{
 			FormDataModelViewOptionsWpf formDataModelViewOptionsWpf = new FormDataModelViewOptionsWpf(this);
-			bool? dialogResult = ((Window)formDataModelViewOptionsWpf).ShowDialog();
+			bool? dialogResult = formDataModelViewOptionsWpf.ShowDialog();
 			if (dialogResult == false)
 			{
 				return;
@@ -954,7 +954,7 @@ namespace Selmerel.TransferControls
 		public void AddEntityToViewControl()
 		{
 			FormAddEntityToViewWPF formAddEntityToViewWPF = new FormAddEntityToViewWPF(this);
-			bool? dialogResult = ((Window)formAddEntityToViewWPF).ShowDialog();
+			bool? dialogResult = formAddEntityToViewWPF.ShowDialog();
 			List<FlowDocumentItemAction> list = formAddEntityToViewWPF.Modified.ToList();
 			if (!dialogResult.GetValueOrDefault() || list.Count == 0)
 			{
@@ -1109,11 +1109,11 @@ namespace Selmerel.TransferControls
 				// are always excluded.
 				if (selectedActions != null)
 				{
-					((NamedObjectList<TableInfo>)result).AddRange(Enumerable.Where(document.Actions, (FlowDocumentItemAction action) => selectedActions.Contains(action) && IsSupportedAction(action)).Select((Func<FlowDocumentItemAction, TableInfo>)ExtractTableInfo));
+					result.AddRange(Enumerable.Where(document.Actions, (FlowDocumentItemAction action) => selectedActions.Contains(action) && IsSupportedAction(action)).Select(ExtractTableInfo));
 				}
 				else
 				{
-					((NamedObjectList<TableInfo>)result).AddRange(Enumerable.Where(document.Actions, (Func<FlowDocumentItemAction, bool>)IsSupportedAction).Select((Func<FlowDocumentItemAction, TableInfo>)ExtractTableInfo));
+					result.AddRange(Enumerable.Where(document.Actions, IsSupportedAction).Select(ExtractTableInfo));
 				}
 				return result;
 			}
@@ -1138,15 +1138,15 @@ namespace Selmerel.TransferControls
 			{
 				ProgressForm = _ProgressForm
 			};
-			((BackgroundTask)forwardEngineeringBackgroundTask).StartTask();
+			forwardEngineeringBackgroundTask.StartTask();
 		}
 
 		public async Task FillDateDimension(DataModelDocument datamodel)
 		{
-			DataModelItemDataDateDimension dateDimensionEntity = Enumerable.FirstOrDefault(Enumerable.Select(datamodel.Entities, (FlowDocumentItemAction e) => e.ItemData as DataModelItemDataDateDimension), (Func<DataModelItemDataDateDimension, bool>)((DataModelItemDataDateDimension e) => e != null));
+			DataModelItemDataDateDimension dateDimensionEntity = Enumerable.FirstOrDefault(Enumerable.Select(datamodel.Entities, (FlowDocumentItemAction e) => e.ItemData as DataModelItemDataDateDimension), (DataModelItemDataDateDimension e) => e != null);
 			if (dateDimensionEntity != null)
 			{
-				FlowDocumentItemAction dateDimensionAction = Enumerable.FirstOrDefault(((NamedObjectList<FlowDocumentItemAction>)datamodel.Actions).Values, (FlowDocumentItemAction action) => action.ItemData == dateDimensionEntity);
+				FlowDocumentItemAction dateDimensionAction = Enumerable.FirstOrDefault(datamodel.Actions.Values, (FlowDocumentItemAction action) => action.ItemData == dateDimensionEntity);
 				if (dateDimensionAction != null)
 				{
 					await PopulateDateDimensionAsync(datamodel, dateDimensionAction);
@@ -1166,7 +1166,7 @@ namespace Selmerel.TransferControls
 					string filePath = tuple.filePath;
 					string stagingFilePath = System.IO.Path.Combine(base.Server.ClusterSettings.StagingDirectory.UncPath, FilePath.GetFileName(filePath));
 					await base.ServerAsync.UploadFileOnCluster(new FileUploadSettings(filePath, FileType.EmbeddedScript, stagingFilePath, false));
-					await TransferStarter.StartAsync(item, ((PersistableBase)item).Name, null, null);
+					await TransferStarter.StartAsync(item, item.Name, null, null);
 				}
 			}
 			catch (Exception exception)
@@ -1377,7 +1377,7 @@ namespace Selmerel.TransferControls
 				{
 					if (InvokeRequired)
 					{
-						Dispatcher.Invoke((Action<IDataModelOperation>)SetupOutputWindow, operation);
+						Dispatcher.Invoke(SetupOutputWindow, operation);
 					}
 					else
 					{
@@ -1476,13 +1476,13 @@ namespace Selmerel.TransferControls
 				{
 					if (InvokeRequired)
 					{
-						Dispatcher.Invoke(((Window)_ProgressForm).Show);
+						Dispatcher.Invoke(_ProgressForm.Show);
 					}
 					else
 					{
-						((Window)_ProgressForm).Show();
+						_ProgressForm.Show();
 					}
-					((Window)_ProgressForm).Closed += ProgressFormOnFormClosed;
+					_ProgressForm.Closed += ProgressFormOnFormClosed;
 					IsFrozen = true;
 					if (IdeManager.Instance.GetDockableWindowInnerControl("DatamodelBrowser") is Control control2)
 					{
@@ -1493,13 +1493,13 @@ namespace Selmerel.TransferControls
 				{
 					if (InvokeRequired)
 					{
-						Dispatcher.Invoke(new ShowProgress(((Window)_ProgressForm).ShowDialog));
+						Dispatcher.Invoke(new ShowProgress(_ProgressForm.ShowDialog));
 					}
 					else
 					{
-						((Window)_ProgressForm).ShowDialog();
+						_ProgressForm.ShowDialog();
 					}
-					bool? dialogResult = ((Window)_ProgressForm).DialogResult;
+					bool? dialogResult = _ProgressForm.DialogResult;
 					// Only an explicit false result cancels the operation. A null result does not.
 					if (dialogResult == false)
 					{
@@ -1518,7 +1518,7 @@ namespace Selmerel.TransferControls
 		{
 			try
 			{
-				bool? dialogResult = ((Window)_ProgressForm).DialogResult;
+				bool? dialogResult = _ProgressForm.DialogResult;
 				if (dialogResult == false)
 				{
 					DataModelOperation?.Cancel();
@@ -1548,8 +1548,8 @@ namespace Selmerel.TransferControls
 					ProgressForm = _ProgressForm
 				};
 				DataModelOperation = reverseEngineeringBackgroundTask;
-				((BackgroundTask)reverseEngineeringBackgroundTask).Completed += ReverseEngineeringCompleted;
-				((BackgroundTask)reverseEngineeringBackgroundTask).StartTask();
+				reverseEngineeringBackgroundTask.Completed += ReverseEngineeringCompleted;
+				reverseEngineeringBackgroundTask.StartTask();
 			}
 			catch (Exception exception)
 			{
@@ -1564,7 +1564,7 @@ namespace Selmerel.TransferControls
 			// the dispatcher asynchronously and returns.
 			if (InvokeRequired)
 			{
-				Dispatcher.BeginInvoke((Action<object, BackgroundTaskEventArgs>)ReverseEngineeringCompleted, sender, args);
+				Dispatcher.BeginInvoke(ReverseEngineeringCompleted, sender, args);
 				return;
 			}
 			try
@@ -1597,7 +1597,7 @@ namespace Selmerel.TransferControls
 
 		public void CheckIfEntityExists(FormReverseEngineeringWpf form, FlowDocumentActionList actions)
 		{
-			bool? dialogResult = ((Window)form).DialogResult;
+			bool? dialogResult = form.DialogResult;
 			if (dialogResult == false)
 			{
 				return;
@@ -1608,12 +1608,12 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			TableInfoList tableInfoList = new TableInfoList();
-			((NamedObjectList<TableInfo>)tableInfoList).AddRange(list);
+			tableInfoList.AddRange(list);
 			RefreshEntityControlWPF refreshEntityControlWPF = new RefreshEntityControlWPF(tableInfoList);
-			bool? refreshConfirmed = ((Window)refreshEntityControlWPF).ShowDialog();
+			bool? refreshConfirmed = refreshEntityControlWPF.ShowDialog();
 			if (!refreshConfirmed.GetValueOrDefault())
 			{
-				((Window)form).ShowDialog();
+				form.ShowDialog();
 				CheckIfEntityExists(form, actions);
 			}
 		}
@@ -1623,7 +1623,7 @@ namespace Selmerel.TransferControls
 			_OutputWindow?.Add(_OutputCategory, args.Message);
 			// When the progress form is gone or was cancelled, output is still logged, but the
 			// form is not updated.
-			if (_ProgressForm == null || ((Window)_ProgressForm).DialogResult == false)
+			if (_ProgressForm == null || _ProgressForm.DialogResult == false)
 			{
 				return;
 			}
@@ -1668,7 +1668,7 @@ namespace Selmerel.TransferControls
 					// If the union output path matches this document, this view takes the new
 					// document. Otherwise, any open window on the existing document at that path
 					// is pointed at the new instance.
-					if (((PersistableBase)DataModelDiagramDocument.FlowDocument).Name == ((PersistableBase)dataModelDocument).Name)
+					if (DataModelDiagramDocument.FlowDocument.Name == dataModelDocument.Name)
 					{
 						DataModelDiagramDocument.FlowDocument = dataModelDocument;
 					}
@@ -1678,7 +1678,7 @@ namespace Selmerel.TransferControls
 						{
 							if (document is DocumentWindowDataModelBaseWpf documentWindowDataModelBaseWpf && documentWindowDataModelBaseWpf.DataModelDocument == dataModelDocumentBase)
 							{
-								((DocumentWindowPersistableBaseWPF)documentWindowDataModelBaseWpf).CurrentInstance = dataModelDocument;
+								documentWindowDataModelBaseWpf.CurrentInstance = dataModelDocument;
 								documentWindowDataModelBaseWpf.RefreshDiagram();
 								break;
 							}
@@ -1688,7 +1688,7 @@ namespace Selmerel.TransferControls
 				dataModelDocument.Save(context.OutputDataModelFilePath.UncPath);
 				dataModelUnionProcessor.NotifyObservers();
 				DataModelDiagramDocument.FlowDocument?.UndoManager?.MergeTopTransactions(flowDocumentTransaction.UniqueId);
-				if (((PersistableBase)DataModelDiagramDocument.FlowDocument).Name == ((PersistableBase)dataModelDocument).Name)
+				if (DataModelDiagramDocument.FlowDocument.Name == dataModelDocument.Name)
 				{
 					RefreshDiagram(needsLayoutRefresh: true);
 					AutoLayout();

@@ -265,7 +265,7 @@ namespace Selmerel.TransferControls
                     {
                         // The cast assumes the document is a DataModelDocument; otherwise docBase
                         // is null and the call throws.
-                        var docBase = DataModel.FlowDocument as DataModelDocument;
+                        var docBase = DataModel.FlowDocument;
                         docBase.ModifyRelationship(editor.Modified, collision);
 
                     }
@@ -384,7 +384,7 @@ namespace Selmerel.TransferControls
                     return;
                 }
 
-                var document = DataModel.FlowDocument as DataModelDocument;
+                var document = DataModel.FlowDocument;
 
                 // The first drop fixes the document's database info from a clone; later drops from
                 // another database keep the first one.
@@ -397,7 +397,7 @@ namespace Selmerel.TransferControls
                 var matchingAction = DataModel.FlowDocument.Actions
                     .FirstOrDefault(o =>
                         o.ItemData is DataModelItemDataEntityTable table &&
-                        table.Name == ((SchemaItem)tableList[0]).Name &&
+                        table.Name == tableList[0].Name &&
                         table.TableInfo?.Schema == tableList[0].Schema);
 
                 // A cancelled dialog ends the drop; confirming it goes on with the dropped list.
@@ -444,7 +444,7 @@ namespace Selmerel.TransferControls
         {
             // Only valid while the current view is a data-model flow diagram view; any other view
             // makes one of the casts throw.
-            return ((FlowDiagramView)((Selmerel.Transfer.DataModel.DataModelFlowDiagramInfo)((DataModelDocument)FlowDocument).CurrentView)).Actions.FirstOrDefault(actionViewInfo => actionViewInfo.ActionId == action.ActionId);
+            return ((Selmerel.Transfer.DataModel.DataModelFlowDiagramInfo)((DataModelDocument)FlowDocument).CurrentView).Actions.FirstOrDefault(actionViewInfo => actionViewInfo.ActionId == action.ActionId);
         }
 
         private TransactionItemList ReplaceWithActionViewInfo(FlowDocumentTransaction txn)

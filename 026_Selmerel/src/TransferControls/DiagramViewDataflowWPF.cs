@@ -148,7 +148,7 @@ namespace Selmerel.TransferControls
 						var itemMap = new FlowDocumentItemMap(from.PathString, to.PathString, MapType.ObjectToObject) { MapLinkType = mapType };
 
 						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.FuzzyMatch;
-						var flowDocument = ((IContainsFlowDocument)DiagramDocument).FlowDocument;
+						var flowDocument = DiagramDocument.FlowDocument;
 					// The map is added on a worker thread so that the modal progress dialog below
 					// does not block it. AI mapping errors are shown here; others surface at the await.
 					var addMapTask = Task.Run(async () =>
@@ -271,7 +271,7 @@ namespace Selmerel.TransferControls
         protected virtual void AddLink(IDiagramLink goLink, IFlowNode fromNode, IFlowNode toNode)
 		{
 			DiagramDocument.Remove(goLink);
-            ((IContainsFlowDocument)DiagramDocument).FlowDocument.AddLink(fromNode.Item.Name, toNode.Item.Name, FlowDocumentLinkType.FullMap);
+            DiagramDocument.FlowDocument.AddLink(fromNode.Item.Name, toNode.Item.Name, FlowDocumentLinkType.FullMap);
         }
 
 		protected override void OnLoad(object sender, RoutedEventArgs e)

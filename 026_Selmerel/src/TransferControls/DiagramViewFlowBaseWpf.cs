@@ -1456,7 +1456,7 @@ namespace Selmerel.TransferControls
 			// The LLM template's own name becomes the action name.
 			var llmAction = CreateAction(pt, template, info.Template.Name);
 			
-			((DataflowItemDataLlmGeneration)llmAction.ItemData).SetTemplate((ILlmGenerationTemplate) info.Template);
+			((DataflowItemDataLlmGeneration)llmAction.ItemData).SetTemplate(info.Template);
 			DragDropAddOrInsertAction(pt, llmAction);
 		}
 
@@ -1975,8 +1975,8 @@ namespace Selmerel.TransferControls
 
 					case IMapLink map:
 						var link1 = map.Map as FlowDocumentItemBase
-						            ?? ((IFlowLink)map).Connector;
-						items.Items.Add(link1, actionType, (FlowDocumentItemBase) null);
+						            ?? map.Connector;
+						items.Items.Add(link1, actionType, null);
 						break;
                     
 					case DataModelLinkControl dml:
@@ -1984,7 +1984,7 @@ namespace Selmerel.TransferControls
 						break;
                     
 					case IFlowLink link:
-						items.Items.Add(link.Connector, actionType, (FlowDocumentItemBase) null);
+						items.Items.Add(link.Connector, actionType, null);
 						break;
 				}
 			}
@@ -1994,7 +1994,7 @@ namespace Selmerel.TransferControls
 
 		private void AddNodeItem(IFlowNode node, FlowDocumentTransaction items, TransactionActionType actionType)
 		{
-			items.Items.Add(node.Item, actionType, (FlowDocumentItemBase) null);
+			items.Items.Add(node.Item, actionType, null);
 		}
 
 		/// <summary>
@@ -2004,7 +2004,7 @@ namespace Selmerel.TransferControls
 		private void AddDataModelLinkItem(DataModelLinkControl dml, FlowDocumentTransaction items, TransactionActionType actionType)
 		{
 			if (dml.RelationshipConnector.RelationshipType != RelationshipType.SelfJoin)
-				items.Items.Add(dml.RelationshipConnector, actionType, (FlowDocumentItemBase) null);
+				items.Items.Add(dml.RelationshipConnector, actionType, null);
 		}
 
 		private void DiagramViewFlowBase_SelectionMoved(object sender, EventArgs e)
@@ -2119,7 +2119,7 @@ namespace Selmerel.TransferControls
 		
 		public void FindMapSource(string objectPath)
 		{
-			var map = ((IContainsFlowDocument) DiagramDocument).FlowDocument.Maps[objectPath];
+			var map = DiagramDocument.FlowDocument.Maps[objectPath];
 			if (map == null) return;
 			Selection.Clear();
 			FocusMap(map, true, false);
@@ -2479,7 +2479,7 @@ namespace Selmerel.TransferControls
 							itemLink.LinkType = FlowDocumentLinkType.Lookup;
 						}
 
-						((IContainsFlowDocument) DiagramDocument)
+						DiagramDocument
 							.FlowDocument
 							.AddLink(itemLink);
 

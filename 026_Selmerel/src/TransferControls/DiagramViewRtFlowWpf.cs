@@ -122,7 +122,7 @@ namespace Selmerel.TransferControls
             }
 
             var itemMap = new FlowDocumentItemMap(from.Item.Name, to.Item.Name, MapType.ObjectToObjectCurrentLevelOnly);
-            await ((IContainsFlowDocument)DiagramDocument).FlowDocument.AddMap(itemMap);
+            await DiagramDocument.FlowDocument.AddMap(itemMap);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Selmerel.TransferControls
                 var itemMap = new FlowDocumentItemMap(objectPath, to.Item.Name, MapType.ObjectToObjectCurrentLevelOnly);
 
                 DiagramDocument.Remove(goLink);
-                await ((IContainsFlowDocument)DiagramDocument).FlowDocument.AddMap(itemMap);
+                await DiagramDocument.FlowDocument.AddMap(itemMap);
                 return true;
             }
             return false;

@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
             // statuses do nothing.
             if (flowMonitoringNodeData != null && flowMonitoringNodeData.CurrentStatus == JobStatus.TerminatedDueToError)
             {
-                var taskInfo = flowMonitoringNodeData.UserObject as TaskMonitoringInfo;
+                var taskInfo = flowMonitoringNodeData.UserObject;
                 if (taskInfo != null)
                 {
                     InfoBoxWPF.ShowError(taskInfo.ErrorInfo.Message);

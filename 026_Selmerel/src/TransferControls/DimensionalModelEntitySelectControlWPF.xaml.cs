@@ -232,7 +232,7 @@ public class DimensionalModelEntitySelectControlWpf : GridViewWithFilterWpf<Enti
         return new ObservableCollection<EntitySelectViewModel>(_entities.Select(entity => new
             EntitySelectViewModel
             {
-                Name = ((FlowItemDataBase)((DataModelItemDataEntityTable)entity.ItemData)).Name,
+                Name = ((DataModelItemDataEntityTable)entity.ItemData).Name,
                 Dimension = ((DataModelItemDataEntityTable)entity.ItemData).EntityType ==
                             DataModelEntityType.Dimension,
                 Fact = ((DataModelItemDataEntityTable)entity.ItemData).EntityType == DataModelEntityType.Fact,

@@ -140,7 +140,7 @@ namespace Selmerel.TransferControls
         FlowDocument IWindowWithSubjectAreas.CurrentInstance
         {
             get => (FlowDocument) CurrentInstance;
-            set => CurrentInstance = (IPersistable) value;
+            set => CurrentInstance = value;
         }
 
         public AdvancedTabControl SubjectAreaTabstrip => _tabStripSubjectAreas;

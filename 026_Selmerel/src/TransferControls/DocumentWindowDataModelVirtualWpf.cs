@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls
             DiagramView.PaperColor = new SolidColorBrush(FlowColors.Instance.DataModelVirutalPaperColor);
         }
 
-        public new DataModelDocumentVirtual DataModelDocument => ((DiagramViewDataModelVirtualWpf)DefaultView).DataModel.FlowDocument as DataModelDocumentVirtual;
+        public new DataModelDocumentVirtual DataModelDocument => ((DiagramViewDataModelVirtualWpf)DefaultView).DataModel.FlowDocument;
 
         protected DiagramViewDataModelBaseWpf CreateDiagramViewDataModel()
         {

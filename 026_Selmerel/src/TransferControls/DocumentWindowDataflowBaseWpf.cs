@@ -143,7 +143,7 @@ namespace Selmerel.TransferControls
             
             // Index 4 sets where the dataflow menu goes among the main menu commands; only the
             // first file type is used to build it.
-            AddCommandToMenu((ISelmerelBarCommand)builder.BuildDataflowMenu(FileTypes.First()), 4);
+            AddCommandToMenu(builder.BuildDataflowMenu(FileTypes.First()), 4);
 
         }
 

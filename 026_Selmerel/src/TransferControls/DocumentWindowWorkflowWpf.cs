@@ -14,7 +14,7 @@ public class DocumentWindowWorkflowWpf : DocumentWindowWorkflowBaseWpf
 		: base(holder)
 	{
 		// The cast to DiagramViewBaseWPF chooses the BuildToolbar overload for the workflow view.
-		BuildToolbar((DiagramViewBaseWPF)WorkflowDiagram);
+		BuildToolbar(WorkflowDiagram);
 	}
 
 	protected override IObjectPersister CreatePersister()

@@ -95,7 +95,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
 
                 foreach (var item in modelBrowserTree.SelectedItems)
                 {
-                    if (item as TreeViewItem is TransferFlowUI.EntityNode entityNode)
+                    if (item is TransferFlowUI.EntityNode entityNode)
                     {
                         actions.Add(entityNode.Action);
                     }

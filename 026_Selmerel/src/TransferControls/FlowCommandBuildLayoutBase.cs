@@ -47,7 +47,7 @@ public abstract class FlowCommandBuildLayoutBase : FlowCommandBase
 			};
 
 			ILayout layout = builder.Build(designerContext);
-			((DataflowItemDataWithLayout)itemData).Layout = (BaseLayout)layout;
+			itemData.Layout = (BaseLayout)layout;
 
 			Document.Update(copy);
 		}

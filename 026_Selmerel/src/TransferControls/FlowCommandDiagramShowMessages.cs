@@ -17,7 +17,7 @@ namespace Selmerel.TransferControls
         /// The license lookup runs once per instance and is cached; a license change after the
         /// first query is not picked up by this command.
         /// </summary>
-        private bool IsLicensed => (bool)(_IsLicensed ??= JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed(this));
+        private bool IsLicensed => _IsLicensed ??= JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed(this);
 
         /// <summary>
         /// Initializes a new instance of the <see cref="FlowCommandDiagramShowMessages"/> class.

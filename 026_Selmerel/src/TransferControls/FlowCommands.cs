@@ -290,7 +290,7 @@ namespace Selmerel.TransferControls
             {
                 return default;
             }
-            return ((DataflowItemDataDatabase)sourceItemData).DbInfo;
+            return sourceItemData.DbInfo;
         }
 
         protected override DatabaseInfo GetPhysicalDbInfo()
@@ -309,7 +309,7 @@ namespace Selmerel.TransferControls
             }
             else
             {
-                return ((DataflowItemDataDatabase)sourceItemData).DbInfo;
+                return sourceItemData.DbInfo;
             }
         }
     }
@@ -345,7 +345,7 @@ namespace Selmerel.TransferControls
         protected override DatabaseInfo GetLogicalDbInfo()
         {
             var sourceItemData = ItemData as DataflowItemDataSourceDataModel;
-            return ((DataflowItemDataSourceDataModelBase)sourceItemData).DbInfo;
+            return sourceItemData.DbInfo;
         }
 
         protected override DatabaseInfo GetPhysicalDbInfo()
@@ -505,7 +505,7 @@ namespace Selmerel.TransferControls
                 // result means the table already exists.
                 if (ItemData.TryCreateTable(dbAndTableInfo, out var result))
                 {
-                    InfoBoxWPF.ShowMessage(String.Format(Localizable.Messages.TableP0CreatedSuccessfully.Text, ((TableInfo)result).FullName));
+                    InfoBoxWPF.ShowMessage(String.Format(Localizable.Messages.TableP0CreatedSuccessfully.Text, result.FullName));
                     return;
                 }
 
@@ -515,7 +515,7 @@ namespace Selmerel.TransferControls
                     return;
                 }
 
-                InfoBoxWPF.ShowMessage(String.Format(Localizable.Messages.TableP0AlreadyExists.Text, ((TableInfo)result).FullName));
+                InfoBoxWPF.ShowMessage(String.Format(Localizable.Messages.TableP0AlreadyExists.Text, result.FullName));
             }
             catch (Exception exc)
             {

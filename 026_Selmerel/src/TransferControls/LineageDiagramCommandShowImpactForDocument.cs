@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
             {
                 // The selected node's item is assumed to be ActionProperties; a different item
                 // type throws here and is reported by the catch below.
-                var lineagePath = new LineagePath(((ActionProperties)SelectedLineageNode.Item).Name, false, false);
+                var lineagePath = new LineagePath(SelectedLineageNode.Item.Name, false, false);
                 // MoveForward must be set before ItemPath so the new path is loaded in the impact
                 // (forward) direction.
                 LineageDocument.MoveForward = true;

@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
             {
                 // The node's name is cast to ActionProperties; a wrong item type throws and is
                 // reported by the catch.
-                var lineagePath = new LineagePath(((ActionProperties)SelectedLineageNode.Item).Name, false, true)
+                var lineagePath = new LineagePath(SelectedLineageNode.Item.Name, false, true)
                 {
                     // The document name must be part of the path, not implied, so the action path
                     // is complete.

@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
             try
             {
                 // Same path as the impact command; only the direction flag below differs.
-                var lineagePath = new LineagePath(((ActionProperties)SelectedLineageNode.Item).Name, false, false);
+                var lineagePath = new LineagePath(SelectedLineageNode.Item.Name, false, false);
                 // False selects lineage (backward) rather than impact; it must be set before
                 // ItemPath triggers the reload.
                 LineageDocument.MoveForward = false;

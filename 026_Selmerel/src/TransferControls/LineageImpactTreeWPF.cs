@@ -102,7 +102,7 @@ namespace Selmerel.TransferControls
             if (SelectedNode is not LineageImpactItemTreeNode)
                 return;
             if (_preventExpand)
-                ((TreeViewItem)SelectedNode).IsExpanded = false;
+                SelectedNode.IsExpanded = false;
             _preventExpand = false;
         }
 
@@ -110,7 +110,7 @@ namespace Selmerel.TransferControls
         {
             if (SelectedNode is not LineageImpactItemTreeNode)
 				return;
-            ((TreeViewItem)SelectedNode).IsExpanded = _preventExpand;
+            SelectedNode.IsExpanded = _preventExpand;
             _preventExpand = false;
         }
 

@@ -60,7 +60,7 @@ namespace Selmerel.TransferControls
                     MapValueType = MapType
                 };                
                 SelectedLink.Map = map;
-                ((IFlowLink)SelectedLink).Refresh();
+                SelectedLink.Refresh();
             }
             catch (Exception ex)
             {

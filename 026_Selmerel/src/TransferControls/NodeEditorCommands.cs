@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
         /// True when the edited action uses the "VmdlEntityCache" template; this string must match
         /// the template name exactly.
         /// </summary>
-        public bool EditingCache => ((ActionProperties)TaskControlContainer.TaskItem).ActionTemplateName == "VmdlEntityCache";
+        public bool EditingCache => TaskControlContainer.TaskItem.ActionTemplateName == "VmdlEntityCache";
 
         internal void ChangeEditingNode(string documentItemName)
         {
@@ -54,7 +54,7 @@ namespace Selmerel.TransferControls
             // ends up as the edited item.
             foreach (IFlowNode taskInfoNode in TaskControlContainer.DiagramView.DiagramDocument.Tasks)
             {
-                if (((ActionProperties)((IActionNode)taskInfoNode).Item).Name == documentItemName)
+                if (taskInfoNode.Item.Name == documentItemName)
                 {
                     if (EditingCache)
                     {
@@ -64,13 +64,13 @@ namespace Selmerel.TransferControls
                         if (TaskControlContainer.DiagramView is DiagramViewDataModelVirtualWpf dataModelView)
                         {
                             dataModelView.RevertTemplateForCurrentlyEditingObject();
-                            dataModelView.SetCurrentlyEditingObject(((IActionNode)taskInfoNode).Item);
+                            dataModelView.SetCurrentlyEditingObject(taskInfoNode.Item);
                             dataModelView.StoreOriginalTemplateNameAndAssignForCacheEditing();
                         }
                     }
                     // Assigned after the cache swap so the container sees the new item only once
                     // its template is set up.
-                    TaskControlContainer.TaskItem = ((IActionNode)taskInfoNode).Item;
+                    TaskControlContainer.TaskItem = taskInfoNode.Item;
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace Selmerel.TransferControls
                 var d = DiagramView.DiagramDocument;
                 if ((document = d as DiagramDocumentDataModelVirtual) != null)
                 {
-                    foreach (string name in document.Tasks.Where(task => document.FlowDocument.IsCacheEnabled(task.Item)).Select((BaseNodeData node) => ((ActionProperties)node.Item).Name).OrderBy(name => name))
+                    foreach (string name in document.Tasks.Where(task => document.FlowDocument.IsCacheEnabled(task.Item)).Select((BaseNodeData node) => node.Item.Name).OrderBy(name => name))
                     {
                         Items.Add(name);
                     }
@@ -227,7 +227,7 @@ namespace Selmerel.TransferControls
 
             // Names are sorted so the list order does not depend on diagram order; duplicate names
             // appear more than once.
-            foreach (string name in DiagramView.DiagramDocument.Tasks.Select(node => ((ActionProperties)((IActionNode)node).Item).Name).OrderBy(name => name))
+            foreach (string name in DiagramView.DiagramDocument.Tasks.Select(node => node.Item.Name).OrderBy(name => name))
             {
                 Items.Add(name);
             }

@@ -110,7 +110,7 @@ namespace Selmerel.TransferControls
 					AddView(txnItem.Current.View);
 					break;
 				case TransactionActionType.Remove:
-					DeleteView((string) txnItem.Current.View.Name);
+					DeleteView(txnItem.Current.View.Name);
 					break;
 				case TransactionActionType.Rename:
 					RenameView(txnItem.Current.Property.NameBefore, txnItem.Current.Property.Name);
@@ -248,7 +248,7 @@ namespace Selmerel.TransferControls
 				// observes again only after loading succeeds.
 				FlowDocument.RemoveObserver(this);
 
-				((IContainsFlowDocument) DefaultView.DiagramDocument).FlowDocument = Window.CurrentInstance;
+				DefaultView.DiagramDocument.FlowDocument = Window.CurrentInstance;
 				Window.DiagramDocument = DefaultView.DiagramDocument;
 				Window.BuildToolbar(DefaultView);
 				
@@ -515,7 +515,7 @@ namespace Selmerel.TransferControls
 				return;
 
 			var flowView = (DiagramViewFlowBaseWpf)tabPage.Content;
-			((IContainsFlowDocument) flowView.DiagramDocument).FlowDocument.RemoveObserver(flowView.DiagramDocument);
+			flowView.DiagramDocument.FlowDocument.RemoveObserver(flowView.DiagramDocument);
 			Window.SubjectAreaTabstrip.Items.Remove(tabPage);
 			FlowDocument.RemoveView(tabPage.Name);
 			// After a delete, the default view "Main" becomes the selected one.

@@ -32,7 +32,7 @@ namespace Selmerel.TransferControls
 			set
 			{
 				// A null assignment is ignored, as in DataModelSyncFlowGenOptionsControl.
-				if ((object)value == null)
+				if (value == null)
 				{
 					return;
 				}

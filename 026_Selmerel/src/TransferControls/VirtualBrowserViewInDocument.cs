@@ -22,7 +22,7 @@ namespace Selmerel.TransferControls
                                              DataModelView?.DiagramDocument?.Tasks.Any(
                                                  o =>
                                                  {
-                                                     return ((IActionNode)o).Item.Name == BrowserBaseControl.SelectedNodeText;
+                                                     return o.Item.Name == BrowserBaseControl.SelectedNodeText;
                                                  }) == true;
 
         protected override void Perform()

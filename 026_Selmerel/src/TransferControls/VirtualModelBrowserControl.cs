@@ -64,7 +64,7 @@ namespace Selmerel.TransferControls
 
             }
 
-            popupMenuBase?.Show((Control)this);
+            popupMenuBase?.Show(this);
         }
 
         private bool HasDifferentTypes(IList<TreeViewItem> nodes)
@@ -125,7 +125,7 @@ namespace Selmerel.TransferControls
                     _entityTypeVals.Add(val, i);
                 }
 
-                var actions = ((FlowDocument)tree.CurrentDataModelDocument).Actions;
+                var actions = tree.CurrentDataModelDocument.Actions;
                 foreach (FlowDocumentItemAction action in actions)
                 {
                     var itemData = action.ItemData;

@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls
 			{
 				// The parameter info is built before the try block, so a TransferException thrown
 				// while collecting it is not caught by the handler below.
-				FlowDocumentParameterInfo documentParameterInfo = new FlowDocumentParameterInfo((FlowDocument)((DocumentWindowWorkflowBaseWpf)IdeManager.Instance.SelectedDocument).WorkflowDocument);
+				FlowDocumentParameterInfo documentParameterInfo = new FlowDocumentParameterInfo(((DocumentWindowWorkflowBaseWpf)IdeManager.Instance.SelectedDocument).WorkflowDocument);
 				try
 				{
 					FormParameterInfoReplacementWPF formParameterInfoReplacementWPF = new FormParameterInfoReplacementWPF();

@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
 				// constructor are kept.
 				documentTemplateWorkflow2.TemplateFlags &= ~DocumentTemplateFlags.CanCreateNew;
 			}
-			((NamedObjectList<DocumentTemplateBase>)DocumentTemplates).Add(documentTemplateWorkflow);
+			DocumentTemplates.Add(documentTemplateWorkflow);
 		}
 	}
 	public class WorkflowModule2 : DiagramModuleBase, ILicensedModule, ILicensedItem
@@ -63,7 +63,7 @@ namespace Selmerel.TransferControls
 		protected override void AddDocumentWindowTypes()
 		{
 			DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowWorkflow2Wpf), FileType.Workflow2, global::Selmerel.Localization.Localizable.DocDesc.Workflow2.NewFilePrefix, "WorkflowDocument2"));
-			((NamedObjectList<DocumentTemplateBase>)DocumentTemplates).Add(new DocumentTemplateWorkflow2());
+			DocumentTemplates.Add(new DocumentTemplateWorkflow2());
 		}
 	}
 	/// <summary>
@@ -94,7 +94,7 @@ namespace Selmerel.TransferControls
 
 		public override VerificationMessageList Verify(string filePath)
 		{
-			FlowDocument document = (FlowDocument)new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
+			FlowDocument document = new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 			// The string is passed as a context label for the verifier; both templates pass the
 			// same label.
 			WorkflowDocumentVerifier workflowDocumentVerifier = new WorkflowDocumentVerifier(new Transfer.Dataflow.FlowDocumentContext(document, "WorkflowModule:69", null, null));
@@ -126,7 +126,7 @@ namespace Selmerel.TransferControls
 
 		public override VerificationMessageList Verify(string filePath)
 		{
-			FlowDocument document = (FlowDocument)new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
+			FlowDocument document = new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 			WorkflowDocumentVerifier workflowDocumentVerifier = new WorkflowDocumentVerifier(new Transfer.Dataflow.FlowDocumentContext(document, "WorkflowModule:69", null, null));
 			return GetMessages(workflowDocumentVerifier);
 		}

@@ -22,19 +22,19 @@ namespace Selmerel.TransferControls
 			BaseNodeData result;
 			if (taskTemplate is WorkflowActionTemplateDecision)
 			{
-				result = (BaseNodeData)new WorkflowDecisionNodeData(taskTemplate, name, View);
+				result = new WorkflowDecisionNodeData(taskTemplate, name, View);
 			}
 			else if (taskTemplate is WorkflowActionTemplateExplicitOr)
 			{
-				result = (BaseNodeData)new WorkflowLogicNodeData(taskTemplate, name, View);
+				result = new WorkflowLogicNodeData(taskTemplate, name, View);
 			}
 			else if (taskTemplate.TemplateType == FlowActionTemplateType.Annotation)
 			{
-				result = (BaseNodeData)new AnnotationNodeData(taskTemplate, name, View);
+				result = new AnnotationNodeData(taskTemplate, name, View);
 			}
 			else if (taskTemplate.TemplateType != FlowActionTemplateType.ControlFlow)
 			{
-				result = (BaseNodeData)new WorkflowNonControlFlowNodeData(taskTemplate, name, View);
+				result = new WorkflowNonControlFlowNodeData(taskTemplate, name, View);
 			}
 			else
 			{

@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
                 // command.
                 TransferStarter.Start(document, filePath, archive, new WorkflowRunOptions
                 {
-                    ActionName = ((ActionProperties)SelectedAction).Name,
+                    ActionName = SelectedAction.Name,
                     RunType = RunType
                 });
             }

@@ -31,9 +31,9 @@ namespace Selmerel.TransferControls
 		{
 			base.BuildToolbar(toolBar, view);
 			ISelmerelBarManager barManager = ((IHasBarManager)(object)toolBar).BarManager;
-			ISelmerelBarCommandLinkCollection commandLinks = ((ISelmerelBarControl)toolBar).CommandLinks;
-			AddLink(((ISelmerelBarControl)toolBar).CommandLinks, typeof(DiagramCommandExpandAll), isNewGroup: true, barManager);
-			AddLink(((ISelmerelBarControl)toolBar).CommandLinks, typeof(DiagramCommandCollapseAll), barManager);
+			ISelmerelBarCommandLinkCollection commandLinks = toolBar.CommandLinks;
+			AddLink(toolBar.CommandLinks, typeof(DiagramCommandExpandAll), isNewGroup: true, barManager);
+			AddLink(toolBar.CommandLinks, typeof(DiagramCommandCollapseAll), barManager);
 			AddLink(commandLinks, typeof(FlowCommandDiagramAutoFitAll), barManager);
 			AddLink(commandLinks, typeof(FlowCommandUseOrthogonalLinks), barManager);
 			AddLink(commandLinks, typeof(DataflowCommandAddAIMap), barManager);

@@ -21,8 +21,7 @@ namespace Selmerel.TransferControls
         protected override void Perform()
         {
             LineagePath path = new LineagePath(ItemPath);
-            var view = IdeManager.Instance.CreateFileDocumentAndOpen(GetFilePath(path.DocumentName), JaldaLinContext.Client.DataViewer.GetFileContext())
-                       as IDocumentWindowContentControl;
+            var view = IdeManager.Instance.CreateFileDocumentAndOpen(GetFilePath(path.DocumentName), JaldaLinContext.Client.DataViewer.GetFileContext());
 
             if (view == null || !(view is ISupportsGoToItem) || path.Mode == LineageMode.Document)
                 return;

@@ -33,7 +33,7 @@ public class AiClientLogger : ILogger<IAiClient>
         if (state == null || Application.Current == null) return;
         // Debug entries are written only when QA, debug or instrumentation mode is on.
         if (logLevel == LogLevel.Debug && !JaldaLinContext.IsQaOrDebugOrInstrumentationOn) return;
-        Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
+        Application.Current.Dispatcher.BeginInvoke(() =>
         {
             var message = state.ToString();
             if (IdeManager.Instance?.OutputWindow != null)
@@ -41,6 +41,6 @@ public class AiClientLogger : ILogger<IAiClient>
                 IdeManager.Instance.OutputWindow.ChangeOutputType("Ai Flow");
                 IdeManager.Instance.OutputWindow.Add("Ai Flow", message);
             }
-        }), DispatcherPriority.Render);
+        }, DispatcherPriority.Render);
     }
 }

@@ -112,7 +112,7 @@ internal class AiDiagramDocument : DiagramDocumentFlowModel
     {
         FlowDocumentItemAction item = node.Item;
         item.Description = item.ActionTemplate.Description;
-        item.ItemData = (IFlowItemData)((ICloneable)item.ItemData).Clone();
+        item.ItemData = (IFlowItemData)item.ItemData.Clone();
     }
 
     protected override BaseNodeData CreateNode(IFlowActionTemplate template, string nodeName, bool isShared = false)
@@ -159,27 +159,27 @@ internal class AiDiagramDocument : DiagramDocumentFlowModel
     {
         BaseNodeData baseNodeData = null;
         BaseNodeData baseNodeData2 = null;
-        BaseNodeHeader baseNodeHeader = ((IDiagramLink)link).FromNode as BaseNodeHeader;
+        BaseNodeHeader baseNodeHeader = link.FromNode as BaseNodeHeader;
         if (baseNodeHeader != null)
         {
             baseNodeData = (BaseNodeData)baseNodeHeader.DataContext;
         }
         else
         {
-            BaseNodeControl baseNodeControl = ((IDiagramLink)link).FromNode as BaseNodeControl;
+            BaseNodeControl baseNodeControl = link.FromNode as BaseNodeControl;
             if (baseNodeControl != null)
             {
                 baseNodeData = baseNodeControl.Data;
             }
         }
-        BaseNodeHeader baseNodeHeader2 = ((IDiagramLink)link).ToNode as BaseNodeHeader;
+        BaseNodeHeader baseNodeHeader2 = link.ToNode as BaseNodeHeader;
         if (baseNodeHeader2 != null)
         {
             baseNodeData2 = (BaseNodeData)baseNodeHeader2.DataContext;
         }
         else
         {
-            BaseNodeControl baseNodeControl2 = ((IDiagramLink)link).ToNode as BaseNodeControl;
+            BaseNodeControl baseNodeControl2 = link.ToNode as BaseNodeControl;
             if (baseNodeControl2 != null)
             {
                 baseNodeData2 = baseNodeControl2.Data;

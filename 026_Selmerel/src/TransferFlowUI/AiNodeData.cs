@@ -34,7 +34,7 @@ namespace Selmerel.TransferFlowUI
 
             // Deferred to the dispatcher so the flow document is read after construction finishes;
             // until the callback runs, HideMappingPorts keeps whatever the base constructor left.
-            _ = view?.Dispatcher?.BeginInvoke((Func<bool>)(() =>
+            _ = view?.Dispatcher?.BeginInvoke(() =>
             {
                 var canCreateMaps = view?.FlowDocument?.CanCreateMaps ?? false;
                 // Mapping ports are hidden exactly when the document can create maps, and hidden
@@ -42,7 +42,7 @@ namespace Selmerel.TransferFlowUI
                 HideMappingPorts = canCreateMaps;
                 return canCreateMaps;
 
-            }));
+            });
 
 
             ShowCollapseButton = false;
@@ -66,13 +66,13 @@ namespace Selmerel.TransferFlowUI
                 ShowOutgoingPorts = false;
             }
 
-            _ = view?.Dispatcher?.BeginInvoke((Func<bool>)(() =>
+            _ = view?.Dispatcher?.BeginInvoke(() =>
             {
                 var canCreateMaps = view?.FlowDocument?.CanCreateMaps ?? false;
                 HideMappingPorts = canCreateMaps;
                 return canCreateMaps;
 
-            }));
+            });
 
             ShowCollapseButton = false;
         }

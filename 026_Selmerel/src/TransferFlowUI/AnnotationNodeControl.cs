@@ -27,7 +27,7 @@ namespace Selmerel.TransferFlowUI
         }
         public override AnnotationNodeControl GetSelectedNodeControl()
         {
-            return (Selection as IDiagramSelection)?.OfType<AnnotationNodeControl>().FirstOrDefault();
+            return Selection?.OfType<AnnotationNodeControl>().FirstOrDefault();
         }
 
         public override void Rename(IDiagramView view)

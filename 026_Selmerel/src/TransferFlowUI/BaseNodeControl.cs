@@ -260,7 +260,7 @@ namespace Selmerel.TransferFlowUI
 
         public IDiagramFlowDocument Document
         {
-            get => ((Northwoods.GoXam.Part)Node).Diagram?.Model as DiagramDocumentFlowModel;
+            get => Node.Diagram?.Model as DiagramDocumentFlowModel;
         }
 
         IDiagramObject IDiagramObject.DiagramObjectParent => _DiagramObjectParent ?? (_DiagramObjectParent = GetDiagramObjectParent());
@@ -523,7 +523,7 @@ namespace Selmerel.TransferFlowUI
 
         protected IFlowItemData ItemData => Action.ItemData;
 
-        protected FlowDocument FlowDocument => ((IContainsFlowDocument)Document).FlowDocument;
+        protected FlowDocument FlowDocument => Document.FlowDocument;
 
         protected void BuildContextMenu()
         {

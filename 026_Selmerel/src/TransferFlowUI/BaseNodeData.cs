@@ -385,7 +385,7 @@ namespace Selmerel.TransferFlowUI
 			{
 				if (AreMappingPortsAvailable(link))
 				{
-					((DiagramDocumentFlowModel)Document).AddToDiagram((IFlowDocumentLink)link);
+					((DiagramDocumentFlowModel)Document).AddToDiagram(link);
 				}
 			}
 

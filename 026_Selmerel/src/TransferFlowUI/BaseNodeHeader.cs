@@ -310,7 +310,7 @@ namespace Selmerel.TransferFlowUI
         /// </summary>
         public void UpdateActionName()
         {
-            ((BaseNodeData)DataContext).ActionName = ((ActionProperties)((BaseNodeData)DataContext).Item).Name;
+            ((BaseNodeData)DataContext).ActionName = ((BaseNodeData)DataContext).Item.Name;
         }
     }
 }

@@ -230,25 +230,25 @@ internal class CustomPartManager : PartManager
 	private Point GetExistingToPortPoint(FrameworkElement toPort)
 	{
 		// A port not in the diagram's visual tree falls back to the view point (0, 9).
-		if (!((Visual)base.Diagram).IsAncestorOf(toPort))
+		if (!Diagram.IsAncestorOf(toPort))
 		{
 			return base.Diagram.Panel.TransformViewToModel(new Point(0.0, 9.0));
 		}
 		// Y of 9 within the port's own coordinates gives the height used as its attach point.
-		Point p = ((Visual)toPort).TransformToAncestor((Visual)base.Diagram).Transform(new Point(0.0, 9.0));
+		Point p = toPort.TransformToAncestor(Diagram).Transform(new Point(0.0, 9.0));
 		return base.Diagram.Panel.TransformViewToModel(p);
 	}
 
 	private Point GetExistingFromPortPoint(Northwoods.GoXam.Link link, FrameworkElement fromPort, bool isNodeCollapsed)
 	{
-		if (!((Visual)base.Diagram).IsAncestorOf(fromPort))
+		if (!Diagram.IsAncestorOf(fromPort))
 		{
 			return base.Diagram.Panel.TransformViewToModel(new Point(0.0, 9.0));
 		}
-		Point p = ((Visual)fromPort).TransformToAncestor((Visual)base.Diagram).Transform(new Point(0.0, 9.0));
+		Point p = fromPort.TransformToAncestor(Diagram).Transform(new Point(0.0, 9.0));
 		// A collapsed node attaches 40 units left of its right edge; otherwise the attach point is
 		// the right edge of the port.
-		double num = (isNodeCollapsed ? ((FrameworkElement)link.FromNode).ActualWidth - 40.0 : fromPort.ActualWidth);
+		double num = (isNodeCollapsed ? link.FromNode.ActualWidth - 40.0 : fromPort.ActualWidth);
 		p.X += num;
 		return base.Diagram.Panel.TransformViewToModel(p);
 	}
@@ -264,7 +264,7 @@ internal class CustomPartManager : PartManager
 
 	private (bool isPortInBounds, bool isPortAbove) IsPortVisible(FrameworkElement port, Northwoods.GoXam.Node node)
 	{
-		Point point = ((Visual)port).TransformToAncestor((Visual)node).Transform(new Point(0.0, 0.0));
+		Point point = port.TransformToAncestor(node).Transform(new Point(0.0, 0.0));
 		// A port sitting exactly at the node origin is treated as visible and above.
 		if (point.X == 0.0 && point.Y == 0.0)
 		{
@@ -294,14 +294,14 @@ internal class CustomPartManager : PartManager
 
 	private void SetItemPortVisibility(TreeViewItemPort itemPort, bool isVisible)
 	{
-		((UIElement)itemPort).Visibility = (isVisible ? Visibility.Visible : Visibility.Collapsed);
+		itemPort.Visibility = (isVisible ? Visibility.Visible : Visibility.Collapsed);
 		System.Windows.Controls.TreeViewItem treeViewItem = GetTreeViewItem(itemPort);
 		if (treeViewItem?.HasItems == true)
 		{
 			FrameworkElement expanderForTreeViewItem = GetExpanderForTreeViewItem(treeViewItem);
 			if (expanderForTreeViewItem != null)
 			{
-				((UIElement)expanderForTreeViewItem).Visibility = (isVisible ? Visibility.Visible : Visibility.Collapsed);
+				expanderForTreeViewItem.Visibility = (isVisible ? Visibility.Visible : Visibility.Collapsed);
 			}
 		}
 	}
@@ -323,11 +323,11 @@ internal class CustomPartManager : PartManager
 
 	private TreeViewItemPort GetTopItemIfAboveVisibleArea(Node parentNode, TreeViewItemPort topItem)
 	{
-		if (topItem != null && ((Visual)parentNode).IsAncestorOf(topItem))
+		if (topItem != null && parentNode.IsAncestorOf(topItem))
 		{
 			// Keeps the top item only when its top lies less than 53 above... below the node top,
 			// meaning it is cut off by the upper edge of the scroll area.
-			topItem = ((!(((Visual)topItem).TransformToAncestor((Visual)parentNode).Transform(new Point(0.0, 0.0)).Y < 53.0)) ? null : topItem);
+			topItem = ((!(topItem.TransformToAncestor(parentNode).Transform(new Point(0.0, 0.0)).Y < 53.0)) ? null : topItem);
 		}
 		return topItem;
 	}
@@ -350,9 +350,9 @@ internal class CustomPartManager : PartManager
 	{
 		foreach (TreeViewItemPort itemPort in itemPorts)
 		{
-			if (((Visual)parentNode).IsAncestorOf(itemPort))
+			if (parentNode.IsAncestorOf(itemPort))
 			{
-				Rect elementBounds = ((Northwoods.GoXam.Part)parentNode).GetElementBounds((FrameworkElement)(object)itemPort);
+				Rect elementBounds = parentNode.GetElementBounds((FrameworkElement)(object)itemPort);
 				// A port whose bounds are not wholly inside the scroll viewer is partly clipped,
 				// so it is the one to hide.
 				if (!scrollViewerBounds.Contains(elementBounds))
@@ -374,8 +374,8 @@ internal class CustomPartManager : PartManager
 		// and never hides more than one port per edge.
 		MakeHiddenItemsVisible(nodeControl);
 		Node node = nodeControl.Node;
-		ScrollViewer scrollViewer = ((DependencyObject)node).FindFirstVisualChild<ScrollViewer>();
-		Rect elementBounds = ((Northwoods.GoXam.Part)node).GetElementBounds((FrameworkElement)(object)scrollViewer);
+		ScrollViewer scrollViewer = node.FindFirstVisualChild<ScrollViewer>();
+		Rect elementBounds = node.GetElementBounds((FrameworkElement)(object)scrollViewer);
 		TreeViewItemPort bottomItem = GetBottomItem(node, elementBounds);
 		TreeViewItemPort topItem = GetTopItem(node, elementBounds);
 		HideRequiredItems(topItem, bottomItem, nodeControl);
@@ -421,8 +421,8 @@ internal class CustomPartManager : PartManager
 	{
 		Node node = new SelmerelNode();
 		node.Content = new PartBinding(node, nodedata);
-		((FrameworkElement)node).DataContext = node.Content;
-		((System.Windows.Controls.ContentPresenter)node).ContentTemplate = templ;
+		node.DataContext = node.Content;
+		node.ContentTemplate = templ;
 		node.IsLinkLabel = islinklabel;
 		// Category is set only when it is non-empty and differs, so the node keeps its default
 		// otherwise.

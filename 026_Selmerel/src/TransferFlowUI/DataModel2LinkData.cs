@@ -281,7 +281,7 @@ namespace Selmerel.TransferFlowUI
 				var fromNode = (IFlowNode)LinkControl?.FromNode;
 				if (fromNode != null)
 				{
-					var fLineagePath = new LineagePath(null, ((ActionProperties)fromNode.Item).Name, e.ParentElement, true);
+					var fLineagePath = new LineagePath(null, fromNode.Item.Name, e.ParentElement, true);
 					this.FTreeNode = fromNode?.GetTreeNode(fLineagePath.ToString(), false);
 					this.FTreeNode?.Tree.FocusNode(this.FTreeNode);
 				}
@@ -289,7 +289,7 @@ namespace Selmerel.TransferFlowUI
 				var toNode = (IFlowNode)LinkControl?.ToNode;
 				if (toNode != null)
 				{
-					var tLineagePath = new LineagePath(null, ((ActionProperties)toNode.Item).Name, e.ChildElement, true);
+					var tLineagePath = new LineagePath(null, toNode.Item.Name, e.ChildElement, true);
 					this.TTreeNode = toNode?.GetTreeNode(tLineagePath.ToString(), false);
 					this.TTreeNode?.Tree.FocusNode(this.TTreeNode);
 				}

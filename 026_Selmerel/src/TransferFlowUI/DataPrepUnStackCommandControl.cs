@@ -303,7 +303,7 @@ public class DataPrepUnStackCommandControl : DataPrepBaseControlWPF
         unStackMapperField.IsGroupCountChecked = true;
         // The stored constant is unboxed as long first, so its value must be a boxed long; any
         // other boxed type throws here.
-        unStackMapperField.GroupCount = (decimal)(long)internalGroupCountCommand.GroupCount.Value;
+        unStackMapperField.GroupCount = (long)internalGroupCountCommand.GroupCount.Value;
 
         for (var i = 0; i < internalGroupCountCommand?.Keys?.Nodes?.Count; i++)
         {

@@ -141,7 +141,7 @@ namespace Selmerel.TransferFlowUI
                     case TransactionActionType.RefreshNode:
                         // Needs a node to exist for this name. If FindFlowNode returns null, the
                         // cast and the Item access throw.
-                        RefreshDiagramItem(((IActionNode)FindFlowNode(transactionItem.Current.Property.Name)).Item);
+                        RefreshDiagramItem(FindFlowNode(transactionItem.Current.Property.Name).Item);
                         break;
 
                     case TransactionActionType.Cut:

@@ -72,7 +72,7 @@ namespace Selmerel.TransferFlowUI
         }
         protected virtual void AddTask(FlowDocument flowDocument, IFlowNode node)
         {
-            var action = ((IActionNode)node).Item;
+            var action = node.Item;
             action.Description = action.ActionTemplate.Description;
             // The item data is cloned so the dropped action does not share settings with its
             // template or source.

@@ -89,7 +89,7 @@ namespace Selmerel.TransferFlowUI
         /// <param name="node">The action that is dropped</param>
         protected virtual void AddTask(FlowDocument flowDocument, IFlowNode node)
         {
-            var action = ((IActionNode)node).Item;
+            var action = node.Item;
             action.Description = action.ActionTemplate.Description;
             action.ItemData = (IFlowItemData)action.ItemData.Clone();
         }

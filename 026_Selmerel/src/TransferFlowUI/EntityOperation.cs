@@ -573,11 +573,11 @@ namespace Selmerel.TransferFlowUI
 					{
 						return new EntityInfo
 						{
-							Name = ((FlowItemDataBase)entityData).Name,
+							Name = entityData.Name,
 							Type = entityData.EntityType.ToString(),
 							Description = entityData.Definition,
 							AttributeCount = entityData.DbLayout.Fields.Count,
-							RelationshipCount = document.Relationships.Count((FlowDocumentItemRelationship r) => r.ParentActionName == ((FlowItemDataBase)entityData).Name || r.ChildActionName == ((FlowItemDataBase)entityData).Name)
+							RelationshipCount = document.Relationships.Count((FlowDocumentItemRelationship r) => r.ParentActionName == entityData.Name || r.ChildActionName == entityData.Name)
 						};
 					}
 					return null;
@@ -717,7 +717,7 @@ namespace Selmerel.TransferFlowUI
 				{
 					// With useLogicalNames false the physical TableInfo.Name is used without a
 					// null check, although the schema line just below does guard TableInfo.
-					string name = (useLogicalNames ? ((FlowItemDataBase)entityData).Name : entityData.TableInfo.Name);
+					string name = (useLogicalNames ? entityData.Name : entityData.TableInfo.Name);
 					string schema = entityData.TableInfo?.Schema ?? "dbo";
 					// The key is schema plus name, for example "dbo.Customer" when no schema is
 					// set. Two entities that resolve to the same key leave only the last one in
@@ -726,34 +726,34 @@ namespace Selmerel.TransferFlowUI
 					// ToDictionary throws when two fields share a name under the chosen naming,
 					// and the outer catch turns that into an error response.
 					Dictionary<string, string> columns = (from field in entityData.DbLayout.Fields.OfType<DbLayoutField>()
-						select field).ToDictionary((DbLayoutField field) => (!useLogicalNames) ? field.ColumnName : ((BaseField)field).Name, (DbLayoutField field) => ((BaseField)field).DataType.ToString());
+						select field).ToDictionary((DbLayoutField field) => (!useLogicalNames) ? field.ColumnName : field.Name, (DbLayoutField field) => field.DataType.ToString());
 					List<string> primaryKeys = (from field in entityData.DbLayout.Fields.OfType<DbLayoutField>()
-						where ((BaseField)field).IsPrimaryKey
-						select field).Select((DbLayoutField field) => useLogicalNames ? ((BaseField)field).Name : field.ColumnName).ToList();
+						where field.IsPrimaryKey
+						select field).Select((DbLayoutField field) => useLogicalNames ? field.Name : field.ColumnName).ToList();
 					List<Dictionary<string, string>> foreignKeys = new List<Dictionary<string, string>>();
 					// Only relationships in which this entity is the child become foreign keys.
 					// Parent and child are matched by name ignoring case, but the element field
 					// names below are matched exactly.
 					foreach (FlowDocumentItemRelationship relationship in (from r in document.Relationships
-						where string.Equals(r.ChildActionName, ((FlowItemDataBase)entityData).Name, StringComparison.OrdinalIgnoreCase)
+						where string.Equals(r.ChildActionName, entityData.Name, StringComparison.OrdinalIgnoreCase)
 						select r).ToList())
 					{
-						if (!(document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, relationship.ParentActionName, StringComparison.OrdinalIgnoreCase))?.ItemData is DataModelItemDataEntityTable parentData))
+						if (!(document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, relationship.ParentActionName, StringComparison.OrdinalIgnoreCase))?.ItemData is DataModelItemDataEntityTable parentData))
 						{
 							continue;
 						}
-						string parentName = (useLogicalNames ? ((FlowItemDataBase)parentData).Name : parentData.TableInfo.Name);
+						string parentName = (useLogicalNames ? parentData.Name : parentData.TableInfo.Name);
 						string parentSchema = parentData.TableInfo?.Schema ?? "dbo";
 						foreach (FlowDocumentRelationshipElement element in relationship.Elements)
 						{
-							DbLayoutField childField = entityData.DbLayout.Fields.OfType<DbLayoutField>().FirstOrDefault((DbLayoutField f) => ((BaseField)f).Name == element.ChildElement);
-							DbLayoutField parentField = parentData.DbLayout.Fields.OfType<DbLayoutField>().FirstOrDefault((DbLayoutField f) => ((BaseField)f).Name == element.ParentElement);
+							DbLayoutField childField = entityData.DbLayout.Fields.OfType<DbLayoutField>().FirstOrDefault((DbLayoutField f) => f.Name == element.ChildElement);
+							DbLayoutField parentField = parentData.DbLayout.Fields.OfType<DbLayoutField>().FirstOrDefault((DbLayoutField f) => f.Name == element.ParentElement);
 							// A relationship element whose field is missing on either side is
 							// dropped from the output without an error.
 							if (childField != null && parentField != null)
 							{
-								string childColumn = (useLogicalNames ? ((BaseField)childField).Name : childField.ColumnName);
-								string parentColumn = (useLogicalNames ? ((BaseField)parentField).Name : parentField.ColumnName);
+								string childColumn = (useLogicalNames ? childField.Name : childField.ColumnName);
+								string parentColumn = (useLogicalNames ? parentField.Name : parentField.ColumnName);
 								// The reference is written as schema.table.column, for example
 								// "dbo.Customer.Id".
 								Dictionary<string, string> fk = new Dictionary<string, string>
@@ -858,7 +858,7 @@ namespace Selmerel.TransferFlowUI
 					{
 						return new EntityInfo
 						{
-							Name = (useLogicalNames ? ((FlowItemDataBase)entityData).Name : entityData.TableInfo.Name),
+							Name = (useLogicalNames ? entityData.Name : entityData.TableInfo.Name),
 							Type = entityData.EntityType.ToString(),
 							Description = entityData.Definition
 						};
@@ -906,7 +906,7 @@ namespace Selmerel.TransferFlowUI
 						return BuildErrorResponse("No active data model document found");
 					}
 				}
-				FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+				FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 				if (entityAction == null)
 				{
 					return BuildErrorResponse("Entity '" + entityName + "' not found in the model");
@@ -957,7 +957,7 @@ namespace Selmerel.TransferFlowUI
 						return BuildErrorResponse("No active data model document found");
 					}
 				}
-				FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+				FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 				if (entityAction == null)
 				{
 					return BuildErrorResponse("Entity '" + entityName + "' not found in the model");
@@ -1057,8 +1057,8 @@ namespace Selmerel.TransferFlowUI
 					Selmerel.Transfer.DataModelItemDataEntityTable entityData = document.GetItemData(actualSource);
 					string aliasPrefix = actualSource + "_";
 					List<string> fieldNames = (from field in entityData.DbLayout.Fields.Cast<DbLayoutField>()
-						where !((BaseField)field).IsPrimaryKey
-						select ((BaseField)field).Name).ToList();
+						where !field.IsPrimaryKey
+						select field.Name).ToList();
 					dataDoc.Merge(actualSource, actualTarget, aliasPrefix, fieldNames);
 					document.Save(document.Name);
 					merger.NotifyObservers();
@@ -1107,7 +1107,7 @@ namespace Selmerel.TransferFlowUI
 					// place, so the rename reaches the open editor instead of a separate loaded
 					// copy.
 					Selmerel.Transfer.DataModelDocumentBase openDocument = (from doc in DataModelOperationHelper.GetAllOpenDataModelDocuments()
-						where string.Equals(((PersistableBase)doc).Name, dataModelPath, StringComparison.OrdinalIgnoreCase)
+						where string.Equals(doc.Name, dataModelPath, StringComparison.OrdinalIgnoreCase)
 						select doc).FirstOrDefault();
 					if (openDocument != null)
 					{
@@ -1222,7 +1222,7 @@ namespace Selmerel.TransferFlowUI
 				string[] array = entityNames;
 				foreach (string entityName in array)
 				{
-					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 					if (entityAction == null)
 					{
 						missingEntities.Add(entityName);
@@ -1281,7 +1281,7 @@ namespace Selmerel.TransferFlowUI
 				}
 				// This lookup has no IsEntity filter, unlike the other entity searches; the type
 				// check below is what rejects non-entities.
-				FlowDocumentItemAction targetAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+				FlowDocumentItemAction targetAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 				if (targetAction == null)
 				{
 					return BuildErrorResponse("Entity '" + entityName + "' not found in target model");
@@ -1292,13 +1292,13 @@ namespace Selmerel.TransferFlowUI
 				{
 					return BuildErrorResponse("Entity '" + entityName + "' is not a fact table");
 				}
-				if (targetData.DbLayout.DbFields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField field) => ((DbLayoutFieldBase)field).DataModelRole == DataModelFieldRole.CdcAudit) != null)
+				if (targetData.DbLayout.DbFields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField field) => field.DataModelRole == DataModelFieldRole.CdcAudit) != null)
 				{
 					return BuildErrorResponse("CDC audit field already exists in entity '" + entityName + "'");
 				}
 				// The audit field can only be added once a field marked as the transaction date
 				// exists, and this is checked before any transaction is created.
-				if (targetData.DbLayout.DbFields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => ((DbLayoutFieldBase)f).FactFieldType == FactFieldType.TransactionDate) == null)
+				if (targetData.DbLayout.DbFields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => f.FactFieldType == FactFieldType.TransactionDate) == null)
 				{
 					return BuildErrorResponse("Transaction date field not found in entity '" + entityName + "'");
 				}
@@ -1348,7 +1348,7 @@ namespace Selmerel.TransferFlowUI
 					{
 						return BuildErrorResponse("Field name cannot be empty for entity '" + pair.EntityName + "'");
 					}
-					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, pair.EntityName, StringComparison.OrdinalIgnoreCase));
+					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, pair.EntityName, StringComparison.OrdinalIgnoreCase));
 					if (entityAction == null)
 					{
 						missingEntities.Add(pair.EntityName);
@@ -1360,12 +1360,12 @@ namespace Selmerel.TransferFlowUI
 						// reported, so they count neither as modified nor as missing.
 						continue;
 					}
-					DbLayoutField targetField = entityData.DbLayout.Fields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => string.Equals(((BaseField)f).Name, pair.FieldName, StringComparison.OrdinalIgnoreCase));
+					DbLayoutField targetField = entityData.DbLayout.Fields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => string.Equals(f.Name, pair.FieldName, StringComparison.OrdinalIgnoreCase));
 					if (targetField == null)
 					{
 						missingFields.Add(pair.EntityName + " (field: " + pair.FieldName + ")");
 					}
-					else if (((DbLayoutFieldBase)targetField).DataModelRole == DataModelFieldRole.CdcAudit)
+					else if (targetField.DataModelRole == DataModelFieldRole.CdcAudit)
 					{
 						alreadyCdcAuditEntities.Add(pair.EntityName + " (field: " + pair.FieldName + ")");
 					}
@@ -1404,13 +1404,13 @@ namespace Selmerel.TransferFlowUI
 				// validation pass, so only the name pairs carry over between the two loops.
 				foreach (var (entityName, fieldName) in entitiesToModify)
 				{
-					FlowDocumentItemAction entityAction2 = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+					FlowDocumentItemAction entityAction2 = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 					if (entityAction2 != null && entityAction2.ItemData is DataModelItemDataEntityTable entityData2)
 					{
-						DbLayoutField targetField2 = entityData2.DbLayout.Fields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => string.Equals(((BaseField)f).Name, fieldName, StringComparison.OrdinalIgnoreCase));
+						DbLayoutField targetField2 = entityData2.DbLayout.Fields.Cast<DbLayoutField>().FirstOrDefault((DbLayoutField f) => string.Equals(f.Name, fieldName, StringComparison.OrdinalIgnoreCase));
 						if (targetField2 != null)
 						{
-							((DbLayoutFieldBase)targetField2).DataModelRole = DataModelFieldRole.CdcAudit;
+							targetField2.DataModelRole = DataModelFieldRole.CdcAudit;
 						}
 					}
 				}
@@ -1449,7 +1449,7 @@ namespace Selmerel.TransferFlowUI
 				{
 					// The is-pattern is false on null, so this is simply an existence check. Every
 					// name must resolve before any key is added.
-					if (!(document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase)) is FlowDocumentItemAction))
+					if (!(document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase)) is FlowDocumentItemAction))
 					{
 						missingEntities.Add(entityName);
 					}
@@ -1505,7 +1505,7 @@ namespace Selmerel.TransferFlowUI
 				string[] array = dimensionEntityNames;
 				foreach (string entityName in array)
 				{
-					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, entityName, StringComparison.OrdinalIgnoreCase));
+					FlowDocumentItemAction entityAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, entityName, StringComparison.OrdinalIgnoreCase));
 					if (entityAction == null)
 					{
 						missingEntities.Add(entityName);
@@ -1548,28 +1548,28 @@ namespace Selmerel.TransferFlowUI
 			// visitedEntities keeps every name it adds, so a cycle in the parent chain ends with a
 			// null Parent instead of recursing without end. Unlike the flattened walk, names are
 			// never removed.
-			if (entityAction == null || !entityAction.IsEntity || visitedEntities.Contains(((ActionProperties)entityAction).Name))
+			if (entityAction == null || !entityAction.IsEntity || visitedEntities.Contains(entityAction.Name))
 			{
 				return null;
 			}
-			visitedEntities.Add(((ActionProperties)entityAction).Name);
+			visitedEntities.Add(entityAction.Name);
 			EntityAncestryData entityData = new EntityAncestryData
 			{
-				EntityName = ((ActionProperties)entityAction).Name,
+				EntityName = entityAction.Name,
 				Attributes = new List<string>()
 			};
 			if (entityAction.ItemData is DataModelItemDataEntityTable dataModelItemData)
 			{
 				entityData.Attributes = (from f in dataModelItemData.Layout.Fields.Cast<DbLayoutField>()
-					select ((BaseField)f).Name).ToList();
+					select f.Name).ToList();
 			}
 			// Only the first relationship whose child is this entity is followed. An entity with
 			// several parents shows just one branch here, while the flattened walk follows all of
 			// them.
-			FlowDocumentItemRelationship parentRelationship = document.Relationships.FirstOrDefault((FlowDocumentItemRelationship r) => string.Equals(r.ChildActionName, ((ActionProperties)entityAction).Name, StringComparison.OrdinalIgnoreCase));
+			FlowDocumentItemRelationship parentRelationship = document.Relationships.FirstOrDefault((FlowDocumentItemRelationship r) => string.Equals(r.ChildActionName, entityAction.Name, StringComparison.OrdinalIgnoreCase));
 			if (parentRelationship != null)
 			{
-				FlowDocumentItemAction parentAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, parentRelationship.ParentActionName, StringComparison.OrdinalIgnoreCase));
+				FlowDocumentItemAction parentAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, parentRelationship.ParentActionName, StringComparison.OrdinalIgnoreCase));
 				if (parentAction != null)
 				{
 					entityData.Parent = BuildEntityAncestryData(document, parentAction, visitedEntities);
@@ -1595,7 +1595,7 @@ namespace Selmerel.TransferFlowUI
 		{
 			FlattenedEntityAncestryData result = new FlattenedEntityAncestryData
 			{
-				RootEntity = ((ActionProperties)entityAction).Name,
+				RootEntity = entityAction.Name,
 				MaxLevel = maxParentLevel,
 				Fields = new List<string>()
 			};
@@ -1609,7 +1609,7 @@ namespace Selmerel.TransferFlowUI
 
 		private void BuildFlattenedFieldsRecursive(Selmerel.Transfer.DataModelDocumentBase document, FlowDocumentItemAction entityAction, string currentPath, HashSet<string> usedFieldNames, List<string> resultFields, int currentLevel, int maxParentLevel, HashSet<string> visitedEntities)
 		{
-			if (entityAction == null || !entityAction.IsEntity || visitedEntities.Contains(((ActionProperties)entityAction).Name))
+			if (entityAction == null || !entityAction.IsEntity || visitedEntities.Contains(entityAction.Name))
 			{
 				return;
 			}
@@ -1621,11 +1621,11 @@ namespace Selmerel.TransferFlowUI
 			{
 				return;
 			}
-			visitedEntities.Add(((ActionProperties)entityAction).Name);
+			visitedEntities.Add(entityAction.Name);
 			if (entityAction.ItemData is DataModelItemDataEntityTable dataModelItemData)
 			{
 				foreach (string fieldName in (from f in dataModelItemData.Layout.Fields.Cast<DbLayoutField>()
-					select ((BaseField)f).Name).ToList())
+					select f.Name).ToList())
 				{
 					string fullPath = (string.IsNullOrEmpty(currentPath) ? fieldName : (currentPath + "." + fieldName));
 					resultFields.Add(fullPath);
@@ -1635,14 +1635,14 @@ namespace Selmerel.TransferFlowUI
 			{
 				// The depth limit is reached, so no parents follow. The name is removed here too,
 				// keeping the current-path rule the same on this early exit.
-				visitedEntities.Remove(((ActionProperties)entityAction).Name);
+				visitedEntities.Remove(entityAction.Name);
 				return;
 			}
 			foreach (FlowDocumentItemRelationship parentRelationship in (from r in document.Relationships
-				where string.Equals(r.ChildActionName, ((ActionProperties)entityAction).Name, StringComparison.OrdinalIgnoreCase)
+				where string.Equals(r.ChildActionName, entityAction.Name, StringComparison.OrdinalIgnoreCase)
 				select r).ToList())
 			{
-				FlowDocumentItemAction parentAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(((ActionProperties)a).Name, parentRelationship.ParentActionName, StringComparison.OrdinalIgnoreCase));
+				FlowDocumentItemAction parentAction = document.Actions.FirstOrDefault((FlowDocumentItemAction a) => a.IsEntity && string.Equals(a.Name, parentRelationship.ParentActionName, StringComparison.OrdinalIgnoreCase));
 				if (parentAction != null)
 				{
 					// Parent columns are prefixed with the relationship's ParentAlias, not the
@@ -1655,7 +1655,7 @@ namespace Selmerel.TransferFlowUI
 			// The name is removed on the way back out, which makes visitedEntities track only the
 			// current path rather than every entity seen. A parent reached through two aliases is
 			// therefore listed once under each alias path, while a true cycle still ends the walk.
-			visitedEntities.Remove(((ActionProperties)entityAction).Name);
+			visitedEntities.Remove(entityAction.Name);
 		}
 
 		internal class EntityAncestryData

@@ -10,5 +10,5 @@ public interface IFlowDiagramTreeNodeCollection : IEnumerable<IFlowDiagramTreeNo
 	/// <summary>
 	/// Header comes from the first element's HeaderNode; null for an empty collection.
 	/// </summary>
-	public IFlowDiagramTreeNode Header => (IFlowDiagramTreeNode)((IDiagramHasHeader)((IEnumerable<IFlowDiagramTreeNode>)this).FirstOrDefault())?.HeaderNode;
+	public IFlowDiagramTreeNode Header => (IFlowDiagramTreeNode)((IDiagramHasHeader)this.FirstOrDefault())?.HeaderNode;
 }

@@ -509,7 +509,7 @@ namespace Selmerel.TransferFlowUI
         {
             UsageTracker.UpdateToolboxItemUsage(taskTemplate.Name);
             var ta = new FlowDocumentItemAction(taskTemplate, name);
-            ta.NodeBounds = ta.GetBoundsInfo(pt.X, pt.Y, (IFlowActionTemplate)taskTemplate);
+            ta.NodeBounds = ta.GetBoundsInfo(pt.X, pt.Y, taskTemplate);
             return ta;
         }
 

@@ -247,7 +247,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
             case Key.Space:
                 if (SelectedNode is EntityNode)
                 {
-                    ((TreeViewItem)SelectedNode).IsExpanded = !((TreeViewItem)SelectedNode).IsExpanded;
+                    SelectedNode.IsExpanded = !SelectedNode.IsExpanded;
                 }
 
                 break;
@@ -528,7 +528,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
         }
         else
         {
-            foreach (FlowDocumentItemAction action in ((FlowDocument)CurrentDataModelDocument).Actions)
+            foreach (FlowDocumentItemAction action in CurrentDataModelDocument.Actions)
             {
                 if (action.TemplateType != FlowActionTemplateType.DataModelEntity)
                 {
@@ -789,7 +789,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
             // the item container time to generate its child items. With 10 top nodes of 5 children
             // each, this takes about 6 seconds.
             await Task.Delay(100);
-            var childCollection = ((IEnumerable)item.Items).Cast<TreeViewNode>().ToList();
+            var childCollection = item.Items.Cast<TreeViewNode>().ToList();
             foreach (TreeViewNode child in childCollection)
             {
                 if (child is not BaseNode childItem)

@@ -435,7 +435,7 @@ namespace Selmerel.TransferFlowUI
             var sourceIndex = report.Fields.IndexOf(sourceNode.Meta.Name);
             var destIndex = report.Fields.IndexOf(destNode.Meta.Name);
 
-            var parentNode = ((TreeViewNodeViewModel)draggedNode).ParentNode;
+            var parentNode = draggedNode.ParentNode;
 
             // move the node in UI
             MoveNode(draggedNode, sourceIndex);
@@ -494,7 +494,7 @@ namespace Selmerel.TransferFlowUI
             {
                 // A region's drag feedback uses the same Report.CanMoveRegion rule that the drop
                 // applies.
-                e.Effects = CanMoveRegion(objectNode as ObjectNode, target.DataContext as TreeViewNodeViewModel) ? DragDropEffects.Move : DragDropEffects.None;
+                e.Effects = CanMoveRegion(objectNode, target.DataContext as TreeViewNodeViewModel) ? DragDropEffects.Move : DragDropEffects.None;
             }
         }
 
@@ -549,7 +549,7 @@ namespace Selmerel.TransferFlowUI
         {
             // The menu is built synchronously at Render priority. Composite field component nodes
             // return before any menu is shown, so they get no context menu.
-            Dispatcher.Invoke(DispatcherPriority.Render, (Action)(() =>
+            Dispatcher.Invoke(DispatcherPriority.Render, () =>
             {
                 var builder = new ReportTreeToolbarBuilder(this) { ReportMiningBrowser = ReportMiningBrowser };
 
@@ -568,7 +568,7 @@ namespace Selmerel.TransferFlowUI
                     // shown on the tree rather than on the node.
                     builder.BuildDatasetMenu().Show(this);
                 }
-            }));
+            });
         }
 
         private void ShowModelLayoutMenu(TreeViewItem node, ReportTreeToolbarBuilder builder)

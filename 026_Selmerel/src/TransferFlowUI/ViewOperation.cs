@@ -166,7 +166,7 @@ public class ViewOperation : AiClientContext, IViewOperations
             dataModelDocument.NotifyObservers(transaction);
 
             // Apply auto-layout to the diagram view
-            var diagramView = DataModelOperationHelper.GetDiagramView() as DiagramViewDataModelBaseWpf;
+            var diagramView = DataModelOperationHelper.GetDiagramView();
             if (diagramView != null)
             {
                 // Refresh the diagram to ensure all entities are visible

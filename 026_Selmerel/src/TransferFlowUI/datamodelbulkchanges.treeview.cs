@@ -212,7 +212,7 @@ public class TreeViewWithCustomCheckBox : TreeViewWPF
     {
         // A parent is checked only when every direct child is checked; a parent with no children
         // counts as all checked.
-        bool allChildrenChecked = ((IEnumerable<TreeViewNode>) parentNode.Nodes).All(node => GetCheckedState(node));
+        bool allChildrenChecked = parentNode.Nodes.All(node => GetCheckedState(node));
         SetCheckedState(parentNode, allChildrenChecked);
 
         // Recurses upward so each ancestor is recomputed from its own children after the change

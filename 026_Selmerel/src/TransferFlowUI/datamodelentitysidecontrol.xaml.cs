@@ -52,7 +52,7 @@ public partial class DataModelEntitySideControl : BaseUserControlWPF, IDataModel
         // Refresh the view on the UI thread
         if (!Dispatcher.CheckAccess())
         {
-            Dispatcher.BeginInvoke((Action)this.RefreshView);
+            Dispatcher.BeginInvoke(this.RefreshView);
             return;
         }
 

@@ -621,7 +621,7 @@ namespace Selmerel.TransferFlowUI
             // built from the first referenced object, which AddNode would otherwise filter out.
             if (Meta == null || Meta.Referenced == null || !Meta.Referenced.Contains(Meta)) return;
             
-            var firstItem = Meta.Referenced[0] as IMetaObject;
+            var firstItem = Meta.Referenced[0];
             AddNodeFromMetaObject(firstItem, MemberType.Referenced);
         }
 

@@ -32,7 +32,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
 
     public AtlEditorManagerWPF AtlManager => this.EditorManager as AtlEditorManagerWPF;
 
-    private CodeSnippetProvider SnippetProvider => (CodeSnippetProvider)Language.GetService<AtlCodeSnippetProvider>();
+    private CodeSnippetProvider SnippetProvider => Language.GetService<AtlCodeSnippetProvider>();
 
     private ISyntaxLanguage Language => ((ICodeDocument)(object)this.SyntaxEditor.Document).Language;
 

@@ -47,7 +47,7 @@ public class CustomSpanIndicator : IndicatorClassificationTagBase
 
         AmbientHighlightingStyleRegistry.Instance.Register(
             customIndicatorClassificationType,
-            (IHighlightingStyle)new HighlightingStyle
+            new HighlightingStyle
             {
                 Background = BackColor,
                 Foreground = ForeColor,

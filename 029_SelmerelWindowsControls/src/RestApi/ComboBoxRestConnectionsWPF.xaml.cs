@@ -130,10 +130,10 @@ namespace Selmerel.WindowsControls.RestApi
 
 			// Filled now and again at render priority, when ActualWidth is known, so the trimmed
 			// display text fits the laid-out width.
-			Dispatcher.BeginInvoke((Action)(() =>
+			Dispatcher.BeginInvoke(() =>
 			{
 				PopulateConnextions(connections);
-			}), System.Windows.Threading.DispatcherPriority.Render);
+			}, System.Windows.Threading.DispatcherPriority.Render);
 
 		}
 

@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls.Selmerel_Grid
 
             if (Grid.SelectionUnit == DataGridSelectionUnit.FullRow)
             {
-                var row = cellDetails.Drv as DataRowView;
+                var row = cellDetails.Drv;
                 SelectRow(row);
             }
             else

@@ -533,12 +533,12 @@ namespace Selmerel.WindowsControls.Sql_Editor
 
         public void Indent()
         {
-            ((QuaneniaSoftware.Windows.Controls.SyntaxEditor.Primitives.EditorView)_Editor.ActiveView).Indent();
+            _Editor.ActiveView.Indent();
         }
 
         public void Outdent()
         {
-            ((QuaneniaSoftware.Windows.Controls.SyntaxEditor.Primitives.EditorView)_Editor.ActiveView).Outdent();
+            _Editor.ActiveView.Outdent();
         }
 
         #endregion Extra Functions

@@ -22,7 +22,7 @@ namespace Selmerel.Core
             };
             for (int i = 0; i < meta.Elements.Count; i++)
             {
-                var e = (IMetaElement)meta.Elements[i];
+                var e = meta.Elements[i];
                 var value = obj.GetValue(i);
                 // Null values are left out of the row entirely, so a consumer cannot tell a null
                 // field from one that was never there.
@@ -110,7 +110,7 @@ namespace Selmerel.Core
             obj.Types.Add(type);
             for (int i = 0; i < meta.Elements.Count; i++)
             {
-                var e = (IMetaElement)meta.Elements[i];
+                var e = meta.Elements[i];
                 type.columns[e.Name] = new AColumn
                 {
                     name = e.Name,

@@ -345,7 +345,7 @@ namespace Selmerel.Core
                     // Parallel bit count: sums pairs, then nibbles, then bytes, with the total in
                     // the top byte. The masks stop sign-extended shifts of negative ints from
                     // adding bits. unchecked lets the multiply overflow.
-                    c = c - ((c >> 1) & (int)0x55555555);
+                    c = c - ((c >> 1) & 0x55555555);
                     c = (c & 0x33333333) + ((c >> 2) & 0x33333333);
                     c = ((c + (c >> 4)) & 0x0F0F0F0F) * 0x01010101 >> 24;
                 }

@@ -106,7 +106,7 @@ public class AtlMetaObject : MetaObject
     /// </summary>
     public AtlMetaObject SelectElements(IEnumerable<string> names)
     {
-        return new AtlMetaObject(names.Select(name => (IMetaElement)Elements[name])) { Name = Name };
+        return new AtlMetaObject(names.Select(name => Elements[name])) { Name = Name };
     }
 
     /// <summary>

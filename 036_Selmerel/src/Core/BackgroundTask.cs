@@ -177,7 +177,7 @@ namespace Selmerel.Core
 
             // Task info is stored as XML text. A null task info leaves TaskInfo unset.
             if (taskInfo != null)
-                TaskInfo = XmlConverter.ClassObjectToXml(taskInfo, null, (XmlWriterSettings)null);
+                TaskInfo = XmlConverter.ClassObjectToXml(taskInfo, null, null);
         }
 
         /// <summary>

@@ -220,10 +220,10 @@ namespace Selmerel.Core
             //list
             for (int i = 0; i < Children.Length; ++i)
                 for (int j = 0; j < Children[i].Count; ++j)
-                    if (Meta != null) ((CDataObject)Children[i][j]).Meta = (IMetaObject)Meta.Children[i];
+                    if (Meta != null) ((CDataObject)Children[i][j]).Meta = Meta.Children[i];
 
             for (int i = 0; i < Referenced.Length; ++i)
-                if (!IsReferencedNull(i))  ((CDataObject)Referenced[i]).Meta = (IMetaObject)cfe.Referenced[i];
+                if (!IsReferencedNull(i))  ((CDataObject)Referenced[i]).Meta = cfe.Referenced[i];
 
             // This clears the cached path and, through the Path setter, the cached paths of all
             // descendants.
@@ -290,7 +290,7 @@ namespace Selmerel.Core
                 // never overwritten.
                 if (GetValue(i) == null && Meta.Elements[i] is IHasDefaultValue hasDefaultValue)
                 {
-                    IMetaElement el = (IMetaElement)Meta.Elements[i];
+                    IMetaElement el = Meta.Elements[i];
                     if (!string.IsNullOrEmpty(hasDefaultValue.DefaultValue))
                     {
                         // The last converted default is also left in the public DefaultValue
@@ -479,7 +479,7 @@ namespace Selmerel.Core
         /// A slot counts as null when it is empty or when it holds the meta's shared NullObject.
         /// The shared empty array is always treated as null.
         /// </summary>
-        public virtual bool IsReferencedNull(int referencedIndex) => Referenced == NullArray || Referenced[referencedIndex] == null || Referenced[referencedIndex] == ((IMetaObject)Meta.Referenced[referencedIndex]).NullObject;
+        public virtual bool IsReferencedNull(int referencedIndex) => Referenced == NullArray || Referenced[referencedIndex] == null || Referenced[referencedIndex] == Meta.Referenced[referencedIndex].NullObject;
         #region IEditableObject Members
 
         [System.Xml.Serialization.XmlIgnore]
@@ -548,7 +548,7 @@ namespace Selmerel.Core
         public virtual IDataObject GetReferenced(int referencedIndex)
         {
             // An empty slot yields the meta's NullObject instead of null.
-            return Referenced[referencedIndex] ?? ((IMetaObject)Meta.Referenced[referencedIndex]).NullObject!;
+            return Referenced[referencedIndex] ?? Meta.Referenced[referencedIndex].NullObject!;
         }
 
         #region IDataObject Members
@@ -584,7 +584,7 @@ namespace Selmerel.Core
                 SetValue(elementIndex, val);
                 return;
             }
-            IMetaElement metaElement = (IMetaElement)Meta.Elements[elementIndex];
+            IMetaElement metaElement = Meta.Elements[elementIndex];
             try
             {
                 var value = Convert(metaElement, val.ToString());

@@ -232,13 +232,13 @@ namespace Selmerel.Core
                     for (int j = 0; j < Children[i].Count; j++)
                         if (Meta != null)
                         {
-                             ((CDataObject) Children[i][j]).Meta = Meta.Children[i] as IMetaObject;
+                             ((CDataObject) Children[i][j]).Meta = Meta.Children[i];
                         }
             }
 
             for (int i = 0; i < Referenced?.Length; i++)
                 if (!IsReferencedNull(i) && Meta != null && Referenced[i] is CDataObject referenced)
-                    referenced.Meta = Meta.Referenced[i] as IMetaObject;
+                    referenced.Meta = Meta.Referenced[i];
             // Clears the cached path, which also clears the paths of all descendants.
             Path = null;
         }
@@ -308,7 +308,7 @@ namespace Selmerel.Core
                 {
                     if (Meta.Elements[i] is IHasDefaultValue element)
                     {
-                        var metaElement = Meta.Elements[i] as IMetaElement;
+                        var metaElement = Meta.Elements[i];
                         if (!string.IsNullOrEmpty(element.DefaultValue))
                         {
                             // The default text is converted to the element's type; a default that
@@ -468,7 +468,7 @@ namespace Selmerel.Core
         /// <returns>True if object is null, else false</returns>
         public virtual bool IsReferencedNull(int referencedIndex)
         {
-            var val1 = ReferenceEquals(Referenced[referencedIndex], ((IMetaObject)Meta.Referenced[referencedIndex]).NullObject);
+            var val1 = ReferenceEquals(Referenced[referencedIndex], Meta.Referenced[referencedIndex].NullObject);
             var val2 = Referenced[referencedIndex] == null;
             // True when the slot is null, or when it holds the schema's NullObject placeholder for
             // that slot.
@@ -536,7 +536,7 @@ namespace Selmerel.Core
                 return;
             }
 
-            var metaElement = Meta.Elements[elementIndex] as IMetaElement;
+            var metaElement = Meta.Elements[elementIndex];
             try
             {
                 // The value is converted from its ToString text. A conversion failure is recorded

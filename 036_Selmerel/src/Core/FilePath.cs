@@ -593,8 +593,8 @@ namespace Selmerel.Core
 
     public static bool IsSelfOrAncestor(string path1, string path2)
     {
-      var path1Components = new ObjectPath((IEnumerable<string>)SplitPath(path1));
-      var path2Components = new ObjectPath((IEnumerable<string>)SplitPath(path2));
+      var path1Components = new ObjectPath(SplitPath(path1));
+      var path2Components = new ObjectPath(SplitPath(path2));
 
       return ObjectPath.IsAncestorOf(path1Components, path2Components);
     }

@@ -79,7 +79,7 @@ namespace Selmerel.Core
 		/// <returns>IDataObject representing the requested referenced.</returns>
 		public IDataObject GetReferenced(int referencedIndex)
 		{
-			var meta = (IMetaObject)Meta.Referenced[referencedIndex];
+			var meta = Meta.Referenced[referencedIndex];
 			// With no messages, both FirstItem and LastItem resolve to the meta's NullObject, so
 			// callers never index into an empty list.
 			if (Data.Messages.Count > 0)
@@ -105,7 +105,7 @@ namespace Selmerel.Core
 			var list = new List<MessageDataObject>();
 			foreach (LogMessageInfo item in Data.Messages)
 			{
-				list.Add(new MessageDataObject(item, Meta.Children[0] as IMetaObject, this));
+				list.Add(new MessageDataObject(item, Meta.Children[0], this));
 			}
 
 			return list;

@@ -11,6 +11,6 @@ namespace Selmerel.Core
     /// <summary>
     /// Lookup by name uses the case sensitivity chosen at construction.
     /// </summary>
-    public IMetaElement this[string name] => (IMetaElement)base[name];
+    public IMetaElement this[string name] => base[name];
   }
 }

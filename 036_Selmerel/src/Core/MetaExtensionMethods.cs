@@ -11,7 +11,7 @@ namespace Selmerel.Core
     {
         public static MetaObject AddMeta(this MetaObject addTo, IMetaObject layout, string name)
         {
-            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout);
+            MetaObject to = MetaObjectBuilder.Build(layout);
             to.Name = name;
             addTo.Referenced.Add(to);
             return to;
@@ -19,7 +19,7 @@ namespace Selmerel.Core
 
         public static MetaObject AddChildMeta(this MetaObject addTo, IMetaObject layout, string name)
         {
-            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout);
+            MetaObject to = MetaObjectBuilder.Build(layout);
             to.Name = name;
             addTo.Children.Add(to);
             return to;
@@ -158,8 +158,8 @@ namespace Selmerel.Core
 
             for (int i = 0; i < meta.Elements.Count; i++)
             {
-                IMetaElement m = (IMetaElement)meta.Elements[i];
-                IMetaElement o = (IMetaElement)other.Elements[i];
+                IMetaElement m = meta.Elements[i];
+                IMetaElement o = other.Elements[i];
                 if (comparer.Compare(m.Name, o.Name) != 0)
                 {
                     message = string.Format(Selmerel.Localization.Localizable.Messages.ElementAtIndexP0HaveDifferentNamesP1AndP2.Text, i, m.Name, o.Name);
@@ -250,7 +250,7 @@ namespace Selmerel.Core
         public static IMetaObject GetReferencedAt(this IMetaObject meta, int index)
         {
             var value = meta.Referenced[index];
-            return (IMetaObject)value;
+            return value;
         }
 
         public static List<string> GetElementPathsExcludingCollection(this IMetaObject meta)
@@ -279,7 +279,7 @@ namespace Selmerel.Core
         public static IMetaObject GetChildAt(this IMetaObject meta, int index)
         {
             var value = meta.Children[index];
-            return (IMetaObject)value;
+            return value;
         }
 
         public static IMetaObject GetLastChild(this IMetaObject meta)
@@ -289,13 +289,13 @@ namespace Selmerel.Core
 
             var children = meta.Children;
             var value = children[children.Count - 1];
-            return (IMetaObject)value;
+            return value;
         }
 
         public static IMetaElement GetElementAt(this IMetaObject meta, int index)
         {
             var value = meta.Elements[index];
-            return (IMetaElement)value;
+            return value;
         }
 
         public static bool IsAncestorOf(this IMetaObject meta, ObjectPath path)
@@ -723,7 +723,7 @@ namespace Selmerel.Core
 
             foreach(var element in sourceMeta.Elements)
             {
-                var metaElement = element as IMetaElement;
+                var metaElement = element;
                 if (metaElement != null)
                 {
                     var metaElementCopy = new MetaElement(metaElement.Name, metaElement.DataType)
@@ -751,13 +751,13 @@ namespace Selmerel.Core
 
             foreach (var referenced in sourceMeta.Referenced)
             {
-                var referencedMetaCopy = CreateMetaObject((IMetaObject)referenced, visited);
+                var referencedMetaCopy = CreateMetaObject(referenced, visited);
                 newMeta.Referenced.Add(referencedMetaCopy);
             }
 
             foreach (var child in sourceMeta.Children)
             {
-                var childMetaCopy = CreateMetaObject((IMetaObject)child, visited);
+                var childMetaCopy = CreateMetaObject(child, visited);
                 newMeta.Children.Add(childMetaCopy);
             }
 
@@ -777,7 +777,7 @@ namespace Selmerel.Core
 
             // Only the first referenced object, or failing that the first child, is expanded into
             // "layout.operand.member" items.
-            var operand = (IMetaObject)layout.Referenced[0];
+            var operand = layout.Referenced[0];
             items.AddRepeatingItems(operand, layout.Name);
 
             return items.ToArray();
@@ -800,7 +800,7 @@ namespace Selmerel.Core
             if(layout.Children.Count == 0)
                 return GetAllChildAndRefPaths(layout);
 
-            var operand = (IMetaObject)layout.Children[0];
+            var operand = layout.Children[0];
             items.AddRepeatingItems(operand, layout.Name);
 
             return items.ToArray();
@@ -995,7 +995,7 @@ namespace Selmerel.Core
             
             for (int i = 0; i < meta.Elements.Count; i++)
             {
-                IMetaElement e = (IMetaElement)meta.Elements[i];
+                IMetaElement e = meta.Elements[i];
                 var pathToAdd = new ObjectPath(metaPath + "." + e.Name);
 				var metaPathTemporaryObjectForE = new ObjectPath(meta.Name + "." + e.Name);
 				metaPathTemporaryObjectForE.Validate(meta);
@@ -1010,7 +1010,7 @@ namespace Selmerel.Core
 
             for (int i = 0; i < meta.Children.Count; i++)
             {
-                var item = (IMetaObject)meta.Children[i];
+                var item = meta.Children[i];
 
                 if (!elementsOnly)
                 {
@@ -1025,7 +1025,7 @@ namespace Selmerel.Core
             
             for (int i = 0; i < meta.Referenced.Count; i++)
             {
-                var item = (IMetaObject)meta.Referenced[i];
+                var item = meta.Referenced[i];
 
                 if (!elementsOnly)
                 {

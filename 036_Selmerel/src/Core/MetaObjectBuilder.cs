@@ -162,7 +162,7 @@ namespace Selmerel.Core
                     break;
             }
 
-            return GetMeta((MetaObject)child, fieldPath, startAt + 1);
+            return GetMeta(child, fieldPath, startAt + 1);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Selmerel.Core
       return this[index].Name;
     }
 
-    IMetaObject IMetaObjectList.this[string objectName] => (IMetaObject)this[objectName];
+    IMetaObject IMetaObjectList.this[string objectName] => this[objectName];
 
       int IMetaObjectList.IndexOf(string name)
       {

@@ -224,7 +224,7 @@ namespace Selmerel.Core
 
 			// The lookup must use the (DateTime, object) signature registered for the Add*
 			// entries. {0} receives the date and {1} receives the count.
-			return new SqlSnippetExpression(string.Format(GetFunctionMap(functionName, new [] { typeof(DateTime), typeof(object) }).FormatString, DatabaseInfo.GenerateSql(date), DatabaseInfo.GenerateSql((SqlBase)n)));
+			return new SqlSnippetExpression(string.Format(GetFunctionMap(functionName, new [] { typeof(DateTime), typeof(object) }).FormatString, DatabaseInfo.GenerateSql(date), DatabaseInfo.GenerateSql(n)));
 		}
 
 		public override SqlExpression DateDiff(SqlExpression date1, SqlExpression date2, TimeInterval interval)

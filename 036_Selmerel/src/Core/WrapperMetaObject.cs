@@ -96,7 +96,7 @@ namespace Selmerel.Core
             {
                 if (_NullObject == null)
                 {
-                    _NullObject = new CDataObject(this, (IDataObject)null, null);
+                    _NullObject = new CDataObject(this, null, null);
                 }
 
                 return _NullObject;
@@ -162,7 +162,7 @@ namespace Selmerel.Core
         /// </summary>
         public IDataObject CreateNew()
         {
-            return new CDataObject(this, (IDataObject)null, null);
+            return new CDataObject(this, null, null);
         }
 
         public void AddElement(string name, DataType dataType = DataType.String)

@@ -75,11 +75,11 @@ namespace Selmerel.DataContracts
                 string name = uriPath.Nodes[0];
                 if(string.IsNullOrEmpty(name))
                 {
-                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Strings.InvalidFilePathP0, (object)path));
+                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Strings.InvalidFilePathP0, path));
                 }
                 if(!((context.FileConnectionInfos.ContainsKey(name) || (name == "Local") || (name == "SERVER"))))
                 {
-                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.ConnectionP0UsedInFilePathP1IsNotDefinedInTheProjectOrArchiveOrServer.Text, name, (object)path));
+                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.ConnectionP0UsedInFilePathP1IsNotDefinedInTheProjectOrArchiveOrServer.Text, name, path));
                 }
             }
         }

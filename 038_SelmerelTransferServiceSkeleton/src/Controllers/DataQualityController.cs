@@ -55,11 +55,11 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             await Task.Run(() =>
             {
                 var user = GetUserName();
-                var jobId = Server.TerminateDataQuality((long)body.IdOfCatalog);
+                var jobId = Server.TerminateDataQuality(body.IdOfCatalog);
                 var response = Server.JobManager.TerminateProcess(jobId.Id, new UserInfo(user));
                 if (response.ResponseType == CommandResponseType.Success)
                 {
-                    Server.ResetDataQualityRulesToAdded((long)body.IdOfCatalog);
+                    Server.ResetDataQualityRulesToAdded(body.IdOfCatalog);
                 }
 
             });

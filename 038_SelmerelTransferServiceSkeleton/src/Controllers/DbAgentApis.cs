@@ -131,7 +131,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         [HttpPost("Command/{commandGuid}/Scalar")]
         public async Task<ActionResult<object>> ExecuteScalar(Guid commandGuid, [FromBody] CommandActionList actions)
         {
-            return await RunAsync<object>(() => (Response<object>)DbAgent.ExecuteScalar(commandGuid, actions));
+            return await RunAsync<object>(() => DbAgent.ExecuteScalar(commandGuid, actions));
         }
 
         [HttpPost("Command/{commandGuid}/Prepare")]

@@ -27,7 +27,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
            ServiceProvider serviceProvider) : base(tenantService, serviceProvider)
         {
             _ContextAccessor = contextAccessor;
-            _userRoleManager = new UserRolesManager((IServerComponentHost)this.Server);
+            _userRoleManager = new UserRolesManager(Server);
         }
 
         [HttpGet("AllGroups")]

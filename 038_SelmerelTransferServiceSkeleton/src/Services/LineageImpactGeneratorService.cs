@@ -190,7 +190,7 @@ public class LineageImpactGeneratorService : IServerLineageManager
 
     private IEnumerable<Deployment> GetDeployments()
     {
-        using var connection = ((ICreatesConnection)_Host).CreateAndOpenConnection(HostConnectionUsage.ReadWait);
+        using var connection = _Host.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
         var deploymentspersister = new DeploymentPersister(_Host);
         // Returns a clone so that later changes do not reach the persister's objects.

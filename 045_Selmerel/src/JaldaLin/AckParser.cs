@@ -48,7 +48,7 @@ namespace JaldaLin
             payload.IsCrmxInstalled = (CheckBit(5, ack.flags));
             // A set bit only marks the sets as not yet received (false); a clear bit gives null,
             // which FillLight treats as "leave the light's value as it is".
-            payload.SetsReceived = CheckBit(6, ack.flags) ? (bool?)false : (bool?)null;
+            payload.SetsReceived = CheckBit(6, ack.flags) ? false : null;
             payload.Set3IsFlow = (CheckBit(8, ack.flags));
             payload.Set2IsFlow = (CheckBit(9, ack.flags));
             payload.Set1IsFlow = (CheckBit(10, ack.flags));
@@ -69,7 +69,7 @@ namespace JaldaLin
             payload.Runtime = ack.runtime_h;
             // Scales the 0..255 signal level to a percentage: 255 gives 100, 128 gives 50.
             payload.CrmxSignalLevel = (int)(ack.crmx_signal_level / 2.55);
-            payload.ProdId = (int)ack.prod_id;
+            payload.ProdId = ack.prod_id;
             payload.SerialNumber = ack.serial_number;
             payload.HwRev = ack.hw_rev;
             var fwByte1 = ack.firmware_version[0];
@@ -77,9 +77,9 @@ namespace JaldaLin
             var fwByte3 = ack.firmware_version[2];
             var fwVer = new FirmwareVersion(fwByte1, fwByte2, fwByte3, VersionType.Universal);
             payload.FirmwareVersionBuildNumber = fwVer.VersionNumber;
-            payload.BatteryLevel = (int)ack.battery_percent;
+            payload.BatteryLevel = ack.battery_percent;
             // Shifts the raw value down by 256, so a raw 200 becomes -56.
-            payload.Rssi = (int)(ack.rf_rssi - 256);
+            payload.Rssi = ack.rf_rssi - 256;
             payload.InputSelectRaw = ack.current_input_source;
             payload.Set0Addr = ack.set_address[0];
             payload.Set1Addr = ack.set_address[1];
@@ -253,7 +253,7 @@ namespace JaldaLin
             payload.PwmFreq = ack.pwm_freq / (float)32768;
             payload.PwmFps = ack.pwm_fps / (float)32768;
             payload.BatteryWear = ack.battery_cycles;
-            payload.BatteryQuality = (int)ack.battery_quality;
+            payload.BatteryQuality = ack.battery_quality;
             payload.DimmerCurve = ValidateEnumValue<DmxDimmerCurve>((DmxDimmerCurve)ack.dimmer_curve, DmxDimmerCurve.UNDEFINED);
             payload.TemporaryName = (CheckBit(0, ack.flags));
             payload.TurnBy180 = (CheckBit(1, ack.flags));
@@ -263,11 +263,11 @@ namespace JaldaLin
             payload.FanByDmx = withV12 ? (CheckBit(4, ack.flags) ? DmxFan.ON : DmxFan.OFF) : DmxFan.OFF;
             payload.EnableBlueModeByIR = CheckBit(5, ack.flags);
             payload.AlarmSilent = (silent_state_t)(byte)((ack.flags >> 6) & 3);
-            payload.IntExtBattMode = (intext_batt_mode_e)ack.intext_batt_mode;
-            payload.FanMode = (fan_ctrl_mode_e)ack.fan_mode;
-            payload.ExtBattStatus = (intext_batt_type_e)ack.ext_batt_status;
+            payload.IntExtBattMode = ack.intext_batt_mode;
+            payload.FanMode = ack.fan_mode;
+            payload.ExtBattStatus = ack.ext_batt_status;
             // Gain is bit 1 of output_config.
-            payload.OutputGain = CheckBit(1, (ushort)ack.output_config);
+            payload.OutputGain = CheckBit(1, ack.output_config);
             return payload;
         }
         public static ACK_TAPPING_INFO_015 Parse_ACK_TAPPING_INFO_015(byte[] data)
@@ -299,7 +299,7 @@ namespace JaldaLin
             payload.UniverseColor = new byte[] { ack.universe_color[0], ack.universe_color[1], ack.universe_color[2] };
             var name = DecodeName(ack.universe_name);
             payload.UniverseName = name;
-            payload.UniverseCount = (int)ack.universe_count;
+            payload.UniverseCount = ack.universe_count;
             payload.SelectedUniverse = ack.selected_universe;
             payload.LinkKey = new byte[16];
             // Copies exactly 16 key bytes into a new array owned by the payload.
@@ -310,10 +310,10 @@ namespace JaldaLin
         {
             var payload = new ACK_CRMX_UNIVERSE_NAME_LIST_019();
             var ack = SequentialStructParser.GetStruct<ack_019_crmx_universe_name_list_t>(data);
-            payload.FirstUniverseNumber = (int)ack.first_universe_number;
+            payload.FirstUniverseNumber = ack.first_universe_number;
             var name = DecodeName(ack.first_universe_name);
             payload.FirstUniverseName = name;
-            payload.SecondUniverseNumber = (int)ack.second_universe_number;
+            payload.SecondUniverseNumber = ack.second_universe_number;
             var name2 = DecodeName(ack.second_universe_name);
             payload.SecondUniverseName = name2;
             return payload;

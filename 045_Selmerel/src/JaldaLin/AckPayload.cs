@@ -268,7 +268,7 @@ namespace JaldaLin
             light.AcFailure = AcFail;
             light.Hours = Hours;
             light.CpuSn = CpuSn;
-            var productKey = new ProductKey((int)light.ProdId, @light.HwRev);
+            var productKey = new ProductKey(light.ProdId, @light.HwRev);
             // Depending on product key, this forces CRMX as installed whatever the flag said. It
             // must follow the flag assignment above, or it would be overwritten.
             if (ProductId.IsEsp32(productKey))

@@ -135,7 +135,7 @@ namespace JaldaLin
 				if (SendingTotal != 0)
 				{
 					// Rounds to the nearest percent, e.g. 7 of 9 gives 77.8, reported as 78.
-					num = (int)Math.Round(100.0 * (double)SendingCurrent / (double)SendingTotal);
+					num = (int)Math.Round(100.0 * SendingCurrent / SendingTotal);
 				}
 				// Caps sending at 99 so only IDLE reports 100, even when current reaches total.
 				if (num > 99)

@@ -359,7 +359,7 @@ namespace JaldaLin {
             var defaultColors = this.GetDefaultColors();
 
             ////Set color and then increment
-            this.SetColor((int)ColorCount, defaultColors[(int)ColorCount]);
+            this.SetColor(ColorCount, defaultColors[ColorCount]);
             this.ColorCount++;
         }
 
@@ -386,10 +386,10 @@ namespace JaldaLin {
                     // LayerParam, so Color0 + 2 is Color2.
                     var param = LayerParam.RGB0 + ccount;
 
-                    this.SetColor((int)ccount, defaultColors[(int)ccount]);
+                    this.SetColor(ccount, defaultColors[ccount]);
                     ccount++;
 
-                    list.Add((LayerParam)param);
+                    list.Add(param);
                 }
             }
 
@@ -816,7 +816,7 @@ namespace JaldaLin {
         [XmlIgnore]
         public byte SyncSegments {
             get {
-                return (byte)BitUtils.GetBit(this.FxParam2, 0);
+                return BitUtils.GetBit(this.FxParam2, 0);
             }
         }
         /// <summary>
@@ -825,7 +825,7 @@ namespace JaldaLin {
         [XmlIgnore]
         public byte UsePallet {
             get {
-                return (byte)BitUtils.GetBit(this.FxParam2, 2);
+                return BitUtils.GetBit(this.FxParam2, 2);
             }
         }
 

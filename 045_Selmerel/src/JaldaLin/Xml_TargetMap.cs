@@ -7,7 +7,7 @@ namespace JaldaLin
     {
         public static Xml_TargetMap From(TargetMap from)
         {
-            return XmlEntityCopy.Copy<TargetMap, Xml_TargetMap>((TargetMap)from, new Xml_TargetMap());
+            return XmlEntityCopy.Copy<TargetMap, Xml_TargetMap>(from, new Xml_TargetMap());
         }
 
         public TargetMap To()

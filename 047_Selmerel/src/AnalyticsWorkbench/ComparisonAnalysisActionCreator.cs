@@ -159,7 +159,7 @@ internal class ComparisonAnalysisActionCreator : AnalyticsActionCreator
         SetCurrentAction(ItemDataUnion);
         // The plot maps from the first referenced meta of the union's outbound meta; this assumes
         // at least one union input exists.
-        OutboundMeta = CurrentAction?.OutboundMeta.Referenced[0] as IMetaObject;
+        OutboundMeta = CurrentAction?.OutboundMeta.Referenced[0];
         InputNameRHS = "Input.";
         InputNameLHS = "Output.";
 

@@ -34,7 +34,7 @@ namespace Selmerel.InferenceEngine
 		{
 			get
 			{
-				var result = (InferenceClass)_NameHash[(object)className];
+				var result = (InferenceClass)_NameHash[className];
 
 				if (result == null)
 					throw new LangException(string.Format(Localizable.Messages.InvalidInferenceClassP0.Text, className));
@@ -71,7 +71,7 @@ namespace Selmerel.InferenceEngine
 
 		public void Add(Salience salience)
 		{
-			List.Add((object)salience);
+			List.Add(salience);
 		}
 
 		/// <summary>
@@ -159,7 +159,7 @@ namespace Selmerel.InferenceEngine
 		/// </summary>
 		public InferenceInstanceList this[string childName]
 		{
-			get {return (InferenceInstanceList)_NameHash[(object)childName];}
+			get {return (InferenceInstanceList)_NameHash[childName];}
 		}
 
 		/// <summary>
@@ -168,8 +168,8 @@ namespace Selmerel.InferenceEngine
 		/// </summary>
 		public void Add(InferenceInstanceList list)
 		{
-			List.Add((object)list);
-			_NameHash.Add(list.Class.Name, (object)list);
+			List.Add(list);
+			_NameHash.Add(list.Class.Name, list);
 		}
 
 		private readonly Hashtable _NameHash = new Hashtable();

@@ -121,7 +121,7 @@ public class CalculationSequenceBuilder
         if (dependencies.ContainsKey(fieldName))
         {
             var deps = dependencies[fieldName].Cast<ObjectPath>()
-                .Where(item => item.IsElement && (object)item.Meta == Meta)
+                .Where(item => item.IsElement && item.Meta == Meta)
                 .Select(item => item.MetaElement.Name);
             foreach (string dep in deps)
             {

@@ -55,7 +55,7 @@ namespace Selmerel.RulesEngine
             ReturnType = interpreter.GetReturnType(Text);
             // The cast assumes the interpreter also implements IRuntimeInterpreter; otherwise it
             // throws InvalidCastException.
-            _ContextString = ((IRuntimeInterpreter)interpreter).ContextString;
+            _ContextString = interpreter.ContextString;
             _Status = ExpressionStatus.CompiledSuccessfully;
         }
 

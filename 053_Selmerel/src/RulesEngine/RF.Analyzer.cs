@@ -433,7 +433,7 @@ namespace Selmerel.RulesEngine {
         public override void Child(Production node, Node child) {
             // The cast to Node reads the Id the same way Enter and Exit read it, so all three
             // switches dispatch on the same value.
-            switch (((Node) node).Id) {
+            switch (node.Id) {
                 case 2001: {
                         ChildFinalExpr(node, child);
                         break;

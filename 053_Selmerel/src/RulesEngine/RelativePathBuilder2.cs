@@ -50,7 +50,7 @@ namespace Selmerel.RulesEngine
             AeExpression expr = null;
             foreach (ObjectPathNode node in path.Nodes)
             {
-                expr = expr != null ? new AeMemberAccess(expr, new AeIdentifier(node.Name)) : (AeExpression)(new AeIdentifier(node.Name));
+                expr = expr != null ? new AeMemberAccess(expr, new AeIdentifier(node.Name)) : new AeIdentifier(node.Name);
             }
             // Rebuilt nodes carry no types, so they are type-checked again here in aggregate mode.
             Interpreter.TypeChecker.Process(expr, Interpreter, true);

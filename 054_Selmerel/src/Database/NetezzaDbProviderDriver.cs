@@ -144,10 +144,10 @@ namespace Selmerel.Database
                 var builder = new OdbcConnectionStringBuilder();
                 if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DSN)
                 {
-                    ((DbConnectionStringBuilder)builder).ConnectionString = info.ConnectionString;
+                    builder.ConnectionString = info.ConnectionString;
                     // Parsing through the builder rejects a malformed connection string. That
                     // error becomes a DbProviderException below.
-                    return ((DbConnectionStringBuilder)builder).ConnectionString;
+                    return builder.ConnectionString;
                 }
                 if (!String.IsNullOrEmpty(info.OdbcDataSource))
                 {

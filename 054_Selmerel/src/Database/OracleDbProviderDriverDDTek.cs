@@ -33,7 +33,7 @@ namespace Selmerel.Database
 
             var providerDbType = GetOracleDbType(type);
             // Zero means no override, so the type chosen by the base mapping stays.
-            if (providerDbType != (OracleDbType)0)
+            if (providerDbType != 0)
                 parameter.OracleDbType = providerDbType;
 
             // Boolean is sent as a one-digit Decimal, for example 1 or 0.

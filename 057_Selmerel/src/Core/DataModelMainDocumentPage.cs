@@ -347,7 +347,7 @@ public string AssignImage(IFlowItemData itemdata)
 {
     var Image = string.Empty;
     var item = (DataModelItemDataEntityTable)itemdata;
-    switch (((DataModelItemDataEntityTable)item).EntityType)
+    switch (item.EntityType)
     {
         case DataModelEntityType.Fact:
             {
@@ -356,11 +356,11 @@ public string AssignImage(IFlowItemData itemdata)
             }
         case DataModelEntityType.Dimension:
             {
-                if (((DataModelItemDataEntityTable)item).DimensionType == DimensionType.Date)
+                if (item.DimensionType == DimensionType.Date)
                 {
                     Image = Images.DataModelDateDimension;
                 }
-                else if (((DataModelItemDataEntityTable)item).DimensionType == DimensionType.Time)
+                else if (item.DimensionType == DimensionType.Time)
                 {
                     Image = Images.DataModelTimeDimension;
                 }

@@ -23,7 +23,7 @@ namespace Selmerel.Core
             _collection = (ObjectList)_parent.GetChild(_childIndex);
         }
 
-        public IMetaObject Meta => (IMetaObject)_parent.Meta.Children[_childIndex];
+        public IMetaObject Meta => _parent.Meta.Children[_childIndex];
 
         public void Add(CDataObject item)
         {
@@ -37,7 +37,7 @@ namespace Selmerel.Core
 
         public DynamicDataObject CreateNew()
         {
-            var meta = (IMetaObject)_parent.Meta.Children[_childIndex];
+            var meta = _parent.Meta.Children[_childIndex];
             // The new record is given the parent and appended before being returned, so CreateNew
             // always grows Count by one.
             var item = new CDataObject(meta, _parent);

@@ -67,7 +67,7 @@ namespace Selmerel.Core
                 // persist.
                 if (referenced == null)
                 {
-                    referenced = new CDataObject((IMetaObject)_dataObject.Meta.Referenced[referencedIndex]);
+                    referenced = new CDataObject(_dataObject.Meta.Referenced[referencedIndex]);
                     _dataObject.SetReferenced(referenced, referencedIndex);
                 }
 
@@ -192,19 +192,19 @@ namespace Selmerel.Core
             var members = new List<string>();
             for (var i = 0; i < _dataObject.Meta.Elements.Count; i++)
             {
-                var element = (IMetaElement)_dataObject.Meta.Elements[i];
+                var element = _dataObject.Meta.Elements[i];
                 members.Add(element.Name);
             }
 
             for (var i = 0; i < _dataObject.Meta.Referenced.Count; i++)
             {
-                var referenced = (IMetaObject)_dataObject.Meta.Referenced[i];
+                var referenced = _dataObject.Meta.Referenced[i];
                 members.Add(referenced.Name);
             }
 
             for (var i = 0; i < _dataObject.Meta.Children.Count; i++)
             {
-                var child = (IMetaObject)_dataObject.Meta.Children[i];
+                var child = _dataObject.Meta.Children[i];
                 members.Add(child.Name);
             }
 
@@ -404,7 +404,7 @@ namespace Selmerel.Core
 
             for (int i = 0; i < dataObject.Meta.Elements.Count; i++)
             {
-                var element = dataObject.Meta.Elements[i] as IMetaElement;
+                var element = dataObject.Meta.Elements[i];
 
                 if (element == null) continue;
                 stateObject.Fields.Add(new KVPair()
@@ -422,7 +422,7 @@ namespace Selmerel.Core
 
             for (int i = 0; i < dataObject.Meta.Children.Count; i++)
             {
-                var child = (IMetaObject)dataObject.Meta.Children[i];
+                var child = dataObject.Meta.Children[i];
                 var childCollection = new AgentStateCollection();
                 
                 // The cast throws for a non-IMetaObject entry, so this check only matters for null

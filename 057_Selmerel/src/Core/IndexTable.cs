@@ -77,7 +77,7 @@ namespace Selmerel.Core
                 htmltext.Append("<tr>\n");
 
                 if (NameIncluded)
-                    htmltext.Append(string.Format("<td>{0}</td>\n", ((SchemaItem)index).Name));
+                    htmltext.Append(string.Format("<td>{0}</td>\n", index.Name));
 
                 if (ClusteredIncluded)
                     htmltext.Append(string.Format("<td>{0}</td>\n", index.IsClustered ? @"<img src=""..\..\Images\correct.png"" />" : ""));

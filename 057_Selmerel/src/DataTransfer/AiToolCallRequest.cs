@@ -89,7 +89,7 @@ public class AiToolCallRequest : IAiToolCallRequest, IRequestBase
 
         long CreateTraceSession(TraceSession session)
         {
-            return ((IServerManagement)_host.Proxy).CreateNewTraceSession(session);
+            return _host.Proxy.CreateNewTraceSession(session);
         }
     }
     

@@ -291,7 +291,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
         // The first referenced object is treated as the request root; its file field wins over one
         // declared directly on the layout.
         var requestRoot = inputLayout.Referenced.Count > 0
-            ? inputLayout.Referenced[0] as IMetaObject
+            ? inputLayout.Referenced[0]
             : null;
 
         var rootFile = requestRoot?.Elements
@@ -404,7 +404,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
     private static RequestBodyFieldInfo? GetRequestBodyFileField(IMetaObject inputLayout)
     {
         var requestRoot = inputLayout.Referenced.Count > 0
-            ? inputLayout.Referenced[0] as IMetaObject
+            ? inputLayout.Referenced[0]
             : null;
 
         var requestRootField = FindFileField(requestRoot?.Elements.OfType<RecordField>());

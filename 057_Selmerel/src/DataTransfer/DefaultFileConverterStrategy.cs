@@ -36,7 +36,7 @@ namespace Selmerel.DataTransfer
                 var customRequest = ModelConverter.ToCustomFormattedObject(request);
 
                 // Build converter options based on converter type
-                var converterOptions = (object)customRequest.Options ?? new { };
+                var converterOptions = customRequest.Options ?? new { };
 
                 // Serialize the options to JSON with clean formatting
                 string serializedOptions = JsonConvert.SerializeObject(converterOptions);

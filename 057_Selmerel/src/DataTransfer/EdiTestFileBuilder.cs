@@ -238,7 +238,7 @@ namespace Selmerel.DataTransfer
                 // The upper bound is 'z' + 1 so that 'z' can be picked. Only the first character
                 // is upper case.
                 var code = Random.Next('a', 'z' + 1);
-                var ch = (char)(sb.Length == 0 ? char.ToUpper((char)code) : (char)code);
+                var ch = sb.Length == 0 ? char.ToUpper((char)code) : (char)code;
                 sb.Append(ch);
             }
 

@@ -141,7 +141,7 @@ namespace Selmerel.DataTransfer
                 // Execute the tool
                 var result = await client.CallToolAsync(
                                 function.Name,
-                                function.Parameters.ToDictionary(v => v.Name, v => (object?)v.Value)
+                                function.Parameters.ToDictionary(v => v.Name, v => v.Value)
                                 );
 
                 // A tool error is returned as text prefixed with "Error:" rather than thrown, so

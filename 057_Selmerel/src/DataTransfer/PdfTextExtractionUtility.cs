@@ -15,7 +15,7 @@ namespace Selmerel.DataTransfer
         public Task<string> ConvertAsync(IModelConverterRequest request, CancellationToken cancellationToken,
             IFlowRuntimeContext context,
             Dictionary<string, string> headers = null)
-            => ExtractTextFromPdfAsync(((IRequiresSourcePath)request).SourceFilePath, TempFileManager.TempDirectory,
+            => ExtractTextFromPdfAsync(request.SourceFilePath, TempFileManager.TempDirectory,
                 cancellationToken);
         
         public static async Task<string> ExtractTextFromPdfAsync(string filePath, string tempDirectory, CancellationToken cancellationToken = default)

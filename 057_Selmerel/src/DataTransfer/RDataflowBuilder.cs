@@ -26,7 +26,7 @@ public partial class RDataflowBuilder
         ErrorInfo = null;
         // The chain is built once here, so Request and Responses reflect the document as it was at
         // construction, not after later edits.
-        Chain = (DataflowChain)new DataflowChainBuilder(document, null).Build();
+        Chain = new DataflowChainBuilder(document, null).Build();
         Request = Chain.AllItems.Select(item => item.Action.ItemData).OfType<DataflowItemDataRestRequest>()
             .FirstOrDefault();
         // This is a deferred query over the chain, so it is re-evaluated on each enumeration and

@@ -110,7 +110,7 @@ namespace Selmerel.DataTransfer
                 foreach (var job in jobs)
                 {
                     var singleJob = (WorkflowItemDataStartFlowJobBase)(job.ItemData);
-                    var item = _RegProject.FindItem((singleJob.JobFilePath as FilePath).UncPath);
+                    var item = _RegProject.FindItem(singleJob.JobFilePath.UncPath);
                     var filepath = GetRelativePath(item);
                     if (!(project.RegressionIgnore.Contains(filepath)) && !string.IsNullOrEmpty(filepath))
                     {

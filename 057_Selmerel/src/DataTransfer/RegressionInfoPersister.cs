@@ -9,7 +9,7 @@ namespace Selmerel.DataTransfer
         /// <summary>
         /// No DatabaseInfo is passed; the three flags go to the base persister as they are.
         /// </summary>
-        public RegressionInfoPersister() : base((DatabaseInfo)null, false, false, true)
+        public RegressionInfoPersister() : base(null, false, false, true)
         {
 
         }

@@ -107,7 +107,7 @@ namespace Selmerel.DataTransfer
         private void MapConstantKey(DataflowDocument document)
         {
             var key = document.Actions[STR_ConstId];
-            var meta = (key.ItemData as DataflowItemDataConstantValueMap).OutboundMeta.Elements[0] as IMetaElement;
+            var meta = (key.ItemData as DataflowItemDataConstantValueMap).OutboundMeta.Elements[0];
             // The same constant feeds both inputs, so their keys are always equal.
             var to2 = $"{STR_ReconcileName}.{STR_Input2}.{meta.Name}";
             var to1 = $"{STR_ReconcileName}.{STR_Input1}.{meta.Name}";

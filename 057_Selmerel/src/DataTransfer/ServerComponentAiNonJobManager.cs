@@ -91,7 +91,7 @@ namespace Selmerel.DataTransfer
                         // Not awaited, so the started message is published and the id returned
                         // while the process is still starting.
                         StartProcessAsync(queueItem);
-                        ((IPublishEndpoint)JaldaLinContext.MassTransitBus).Publish(new JobStartedMessage(queueItem.Id, Host.Name));
+                        JaldaLinContext.MassTransitBus.Publish(new JobStartedMessage(queueItem.Id, Host.Name));
                         response.Result = queueItem.Id;
                         return response;
                     }
@@ -101,7 +101,7 @@ namespace Selmerel.DataTransfer
             {
 	           // Job types other than AI and AiChat fall through and return an empty response with
 	           // no result set.
-	           response = (Core.Response<long>)ProcessException(ex, job, response);
+	           response = ProcessException(ex, job, response);
             }
 
             return response;

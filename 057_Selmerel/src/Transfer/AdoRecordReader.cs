@@ -54,7 +54,7 @@ internal abstract class AdoRecordReader : AdoReader
             Eof = true;
             return false;
         }
-        Current = (object[])record.Values;
+        Current = record.Values;
         return true;
     }
 

@@ -61,7 +61,7 @@ internal class AiAgentProcessor : AsyncSetProcessorBase
         output.SetReferenced(new RecordObject(input), 0);
         if (!string.IsNullOrWhiteSpace(exitInfo?.RawInputOutputVariablesJson))
         {
-            var agentOutput = new RecordObject((IMetaObject)output.Meta.Referenced[1]);
+            var agentOutput = new RecordObject(output.Meta.Referenced[1]);
             JsonSerializer.Deserialize<AgentStateData>(exitInfo.RawInputOutputVariablesJson)!.Referenced[1].UpdateDataObjectWithState(agentOutput);
             output.SetReferenced(agentOutput, 1);
         }

@@ -20,7 +20,7 @@ public class AiHibernatedSessionPersister : HostDbPersisterWithParams<AiHibernat
     {
         using var connection = CreateAndOpenConnection(HostConnectionUsage.LongLived);
 
-        InsertWithParameters(info, false, connection, (IDbTransaction)null);
+        InsertWithParameters(info, false, connection, null);
     }
 
     public long? SaveSessionInfoAndGetId(AiHibernatedSessionInfo info)

@@ -76,7 +76,7 @@ namespace Selmerel.Transfer
                 var displayMeta = flowItemData.DisplayMeta;
                 // With exactly one referenced object, the layout is flattened from that object
                 // instead of the display meta itself.
-                var flatLayout = (displayMeta.Referenced.Count == 1 ? (IMetaObject)displayMeta.Referenced[0] : displayMeta).GetFlattenedObject();
+                var flatLayout = (displayMeta.Referenced.Count == 1 ? displayMeta.Referenced[0] : displayMeta).GetFlattenedObject();
                 // SourceAction is reassigned so that later steps map from the flat fields and not
                 // from the nested source.
                 SourceAction = action = AddFlattenedWithMap(action, flatLayout);
@@ -347,8 +347,8 @@ namespace Selmerel.Transfer
             var source = (DataflowItemDataSourceDatabase)newAction.ItemData;
             // The layout and database info are cloned, so the new source can be changed without
             // touching the data model table.
-            source.Layout = ((DbLayout)table.DbLayout).CloneWithXmlSerialization();
-            source.DbInfo = ((DatabaseInfo)table.DbInfo).CloneWithXmlSerialization();
+            source.Layout = table.DbLayout.CloneWithXmlSerialization();
+            source.DbInfo = table.DbInfo.CloneWithXmlSerialization();
 
             // The same new TableInfo is shared by the source's DbInfo and by its layout's DbInfo.
             source.DbInfo.TableInfo = source.DbLayout.DbInfo.TableInfo = new TableInfo(table.TableInfo);

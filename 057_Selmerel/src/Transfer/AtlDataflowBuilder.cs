@@ -940,8 +940,8 @@ namespace Selmerel.Transfer
                 var rightKeyName = key.RightSelectedKey.Column.Name.Token;
                 var dataflowMaps = _dataflow.Maps.GetMapsBySource();
 
-                var leftMap = dataflowMaps[((INamed)leftDataset.ItemData).Name + "." + leftKeyName].First();
-                var rightMap = dataflowMaps[((INamed)rightDataset.ItemData).Name + "." + rightKeyName].First();
+                var leftMap = dataflowMaps[leftDataset.ItemData.Name + "." + leftKeyName].First();
+                var rightMap = dataflowMaps[rightDataset.ItemData.Name + "." + rightKeyName].First();
 
                 return new JoinMergeKey
                 {

@@ -298,7 +298,7 @@ public class AtlFlowBuilderContext
             parameters.SetValue(path, value);
         });
 
-        ((ISupportsParameters2)itemData).SaveParameterValuesToXml(parameters);
+        itemData.SaveParameterValuesToXml(parameters);
     }
 
     public void RemoveUnnecessaryPassthrus()

@@ -72,7 +72,7 @@ namespace Selmerel.Transfer
             // offset right mappings on the join
             for (var i = 0; i < right.OutboundMeta.Elements.Count; i++)
             {
-                var element = (IMetaElement)right.OutboundMeta.Elements[i];
+                var element = right.OutboundMeta.Elements[i];
                 UpdateJoinKeysInNewLayout(command, i, element);
                 // Right element i maps to join field i plus the left count, e.g. with 3 left
                 // fields right element 0 lands at field 3.

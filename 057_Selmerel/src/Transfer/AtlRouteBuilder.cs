@@ -52,7 +52,7 @@ internal class AtlRouteBuilder : AtlCommandFlowBuilder
 			FlowDocumentItemAction passthru = context.CreateActionWithSameLayout(routeAction, "Passthru2", routeAction.Name + "_" + outboundPath);
 			context.Dataflow.Actions.Add(passthru);
 			(from item in start.Elements.Cast<IMetaElement>()
-				select context.MapBuilder.BuildMap(routeAction, passthru, outboundPath + "." + ((INamed)item).Name, ((INamed)item).Name)).ForEach(new Action<FlowDocumentItemMap>(context.Dataflow.Maps.Add));
+				select context.MapBuilder.BuildMap(routeAction, passthru, outboundPath + "." + item.Name, item.Name)).ForEach(new Action<FlowDocumentItemMap>(context.Dataflow.Maps.Add));
 			// The "Default" path is registered under the dataset name given by the default rule.
 			string text = ((outboundPath == "Default") ? command.DefaultRule.Dataset.Token : outboundPath);
 			context.Datasets.Add(new DatasetInfo(passthru, text));

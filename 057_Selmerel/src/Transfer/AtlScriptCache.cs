@@ -65,7 +65,7 @@ public class AtlScriptCache
 	private void InitializeTables()
 	{
 		using var connection = (SQLiteConnection)_cacheDbInfo.CreateAndOpenConnection();
-		using var transaction = (SQLiteTransaction)connection.BeginTransaction();
+		using var transaction = connection.BeginTransaction();
 
 		try
 		{
@@ -101,7 +101,7 @@ public class AtlScriptCache
 	{
 		LastUsed = DateTime.UtcNow;
 		using var connection = (SQLiteConnection)_cacheDbInfo.CreateAndOpenConnection();
-		using var transaction = (SQLiteTransaction)connection.BeginTransaction();
+		using var transaction = connection.BeginTransaction();
 
 		try
 		{
@@ -140,7 +140,7 @@ public class AtlScriptCache
 		}
 
 		using var connection = (SQLiteConnection)_cacheDbInfo.CreateAndOpenConnection();
-		using var transaction = (SQLiteTransaction)connection.BeginTransaction();
+		using var transaction = connection.BeginTransaction();
 
 		try
 		{
@@ -364,7 +364,7 @@ public class AtlScriptCache
 	public void RemoveCache(string scriptHash)
 	{
 		using var connection = (SQLiteConnection)_cacheDbInfo.CreateAndOpenConnection();
-		using var transaction = (SQLiteTransaction)connection.BeginTransaction();
+		using var transaction = connection.BeginTransaction();
 
 		try
 		{
@@ -372,7 +372,7 @@ public class AtlScriptCache
 			if (cacheEntry != null)
 			{
 				var dropCmd = "DROP TABLE IF EXISTS [" + cacheEntry.TableName + "]";
-				using var cmd = new SQLiteCommand(dropCmd, (SQLiteConnection)connection, (SQLiteTransaction)transaction);
+				using var cmd = new SQLiteCommand(dropCmd, connection, transaction);
 				cmd.ExecuteNonQuery();
 				_cachePersister.Delete(cacheEntry, connection, transaction);
 			}

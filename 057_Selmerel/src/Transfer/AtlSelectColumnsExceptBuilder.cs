@@ -23,7 +23,7 @@ internal class AtlSelectColumnsExceptBuilder : AtlSelectColumnsBuilderBase
 	protected override void AddFieldsAndMap(AtlFlowBuilderContext context, FlowDocumentItemAction source, FlowDocumentItemAction target, IReadOnlySet<string> selectedColumns)
 	{
 		BaseLayout layout = source.GetLayout();
-		((IEnumerable)layout.Fields).Cast<BaseField>().Where((BaseField item) => !selectedColumns.Contains(item.Name)).ForEach(delegate(BaseField item)
+		layout.Fields.Cast<BaseField>().Where((BaseField item) => !selectedColumns.Contains(item.Name)).ForEach(delegate(BaseField item)
 		{
 			context.AddField(item, target);
 		});

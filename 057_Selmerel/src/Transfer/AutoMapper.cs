@@ -209,7 +209,7 @@ namespace Selmerel.Transfer
             int i = 0;
             while (i < source.Meta.Children.Count)
             {
-                IMetaObject child = (IMetaObject)source.Meta.Children[i];
+                IMetaObject child = source.Meta.Children[i];
                 await MapChild(new ObjectPath(source, child), destination, mappers, cancellationToken);
                 i++;
             }
@@ -217,7 +217,7 @@ namespace Selmerel.Transfer
             i = 0;
             while (i < source.Meta.Referenced.Count)
             {
-                IMetaObject referenced = (IMetaObject)source.Meta.Referenced[i];
+                IMetaObject referenced = source.Meta.Referenced[i];
                 await MapReferenced(new ObjectPath(source, referenced), destination, mappers, cancellationToken);
                 i++;
             }
@@ -300,8 +300,8 @@ namespace Selmerel.Transfer
             {
                 if (i < source.Meta.Elements.Count)
                 {
-                    IMetaElement sourceElement = (IMetaElement)source.Meta.Elements[i];
-                    IMetaElement destinationElement = (IMetaElement)destination.Meta.Elements[i];
+                    IMetaElement sourceElement = source.Meta.Elements[i];
+                    IMetaElement destinationElement = destination.Meta.Elements[i];
                     if (ValueConverter.IsConversionAllowed(sourceElement.Type, destinationElement.Type))
                     {
                         mappers.Add(new DirectFieldMapper(new ObjectPath(source, sourceElement.Name), new ObjectPath(destination, destinationElement.Name)));
@@ -614,7 +614,7 @@ namespace Selmerel.Transfer
                         break;
                     }
 
-                    IMetaObject referenced = (IMetaObject)source.Meta.Referenced[i];
+                    IMetaObject referenced = source.Meta.Referenced[i];
                     var refPath = new ObjectPath(source, referenced);
                     referenced.Elements.Cast<IMetaElement>().ForEach(element =>
                     {

@@ -616,7 +616,7 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
 
         foreach (var field in Fields)
         {
-            ChangeField((BaseField)field, options);
+            ChangeField(field, options);
         }
     }
 

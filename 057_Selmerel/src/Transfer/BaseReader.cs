@@ -406,7 +406,7 @@ namespace Selmerel.Transfer
             for (int i = 0; i < obj.Meta.Elements.Count; i++)
             {
                 var value = obj[i];
-                var metaField = (IMetaElement)obj.Meta.Elements[i];
+                var metaField = obj.Meta.Elements[i];
                 if (value == null || value.GetType() == metaField.Type || value is BlobKey) continue;
 
                 var format = string.Empty;

@@ -304,7 +304,7 @@ namespace Selmerel.Transfer
             return waitTime;
         }
 
-        private ScheduledJob LoadScheduledJob(long scheduleTaskId) => (ScheduledJob)new ScheduledJobTransferPersister(Host).Load(scheduleTaskId);
+        private ScheduledJob LoadScheduledJob(long scheduleTaskId) => new ScheduledJobTransferPersister(Host).Load(scheduleTaskId);
 
         private struct JobDataFromReader
         {

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
         private readonly IHasDbLayout ItemData;
 
         private SqlWhere Where;
-        private DatabaseInfo DbInfo => ((IHasDbInfo)ItemData).DbInfo;
+        private DatabaseInfo DbInfo => ItemData.DbInfo;
 
         public void Build(SqlQuery query)
         {

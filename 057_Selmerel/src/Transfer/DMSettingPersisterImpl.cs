@@ -32,7 +32,7 @@ namespace Selmerel.Transfer
             var xml = (string)cpo.GetValue(XmlDataFieldName);
 
             if (string.IsNullOrEmpty(xml))
-                throw new TransferException(Messages.InvalidSetting_NoXMLDataWasFound.Text, (string)null);
+                throw new TransferException(Messages.InvalidSetting_NoXMLDataWasFound.Text, null);
 
             var obj = ConvertXmlToClassObject(xml);
 

@@ -85,7 +85,7 @@ public class DataMart
                 return null;
             }
 
-            return (DataModelDocument)FlowDocument.Load(DataModelFile.UncPath, (IArchive)null, (IFileContext)null);
+            return (DataModelDocument)FlowDocument.Load(DataModelFile.UncPath, null, null);
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Selmerel.Transfer
         public BaseLayout GetInputLayout()
         {
             var entity = GetDimItemData();
-            var layout = (DbLayout)entity.DbLayout.CloneWithXmlSerialization(false);
+            var layout = entity.DbLayout.CloneWithXmlSerialization(false);
 
             foreach (DbLayoutField field in layout.Fields)
             {

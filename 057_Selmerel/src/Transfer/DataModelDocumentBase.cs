@@ -42,7 +42,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
     public IDbDataModel DbDataModel => _dbDataModel ??= this.ExtractDataModel();
 
 
-    public bool CacheDbInfoRequired => Actions.Any(action => GetCacheInfo(((INamed)action.ItemData).Name).IsActive);
+    public bool CacheDbInfoRequired => Actions.Any(action => GetCacheInfo(action.ItemData.Name).IsActive);
 
     public override bool AllowsItemAddWithAdditionalData => true;
 
@@ -430,7 +430,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
                 // schema. Any other item with a layout still returns its fields through the next
                 // case, so a schema mismatch does not filter anything out.
                 case IHasDbLayout hasDbLayout when !string.IsNullOrEmpty(schema) && hasDbLayout.TableInfo.Schema == schema:
-                    return ((IHasLayout)hasDbLayout).Layout.Fields.Cast<IMetaElement>();
+                    return hasDbLayout.Layout.Fields.Cast<IMetaElement>();
                 case IHasLayout hasLayout:
                     return hasLayout.Layout.Fields.Cast<IMetaElement>();
             }

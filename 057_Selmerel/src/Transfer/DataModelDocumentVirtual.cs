@@ -189,7 +189,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
         // "Customers" gives "Customer".
         if (Actions.Contains(newName))
         {
-            ((IEntityNamed)Actions[newName].ItemData).EntityName = newName.Singularize(inputIsKnownToBePlural: false);    
+            Actions[newName].ItemData.EntityName = newName.Singularize(inputIsKnownToBePlural: false);    
         }
             
         Maps.ObjectRenamed(oldName, newName, txn);
@@ -329,7 +329,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
         // CacheInfo is updated at once. The transaction only records the change, so the caller
         // must still add it.
         var before = GetCacheInfo(actionName);
-        var after = (VirtualDataModelEntityInfo)before.CloneObject();
+        var after = before.CloneObject();
         after.TransferScheduleFilePath = GetScheduleForScheduleName(scheduleName);
         CacheInfo.Replace(actionName, after);
 
@@ -374,7 +374,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
 
     public void SetCacheStatus(string actionName, bool status, FlowDocumentTransaction transaction, bool supressRefresh = false)
     {
-        var afterStatus = (VirtualDataModelEntityInfo)GetCacheInfo(actionName).CloneObject();
+        var afterStatus = GetCacheInfo(actionName).CloneObject();
         afterStatus.IsActive = status;
 
         // Turning caching off also turns incremental transfer off. Turning it on leaves
@@ -393,7 +393,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
 
     public void EnableCDCWithDefaultValues(string actionName, FlowDocumentTransaction transaction, bool supressRefresh = false)
     {
-        var afterCdc = (VirtualDataModelEntityInfo)GetCacheInfo(actionName).CloneObject();
+        var afterCdc = GetCacheInfo(actionName).CloneObject();
         // This toggles the setting, so a second call turns incremental transfer off again.
         // Defaults are filled only when it turns on, and values already set are kept.
         afterCdc.UseIncrementalTransfer = !afterCdc.UseIncrementalTransfer;
@@ -439,7 +439,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
 
     public void EnableCacheWithDefaultValues(string actionName, FlowDocumentTransaction transaction, bool supressRefresh = false)
     {
-        var afterStatus = (VirtualDataModelEntityInfo)GetCacheInfo(actionName).CloneObject();
+        var afterStatus = GetCacheInfo(actionName).CloneObject();
         afterStatus.IsActive = true;
         //If the Layout is empty, then use the one that was built by the ADM.
         if (afterStatus.VirtualModelLayout.Fields.Count == 0)

@@ -571,7 +571,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
 
     private DataModelItemDataEntityTable GetFactItemData()
     {
-        var actual = (FlowDocumentItemAction)DataModel!.Actions[ActionName];
+        var actual = DataModel!.Actions[ActionName];
         var actualItemData = (DataModelItemDataEntityTable)actual.ItemData!;
 
         // Throws if the entity is not a fact table, so aggregate tables are rejected here even

@@ -55,7 +55,7 @@ public abstract class DataModelFlowBuilderBase
         WritePorts ports = WritePorts.Insert,
         string templateName = "DatabaseDest")
     {
-        var actual = (FlowDocumentItemAction)DataModel.Actions[entityName];
+        var actual = DataModel.Actions[entityName];
         var actualItemData = (DataModelItemDataEntityTable)actual.ItemData!;
 
         var action = new FlowDocumentItemAction(templateName, entityName);
@@ -106,7 +106,7 @@ public abstract class DataModelFlowBuilderBase
 
     public FlowDocumentItemAction BuildTableSource(string entityName)
     {
-        var actual = (FlowDocumentItemAction)DataModel.Actions[entityName];
+        var actual = DataModel.Actions[entityName];
         var actualItemData = (DataModelItemDataEntityTable)actual.ItemData!;
 
         var action = new FlowDocumentItemAction("DatabaseSource", entityName);

@@ -536,10 +536,10 @@ namespace Selmerel.Transfer
             afterIndexList.RemoveAll(x => existingScdFields.Contains(x.Name));
             afterIndexList.ForEach((item) =>
             {
-                item.IncludeColumns.RemoveAll((Predicate<string>)((x) =>
+                item.IncludeColumns.RemoveAll((x) =>
                 {
                     return existingScdFields.Contains(x);
-                }));
+                });
             });
 
             UpdateAction(workingAction, afterAction);

@@ -208,7 +208,7 @@ public class DataModelSyncGenerator
 		// Only entities present in the destination model take part, and CanGenerate drops
 		// unmapped, date and time entries.
 		var dependencies = builder.BuildDependencies(_settings.Entities
-			.Where(o => ((IDataModel)_dataModel).TableInfos.Any(t => t.ActionName.Contains(o.Name)))
+			.Where(o => _dataModel.TableInfos.Any(t => t.ActionName.Contains(o.Name)))
 			.Select(item => item.Name))
 			.Where(item => CanGenerate(item.Key));
 

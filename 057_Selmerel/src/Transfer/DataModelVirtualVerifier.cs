@@ -158,12 +158,12 @@ public class DataModelVirtualVerifier : FlowDocumentVerifier
             {
                 // An empty or whitespace schedule path is allowed; only a non-empty path that is
                 // missing from the project is reported.
-                if (!string.IsNullOrWhiteSpace(((FilePath) cacheInfo.TransferScheduleFilePath)?.UncPath) && !JaldaLinContext.Client.ProjectController.FileExists(((FilePath) cacheInfo.TransferScheduleFilePath).UncPath))
+                if (!string.IsNullOrWhiteSpace(((FilePath) cacheInfo.TransferScheduleFilePath)?.UncPath) && !JaldaLinContext.Client.ProjectController.FileExists(cacheInfo.TransferScheduleFilePath.UncPath))
                 {
                     AddMessage
                     (
                         Localizable.Strings.ReferencedFiles + " :: " + FilePath.GetFileNameWithoutExtension(Document.Name),
-                        string.Format(Localizable.Strings.FileP0isnotaPartOfTheProject_AllReferencedFilesMustBeAPartOfTheProject, ((FilePath) cacheInfo.TransferScheduleFilePath).UncPath, action.Name),
+                        string.Format(Localizable.Strings.FileP0isnotaPartOfTheProject_AllReferencedFilesMustBeAPartOfTheProject, cacheInfo.TransferScheduleFilePath.UncPath, action.Name),
                         MessageType.Error
                     );
                 }

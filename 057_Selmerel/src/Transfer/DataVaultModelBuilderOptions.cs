@@ -61,7 +61,7 @@ namespace Selmerel.Transfer
 				DataModelEntityType.DvHub => HubNameAddition,
 				DataModelEntityType.DvLink => LinkNameAddition,
 				DataModelEntityType.DvSatellite => SatelliteNameAddition,
-				_ => (string)null,
+				_ => null,
 			};
 
 			if (key != null)

@@ -40,7 +40,7 @@ namespace Selmerel.Transfer
 				if (_InboundMeta == null)
 				{
 					_InboundMeta = new MetaObject(Name);
-					AddInboundObjects((MetaObject)_InboundMeta);
+					AddInboundObjects(_InboundMeta);
 				}
 
 				return _InboundMeta;
@@ -67,7 +67,7 @@ namespace Selmerel.Transfer
 				if (_OutboundMeta == null)
 				{
 					_OutboundMeta = new MetaObject(Name);
-					AddOutbound((MetaObject)_OutboundMeta);
+					AddOutbound(_OutboundMeta);
 				}
 
 				return _OutboundMeta;

@@ -30,11 +30,11 @@ namespace Selmerel.Transfer
             this.Subscriber = monitoringInfo.Subscriber;
             // A non-null monitoringInfo must also implement ITaskMonitoringInfo, otherwise the
             // cast throws.
-            this.ProcessId = ((ITaskMonitoringInfo)monitoringInfo).Id;
-            this.SessionId = ((ITaskMonitoringInfo)monitoringInfo).SessionId;
+            this.ProcessId = monitoringInfo.Id;
+            this.SessionId = monitoringInfo.SessionId;
             this.JobOptions = monitoringInfo.JobOptions;
 
-            this.Host = ((ITaskMonitoringInfo)monitoringInfo).Host;
+            this.Host = monitoringInfo.Host;
         }
         public EventSubscriber Subscriber;
 

@@ -62,7 +62,7 @@ public class DbProviderManagerClient : DbProviderManager,IDbProviderManagerClien
             }
             else if (((IProxyBase?)JaldaLinContext.Client.Servers.Current)?.ServerInfo?.ErrorInfo is not null)
             {
-                msg += Messages.ThereWasAnErrorConnectedToSelmerelServer.Text + ((IProxyBase)JaldaLinContext.Client.Servers.Current).ServerInfo.ErrorInfo.Message;
+                msg += Messages.ThereWasAnErrorConnectedToSelmerelServer.Text + JaldaLinContext.Client.Servers.Current.ServerInfo.ErrorInfo.Message;
             }
 
             return new NullDbProvider(new ErrorInfo(ex) { Message = msg }, providerType);

@@ -107,7 +107,7 @@ namespace Selmerel.Transfer
 			}
 
 			var driver = new DbAgentDbProviderDriver(DbProviderInfo.DataTypes, DbProviderInfo.ProviderType, JaldaLinContext.Client.Servers.CurrentDb);
-			Factory = ((DbProviderDriverBase)driver).Factory;
+			Factory = driver.Factory;
 
 			var assembly = Assembly.Load(DbProviderInfo.DbProviderAssemblyName);
 			var providerType = assembly.GetType(DbProviderInfo.DbProviderClassName);

@@ -187,7 +187,7 @@ namespace Selmerel.Transfer
                 {
                     context.AddMessage(
                         string.Format(Messages.YouMustProvideP0PartitionKeyValues.Text,
-                            ((int)PartitionCount - 1)));
+                            (PartitionCount - 1)));
                 }
 
                 if (IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC)

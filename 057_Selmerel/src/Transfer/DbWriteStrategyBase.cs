@@ -21,7 +21,7 @@ internal abstract class DbWriteStrategyBase : FlowProcessor, IDbWriteStrategy, I
     public DbLayout Layout { get; set; }
     protected CommandSetBase CommandSet { get; set; }
 
-    protected DbWriterOptions Options => (DbWriterOptions)Writer.Options;
+    protected DbWriterOptions Options => Writer.Options;
 
     public IDbConnection AcquireConnection()
     {

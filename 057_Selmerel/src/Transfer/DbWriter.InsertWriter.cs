@@ -15,7 +15,7 @@ namespace Selmerel.Transfer
         {
             Table = table;
 
-            var options = (DbWriterOptions)Options;
+            var options = Options;
             options.UseBulkInsert = !useSingleInsert;
             options.CreateNewTable = createOrReplaceTable;
             options.CheckFieldLengths = true;

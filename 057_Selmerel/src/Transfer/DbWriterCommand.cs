@@ -28,7 +28,7 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// Created lazily on first access and cached, so later calls return the same command.
 		/// </summary>
-		public IDbCommand DbCommand => _DbCommand ?? (_DbCommand = Provider.CreateCommand() as IDbCommand);
+		public IDbCommand DbCommand => _DbCommand ?? (_DbCommand = Provider.CreateCommand());
 
         protected DbLayout Layout => CommandSet.Layout;
 

@@ -51,7 +51,7 @@ namespace Selmerel.Transfer
 
 		public override void Open()
 		{
-			DbWriterOptions dboptions = (DbWriterOptions)Options;
+			DbWriterOptions dboptions = Options;
 			// Bulk insert and batched update are switched off so that rows go through the pool one
 			// record at a time.
 			dboptions.UseBulkInsert = false;

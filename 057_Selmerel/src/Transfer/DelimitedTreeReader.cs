@@ -21,7 +21,7 @@ namespace Selmerel.Transfer
 		protected override RecordObject ReadNextRecord()
 		{
 			IMetaObject meta = Layout.Meta;
-			RecordObject topMostObject = (RecordObject) Context.GetFromCacheOrCreate(meta);
+			RecordObject topMostObject = Context.GetFromCacheOrCreate(meta);
 			var firstObject = topMostObject;
 
 			bool firstRun = true;
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
 
 		private RecordObject CreateObject(IMetaObject meta, ArrayList fields)
 		{
-			var obj = (RecordObject) Context.GetFromCacheOrCreate(meta);
+			var obj = Context.GetFromCacheOrCreate(meta);
 			obj.SetValues(fields);
 			ConvertObject(obj);
 			return obj;
@@ -80,7 +80,7 @@ namespace Selmerel.Transfer
 			{
 				if (IsMatch(fields, (DelimitedLayout) obj.Meta.Children[i]))
 				{
-					var child = CreateObject((IMetaObject) obj.Meta.Children[i], fields);
+					var child = CreateObject(obj.Meta.Children[i], fields);
 					obj.Children[i].Add(child);
 					return child;
 				}
@@ -92,7 +92,7 @@ namespace Selmerel.Transfer
 			{
 				if (IsMatch(fields, (DelimitedLayout) obj.Meta.Referenced[i]))
 				{
-					var child = CreateObject((IMetaObject) obj.Meta.Referenced[i], fields);
+					var child = CreateObject(obj.Meta.Referenced[i], fields);
 					obj.SetReferenced(child, i);
 					return child;
 				}

@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
             }
             catch (IOException e)
             {
-                throw new TransferException(string.Format(Localizable.Messages.ErrorWritingToFile_P0.Text, ((IOException)e).Message), (Exception)e, this.Name);
+                throw new TransferException(string.Format(Localizable.Messages.ErrorWritingToFile_P0.Text, e.Message), e, this.Name);
             }
         }
 
@@ -381,7 +381,7 @@ namespace Selmerel.Transfer
             }
             catch (IOException e)
             {
-                throw new TransferException(string.Format(Localizable.Messages.ErrorWritingToFile_P0.Text, ((IOException)e).Message), (Exception)e, this.Name);
+                throw new TransferException(string.Format(Localizable.Messages.ErrorWritingToFile_P0.Text, e.Message), e, this.Name);
             }
         }
     }

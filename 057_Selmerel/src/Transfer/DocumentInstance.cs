@@ -123,7 +123,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public IDataObject GetReferenced(int childIndex)
         {
-            return _Referenced[childIndex] ?? ((IMetaObject)Meta.Referenced[childIndex]).NullObject;
+            return _Referenced[childIndex] ?? Meta.Referenced[childIndex].NullObject;
         }
 
         public bool IsReferencedNull(int referencedIndex)

@@ -24,7 +24,7 @@ public class DataprepPersister : ObjectPersister<DataprepDocument>
         : base("Dataprep Document", "Dataprep")
     {
         IsRuntime = isRuntime;
-        Archive = (IArchive)repository;
+        Archive = repository;
     }
 
     /// <summary>

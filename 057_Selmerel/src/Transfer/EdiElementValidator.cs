@@ -202,7 +202,7 @@ namespace Selmerel.Transfer
             if (value == null)
                 return;
 
-            var element = (EdiElement)node.Element;
+            var element = node.Element;
 
             if (element.MinLength == 0 && element.MaxLength == 0)
                 return;

@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
         /// <param name="task"></param>
         public void Process(IDataflowTask task)
         {
-            ((SingleProcessorBase)this).Process(task.Mapped);
+            this.Process(task.Mapped);
         }
 
         /// <summary>

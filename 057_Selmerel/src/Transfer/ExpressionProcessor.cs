@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
             catch (CPException ex)
             {
                 outObj = new LookupSimpleObject(Map.OutboundMeta.GetReferencedAt(0), new[] { 0 }, new[] { value });
-                var prop = ((IMetaElement)Map.OutboundMeta.GetReferencedAt(0).Elements[0]).Name;
+                var prop = Map.OutboundMeta.GetReferencedAt(0).Elements[0].Name;
                 outObj.Messages.Add(new LogMessageInfo(0, prop, ex.Message, Name) { MessageType = LogMessageType.Error });
             }
             return new SimpleWrapperObject(Map.OutboundMeta, outObj);

@@ -50,7 +50,7 @@ namespace  Selmerel.Transfer
 			{
 				using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream))
 				{
-					System.Xml.XmlNodeType node = (System.Xml.XmlNodeType)reader.MoveToContent();
+					System.Xml.XmlNodeType node = reader.MoveToContent();
 					if (node == System.Xml.XmlNodeType.Element)
 					{
 						FileType type = GetFileTypeForTopElement(reader.Name);

@@ -119,9 +119,9 @@ namespace Selmerel.Transfer
 		internal void Validate(NetInterpreter source, NetInterpreter destination)
 		{
 			StartPath = new ObjectPath(Start);
-			StartPath.Validate(((RuntimeInterpreter)source).Context);
+			StartPath.Validate(source.Context);
 			EndPath = new ObjectPath(End);
-			EndPath.Validate(((RuntimeInterpreter)destination).Context);
+			EndPath.Validate(destination.Context);
 		}
 
 		/// <summary>

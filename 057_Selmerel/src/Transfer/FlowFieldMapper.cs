@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
 
         private object GetTransformFunctionValue(IDataObject obj)
         {
-            var meta = (IMetaElement)obj.Meta.Elements[ElementIndex];
+            var meta = obj.Meta.Elements[ElementIndex];
 
             // This path reads metadata of the runtime element at ElementIndex, not that of the
             // source path; a header falls back to the name.

@@ -24,7 +24,7 @@ public class FlowPersister<T> : ObjectPersister<T>, ISupportVersioning where T :
     protected IProjectContext ProjectContext
     {
         get => (IProjectContext)base.Archive;
-        private init => base.Archive = (IArchive)value;
+        private init => base.Archive = value;
     }
 
     public string GetVersion(string filePath)

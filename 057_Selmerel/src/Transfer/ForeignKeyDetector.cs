@@ -300,7 +300,7 @@ public class ForeignKeyDetector : KeyDetector
             MatchingFieldInfoList[] source = profileAttributes.Select((ProfileAttribute att) => att.MatchingFieldInfosByTable.GetValueOrDefault(childTable)).ToArray();
             // Any primary-key column with no match in this child table rules the table out, since
             // a partial composite match cannot form the key.
-            if (source.Any((MatchingFieldInfoList item) => (object)item == null) || source.Length != pkFields.Length)
+            if (source.Any((MatchingFieldInfoList item) => item == null) || source.Length != pkFields.Length)
             {
                 return new List<string[]>();
             }

@@ -165,7 +165,7 @@ namespace Selmerel.Transfer
 				var result = new CDataObject(Transformation.DisplayMeta);
 				if (Transformation.InboundMeta != null)
 				{
-					result.SetReferenced(((IDataObject)value).GetReferenced(0), 0);
+					result.SetReferenced(value.GetReferenced(0), 0);
 				}
 				result.Messages.Add(ex.Message);
 				return result;

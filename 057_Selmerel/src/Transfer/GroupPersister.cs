@@ -22,7 +22,7 @@ namespace Selmerel.Transfer
         /// Leaves the host and both helper persisters unset, so any method that opens a connection
         /// fails on an instance built this way.
         /// </summary>
-        public GroupPersister() : base((DatabaseInfo)null, false, false, true) { }
+        public GroupPersister() : base(null, false, false, true) { }
         public GroupPersister(IServerComponentHost host) : base(host.DbInfo)
         {
             _Host = host;

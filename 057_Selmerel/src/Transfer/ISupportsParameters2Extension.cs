@@ -350,7 +350,7 @@ public static void ResolveInterpolated(this ISupportsParameters2 itemData, Param
         var dataObj = new CDataObject(meta);
         for (var i = 0; i < meta.Referenced.Count; i++)
         {
-            var referenced = (IMetaObject)meta.Referenced[i];
+            var referenced = meta.Referenced[i];
             dataObj.SetReferenced(CreateParameterObject(referenced), i);
         }
 

@@ -418,7 +418,7 @@ namespace Selmerel.Transfer
 		private RecordObject SetRootObject(RecordObject obj, Stack<string> jsonArrayNames)
 		{
 			RecordObject recordObject;
-			if (((ICollection)obj.Meta.Children).Count > 0)
+			if (obj.Meta.Children.Count > 0)
 			{
 				recordObject = obj;
 				jsonArrayNames.Push(((IMetaObject)((IList)obj.Meta.Children)[0]).Name);

@@ -247,7 +247,7 @@ namespace Selmerel.Transfer
 		{
 			// The data model is detached so it is left out of the result XML, then restored so the
 			// context stays usable afterwards.
-			DataModelDocument document = ProfileContext.DataModel as DataModelDocument;
+			DataModelDocument document = ProfileContext.DataModel;
 			ProfileContext.DataModel = null;
 			var resultXml = XmlConverter.ClassObjectToXml(ProfileContext, null, null);
 			ProfileContext.DataModel = document;

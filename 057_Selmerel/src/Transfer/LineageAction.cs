@@ -52,7 +52,7 @@ namespace Selmerel.Transfer
 			ActionTemplateName = action.ActionTemplateName;
 			// The cast assumes SharedItemPath converts to FilePath; RelativePath is stored here
 			// while LineageElement stores UncPath.
-			SharedActionPath = ((FilePath)action.SharedItemPath).RelativePath;
+			SharedActionPath = action.SharedItemPath.RelativePath;
 			Name = documentPath + "||" + action.Name;
 			TemplateType = action.TemplateType;
 			LineageDataSource = action.ItemData.GetLineageSourceInfo();

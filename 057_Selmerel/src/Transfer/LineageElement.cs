@@ -24,7 +24,7 @@ namespace Selmerel.Transfer
             TemplateType = action.TemplateType;
             // Only shared actions record a path, as UNC form; otherwise it stays null.
             if (action.IsSharedItem)
-                SharedActionPath = ((FilePath)action.SharedItemPath).UncPath;
+                SharedActionPath = action.SharedItemPath.UncPath;
         }
 
         public string PathUptoAction => Document + "||" + Action;

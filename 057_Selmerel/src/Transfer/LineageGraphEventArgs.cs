@@ -484,7 +484,7 @@ namespace Selmerel.Transfer
 
 				foreach (var field in (action.ItemData as IHasLayout).Layout.Fields)
 				{
-					var recField = field as BaseField;
+					var recField = field;
 					List<string> path = new List<string>();
 					if (action.ItemData is Selmerel.Transfer.Dataflow.DataflowItemDataFilter)
 					{
@@ -661,7 +661,7 @@ namespace Selmerel.Transfer
 			}
 
 			// Throws if the item data does not carry file paths.
-			var filePath = (action.ItemData as IHasFilePaths).FilePaths.OfType<SharedResourceFilePath>().FirstOrDefault()?.UncPath;
+			var filePath = action.ItemData.FilePaths.OfType<SharedResourceFilePath>().FirstOrDefault()?.UncPath;
 			
 			if (!string.IsNullOrWhiteSpace(filePath))
 			{

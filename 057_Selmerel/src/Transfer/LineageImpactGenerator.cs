@@ -1125,7 +1125,7 @@ namespace Selmerel.Transfer
 
         private void AddSharedFileDependency(FlowDocument container, FlowDocumentItemAction action, string deploymentName)
         {
-            string sharedItemPath = ((IHasFilePaths)action.ItemData).FilePaths.OfType<SharedResourceFilePath>().FirstOrDefault()?.UncPath;
+            string sharedItemPath = action.ItemData.FilePaths.OfType<SharedResourceFilePath>().FirstOrDefault()?.UncPath;
 
             if (!string.IsNullOrWhiteSpace(sharedItemPath))
             {

@@ -26,7 +26,7 @@ namespace  Selmerel.Transfer
             if (mappedIndex < 0)
                 return null;
 
-            return ((object[])_Value)[mappedIndex];
+            return _Value[mappedIndex];
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace  Selmerel.Transfer
         /// </summary>
         public override void SetValue(int elementIndex, object value)
         {
-            ((object[])_Value)[ElementMap[elementIndex]] = value;
+            _Value[ElementMap[elementIndex]] = value;
         }
     }
 }

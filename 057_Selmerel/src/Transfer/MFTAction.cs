@@ -385,7 +385,7 @@ public abstract class FlowItemDataBuiltIn : FlowItemDataBase, ILicensedItem, ISu
     /// Built lazily and cached. It stays cached until RebuildParametersMeta replaces it;
     /// ResetParameters does not clear it.
     /// </summary>
-    public virtual IMetaObject ParameterMeta => _ParameterMeta ??= ((ISupportsParameters2)this).BuildInputMeta();
+    public virtual IMetaObject ParameterMeta => _ParameterMeta ??= this.BuildInputMeta();
 
     #region IMessage
 
@@ -423,9 +423,9 @@ public abstract class FlowItemDataBuiltIn : FlowItemDataBase, ILicensedItem, ISu
 
         // The meta is built from the new parameter set only if it was not already built, so an
         // earlier lazy build through ParameterMeta takes precedence here.
-        _ParameterMeta ??= ((ISupportsParameters2)this).BuildParameterInputMeta(_parameters);
+        _ParameterMeta ??= this.BuildParameterInputMeta(_parameters);
 
-        ((ISupportsParameters2)this).LoadParameterValuesFromXml(_parameters);
+        this.LoadParameterValuesFromXml(_parameters);
         return _parameters;
     }
 
@@ -448,7 +448,7 @@ public abstract class FlowItemDataBuiltIn : FlowItemDataBase, ILicensedItem, ISu
     {
         // When no parameters are cached, a fresh set is used only to shape the meta. It is not
         // stored in _parameters.
-        _ParameterMeta = ((ISupportsParameters2)this).BuildParameterInputMeta(_parameters ?? new ActionParameterInfo(this));
+        _ParameterMeta = this.BuildParameterInputMeta(_parameters ?? new ActionParameterInfo(this));
     }
 
     public virtual void UpdateParameters(ActionParameterInfo parameters)

@@ -31,7 +31,7 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
         keyFieldIndexesInOutput = new int[keyFieldIndexes.Length];
 
         // Key field positions are resolved once against the output layout by name.
-        var outboundMeta = (IMetaObject)ManyToOne.OutboundMeta.Referenced[0];
+        var outboundMeta = ManyToOne.OutboundMeta.Referenced[0];
         for (var i = 0; i < ManyToOne.KeyFieldNames.Count; i++)
         {
             var keyFieldName = ManyToOne.KeyFieldNames[i];
@@ -40,7 +40,7 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
         
         // Input fields come from the second inbound structure; a name missing from the output
         // gives -1.
-        var lookupInputMeta = (IMetaObject)ManyToOne.InboundMeta.Referenced[1];
+        var lookupInputMeta = ManyToOne.InboundMeta.Referenced[1];
         inputFieldIndexesInOutput = new int[lookupInputMeta.Elements.Count];
         
         for (var i = 0; i < lookupInputMeta.Elements.Count; i++)
@@ -114,7 +114,7 @@ internal class ManyToOneProcessor : ExpressionListSetProcessor, IUsesUnmappedDat
     {
         var source = (RecordObject)mapped.GetReferenced(0);
 
-        var outboundMeta = (IMetaObject)ManyToOne.OutboundMeta.Referenced[0];
+        var outboundMeta = ManyToOne.OutboundMeta.Referenced[0];
 
         RecordObject output;
         

@@ -12,11 +12,11 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Passes no additional string argument to the base exception.
         /// </summary>
-        public MessagingException(string message) : base(message, null as string)
+        public MessagingException(string message) : base(message, null)
         {
         }
 
-        public MessagingException(string message, Exception ex) : base(message, ex, null as string)
+        public MessagingException(string message, Exception ex) : base(message, ex, null)
         {
         }
     }

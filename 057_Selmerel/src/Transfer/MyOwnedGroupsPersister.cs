@@ -16,7 +16,7 @@ namespace Selmerel.Transfer
         private readonly NoOfRoleUserGroupPersister _NoOfRoleUserGroupPersister;
         private readonly IServerComponentHost _Host;
 
-        public MyOwnedGroupsPersister() : base((DatabaseInfo)null, false, false, true)
+        public MyOwnedGroupsPersister() : base(null, false, false, true)
         { }
         
         public MyOwnedGroupsPersister(IServerComponentHost host) : base(host.DbInfo, false, false, true)

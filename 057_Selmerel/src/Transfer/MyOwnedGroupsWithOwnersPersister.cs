@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
     {
         private readonly IServerComponentHost _Host;
 
-        public MyOwnedGroupsWithOwnersPersister() : base((DatabaseInfo)null, false, false, true)
+        public MyOwnedGroupsWithOwnersPersister() : base(null, false, false, true)
         { }
         
         public MyOwnedGroupsWithOwnersPersister(IServerComponentHost host) : base(host.DbInfo, false, false, true)

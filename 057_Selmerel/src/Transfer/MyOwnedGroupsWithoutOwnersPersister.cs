@@ -12,7 +12,7 @@ namespace Selmerel.Transfer
         private readonly RoleUserPersister _roleUserPersister;
         private readonly RoleUserGroupPersister _roleUserGroupPersister;
 
-        public MyOwnedGroupsWithoutOwnersPersister() : base((DatabaseInfo)null, false, false, true)
+        public MyOwnedGroupsWithoutOwnersPersister() : base(null, false, false, true)
         { }
 
         public MyOwnedGroupsWithoutOwnersPersister(IServerComponentHost host) : base(host.DbInfo, false, false, true)

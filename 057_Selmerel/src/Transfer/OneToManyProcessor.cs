@@ -51,7 +51,7 @@ internal class OneToManyProcessor : ExpressionListSetProcessor
                 continue;
 
             var source = (RecordObject)obj.GetReferenced(i);
-            var outboundMeta = (IMetaObject)Transformation.OutboundMeta.Referenced[0];
+            var outboundMeta = Transformation.OutboundMeta.Referenced[0];
             var firstRecord = Context.GetFromCacheOrCreate(outboundMeta);
 
             //loop through all elements and assign values of the source to the output.

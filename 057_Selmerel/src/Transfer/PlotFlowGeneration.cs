@@ -84,7 +84,7 @@ public class PlotFlowGeneration : IHasPlotInfo, IHasMappingInfo, IHasRequestLayo
 
     private static DataflowDocument BuildFlow(DataflowDocument doc, string actionToDeploy)
     {
-        var dependencyChainBuilder = (DataflowChain)new DataflowChainBuilder(doc, null).Build(false);
+        var dependencyChainBuilder = new DataflowChainBuilder(doc, null).Build(false);
         var action = doc.Actions[actionToDeploy];
         var dependentActions = dependencyChainBuilder.Graph.GetDependsOnActions(action.Name, true);
 

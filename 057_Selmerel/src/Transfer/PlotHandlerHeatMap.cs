@@ -54,7 +54,7 @@ public class PlotHandlerHeatMap : PlotHandlerBase
         int len;
         double power;
 
-        if (((PlotPropertiesBase)PlotProperties).IsDecisionTree)
+        if (PlotProperties.IsDecisionTree)
         {
             len = PlotProperties.Values.Count;
             // Assumes the values form a square matrix; for example, 16 values give a 4x4 grid.

@@ -51,7 +51,7 @@ namespace Selmerel.Transfer
 			DbInfo = source.DbInfo;
 			// The layout is deep-copied through XML serialization, while DbInfo, table info and
 			// dynamic parameters stay shared with the source.
-			DbLayout = source.DbLayout?.CloneWithXmlSerialization() as DbLayout;
+			DbLayout = source.DbLayout?.CloneWithXmlSerialization();
 			Context = source.Context;
 			SourceTableInfo = source.SourceTableInfo;
 			SourceItemName = source.SourceItemName;

@@ -17,7 +17,7 @@ internal class PushdownContext : DisposableBase
     {
         Verifier = verifier;
         MonitoringInfo = monitoringInfo;
-        Chain = (DataflowChain)new DataflowChainBuilder(Document, Verifier.DocumentContext.Job).Build();
+        Chain = new DataflowChainBuilder(Document, Verifier.DocumentContext.Job).Build();
     }
 
     public PushdownVerifier Verifier { get; }

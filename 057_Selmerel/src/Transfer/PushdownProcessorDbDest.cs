@@ -121,7 +121,7 @@ namespace Selmerel.Transfer
 			var dbLayout = (DbLayout)dataItem.Layout;
 			// The layout gets its own copy of the writer options, built from the item's options.
 			dbLayout.WriterOptions =
-				new DbWriterOptions((WriterOptions)dataItem.DbWriterOptions);
+				new DbWriterOptions(dataItem.DbWriterOptions);
 
 			var executionPdInfo = dataItem.PushdownExecutionInfo;
 

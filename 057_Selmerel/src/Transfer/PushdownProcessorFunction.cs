@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
                 var addr = $"{Function.Name}.Input.{param.Name}";
 
                 PdActionInfo.AddElementAndRerouteMaps(addr,
-                    Function.DisplayMeta.GetReferencedAt(0).Elements[i] as IMetaElement, PdActionInfo.GetStartExpression(addr));
+                    Function.DisplayMeta.GetReferencedAt(0).Elements[i], PdActionInfo.GetStartExpression(addr));
             }
 
             var map = Provider.GetFunctionMap(Function.FunctionMeta.Name, paramTypes);
@@ -95,7 +95,7 @@ namespace Selmerel.Transfer
             var reference = Function.DisplayMeta.Referenced.Count - 1;
 
             PdActionInfo.AddElementAndRerouteMaps(outputEltAddress,
-                Function.OutboundMeta.GetReferencedAt(reference).Elements[0] as IMetaElement,
+                Function.OutboundMeta.GetReferencedAt(reference).Elements[0],
                 snippetExpression);
 
             Document.RemoveAction(ChainItem.Name);
@@ -116,7 +116,7 @@ namespace Selmerel.Transfer
             
             for (int i = 0; i < inboundControlFlow.Elements.Count; i++)
             {
-                var parameterMetadata = (IMetaElement)inboundControlFlow.Elements[i];
+                var parameterMetadata = inboundControlFlow.Elements[i];
                 var sourceEltAddress = $"{Function.Name}.Input.{parameterMetadata.Name}";
 
                 // An input with no map is passed to SQL as a literal null.

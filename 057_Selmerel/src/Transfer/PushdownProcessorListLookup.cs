@@ -44,7 +44,7 @@ internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
         var itemData = (DataflowItemDataCodeLookupMap)ChainItem.Action.ItemData;
         var columnAlias = ChainItem.Name + ".Value";
 
-        PdActionInfo.AddElementAndRerouteMaps(columnAlias, itemData.OutboundMeta.Elements[0] as IMetaElement,
+        PdActionInfo.AddElementAndRerouteMaps(columnAlias, itemData.OutboundMeta.Elements[0],
             new SqlColumn { TableAlias = ChainItem.Name, Name = "Value" }, false);
 
         var startElement = PdActionInfo.GetStartExpression(ChainItem.Name + ".Value");
@@ -67,7 +67,7 @@ internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
 
         PdActionInfo.CurrentQuery.AddJoin(join);
 
-        return PdActionInfo.CreateAndAddPushdownElement(columnAlias, itemData.OutboundMeta.Elements[0] as IMetaElement,
+        return PdActionInfo.CreateAndAddPushdownElement(columnAlias, itemData.OutboundMeta.Elements[0],
             new SqlColumn { TableAlias = Alias, Name = "Value" }, false).Expression;
     }
 
@@ -86,7 +86,7 @@ internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
 
         foreach (var script in scripts)
         {
-            PdActionInfo.BeforeStatements.Add(string.Format(Localizable.Strings.CreatingTemporaryTableForListLookupP0, ChainItem.Name), (SqlBase)new SqlSnippet { Text = script });
+            PdActionInfo.BeforeStatements.Add(string.Format(Localizable.Strings.CreatingTemporaryTableForListLookupP0, ChainItem.Name), new SqlSnippet { Text = script });
         }
 
         var insertCount = 0;
@@ -94,7 +94,7 @@ internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
         foreach (var insert in itemData.LookupList.Cast<Lookup>().Distinct().Select(
                      pair => Provider.GetInsertScript(table, DbInfo, new[] { pair.IncomingValue, pair.OurValue })))
         {
-            PdActionInfo.BeforeStatements.Add(string.Empty, (SqlBase)new SqlSnippet { Text = insert });
+            PdActionInfo.BeforeStatements.Add(string.Empty, new SqlSnippet { Text = insert });
             insertCount++;
         }
 

@@ -29,7 +29,7 @@ public class RDataflowBuilder : DisposableBase
   public RDataflowBuilder(RDataflowDocument document)
   {
     this.Document = document;
-    Chain = (DataflowChain) new DataflowChainBuilder(document).Build();
+    Chain = new DataflowChainBuilder(document).Build();
     Request = Chain.AllItems.Select(item => item.Action.ItemData).OfType<DataflowItemDataRestRequest>().FirstOrDefault();
     // Lazy query over the chain; it is re-run at each Count or enumeration.
     Responses = Chain.AllItems.Select(item => item.Action.ItemData).OfType<DataflowItemDataRestResponse>();

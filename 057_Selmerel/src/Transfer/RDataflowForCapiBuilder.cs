@@ -23,7 +23,7 @@ namespace Selmerel.Transfer
 		private readonly Endpoint _endpoint;
 		public RDataflowForCapiBuilder(IServerComponentHost host, Endpoint endpoint)
 		{
-			_catalogArtifactPersister = new ResourceCatalogArtifactPersister((ICreatesConnection)host);
+			_catalogArtifactPersister = new ResourceCatalogArtifactPersister(host);
 			_endpoint = endpoint;
 		}
 		public RDataflowDocument Build(SwaggerContext context)

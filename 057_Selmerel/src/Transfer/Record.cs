@@ -151,7 +151,7 @@ namespace Selmerel.Transfer
 		}
 
 
-		public Record(ILayout layout, QueryDataObject qro) : base(qro, (IFlowRuntimeContext)null)
+		public Record(ILayout layout, QueryDataObject qro) : base(qro, null)
 		{
 			if (layout == null)
 			{

@@ -217,8 +217,8 @@ namespace Selmerel.Transfer
 
 			foreach (var element in Meta.Elements)
 			{
-				var value = this[((INamed)element).Name];
-				var item = $"{((INamed)element).Name}={value}|";
+				var value = this[element.Name];
+				var item = $"{element.Name}={value}|";
 				builder.Append(item);
 			}
 			return builder.ToString();

@@ -99,7 +99,7 @@ namespace Selmerel.Transfer
 
 				foreach (var flow in startFlows)
 				{
-					var projectPath = ((FilePath)((WorkflowItemDataStartFlowJobBase)flow.ItemData).JobFilePath).UncPath;
+					var projectPath = ((WorkflowItemDataStartFlowJobBase)flow.ItemData).JobFilePath.UncPath;
 					var projItem = RegProject.FindItem(projectPath);
 					var filepath = GetRelativePath(projItem);
 					if (!project.RegressionIgnore.Contains(filepath) && !string.IsNullOrEmpty(filepath))

@@ -8,7 +8,7 @@ public class RegressionInfoPersister : DbPersisterWithParams<RegressionInfo>
 	/// <summary>
 	/// No DatabaseInfo is passed; the three flags go to the base persister as they are.
 	/// </summary>
-	public RegressionInfoPersister() : base((DatabaseInfo)null, false, false, true)
+	public RegressionInfoPersister() : base(null, false, false, true)
 	{
 	}
 }

@@ -323,7 +323,7 @@ public class RestApiDepConfigPersister : DepConfigPersisterBase<RestApiDepConfig
 
     private static string UpdateEndpointsStatusQuery(RestApiDepConfig response, bool isActive)
     {
-        var enableEndpointsQuery = new SqlUpdate(nameof(RestApiEndpoints)) as SqlUpdate;
+        var enableEndpointsQuery = new SqlUpdate(nameof(RestApiEndpoints));
 
         enableEndpointsQuery.AddSet(nameof(RestApiEndpoints.IsActive), new SqlConstant(isActive));
 
@@ -338,7 +338,7 @@ public class RestApiDepConfigPersister : DepConfigPersisterBase<RestApiDepConfig
 
     private static string UpdateDepStatusQuery(long id, string name, bool isActive)
     {
-        var query = new SqlUpdate("RestApiDepConfig") as SqlUpdate;
+        var query = new SqlUpdate("RestApiDepConfig");
 
         query.AddSet(nameof(RestApiDepConfig.IsActive), new SqlConstant(isActive));
 

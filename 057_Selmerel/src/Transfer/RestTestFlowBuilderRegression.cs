@@ -58,7 +58,7 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
         // The constant value becomes the primary key of Input_2 so that a single REST response and
         // a single baseline record pair up as one row.
         var field = (ReconcileField)reconcileItemData.AddElement($"{reconcileAction.Name}.{STR_Input2}", 
-            ((IMetaObject)constantIdMap.OutboundMeta).Elements[0]);
+            constantIdMap.OutboundMeta.Elements[0]);
         field.IsPrimaryKey = true;
         
         // Only the children of Output are added, so the Output wrapper level itself is not copied
@@ -99,7 +99,7 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
         // primary key and the baseline objects, and MapConstantKey feeds the same constant into it.
         var constantIdMap = (DataflowItemDataConstantValueMap)document.Actions[STR_ConstId].ItemData;
         var field = (ReconcileField)reconcileItemData.AddElement($"{reconcileAction.Name}.{STR_Input1}",
-            ((IMetaObject)constantIdMap.OutboundMeta).Elements[0]);
+            constantIdMap.OutboundMeta.Elements[0]);
         field.IsPrimaryKey = true;
 
         foreach (IMetaObject element in xmlSourceItemData.OutboundMeta.Referenced[STR_Output].Referenced)
@@ -129,7 +129,7 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
     {
         var constantIdAction = document.Actions[STR_ConstId];
         var constantIdItemData = constantIdAction.ItemData as DataflowItemDataConstantValueMap;
-        var constantIdElement = ((IMetaObject)constantIdItemData.OutboundMeta).Elements[0] as IMetaElement;
+        var constantIdElement = constantIdItemData.OutboundMeta.Elements[0];
         
         var destination = $"{STR_ReconcileName}.{STR_Input2}.{constantIdElement.Name}";
         var baselineDestination = $"{STR_ReconcileName}.{STR_Input1}.{constantIdElement.Name}";

@@ -32,7 +32,7 @@ namespace Selmerel.Transfer
 			: base(meta, comparer, existingDbToUse)
 		{
 			this.Context = context;
-			Name = (meta as INamed).Name + "_" + action;
+			Name = meta.Name + "_" + action;
 			_Cancel = Context.CancellationTokenSource;
 		}
 

@@ -25,7 +25,7 @@ internal class SharedExcelFileManager(JobMonitoringInfoBase monitoringInfo, Trac
         SharedFiles = contextSharedExcelFileManager.SharedFiles;
     }
 
-    private IServerComponentHost Host => ((TaskMonitoringInfo)MonitoringInfo).Host;
+    private IServerComponentHost Host => MonitoringInfo.Host;
 
     public override TraceWriter TraceWriter => _TraceWriter;
 
@@ -72,7 +72,7 @@ internal class SharedExcelFileManager(JobMonitoringInfoBase monitoringInfo, Trac
 
     public void AddFilePathTrace(string filePath, string fileType)
     {
-        ((TaskMonitoringInfo)MonitoringInfo).TraceWriter.WriteJobTrace($"{fileType}  {FilePath.ToClientTrace(Host, filePath)}", TraceSeverity.Info, TraceEvent.SubJobStart);
+        MonitoringInfo.TraceWriter.WriteJobTrace($"{fileType}  {FilePath.ToClientTrace(Host, filePath)}", TraceSeverity.Info, TraceEvent.SubJobStart);
     }
 
     protected override void OnClose()

@@ -203,7 +203,7 @@ namespace Selmerel.Transfer
 			if (itemData == null)
 				return null;
 
-			((INamed)itemData).Name = item.RelativeFilePath;
+			itemData.Name = item.RelativeFilePath;
 			return itemData;
 		}
 
@@ -335,7 +335,7 @@ namespace Selmerel.Transfer
 		public bool IsFileInCurrentProject(string documentFilePath)
 		{
 			var projectContext = JaldaLinContext.ProjectController.GetProjectContext();
-			var projectPath = ((IArchive)projectContext).Path;
+			var projectPath = projectContext.Path;
 
 			// Resolves against the controller's current project rather than ProjectContext, so the
 			// result can differ when this manager belongs to another project.
@@ -600,7 +600,7 @@ namespace Selmerel.Transfer
 		public FileConnectionInfos GetFileConnections(UserInfo userInfo)
 		{
 			var licenseManager = JaldaLinContext.IsServer
-				? ((IHasLicenseManager)Host).LicenseManager
+				? Host.LicenseManager
 				: JaldaLinContext.Client.LicenseManager;
 
 			return GetFileConnections(userInfo, licenseManager);

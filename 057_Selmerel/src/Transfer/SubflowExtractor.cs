@@ -33,7 +33,7 @@ public class SubflowExtractor
 
         // This chain is built from the full parent document. ValidateStartingItemEligibility
         // relies on it to see the set transformations that lie outside the selection.
-        Chain = new DataflowChainBuilder(document, null).Build() as DataflowChain;
+        Chain = new DataflowChainBuilder(document, null).Build();
     }
 
     public (SubDataflowDocument Subflow, FlowDocumentTransaction UpdatedParentDoc) Extract(string filePath)
@@ -207,7 +207,7 @@ public class SubflowExtractor
         clonedDocument.ApplyChanges(transaction);
         clonedDocument = clonedDocument.CloneWithXmlSerialization();
 
-        var clonedChain = new DataflowChainBuilder(clonedDocument, null).Build() as DataflowChain;
+        var clonedChain = new DataflowChainBuilder(clonedDocument, null).Build();
 
         // Context parameters and singletons are exempt. Apart from them, at most one selected step
         // can take input from outside.

@@ -30,7 +30,7 @@ internal class SubtotalValues
 
     public void AddSlot(IAggregateField field)
     {
-        Values.Add(AggregateFunctionBase.CreateFunction(field.AggregateFunction, ((IMetaElement)field).DataType));
+        Values.Add(AggregateFunctionBase.CreateFunction(field.AggregateFunction, field.DataType));
     }
 
     public void Reset()

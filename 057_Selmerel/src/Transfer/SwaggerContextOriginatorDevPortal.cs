@@ -24,7 +24,7 @@ namespace Selmerel.Transfer
 		public SwaggerContext BuildContext(long id,string resource)
 		{
 			// The role is loaded through the current client server, not through Host.
-			var role = ((IServerManagement)JaldaLinContext.Client.Servers.Current).LoadRole(id);
+			var role = JaldaLinContext.Client.Servers.Current.LoadRole(id);
 			var title = role.Name;
 			var controllers = GetResources(resource, role);
 			var deployments = GetDeployments();

@@ -237,8 +237,8 @@ namespace Selmerel.Transfer
             }
 
             foreach (TableColumn tableColumn in fieldList.Select<DbLayoutField, TableColumn>(
-                (Func<DbLayoutField, TableColumn>)(field => new TableColumn((IColumn)field)
-                { AllowsNull = true, IsSystemGenerated = false })))
+                field => new TableColumn(field)
+                { AllowsNull = true, IsSystemGenerated = false }))
             {
                 table.Columns.Add(tableColumn);
             }

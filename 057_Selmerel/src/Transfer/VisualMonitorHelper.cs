@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
             var chainBuilder = new DataflowChainBuilder(dataflow, null);
             // The built chain is cast to DataflowChain, so any other result type throws
             // InvalidCastException.
-            var chain = (DataflowChain) chainBuilder.Build(true);
+            var chain = chainBuilder.Build(true);
 
             foreach (DataflowChainItemBase item in chain.AllItems)
             {
@@ -100,7 +100,7 @@ namespace Selmerel.Transfer
         {
             // Select type to create from the monitored document
             var document = info.IsDataflow
-                ? (FlowDocument) new DataflowDocument()
+                ? new DataflowDocument()
                 : CreateWorkflowDocument();
 
             // populate actions and links

@@ -40,7 +40,7 @@ namespace Selmerel.Transfer
             {
                 // Defaults to the layout's top object by name. The path is validated against the
                 // layout metadata on every read.
-                var path = _TopMappedObject ?? new ObjectPath(((INamed)Layout.Meta).Name);
+                var path = _TopMappedObject ?? new ObjectPath(Layout.Meta.Name);
                 path.Validate(Layout.Meta);
                 return path;
             }

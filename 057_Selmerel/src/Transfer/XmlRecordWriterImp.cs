@@ -444,7 +444,7 @@ internal class XmlRecordWriterImp
                 case MemberType.Referenced:
                     if (!obj.IsReferencedNull(member.MemberIndex))
                     {
-                        WriteWholeObject(writer, (IDataObject)obj.GetReferenced(member.MemberIndex),false, member);
+                        WriteWholeObject(writer, obj.GetReferenced(member.MemberIndex), false, member);
                     }
 
                     break;

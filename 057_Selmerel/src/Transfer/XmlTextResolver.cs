@@ -71,7 +71,7 @@ internal class XmlTextResolver : XmlUrlResolver
                 retObj = base.GetEntity(absoluteUri, role, ofObjectToReturn);
             else
             {
-                throw new TransferException((string)$"{absoluteUri} could not be resolved.");
+                throw new TransferException($"{absoluteUri} could not be resolved.");
             }
 
             // Non-stream results are passed through without caching.

@@ -80,7 +80,7 @@ public abstract class ApiServicesConfigurator : CloudServiceConfigurator
         services.Configure<JwtIssuerOptions>(options =>
         {
             byte[] symmetricKey = Encoding.UTF8.GetBytes(@"<JWT_SIGNING_KEY_PLACEHOLDER_AT_LEAST_32_CHARS>");
-            options.ValidFor = TimeSpan.FromDays((int)ApiSettings.GetDefault().TokenExpirationDays);
+            options.ValidFor = TimeSpan.FromDays(ApiSettings.GetDefault().TokenExpirationDays);
             options.SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(symmetricKey), SecurityAlgorithms.HmacSha256);
             options.Audience = "https://auth.example/";
             options.Issuer = "https://auth.example/";
@@ -97,7 +97,7 @@ public abstract class ApiServicesConfigurator : CloudServiceConfigurator
 
         services.Configure<DataProtectionTokenProviderOptions>(options =>
         {
-            options.TokenLifespan = TimeSpan.FromMinutes((int)ApiSettings.GetDefault().DataProtectorTokenExpirationMinutes);
+            options.TokenLifespan = TimeSpan.FromMinutes(ApiSettings.GetDefault().DataProtectorTokenExpirationMinutes);
         });
         services.AddDataProtection();
 

@@ -99,7 +99,7 @@ namespace Selmerel.ApiFramework
         {
             if (!string.IsNullOrWhiteSpace(token) && _appConfig.IsQaOrDebug)
             {
-                ((CPException)error).AdditionalData = "Token: " + token;
+                error.AdditionalData = "Token: " + token;
             }
 
             if (_appConfig.EnableAuthLogs)

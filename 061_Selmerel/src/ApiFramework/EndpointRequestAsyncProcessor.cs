@@ -56,7 +56,7 @@ namespace Selmerel.ApiFramework
                 QueuedTime = DateTime.UtcNow
             };
 
-            job.SetObject((EndpointRequestBase)epRequest);
+            job.SetObject(epRequest);
 
             return ((TransferServer)Host).EnqueueAsyncRequest(job, new UserInfo { UserName = epRequest.UserName });
         }

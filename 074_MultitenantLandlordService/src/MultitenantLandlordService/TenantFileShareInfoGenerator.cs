@@ -18,7 +18,7 @@ public class TenantFileShareInfoGenerator(TenantInfo tenantInfo)
     {
         // Reuses the authentication of the global cloud file connection, so every tenant share is
         // created under that same storage account.
-        var authentication = ((WebConnectInfo)JaldaLinContext.GLobalFileContext.FileConnectionInfos[FSProviderType.AzureFileShare.GetDescription()]).Authentication;
+        var authentication = JaldaLinContext.GLobalFileContext.FileConnectionInfos[FSProviderType.AzureFileShare.GetDescription()].Authentication;
 
         var ftpInfo = new FtpConnectInfo
         {

@@ -403,7 +403,7 @@ internal class PythonModuleLoader
                             // Any other method or target returns early.
                             if (__simpleName == null ||
                                 __simpleName.Text != "__all__") return;
-                            __simpleName = __attributeReferenceExpression.Name as SimpleName;
+                            __simpleName = __attributeReferenceExpression.Name;
                             if (__simpleName == null) return;
                             var name = __simpleName.Text;
                             if (name != "append" &&

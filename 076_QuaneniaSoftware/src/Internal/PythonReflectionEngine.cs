@@ -136,16 +136,16 @@ internal class PackageDefinition : PackageReference, IPackageDefinition, IKeyedO
 		sb.Append("[Package:");
 		sb.Append(Name);
 		// The counts are omitted when zero. Example: "[Package:json with 3 modules]".
-		if (((ICollection<IPackageReference>)ChildPackages).Count > 0)
+		if (ChildPackages.Count > 0)
 		{
 			sb.Append(" with ");
-			sb.Append(((ICollection<IPackageReference>)ChildPackages).Count);
+			sb.Append(ChildPackages.Count);
 			sb.Append(" child packages");
 		}
-		if (((ICollection<IModuleDefinition>)Modules).Count > 0)
+		if (Modules.Count > 0)
 		{
 			sb.Append(" with ");
-			sb.Append(((ICollection<IModuleDefinition>)Modules).Count);
+			sb.Append(Modules.Count);
 			sb.Append(" modules");
 		}
 		sb.Append(']');

@@ -1204,7 +1204,7 @@ namespace QuaneniaSoftware.Internal {
                   // When the type has no constructor method, one with a single parameter is made
                   // up so the call still yields an instance of targetType.
                   if (!result) {
-                    context.AddFunction(new ReflectionFunctionDefinition(CryptoHelper.DecodeResourceString(676), (string)null, targetType, new IParameterDefinition[] { ParameterDefinition.SimpleParameter }), null, FunctionReferenceKind.MethodInvocation, targetType, expression.Arguments);
+                    context.AddFunction(new ReflectionFunctionDefinition(CryptoHelper.DecodeResourceString(676), null, targetType, new IParameterDefinition[] { ParameterDefinition.SimpleParameter }), null, FunctionReferenceKind.MethodInvocation, targetType, expression.Arguments);
                     result = true;
                   }
                 }
@@ -1454,7 +1454,7 @@ namespace QuaneniaSoftware.Internal {
     private bool ContextualResolveTextFromModuleDefinition(PythonScopeBuilder context, IPackageDefinition package, IModuleDefinition moduleDefinition, string text, string alias, bool filterByPublicNames, int recursionLevel) {
       if (moduleDefinition == null) throw new ArgumentNullException(CryptoHelper.DecodeResourceString(792));
 
-      string modulePath = ((IModuleReference)moduleDefinition).Path;
+      string modulePath = moduleDefinition.Path;
       // The key combines module path, text and filter flag. A null text gives no key, so all-names
       // lookups are never cached.
       string resultCacheKey = !String.IsNullOrEmpty(text) ? modulePath + CryptoHelper.DecodeResourceString(814) + text + CryptoHelper.DecodeResourceString(814) + filterByPublicNames.ToString() : null;
@@ -1520,7 +1520,7 @@ namespace QuaneniaSoftware.Internal {
 
       bool result = false;
       if ((recursionLevel <= MaximumImportRecursionLevel) && (!String.IsNullOrEmpty(resolvedModulePath)) && (importDefinition != null) && (importDefinition.Source != null) && (!String.IsNullOrEmpty(importDefinition.Source.Text))) {
-        if ((importDefinition.MergedNames != null) && (((ICollection<IAliasedText>)importDefinition.MergedNames).Count > 0)) {
+        if ((importDefinition.MergedNames != null) && (importDefinition.MergedNames.Count > 0)) {
 
           bool isIncludingAllPublicNames = importDefinition.MergedNames.Any(n => (n != null) && (n.Text == CryptoHelper.DecodeResourceString(1406)));
           // A star import may supply any name, so it always has to be followed. Otherwise it is
@@ -1784,7 +1784,7 @@ namespace QuaneniaSoftware.Internal {
 
       types.Add(type);
 
-      if ((type.BaseTypes != null) && (((ICollection<ITypeReference>)type.BaseTypes).Count > 0)) {
+      if ((type.BaseTypes != null) && (type.BaseTypes.Count > 0)) {
         foreach (ITypeReference baseTypeReference in type.BaseTypes) {
           ITypeDefinition baseType = baseTypeReference as ITypeDefinition;
           if ((baseType == null) && (baseTypeReference != null) && (baseTypeReference.DeclaringModule != null) && !String.IsNullOrEmpty(baseTypeReference.Name)) {
@@ -1807,12 +1807,12 @@ namespace QuaneniaSoftware.Internal {
       // Queries a module and builds a cumulative list of the names it exposes publicly
 
       // Handle circular import loop
-      if (alreadyProcessed != null && alreadyProcessed.Contains(((IModuleReference)parentModule).Path)) return null;
+      if (alreadyProcessed != null && alreadyProcessed.Contains(parentModule.Path)) return null;
 
-      if (parentModule.ExternalPublicNameReferences != null && !string.IsNullOrEmpty(((IModuleReference)parentModule).PackagePath) && parentModule.ExternalPublicNameReferences.Any()) {
+      if (parentModule.ExternalPublicNameReferences != null && !string.IsNullOrEmpty(parentModule.PackagePath) && parentModule.ExternalPublicNameReferences.Any()) {
         var result = new HashSet<string>();
         var tempContext = context.CreateNestedScope();
-        tempContext.SourceModulePath = ((IModuleReference)parentModule).Path;
+        tempContext.SourceModulePath = parentModule.Path;
         foreach (string externalPublicNameReference in parentModule.ExternalPublicNameReferences) {
           
           if (ModuleFinder.TryImportDottedName(tempContext, Project, externalPublicNameReference, null, true, true)) {
@@ -1840,7 +1840,7 @@ namespace QuaneniaSoftware.Internal {
               if (publicModule != null) {
                 // Track the modules being processed
                 if (alreadyProcessed == null) alreadyProcessed = new HashSet<string>();
-                alreadyProcessed.Add(((IModuleReference)parentModule).Path);
+                alreadyProcessed.Add(parentModule.Path);
 
                 // Recursive step
                 IEnumerable<string> nestedPublicNames = GetPublicNames(tempContext, publicModule, alreadyProcessed);
@@ -2299,7 +2299,7 @@ namespace QuaneniaSoftware.Internal {
                     SimpleName targetName = attributeReference.TargetExpression as SimpleName;
                     SimpleName memberName = attributeReference.Name;
                     if ((targetName != null) && !String.IsNullOrEmpty(targetName.Text) && (memberName != null) && !String.IsNullOrEmpty(memberName.Text))
-                      baseType = new TypeReference(((IModuleReference)module).PackagePath + CryptoHelper.DecodeResourceString(840) + targetName.Text + CryptoHelper.DecodeResourceString(268), memberName.Text);
+                      baseType = new TypeReference(module.PackagePath + CryptoHelper.DecodeResourceString(840) + targetName.Text + CryptoHelper.DecodeResourceString(268), memberName.Text);
                   }
                 }
 

@@ -780,7 +780,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -845,7 +845,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -896,7 +896,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -933,7 +933,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -943,7 +943,7 @@ namespace QuaneniaSoftware.Internal
         private static void WriteModule(BinaryWriter writer, SerializationContext context, IModuleDefinition module)
         {
             // Write the path
-            writer.Write(((IModuleReference)module).Path ?? string.Empty);
+            writer.Write(module.Path ?? string.Empty);
 
             // Write the last modified date/time and size
             writer.Write(module.FileLastModifiedDateTime.HasValue ? module.FileLastModifiedDateTime.Value.Ticks : 0L);
@@ -987,7 +987,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -1040,7 +1040,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -1090,7 +1090,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -1112,7 +1112,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write null signal
-                writer.Write((int)-1);
+                writer.Write(-1);
             }
         }
 
@@ -1175,7 +1175,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -1215,7 +1215,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 
@@ -1255,7 +1255,7 @@ namespace QuaneniaSoftware.Internal
             else
             {
                 // Write empty signal
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 

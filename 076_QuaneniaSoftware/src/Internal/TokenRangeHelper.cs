@@ -19,7 +19,7 @@ namespace QuaneniaSoftware.Internal
 			// Relies on every string literal id being declared contiguously from BytesLiteral
 			// through VerbatimSingleQuotedStringLiteralEnd; adding a string kind outside that
 			// span, or reordering the enum, makes this test miss it.
-			return tokenId >= (int)PythonTokenId.LiteralBytes && tokenId <= (int)PythonTokenId.LiteralSingleQuoteLongString;
+			return tokenId >= PythonTokenId.LiteralBytes && tokenId <= PythonTokenId.LiteralSingleQuoteLongString;
 		}
 
 		/// <summary>

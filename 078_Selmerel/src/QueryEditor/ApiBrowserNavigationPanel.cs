@@ -130,7 +130,7 @@ namespace Selmerel.QueryEditor
                     // Matches by resource path and HTTP method, not by reference, so the tag may
                     // hold a different instance than the one in the set. No match gives null,
                     // which fails in the update step and is shown as an error.
-                    var operation = GetOperation(set.Paths[index].Operations, (SelectedNode as FrameworkElement).Tag as RestOperation);
+                    var operation = GetOperation(set.Paths[index].Operations, SelectedNode.Tag as RestOperation);
 
                     UpdateRestOperation(newDescription, operation);
 

@@ -47,7 +47,7 @@ namespace Selmerel.QueryEditor
         {
             // A node without a RestOperation tag has a null selection; the null-conditional keeps
             // the compare from throwing.
-            var selectedOperation = (selectedNode as FrameworkElement).Tag as RestOperation;
+            var selectedOperation = selectedNode.Tag as RestOperation;
             return obj.ResourcePath == selectedOperation?.ResourcePath && obj.Method == selectedOperation?.Method;
         }
 

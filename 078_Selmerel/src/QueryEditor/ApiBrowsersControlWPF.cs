@@ -143,7 +143,7 @@ namespace Selmerel.QueryEditor
         #endregion
 
         #region Builder Function
-        private readonly FormShowProgressTextWPF ProgressForm = new FormShowProgressTextWPF((System.Threading.CancellationTokenSource)null);
+        private readonly FormShowProgressTextWPF ProgressForm = new FormShowProgressTextWPF(null);
         /// <summary>
         /// When already on the UI thread, this re-invokes itself through the dispatcher so the call
         /// queues behind the running modal dialog.
@@ -306,7 +306,7 @@ namespace Selmerel.QueryEditor
             var apiBrowserMenuBuilder = new ApiBrowserMenuBuilder();
             apiBrowserMenuBuilder.BuildApiBrowserToolBar(toolBar1, this);
             toolBar1.BarManager = ideManager.BarManager;
-            ideManager.ToolBars.Add(toolBar1 as ISelmerelToolBar);
+            ideManager.ToolBars.Add(toolBar1);
         }
 
         /// <summary>

@@ -140,9 +140,9 @@ namespace Selmerel.QueryEditor
         public int CalculateProgress(int stepNo)
         {
             if (_totalTasks == 0)
-                return (int)(((float)stepNo / (float)_totalSteps) * 100);
+                return (int)((stepNo / (float)_totalSteps) * 100);
 
-            return (int)((float)(stepNo + _totalSteps * _taskNumber) / (float)(_totalSteps * _totalTasks) * 100);
+            return (int)((stepNo + _totalSteps * _taskNumber) / (float)(_totalSteps * _totalTasks) * 100);
         }
     }
 }

@@ -83,9 +83,9 @@ namespace Selmerel.QueryEditor
             this.layoutEditorControl.AllowUserToAddRows = true;
             this.layoutEditorControl.AllowUserToDeleteRows = true;
             this.layoutEditorControl.ApplyControlFormatting = false;
-            this.layoutEditorControl.Commands = (System.Collections.Generic.IEnumerable<ISelmerelBarCommandLink>)null;
+            this.layoutEditorControl.Commands = null;
             this.layoutEditorControl.DataContextMode = true;
-            this.layoutEditorControl.DesignerContext = (DesignerContext)null;
+            this.layoutEditorControl.DesignerContext = null;
             this.layoutEditorControl.EnableSampleAndDefaultLayoutCommand = true;
             this.layoutEditorControl.GroupboxHeading = "Object Layout";
             this.layoutEditorControl.IsOutputLayout = false;
@@ -93,14 +93,14 @@ namespace Selmerel.QueryEditor
             this.layoutEditorControl.IsReadOnlyMode = false;
             this.layoutEditorControl.IsResponseHeader = false;
             this.layoutEditorControl.IsRestInput = false;
-            this.layoutEditorControl.ItemData = (IHasLayout)null;
+            this.layoutEditorControl.ItemData = null;
             this.layoutEditorControl.Name = "layoutEditorControl1";
             this.layoutEditorControl.SetFieldLengthType = false;
             this.layoutEditorControl.ShowContextMenu = true;
             this.layoutEditorControl.ShowTreeVisibilityCommand = false;
             this.layoutEditorControl.SkipSort = false;
             this.layoutEditorControl.TabIndex = 1;
-            this.layoutEditorControl.Title = (string)null;
+            this.layoutEditorControl.Title = null;
             this.layoutEditorControl.TreeHeading = "";
             this.layoutEditorControl.TreeVisible = false;
         }

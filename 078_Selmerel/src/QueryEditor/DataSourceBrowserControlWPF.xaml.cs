@@ -147,7 +147,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
             if (SelectedControlTree == null) return;
 
-            await (SelectedControlTree as IDataSourceTree)?.RefreshAsync();
+            await SelectedControlTree?.RefreshAsync();
         }
         catch (Exception ex)
         {

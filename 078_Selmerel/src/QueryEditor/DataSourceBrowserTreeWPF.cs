@@ -47,7 +47,7 @@ namespace Selmerel.QueryEditor
 		{
 			SetImages();
 			Builder = new DataSourceTreeBuilder(this);
-			AddHandler((RoutedEvent)TreeViewItem.ExpandedEvent, (Delegate)new RoutedEventHandler(OnBeforeExpand));
+			AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(OnBeforeExpand));
 			MouseMove += OnItemDrag;
 			Init();
 		}
@@ -57,9 +57,9 @@ namespace Selmerel.QueryEditor
 			// Rebuilding touches bound tree items, so a call from a worker thread, such as
 			// RefreshAsync, is marshalled back to the UI thread and blocks until the rebuild
 			// finishes.
-			if (!((DispatcherObject)this).Dispatcher.CheckAccess())
+			if (!this.Dispatcher.CheckAccess())
 			{
-				((DispatcherObject)this).Dispatcher.Invoke((Delegate)new Action(BuildTree));
+				this.Dispatcher.Invoke((Delegate)new Action(BuildTree));
 			}
 			else
 			{
@@ -79,7 +79,7 @@ namespace Selmerel.QueryEditor
 				// type throws InvalidCastException here.
 				foreach (SharedActionNode item in ((SharedActionTypeNode)treeItem).TreeItems)
 				{
-					if (((TreeViewNodeViewModel)item).Name == name)
+					if (item.Name == name)
 					{
 						item.Fill();
 						// Only the first child with a matching name in each group is refilled; the
@@ -124,7 +124,7 @@ namespace Selmerel.QueryEditor
 		private void Init()
 		{
 			base.AllowDrop = true;
-			((Control)this).BorderThickness = new Thickness(0.0);
+			this.BorderThickness = new Thickness(0.0);
 		}
 
 		private void SetImages()
@@ -152,7 +152,7 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		private void OnBeforeExpand(object sender, RoutedEventArgs e)
 		{
-			if (((object)e.OriginalSource as TreeViewItem)?.DataContext is not TreeViewNodeViewModel treeViewNodeViewModel)
+			if ((e.OriginalSource as TreeViewItem)?.DataContext is not TreeViewNodeViewModel treeViewNodeViewModel)
 			{
 				return;
 			}
@@ -208,7 +208,7 @@ namespace Selmerel.QueryEditor
 
 		protected override void ShowPopupMenu(TreeViewItem node)
 		{
-			DataSourceTreeBuilder.GetPopupMenu(((FrameworkElement)node)?.DataContext as TreeViewNodeViewModel)?.Show((object)this);
+			DataSourceTreeBuilder.GetPopupMenu(((FrameworkElement)node)?.DataContext as TreeViewNodeViewModel)?.Show(this);
 		}
 
 		public async Task RefreshViewAsync(IDictionary<string, FtpConnectInfo> infoList)
@@ -223,7 +223,7 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		public async Task RefreshAsync(bool isRefreshFromToolbar = false)
 		{
-			await Task.Run((Action)delegate
+			await Task.Run(delegate
 			{
 				BuildTree();
 			});
@@ -305,10 +305,10 @@ namespace Selmerel.QueryEditor
 			if (window != null)
 			{
 				window.Editor.IsDirty = false;
-				((DocumentWindowBaseWPF)window).Text = GetTitleConnectionInfo(dbInfo);
+				window.Text = GetTitleConnectionInfo(dbInfo);
 				if (!string.IsNullOrEmpty(name))
 				{
-					((DocumentWindowBaseWPF)window).Text = ((DocumentWindowBaseWPF)window).Text + "-" + name;
+					window.Text = window.Text + "-" + name;
 				}
 			}
 		}
@@ -319,7 +319,7 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		private string GetQuery()
 		{
-			if (DatabaseInfo == null || TableInfo == null || string.IsNullOrEmpty(((SchemaItem)TableInfo).Name))
+			if (DatabaseInfo == null || TableInfo == null || string.IsNullOrEmpty(TableInfo.Name))
 			{
 				return string.Empty;
 			}
@@ -335,17 +335,17 @@ namespace Selmerel.QueryEditor
 				Table val = LoadSelectedTable(tableInfo);
 				// A table that loads with zero columns is treated as missing, as a SELECT could
 				// not be built from it.
-				if (val == null || ((CollectionBase)val.Columns).Count == 0)
+				if (val == null || val.Columns.Count == 0)
 				{
 					// Only CPException is caught below, so this plain Exception goes up to the
 					// caller.
-					throw new Exception(string.Format(Messages.InvalidOrMissingTableP0.Text, (object)TableInfo.FullName));
+					throw new Exception(string.Format(Messages.InvalidOrMissingTableP0.Text, TableInfo.FullName));
 				}
 				return DatabaseInfo.GetProvider().GetSelectScript(val, DatabaseInfo, false);
 			}
 			catch (CPException ex)
 			{
-				InfoBoxWPF.ShowError((Exception)ex);
+				InfoBoxWPF.ShowError(ex);
 				return null;
 			}
 		}
@@ -375,7 +375,7 @@ namespace Selmerel.QueryEditor
 			{
 				documentWindowQueryEditorWPF.Editor.Text = select;
 				documentWindowQueryEditorWPF.Editor.IsDirty = false;
-				((DocumentWindowBaseWPF)documentWindowQueryEditorWPF).Text = $"{DatabaseInfo.Server}_{DatabaseInfo.Database}_{TableInfo?.SchemaTableName.Replace('.', '_')}.sql";
+				documentWindowQueryEditorWPF.Text = $"{DatabaseInfo.Server}_{DatabaseInfo.Database}_{TableInfo?.SchemaTableName.Replace('.', '_')}.sql";
 				documentWindowQueryEditorWPF.ExecuteQUery();
 			}
 		}
@@ -391,11 +391,11 @@ namespace Selmerel.QueryEditor
 				// for the server and database part.
 				if (!string.IsNullOrEmpty(DatabaseInfo.Server))
 				{
-					((DocumentWindowBaseWPF)documentWindowQueryEditorWPF).Text = $"{DatabaseInfo.Server}_{DatabaseInfo.Database}_{TableInfo?.SchemaTableName.Replace('.', '_')}.sql";
+					documentWindowQueryEditorWPF.Text = $"{DatabaseInfo.Server}_{DatabaseInfo.Database}_{TableInfo?.SchemaTableName.Replace('.', '_')}.sql";
 				}
 				else
 				{
-					((DocumentWindowBaseWPF)documentWindowQueryEditorWPF).Text = DatabaseInfo.GetProvider().Name + "_" + TableInfo?.SchemaTableName.Replace('.', '_') + ".sql";
+					documentWindowQueryEditorWPF.Text = DatabaseInfo.GetProvider().Name + "_" + TableInfo?.SchemaTableName.Replace('.', '_') + ".sql";
 				}
 				await documentWindowQueryEditorWPF.ExecuteQueryAsync();
 			}

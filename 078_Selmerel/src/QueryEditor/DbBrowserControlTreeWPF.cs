@@ -65,7 +65,7 @@ namespace Selmerel.QueryEditor
             }
 
             var childitem = TreeViewItemFromChild(e.OriginalSource as UIElement);
-            var selectedNode = childitem as TreeViewItem;
+            var selectedNode = childitem;
 
             if (selectedNode == null)
             {

@@ -152,7 +152,7 @@ namespace Selmerel.QueryEditor
 
             if (dbInfo.DataProvider.IsAqlProvider())
             {
-                var aqlManager = new AqlEditorManagerWPF(((EditorBaseWPF)AqlEditor).SyntaxEditor)
+                var aqlManager = new AqlEditorManagerWPF(AqlEditor.SyntaxEditor)
                 {
                     DbInfo = ExecutionControl.DbInfo
                 };

@@ -55,10 +55,10 @@ namespace Selmerel.QueryEditor
         {
             if (e.TargetRect.Width > 0)
             {
-                ((RoutedEventArgs)e).Handled = true;
+                e.Handled = true;
 
                 // Get the clicked element. This should be the container itself but can also be a TextBlock etc.
-                var elementClicked = ((RoutedEventArgs)e).OriginalSource;
+                var elementClicked = e.OriginalSource;
 
                 // Get the ScrollViewer
                 var viewer = elementClicked as ScrollViewer;

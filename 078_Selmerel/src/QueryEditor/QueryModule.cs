@@ -36,7 +36,7 @@ namespace Selmerel.QueryEditor
             // fails otherwise.
             var fileNewGroupItem = (ISelmerelBarExpanderButtonCommand)IdeManager.Instance.BarManager.Commands["File.NewObjectExpander"];
             var builder = new StandardToolbarBuilder();
-            fileNewGroupItem.CommandLinks.Add(((UserInterface.WrapperContainers.Commands.UiBarCommand)builder.GetFileNewCommands()).CreateCommandLink());
+            fileNewGroupItem.CommandLinks.Add(builder.GetFileNewCommands().CreateCommandLink());
         }
 
         private void AddCommands()

@@ -120,7 +120,7 @@ namespace Selmerel.QueryEditor
 		{
 			Tree = new ResourceCatalogTreeWPF();
 			Tree.ExpandAll();
-			((ContentControl)BrowserPane.expander).Content = Tree;
+			BrowserPane.expander.Content = Tree;
 			Tree.OnRefresh += TreeOnRefresh;
 			Tree.InitializeCatalogTree();
 		}

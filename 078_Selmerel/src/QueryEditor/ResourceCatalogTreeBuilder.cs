@@ -49,14 +49,14 @@ namespace Selmerel.QueryEditor
             Selmerel.ServerManager.TreeNodeResourceCatalogArtifactTypeView treeHelper = new Selmerel.ServerManager.TreeNodeResourceCatalogArtifactTypeView();
             // The root is inserted on the UI thread, but it is returned and filled from the
             // calling thread, possibly before the insert has run.
-            Selmerel.BaseControls.ControlExtensions.InvokeOnUiThreadIfRequired(this._View, (Action)(() => InsertNode(treeHelper)));
+            Selmerel.BaseControls.ControlExtensions.InvokeOnUiThreadIfRequired(this._View, () => InsertNode(treeHelper));
             return treeHelper;
         }
 
         private Selmerel.ServerManager.TreeNodeResourceCatalogNamespaceView AddResourceCatalogNamespaceViewRootNode()
         {
             Selmerel.ServerManager.TreeNodeResourceCatalogNamespaceView treeHelper = new Selmerel.ServerManager.TreeNodeResourceCatalogNamespaceView();
-            Selmerel.BaseControls.ControlExtensions.InvokeOnUiThreadIfRequired(this._View, (Action)(() => InsertNode(treeHelper)));
+            Selmerel.BaseControls.ControlExtensions.InvokeOnUiThreadIfRequired(this._View, () => InsertNode(treeHelper));
             return treeHelper;
         }
 
@@ -64,7 +64,7 @@ namespace Selmerel.QueryEditor
         {
 			// Inserts at index 1 so an existing first item stays on top; an empty tree puts the
 			// node at index 0.
-			_View.Items.Insert(Math.Min(1, _View.Items.Count), (object)node);
+			_View.Items.Insert(Math.Min(1, _View.Items.Count), node);
         }
 
         public static PopupMenuBase GetPopupMenu(TreeViewNode node)

@@ -105,7 +105,7 @@ namespace Selmerel.QueryEditor
             AddLink(toolBar.CommandLinks, toolbarNumberOfRegressionResultsLabel.CreateCommandLink(),
                 beginAGroup: true);
 
-            ((IHasBarManager)toolBar).BarManager = barManager;
+            toolBar.BarManager = barManager;
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Selmerel.QueryEditor
             var toolbarButtonUIRefreshResults =
                 new ToolbarButtonUIRefreshResults(documentWindowUIRegressionResults) {ToolbarUIAutomationSearchTextBox = toolbarSearchTextBox};
             AddLink(toolBar.CommandLinks, toolbarButtonUIRefreshResults.CreateCommandLink(), beginAGroup: true);
-            ((IHasBarManager)toolBar).BarManager = barManager;
+            toolBar.BarManager = barManager;
         }
 
 
@@ -375,7 +375,7 @@ namespace Selmerel.QueryEditor
             // created it.
             if (newFileCommand != null)
             {
-                AddLink(newFileCommand.DefaultCommandLinks, ((UiBarCommand)GetFileNewCommands()).CreateCommandLink(), beginAGroup: true);
+                AddLink(newFileCommand.DefaultCommandLinks, GetFileNewCommands().CreateCommandLink(), beginAGroup: true);
                 toolBar.CommandLinks.Add(newFileCommand.CreateCommandLink());
             }
 

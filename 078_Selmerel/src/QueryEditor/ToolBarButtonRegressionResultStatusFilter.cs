@@ -114,7 +114,7 @@ namespace Selmerel.QueryEditor
                 // status.
                 DocumentWindowRegressionResults.FilterRegressionResultType =
                     regressionResultType == Localizable.Menu.AllRegressionResults
-                        ? (DataflowRegressionResultTypes?)null
+                        ? null
                         : regressionResultTypeSelectedForFiltering;
             }
             catch (Exception ex)

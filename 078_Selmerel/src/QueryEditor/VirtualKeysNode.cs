@@ -20,7 +20,7 @@ public class VirtualKeysNode : KeysNode
     {
         TreeItems.Clear();
 
-        foreach (var column in ((IEnumerable<TableColumn>) Table.Columns).Where(col => col.IsPrimaryKey))
+        foreach (var column in Table.Columns.Where(col => col.IsPrimaryKey))
         {
             Add(new PrimaryKeyNode(column.Name, TreeView));
         }

@@ -126,7 +126,7 @@ namespace Selmerel.TransferControls
 
 		private CatalogDocument GetCatalogDocument()
 		{
-			var fileContext = ((IProjectController)Controller).GetProjectContext();
+			var fileContext = Controller.GetProjectContext();
 			// Loads the catalog document paired with the selected file, not the file itself.
 			var path = ResourceCatalogPathHandler.GetCatalogFilePath(Project.Current.GetPath(SelectedFile));
 			return (CatalogDocument)ObservedDocument.Load(path, fileContext, false);

@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				// The type check comes first, so the cast to NamedBase only runs on file items.
-				return CurrentItem is ProjectItemFile && ((NamedBase)CurrentItem).Name.GetFileType().IsSharedSource();
+				return CurrentItem is ProjectItemFile && CurrentItem.Name.GetFileType().IsSharedSource();
 			}    
 		}
 

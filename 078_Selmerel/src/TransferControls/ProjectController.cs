@@ -2735,7 +2735,7 @@ namespace Selmerel.TransferControls
             // Split on the platform separator, matching the relative path stored by
             // BuildProjectNodePacket.
             var tokens = projectPath.Split(Path.DirectorySeparatorChar);
-            var started = Project.TopFolder as ProjectItemFolder;
+            var started = Project.TopFolder;
             return GetNodeForRelativePath(started, tokens, 0);          
         }
 
@@ -3214,11 +3214,11 @@ namespace Selmerel.TransferControls
             crudFlow.Save(tempFile);
             // Adding happens later on the UI thread, so the returned path may not exist yet when
             // the caller receives it.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(() =>
             {
                 ((IProjectController)this).AddFile(tempFile, folder, true, "", true, false);
                 FilePath.DeleteFileIfExists(tempFile);
-            }));
+            });
             return Path.Combine(folder, crudFlow.Name);
         }
 

@@ -165,7 +165,7 @@ public class AiLlmCallTests
     {
         var meta = new MetaObject("State");
         meta.Referenced.Add(new MetaObject("Input"));
-        var input = new CDataObject((IMetaObject)meta.Referenced[0]);
+        var input = new CDataObject(meta.Referenced[0]);
         dynamic state = new DynamicDataObject(meta);
 
         state.Input = input;

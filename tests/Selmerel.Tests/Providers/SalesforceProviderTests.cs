@@ -176,7 +176,7 @@ public class SalesforceProviderTests
         CollectionAssert.AreEqual(new[]
         {
             ("001000000000001AAA", "Acme", "Energy"),
-            ("001000000000002AAA", "Globex", (string)null),
+            ("001000000000002AAA", "Globex", null),
             ("001000000000003AAA", "Initech", "Technology"),
         }, rows);
         CollectionAssert.AreEqual(new[] { soql }, _queries);

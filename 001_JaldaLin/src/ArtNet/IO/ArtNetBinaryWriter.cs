@@ -13,7 +13,7 @@ namespace JaldaLin.ArtNet.IO
 
         public void WriteNetwork(byte value)
         {
-            Write(IPAddress.HostToNetworkOrder((short)value));
+            Write(IPAddress.HostToNetworkOrder(value));
         }
 
 

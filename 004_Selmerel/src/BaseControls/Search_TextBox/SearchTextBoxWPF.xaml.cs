@@ -321,7 +321,7 @@ namespace Selmerel.BaseControls.Search_TextBox
             var textBlock = brush?.Visual as TextBlock;
 
             if (textBlock != null)
-                ((TextBlock)textBlock).Text = placeholderText;
+                textBlock.Text = placeholderText;
         }
 
         #endregion

@@ -69,7 +69,7 @@ namespace Selmerel.BaseControls.IDE
                 for (int i = 0; i < data.Data.Length; i++)
                 {
                     if (data.Data[i].Value > _MaxValue)
-                        _MaxValue = (double)data.Data[i].Value;
+                        _MaxValue = data.Data[i].Value;
                 }
                 yAxis.Title = "Number of Requests";
 

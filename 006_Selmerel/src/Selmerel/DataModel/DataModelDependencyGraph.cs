@@ -32,7 +32,7 @@ namespace Selmerel.DataModel
         {
             // With explicit entities, names with no matching main model object are dropped.
             var names = entities == null
-                ? model.MetaObjects.OfType<IMetaObject>().Select(item => (item as IMetaObject)!.Name)
+                ? model.MetaObjects.OfType<IMetaObject>().Select(item => item!.Name)
                 : entities.Where(item => model.MetaObjects[item] != null);
 
             EntityNames = names.ToList();

@@ -152,7 +152,7 @@ namespace Selmerel.DataModel
                 return false;
             }
 
-            return elementNames.All(elementName => ((IMetaElementWithKey)meta.Elements[elementName]).IsPrimaryKey);
+            return elementNames.All(elementName => meta.Elements[elementName].IsPrimaryKey);
         }
 
         /// <summary>

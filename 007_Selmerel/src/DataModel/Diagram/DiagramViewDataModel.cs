@@ -436,7 +436,7 @@ namespace Selmerel.DataModel.Diagram
 				// is told and the model is left unchanged.
 				if (!DataModelDocument.DataModel.DbInfo.GetProvider().DoesTableExist(DataModelDocument.DataModel.DbInfo, TIL[0]))
 				{
-					InfoBox.ShowMessage(string.Format(Localizable.Messages.TableP0DoesNotExist.Text, (object)DMON.Meta.TableName));
+					InfoBox.ShowMessage(string.Format(Localizable.Messages.TableP0DoesNotExist.Text, DMON.Meta.TableName));
 					return;
 				}
 

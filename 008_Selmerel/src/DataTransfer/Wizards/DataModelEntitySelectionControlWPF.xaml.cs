@@ -112,10 +112,10 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
         controlTableSelection.AllowSkinning = true;
         controlTableSelection.ApplyControlFormatting = false;
         controlTableSelection.Name = "ctrlTableSelect";
-        ((BaseUserControlWPF)controlTableSelection).TabIndex = 3;
-        ((BaseUserControlWPF)controlTableSelection).Visible = !CurrentInstance.ProcessAllEntities;
+        controlTableSelection.TabIndex = 3;
+        controlTableSelection.Visible = !CurrentInstance.ProcessAllEntities;
         PopulateEntities();
-        ((Panel)controlTablePanel).Children.Add((UIElement)controlTableSelection);
+        controlTablePanel.Children.Add(controlTableSelection);
     }
 
     private MultiSelectGridTypes GetMultiSelectGridType()
@@ -184,13 +184,13 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
 
         // Stores the selected table names as one delimited string, which AssignSelectedEntities
         // later splits with SplitCsv.
-        CurrentInstance.EntityNames = ((List<object>)controlTableSelection.SelectedItems).Select(x => ((DataModelItemDataEntityTable)x).Name).ToDelimitedString();
+        CurrentInstance.EntityNames = controlTableSelection.SelectedItems.Select(x => ((DataModelItemDataEntityTable)x).Name).ToDelimitedString();
     }
 
     private void SetSelectedEntities()
     {
         // EntityNames include Table entities only
-        CurrentInstance.EntityNames = ((List<object>)controlTableSelection.SelectedItems).Cast<DataModelItemDataEntityTable>()
+        CurrentInstance.EntityNames = controlTableSelection.SelectedItems.Cast<DataModelItemDataEntityTable>()
                                                                                                             .Select(x => x.Name).ToDelimitedString();
     }
 
@@ -276,6 +276,6 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
 
     private void EntityGridVisibility()
     {
-        ((BaseUserControlWPF)controlTableSelection).Visible = !CurrentInstance.ProcessAllEntities;
+        controlTableSelection.Visible = !CurrentInstance.ProcessAllEntities;
     }
 }

@@ -60,8 +60,8 @@ public partial class DetectForeignKeyOptionsControlWPF : BaseDataFlowItemEditorC
         // This resets the numeric boxes to type defaults; the next two lines then put the stored
         // values back.
         SetSamplingOptionDefaultValue();
-        sampleSizeValueNumericUpDown.Value = (double) CurrentInstance.ForeignKeyOptions.SampleSizeValue;
-        useFullScanIfRowsLessThanValueNumericUpDown.Value = (double) CurrentInstance.ForeignKeyOptions.DisablingSamplingForEntityIfCountLessThan;
+        sampleSizeValueNumericUpDown.Value = CurrentInstance.ForeignKeyOptions.SampleSizeValue;
+        useFullScanIfRowsLessThanValueNumericUpDown.Value = CurrentInstance.ForeignKeyOptions.DisablingSamplingForEntityIfCountLessThan;
         _ModifiedByRefresh = false;
     }
 

@@ -114,7 +114,7 @@ namespace Selmerel.DataTransfer.Wizards
 						{
 							Host = connectionUri.Host,
 							Scheme = connectionUri.Scheme,
-							Port = (int)ConnectionInfo.Port
+							Port = ConnectionInfo.Port
 						};
 
 						CurrentDirectory = new Uri(uriBuilder.Uri, currentDirectory);
@@ -326,7 +326,7 @@ namespace Selmerel.DataTransfer.Wizards
 						{
 							Name        = file.Name,
 							IsDirectory = file.IsDirectory,
-							Size        = file.Size > 0 ? file.Size : (long?)null,
+							Size        = file.Size > 0 ? file.Size : null,
 							Date        = file.ModifiedTime
 						};
 

@@ -84,7 +84,7 @@ namespace Selmerel.Transfer.Wizards
                     // A copy of the shared connection's info is taken, so edits made here don't
                     // change the shared entry in the document.
                     var sharedConnectionDbInfo = new DatabaseInfo(DesignerContext.DocumentContext.ErpConnections[control.CurrentInstance.SharedConnectionName].DbInfo);
-                    ((IHasDbInfo)control.CurrentInstance).DbInfo = sharedConnectionDbInfo;
+                    control.CurrentInstance.DbInfo = sharedConnectionDbInfo;
                     sourceItem.DbInfo = sharedConnectionDbInfo;
                 }
 

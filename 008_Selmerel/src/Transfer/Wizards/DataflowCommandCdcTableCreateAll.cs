@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Wizards
         {
             try
             {
-                var layout = (DbLayout)((DataflowItemDataWithLayout)this.Event).Layout;
+                var layout = (DbLayout)Event.Layout;
                 var cdcTable = layout.CreateTable(this.Event.CdcTableInfo);
 
                 var provider = Event.DbInfo.GetProvider();

@@ -38,7 +38,7 @@ namespace Selmerel.Transfer.Wizards
 
                 // The event's layout is cast to a database layout to build the CDC table from its
                 // table info.
-                var table = ((DbLayout)((DataflowItemDataWithLayout)Event).Layout).CreateTable(Event.CdcTableInfo);
+                var table = ((DbLayout)Event.Layout).CreateTable(Event.CdcTableInfo);
                 scripts.AddRange(provider.GetCreateTableScript(table, false));
 
                 var generator = TriggerGeneratorFactory.Create(new CdcTriggerOptions(Event));

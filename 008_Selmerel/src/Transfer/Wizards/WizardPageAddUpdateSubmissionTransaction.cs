@@ -50,9 +50,9 @@ namespace Selmerel.Transfer.Wizards
                 {
                     // Connection values are copied back from the control's Action, which must
                     // implement IFlowItemDataPortalConnection or the cast throws.
-                    itemData.ApiUrl = ((IFlowItemDataPortalConnection)addUpdateSubmissionTransactionControl1.Action).ApiUrl;
-                    itemData.UserName = ((IFlowItemDataPortalConnection)addUpdateSubmissionTransactionControl1.Action).UserName;
-                    itemData.Password = ((IFlowItemDataPortalConnection)addUpdateSubmissionTransactionControl1.Action).Password;
+                    itemData.ApiUrl = addUpdateSubmissionTransactionControl1.Action.ApiUrl;
+                    itemData.UserName = addUpdateSubmissionTransactionControl1.Action.UserName;
+                    itemData.Password = addUpdateSubmissionTransactionControl1.Action.Password;
 
                     var info = new WebPortalInfo
                     {

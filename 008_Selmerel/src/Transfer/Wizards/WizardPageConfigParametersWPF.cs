@@ -106,7 +106,7 @@ namespace Selmerel.Transfer.Wizards
 		private FlowDocument GetDocumentCloneWithCurrentItemData(FlowDocument document, ISupportsParameters2 itemData)
 		{
 			var clone = document.CloneWithXmlSerialization();
-			clone.Actions[itemData.Name].ItemData = (IFlowItemData)itemData;
+			clone.Actions[itemData.Name].ItemData = itemData;
 			
 			return clone;
 		}

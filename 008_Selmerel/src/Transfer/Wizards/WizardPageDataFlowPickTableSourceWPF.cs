@@ -44,7 +44,7 @@ namespace Selmerel.Transfer.Wizards
 				}
 
 				var layout = dfItemDataDbSource.Layout as DbLayout;
-				var options = layout.ReaderOptions as DbReaderOptions;
+				var options = layout.ReaderOptions;
 				// Partitioning needs one key value fewer than the partition count. For example, 4
 				// partitions are split by 3 boundary values.
 				if (!VerifyPartition(options))

@@ -75,7 +75,7 @@ namespace Selmerel.Transfer.Wizards
 					_DataModelItemData ??= CreateItemDataWithLayout();
 				}
 
-				((LayoutEditorImportSourceWPF)editorControl).Action = (IFlowItemData)ItemData;
+				((LayoutEditorImportSourceWPF)editorControl).Action = ItemData;
 				((LayoutEditorImportSourceWPF)editorControl).Document = (DataModelDocument)DesignerContext.Document;
 			}
 			catch (Exception ex)

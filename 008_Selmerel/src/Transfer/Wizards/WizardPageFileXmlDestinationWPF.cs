@@ -33,7 +33,7 @@ namespace Selmerel.Transfer.Wizards
                 // on this path.
                 if (xmlDestinationControl.SchemaNeddsRebuilding)
                     return xmlDestinationControl.BuildSchema();
-                XmlLayout layout = ((DataflowItemDataWithLayout)xmlDestination).Layout as XmlLayout;
+                XmlLayout layout = xmlDestination.Layout as XmlLayout;
                 if (string.IsNullOrEmpty(layout.XmlSchemaText) || layout.Meta == null)
                 {
                     InfoBoxWPF.Show(Localizable.Messages.XMLSchemaMustBeProvided.Text);

@@ -39,7 +39,7 @@ namespace Selmerel.Transfer.Wizards
         private bool IsLayoutOK()
         {
             DataflowItemDataSourceXml xmlSource = (DataflowItemDataSourceXml)this.ItemData;
-            XmlLayout layout = ((DataflowItemDataWithLayout)xmlSource).Layout as XmlLayout;
+            XmlLayout layout = xmlSource.Layout as XmlLayout;
             LayoutVerificationContext context = new LayoutVerificationContext(layout);
 
             try

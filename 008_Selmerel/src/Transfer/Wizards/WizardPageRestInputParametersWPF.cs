@@ -71,7 +71,7 @@ namespace Selmerel.Transfer.Wizards
 
 			foreach (var command in menu.CommandLinks)
 			{
-				((UiPopupMenu)result).CommandLinks.Add(command.Clone());
+				result.CommandLinks.Add(command.Clone());
 			}
 
 			var treeWizardManager = new MetaObjectTreeToolbarBuilderWPF(null)
@@ -84,7 +84,7 @@ namespace Selmerel.Transfer.Wizards
 
 			if (commands != null && commands.Count > 0)
 			{
-				((UiPopupMenu)result).CommandLinks.AddRange(commands.ToArray());
+				result.CommandLinks.AddRange(commands.ToArray());
 			}
 
 			// Each request adds a new menu to the shared bar manager.

@@ -19,7 +19,7 @@ public class WizardPageStructuredOutput : WizardPageFlowBaseWPF
         // edits the template and not the LLM call item.
         if (ItemData is AiFlowItemDataLlmCall itemData)
             if (editorControl is LayoutEditorControlWPF layoutEditorControlWpf)
-                layoutEditorControlWpf.ItemData = ((AiFlowItemDataPython)itemData).Template;
+                layoutEditorControlWpf.ItemData = itemData.Template;
         
         base.OnActionChanged();
     }

@@ -154,7 +154,7 @@ namespace Selmerel.Oql.Ado
                     builder.Append(",");
 
                 isFirst = false;
-                builder.Append((data.Meta.Elements[elementsUpdatedIndexes[i]] as IMetaElement).Name);
+                builder.Append(data.Meta.Elements[elementsUpdatedIndexes[i]].Name);
             }
 
             writer.WriteLine(builder.ToString());

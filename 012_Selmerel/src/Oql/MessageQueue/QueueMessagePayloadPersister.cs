@@ -65,7 +65,7 @@ public static class QueueMessageWithPayloadExtensionMethods
         // The read-check-update runs without a transaction, so the once-only rule rests on this
         // flag update succeeding before deserializing.
         payload.IsActive = false;
-        ((DbPersister2<QueueMessagePayload>)persister).Update(payload, connection);
+        persister.Update(payload, connection);
 
         queueMessage.Object = JsonConvert.DeserializeObject<T>(payload.Data);
         return queueMessage.Object;

@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 
 			// Only CPException is caught while saving. Other exceptions propagate.
-			var persister = new ScheduledJobTransferPersister((IServerComponentHost)null);
+			var persister = new ScheduledJobTransferPersister(null);
 
 			try
 			{

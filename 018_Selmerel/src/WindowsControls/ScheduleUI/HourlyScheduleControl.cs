@@ -81,7 +81,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
             comboBoxStartMinute.Enabled = radioButtonOnce.Checked;
             numericUpDownInterval.Enabled = radioButtonMultiple.Checked;
-            numericUpDownInterval.Value = (int)_Schedule.IntervalMinutes;
+            numericUpDownInterval.Value = _Schedule.IntervalMinutes;
             // Clear the flag only after every control is set, so later user edits are written
             // again.
             _ModifiedByRefresh = false;

@@ -107,7 +107,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
             comboBoxStartMinute.IsEnabled = radioButtonOnce.IsChecked == true;
             numericUpDownInterval.IsEnabled = radioButtonMultiple.IsChecked == true;
-            numericUpDownInterval.Value = (int)_Schedule.IntervalMinutes;
+            numericUpDownInterval.Value = _Schedule.IntervalMinutes;
             _ModifiedByRefresh = false;
         }
 

@@ -42,7 +42,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 				return;
 			}
 
-			var persister = new ScheduledJobTransferPersister((IServerComponentHost)null);
+			var persister = new ScheduledJobTransferPersister(null);
 
 			try
 			{

@@ -138,7 +138,7 @@ namespace Selmerel.IDE.WPF
         }
         private void Initialize()
         {
-            IdeForm.Initialize(dockableWindow.dockSite, menuBar as WPFMenuBar, toolBarTray, this);
+            IdeForm.Initialize(dockableWindow.dockSite, menuBar, toolBarTray, this);
             SetToolbarPositions();
         }
 

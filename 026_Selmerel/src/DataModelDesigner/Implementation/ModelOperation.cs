@@ -523,7 +523,7 @@ namespace DataModelDesigner.Implementation
                 // The verifier takes a FlowDocument context, so the model is cast. A document
                 // loaded from a path that is not a FlowDocument fails here and is reported through
                 // the outer catch.
-                var verifier = new DataModel2DocumentVerifier(new Selmerel.Transfer.Dataflow.FlowDocumentContext((FlowDocument)dataModel))
+                var verifier = new DataModel2DocumentVerifier(new Selmerel.Transfer.Dataflow.FlowDocumentContext(dataModel))
                 {
                     View = normalizedViewName
                 };

@@ -1514,7 +1514,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
             }
 
             MenuControlFactory.ToPopulateToolBar((WPFToolbar)toolbar);
-            IdeManager.Instance.RefreshEnabledDisabled(((ISelmerelBarControl)toolbar).CommandLinks);
+            IdeManager.Instance.RefreshEnabledDisabled(toolbar.CommandLinks);
         }));
     }
 

@@ -338,7 +338,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 
 	private void ReadFile()
 	{
-		ReadFile(FilePath, (string)null);
+		ReadFile(FilePath, null);
 		RefreshSpans(forcedRefresh: true);
 		// The newly-loaded flag is cleared only after lines were actually read. A PDF still
 		// waiting for OCR keeps the flag.
@@ -887,8 +887,8 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 		LayoutRange[] visibleRanges = GetVisibleRanges();
 		CurrentLayout.SetErrorInfo();
 		AlternatingRowsManager.PaintAlternatingRows();
-		((ICodeDocument)Editor.Document).Properties.TryGetValue<CurrentFieldTagger>(typeof(CurrentFieldTagger), out var value);
-		((ICodeDocument)Editor.Document).Properties.TryGetValue<FieldTagger>(typeof(FieldTagger), out var value2);
+		Editor.Document.Properties.TryGetValue<CurrentFieldTagger>(typeof(CurrentFieldTagger), out var value);
+		Editor.Document.Properties.TryGetValue<FieldTagger>(typeof(FieldTagger), out var value2);
 		// Tags are added in batches, so each tagger raises its change notification once per
 		// refresh instead of once per field.
 		using (value.CreateBatch())
@@ -935,7 +935,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 
 	private void AddLineSpacer()
 	{
-		if (((ICodeDocument)Editor.Document).Properties.TryGetValue<LineSpacerTagger>(typeof(LineSpacerTagger), out var value))
+		if (Editor.Document.Properties.TryGetValue<LineSpacerTagger>(typeof(LineSpacerTagger), out var value))
 		{
 			// Spacer tags are rebuilt from scratch on each text change, one for every line.
 			value.Clear();
@@ -951,19 +951,19 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 		// Every indicator and tag is cleared before a redraw, so spans from an earlier layout or
 		// text never remain.
 		SpanIndicatorManager.RemoveAllSpanIndicators();
-		if (((ICodeDocument)Editor.Document).Properties.TryGetValue<BaseSquiggleTagger>(typeof(FieldVerificationErrorSpanIndicatorTagger), out var value) && value is FieldVerificationErrorSpanIndicatorTagger)
+		if (Editor.Document.Properties.TryGetValue<BaseSquiggleTagger>(typeof(FieldVerificationErrorSpanIndicatorTagger), out var value) && value is FieldVerificationErrorSpanIndicatorTagger)
 		{
-			((CollectionTagger<ISquiggleTag>)value).Clear();
+			value.Clear();
 		}
-		if (((ICodeDocument)Editor.Document).Properties.TryGetValue<CurrentFieldTagger>(typeof(CurrentFieldTagger), out var value2))
+		if (Editor.Document.Properties.TryGetValue<CurrentFieldTagger>(typeof(CurrentFieldTagger), out var value2))
 		{
 			value2.Clear();
 		}
-		if (((ICodeDocument)Editor.Document).Properties.TryGetValue<FieldTagger>(typeof(FieldTagger), out var value3))
+		if (Editor.Document.Properties.TryGetValue<FieldTagger>(typeof(FieldTagger), out var value3))
 		{
 			value3.Clear();
 		}
-		if (((ICodeDocument)Editor.Document).Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value4))
+		if (Editor.Document.Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value4))
 		{
 			value4.Clear();
 		}
@@ -1008,7 +1008,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 			return;
 		}
 		IEnumerable<TextRange> textRanges = GetTextRanges(range);
-		((ICodeDocument)Editor.Document).Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value);
+		Editor.Document.Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value);
 		foreach (TextRange item in textRanges)
 		{
 			ViewErrorField(item, range, out var _);
@@ -1029,7 +1029,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 			return;
 		}
 		IEnumerable<TextRange> textRanges = GetTextRanges(range);
-		((ICodeDocument)Editor.Document).Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value);
+		Editor.Document.Properties.TryGetValue<CurrentErrorFieldInstanceTagger>(typeof(CurrentErrorFieldInstanceTagger), out var value);
 		foreach (TextRange item in textRanges)
 		{
 			ViewErrorField(item, range, out var message, spanIndication: false);
@@ -1162,13 +1162,13 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 			return;
 		}
 		Type dictionaryKey = typeof(FieldVerificationErrorSpanIndicatorTagger);
-		if (((ICodeDocument)Editor.Document).Properties[dictionaryKey] is BaseSquiggleTagger baseSquiggleTagger)
+		if (Editor.Document.Properties[dictionaryKey] is BaseSquiggleTagger baseSquiggleTagger)
 		{
-			using (((CollectionTagger<ISquiggleTag>)baseSquiggleTagger).CreateBatch())
+			using (baseSquiggleTagger.CreateBatch())
 			{
 				ITextVersionRange errorVersionRange = GetErrorVersionRange(textRange);
 				SquiggleTag squiggleTag = baseSquiggleTagger.GetSquiggleTag(string.Empty);
-				((CollectionTagger<ISquiggleTag>)baseSquiggleTagger).Add(new TagVersionRange<ISquiggleTag>(errorVersionRange, squiggleTag));
+				baseSquiggleTagger.Add(new TagVersionRange<ISquiggleTag>(errorVersionRange, squiggleTag));
 			}
 		}
 	}

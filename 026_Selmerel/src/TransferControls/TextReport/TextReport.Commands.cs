@@ -66,7 +66,7 @@ public abstract class ReportTreeCommandBase : Selmerel.IDE.CommandBaseWPF
                 return node.Meta;
             }
 
-            return (IMetaObject)null;
+            return null;
         }
     }
 

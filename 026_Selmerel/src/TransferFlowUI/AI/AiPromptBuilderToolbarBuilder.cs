@@ -22,15 +22,15 @@ public class AiPromptBuilderToolbarBuilder : ToolBarBuilderBase
     public void AddPromptBuilderBrowserToolbarCommands(ISelmerelBarCommandLinkCollection commandLinks)
     {
         AddLink(commandLinks,
-            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderBrowserCommandRefresh)) as ICommand);
+            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderBrowserCommandRefresh)));
     }
 
     public void AddPromptBuilderBrowserToolbarTestCaseCommands(ISelmerelBarCommandLinkCollection commandLinks)
     {
         AddLink(commandLinks,
-            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderCommandAddTestCase)) as ICommand);
+            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderCommandAddTestCase)));
         AddLink(commandLinks,
-            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderCommandDeleteTestCase)) as ICommand);
+            CreatePromptBuilderBrowserCommand(typeof(AiPromptBuilderCommandDeleteTestCase)));
     }
 
     /// <summary>

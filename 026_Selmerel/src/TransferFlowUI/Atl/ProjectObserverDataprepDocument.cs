@@ -76,7 +76,7 @@ namespace Selmerel.TransferFlowUI.Atl
 					return;
 				}
 
-				bool isFileInProject = ((IArchive)JaldaLinContext.ProjectController.GetProjectContext())
+				bool isFileInProject = JaldaLinContext.ProjectController.GetProjectContext()
 					.AtlSharedItemsProvider?.IsFileInCurrentProject(DocumentWindowDataprepWPF.FilePath) ?? false;
 
 				// Re-enables only an editor that is explicitly disabled and whose file now belongs

@@ -526,7 +526,7 @@ namespace Selmerel.TransferFlowUI.Chat
                 {
                     // This assumes every item in a message group is this view-model type; any
                     // other type throws InvalidCastException.
-                    var messageToProcess = ((ReportResultViewModel)inlineViewModel).Message;
+                    var messageToProcess = inlineViewModel.Message;
                     
                     if (TryGetSelectableMessage(messageToProcess, out _, out var isSelected) && isSelected)
                         return true;
@@ -620,7 +620,7 @@ namespace Selmerel.TransferFlowUI.Chat
             {
                 foreach (var inlineViewModel in group.Messages)
                 {
-                    var messageToProcess = ((ReportResultViewModel)inlineViewModel).Message;
+                    var messageToProcess = inlineViewModel.Message;
                     
                     if (TryGetSelectableMessage(messageToProcess, out var textMessage, out var isSelected))
                     {

@@ -64,8 +64,8 @@ internal class SpanIndicatorAdormentManager : AdornmentManagerBase<IEditorView>
 
         void Rearrange(ref double x, ref double width)
         {
-            var startColumn = CalculateColumn((int)startLine.StartPosition.Line, (int)range.Start.Column);
-            var endColumn = CalculateColumn((int)endLine.StartPosition.Line, (int)range.End.Column);
+            var startColumn = CalculateColumn(startLine.StartPosition.Line, range.Start.Column);
+            var endColumn = CalculateColumn(endLine.StartPosition.Line, range.End.Column);
 
             // Clamps the left edge to the line-number margin and the right edge to the viewport,
             // so a range scrolled partly out of view is cut off at the edges.

@@ -1505,7 +1505,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
         private void DataGridView_PreparingCellForEdit(object sender, DataGridPreparingCellForEditEventArgs e)
         {
-            var field = ((FrameworkElement)e.Row).DataContext as BaseField;
+            var field = e.Row.DataContext as BaseField;
             var info = (e.Column.Header as WindowsControls.ColumnHeaderWithTag).Tag as FieldPropertyInfo;
 
             HandleEnabling(field, info, e.Column);
@@ -1543,7 +1543,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
                     List<object> aggregateTypes = new List<object>();
 
-                    foreach (var element in (object[])EditorSupport.GetAggregateTypes(field))
+                    foreach (var element in EditorSupport.GetAggregateTypes(field))
                     {
                         // The expression-based aggregate type is left out of the choices. Entries
                         // that are not NameValue are dropped as well.
@@ -2398,7 +2398,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             }
 
             var provider = FirstOrDefault(field, allowedDbTypes);
-            field.CoreDbType = (CoreDbType)(provider?.CoreDbType ?? default);
+            field.CoreDbType = provider?.CoreDbType ?? default;
             field.IsLengthAllowed = provider?.IsLengthOrPrecisionSupported ?? false;
             field.IsLengthRequired = provider?.IsLengthOrPrecisionRequired ?? false;
             field.IsDecimalAllowed = provider?.IsScaleSupported ?? false;

@@ -684,7 +684,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
             if (DesignerContext != null)
             {
-                var metaObject = new OutputParameterMetaBuilder(Document ?? ((FileContext)DesignerContext.DocumentContext).Document).BuildMeta();
+                var metaObject = new OutputParameterMetaBuilder(Document ?? DesignerContext.DocumentContext.Document).BuildMeta();
                 interpreter.Declare(metaObject.Name, metaObject, true);
             }
 

@@ -206,7 +206,7 @@ namespace Selmerel.BaseControls
 
         public void SaveVectorConnectionMru()
         {
-            var dbConn = (VectorDatabaseInfo)currentInstance.VectorDatabaseInfo;
+            var dbConn = currentInstance.VectorDatabaseInfo;
 
             // Connections with no provider chosen are never added to the recent list.
             if (dbConn.ProviderType == VectorDbProviderType.NullProvider)

@@ -69,7 +69,7 @@ public class FSFileProviderMicrosoftAzureDataLake : FSFileProviderMicrosoftAzure
     {
         var conn = (FSConnectionMicrosoftAzure)connection;
         var directoryClient = GetDirectoryClient(conn, bucketAndPath);
-        ((DataLakePathClient)directoryClient).DeleteIfExists(recursive);
+        directoryClient.DeleteIfExists(recursive);
     }
 
     protected override void DeleteFile(IFSConnection connection, ContainerAndPath bucketAndPath)

@@ -313,7 +313,7 @@ namespace Selmerel.Core.Files
                 if (string.IsNullOrEmpty(s?[0]) && options.IncludeRoot == false)
                     continue;
 
-                var results = CreateItemList((ListItem)item, filePath, s, connection, options.Recursive, directories, container);
+                var results = CreateItemList(item, filePath, s, connection, options.Recursive, directories, container);
 
                 foreach (var result in results)
                 {

@@ -97,7 +97,7 @@ public class AzureUserAuthentication : UserAuthenticationBase
 
         // Persisting the settings keeps the refreshed token for later calls.
         _clusterSettings.OAuth2Authentication = _azureAuthentication;
-        ((IServerManagement)JaldaLinContext.Client.Servers.Current).SaveClusterSettings(_clusterSettings);
+        JaldaLinContext.Client.Servers.Current.SaveClusterSettings(_clusterSettings);
         return true;
     }
 

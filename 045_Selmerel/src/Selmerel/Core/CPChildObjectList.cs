@@ -154,7 +154,7 @@ namespace Selmerel.Core
 		{
 			CPObject	parent = Parent;
 
-			if (parent != null && parent.TopObject != null && ((CPTopObject)Parent.TopObject).NotifyChildInserting(this, index, obj) == true)
+			if (parent != null && parent.TopObject != null && Parent.TopObject.NotifyChildInserting(this, index, obj) == true)
 			{
 				return;
 			}

@@ -49,7 +49,7 @@ namespace Selmerel.Core
 
 				// A veto from the top record makes the indexer return null, so callers must handle
 				// a null list.
-				if (top != null && top.TopObject != null && ((CPTopObject)Parent.TopObject).NotifyChildAccessing((CPChildObjectList)List[index]) == true)
+				if (top != null && top.TopObject != null && Parent.TopObject.NotifyChildAccessing((CPChildObjectList)List[index]) == true)
 				{
 					return null;
 				}
@@ -59,7 +59,7 @@ namespace Selmerel.Core
 			set
 			{
 				// A veto from NotifyChildSetting leaves the old list in place.
-				if (Parent.TopObject != null && ((CPTopObject)Parent.TopObject).NotifyChildSetting(this[index]) == true)
+				if (Parent.TopObject != null && Parent.TopObject.NotifyChildSetting(this[index]) == true)
 				{
 					return;
 				}

@@ -46,7 +46,7 @@ namespace Selmerel.Core
 			get 
 			{ 
 				// The top record can hide a value, in which case the getter returns null.
-				if (Container.TopObject != null && ((CPTopObject)Container.TopObject).NotifyValueGetting(Container, Index) == true)
+				if (Container.TopObject != null && Container.TopObject.NotifyValueGetting(Container, Index) == true)
 				{
 					return null;
 				}
@@ -59,7 +59,7 @@ namespace Selmerel.Core
 				// when that getter was vetoed.
 				object	oldValue	= Value;
 
-				if (Container.TopObject != null && ((CPTopObject)Container.TopObject).NotifyValueSetting(Container, Index, value) == true)
+				if (Container.TopObject != null && Container.TopObject.NotifyValueSetting(Container, Index, value) == true)
 				{
 					return;
 				}
@@ -119,7 +119,7 @@ namespace Selmerel.Core
 			// Accepts the value without validation and resets the dirty and value-set bits.
 			set
 			{
-				if (Container.TopObject != null && ((CPTopObject)Container.TopObject).NotifyDBValueSetting(Container, Index, value) == true)
+				if (Container.TopObject != null && Container.TopObject.NotifyDBValueSetting(Container, Index, value) == true)
 				{
 					return;
 				}

@@ -223,7 +223,7 @@ namespace Selmerel.Core
 		public TableColumn CreateColumn()
 		{
 			var tableColumn = new TableColumn();
-			((SchemaItem)tableColumn).Name = ColumnName;
+			tableColumn.Name = ColumnName;
 			tableColumn.DataType = DataType;
 			tableColumn.Length = Length;
 			tableColumn.IsPrimaryKey = IsPrimaryKey;

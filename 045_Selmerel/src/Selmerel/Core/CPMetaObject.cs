@@ -186,7 +186,7 @@ namespace Selmerel.Core
                 // cached array.
                 IDbMetaElementList list = new CPMetaElementList();
                 foreach (IDbMetaElement element in PrimaryKeyElements)
-                    ((IList)list).Add(element);
+                    list.Add(element);
                 return list;
             }
         }

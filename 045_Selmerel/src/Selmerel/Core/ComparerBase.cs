@@ -156,7 +156,7 @@ public class ValueComparer
 
             default:
                 if (x is byte[] b1 && y is byte[] b2)
-                    compare = System.Collections.StructuralComparisons.StructuralComparer.Compare((object)b1, (object)b2);
+                    compare = System.Collections.StructuralComparisons.StructuralComparer.Compare(b1, b2);
                 else
                     compare = ((IComparable) x).CompareTo(y);
                 break;

@@ -27,7 +27,7 @@ public class WindowsUserAuthentication : UserAuthenticationBase
         var host = Host ?? JaldaLinContext.GetInstance(TenantContext.TenantName);
         // Falls back to loading the cluster settings when there is no host or it has no address.
         var domain = host?.ClusterSettings?.WindowsAuthAddress
-                     ?? ((IServerManagement)JaldaLinContext.Client.Servers.Current).LoadClusterSettings().WindowsAuthAddress;
+                     ?? JaldaLinContext.Client.Servers.Current.LoadClusterSettings().WindowsAuthAddress;
         _Domain = new EncryptedString { Value = domain };
     }
 

@@ -28,19 +28,19 @@ public class UiDockableToolBar : ISelmerelDockableToolBar, IDockableToolBarConta
 
     private ISelmerelUiFactory Factory { get; }
 
-    public ISelmerelBarCommandLinkCollection CommandLinks => ((ISelmerelBarControl)Wrapper).CommandLinks;
+    public ISelmerelBarCommandLinkCollection CommandLinks => Wrapper.CommandLinks;
 
     public void Invalidate(SelmerelInvalidationLevels levels, SelmerelInvalidationTypes types)
     {
-        ((ISelmerelBarControl)Wrapper).Invalidate(levels, types);
+        Wrapper.Invalidate(levels, types);
     }
 
     public void Invalidate()
     {
-        ((ISelmerelBarControl)Wrapper).Invalidate();
+        Wrapper.Invalidate();
     }
 
-    public ISelmerelBarCommandLinkCollection DefaultCommandLinks => ((Interfaces.IHasDefaultCommandLinks)Wrapper).DefaultCommandLinks;
+    public ISelmerelBarCommandLinkCollection DefaultCommandLinks => Wrapper.DefaultCommandLinks;
 
     public bool Active
     {
@@ -173,7 +173,7 @@ public class UiDockableToolBar : ISelmerelDockableToolBar, IDockableToolBarConta
             if (_wrapper == null)
             {
                 InitializeAndSetWrapper(_key);
-                ((IIsDockableToolBarWrapper)Wrapper).UiDockableToolBar = (ISelmerelDockableToolBar)this;
+                ((IIsDockableToolBarWrapper)Wrapper).UiDockableToolBar = this;
             }
 
             return _wrapper;

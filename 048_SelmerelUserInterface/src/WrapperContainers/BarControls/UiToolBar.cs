@@ -22,16 +22,16 @@ public class UiToolBar : ISelmerelToolBar, IToolBarContainer
         Wrapper = factory.CreateToolBar();
     }
 
-    public ISelmerelBarCommandLinkCollection CommandLinks => ((ISelmerelBarControl)Wrapper).CommandLinks;
+    public ISelmerelBarCommandLinkCollection CommandLinks => Wrapper.CommandLinks;
 
     public void Invalidate(SelmerelInvalidationLevels levels, SelmerelInvalidationTypes types)
     {
-        ((ISelmerelBarControl)Wrapper).Invalidate(levels, types);
+        Wrapper.Invalidate(levels, types);
     }
 
     public void Invalidate()
     {
-        ((ISelmerelBarControl)Wrapper).Invalidate();
+        Wrapper.Invalidate();
     }
 
     /// <summary>

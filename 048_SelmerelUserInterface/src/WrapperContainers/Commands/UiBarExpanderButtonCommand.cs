@@ -69,7 +69,7 @@ namespace Selmerel.UserInterface.WrapperContainers.Commands
         /// </summary>
         public void AddLink(ISelmerelBarCommandLink item)
         {
-            ((ICollection<ISelmerelBarCommandLink>)CommandLinks).Add(item);
+            CommandLinks.Add(item);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace WebSupergoo.ABCocr3.Internal
         public static int MakeHResult(int severity, int facility, int code)
         {
             // MakeHResult(1, 7, 5) gives 0x80070005; 7 is the facility FromWin32 uses.
-            return (int)(((int)severity << 31) | ((int)facility << 16) | (int)code);
+            return (severity << 31) | (facility << 16) | code;
         }
 
         /// <summary>

@@ -444,11 +444,11 @@ namespace WebSupergoo.ABCocr3.Internal {
 					if (c >= '0' && c <= '9') {
 						// Digits are added without an overflow check, so more than 16 hex digits
 						// keep only the low 64 bits.
-						r = ((uint) (c - '0')) + ((ulong) 0x10) * r;
+						r = ((uint) (c - '0')) + 0x10 * r;
 					} else if (c >= 'A' && c <= 'F') {
-						r = ((uint) (c - 'A' + 10)) + ((ulong) 0x10) * r;
+						r = ((uint) (c - 'A' + 10)) + 0x10 * r;
 					} else if (c >= 'a' && c <= 'f') {
-						r = ((uint) (c - 'a' + 10)) + ((ulong) 0x10) * r;
+						r = ((uint) (c - 'a' + 10)) + 0x10 * r;
 					} else {
 						ptr = IntPtr.Zero;
 						return false;

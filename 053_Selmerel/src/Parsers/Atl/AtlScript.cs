@@ -118,7 +118,7 @@ namespace Selmerel.Parsers.Atl
         {
             // A null tracker is replaced by a new tracker with no shared-items provider, so checks
             // always have a tracker to use.
-            DependencyTracker = dependencyTracker ?? new DependencyTracker((ISharedItemsProvider)null);
+            DependencyTracker = dependencyTracker ?? new DependencyTracker(null);
             Archive = archive;
             TypeCheck();
         }

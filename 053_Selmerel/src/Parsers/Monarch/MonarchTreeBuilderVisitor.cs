@@ -106,7 +106,7 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         {
             // The operator child is a terminal node whose payload is its token, and the token type
             // picks the operator.
-            var token = (CommonToken)((Antlr4.Runtime.Tree.ITree)context.children[i]).Payload;
+            var token = (CommonToken)context.children[i].Payload;
             var ctx =  (ParserRuleContext)context.children[i + 1];
 
             expression = AeBinaryOp.Create(GetBinaryOperator(token.Type), expression, ctx.Accept(this));

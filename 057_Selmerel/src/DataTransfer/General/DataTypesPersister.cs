@@ -182,7 +182,7 @@ public class DataTypesPersister
 
         foreach (var values in provider.DbTypeProcessor.GetProviderDataTypes().OrderBy(item => item.Name).Select(GetValues))
         {
-            writer.Write((IEnumerable<object>)values);
+            writer.Write(values);
         }
 
         // The default worksheet is removed only after the provider sheets have been added.

@@ -50,7 +50,7 @@ public record StartJobQueueMessage(long JobId, string TenantName, string AuthTok
 		// message is logged.
 		builder.Append(AuthToken is null ? "null" : "***");
 		builder.Append(", User = ");
-		builder.Append((object?) User);
+		builder.Append(User);
 		return true;
 	}
 }

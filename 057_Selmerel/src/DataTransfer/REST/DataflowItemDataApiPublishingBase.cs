@@ -349,7 +349,7 @@ namespace Selmerel.DataTransfer.REST
             // object is emptied but left in place.
             var rootIndex = layout.GetReferencedIndex("root");
             if (rootIndex == -1) return;
-            var metaObj = ((IMetaObject)layout).GetReferencedAt(rootIndex);
+            var metaObj = layout.GetReferencedAt(rootIndex);
 
             metaObj.Referenced.Clear();
             metaObj.Elements.Clear();

@@ -103,7 +103,7 @@ namespace Selmerel.DataTransfer.REST
             var metaData = new RecordObject(BuildMetaObject());
 
             //dig in to what could be the actual root and set it with data contents
-            var actualReferencedRoot = metaData.Meta.Referenced[0] as IMetaObject;
+            var actualReferencedRoot = metaData.Meta.Referenced[0];
             var rootRecord = new RecordObject(actualReferencedRoot);
             rootRecord.SetReferenced(GetResponseInfoRecordObject(errorString), 0);
             metaData.SetReferenced(rootRecord, 0);

@@ -181,7 +181,7 @@ namespace Selmerel.DataTransfer.REST
 
             // A non-zero status goes through the API exception path; status zero throws the
             // generic exception.
-            if ((int)requestContext.ResponseContent.StatusCode != 0)
+            if (requestContext.ResponseContent.StatusCode != 0)
             {
                 requestContext.ResponseContent.ThrowApiException(exception);
             }

@@ -46,7 +46,7 @@ public class RestApiRequestProcessor : ProcessorBase
         if (rest.GetType() == typeof(DataflowItemDataRestOpenApi))
         {
             ParameterIndex = incomingMeta?.GetReferencedIndex("Parameters") ?? -1;
-            SetConnection((DataflowItemDataRestOpenApi)rest);
+            SetConnection(rest);
             return;
         }
 
@@ -176,7 +176,7 @@ public class RestApiRequestProcessor : ProcessorBase
 
         if (Rest.InboundMeta?.Referenced?.Count > 0)
         {
-            input = new RecordObject(Rest.InboundMeta.Referenced[0] as IMetaObject);
+            input = new RecordObject(Rest.InboundMeta.Referenced[0]);
             input.BuildDefaultObject();
         }
 

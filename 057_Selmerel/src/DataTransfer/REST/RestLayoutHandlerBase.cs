@@ -286,7 +286,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Edits a rebuilt meta copy, then rebuilds the layout from it and assigns it back, so
             // the change takes effect only through the reassignment.
-            var meta = MetaObjectBuilder.Build((IMetaObject)ItemData.InputLayout, null, true);
+            var meta = MetaObjectBuilder.Build(ItemData.InputLayout, null, true);
             var container = (IMetaObject)meta.GetMetaFromPath(RemoveParentNodesForLayout(containerPath));
 
             AddObjectToLayout(container, sourceMeta, options);
@@ -300,7 +300,7 @@ namespace Selmerel.DataTransfer.REST
 
         private void AddObjectToOutputLayout(string containerPath, IMetaObject sourceMeta, AddObjectOptions options)
         {
-            var meta = MetaObjectBuilder.Build((IMetaObject)ItemData.OutputLayout, null, true);
+            var meta = MetaObjectBuilder.Build(ItemData.OutputLayout, null, true);
             var container = (IMetaObject)meta.GetMetaFromPath(RemoveParentNodesForLayout(containerPath));
 
             AddObjectToLayout(container, sourceMeta, options);
@@ -416,11 +416,11 @@ namespace Selmerel.DataTransfer.REST
             // Collections become children; single objects become referenced entries.
             if (options.IsCollection)
             {
-                ((System.Collections.IList)container.Children).Add(toBeAdded);
+                container.Children.Add(toBeAdded);
             }
             else
             {
-                ((System.Collections.IList)container.Referenced).Add(toBeAdded);
+                container.Referenced.Add(toBeAdded);
             }
         }
 
@@ -440,10 +440,10 @@ namespace Selmerel.DataTransfer.REST
 
             if (isInput)
             {
-                return (IMetaObject)((IMetaObject)ItemData.InputLayout).GetMetaFromPath(correctPath);
+                return (IMetaObject)ItemData.InputLayout.GetMetaFromPath(correctPath);
             }
 
-            return (IMetaObject)((IMetaObject)ItemData.OutputLayout).GetMetaFromPath(correctPath);
+            return (IMetaObject)ItemData.OutputLayout.GetMetaFromPath(correctPath);
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace Selmerel.DataTransfer.REST
             if (task.Mapped == null)
                 return null;
 
-            var record = (RecordObject)task.Mapped;
+            var record = task.Mapped;
             // The mapped record itself is given the outbound layout and changed in place, not
             // copied.
             record.Meta = _RestRequest.OutboundMeta;

@@ -9,7 +9,7 @@ namespace Selmerel.DataTransfer.Server
             // Only the in-memory provider uses the bulk writer. Every other provider uses per-row
             // inserts.
             return JaldaLinContext.Host.DbInfo.DataProvider != DataProviderType.InMemory
-                ? (IWritesPublishingLogs) new PublishingLogWriter()
+                ? new PublishingLogWriter()
                 : new PublishingWriterBulk();
 
         }

@@ -169,10 +169,10 @@ namespace Selmerel.Events.ServerEvents
         {
             UserInfo = process.MonitoringInfo.UserInfo;
             QueuedTime = process.MonitoringInfo.QueuedTime;
-            Started = ((ITaskMonitoringInfoBase)process.MonitoringInfo).StartTime;
-            Ended = ((ITaskMonitoringInfoBase)process.MonitoringInfo).EndTime;
+            Started = process.MonitoringInfo.StartTime;
+            Ended = process.MonitoringInfo.EndTime;
             Status = process.Status;
-            ErrorInfo = ((ITaskMonitoringInfoBase)process.MonitoringInfo).ErrorInfo;
+            ErrorInfo = process.MonitoringInfo.ErrorInfo;
             ParentId = process.ParentId;
         }
 

@@ -522,7 +522,7 @@ namespace Selmerel.Transfer.AiAgent
 
                 if (idx > -1)
                 {
-                    Template.Layout = new RecordLayout(metaObject.Referenced[idx] as IMetaObject);
+                    Template.Layout = new RecordLayout(metaObject.Referenced[idx]);
                 }
                 else
                 {

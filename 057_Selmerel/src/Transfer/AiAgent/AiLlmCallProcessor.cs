@@ -392,7 +392,7 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
 
            foreach (var _ in state.Referenced)
            {
-               var sObj = new CDataObject(state.Meta.Referenced[i] as IMetaObject);
+               var sObj = new CDataObject(state.Meta.Referenced[i]);
 
                if (sObj.Meta.Name == llmCall.Template.Name)
                {

@@ -136,7 +136,7 @@ internal class AglRegionIdentifier
 		// Counts positions used on the first page that are not used on every page.
 		BitArray bitArray3 = bitArray2.Xor(bitArray);
 		// Example: with a width of 100, at most 5 such positions are allowed.
-		return bitArray3.GetSetBitCount() <= (double)_report.MaxLineWidth * 0.05;
+		return bitArray3.GetSetBitCount() <= _report.MaxLineWidth * 0.05;
 	}
 
 	private IEnumerable<AglRegion> IdentifyTables()

@@ -102,7 +102,7 @@ public class DataVaultEntityBuilder : DataModelOperation
         // visible through it.
         newEntity.Relationships = Document.Relationships;
         newEntity.TableInfo.Database = parentEntity.TableInfo.Database;
-        ((SchemaItem)newEntity.TableInfo).Name = newlyCreatedAction.Name;
+        newEntity.TableInfo.Name = newlyCreatedAction.Name;
         newEntity.TableInfo.Schema = parentEntity.TableInfo.Schema;
     }
 
@@ -348,7 +348,7 @@ public class DataVaultEntityBuilder : DataModelOperation
     /// <summary>
     /// Gets a load date column name for this entity
     /// </summary>
-    protected string GetEntityLoadDtsColumnName(DataModelItemDataEntityTable entity) => ((SchemaItem)entity.TableInfo).Name + LoadedDateSuffix;
+    protected string GetEntityLoadDtsColumnName(DataModelItemDataEntityTable entity) => entity.TableInfo.Name + LoadedDateSuffix;
 
     /// <summary>
     /// Gets a load date dts field for this entity

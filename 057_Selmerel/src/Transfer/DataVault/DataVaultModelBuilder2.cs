@@ -573,7 +573,7 @@ namespace Selmerel.Transfer.DataVault
             {
                 // An entity already on the path, or the start reached again, means the key runs
                 // in a cycle, so the walk ends.
-                if (path.Contains(source) || (path.Count > 0 && (object)source == start))
+                if (path.Contains(source) || (path.Count > 0 && source == start))
                 {
                     break;
                 }
@@ -581,7 +581,7 @@ namespace Selmerel.Transfer.DataVault
                 path.Push(source);
                 // Stops when an entity resolves to itself, otherwise a self-relationship on the
                 // same key would loop forever.
-                if ((object)source == dependent)
+                if (source == dependent)
                 {
                     break;
                 }

@@ -287,7 +287,7 @@ namespace Selmerel.Transfer.DataVault
             newSatellite.DbLayout.Fields.AddRange(fieldsToExtract);
             // The parent must be stored under its entity name in the document actions, or the
             // indexer fails.
-            AddSatellite(newAction, (FlowDocumentItemAction)Document.Actions[parentEntity.Name]);
+            AddSatellite(newAction, Document.Actions[parentEntity.Name]);
 
             //Remove the fields from the old satellite
             Builder.ClearFields(satelliteToSplit, allFields.Where(f => elementsToExtract.Contains(f.Name)));

@@ -147,10 +147,10 @@ namespace Selmerel.Transfer.Dataflow
             AutoMLModel.PlotProperties = new BarProperties();
             AutoMLModel.PlotProperties.Title = string.Empty;
             ((BarProperties)AutoMLModel.PlotProperties).HorizontalBars = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).XAxisLabel = AutoMLModel.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLModel.modelClassificationMetric.ToString() : AutoMLModel.modelRankingRegressionMetric.ToString();
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
+            ((BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
+            ((BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
+            ((BarProperties)AutoMLModel.PlotProperties).XAxisLabel = AutoMLModel.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLModel.modelClassificationMetric.ToString() : AutoMLModel.modelRankingRegressionMetric.ToString();
+            ((BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
             ((BarProperties)AutoMLModel.PlotProperties).ShowLabelsInside = true;
 
             // The layout is fixed by the ranking problem type and does not depend on the file's
@@ -203,10 +203,10 @@ namespace Selmerel.Transfer.Dataflow
             AutoMLModel.PlotProperties = new BarProperties();
             AutoMLModel.PlotProperties.Title = string.Empty;
             ((BarProperties)AutoMLModel.PlotProperties).HorizontalBars = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).XAxisLabel = "Feature_Importance";
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
+            ((BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
+            ((BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
+            ((BarProperties)AutoMLModel.PlotProperties).XAxisLabel = "Feature_Importance";
+            ((BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
             ((BarProperties)AutoMLModel.PlotProperties).ShowLabelsInside = true;
 
             var layoutOfFeatureImportance = GetOutputLayoutHeadersForPlots(OutputFiles["Feature_Importance"]);

@@ -75,7 +75,7 @@ internal class BasicPlotsProcessor
 
         var processed = Processor.Process((RecordObject)task.Mapped.Referenced[task.MapGroupIndex]);
         AssignDefaultValues(processed);
-        var processedValues = (object[])processed.Values.ToArray();
+        var processedValues = processed.Values.ToArray();
         CheckForNullsOrInfinity(processedValues);
         BasicPlotsModel.PlotProperties.DataSetCount++;
     }

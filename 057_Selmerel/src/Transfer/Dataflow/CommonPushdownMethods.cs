@@ -25,11 +25,11 @@ public static class CommonPushdownMethods
 	internal static void AddFrom(SqlQuery query, TableInfo tableInfo, string alias)
 	{
 		// Reuses an existing FROM table and overwrites its database, schema, name and alias.
-		query.From.Table ??= ((SqlBase)new SqlTable());
+		query.From.Table ??= (new SqlTable());
 		SqlTable sqlTable = (SqlTable)query.From.Table;
-		((SqlObject)sqlTable).Database = tableInfo.Database;
-		((SqlObject)sqlTable).Schema = tableInfo.Schema;
-		((SqlObject)sqlTable).Name = tableInfo.Name;
+		sqlTable.Database = tableInfo.Database;
+		sqlTable.Schema = tableInfo.Schema;
+		sqlTable.Name = tableInfo.Name;
 		sqlTable.Alias = alias;
 	}
 

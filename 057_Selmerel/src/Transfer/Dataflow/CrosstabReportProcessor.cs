@@ -105,7 +105,7 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
     public override void AddRecordValues(IDataObject obj, List<AggregateFunctionBase> values)
     {
         var measure = obj.GetValue(measureFieldIndex);
-        var value = (object)obj.GetValue(horizontalFieldIndex) ?? NullString;
+        var value = obj.GetValue(horizontalFieldIndex) ?? NullString;
         // Throws if the value was never registered, which cannot happen when AddColumnIfNotExists
         // ran first for the same record.
         int column = ColumnIndexMap[value];

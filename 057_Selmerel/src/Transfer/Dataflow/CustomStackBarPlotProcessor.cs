@@ -49,7 +49,7 @@ namespace Selmerel.Transfer.Dataflow
                 // The x-axis field supplies labels, not bar values, so it gets no category.
                 if (i != XAxisIndex)
                 {
-                    ((CategoricalPlotProperties)CustomStackBarProperties).CategoriesData.Add("\"" + DistributionPlotsModel.Layout.Fields[i].Name + "\"");
+                    CustomStackBarProperties.CategoriesData.Add("\"" + DistributionPlotsModel.Layout.Fields[i].Name + "\"");
                     CategoriesRecords.Add("\"" + DistributionPlotsModel.Layout.Fields[i].Name + "\"", new List<object[]>());
                 }
             }
@@ -221,7 +221,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // Categories are written in CategoriesData order, and each opens its own embedded data
             // block.
-            foreach (string category in ((CategoricalPlotProperties)CustomStackBarProperties).CategoriesData)
+            foreach (string category in CustomStackBarProperties.CategoriesData)
             {
                 string tag = "Data";
                 if (CategoriesIsLargeRecordSize[tag])
@@ -251,7 +251,7 @@ namespace Selmerel.Transfer.Dataflow
                     // The last category's block is left open, because StopEmbedData at the start
                     // of ProcessLineEOI has already been used for the label block; the closing
                     // call is left to later code.
-                    if (((CategoricalPlotProperties)CustomStackBarProperties).CategoriesData.Last() != category)
+                    if (CustomStackBarProperties.CategoriesData.Last() != category)
                     {
                         HTMLWriter.Write(plotProvider.StopEmbedData());
                     }
@@ -271,7 +271,7 @@ namespace Selmerel.Transfer.Dataflow
                         HTMLWriter.Write(plotProvider.GetSingleDataRecord(CategoriesRecords[category][i]));
                     }
 
-                    if (((CategoricalPlotProperties)CustomStackBarProperties).CategoriesData.Last() != category)
+                    if (CustomStackBarProperties.CategoriesData.Last() != category)
                     {
                         HTMLWriter.Write(plotProvider.StopEmbedData());
                     }

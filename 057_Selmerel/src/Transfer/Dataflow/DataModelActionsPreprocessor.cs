@@ -229,7 +229,7 @@ namespace Selmerel.Transfer.Dataflow
 			if (!IsInprocServer (dbInfo.Server))
 				return provider.GetDataModelInfo (dbInfo);
 
-			return JaldaLinContext.GetInstance ((string) null).AdmDbServer.GetDataModelInfo (dbInfo.Database);
+			return JaldaLinContext.GetInstance (null).AdmDbServer.GetDataModelInfo (dbInfo.Database);
 		}
 
 		internal static bool IsInprocServer (string url)

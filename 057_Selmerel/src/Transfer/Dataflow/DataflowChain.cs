@@ -555,7 +555,7 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
 
         // The builder is expected to return a DataflowChain; passing false to Build is required by
         // the cast that follows.
-        return (DataflowChain)provisioner.Build(false);
+        return provisioner.Build(false);
     }
 
     /// <summary>

@@ -307,7 +307,7 @@ public class DataflowDocument : FlowDocument
         // The chain is built from a copy, so building it does not change this document.
         var doc = new DataflowDocument(this);
         var chainBuilder = new DataflowChainBuilder(doc);
-        var chain = (DataflowChain) chainBuilder.Build();
+        var chain = chainBuilder.Build();
         // The item's data is expected to be a data model source. Any other action type fails the
         // cast.
         var chainItem = chain.AllItems[actionName];

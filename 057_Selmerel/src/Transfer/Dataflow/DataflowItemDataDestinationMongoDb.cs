@@ -642,7 +642,7 @@ namespace Selmerel.Transfer.Dataflow
             // Checked after the paths are stored, so they are kept even when this throws.
             if (string.IsNullOrEmpty(MongoCollectionName))
             {
-                throw new TransferException(Localizable.Messages.MongoCollectionNotSpecified.Text, (string)null);
+                throw new TransferException(Localizable.Messages.MongoCollectionNotSpecified.Text, null);
             }
 
             MappedFields = new List<string>();

@@ -94,7 +94,7 @@ public class DataflowItemDataDistributionPlots : DataflowItemDataVisualization, 
         // layout.
         for (int fieldCounter = 0; fieldCounter < InboundMeta.GetReferencedAt(0).Elements.Count; fieldCounter++)
         {
-            var field = (IMetaElement)InboundMeta.GetReferencedAt(0).Elements[fieldCounter];
+            var field = InboundMeta.GetReferencedAt(0).Elements[fieldCounter];
 
             if (!IgnoreField(field.Name))
             {

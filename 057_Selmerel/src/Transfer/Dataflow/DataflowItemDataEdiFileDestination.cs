@@ -78,8 +78,8 @@ public class DataflowItemDataEdiFileDestination : DataflowItemDataDestinationFil
     [Parameterize("TradePartnerProfile")]
     public string TradePartnerProfilePath 
     {
-        get => ((FilePath)Options.PartnerFilePath).UncPath;
-        set => ((FilePath)Options.PartnerFilePath).SetPath(value);
+        get => Options.PartnerFilePath.UncPath;
+        set => Options.PartnerFilePath.SetPath(value);
     }
 
     protected override void OnRenamed(string oldName, string newName)

@@ -33,8 +33,8 @@ public class DataflowItemDataEdiFileSource : DataflowItemDataSource
     [Parameterize("TradePartnerProfile")]
     public string TradePartnerProfilePath
     {
-        get => ((FilePath)Options.PartnerFilePath).UncPath;
-        set => ((FilePath)Options.PartnerFilePath).SetPath(value);
+        get => Options.PartnerFilePath.UncPath;
+        set => Options.PartnerFilePath.SetPath(value);
     }
 
     public bool ShowErrorCollection => Options.ShowErrorCollection;

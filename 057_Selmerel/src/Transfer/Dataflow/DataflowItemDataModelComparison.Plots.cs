@@ -53,7 +53,7 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
         if (!shouldProcess) return;
         plotHandler.CheckCategoriesLimit(ModelComparisonItemData);
         plotHandler.AssignProperties(outputValues, ModelComparisonItemData, HTMLWriter);
-        ((PlotProviderBase)plotProvider).plotPropertiesBase.DataSetCount++;
+        plotProvider.plotPropertiesBase.DataSetCount++;
     }
 
     private object[] GetValuesForVisualization(object[] obj, int index)

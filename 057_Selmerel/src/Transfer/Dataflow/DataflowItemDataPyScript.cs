@@ -49,7 +49,7 @@ LorlaviaPlot(plt,""Plot"")
                 if (_InboundMeta is null)
                 {
                     _InboundMeta = new MetaObject(Name);
-                    AddInboundObjects((MetaObject)_InboundMeta);
+                    AddInboundObjects(_InboundMeta);
                 }
 
                 return _InboundMeta;
@@ -77,7 +77,7 @@ LorlaviaPlot(plt,""Plot"")
                 if (_OutboundMeta is null)
                 {
                     _OutboundMeta = new MetaObject(Name);
-                    AddOutbound((MetaObject)_OutboundMeta);
+                    AddOutbound(_OutboundMeta);
                 }
 
                 return _OutboundMeta;

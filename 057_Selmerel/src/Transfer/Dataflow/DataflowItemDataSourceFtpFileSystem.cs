@@ -77,7 +77,7 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             var context = new VerificationContext();
-            ((WebConnectInfo)Connection).Verify(context, -1, null);
+            Connection.Verify(context, -1, null);
             verifier.AddMessages(Name, context.Errors);
         }
 

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer.Dataflow
             get
             {
                 if (_RuntimeDocument == null && !string.IsNullOrWhiteSpace(FilePath))
-                    _RuntimeDocument = (SubDataflowDocument)Transfer.FlowDocument.Load(FilePath, (IArchive)null, FileContext);
+                    _RuntimeDocument = (SubDataflowDocument)Transfer.FlowDocument.Load(FilePath, null, FileContext);
 
                 return _RuntimeDocument;
             }

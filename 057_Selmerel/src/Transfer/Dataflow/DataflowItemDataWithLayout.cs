@@ -215,7 +215,7 @@ namespace Selmerel.Transfer.Dataflow
 
             if (context != null)
             {
-                ((IFlowContext)context).SetContext(runtimeInterpreter);
+                context.SetContext(runtimeInterpreter);
             }
 
             return runtimeInterpreter;

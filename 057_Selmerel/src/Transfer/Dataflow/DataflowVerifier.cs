@@ -68,10 +68,10 @@ namespace Selmerel.Transfer.Dataflow
       
         public virtual void VerifyFull()
         {
-            var builder = new DataflowChainBuilder((FlowDocument)DocumentContext.Document as DataflowDocument, Job);
+            var builder = new DataflowChainBuilder(DocumentContext.Document as DataflowDocument, Job);
             // Graph must be assigned before chain.Verify, because the chain calls back into this
             // verifier for dependency queries.
-            var chain = (DataflowChain)builder.Build(true);
+            var chain = builder.Build(true);
            
             Graph = chain.Graph;
             chain.Verify(this);

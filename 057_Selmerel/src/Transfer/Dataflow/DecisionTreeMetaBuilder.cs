@@ -16,8 +16,8 @@ internal class DecisionTreeMetaBuilder : MetaBuilderBase, IHasAdvancedDiagnostic
     /// </summary>
     public IMetaObject GetMeta()
     {
-        IMetaObject htmlOutbound = (IMetaObject)DecisionTree.OutboundMeta.Referenced[1];
-        IMetaObject metaChild = (IMetaObject)htmlOutbound.Children[0];
+        IMetaObject htmlOutbound = DecisionTree.OutboundMeta.Referenced[1];
+        IMetaObject metaChild = htmlOutbound.Children[0];
         return metaChild;
     }
 

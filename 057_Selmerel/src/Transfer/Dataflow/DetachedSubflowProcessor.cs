@@ -55,7 +55,7 @@ internal class DetachedSubflowProcessor : DataflowPipelineBase, ISingleProcessor
 
         VerifyDocument(verifier);
 
-        Chain = (DataflowChain)builder.Build(false);
+        Chain = builder.Build(false);
 
         // Input and output items are looked up by action name in the built chain; a missing name
         // throws.

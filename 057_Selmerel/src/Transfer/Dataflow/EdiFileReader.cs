@@ -19,7 +19,7 @@ internal class EdiFileReader : BaseReader, IRequireJobContext
         EdiSource = ediSource;
         Context = context;
 
-        EdiOptions = ((EdiDocumentOptions)ediSource.Options).CreateRWOptions();
+        EdiOptions = ediSource.Options.CreateRWOptions();
         SegmentReaderType = segmentReaderType;
     }
 

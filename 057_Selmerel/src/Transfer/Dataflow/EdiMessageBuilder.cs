@@ -19,7 +19,7 @@ internal class EdiMessageBuilder : RecordParserBase
     public EdiMessageBuilder(DataflowItemDataEdiBuilder builder, IFlowRuntimeContext context) : base(builder, context)
     {
         ItemData = builder;
-        Options = ((EdiDocumentOptions)builder.Options).CreateRWOptions();
+        Options = builder.Options.CreateRWOptions();
         Options.PrettyPrint = builder.AddLineAfterSegment;
     }
 

@@ -19,7 +19,7 @@ internal class EdiMessageParser : RecordParserBase
 
     public EdiMessageParser(DataflowItemDataEdiParserBuilderBase parser, IFlowRuntimeContext context) : base(parser, context)
     {
-        Options = ((EdiDocumentOptions)parser.Options).CreateRWOptions();
+        Options = parser.Options.CreateRWOptions();
         ConfiguredSeparators = Options.Separators;
         ItemData = parser;
         TransactionId = parser.Options.Message;
@@ -84,7 +84,7 @@ internal class EdiMessageParser : RecordParserBase
 
                 // The validated set takes the parser's own message meta in place of the one found
                 // during validation.
-                transaction.TransactionSet.Meta = (IMetaObject)((DataflowItemDataEdiParser)Parser).EdiMessage;
+                transaction.TransactionSet.Meta = ((DataflowItemDataEdiParser)Parser).EdiMessage;
                 output.SetReferenced(transaction.TransactionSet, 0);
             }
 

@@ -47,7 +47,7 @@ internal class EmailReaderImap : EmailReaderBase
         LastCheck =
             newMail.LastCheck != null ? newMail.LastCheck
             : newMail.IgnoreMailAlreadyPresent ? DateTime.Now
-            : (DateTime?)null;
+            : null;
     }
 
     /// <summary>

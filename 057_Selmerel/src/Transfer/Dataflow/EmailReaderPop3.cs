@@ -34,7 +34,7 @@ internal class EmailReaderPop3 : EmailReaderBase
         LastCheck =
             newMail.LastCheck != null ? newMail.LastCheck
             : newMail.IgnoreMailAlreadyPresent ? DateTime.Now
-            : (DateTime?)null;
+            : null;
     }
 
     public override void Open()

@@ -177,7 +177,7 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                foreach (DbLayoutField field in ((IHasLayout)dbLayoutItem).Layout.Fields)
+                foreach (DbLayoutField field in dbLayoutItem.Layout.Fields)
                 {
                     var fieldMap = destinationMaps.FirstOrDefault(x => x.End.GetLastNode('.') == field.Name);
 
@@ -349,7 +349,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // Referenced element 1 is the function's output side and element 0 its input side;
                 // only the first element of each is mapped.
-                var outboundMetaElement = (IMetaElement)itemData.DisplayMeta.GetReferencedAt(1).Elements[0];
+                var outboundMetaElement = itemData.DisplayMeta.GetReferencedAt(1).Elements[0];
 
                 var functionOutboundMap = new FlowDocumentItemMap
                 {
@@ -372,7 +372,7 @@ namespace Selmerel.Transfer.Dataflow
                     return; 
                 }
 
-                var inboundMetaElement = (IMetaElement)itemData.DisplayMeta.GetReferencedAt(0).Elements[0];
+                var inboundMetaElement = itemData.DisplayMeta.GetReferencedAt(0).Elements[0];
 
                 var functionInboundMap = new FlowDocumentItemMap
                 {

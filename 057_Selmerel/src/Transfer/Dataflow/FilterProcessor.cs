@@ -57,7 +57,7 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            var interpreter = (NetInterpreter) Filter.CreateInterpreter(Context);
+            var interpreter = Filter.CreateInterpreter(Context);
             Expression = new ExpressionTransformation(Condition.Description, Condition.ExpressionText, Context);
             Expression.Initialize(interpreter);
         }

@@ -180,7 +180,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     {
         for (int i = 0; i < source.Meta.Elements.Count; i++)
         {
-            var element = source.Meta.Elements[i] as IMetaElement;
+            var element = source.Meta.Elements[i];
             if (element != null)
             {
                 var targetIndex = target.Meta.GetElementIndex(element.Name);
@@ -523,7 +523,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     private void ResolveParameters(ISupportsParameters2 itemData)
     {
         //resolve parameters
-        (itemData as ISupportsParameters2)?.ResolveParameters(this, Job?.TraceWriter);
+        itemData?.ResolveParameters(this, Job?.TraceWriter);
     }
 
     IMetaObject IMapContext.DestinationMeta => DestinationMeta;

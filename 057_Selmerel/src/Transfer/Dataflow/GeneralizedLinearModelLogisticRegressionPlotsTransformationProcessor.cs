@@ -90,8 +90,8 @@ namespace Selmerel.Transfer.Dataflow
 			{
 				// Min and Max come from every cell value. Linq throws on an empty sequence, so at
 				// least one assigned record is needed.
-				HeatMapProperties.Min = ((HeatMapProperties)HeatMapProperties).Values.Min();
-				HeatMapProperties.Max = ((HeatMapProperties)HeatMapProperties).Values.Max();
+				HeatMapProperties.Min = HeatMapProperties.Values.Min();
+				HeatMapProperties.Max = HeatMapProperties.Values.Max();
 				plotProvider.plotPropertiesBase = HeatMapProperties;
 
 				plotHandler.EndOfInputCalculation(GeneralizedLinearModelView, HTMLWriter);

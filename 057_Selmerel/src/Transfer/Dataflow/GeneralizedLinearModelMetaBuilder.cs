@@ -17,8 +17,8 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     /// </summary>
     public IMetaObject GetMeta()
     {
-        IMetaObject htmlOutbound = (IMetaObject)DataflowItemDataGeneralizedLinearModel.OutboundMeta.Referenced[1];
-        IMetaObject metaChild = (IMetaObject)htmlOutbound.Children[0];
+        IMetaObject htmlOutbound = DataflowItemDataGeneralizedLinearModel.OutboundMeta.Referenced[1];
+        IMetaObject metaChild = htmlOutbound.Children[0];
         return metaChild;
     }
 

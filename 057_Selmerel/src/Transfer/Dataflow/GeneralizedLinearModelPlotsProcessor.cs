@@ -46,7 +46,7 @@ namespace Selmerel.Transfer.Dataflow
             var values = processed.Values.ToArray();
             // Each row is written directly as a data record before the handler assigns properties,
             // so rows appear in input order.
-            HTMLWriter.Write(plotProvider.GetSingleDataRecord((object[])processed.Values));
+            HTMLWriter.Write(plotProvider.GetSingleDataRecord(processed.Values));
             plotHandler.AssignProperties(values, _generalizedLinearModel, HTMLWriter);
             plotProvider.plotPropertiesBase.DataSetCount++;
         }

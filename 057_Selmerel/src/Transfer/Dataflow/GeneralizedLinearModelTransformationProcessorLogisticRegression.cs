@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Dataflow
             void AddProcessor(IModelInfoProcessor processor)
             {
                 ((IProvidesGraph)processor).OnGraphAssigned += GLMProcessorOnGraphAssigned;
-                ((IProcessor)processor).UnhandledException += (_, info) => RaiseUnhandledException(info);
+                processor.UnhandledException += (_, info) => RaiseUnhandledException(info);
 
                 ModelInfoProcessors.Add(processor);
             }

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer.Dataflow
             void AddProcessor(IModelInfoProcessor processor)
             {
                 ((IProvidesGraph)processor).OnGraphAssigned += LinearRegressionProcessorOnGraphAssigned;
-                ((IProcessor)processor).UnhandledException += (_, info) => RaiseUnhandledException(info);
+                processor.UnhandledException += (_, info) => RaiseUnhandledException(info);
 
                 ModelInfoProcessors.Add(processor);
             }
@@ -77,7 +77,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Panels are initialized only after the output paths exist, since they share this
             // dictionary.
-            ModelInfoProcessors?.ForEach(x => ((IProcessor)x).Initialize());
+            ModelInfoProcessors?.ForEach(x => x.Initialize());
         }
 
         private int GraphMetaAccessor { get; set; }

@@ -86,7 +86,7 @@ internal class MatchProcessor : AsyncSetProcessorBase
     {
         // Record bytes from the engine are deserialized into a value array laid out in the order
         // of the given meta's fields.
-        var data = (object[])ArraySerializer.Deserialize(bytes);
+        var data = ArraySerializer.Deserialize(bytes);
 
         var record = Context.GetFromCacheOrCreate(meta);
 

@@ -187,7 +187,7 @@ namespace Selmerel.Transfer.Dataflow
 
                 var traceItem = new TraceItem()
                 {
-                    Message = message, Severity = TraceSeverity.Warning, TraceEvent = (TraceEvent)2020
+                    Message = message, Severity = TraceSeverity.Warning, TraceEvent = TraceEvent.ActionInitialized
                 };
                 _context.TraceWriter.Write(traceItem);
             }

@@ -38,7 +38,7 @@ namespace Selmerel.Transfer.Dataflow
             var outObject = (RecordObject)jo.Data;
 
             // switch to single reference meta
-            outObject.Meta = (IMetaObject)JoinMerge.OutboundMeta.Referenced[0];
+            outObject.Meta = JoinMerge.OutboundMeta.Referenced[0];
 
             var cdo = new CDataObject(JoinMerge.OutboundMeta, default, default);
             cdo.SetReferenced(outObject, 0);

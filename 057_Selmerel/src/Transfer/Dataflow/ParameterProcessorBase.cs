@@ -80,7 +80,7 @@ internal abstract class ParameterProcessorBase : ProcessorBase, ISingleProcessor
 			}
 			// Increment starts at 1 when the variable is unset, otherwise converts to long and
 			// adds one, so 4.7 gives 6.
-			obj = ((value != null) ? ((object)((long)Convert.ToInt64(value) + 1)) : ((object)1));
+			obj = ((value != null) ? Convert.ToInt64(value) + 1 : ((object)1));
 			break;
 		case "$SetVariable":
 			obj = args[1];

@@ -82,7 +82,7 @@ internal abstract class PipelineTaskRunner
 
         for (int i = 0; i < obj.Meta.Children.Count && !IsTerminating; i++)
         {
-            var children = obj.GetChild(i) as System.Collections.IEnumerable;
+            var children = obj.GetChild(i);
 
             // Wrap to stop if exception encountered
             foreach (IDataObject child in children!.Cast<IDataObject>().TakeWhile(_ => !IsTerminating))
@@ -97,7 +97,7 @@ internal abstract class PipelineTaskRunner
 
             if (cdata != null)
             {
-                RunSucceedingAnchoredSteps(task, (IDataObject) cdata.MessageObject!, step);
+                RunSucceedingAnchoredSteps(task, cdata.MessageObject!, step);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             var builder = new DataflowChainBuilder(Document, null);
 
-            Chain = (DataflowChain)builder.Build(false);
+            Chain = builder.Build(false);
 
             foreach (DataflowChainItemBase item in Chain.AllItems)
             {

@@ -173,7 +173,7 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     var child = (RecordObject)childCollection[i];
                     // The changed-element collection has no status of its own and is always kept.
-                    if (((INamed)child.Meta).Name == "$ModifiedElements")
+                    if (child.Meta.Name == "$ModifiedElements")
                     {
                         continue;
                     }
@@ -236,7 +236,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // The changed-element collection only exists when fields differed, so it always counts
             // as an update.
-            if (((INamed)obj.Meta).Name == "$ModifiedElements")
+            if (obj.Meta.Name == "$ModifiedElements")
             {
                 return ReconcileResultType.Updated;
             }
@@ -317,7 +317,7 @@ namespace Selmerel.Transfer.Dataflow
                     continue;
                 }
 
-                var container = (IMetaObject)obj.Meta.Children[i];
+                var container = obj.Meta.Children[i];
                 var hasKeys = GetMetaInfo(container).HasKeys;
                 
                 // Key matching needs keys and items on both sides; otherwise items pair by
@@ -489,7 +489,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 var element = result.Meta.GetElementAt(elementIndex);
                 var item = Context.GetFromCacheOrCreate(result.Meta.GetLastChild());
-                item.SetValue(0, ((INamed)element).Name);
+                item.SetValue(0, element.Name);
                 item.SetValue(1, v1?.ToString());
                 item.SetValue(2, v2?.ToString());
                 result.Children[result.Meta.Children.Count - 1].Add(item);

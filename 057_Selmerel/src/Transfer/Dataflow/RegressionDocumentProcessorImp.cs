@@ -48,7 +48,7 @@ namespace Selmerel.Transfer.Dataflow
 
            
             var builder = new DataflowChainBuilder(document, job);
-            Chain = (DataflowChain)builder.Build();
+            Chain = builder.Build();
 
             if (Properties.IsBasic)
             {

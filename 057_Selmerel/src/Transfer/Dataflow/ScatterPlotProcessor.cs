@@ -110,12 +110,12 @@ internal class ScatterPlotProcessor : BasicPlotsProcessor
 			int categoryColumn = ScatterProperties.IncludeSize ? 3 : 2;
 			ReplaceNullsAndBlanksByIndex(array, categoryColumn);
 			string text = $"{array[categoryColumn]}";
-			if (!((CategoricalPlotProperties)ScatterProperties).CategoriesData.Contains(text))
+			if (!ScatterProperties.CategoriesData.Contains(text))
 			{
-				((CategoricalPlotProperties)ScatterProperties).CategoriesData.Add(text);
+				ScatterProperties.CategoriesData.Add(text);
 			}
 			RecordObject recordObject = new RecordObject(CategoryRecordsWriter.Layout);
-			((IEditableObject)recordObject).SetValues((IList)array.Select((object x) => (x != null) ? x.ToString().UnEscapeString() : null).ToArray());
+			recordObject.SetValues(array.Select((object x) => (x != null) ? x.ToString().UnEscapeString() : null).ToArray());
 			CategoryRecordsWriter.Process(recordObject);
 		}
 		// Points are written directly only for plain plots or when a trend line is shown;
@@ -172,16 +172,16 @@ internal class ScatterPlotProcessor : BasicPlotsProcessor
 	private void WriteCategoryRecords()
 	{
 		DelimitedReader delimitedReader = new DelimitedReader(CategoryRecordsWriter.Layout, CategoryRecordsWriter.FilePath, Context);
-		((FileReader)delimitedReader).Options.TrimStrings = false;
+		delimitedReader.Options.TrimStrings = false;
 		delimitedReader.Open();
 		string text = null;
 		RecordObject recordObject;
 		while ((recordObject = delimitedReader.Process()) != null)
 		{
-			string text2 = $"{((object[])recordObject.Values)[2]}";
+			string text2 = $"{recordObject.Values[2]}";
 			if (ScatterProperties.IncludeSize)
 			{
-				text2 = $"{((object[])recordObject.Values)[3]}";
+				text2 = $"{recordObject.Values[3]}";
 			}
 			if (text2 != text)
 			{
@@ -192,7 +192,7 @@ internal class ScatterPlotProcessor : BasicPlotsProcessor
 				HTMLWriter.Write(plotProvider.StartEmbedData());
 				text = text2;
 			}
-			HTMLWriter.Write(plotProvider.GetSingleDataRecord((object[])recordObject.Values));
+			HTMLWriter.Write(plotProvider.GetSingleDataRecord(recordObject.Values));
 		}
 		HTMLWriter.Write(plotProvider.StopEmbedData());
 		delimitedReader.Close();

@@ -386,7 +386,7 @@ namespace Selmerel.Transfer.Dataflow
             // The version is the incoming temp value plus one, with null counting as 0. After the
             // copy step this is the main row's version, so version 3 becomes 4 and a new key gets
             // 1.
-            var previousValue = (SqlExpression)Provider.PushdownInfo.BuildCoalesce
+            var previousValue = Provider.PushdownInfo.BuildCoalesce
             (
                 GetValue(field),
                 new SqlConstant

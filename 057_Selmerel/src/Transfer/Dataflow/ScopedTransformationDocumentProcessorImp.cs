@@ -67,7 +67,7 @@ public class ScopedTransformationDocumentProcessorImp
         do
         {
             var builder = new DataflowChainBuilder(Document, Job);
-            Chain = (DataflowChain)builder.Build();
+            Chain = builder.Build();
 
             var verifier = new DataflowVerifier(Chain.DocumentContext, Job) { IsPreview = isPreview };
             verifier.Verify();

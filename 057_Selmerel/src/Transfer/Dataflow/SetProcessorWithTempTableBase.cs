@@ -30,10 +30,10 @@ internal abstract class SetProcessorWithTempTableBase : AsyncSetProcessorBase
         Context = context;
         ItemData = itemData;
         TempTableLayout = Layout = (DbLayout)itemData.Layout;
-        Provider = ((IHasDbInfo)ItemData).DbInfo.GetProvider();
+        Provider = ItemData.DbInfo.GetProvider();
     }
 
-    protected DatabaseInfo DbInfo => ((IHasDbInfo)ItemData).DbInfo;
+    protected DatabaseInfo DbInfo => ItemData.DbInfo;
 
     public string TempTableName { get; set; } = null!;
 

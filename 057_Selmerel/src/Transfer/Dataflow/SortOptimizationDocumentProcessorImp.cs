@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Dataflow
 			Job      = job;
 			// The chain is built once here, so every later lookup in this instance sees the
 			// document as it was at construction.
-			Chain    = (DataflowChain) new DataflowChainBuilder (Document, job).Build (true);
+			Chain    = new DataflowChainBuilder(Document, job).Build(true);
 		}
 
 		/// <summary>

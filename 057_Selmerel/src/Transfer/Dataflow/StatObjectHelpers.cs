@@ -184,8 +184,8 @@ internal class AggregateOperation
     {
         // A null value on either side counts as 0. Both values go through ToString and
         // double.Parse, so the parse follows the current culture's number format.
-        var lhs = processedObject.GetValue(index) ?? (object)0;
-        var rhs = AggregateObject.GetValue(index) ?? (object)0;
+        var lhs = processedObject.GetValue(index) ?? 0;
+        var rhs = AggregateObject.GetValue(index) ?? 0;
         var result = double.Parse(lhs.ToString());
         result += double.Parse(rhs.ToString());
         AggregateObject.SetValue(index, result);
@@ -249,7 +249,7 @@ internal class AggregateOperationAverage : AggregateOperation
         {
             if (i != index)
             {
-                var value = AggregateObject.GetValue(i) ?? (object)0;
+                var value = AggregateObject.GetValue(i) ?? 0;
                 // For example, values 2, 4 and 6 accumulate to 12 over 3 records, which gives an
                 // average of 4.
                 var avg = double.Parse(value.ToString()) / RecordCount;
@@ -280,10 +280,10 @@ internal class AggregateOptionMinimum : AggregateOperation
     {
         // A null counts as 0 on either side, so a missing value takes part in the comparison as
         // zero.
-        var lhs = processedObject.GetValue(index) ?? (object)0;
+        var lhs = processedObject.GetValue(index) ?? 0;
         var lhsResult = double.Parse(lhs.ToString());
 
-        var rhs = AggregateObject.GetValue(index) ?? (object)0;
+        var rhs = AggregateObject.GetValue(index) ?? 0;
         var rhsResult = double.Parse(rhs.ToString());
 
         return lhsResult < rhsResult ? lhsResult : rhsResult;
@@ -308,10 +308,10 @@ internal class AggregateOptionMaximum : AggregateOperation
     {
         // A null counts as 0 on either side, so a missing value takes part in the comparison as
         // zero.
-        var lhs = processedObject.GetValue(index) ?? (object)0;
+        var lhs = processedObject.GetValue(index) ?? 0;
         var lhsResult = double.Parse(lhs.ToString());
 
-        var rhs = AggregateObject.GetValue(index) ?? (object)0;
+        var rhs = AggregateObject.GetValue(index) ?? 0;
         var rhsResult = double.Parse(rhs.ToString());
 
         return lhsResult > rhsResult ? lhsResult : rhsResult;

@@ -42,7 +42,7 @@ internal class StatsHelperProcessor
 	{
 		if (obj == null)
 		{
-			obj = ((IDataObject)record).GetValues().ToArray();
+			obj = record.GetValues().ToArray();
 		}
 		object[] array = new object[obj.Length];
 		for (int i = 0; i < skipFirst; i++)
@@ -64,7 +64,7 @@ internal class StatsHelperProcessor
 			}
 			num++;
 		}
-		((IEditableObject)record).SetValues((IList)array);
+		record.SetValues(array);
 	}
 }
 internal class StatsProcessor : ExpressionListSetProcessor
@@ -153,7 +153,7 @@ internal class StatsProcessor : ExpressionListSetProcessor
 			TimeFrequency.Monthly => DateTime.Parse(lastdate.ToString()).AddMonths(record), 
 			TimeFrequency.Yearly => DateTime.Parse(lastdate.ToString()).AddYears(record), 
 			TimeFrequency.Minutes => DateTime.Parse(lastdate.ToString()).AddMinutes(record), 
-			_ => DateTime.TryParse(obj[0].ToString(), out var result) ? ((object)result) : ((object)obj[0]), 
+			_ => DateTime.TryParse(obj[0].ToString(), out var result) ? result : obj[0], 
 		};
 	}
 
@@ -168,7 +168,7 @@ internal class StatsProcessor : ExpressionListSetProcessor
 			TimeFrequency.Monthly => DateTime.Parse(lastdate.ToString()).AddMonths(1), 
 			TimeFrequency.Yearly => DateTime.Parse(lastdate.ToString()).AddYears(1), 
 			TimeFrequency.Minutes => DateTime.Parse(lastdate.ToString()).AddMinutes(1.0), 
-			_ => DateTime.TryParse(obj.ToString(), out var result) ? ((object)result) : obj, 
+			_ => DateTime.TryParse(obj.ToString(), out var result) ? result : obj, 
 		};
 	}
 }
@@ -202,7 +202,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 		// Does nothing unless the model has a time variable.
 		if (StatsModel is INeedsTimeSeriesVariable { HasTimeVariable: not false } tSModel)
 		{
-			object[] obj = ((IDataObject)processed).GetValues().ToArray();
+			object[] obj = processed.GetValues().ToArray();
 			CheckForNullDates(obj, tSModel.Tindex);
 			ValidateDate(processed, obj, tSModel.Tindex);
 			IdentifyTimeFrequency(obj, tSModel.Tindex);
@@ -275,7 +275,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 			{
 				obj[index] = DateTime.Parse(obj[index].ToString());
 			}
-			((IEditableObject)record).SetValues((IList)obj);
+			record.SetValues(obj);
 		}
 		catch (Exception ex)
 		{
@@ -329,7 +329,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 			AggregateStarted = true;
 			return false;
 		}
-		object[] array = ((IDataObject)processed).GetValues().ToArray();
+		object[] array = processed.GetValues().ToArray();
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (tsm.Tindex != i)

@@ -54,11 +54,11 @@ internal class TimeSeriesPlotsProcessor : PlotProcessorBase
 		CheckRecordLimit();
 		// The value array is copied a second time so that the null check cannot affect the values
 		// passed to the handler.
-		CheckForNullsOrInfinity(((IDataObject)processed).GetValues().ToArray());
+		CheckForNullsOrInfinity(processed.GetValues().ToArray());
 		plotHandler.CheckCategoriesLimit(TimeSeriesPlotsModel);
-		object[] array = ((IDataObject)processed).GetValues().ToArray();
+		object[] array = processed.GetValues().ToArray();
 		plotHandler.AssignProperties(array, TimeSeriesPlotsModel, HTMLWriter);
-		((PlotProviderBase)plotProvider).plotPropertiesBase.DataSetCount++;
+		plotProvider.plotPropertiesBase.DataSetCount++;
 	}
 
 	public override void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)

@@ -37,9 +37,9 @@ internal class TimeSeriesSmoothingPlotsProcessor : PlotProcessorBase
 			Localizable.Strings.Fitted,
 			Localizable.Strings.Actual
 		};
-		((PlotPropertiesBase)LineProperties).Title = "Time Series Smoothing";
-		((PlotPropertiesBase)LineProperties).XAxisLabel = "Time Period";
-		((PlotPropertiesBase)LineProperties).YAxisLabel = field;
+		LineProperties.Title = "Time Series Smoothing";
+		LineProperties.XAxisLabel = "Time Period";
+		LineProperties.YAxisLabel = field;
 	}
 
 	public void Process(RecordObject task)
@@ -47,7 +47,7 @@ internal class TimeSeriesSmoothingPlotsProcessor : PlotProcessorBase
 		ProcessInvoked = true;
 		CheckRecordLimit();
 		RecordObject obj = Processor.Process(task);
-		CheckForNullsOrInfinity(((IDataObject)obj).GetValues().ToArray());
+		CheckForNullsOrInfinity(obj.GetValues().ToArray());
 		// While records are being combined into a coarser period, nothing is released and the
 		// record is dropped from the chart here.
 		obj = PreProcessing(obj, out var release);
@@ -56,12 +56,12 @@ internal class TimeSeriesSmoothingPlotsProcessor : PlotProcessorBase
 			return;
 		}
 		plotHandler.CheckCategoriesLimit(TimeSeriesSmoothingView);
-		object[] array = ((IDataObject)obj).GetValues().ToArray();
+		object[] array = obj.GetValues().ToArray();
 		// The time value is wrapped in quotes so it is emitted as a string label rather than as a
 		// number.
 		HTMLWriter.Write(plotProvider.GetSingleDataRecord(new object[] { "\"" + array[0].ToString().UnEscapeString() + "\"" }));
 		plotHandler.AssignProperties(array, TimeSeriesSmoothingView, HTMLWriter);
-		((PlotProviderBase)plotProvider).plotPropertiesBase.DataSetCount++;
+		plotProvider.plotPropertiesBase.DataSetCount++;
 	}
 
 	public override void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)

@@ -49,7 +49,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Gives the incoming record the output shape in place. This relies on every input
             // sharing the one layout.
-            referenced.Meta = (IMetaObject)Union.OutboundMeta.Referenced[0];
+            referenced.Meta = Union.OutboundMeta.Referenced[0];
 
             RecordObject outputRecord = Context.GetFromCacheOrCreate(Union.OutboundMeta);
             // The record from the cache holds the input object itself at slot 0; the data is not

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Dataflow
 
                 // Both sides are cast to object to compare references and bypass any overloaded
                 // equality on the meta type.
-                if ((object)path.Meta == (object)DisplayMeta)
+                if (path.Meta == DisplayMeta)
                 {
                     //The display meta itself is only used for display purposes
                     return MetaUsage.None;
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer.Dataflow
                 return MetaUsage.Inbound;
             }
 
-            if ((object)path.Meta == (object)DisplayMeta)
+            if (path.Meta == DisplayMeta)
             {
                 //The display meta itself is only used for display purposes
                 return MetaUsage.None;

@@ -68,7 +68,7 @@ public static class ODataUrlAndAqlBuilderTest
             try
             {
                 var persister = new DataModelDocumentVirtualPersister();
-                var model =(DataModelDocumentVirtual)persister.LoadXmlFromFile(file);
+                var model = persister.LoadXmlFromFile(file);
 
                 // Round-trips the model through an EDM model and back, so the result can be
                 // compared with the source.
@@ -76,8 +76,8 @@ public static class ODataUrlAndAqlBuilderTest
 
                 foreach (var table in model.TableInfos)
                 {
-                    var oldTable = (Table)model.GetTable(table.Name);
-                    var newTable = (Table)newModel.GetTable(table.Name);
+                    var oldTable = model.GetTable(table.Name);
+                    var newTable = newModel.GetTable(table.Name);
 
                     // A table missing after conversion is reported once, and its columns and keys
                     // are skipped.
@@ -106,7 +106,7 @@ public static class ODataUrlAndAqlBuilderTest
     {
         var builder = new EdmModelBuilder(sourceModel, fileName);
         var edmModel = builder.Build();
-        var tableBuilder = new DataModelBuilder((EdmModel)edmModel, null);
+        var tableBuilder = new DataModelBuilder(edmModel, null);
         var tables = tableBuilder.BuildTables().ToList();
         var newModel = new DataModelDocumentVirtual();
 

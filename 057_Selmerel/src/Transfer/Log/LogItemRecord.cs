@@ -343,7 +343,7 @@ public class LogItemRecord
 
 				if (listIndex < 0) continue;
 
-				var childMeta = (IMetaObject)meta.Children[listIndex];
+				var childMeta = meta.Children[listIndex];
 				var newChildRecord = BuildObject(childMeta, childRecord);
 
 				record.Children[listIndex].Add(newChildRecord);
@@ -359,7 +359,7 @@ public class LogItemRecord
 
 			if (listIndex < 0) continue;
 
-			var childMeta = (IMetaObject)meta.Children[listIndex];
+			var childMeta = meta.Children[listIndex];
 
 			record.Children[listIndex].Add(BuildObject(childMeta, childRecord));
 		}

@@ -227,7 +227,7 @@ public abstract class ProfileListBase<T> : NamedObjectList<T>
 
 			if (enumerable.Length != 0)
 			{
-				var childPath = new ObjectPath(objectPath, (obj.Meta.Children[i] as IMetaObject)!);
+				var childPath = new ObjectPath(objectPath, obj.Meta.Children[i]!);
 
 				foreach (var item in enumerable)
 				{
@@ -240,7 +240,7 @@ public abstract class ProfileListBase<T> : NamedObjectList<T>
 		{
 			if (!obj.IsReferencedNull(i))
 			{
-				var refPath = new ObjectPath(objectPath, (obj.Meta.Referenced[i] as IMetaObject)!);
+				var refPath = new ObjectPath(objectPath, obj.Meta.Referenced[i]!);
 
 				Update(obj.GetReferenced(i), refPath);
 			}

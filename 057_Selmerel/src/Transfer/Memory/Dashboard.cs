@@ -33,5 +33,5 @@ public class Dashboard : EntityBase
 public sealed class DashboardPersister : DbPersister2<Dashboard>
 {
     public DashboardPersister(IServerComponentHost host, bool addUpdateDtTmToWhere = true)
-        : base(((ICreatesConnection)host).DbInfo, addUpdateDtTmToWhere) { }
+        : base(host.DbInfo, addUpdateDtTmToWhere) { }
 }

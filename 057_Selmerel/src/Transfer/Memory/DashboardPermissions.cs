@@ -26,5 +26,5 @@ public class DashboardPermissions : EntityBase
 public sealed class DashboardPermissionsPersister : DbPersister2<DashboardPermissions>
 {
     public DashboardPermissionsPersister(IServerComponentHost host, bool addUpdateDtTmToWhere = true)
-        : base(((ICreatesConnection)host).DbInfo, addUpdateDtTmToWhere) { }
+        : base(host.DbInfo, addUpdateDtTmToWhere) { }
 }

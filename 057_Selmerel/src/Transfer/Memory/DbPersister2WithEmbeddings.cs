@@ -15,7 +15,7 @@ public class DbPersister2WithEmbeddings<T>
     /// The second parameter sets BuildEmbeddings; the base always receives true for its own flag.
     /// </summary>
     public DbPersister2WithEmbeddings(IServerComponentHost host, bool buildEmbeddings = false)
-        : base(((ICreatesConnection)host).DbInfo, true)
+        : base(host.DbInfo, true)
     {
         Host = host;
         _embeddingProcessor = new EmbeddingProcessor<T>(8000, 100, 4000, 50);

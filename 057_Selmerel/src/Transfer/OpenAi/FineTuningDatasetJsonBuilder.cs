@@ -85,7 +85,7 @@ internal static class FineTuningDatasetJsonBuilder
 
         for (var fld = 0; fld < obj.Meta.Elements.Count; fld++)
         {
-            var metaField = (IMetaElement)obj.Meta.Elements[fld];
+            var metaField = obj.Meta.Elements[fld];
             jsonWriter.WriteString(metaField.Name, obj.GetValue(fld)?.ToString() ?? string.Empty);
         }
 

@@ -124,6 +124,6 @@ public abstract class PluginActionWithTypes : PluginActionBase, IFlowItemDataWit
 
 	public MetaUsage GetPathUsage(string objectPath)
 	{
-		return FlowItemDataExtensionMethods.GetPathUsage((IFlowItemDataWithTypes)this, objectPath);
+		return FlowItemDataExtensionMethods.GetPathUsage(this, objectPath);
 	}
 }

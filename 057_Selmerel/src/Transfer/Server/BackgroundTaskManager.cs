@@ -175,7 +175,7 @@ public class BackgroundTaskManager : IBackgroundTaskManager
 				}
 			};
 
-			var monitoringInfo = (JobMonitoringInfoBase)Server.GetJobMonitoringInfo(request);
+			var monitoringInfo = Server.GetJobMonitoringInfo(request);
 
 			task.StartTime = monitoringInfo.StartTime;
 			task.EndTime = monitoringInfo.EndTime;

@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Server
 
         public void InitializeReader()
         {
-            _ReaderDataflow = new AtlReaderDataflow(Script, ((FilePath)Dataprep.FilePathResolved).Archive, Context?.Host);
+            _ReaderDataflow = new AtlReaderDataflow(Script, Dataprep.FilePathResolved.Archive, Context?.Host);
             // Takes a copy of the list, so parameters added later are not seen by this inner
             // reader.
             _ReaderDataflow.Parameters = Parameters.ToList();

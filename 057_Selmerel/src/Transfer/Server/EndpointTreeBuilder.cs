@@ -231,7 +231,7 @@ internal class EndpointTreeBuilder : DisposableBase
             DeploymentId = deployment.Id,
             DeploymentName = deployment.Name,
             FlowPath = filePath,
-            RestMethod = (RestMethod)(object)EnumExtensions.GetValueForDescription(RestMethod.Get, operation.Method),
+            RestMethod = (RestMethod)RestMethod.Get.GetValueForDescription(operation.Method),
             Resource = operation.ResourcePath,
             Description = operation.Description
         };

@@ -85,7 +85,7 @@ internal abstract class FlowChainBuilderBase
             Document = Job.LoadDocument();
             Document.SharedResourcePaths.ForEach(item =>
                                                  {
-                                                     item.Archive = (IArchive) Document.Archive;
+                                                     item.Archive = Document.Archive;
                                                  });
 
             Document = FlowDocumentProcessors.Instance.Process(Document, DocumentEvents.Running, Job, MonitoringInfo);

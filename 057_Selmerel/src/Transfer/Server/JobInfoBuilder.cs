@@ -19,7 +19,7 @@ namespace Selmerel.Transfer.Server
 			// record will be saved.
 			if (saveMonitoringInfo)
 			{
-				(process as ITaskProcessor).UpdateMonitoringInfo();
+				process.UpdateMonitoringInfo();
 			}
 			var processBase = process as ProcessBase;
 			var monitoringInfo = process.GetMonitoringInfoCopy(null) as JobMonitoringInfoBase;

@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Server
 			// Refreshed before the copy is taken, so a saved record holds current figures.
 			if (saveMonitoringInfo)
 			{
-				(process as ITaskProcessor).UpdateMonitoringInfo();
+				process.UpdateMonitoringInfo();
 			}
 
 			var processBase = process as ProcessBase;

@@ -452,7 +452,7 @@ internal class LLMManager : ILLMComponent
     public void SetUpTrainingEnvironment(VMConnectInfo vMConnectInfo)
     {
         // Fetch configuration from vMConnectInfo
-        InstanceInfo = new CloudInstanceInfo("http://" + vMConnectInfo.IpAddress, ((WebConnectInfo)vMConnectInfo).Port);
+        InstanceInfo = new CloudInstanceInfo("http://" + vMConnectInfo.IpAddress, vMConnectInfo.Port);
         trainingStatus = TrainingStatus.InputFileUploaded;
     }
 

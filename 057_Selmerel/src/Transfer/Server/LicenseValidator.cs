@@ -19,7 +19,7 @@ namespace Selmerel.Transfer.Server
 
             // Requests are refused with 402 unless the current package licenses "Data Services".
             // Host must implement IHasLicenseManager.
-            if (!((IHasLicenseManager)Host).LicenseManager.CurrentPackage.IsItemLicensed("Data Services"))
+            if (!Host.LicenseManager.CurrentPackage.IsItemLicensed("Data Services"))
             {
                 response = new EndpointResponse(HttpStatusCode.PaymentRequired,
                     new ErrorInfo(Localizable.Strings.DataservicePkgRequired));

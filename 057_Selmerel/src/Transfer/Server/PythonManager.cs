@@ -41,7 +41,7 @@ internal class PythonManager : PythonManagerBase, IPythonComponent
 
         return new Response<long>
         {
-            Result = (long)process.Id,
+            Result = process.Id,
             ResponseType = CommandResponseType.Success
         };
     }

@@ -405,7 +405,7 @@ internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager,
     {
         if (process is AiFlowServerProcess aiProcess)
         {
-            ((ITaskProcessor)process).UpdateMonitoringInfo(forceUpdate: true);
+            process.UpdateMonitoringInfo(forceUpdate: true);
 
             // The base removal runs first; session unregistration and scope disposal come after
             // it.

@@ -1291,7 +1291,7 @@ namespace Selmerel.Transfer.Server
             var response = new Response<JobMonitoringInfoBase>();
             try
             {
-                ((ITaskProcessor)process).UpdateMonitoringInfo(false);
+                process.UpdateMonitoringInfo(false);
 
                 var monitoring = (JobMonitoringInfoBase)process.GetMonitoringInfoCopy(request);
                 response.Result = monitoring;

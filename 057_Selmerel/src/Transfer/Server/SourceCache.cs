@@ -33,7 +33,7 @@ namespace Selmerel.Transfer.Server
         {
             // Layout comes from the stored Action, not the argument; Action must be set before a
             // deposit.
-            var dataflowItem = (Action as FlowDocumentItemAction).ItemData as DataflowItemDataWithLayout;
+            var dataflowItem = Action.ItemData as DataflowItemDataWithLayout;
             _Layout = dataflowItem?.Layout;
             _TempFilePath = cacheFilePath;
             var context = (reader as FlowProcessor)?.Context;

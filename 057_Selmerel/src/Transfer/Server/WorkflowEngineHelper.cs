@@ -19,7 +19,7 @@ namespace Selmerel.Transfer.Server
             var workflowDoc = (WorkflowDocumentBase)graphBuilder.Document;
 
             var dataFlowBuilder = new DataflowChainBuilder(workflowDoc, job);
-            var dataflowChain = (DataflowChain)dataFlowBuilder.Build();
+            var dataflowChain = dataFlowBuilder.Build();
 
             // Every dataflow item shares the job's cancellation source, so cancelling the job
             // reaches all of them.

@@ -27,7 +27,7 @@ internal class JobHistoryPurgeProcessor : BackgroundTaskImpBase
     {
         try
         {
-            var dbInfo = ((ICreatesConnection)Context.Host).DbInfo;
+            var dbInfo = Context.Host.DbInfo;
 
             // Pulse is suspended for the whole purge and resumed in the finally block, so an
             // exception thrown anywhere after this point still resumes it.
@@ -72,7 +72,7 @@ internal class JobHistoryPurgeProcessor : BackgroundTaskImpBase
             Severity = severity,
             Message = message,
         };
-        ((BaseEvent)serverEvent).Verbosity = severity == ServerEventSeverity.Error
+        serverEvent.Verbosity = severity == ServerEventSeverity.Error
             ? EventVerbosity.Error
             : EventVerbosity.Information;
 

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer.Workflow
         {
             Context.DocumentContext.UserInfo = Context.Job?.UserInfo;
 
-            var data = (WorkflowItemDataStartFlowJobBase)Data;
+            var data = Data;
 
             // A preloaded document is reused only when its Name equals the requested path.
             // Otherwise the file is loaded again.

@@ -11,7 +11,7 @@ public class RunSqlFileProcessor : TaskProcessorBase
     private readonly IFlowItemDataRunSqlFile _data;
 
     public RunSqlFileProcessor(IFlowRuntimeContext context, IFlowItemDataRunSqlFile data)
-        : base(context, ((IFlowItemData)data).Name)
+        : base(context, data.Name)
     {
         _data = data;
     }

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Workflow
             {
                 RunOptions = Engine.RunOptions,
                 IsCancellationRequested = Engine.CancellationTokenSource.IsCancellationRequested,
-                TaskErrorInfo = ((TaskMonitoringInfo)Engine.MonitoringInfo).ErrorInfo
+                TaskErrorInfo = Engine.MonitoringInfo.ErrorInfo
             };
             // The task manager fills in the running items before the chain check, so they are
             // reported even when there is no graph.

@@ -530,7 +530,7 @@ namespace Selmerel.Transfer.Workflow
             var flowChain = (WorkflowGraph)chainBuilder.Build(false);
 
             var dfBuilder = new DataflowChainBuilder(document2);
-            var dfChain = (DataflowChain)dfBuilder.Build(false);
+            var dfChain = dfBuilder.Build(false);
             // Every dataflow item shares the caller's cancellation source, so one cancellation
             // reaches all of them.
             dfChain.AllItems.ForEach(item=> item.JobCancellationTokenSource = context.CancellationTokenSource);

@@ -107,6 +107,6 @@ internal class WorkflowInitializer : WorkflowHelperBase
             string.Format(Localization.Localizable.Messages.AbortFunctionCalledFromActionP0WithMessageP1.Text, e.ActionName,
                 e.ErrorMessage));
         Engine.ErrorInfo = errorInfo;
-        ((TaskMonitoringInfo)Engine.MonitoringInfo).ErrorInfo = errorInfo;
+        Engine.MonitoringInfo.ErrorInfo = errorInfo;
     }
 }

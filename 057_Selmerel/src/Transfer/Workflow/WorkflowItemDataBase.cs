@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Workflow
 		/// <param name="objectPath">Actual inbound mapping field.</param>
 		public virtual MetaUsage GetPathUsage(string objectPath)
 		{
-			return FlowItemDataExtensionMethods.GetPathUsage((IFlowItemDataWithTypes)this, objectPath);
+			return FlowItemDataExtensionMethods.GetPathUsage(this, objectPath);
 		}
 
 		[Browsable(false)]

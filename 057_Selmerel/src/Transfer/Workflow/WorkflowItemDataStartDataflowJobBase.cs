@@ -36,6 +36,6 @@ public abstract class WorkflowItemDataStartDataflowJobBase : WorkflowItemDataSta
 			archive: JobFilePath.Archive as IProjectContext,
 			FileContext);
 
-		return Document = (FlowDocument)doc;
+		return Document = doc;
 	}
 }

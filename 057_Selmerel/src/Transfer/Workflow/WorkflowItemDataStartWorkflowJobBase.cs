@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Workflow
                 return null;
 
             var persister = new WorkflowPersister(JobFilePath.Archive as IProjectContext);
-            var doc = (WorkflowDocumentBase)persister.LoadXmlFromFile(JobFilePath.UncPath, FileContext);
+            var doc = persister.LoadXmlFromFile(JobFilePath.UncPath, FileContext);
 
             // The runtime type of this action is passed to the circular dependency check.
             var flowDocumentType = GetType();

@@ -100,7 +100,7 @@ namespace Selmerel.Transfer.Workflow
         public override ITaskProcessor CreateTaskProcessor(
           WorkflowRuntimeContext context)
         {
-            return (ITaskProcessor)new UploadSubmissionResponseProcessor(context, this);
+            return new UploadSubmissionResponseProcessor(context, this);
         }
     }
 

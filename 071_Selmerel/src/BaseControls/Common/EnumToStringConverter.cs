@@ -11,7 +11,7 @@ namespace Selmerel.BaseControls.Common
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is null || !value.GetType().IsEnum ? null : (object)value;
+            return value is null || !value.GetType().IsEnum ? null : value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -43,7 +43,7 @@ public class TenantStorageProvisioner: ITenantStorageProvisioner
     private SimpleFileContext CreateCloudFileContext(string connectionName, FtpConnectInfo ftpInfo)
     {
         // A context with no user, holding only this connection, is enough to create the directory.
-        SimpleFileContext context = new((UserInfo)null);
+        SimpleFileContext context = new(null);
         context.AddFileConnectionInfo(connectionName, ftpInfo);
 
         return context;

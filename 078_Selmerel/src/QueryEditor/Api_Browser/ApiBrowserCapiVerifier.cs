@@ -33,7 +33,7 @@ internal class ApiBrowserCapiVerifier
         try
         {
             var connections = JaldaLinContext.ProjectController?.FindFilesForExtension(FileType.SharedConnection1.GetExtention());
-            _names = connections?.Select(conn => FilePath.GetFileNameWithoutExtension(((FilePath) conn).Path));
+            _names = connections?.Select(conn => FilePath.GetFileNameWithoutExtension(conn.Path));
 
             _capis = RetrieveCapis();
 
@@ -60,7 +60,7 @@ internal class ApiBrowserCapiVerifier
     {
         var files = JaldaLinContext.ProjectController.FindFilesForExtension(FileType.API.GetExtention());
 
-        return files == null ? Enumerable.Empty<string>() : files.Select(capi => FilePath.GetFileNameWithoutExtension(((FilePath)capi).Path));
+        return files == null ? Enumerable.Empty<string>() : files.Select(capi => FilePath.GetFileNameWithoutExtension(capi.Path));
     }
 
     private bool CanReturn(MessageBoxResult dialogResult)

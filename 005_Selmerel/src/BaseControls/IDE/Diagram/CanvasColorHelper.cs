@@ -169,7 +169,7 @@ public class CanvasColorHelper
     {
         // The cast throws if the brush is not a SolidColorBrush.
         var color = ((SolidColorBrush)brush).Color;
-        return ((int)color.A << 24) | ((int)color.R << 16) | ((int)color.G << 8) | ((int)color.B << 0);
+        return (color.A << 24) | (color.R << 16) | (color.G << 8) | (color.B << 0);
     }
 
     /// <summary>

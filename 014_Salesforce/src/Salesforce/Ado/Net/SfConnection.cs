@@ -412,7 +412,7 @@ namespace Salesforce.Ado.Net
 			foreach (JObject jOject in results)
 			{
 				var name = jOject["name"];
-				string key = ((object)name).ToString().ToLower();
+				string key = name.ToString().ToLower();
 				// The first object seen under a name is kept and later duplicates are ignored.
 				if (!cache.ContainsKey(key))
 				{

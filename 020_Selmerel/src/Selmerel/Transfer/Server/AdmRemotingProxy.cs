@@ -70,7 +70,7 @@ namespace Selmerel.Transfer.Server
             // The cast to object makes this a reference comparison, so any == overload on the
             // server type is bypassed. CreateConnection fails fast here when no in-process server
             // exists, instead of failing inside the handler.
-            if ((object)Server == null)
+            if (Server == null)
             {
                 throw new Adm.Ado.Net.AdmException(string.Format("Selmerel Virtual Server is not present in this process."));
             }

@@ -6,7 +6,7 @@ namespace Selmerel.Transfer.Server
     {
         public static void Disconnect(this MarshalByRefObjectCore obj)
         {
-            if ((object)obj != null)
+            if (obj != null)
             {
                 RemotingServices.Disconnect(obj);
             }

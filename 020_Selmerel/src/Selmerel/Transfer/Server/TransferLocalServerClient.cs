@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Server
             => JaldaLinContext.IsServer
                 ? JaldaLinContext.GetInstance(TenantContext.TenantName) ??
                   Server
-                : (IServerComponentHost)Server;
+                : Server;
 
         public bool NeedsRepository => Server.NeedsRepository;
 
@@ -1340,16 +1340,16 @@ namespace Selmerel.Transfer.Server
 		{
 			// The explicit Func type selects the three-argument RunAndReturn overload.
 			return
-				ServerResponseHandlers.RunAndReturn((Func<long, long, UserInfo, Response<long>>)
-					((jobId, parentId, userInfo) => Server.JobManager.ResumeJob(jobId, parentId, userInfo)), jobId,
+				ServerResponseHandlers.RunAndReturn(
+					(jobId, parentId, userInfo) => Server.JobManager.ResumeJob(jobId, parentId, userInfo), jobId,
 					parentId, userInfo);
 		}
 
         public long RerunJob(long jobId, long parentId = 0L, UserInfo userInfo = null)
 		{
 			return
-				ServerResponseHandlers.RunAndReturn((Func<long, long, UserInfo, Response<long>>)
-					((jobId, parentId, userInfo) => Server.JobManager.RerunJob(jobId, parentId, userInfo)), jobId,
+				ServerResponseHandlers.RunAndReturn(
+					(jobId, parentId, userInfo) => Server.JobManager.RerunJob(jobId, parentId, userInfo), jobId,
 					parentId, userInfo);
 		}
 
@@ -1390,8 +1390,8 @@ namespace Selmerel.Transfer.Server
         {
 	        // A bare count is wrapped into a filter, so this matches GetJobInfos(filter) with only
 	        // Count set.
-	        return ServerResponseHandlers.RunAndReturn((Func<int, UserInfo, Response<JobInfo[]>>) ((count, userInfo) =>
-		        Server.JobManager.GetJobInfos(new JobListFilter {Count = count}, userInfo)), count, new UserInfo(true));
+	        return ServerResponseHandlers.RunAndReturn((count, userInfo) =>
+		        Server.JobManager.GetJobInfos(new JobListFilter { Count = count }, userInfo), count, new UserInfo(true));
         }
 
         public JobInfo[] GetJobInfos(JobListFilter filter)
@@ -1454,16 +1454,16 @@ namespace Selmerel.Transfer.Server
 		public JobMonitoringInfoBase GetJobMonitoringInfo(MonitoringRequestInfo requestInfo)
 		{
 			return
-				ServerResponseHandlers.Run((Func<MonitoringRequestInfo, Response<JobMonitoringInfoBase>>)(requestInfo =>
-						((IJobManagerBase) Server.JobManager).GetJobMonitoringInfo(requestInfo)),
+				ServerResponseHandlers.Run(requestInfo =>
+						Server.JobManager.GetJobMonitoringInfo(requestInfo),
 					requestInfo);
 		}
 
 		public VisualMonitorDocumentInfo GetJobMonitoringVisualInfo(long jobId)
 		{
 			return
-				ServerResponseHandlers.Run((Func<long, Response<VisualMonitorDocumentInfo>>)(
-					processId => Server.JobManager.GetJobVisualMonitoringInfo(processId)), jobId);
+				ServerResponseHandlers.Run(
+					processId => Server.JobManager.GetJobVisualMonitoringInfo(processId), jobId);
 		}
 
 		public ErrorInfo GetJobErrorInfo(long jobId)
@@ -2138,7 +2138,7 @@ namespace Selmerel.Transfer.Server
         {
             // The result of ExecutePythonCode is cast to Task<object>, so it must return one, or
             // the cast throws.
-            return Task.Run(() => (Task<object>)PythonCodeHelpers.ExecutePythonCode(settings, Host), cancellationTokenSource.Token);
+            return Task.Run(() => PythonCodeHelpers.ExecutePythonCode(settings, Host), cancellationTokenSource.Token);
         }
         
         public string VerifyPythonCode(PythonRunSettings settings)
@@ -2159,7 +2159,7 @@ namespace Selmerel.Transfer.Server
         public async Task<object> GetDeployedAiTemplate(string catalogPath)
         {
 	        // GetDeployedAiTemplate must return a Task<object> for this cast to succeed.
-	        return await (Task<object>)Host.GetDeployedAiTemplate(catalogPath);
+	        return await Host.GetDeployedAiTemplate(catalogPath);
         }
 
         public async Task<Response<bool>> AddHelperAgentAsync(string serializedTemplate)

@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.Server
         }
 
         public TransferServerBootstrap(MultiTenantServerComponentGroup componentGroup, AppConfig appConfig)
-            : this((ServerPropertiesBootstrap)null)
+            : this(null)
         {
             _componentGroup = componentGroup;
             _appConfig = appConfig;
@@ -234,7 +234,7 @@ namespace Selmerel.Transfer.Server
         private void SetupMetaModel()
         {
             CPMetaModel cPMetaModel = new ServerMetaModelBuilder().BuildMetaModel();
-            ((Selmerel.Core.DataModel)cPMetaModel).DbInfo = new ServerDatabaseInfoPersister().LoadFromFile(TransferServerBase.DefaultServerDbInfoFilepath);
+            cPMetaModel.DbInfo = new ServerDatabaseInfoPersister().LoadFromFile(TransferServerBase.DefaultServerDbInfoFilepath);
             CPMetaModel.SetInstance(cPMetaModel);
         }
 
@@ -278,7 +278,7 @@ namespace Selmerel.Transfer.Server
             }
             catch (CPException ex)
             {
-                throw new ServerException(((Exception)ex).Message, (Exception)(object)ex);
+                throw new ServerException(ex.Message, (Exception)(object)ex);
             }
         }
 
@@ -301,7 +301,7 @@ namespace Selmerel.Transfer.Server
 
         private void AttachEventHandlers()
         {
-            ((TransferServerBase)TransferServer).UnhandledException += _Server_UnhandledException;
+            TransferServer.UnhandledException += _Server_UnhandledException;
             TransferServer.ServerShutdownStarted += TransferServer_ServerShutdownStarted;
             TransferServer.ServerShutdownComplete += _Server_ServerShutdownComplete;
             TransferServer.ConfigInfoModified += TransferServer_ConfigInfoModified;
@@ -360,8 +360,8 @@ namespace Selmerel.Transfer.Server
                 server.ServerShutdownComplete -= _Server_ServerShutdownComplete;
                 server.ConfigInfoModified -= TransferServer_ConfigInfoModified;
                 server.ServerRestartStart -= TransferServer_ServerRestart;
-                ((MarshalByRefDisposableBase)server).Dispose();
-                ((TransferServerBase)server).UnhandledException -= _Server_UnhandledException;
+                server.Dispose();
+                server.UnhandledException -= _Server_UnhandledException;
                 TempFileManager.Close();
             }
         }

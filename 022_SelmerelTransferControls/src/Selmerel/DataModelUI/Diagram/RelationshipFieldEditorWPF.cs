@@ -189,7 +189,7 @@ namespace Selmerel.DataModelUI.Diagram
             Relationship.ParentAlias = textBoxParentAlias.Text;
             // Rows with an empty parent or child field are dropped; at least one complete pair is
             // required.
-            var rows = ((System.Collections.IEnumerable)dataGridViewRelationshipFields.ItemsSource).Cast<object>().ToList();
+            var rows = dataGridViewRelationshipFields.ItemsSource.Cast<object>().ToList();
             Relationship.Fields.Clear();
             foreach (object item in rows)
             {

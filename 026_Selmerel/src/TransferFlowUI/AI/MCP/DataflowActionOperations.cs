@@ -372,7 +372,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
                 }
             });
 
-        return properties.Count > 0 ? properties : (object)"Present";
+        return properties.Count > 0 ? properties : "Present";
     }
 
     public override string ServiceName => "DataflowActionOperations";

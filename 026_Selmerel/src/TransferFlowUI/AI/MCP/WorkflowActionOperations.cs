@@ -32,7 +32,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
         {
             try
             {
-                var document = GetDocument(workflowPath) as FlowDocument;
+                var document = GetDocument(workflowPath);
                 GetAction(document, startActionName);
                 GetAction(document, endActionName);
 
@@ -89,7 +89,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                     return Task.FromResult(BuildErrorResponse("No action pairs provided"));
                 }
 
-                var document = GetDocument(workflowPath) as FlowDocument;
+                var document = GetDocument(workflowPath);
 
                 // A single transaction collects every link created in this call, so observers get
                 // one notification for the whole batch instead of one per link.
@@ -231,7 +231,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
         {
             try
             {
-                var workflow = GetDocument(workflowPath) as Selmerel.Transfer.FlowDocument;
+                var workflow = GetDocument(workflowPath);
 
                 // Each action's Type is the runtime class name of its ItemData, and it is null
                 // when the action has no ItemData. Maps and links are reported by their endpoints
@@ -282,7 +282,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
         {
             try
             {
-                var document = GetDocument(workflowPath) as Selmerel.Transfer.FlowDocument;
+                var document = GetDocument(workflowPath);
                 GetAction(document, startActionName);
                 GetAction(document, endActionName);
 
@@ -388,7 +388,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
         {
             try
             {
-                var document = GetDocument(workflowPath) as FlowDocument;
+                var document = GetDocument(workflowPath);
 
                 // The checks below run in a fixed order: action type, then file existence, then
                 // the ".df" extension, then the ItemData type. A missing file is therefore

@@ -53,12 +53,12 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
                     var document = new DataprepPersister().LoadXmlFromFile(file);
                     // Files that are not preparation documents or have no query are skipped
                     // without a message.
-                    if (document is not DataprepDocument || string.IsNullOrEmpty((document as DataprepDocument)?.Query))
+                    if (document is not DataprepDocument || string.IsNullOrEmpty(document?.Query))
                         continue;
 
                     // Only the first row of the first result table is used; its second and third
                     // cells become Item1 and Item2.
-                    var row = AtlPreviewManager.RunAtlTestQaFunction(functionName: MethodName, document as DataprepDocument, selectedDirectory).Tables[0].Rows[0];
+                    var row = AtlPreviewManager.RunAtlTestQaFunction(functionName: MethodName, document, selectedDirectory).Tables[0].Rows[0];
                     
                     var fileNameF = file.GetFileName();
 

@@ -113,7 +113,7 @@ public partial class AtlToolbarPopupWindowFormWPF : Selmerel.BaseControls.BaseUs
             return;
 
         // The command runs before the popup hides, so it executes while the popup is still shown.
-        Perform((DataPrepStyledItemTileWPF)itemTile);
+        Perform(itemTile);
         Hide();
     }
 

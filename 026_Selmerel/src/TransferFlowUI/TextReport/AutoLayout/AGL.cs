@@ -588,7 +588,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 RaiseProgressEvent(string.Format(Strings.AutoLayoutsuccessfulEntityCreationMessage, Viewer.Report.CurrentLayout.Name, fieldsCount, startingLineNumber, Viewer.Report.CurrentLayout.Fields.Count));
                 // A kept region moves the current layout back to its parent, so the next
                 // AddTableRegion creates a sibling rather than a child.
-                Viewer.Report.CurrentLayout = Layout = ((BaseLayout)Viewer.Report.CurrentLayout).Parent as ReportLayout;
+                Viewer.Report.CurrentLayout = Layout = Viewer.Report.CurrentLayout.Parent as ReportLayout;
                 return false;
             }
             return true;

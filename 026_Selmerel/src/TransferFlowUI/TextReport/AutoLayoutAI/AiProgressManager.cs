@@ -140,8 +140,8 @@ public class AiProgressManager
 	{
 		if (TotalTasks == 0)
 		{
-			return (int)((float)stepNo / (float)TotalSteps * 100f);
+			return (int)(stepNo / (float)TotalSteps * 100f);
 		}
-		return (int)((float)(stepNo + TotalSteps * TaskNumber) / (float)(TotalSteps * TotalTasks) * 100f);
+		return (int)((stepNo + TotalSteps * TaskNumber) / (float)(TotalSteps * TotalTasks) * 100f);
 	}
 }

@@ -149,7 +149,7 @@ public class ReportModelCreator
 
 	private void CleanLayout()
 	{
-		ReportLayout[] array = ((BaseLayout)Report.ReportLayout).Referenced.Cast<ReportLayout>().ToArray();
+		ReportLayout[] array = Report.ReportLayout.Referenced.Cast<ReportLayout>().ToArray();
 		foreach (ReportLayout layout in array)
 		{
 			Report.DeleteRegion(layout);
@@ -263,11 +263,11 @@ public class ReportModelCreator
 			return false;
 		}
 		// Blank names never match, even when both names are blank.
-		if (string.IsNullOrWhiteSpace(region.Name) || string.IsNullOrWhiteSpace(((PersistableBase)layout).Name))
+		if (string.IsNullOrWhiteSpace(region.Name) || string.IsNullOrWhiteSpace(layout.Name))
 		{
 			return false;
 		}
-		return ((PersistableBase)layout).Name.Equals(region.Name, StringComparison.OrdinalIgnoreCase);
+		return layout.Name.Equals(region.Name, StringComparison.OrdinalIgnoreCase);
 	}
 
 	private bool DoLayoutChildrenMatch(AutoLayoutRegionModel region, BaseLayout layout)
@@ -307,7 +307,7 @@ public class ReportModelCreator
 		// Throws if layoutRanges is null, although the parameter is declared nullable.
 		foreach (LayoutRange layoutRange in layoutRanges)
 		{
-			for (int i = ((Range)layoutRange).Start.Line; i <= ((Range)layoutRange).End.Line; i++)
+			for (int i = layoutRange.Start.Line; i <= layoutRange.End.Line; i++)
 			{
 				ReportLine reportLine = candidateLines.FirstOrDefault((ReportLine line) => line.LineIndex == i);
 				if (reportLine != null)

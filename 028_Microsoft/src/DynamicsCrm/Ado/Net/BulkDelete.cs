@@ -38,7 +38,7 @@ namespace DynamicsCrm.Ado.Net
             var request = new BulkDeleteRequest
             {
                 JobName = string.Format(Localizable.Strings.
-                    LorlaviaBulkDeleteForTableP0P1, ((INamed) ((ObjectPath) Dml.Table.Path).Meta).Name, DateTime.Now.ToString()),
+                    LorlaviaBulkDeleteForTableP0P1, Dml.Table.Path.Meta.Name, DateTime.Now.ToString()),
                 QuerySet = new[] {query},
                 StartDateTime = DateTime.Now,
                 SendEmailNotification = false,

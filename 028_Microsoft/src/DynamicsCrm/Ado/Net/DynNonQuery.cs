@@ -102,13 +102,13 @@ namespace DynamicsCrm.Ado.Net
             }
             finally
             {
-                if (FilePath.FileExists(filePath, (IFileContext)null))
+                if (FilePath.FileExists(filePath, null))
                 {
-                    FilePath.DeleteFile(filePath, (IFileContext)null);
+                    FilePath.DeleteFile(filePath, null);
                 }
-                if (FilePath.FileExists(bulkOptions.ConfigFilePath, (IFileContext)null))
+                if (FilePath.FileExists(bulkOptions.ConfigFilePath, null))
                 {
-                    FilePath.DeleteFile(bulkOptions.ConfigFilePath, (IFileContext)null);
+                    FilePath.DeleteFile(bulkOptions.ConfigFilePath, null);
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace DynamicsCrm.Ado.Net
         {
             var bulkOptions = new BulkInsertOptions
              {
-                 TableName = ((ObjectPath)update.Table.Path).Meta.Name,
+                 TableName = update.Table.Path.Meta.Name,
                  DataFilePath = filePath,
                  ConfigFilePath = CreateConfigFile(update, elementsUpdatedIndexes)
              };
@@ -150,7 +150,7 @@ namespace DynamicsCrm.Ado.Net
         {
             var configFilePath = TempFileManager.GetTempFileName("ConfigFile");
             var config = new BulkInsertConfigTable { codepage = BulkInsertConfigCodePage.UTF_8 };
-            var meta = ((IDbMetaObject)((ObjectPath)update.Table.Path).Meta);
+            var meta = ((IDbMetaObject)update.Table.Path.Meta);
             foreach (var column in elementsUpdatedIndexes.Select(index => new BulkInsertConfigTableColumn { name = ((IDbMetaElement)meta.Elements[index]).Name }))
             {
                 config.row.Add(column);

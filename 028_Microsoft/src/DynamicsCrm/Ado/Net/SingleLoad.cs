@@ -53,7 +53,7 @@ namespace DynamicsCrm.Ado.Net
           
 	        for (var i = 0; i < metaElements.Count; i++)
 	        {
-	            var metaElement =  (IMetaElement)metaElements[i];
+	            var metaElement = metaElements[i];
 	            var column = Table.Columns[metaElement.Name];
               
 	            if (elementsUpdated[i])
@@ -143,7 +143,7 @@ namespace DynamicsCrm.Ado.Net
 	        {
 	            if (elementsUpdated == null || elementsUpdated[i])
 	            {
-	                var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
+	                var metaElement = dataObject.Meta.Elements[i];
                     var column = Table.Columns[metaElement.Name];
 	                if (column.Name == "owneridtype")
 	                {
@@ -196,7 +196,7 @@ namespace DynamicsCrm.Ado.Net
 	            if (elementsUpdated == null || elementsUpdated[i])
 	            {
 	               
-	                var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
+	                var metaElement = dataObject.Meta.Elements[i];
 	                var column = Table.Columns[metaElement.Name];
 	                if (column.Name == "ownerid")
 	                {
@@ -247,7 +247,7 @@ namespace DynamicsCrm.Ado.Net
             // the second pass build the right reference whatever the column order.
             for (var i = 0; i < dataObject.Meta.Elements.Count; i++)
 		    {
-                var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
+                var metaElement = dataObject.Meta.Elements[i];
                 var column = Table.Columns[metaElement.Name];
 
 		        if (column.Name == "owneridtype")
@@ -267,7 +267,7 @@ namespace DynamicsCrm.Ado.Net
 		    }
 			for (int i=0; i<dataObject.Meta.Elements.Count; i++)
 			{
-				var metaElement = (IMetaElement)dataObject.Meta.Elements[i];
+				var metaElement = dataObject.Meta.Elements[i];
                 object value = dataObject.GetValue(i);
                 if (elementsUpdated == null || elementsUpdated[i])
                 {

@@ -693,7 +693,7 @@ namespace Selmerel.UIRegression.AppiumCores
 
             foreach (var element in appiumElements)
             {
-                ElementCollection.Add((WindowsElement)element);
+                ElementCollection.Add(element);
             }
             return ElementCollection.ToArray();
         }

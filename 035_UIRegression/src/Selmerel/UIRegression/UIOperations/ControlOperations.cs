@@ -388,7 +388,7 @@ namespace Selmerel.UIRegression.UIOperations
             var spinnerElement = GetWindowElement(control);
             // The displayed value is read from the second descendant that shares the spinner's
             // Name; this throws if there are fewer than two.
-            return AppiumCore.GetTextProperty(AppiumCore.FindElements("Name", ((WebElement)spinnerElement).GetAttribute("Name"), spinnerElement)[1]);
+            return AppiumCore.GetTextProperty(AppiumCore.FindElements("Name", spinnerElement.GetAttribute("Name"), spinnerElement)[1]);
         }
 
         public void SelectDropDownOption(ControlProperties control, string optionToSelect)

@@ -163,23 +163,23 @@ namespace BigQuery.Ado.Net
             dataRow["NUMERIC_PRECISION"] =
                 !field.Precision.HasValue
                     ? DBNull.Value
-                    : (object)Int32.Parse(field.Precision.ToString());
+                    : Int32.Parse(field.Precision.ToString());
             if (isMetadata)
             {
                 dataRow["ColumnSize"] =
                     !field.MaxLength.HasValue
                         ? DBNull.Value
-                        : (object)Int32.Parse(field.MaxLength.ToString());
+                        : Int32.Parse(field.MaxLength.ToString());
             }
             else
             {
                 dataRow["CHARACTER_MAXIMUM_LENGTH"] =
                     !field.MaxLength.HasValue
                         ? DBNull.Value
-                        : (object)Int32.Parse(field.MaxLength.ToString());
+                        : Int32.Parse(field.MaxLength.ToString());
             }
             dataRow["NUMERIC_SCALE"] =
-                !field.Scale.HasValue ? DBNull.Value : (object)Int32.Parse(field.Scale.ToString());
+                !field.Scale.HasValue ? DBNull.Value : Int32.Parse(field.Scale.ToString());
             // A missing mode counts as nullable. REQUIRED and REPEATED do not.
             dataRow["IS_NULLABLE"] = field.Mode == null || field.Mode.ToString().ToUpper().Equals("NULLABLE");
             dataRow["REPEATED"] = field.Mode != null && field.Mode.ToString().ToUpper().Equals("REPEATED");

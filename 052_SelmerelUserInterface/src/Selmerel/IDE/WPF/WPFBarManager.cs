@@ -169,7 +169,7 @@ namespace Selmerel.IDE.WPF
                 return;
             // Copied to a list so the item collection is not enumerated during the recursive
             // removals.
-            var commands = ((ItemCollection)parent.Items).OfType<MenuItemCommand>().ToList();
+            var commands = parent.Items.OfType<MenuItemCommand>().ToList();
 
             foreach (var contextItem in commands)
             {

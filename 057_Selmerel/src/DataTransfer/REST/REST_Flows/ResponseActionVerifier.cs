@@ -48,7 +48,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
             var restLayout = new LayoutConverter().CreateRestLayout(bodyReferenced);
             VerifyRootPagination(bodyReferenced, itemData);
 
-            var fields = ((IMetaObject) restLayout).GetAllFields();
+            var fields = restLayout.GetAllFields();
 
             var context = new LayoutVerificationContext(itemData.Layout);
             fields.OfType<BaseField>().ForEach(field => field.Verify(context));

@@ -41,7 +41,7 @@ public class HierarchicalFields
             };
 
             // Rows without a FieldId are dropped.
-            Guid? key = field.FieldId ?? (Guid?)null;
+            Guid? key = field.FieldId ?? null;
             if (key != null)
             {
                 if (fieldGlossaries.TryGetValue(key, out List<FieldsGlossary> existingGlossaries))

@@ -31,31 +31,31 @@ public abstract class MetaBuilderBase
             }
         }
         MetaBuilderBase result;
-        if ((object)itemData is DataflowItemDataGeneralizedLinearModel)
+        if (itemData is DataflowItemDataGeneralizedLinearModel)
         {
             result = new GeneralizedLinearModelMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataLinearRegression)
+        else if (itemData is DataflowItemDataLinearRegression)
         {
             result = new LinearRegressionMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataTimeSeriesSmoothing)
+        else if (itemData is DataflowItemDataTimeSeriesSmoothing)
         {
             result = new TimeSeriesSmoothingMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataCorrelationAnalysis)
+        else if (itemData is DataflowItemDataCorrelationAnalysis)
         {
             result = new CorrelationAnalysisMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataContingencyTable)
+        else if (itemData is DataflowItemDataContingencyTable)
         {
             result = new ContingencyTableMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataPreAnalyticsTesting)
+        else if (itemData is DataflowItemDataPreAnalyticsTesting)
         {
             result = new PreAnalyticsTestingMetaBuilder(itemData);
         }
-        else if ((object)itemData is DataflowItemDataDecisionTree)
+        else if (itemData is DataflowItemDataDecisionTree)
         {
             result = new DecisionTreeMetaBuilder(itemData);
         }
@@ -83,8 +83,8 @@ public abstract class MetaBuilderBase
     public virtual MetaObject AddInbound(MetaObject meta)
     {
         // The input layout is rebuilt from the item's current layout meta on each call.
-        MetaObject val = new MetaObject(MetaObjectBuilder.Build(ItemData.Layout.Meta, (string)null), "Input");
-        ((NamedObjectList<MetaBase<MetaElement>>)(object)((MetaBase<MetaElement>)meta).Referenced).Add((MetaBase<MetaElement>)(object)val);
+        MetaObject val = new MetaObject(MetaObjectBuilder.Build(ItemData.Layout.Meta, null), "Input");
+        ((NamedObjectList<MetaBase<MetaElement>>)(object)meta.Referenced).Add((MetaBase<MetaElement>)(object)val);
         return meta;
     }
 }

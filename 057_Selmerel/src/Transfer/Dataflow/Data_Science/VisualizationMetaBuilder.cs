@@ -22,7 +22,7 @@ public class VisualizationMetaBuilder : MetaBuilderBase
     {
         MetaObject val = new MetaObject("Output");
         AddGraphsCollection(val);
-        ((NamedObjectList<MetaBase<MetaElement>>)(object)((MetaBase<MetaElement>)meta).Referenced).Add((MetaBase<MetaElement>)(object)val);
+        ((NamedObjectList<MetaBase<MetaElement>>)(object)meta.Referenced).Add((MetaBase<MetaElement>)(object)val);
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class VisualizationMetaBuilder : MetaBuilderBase
     private static void AddGraphsCollection(MetaObject Output)
     {
         MetaObject val = new MetaObject("Graph");
-        val.AddElement("Model_Graph", (DataType)8, (string)null);
-        ((NamedObjectList<MetaBase<MetaElement>>)(object)((MetaBase<MetaElement>)Output).Children).Add((MetaBase<MetaElement>)(object)val);
+        val.AddElement("Model_Graph", (DataType)8, null);
+        ((NamedObjectList<MetaBase<MetaElement>>)(object)Output.Children).Add((MetaBase<MetaElement>)(object)val);
     }
 }

@@ -23,7 +23,7 @@ public class ToolDataService
         {
             // The function list is built from a session with a null host and user, so it does not
             // depend on the signed-in user.
-            var functions = await AiAgentFunctionHelper.GetAllAvailableFunctions(Selmerel.Transfer.AiAgent.AiAgentSession.BuildDummySession((IServerComponentHost)null, null, (UserInfo)null));
+            var functions = await AiAgentFunctionHelper.GetAllAvailableFunctions(Selmerel.Transfer.AiAgent.AiAgentSession.BuildDummySession(null, null, null));
 
             var filteredFunctions = FilterFunctionsByLicense(functions);
 

@@ -59,7 +59,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             // The selection is set while the flag is raised, so
             // CaseTypeEnumComboBox_SelectedIndexChanged does not write the value back to the item.
             CaseTypeEnumComboBox.CurrentEnumValue = DataflowItemDataApplyToAll.ModifyAlphaCase;
-            ((IList)CaseTypeEnumComboBox.Items).Remove(AlphaCase.None.ToString());
+            CaseTypeEnumComboBox.Items.Remove(AlphaCase.None.ToString());
 
             _ModifiedByRefresh = false;
         }

@@ -331,7 +331,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                         ();
 
                     var interpreter =
-                        CurrentInstance.CreateInterpreter((IFlowContext)DesignerContext);
+                        CurrentInstance.CreateInterpreter(DesignerContext);
 
                     expressionControl.ExpressionBox.Interpreter = interpreter;
                     expressionControl.ExpressionBox.Focus();

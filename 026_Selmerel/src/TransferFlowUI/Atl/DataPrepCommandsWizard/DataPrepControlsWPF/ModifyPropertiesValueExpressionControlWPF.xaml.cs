@@ -17,7 +17,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         public ModifyPropertiesValueExpressionControlWPF()
         {
             InitializeComponent();
-            ((ExpressionBoxWPF)ExpressionBox).ExpressionChanged += ExpressionBoxOnExpressionChanged;
+            ExpressionBox.ExpressionChanged += ExpressionBoxOnExpressionChanged;
             // Runs after the handler is attached so the panel starts with no error shown.
             Initialize();
         }

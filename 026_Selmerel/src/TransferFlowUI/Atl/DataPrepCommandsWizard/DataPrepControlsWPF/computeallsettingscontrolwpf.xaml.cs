@@ -48,7 +48,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         private void RefreshExpressionBox()
         {
             // DesignerContext must be an IFlowContext, or this cast throws.
-            var ifSqlFlowInterpreter = ItemDataApplyToAll.CreateSingleFieldInterpreter((IFlowContext) DesignerContext);
+            var ifSqlFlowInterpreter = ItemDataApplyToAll.CreateSingleFieldInterpreter(DesignerContext);
             // The interpreter is assigned before Text, so the stored expression is loaded with the
             // interpreter for the current designer context already in place.
             ComputeAllExpressionBox.Interpreter = ifSqlFlowInterpreter;

@@ -163,7 +163,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
             string propName = index == LeftColumnIndex ? "LeftKey" : "RightKey";
             string[] values = dataSource?.Elements.OfType<IMetaElement>().Select(field => field.Name).ToArray();
 
-            var column = DataGridView.InsertComboBoxColumn(header, (IEnumerable)values, propName, index);
+            var column = DataGridView.InsertComboBoxColumn(header, values, propName, index);
             column = (DataGridComboBoxColumn)SetColumnFormatting(column, header, typeof(string), index);
             AdjustColumnWidths();
             // Sorting is cleared so that rows keep the order in which the keys were added.
@@ -231,8 +231,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
         {
             foreach (var node in nodes)
             {
-                string leftColumnName = ((AlBase)node.LeftSelectedKey.Column.Name).Token;
-                string rightColumnName = ((AlBase)node.RightSelectedKey.Column.Name).Token;
+                string leftColumnName = node.LeftSelectedKey.Column.Name.Token;
+                string rightColumnName = node.RightSelectedKey.Column.Name.Token;
 
                 var joinKeyViewModel = new JoinKeyViewModel { LeftKey = leftColumnName, RightKey = rightColumnName };
 
@@ -247,7 +247,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
         private void UpdateReturnColumns(AtlSelectedColumns valueReturnColumns)
         {
             UncheckAllColumns();
-            string[] returnColumnNames = valueReturnColumns.Nodes.Select(column => ((AlBase)column.Name).Token).ToArray();
+            string[] returnColumnNames = valueReturnColumns.Nodes.Select(column => column.Name.Token).ToArray();
             for (int i = 0; i < returnColumnNames.Length; i++)
             {
                 string[] names = returnColumnNames;
@@ -387,7 +387,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
             if (LookUpKeys == null) return null;
             var atlColumns = new List<AtlColumn>();
             
-            LookUpKeys.Nodes.ForEach(key => atlColumns.Add(new AtlColumn(((AlBase)key.LeftSelectedKey.Column.Name).Token)));
+            LookUpKeys.Nodes.ForEach(key => atlColumns.Add(new AtlColumn(key.LeftSelectedKey.Column.Name.Token)));
             return atlColumns;
         }
         

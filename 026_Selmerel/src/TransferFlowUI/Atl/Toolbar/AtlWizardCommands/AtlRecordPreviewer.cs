@@ -46,7 +46,7 @@ public abstract class AtlRecordPreviewer : AtlToolbarPreviewCommandBase
                 var command = (Selmerel.UserInterface.Interfaces.CommandLinks.ISelmerelBarButtonLink)link;
                 if (command.Command.FullName.Equals(name))
                 {
-                    (command.Command as Selmerel.UserInterface.Interfaces.Commands.ISelmerelBarCheckableCommand).Checked =
+                    command.Command.Checked =
                         false;
                 }
             }

@@ -432,7 +432,7 @@ namespace Microsoft.Xrm.Sdk.Types
 				// Enum.ToObject does not check the number against the declared members. A state
 				// value with no matching SyncErrorState member comes back as an unnamed enum value
 				// rather than throwing.
-				return ((value == null) ? ((SyncErrorState?)(null)) : ((SyncErrorState)(System.Enum.ToObject(typeof(SyncErrorState), value.Value))));
+				return ((value == null) ? null : ((SyncErrorState)(System.Enum.ToObject(typeof(SyncErrorState), value.Value))));
 			}
 			set
 			{

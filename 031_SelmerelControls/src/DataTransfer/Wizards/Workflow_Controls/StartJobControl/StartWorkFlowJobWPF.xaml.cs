@@ -14,8 +14,8 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls.StartJobContr
 		{
 			// Allows non-local locations and limits the picker to workflow and subflow files.
 			InitializeComponent();
-			((FileTextBoxWithButtonControlWPF)filePathWithButtonFileLocation).OverrideLocalRestriction = true;
-			((FileTextBoxWithButtonControlWPF)filePathWithButtonFileLocation).FileTypes = new FileType[] { FileType.WorkflowFile, FileType.SubflowFile };
+			filePathWithButtonFileLocation.OverrideLocalRestriction = true;
+			filePathWithButtonFileLocation.FileTypes = new FileType[] { FileType.WorkflowFile, FileType.SubflowFile };
 		}
 		#endregion
 

@@ -129,7 +129,7 @@ namespace Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes
                     }
                 }
 
-                var outboundMetaObject = WorkflowItemDataStartDataflowJob.OutboundMeta.Referenced[1] as IMetaObject;
+                var outboundMetaObject = WorkflowItemDataStartDataflowJob.OutboundMeta.Referenced[1];
                 var outLayout = new RecordLayout { Name = "Output" };
 
                 if (outboundMetaObject != null)

@@ -118,7 +118,7 @@ namespace Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes
                     }
                 }
 
-                var outboundMetaObject = WorkflowItemDataStartWorkflowJob.OutboundMeta.Referenced[1] as IMetaObject;
+                var outboundMetaObject = WorkflowItemDataStartWorkflowJob.OutboundMeta.Referenced[1];
                 var outLayout = new RecordLayout { Name = "Output" };
 
                 if (outboundMetaObject != null)

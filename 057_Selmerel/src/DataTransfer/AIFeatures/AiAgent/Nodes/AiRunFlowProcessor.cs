@@ -69,7 +69,7 @@ internal abstract class AiRunFlowProcessor : AiAgentNodeProcessor, ITaskProcesso
                     if (dataobject != null)
                     {
                         var recordObject = new RecordObject(dataobject);
-                        var fieldObject = new RecordObject((IDataObject)cDataObject);
+                        var fieldObject = new RecordObject(cDataObject);
                         // The first field of the inbound record is overwritten with the job file
                         // path before the values are wrapped.
                         fieldObject[0] = ItemData.FilePath;

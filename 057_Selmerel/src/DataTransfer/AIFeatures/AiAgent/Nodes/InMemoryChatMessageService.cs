@@ -133,7 +133,7 @@ public class InMemoryChatMessageService : IChatMessageService
             var summaries = similarMessages.Select(message => 
             {
                 // Ensure we're working with AChatMessage type properly
-                var chatMessage = (AChatMessage)message;
+                var chatMessage = message;
                 return AChatMessage.FromSystem($"Summary of message: {CreateSummary(chatMessage.Content)}");
             }).ToList();
             

@@ -27,7 +27,7 @@ class ParserBuilder
     /// </summary>
     public RecordParserBase CreateParser()
     {
-        var builder = new DataflowChainBuilder((FlowDocument)_context.Document, _context.Job);
+        var builder = new DataflowChainBuilder(_context.Document, _context.Job);
 
         var chain = builder.BuildChain(_name, null, false);
 

@@ -26,7 +26,7 @@ class ReaderBuilder
     /// </summary>
     public IReader CreatDataSourceReader()
     {
-        var builder = new DataflowChainBuilder((FlowDocument)_context.Document, _context.Job);
+        var builder = new DataflowChainBuilder(_context.Document, _context.Job);
 
         var chain = builder.BuildChain(_aiItemData.Name, null, false);
 

@@ -13,7 +13,7 @@ public class RunContainerOperation : DockerOperation
         containerInfo.IsStopped = false;
 
         var dockerPortChecker = new DockerPortChecker(containerInfo?.VMConnectInfo);
-        dockerPortChecker.CheckPortUsage(((WebConnectInfo)containerInfo!.VMConnectInfo).Port);
+        dockerPortChecker.CheckPortUsage(containerInfo!.VMConnectInfo.Port);
 
         return string.Format(resourceManager.GetString("DockerRunCommand")!, containerInfo?.VMConnectInfo.Port, containerInfo?.ContainerID);
     }

@@ -14,7 +14,7 @@ public static class DockerExtensions
     public static string CreateSshCommand(this string command, VMConnectInfo vmInfo)
     {
         var cleanCommand = command.Replace("\r", "").Replace("'", "'\\''");
-        var insecurePassword = ((WebConnectInfo)vmInfo).Password.Value?.Replace("'", "'\\''");
+        var insecurePassword = vmInfo.Password.Value?.Replace("'", "'\\''");
         return $"echo '{insecurePassword}' | sudo -S sh -c '{cleanCommand}'";
     }
 

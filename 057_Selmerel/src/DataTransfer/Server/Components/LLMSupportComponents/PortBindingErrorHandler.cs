@@ -19,7 +19,7 @@ public class PortBindingErrorHandler : ISshErrorHandler
         if (IsPortTaken(command))
         {
             throw new DuplicatePortException(
-                string.Format(Messages.PortIsAlreadyInUsePleaseUseAnotherPort.Text, ((WebConnectInfo)_vmInfo).Port));
+                string.Format(Messages.PortIsAlreadyInUsePleaseUseAnotherPort.Text, _vmInfo.Port));
         }
 
         return false;

@@ -28,7 +28,7 @@ public class SshManager
     private SshManager(VMConnectInfo vmInfo)
     {
         _vmInfo = vmInfo;
-        _client = new SshClient(vmInfo.IpAddress, ((WebConnectInfo)vmInfo).UserName.Value, ((WebConnectInfo)vmInfo).Password.Value);
+        _client = new SshClient(vmInfo.IpAddress, vmInfo.UserName.Value, vmInfo.Password.Value);
         _connectionManager = new SshConnectionManager(_client);
         _commandExecutor = new SshCommandExecutor(_client, GetSshErrors(), vmInfo);
     }

@@ -60,7 +60,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 
 			// No parse data or AST yet gives an empty set, not null, so callers always receive a
 			// set.
-			return new NavigableSymbolSet((IEnumerable<INavigableSymbol>)null);
+			return new NavigableSymbolSet(null);
 		}
 
 		/// <summary>

@@ -96,7 +96,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				return;
 			var project = this.GetService<IProject>();
 			if (project != null)
-				((IKeyedObservableCollection<IModuleDefinition>)project.ActiveModules).Remove(moduleKey);
+				project.ActiveModules.Remove(moduleKey);
 		}
 
 		/// <summary>Called when the <see cref="ICodeDocumentLifecycleEventSink.NotifyDocumentAttached"/> method is called.</summary>

@@ -217,7 +217,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                                 // position. Index 0 is read as the status code, 1 as the message
                                 // and 2 as the fields. A different order or a missing property
                                 // throws, and the catch below turns that into an SfException.
-                                Newtonsoft.Json.Linq.JToken[] jTokens = ((Newtonsoft.Json.Linq.JToken)Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString())).Children().Children().ToArray();
+                                Newtonsoft.Json.Linq.JToken[] jTokens = Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString()).Children().Children().ToArray();
                                 batchResult.Success = false;
                                 batchResult.Created = false;
                                 batchResult.Errors = new BatchResultErrors();
@@ -307,7 +307,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                         {
                             if ((itemx as Newtonsoft.Json.Linq.JProperty).Name.Equals("errors"))
                             {
-                                Newtonsoft.Json.Linq.JToken[] jTokens = ((Newtonsoft.Json.Linq.JToken)Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString())).Children().Children().ToArray();
+                                Newtonsoft.Json.Linq.JToken[] jTokens = Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString()).Children().Children().ToArray();
                                 batchResult.Success = false;
                                 batchResult.Created = false;
                                 batchResult.Errors = new BatchResultErrors();
@@ -391,7 +391,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                         {
                             if ((itemx as Newtonsoft.Json.Linq.JProperty).Name.Equals("errors"))
                             {
-                                Newtonsoft.Json.Linq.JToken[] jTokens = ((Newtonsoft.Json.Linq.JToken)Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString())).Children().Children().ToArray();
+                                Newtonsoft.Json.Linq.JToken[] jTokens = Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString()).Children().Children().ToArray();
                                 batchResult.Success = false;
                                 batchResult.Created = false;
                                 batchResult.Errors = new BatchResultErrors();
@@ -467,7 +467,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                         {
                             if ((itemx as Newtonsoft.Json.Linq.JProperty).Name.Equals("errors"))
                             {
-                                Newtonsoft.Json.Linq.JToken[] jTokens = ((Newtonsoft.Json.Linq.JToken)Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString())).Children().Children().ToArray();
+                                Newtonsoft.Json.Linq.JToken[] jTokens = Newtonsoft.Json.Linq.JArray.Parse((itemx as Newtonsoft.Json.Linq.JProperty).Value.ToString()).Children().Children().ToArray();
                                 batchResult.Success = false;
                                 batchResult.Created = false;
                                 batchResult.Errors = new BatchResultErrors();

@@ -70,7 +70,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
         {
             using (var reader = this.ExecuteReader())
             {
-                return reader.Read() && reader.FieldCount > 0 ? reader[0] : (object)null;
+                return reader.Read() && reader.FieldCount > 0 ? reader[0] : null;
             }
         }
 

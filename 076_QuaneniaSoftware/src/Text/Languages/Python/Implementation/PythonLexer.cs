@@ -66,7 +66,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			this.lexicalStates = new LexicalStateCollection(this);
 
 			// Create the default state
-			var stateDefault = new ProgrammaticLexicalState((int)PythonLexicalStateId.Default, this.LexicalStateIdProviderCore.GetKey(PythonLexicalStateId.Default));
+			var stateDefault = new ProgrammaticLexicalState(PythonLexicalStateId.Default, this.LexicalStateIdProviderCore.GetKey(PythonLexicalStateId.Default));
 			this.LexicalStates.Add(stateDefault);
 			this.DefaultLexicalStateCore = stateDefault;
 		}
@@ -92,7 +92,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			int matchedTokenId = -2;
 
 			char ch = reader.Read();
-			if (lexicalState.Id == (int)PythonLexicalStateId.Default)
+			if (lexicalState.Id == PythonLexicalStateId.Default)
 			{
 				if (IsIdentifierStartCharacter(ch))
 				{
@@ -105,7 +105,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 					while ((Array.IndexOf<char>(newLineCharacters, reader.Peek()) == -1) && Char.IsWhiteSpace(reader.Peek()))
 						reader.Read();
 
-					matchedTokenId = (int)PythonTokenId.Whitespace;
+					matchedTokenId = PythonTokenId.Whitespace;
 				}
 				else
 				{
@@ -120,37 +120,37 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (next >= '0' && next <= '9')
 								matchedTokenId = LexNumericLiteral(reader, ch);
 							else
-								matchedTokenId = (int)PythonTokenId.Dot;
+								matchedTokenId = PythonTokenId.Dot;
 							break;
 						case ',':
-							matchedTokenId = (int)PythonTokenId.Comma;
+							matchedTokenId = PythonTokenId.Comma;
 							break;
 						case '(':
-							matchedTokenId = (int)PythonTokenId.OpenParenthesis;
+							matchedTokenId = PythonTokenId.OpenParenthesis;
 							break;
 						case ')':
-							matchedTokenId = (int)PythonTokenId.CloseParenthesis;
+							matchedTokenId = PythonTokenId.CloseParenthesis;
 							break;
 						case ';':
-							matchedTokenId = (int)PythonTokenId.SemiColon;
+							matchedTokenId = PythonTokenId.SemiColon;
 							break;
 						case '\n':
 						case '\u0085':
 						case '\u2028':
 						case '\u2029':
-							matchedTokenId = (int)PythonTokenId.LineTerminator;
+							matchedTokenId = PythonTokenId.LineTerminator;
 							break;
 						case '{':
-							matchedTokenId = (int)PythonTokenId.OpenCurlyBrace;
+							matchedTokenId = PythonTokenId.OpenCurlyBrace;
 							break;
 						case '}':
-							matchedTokenId = (int)PythonTokenId.CloseCurlyBrace;
+							matchedTokenId = PythonTokenId.CloseCurlyBrace;
 							break;
 						case '[':
-							matchedTokenId = (int)PythonTokenId.OpenSquareBrace;
+							matchedTokenId = PythonTokenId.OpenSquareBrace;
 							break;
 						case ']':
-							matchedTokenId = (int)PythonTokenId.CloseSquareBrace;
+							matchedTokenId = PythonTokenId.CloseSquareBrace;
 							break;
 						case '#':
 							matchedTokenId = LexComment(reader);
@@ -159,11 +159,11 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorMatrixMultiplicationAssignment;
+								matchedTokenId = PythonTokenId.OperatorMatrixMultiplicationAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.OperatorMatrixMultiplication;
+								matchedTokenId = PythonTokenId.OperatorMatrixMultiplication;
 							}
 							break;
 						case '"':
@@ -180,11 +180,11 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorEquality;
+								matchedTokenId = PythonTokenId.OperatorEquality;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.OperatorAssignment;
+								matchedTokenId = PythonTokenId.OperatorAssignment;
 							}
 							break;
 						// A lone '!' leaves the id at -2, so it falls through to NoMatch and the
@@ -193,41 +193,41 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorInequality;
+								matchedTokenId = PythonTokenId.OperatorInequality;
 							}
 							break;
 						case ':':
-							matchedTokenId = (int)PythonTokenId.Colon;
+							matchedTokenId = PythonTokenId.Colon;
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorWalrus;
+								matchedTokenId = PythonTokenId.OperatorWalrus;
 							}
 							break;
 						case '+':
-							matchedTokenId = (int)PythonTokenId.OperatorAddition;
+							matchedTokenId = PythonTokenId.OperatorAddition;
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorAdditionAssignment;
+								matchedTokenId = PythonTokenId.OperatorAdditionAssignment;
 							}
 							break;
 						case '-':
-							matchedTokenId = (int)PythonTokenId.OperatorSubtraction;
+							matchedTokenId = PythonTokenId.OperatorSubtraction;
 							switch (reader.Peek())
 							{ 
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.OperatorSubtractionAssignment;
+									matchedTokenId = PythonTokenId.OperatorSubtractionAssignment;
 									break;
 								case '>':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.RightArrow;
+									matchedTokenId = PythonTokenId.RightArrow;
 									break;
 							}
 							break;
 						case '<':
-							matchedTokenId = (int)PythonTokenId.OperatorLessThan;
+							matchedTokenId = PythonTokenId.OperatorLessThan;
 							switch (reader.Peek())
 							{
 								case '<':
@@ -235,43 +235,43 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.OperatorLeftShiftAssignment;
+										matchedTokenId = PythonTokenId.OperatorLeftShiftAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.OperatorLeftShift;
+										matchedTokenId = PythonTokenId.OperatorLeftShift;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.OperatorLessThanOrEqual;
+									matchedTokenId = PythonTokenId.OperatorLessThanOrEqual;
 									break;
 							}
 							break;
 						case '>':
-							matchedTokenId = (int)PythonTokenId.OperatorGreaterThan;
+							matchedTokenId = PythonTokenId.OperatorGreaterThan;
 							switch (reader.Peek())
 							{
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.OperatorGreaterThanOrEqual;
+									matchedTokenId = PythonTokenId.OperatorGreaterThanOrEqual;
 									break;
 								case '>':
 									reader.Read();
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.OperatorRightShiftAssignment;
+										matchedTokenId = PythonTokenId.OperatorRightShiftAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.OperatorRightShift;
+										matchedTokenId = PythonTokenId.OperatorRightShift;
 									}
 									break;
 							}
 							break;
 						case '*':
-							matchedTokenId = (int)PythonTokenId.OperatorMultiplication;
+							matchedTokenId = PythonTokenId.OperatorMultiplication;
 							switch (reader.Peek())
 							{
 								case '*':
@@ -279,21 +279,21 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.OperatorPowerAssignment;
+										matchedTokenId = PythonTokenId.OperatorPowerAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.OperatorPower;
+										matchedTokenId = PythonTokenId.OperatorPower;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.OperatorMultiplicationAssignment;
+									matchedTokenId = PythonTokenId.OperatorMultiplicationAssignment;
 									break;
 							}
 							break;
 						case '/':
-							matchedTokenId = (int)PythonTokenId.OperatorDivision;
+							matchedTokenId = PythonTokenId.OperatorDivision;
 							switch (reader.Peek())
 							{
 								case '/':
@@ -301,16 +301,16 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.OperatorFloorDivisionAssignment;
+										matchedTokenId = PythonTokenId.OperatorFloorDivisionAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.OperatorFloorDivision;
+										matchedTokenId = PythonTokenId.OperatorFloorDivision;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.OperatorDivisionAssignment;
+									matchedTokenId = PythonTokenId.OperatorDivisionAssignment;
 									break;
 							}
 							break;
@@ -318,45 +318,45 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorModulusAssignment;
+								matchedTokenId = PythonTokenId.OperatorModulusAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.OperatorModulus;
+								matchedTokenId = PythonTokenId.OperatorModulus;
 							}
 							break;
 						case '&':
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorBitwiseAndAssignment;
+								matchedTokenId = PythonTokenId.OperatorBitwiseAndAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.OperatorBitwiseAnd;
+								matchedTokenId = PythonTokenId.OperatorBitwiseAnd;
 							}
 							break;
 						case '|':
-							matchedTokenId = (int)PythonTokenId.OperatorBitwiseOr;
+							matchedTokenId = PythonTokenId.OperatorBitwiseOr;
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorBitwiseOrAssignment;
+								matchedTokenId = PythonTokenId.OperatorBitwiseOrAssignment;
 							}
 							break;
 						case '^':
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.OperatorExclusiveOrAssignment;
+								matchedTokenId = PythonTokenId.OperatorExclusiveOrAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.OperatorExclusiveOr;
+								matchedTokenId = PythonTokenId.OperatorExclusiveOr;
 							}
 							break;
 						case '~':
-							matchedTokenId = (int)PythonTokenId.OperatorOnesComplement;
+							matchedTokenId = PythonTokenId.OperatorOnesComplement;
 							break;
 						case '\\':
 							// A backslash not followed by a line break is left unmatched and
@@ -368,7 +368,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								case '\u2028':
 								case '\u2029':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.LineContinuation;
+									matchedTokenId = PythonTokenId.LineContinuation;
 									break;
 							}
 							break;
@@ -620,7 +620,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// The bytes id replaces whatever start or end id the string scan returned, so
 				// bytes literals stay a single token kind.
 				if (isBytesLiteral)
-					return (int)PythonTokenId.LiteralBytes;
+					return PythonTokenId.LiteralBytes;
 				return tokenId;
 			}
 
@@ -648,7 +648,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				bool isFinalAndEnd = reader.PeekReverse() == '_';
 				reader.Read();
 				if (isFinalAndEnd)
-					return (int)PythonTokenId.SystemIdentifier;
+					return PythonTokenId.SystemIdentifier;
 			}
 
 			// Check to see if word is a keyword
@@ -660,22 +660,22 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				{
 					// "True" or "False" right after a dot is an attribute name, so it lexes as an
 					// identifier.
-					if ((keywordId == (int)PythonTokenId.KeywordTrue || keywordId == (int)PythonTokenId.KeywordFalse) && start > 0 && reader.GetSubstring(start - 1, 1) == ".")
-						return (int)PythonTokenId.Identifier;
+					if ((keywordId == PythonTokenId.KeywordTrue || keywordId == PythonTokenId.KeywordFalse) && start > 0 && reader.GetSubstring(start - 1, 1) == ".")
+						return PythonTokenId.Identifier;
 
 					return keywordId;
 				}
 			}
 
 			// If it wasn't a keyword, return an id token
-			return (int)PythonTokenId.Identifier;
+			return PythonTokenId.Identifier;
 		}
 
 		[SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
 		[SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", MessageId = "System.Char.ToLower(System.Char)")]
 		private int LexNumericLiteral(ITextBufferReader reader, char ch)
 		{
-			int tokenId = (int)PythonTokenId.LiteralDecimalInteger;
+			int tokenId = PythonTokenId.LiteralDecimalInteger;
 			if (ch == '0')
 			{
 				// The char is upper-cased so one switch handles both "0x" and "0X", and likewise b
@@ -697,7 +697,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							}
 						}
 
-						tokenId = (int)PythonTokenId.LiteralBinaryInteger;
+						tokenId = PythonTokenId.LiteralBinaryInteger;
 						break;
 					case 'O':
 						reader.Read();
@@ -710,7 +710,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								break;
 							}
 						}
-						tokenId = (int)PythonTokenId.LiteralOctalInteger;
+						tokenId = PythonTokenId.LiteralOctalInteger;
 						break;
 					// Leading zeros such as "000" are consumed, and the literal then goes on
 					// through the decimal integer, fraction and exponent parsing.
@@ -731,12 +731,12 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								break;
 							}
 						}
-						tokenId = (int)PythonTokenId.LiteralHexadecimalInteger;
+						tokenId = PythonTokenId.LiteralHexadecimalInteger;
 						break;
 				}
 			}
 
-			if (tokenId == (int)PythonTokenId.LiteralDecimalInteger)
+			if (tokenId == PythonTokenId.LiteralDecimalInteger)
 			{
 				// Integer part
 				if (ch != '.')
@@ -752,7 +752,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// Fractional part
 				if (ch == '.' || reader.Peek() == '.')
 				{
-					tokenId = (int)PythonTokenId.LiteralReal;
+					tokenId = PythonTokenId.LiteralReal;
 
 					if (ch != '.')
 						reader.Read();
@@ -773,7 +773,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// Exponential part
 				if (Char.ToUpperInvariant(reader.Peek()) == 'E')
 				{
-					tokenId = (int)PythonTokenId.LiteralReal;
+					tokenId = PythonTokenId.LiteralReal;
 
 					reader.Read();
 					// When the 'e' is not followed by a sign or a digit it is un-read, so "1e"
@@ -801,14 +801,14 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			}
 
 			// Literal suffix
-			if (tokenId == (int)PythonTokenId.LiteralDecimalInteger || tokenId == (int)PythonTokenId.LiteralReal)
+			if (tokenId == PythonTokenId.LiteralDecimalInteger || tokenId == PythonTokenId.LiteralReal)
 			{
 				// Only decimal and fractional forms take an imaginary suffix; "3j" and "1.5J"
 				// become ImaginaryLiteral.
 				if (("Jj").IndexOf(reader.Peek()) != -1)
 				{
 					reader.Read();
-					tokenId = (int)PythonTokenId.LiteralImaginary;
+					tokenId = PythonTokenId.LiteralImaginary;
 				}
 			}
 			return tokenId;
@@ -821,10 +821,10 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// A comment runs to the end of the text or up to a line break, leaving that break
 				// for the next token.
 				if (reader.IsAtEnd)
-					return (int)PythonTokenId.CommentSingleLine;
+					return PythonTokenId.CommentSingleLine;
 
 				if (Array.IndexOf<char>(newLineCharacters, reader.Peek()) != -1)
-					return (int)PythonTokenId.CommentSingleLine;
+					return PythonTokenId.CommentSingleLine;
 
 				reader.Read();
 			}
@@ -1037,9 +1037,9 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			// Triple-quoted strings return the End ids and single-line ones the Start ids; both
 			// must stay inside the string range that IsStringTokenId tests.
 			if (tripleQuote)
-				return quoteChar == '"' ? (int)PythonTokenId.LiteralDoubleQuoteLongString : (int)PythonTokenId.LiteralSingleQuoteLongString;
+				return quoteChar == '"' ? PythonTokenId.LiteralDoubleQuoteLongString : PythonTokenId.LiteralSingleQuoteLongString;
 
-			return quoteChar == '"' ? (int)PythonTokenId.LiteralDoubleQuoteString : (int)PythonTokenId.LiteralSingleQuoteString;
+			return quoteChar == '"' ? PythonTokenId.LiteralDoubleQuoteString : PythonTokenId.LiteralSingleQuoteString;
 		}
 	}
 }

@@ -73,7 +73,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
     private DataflowItemDataWithDualMeta CurrentActionInstance =>
       ShouldAcceptExternalItemData
-        ? (DataflowItemDataWithDualMeta) ExternalItemData
+        ? ExternalItemData
         : (DataflowItemDataWithDualMeta) Action;
 
     /// <summary>

@@ -24,7 +24,7 @@ public class AtlJoinFromSource : AtlCommandControlBase
 	{
 		get
 		{
-			AtlReadFromSource source = new AtlReadFromSource(new AeIdentifier("[SharedConnectionName]"), (AtlAqlQuery)null)
+			AtlReadFromSource source = new AtlReadFromSource(new AeIdentifier("[SharedConnectionName]"), null)
 			{
 				IsEmbedded = true
 			};

@@ -49,6 +49,6 @@ public class AtlLookUpFromSource : AtlCommandControlBase
 	/// </summary>
 	private static AtlLookup BuildLookUpFromSource()
 	{
-		return new AtlLookup(new AtlReadFromSource(new AeIdentifier(string.Empty), (AtlAqlQuery)null), new AtlSelectedColumns(), new AtlSelectedKeys());
+		return new AtlLookup(new AtlReadFromSource(new AeIdentifier(string.Empty), null), new AtlSelectedColumns(), new AtlSelectedKeys());
 	}
 }

@@ -50,6 +50,6 @@ public class AtlLookUpFromTable : AtlCommandControlBase
 	/// </summary>
 	private static AtlLookup BuildLookUpFromTable()
 	{
-		return new AtlLookup(new AtlReadFromTable(new AeIdentifier(string.Empty), new AtlTableInfo(new AeIdentifier(string.Empty), (AeIdentifier)null)), new AtlSelectedColumns(), new AtlSelectedKeys());
+		return new AtlLookup(new AtlReadFromTable(new AeIdentifier(string.Empty), new AtlTableInfo(new AeIdentifier(string.Empty), null)), new AtlSelectedColumns(), new AtlSelectedKeys());
 	}
 }

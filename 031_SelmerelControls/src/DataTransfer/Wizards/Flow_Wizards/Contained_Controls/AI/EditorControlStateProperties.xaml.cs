@@ -19,10 +19,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
         {
             // Requires the state data to also be an AiFlowItemDataPython; any other type makes the
             // cast throw.
-            get { return ((AiFlowItemDataPython)_itemData).Template.UseClusterMasterPrompt; }
+            get { return _itemData.Template.UseClusterMasterPrompt; }
             set
             {
-                ((AiFlowItemDataPython)_itemData).Template.UseClusterMasterPrompt = value;
+                _itemData.Template.UseClusterMasterPrompt = value;
                 OnPropertyChanged();
             }
         }

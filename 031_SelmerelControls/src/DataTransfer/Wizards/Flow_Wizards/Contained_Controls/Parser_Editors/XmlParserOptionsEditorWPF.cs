@@ -98,7 +98,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
 
             // The schema control is given the layout's WriterOptions even when the item is a
             // parser. The cast throws if Layout is not an XmlLayout.
-            xmlSchemaOptions.Options = ((XmlLayout)(ParserObject as DataflowItemDataWithLayout).Layout).WriterOptions;
+            xmlSchemaOptions.Options = ((XmlLayout)ParserObject.Layout).WriterOptions;
 
             xmlSchemaOptions.FilePath.SetPath(ParserObject.XsdFilePath, true);
             checkBoxIsJSON.IsChecked = ParserObject.IsJson;

@@ -102,7 +102,7 @@ public partial class PdfFormControlDestWPF : FlowActionControlBaseWPF, ISupportF
         // writing the loaded values back into the item.
         _Refreshing = true;
         base.OnActionChanged ();
-        fileTextBoxWithButtonControlSampleFile.FilePath            = new FilePath (((DataflowItemDataDestinationFile)CurrentInstance).FilePath, true);
+        fileTextBoxWithButtonControlSampleFile.FilePath            = new FilePath (CurrentInstance.FilePath, true);
         fileTextBoxWithButtonControlSampleFile.FileContextProvider = DesignerContext;
         checkBoxUseUtf8Encoding.IsChecked                          = CurrentInstance.UseUtf8Encoding;
         // Setting Password raises PasswordChanged, which the _Refreshing guard makes a no-op here.

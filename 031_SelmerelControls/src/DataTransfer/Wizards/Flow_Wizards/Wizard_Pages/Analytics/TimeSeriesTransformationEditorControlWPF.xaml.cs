@@ -50,31 +50,31 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
 
             enumComboBoxGroupBy.EnumType = typeof(TimeFrequency);
             enumComboBoxGroupBy.EnumFilter = FilterTimeFrequency();
-            enumComboBoxGroupBy.CurrentEnumValue = (System.Enum)CurrentInstance.AggregateFrequencyType;
+            enumComboBoxGroupBy.CurrentEnumValue = CurrentInstance.AggregateFrequencyType;
             enumComboBoxGroupBy.SelectionChanged += EnumComboBoxGroupBy_SelectedValueChanged;
 
             enumComboBoxAggregateType.EnumType = typeof(TimeSeriesAggregateType);
-            enumComboBoxAggregateType.CurrentEnumValue = (System.Enum)CurrentInstance.AggregateType;
+            enumComboBoxAggregateType.CurrentEnumValue = CurrentInstance.AggregateType;
             enumComboBoxAggregateType.SelectionChanged += EnumComboBoxAggregateType_SelectedValueChanged;
 
             enumComboBoxMethodType.EnumType = typeof(TimeSeriesNullMethodType);
-            enumComboBoxMethodType.CurrentEnumValue = (System.Enum)CurrentInstance.timeSeriesNullMethodType;
+            enumComboBoxMethodType.CurrentEnumValue = CurrentInstance.timeSeriesNullMethodType;
             enumComboBoxMethodType.SelectionChanged += EnumComboBoxMethodType_SelectedValueChanged;
 
             enumComboBoxNullTreatment.EnumType = typeof(TimeSeriesNullType);
             // The null-type choices depend on the method type, so the method combo must be loaded
             // first.
             enumComboBoxNullTreatment.EnumFilter = TimeSeriesNullLink(enumComboBoxMethodType.CurrentEnumValue);
-            enumComboBoxNullTreatment.CurrentEnumValue = (System.Enum)CurrentInstance.timeSeriesNullType;
+            enumComboBoxNullTreatment.CurrentEnumValue = CurrentInstance.timeSeriesNullType;
             enumComboBoxNullTreatment.SelectionChanged += EnumComboBoxNullTreatment_SelectedValueChanged;
 
             enumComboBoxOutlierTreatment.EnumType = typeof(OutlierTreatment);
             enumComboBoxOutlierTreatment.CurrentEnumValue =
-                (System.Enum)CurrentInstance.outlierTreatment;
+                CurrentInstance.outlierTreatment;
             enumComboBoxOutlierTreatment.SelectionChanged += EnumComboBoxOutlierTreatment_SelectedValueChanged;
 
             enumComboBoxOutlierReplacement.EnumType = typeof(OutlierReplacement);
-            enumComboBoxOutlierReplacement.CurrentEnumValue = (System.Enum)CurrentInstance.outlierReplacement;
+            enumComboBoxOutlierReplacement.CurrentEnumValue = CurrentInstance.outlierReplacement;
             enumComboBoxOutlierReplacement.SelectionChanged += EnumComboBoxOutlierReplacement_SelectedValueChanged;
 
             numericOutlier.Value = (double)CurrentInstance.customOutlier;

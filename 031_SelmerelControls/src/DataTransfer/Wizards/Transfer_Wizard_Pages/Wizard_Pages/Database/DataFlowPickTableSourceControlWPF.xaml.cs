@@ -95,7 +95,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             // For an IAdmDbProvider, change tracking is checked against the connection of the
             // provider's internal model, not the layout's own connection.
             var dbInfo = layout.DbInfo.GetProvider() is IAdmDbProvider provider ? 
-                (((ISupportsInternalDataModel)provider).GetModel(layout.DbInfo) as DbDataModel)?.DbInfo :
+                (provider.GetModel(layout.DbInfo) as DbDataModel)?.DbInfo :
                 layout.DbInfo;
 
 			var providerOptions = new CdcProviderOptions{ Table = pickTableControl.tableInfoControl.TableInfo, DbInfo = dbInfo };

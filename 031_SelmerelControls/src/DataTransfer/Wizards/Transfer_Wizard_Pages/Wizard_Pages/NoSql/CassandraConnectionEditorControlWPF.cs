@@ -31,7 +31,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 			FillRecentComboBox();
 			// Cast on the assumption that the designer context also provides a file context; it is
 			// evaluated before any handler below is wired.
-			cassandraConnectionControl1.FileContextProvider = (IProvidesFileContext)DesignerContext;
+			cassandraConnectionControl1.FileContextProvider = DesignerContext;
 			// Handlers are attached after FillRecentComboBox, so filling the recent list during
 			// construction raises no selection events.
 			this.comboBoxRecentlyUsed.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxRecentlyUsed_SelectedIndexChanged);

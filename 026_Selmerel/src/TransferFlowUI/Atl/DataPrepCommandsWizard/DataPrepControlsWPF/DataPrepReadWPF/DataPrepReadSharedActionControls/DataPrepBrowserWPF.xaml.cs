@@ -59,7 +59,7 @@ public partial class DataPrepBrowserWPF : BaseUserControlWPF
             return;
         }
 
-        var selectedNode = ReportTree.SelectedNode as TreeViewNodeViewModel;
+        var selectedNode = ReportTree.SelectedNode;
         if (selectedNode == null)
         {
             return;

@@ -289,7 +289,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
 			if (GetDraggedNode(e) is ElementNode draggedNode)
 			{
-				ProcessElementDragDrop(draggedNode, ((FrameworkElement)targetItem).DataContext as TreeViewNodeViewModel);
+				ProcessElementDragDrop(draggedNode, targetItem.DataContext as TreeViewNodeViewModel);
 			}
 		}
 
@@ -1734,7 +1734,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			// A referenced layout is labelled by its alias when one is set, otherwise by its name.
 			for (var i = 0; i < Meta.Referenced.Count; i++)
 			{
-				var referenced = (IMetaObject)Meta.Referenced[i];
+				var referenced = Meta.Referenced[i];
 				var alias = Meta.Referenced.GetAlias(i);
 				var label = string.IsNullOrEmpty(alias) ? referenced.Name : alias;
 
@@ -1797,7 +1797,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 		{
 			var builder = new DataPrepTreeToolbarBuilderWPF();
 
-			if(((FrameworkElement)node).DataContext is ObjectNode childNode)
+			if(node.DataContext is ObjectNode childNode)
 			{
 				if (childNode.Meta is not ReportLayout layout){
 				return;}

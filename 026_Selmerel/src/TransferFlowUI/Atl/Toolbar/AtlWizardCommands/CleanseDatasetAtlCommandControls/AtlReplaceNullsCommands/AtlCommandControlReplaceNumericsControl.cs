@@ -31,7 +31,7 @@ public class AtlCommandControlReplaceNumericsControl : AtlCommandControlBase
 			{
 				ReplaceNullNumericsWithZeros = true
 			};
-			((AtlCleanseData)atlReplaceNulls).Columns = AtlSelectedColumns;
+			atlReplaceNulls.Columns = AtlSelectedColumns;
 			return atlReplaceNulls;
 		}
 	}

@@ -31,7 +31,7 @@ public class AtlCommandControlReplaceStringControl : AtlCommandControlBase
 			{
 				ReplaceNullStringsWithBlanks = true
 			};
-			((AtlCleanseData)atlReplaceNulls).Columns = AtlSelectedColumns;
+			atlReplaceNulls.Columns = AtlSelectedColumns;
 			return atlReplaceNulls;
 		}
 	}

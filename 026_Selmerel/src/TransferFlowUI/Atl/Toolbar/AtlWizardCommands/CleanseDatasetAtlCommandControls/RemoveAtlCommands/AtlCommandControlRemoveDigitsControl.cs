@@ -33,7 +33,7 @@ public class AtlCommandControlRemoveDigitsControl : AtlCommandControlBase
 			{
 				RemoveDigits = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

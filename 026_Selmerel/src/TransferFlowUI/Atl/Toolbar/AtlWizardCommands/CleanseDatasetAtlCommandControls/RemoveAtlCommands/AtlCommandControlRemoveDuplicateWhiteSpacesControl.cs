@@ -31,7 +31,7 @@ public class AtlCommandControlRemoveDuplicateWhiteSpacesControl : AtlCommandCont
 			{
 				RemoveDuplicateWhitespaces = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

@@ -31,7 +31,7 @@ public class AtlCommandControlRemoveLettersCommandControlControl : AtlCommandCon
 			{
 				RemoveLetters = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

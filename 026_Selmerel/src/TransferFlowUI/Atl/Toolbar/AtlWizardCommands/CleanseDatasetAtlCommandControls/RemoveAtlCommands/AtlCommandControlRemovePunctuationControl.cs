@@ -31,7 +31,7 @@ public class AtlCommandControlRemovePunctuationControl : AtlCommandControlBase
 			{
 				RemovePunctuationCharacters = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

@@ -31,7 +31,7 @@ public class AtlCommandControlRemoveTabsAndLineBreaksControl : AtlCommandControl
 			{
 				RemoveTabsAndLineBreaks = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

@@ -31,7 +31,7 @@ public class AtlCommandControlRemoveTraiLeadControl : AtlCommandControlBase
 			{
 				RemoveLeadingAndTrailingWhitespaces = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}

@@ -31,7 +31,7 @@ public class AtlCommandControlRemoveWhiteSpacesControl : AtlCommandControlBase
 			{
 				RemoveAllWhitespaces = true
 			};
-			((AtlCleanseData)atlRemoveCharacters).Columns = AtlSelectedColumns;
+			atlRemoveCharacters.Columns = AtlSelectedColumns;
 			return atlRemoveCharacters;
 		}
 	}
