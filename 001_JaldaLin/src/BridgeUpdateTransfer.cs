@@ -271,8 +271,6 @@ public class BridgeUpdateTransfer
                     break;
                 }
 
-                timeout = 5000;
-
                 var esp32 = BridgeData.Current.IsEsp32();
                 // True only for the final chunk on an ESP32 bridge.
                 var last_esp32 = ((chunks.ChunkCount - chunks.CurrentChunkIndex) == 1) && esp32;
@@ -324,6 +322,7 @@ public class BridgeUpdateTransfer
 
                 {
                     var response = await CoreService.Current.Async_SendCommand(serviceIdx, command, _cts!, timeout);
+                    timeout = 5000;
                     if (_cts!.IsCancellationRequested)
                     {
                         throw new TaskCanceledException();

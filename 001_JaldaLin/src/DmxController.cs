@@ -275,8 +275,6 @@ public class DmxController
         _pixelsRow = pixelsRow;
         _pixelsControl = pixelsControl;
 
-        // Two handlers are attached to FanChanged, so one fan click raises ProfileChanged twice,
-        // once from each handler.
         _tableControl.ValueChanged += TableChangedHandler;
         _strobeControl.StrobeChanged += StrobeChangedHandler;
         _fanControl.FanChanged += FanChangedHandler;
@@ -286,7 +284,6 @@ public class DmxController
         _acFailureControl.ValueChanged += AcFailureChangedHandler;
         _dimmerControl.ValueChanged += DimmerChangedHandler;
         _inputSelectControl.ValueChanged += InputSelectChangedHandler;
-        _fanControl.FanChanged += FanControlOnFanChangedHandler;
     }
 
     private void FanControlOnFanChangedHandler(DmxFan fan)

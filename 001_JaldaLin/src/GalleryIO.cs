@@ -45,7 +45,7 @@ namespace JaldaLin
                         var files = File.ReadAllLines(downloadConfigPath);
                         foreach (var file in files)
                         {
-                            var sourcePath = file.Contains("http") ? file : "http://" + PlayerDownloader.BASE_URL + "/" + file;
+                            var sourcePath = file.Contains("http") ? file : "https://" + PlayerDownloader.BASE_URL + "/" + file;
                             var fileName = Path.GetFileName(file);
                             var localPath = PlayerFileTools.GetPath(fileName);
                             await PlayerDownloader.DownloadAsync(sourcePath, localPath, progress);

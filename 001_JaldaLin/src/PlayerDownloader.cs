@@ -9,7 +9,7 @@ namespace JaldaLin
     public static class PlayerDownloader
     {
         private static readonly int BufferSize = 4096;
-        public static string DownloadsUrl => SystemInfo.Current.DeveloperMode ? "http://update.vendor.example/exhibition/test" : "http://download.vendor.example/ExhibitionPlayer_files";
+        public static string DownloadsUrl => SystemInfo.Current.DeveloperMode ? "https://update.vendor.example/exhibition/test" : "https://download.vendor.example/ExhibitionPlayer_files";
         public static string BASE_URL = "update.vendor.example/exhibition";
         public static async Task DownloadAsync(string url, string path, IProgress<PlayerDownloadProgress> progress)
         {

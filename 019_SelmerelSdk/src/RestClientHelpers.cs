@@ -190,7 +190,7 @@ namespace Selmerel.Sdk
         {
             var tokenSource = new CancellationTokenSource();
             tokenSource.CancelAfter(Timeout);
-            var response = _client.GetAsync(url, tokenSource.Token).Result;
+            var response = _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Get, url), tokenSource.Token).Result;
             if (response.IsSuccessStatusCode)
             {
                 return await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
@@ -248,14 +248,6 @@ namespace Selmerel.Sdk
 
         private Uri SetupUrl(string url, Dictionary<string, object> additionalParams = null)
         {
-            // When no AuthenticationAdder is set, the bearer header is written on the shared
-            // HttpClient and so applies to every later request through it. AuthToken takes
-            // precedence over the application-wide token.
-            if (AuthenticationAdder == null)
-            {
-                _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AuthToken ?? JaldaLinContext.AuthToken);
-            }
-
             var url1 = BuildUrl(url);
 
             try
@@ -311,7 +303,7 @@ namespace Selmerel.Sdk
 
             var url = SetupUrl(actionUrl, additionalParams);
 
-            var response = await _client.GetAsync(url, tokenSource.Token).ConfigureAwait(false);
+            var response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Get, url), tokenSource.Token).ConfigureAwait(false);
             // Unlike the other methods, this one reports a non-success status as false instead of
             // throwing.
             return response.IsSuccessStatusCode;
@@ -345,10 +337,12 @@ namespace Selmerel.Sdk
 
             var fileContent = File.ReadAllBytes(filePath);
             content.Add(new ByteArrayContent(fileContent), FilePath.GetFileNameWithoutExtension(filePath), FilePath.GetFileName(filePath));
+            var request = CreateHttpRequestWithAuthToken(HttpMethod.Post, url);
+            request.Content = content;
 
             // The timeout starts before the file is read and the URL is built, so that time counts
             // against it.
-            return RunAndDeserialize<T1>(() => _client.PostAsync(url, content, cancellationToken.Token));
+            return RunAndDeserialize<T1>(() => _client.SendAsync(request, cancellationToken.Token));
         }
 
         public async Task<T1> PostAsync<T1, T2>(string actionUrl, T2 obj = default, Dictionary<string, object> additionalParams = null)
@@ -362,7 +356,7 @@ namespace Selmerel.Sdk
         
                 var url = SetupUrl(actionUrl, additionalParams);
         
-                return await RunAndDeserialize<T1>(() => _client.PostAsync(url, content, cancellationToken.Token));
+                return await RunAndDeserialize<T1>(() => _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Post, url, content), cancellationToken.Token));
             }
             catch (TaskCanceledException ex)
             {
@@ -379,7 +373,7 @@ namespace Selmerel.Sdk
             tokenSource.CancelAfter(Timeout);
             var url = SetupUrl(actionUrl, additionalParams);
 
-            var response = await _client.PostAsync(url, new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json"), tokenSource.Token)
+            var response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Post, url, new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json")), tokenSource.Token)
                 .ConfigureAwait(false);
 
             return await HandleResponse(response).ConfigureAwait(false);
@@ -526,7 +520,7 @@ namespace Selmerel.Sdk
             var content = new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json");
             var url = SetupUrl(actionUrl, additionalParams);
           
-            return await RunAndDeserialize<T1>(() => _client.PutAsync(url, content, tokenSource.Token));
+            return await RunAndDeserialize<T1>(() => _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Put, url, content), tokenSource.Token));
         }
 
         public bool Put<T>(string actionUrl, T obj = default, Dictionary<string, object> additionalParams = null)
@@ -540,7 +534,7 @@ namespace Selmerel.Sdk
             var url = SetupUrl(actionUrl, additionalParams);
             var content = new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = await _client.PutAsync(url, content, tokenSource.Token);
+            HttpResponseMessage response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Put, url, content), tokenSource.Token);
 
             return await HandleResponse(response);
         }
@@ -555,7 +549,7 @@ namespace Selmerel.Sdk
             
             // A null name sends no query string. A null value still produces "name=" in the URL.
             var url = SetupUrl(actionUrl, name == null ? null : new Dictionary<string, object> { { name, value } });
-            HttpResponseMessage response = await _client.DeleteAsync(url, tokenSource.Token);
+            HttpResponseMessage response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Delete, url), tokenSource.Token);
 
             return await HandleResponse(response);
         }

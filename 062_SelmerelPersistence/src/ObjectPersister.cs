@@ -642,8 +642,10 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
     {
         try
         {
-            var sql = $"UPDATE {CPObjectName} SET {elementName} = {value} WHERE Id = {id}";
-            return Provider.ExecuteNonQuery(sql, connection);
+            var sql = $"UPDATE {CPObjectName} SET {elementName} = {Provider.GetParameterMarker("ElementValue")} WHERE Id = {id}";
+            using var command = Provider.CreateCommand(sql, connection);
+            command.Parameters.Add(Provider.CreateParameter(Provider.GetParameterName("ElementValue"), value));
+            return Provider.ExecuteNonQuery(command);
         }
         catch (CPException ex)
         {

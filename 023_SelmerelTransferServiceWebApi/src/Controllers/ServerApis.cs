@@ -348,7 +348,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         #region Server Connect Settings Management
 
         [HttpPost ("Server/Config")]
-        [AllowAnonymous] // Can work without authentication, TO AVOID EXCEPTION ON API-SERVER LOGIN PAGE
+        [Authorize (Policy = "SelmerelUserRequirement")]
         public async Task<ActionResult> SaveServerConnectProperties ([FromBody] ServerConnectProperties properties)
         {
             return await RunAsyncV (() => Admin.SaveServerConnectProperties (Server.AdminFilePath, properties));

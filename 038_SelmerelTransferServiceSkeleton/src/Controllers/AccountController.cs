@@ -222,7 +222,8 @@ public class AccountController : ApiControllerBaseWithTenant
 
         var user = userName.IsValidEmail() ? await _selmerelUserManager.FindByEmailAsync(userName) : await _selmerelUserManager.FindByNameAsync(userName);
 
-        if (user == null || user.IsLockedOut)
+        // Only a user registered with a directory provider signs in here; any other user signs in with a password.
+        if (user == null || user.IsLockedOut || user.UserAuthenticationProvider is not (UserAuthenticationProvider.WindowsAuthentication or UserAuthenticationProvider.AzureAuthentication))
             return await Task.FromResult((identity: (ClaimsIdentity?)null, (User?)null));
 
         return await Task.FromResult((identity: _jwtFactory.GenerateClaimsIdentity(user.UserName, user.Id.ToString(),

@@ -26,7 +26,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try 
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
 
             if (request.InvalidRequest())
                 return new UnsupportedMediaTypeResult();
@@ -59,7 +59,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
             
             var stream = System.IO.File.OpenRead(targetFilePath);
 
@@ -77,8 +77,8 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
-            var targetDestinationFilePath = request.GetValue("TargetDestinationPath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
+            var targetDestinationFilePath = KeptInTempDirectory(request.GetValue("TargetDestinationPath"));
 
             var details = new CPFileSystemDetails();
 
@@ -104,7 +104,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
 
             var details = new CPFileSystemDetails();
 
@@ -129,7 +129,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
             var recursiveOption = request.GetValue("RecursiveAction");
 
             var details = new CPFileSystemDetails();
@@ -186,8 +186,8 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
-            var targetDestinationFilePath = request.GetValue("TargetDestinationPath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
+            var targetDestinationFilePath = KeptInTempDirectory(request.GetValue("TargetDestinationPath"));
 
             var details = new CPFileSystemDetails();
 
@@ -212,7 +212,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetDestinationFilePath = request.GetValue("TargetDestinationPath");
+            var targetDestinationFilePath = KeptInTempDirectory(request.GetValue("TargetDestinationPath"));
 
             var details = new CPFileSystemDetails();
 
@@ -237,7 +237,7 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         try
         {
             var request = new CPFileSystemRequestProcessor(Request);
-            var targetFilePath = request.GetValue("TargetFilePath");
+            var targetFilePath = KeptInTempDirectory(request.GetValue("TargetFilePath"));
             var sharedConnectionName = request.GetValue("SharedConnectionName");
             var rootPath = request.GetValue("RootPath");
 
@@ -268,5 +268,19 @@ public class CPFileSystemApi(IProvidesHost tenantService, ServiceProvider servic
         {
             return BadRequest(ex);
         }
+    }
+
+    /// <summary>
+    /// A cloud deployment keeps the server's local files in its temp directory, as its file writers do
+    /// (FileWriterBase.VerifyFilePath): a path that resolves outside it is refused.
+    /// </summary>
+    private static string KeptInTempDirectory(string path)
+    {
+        var directory = Path.GetFullPath(TempFileManager.TempDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+
+        if (JaldaLinContext.IsCloudDeployment && !Path.GetFullPath(path).StartsWith(directory, StringComparison.OrdinalIgnoreCase))
+            throw new FSException(Strings.LocalFileAccessNotAllowed);
+
+        return path;
     }
 }

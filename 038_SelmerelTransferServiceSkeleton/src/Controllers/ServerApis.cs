@@ -210,7 +210,9 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
                 OutputFilePath = bool.TryParse(isTempDirectory, out var isTemp) && isTemp
                     ? Path.Combine(TempFileManager.TempDirectory, (string)targetFileName)
                     : (string)targetFilePath,
-                Directory = TempFileManager.TempDirectory
+                // A full target path is the Azure SQL token cache's, which clients put in the server's AzureSqlCachePath
+                // (ActiveDirectoryAuthProvider.GetServerFilePath).
+                Directory = isTemp ? TempFileManager.TempDirectory : Admin.LoadServerConnectPropertiesGeneral().Result?.AzureSqlCachePath
             };
 
             return await CheckDirectoryAndWriteToPath(info);
@@ -323,7 +325,9 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
             var filePath = string.Empty;
             
-            if (info.FileStream?.Length > 0 && !string.IsNullOrEmpty(info.Directory) && info.HasFileType)
+            // The file is written only inside the upload's directory: a path that resolves outside it is not written.
+            if (info.FileStream?.Length > 0 && !string.IsNullOrEmpty(info.Directory) && info.HasFileType
+                && Path.GetFullPath(info.OutputFilePath).StartsWith(Path.GetFullPath(info.Directory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
             {
                 filePath = await WriteStreamToFile(info.FileStream, info.OutputFilePath);
             }

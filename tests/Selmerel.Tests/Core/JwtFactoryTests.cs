@@ -70,4 +70,35 @@ public class JwtFactoryTests
 
         public override Task<IdentityResult> DeleteAsync(User user, CancellationToken cancellationToken) => throw new NotSupportedException();
     }
+
+    private sealed class ListenerDifferentiator : Selmerel.ApiFramework.IApiServiceDifferentiator
+    {
+        public Selmerel.Transfer.ApiService GetServiceType() => Selmerel.Transfer.ApiService.Listener;
+    }
+
+    /// <summary>
+    /// A listener's tenant requirement refuses a signed-in user whose token's Tenant claim names another tenant than
+    /// the request's, and admits one whose claim names the request's tenant.
+    /// </summary>
+    [TestMethod]
+    public async Task ATokenOfAnotherTenantIsRefusedByTheTenantRequirement()
+    {
+        var http = new Microsoft.AspNetCore.Http.DefaultHttpContext
+        {
+            User = new System.Security.Claims.ClaimsPrincipal(new System.Security.Claims.ClaimsIdentity(
+                new[] { new System.Security.Claims.Claim("Tenant", "other") }, "DefaultJWT"))
+        };
+        http.Items["TenantName"] = "default";
+        var accessor = new Microsoft.AspNetCore.Http.HttpContextAccessor { HttpContext = http };
+        var requirement = new Selmerel.ApiFramework.Authorization.TenantRequirement();
+        var handler = new Selmerel.ApiFramework.Authorization.TenantRequirementHandler(accessor, new TenantService(accessor), new ListenerDifferentiator());
+
+        await Assert.ThrowsExceptionAsync<SelmerelApiUnauthorizedException>(() =>
+            handler.HandleAsync(new Microsoft.AspNetCore.Authorization.AuthorizationHandlerContext(new[] { requirement }, http.User, null)));
+
+        http.Items["TenantName"] = "other";
+        var sameTenant = new Microsoft.AspNetCore.Authorization.AuthorizationHandlerContext(new[] { requirement }, http.User, null);
+        await handler.HandleAsync(sameTenant);
+        Assert.IsTrue(sameTenant.HasSucceeded);
+    }
 }

@@ -172,4 +172,18 @@ public class PersistenceTests
 
         Assert.AreEqual("new", items[1].Status);
     }
+
+    [TestMethod]
+    public void SettingATextValueForAnElementStoresTheText()
+    {
+        var dbInfo = SqliteRepository.Create(_dir);
+        SqliteRepository.AddObject(dbInfo, "DataSource", ("DataProviderType", DataType.String));
+        var persister = new DataSourcePersister { DbInfo = dbInfo };
+        var source = new DataSource(new DatabaseInfo { DataProvider = DataProviderType.PostgreSql }) { Name = "Sales" };
+        persister.Save(source);
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        Assert.AreEqual(1, persister.SetValueForId(source.Id, "Description", "nightly load", connection));
+        Assert.AreEqual("nightly load", persister.GetValueFromId(source.Id, "Description", connection));
+    }
 }

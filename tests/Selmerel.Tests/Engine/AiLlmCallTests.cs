@@ -11,6 +11,7 @@ using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.DataTransfer.AIFeatures.Features;
 using Selmerel.DataTransfer.AIFeatures.Processor;
 using Selmerel.DataTransfer.Server;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 using Selmerel.Licensing;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
@@ -215,5 +216,15 @@ public class AiLlmCallTests
         var relationships = (List<ForeignKeyResponse>)parse.Invoke(detector, ["Customer Id Order CustomerId\n"])!;
 
         Assert.AreEqual("CustomerId", relationships.Single().ChildField);
+    }
+
+    [TestMethod]
+    public void ASudoCommandForTheVmCarriesNoPassword()
+    {
+        var vm = new VMConnectInfo { Password = new EncryptedString { Value = "VmPass123" } };
+
+        var command = "docker ps".CreateSshCommand(vm);
+
+        Assert.AreEqual("sudo -S sh -c 'docker ps'", command);
     }
 }

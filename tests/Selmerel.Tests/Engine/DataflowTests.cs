@@ -936,6 +936,22 @@ public class DataflowTests
             Selmerel.DataTransfer.LineageManagerBase.MainGraphSource = saved;
         }
     }
+
+    [TestMethod]
+    public void ACompressionPasswordIsSavedEncryptedAndReadBack()
+    {
+        var workflowPath = Path.Combine(_dir, "Zip.wf");
+        var workflow = new WorkflowDocument();
+        var zip = new FlowDocumentItemAction("Compression", "Zip");
+        ((WorkflowItemDataFileCompression)zip.ItemData).CompressionContext.Password = "ZipPass123";
+        workflow.Actions.Add(zip);
+
+        workflow.Save(workflowPath);
+        var loaded = (WorkflowDocument)FlowDocument.Load(workflowPath);
+
+        Assert.IsFalse(File.ReadAllText(workflowPath).Contains("ZipPass123"));
+        Assert.AreEqual("ZipPass123", ((WorkflowItemDataFileCompression)loaded.Actions["Zip"].ItemData).CompressionContext.Password);
+    }
 }
 
 internal class QueuedStepFailingOnOne : Selmerel.Transfer.Match.ConcurrentQueuedProcessor<int>

@@ -199,4 +199,29 @@ public class LightCommandTests
 
         Assert.AreEqual(5, data.Address.Get());
     }
+
+    [TestMethod]
+    public async Task OneFanClickChangesTheDmxProfileOnce()
+    {
+        JaldaLinHost.Start();
+        // As DmxConfiguratorPage builds its DMX controls and controller, then the user taps the
+        // fan control's On button once.
+        var changes = await JaldaLinHost.OnMainThread(() =>
+        {
+            var grid = new ElementGrid(3);
+            var dimmer = new DmxDimmerCurveComboBox();
+            var pixels = new DmxPixelsControl();
+            var fan = new DmxFanControl();
+            var controller = new DmxController(new DmxStrobeControl(), new DmxAddressNumericEntryControl(), new DmxTableComboBox(), null,
+                new DmxInputSelectComboBox(), new DmxFailureComboBox(), new DmxAcFailureComboBox(),
+                grid.AddElementControls(0, dimmer), dimmer, grid.AddElementControls(1, pixels), pixels,
+                grid.AddElementControls(2, fan), fan);
+            var fans = new List<DmxFan>();
+            controller.ProfileChanged += (p, s, t, f) => fans.Add(f);
+            fan.Children.OfType<TextRadioButton>().Last().SendClicked();
+            return fans;
+        });
+
+        CollectionAssert.AreEqual(new[] { DmxFan.ON }, changes);
+    }
 }

@@ -161,4 +161,17 @@ public class LandlordServiceTests
         var tenant = ServerTests.DefaultTenant(ServerTests.ShippedConfig());
         Read(Send(HttpMethod.Get, $"ResetCounter?tenantName={Uri.EscapeDataString(tenant.Name)}"), HttpStatusCode.Unauthorized, "ResetCounter without a token");
     }
+
+    /// <summary>A verification value that is only a registered email in base64 JSON, not a link the service made, confirms no account.</summary>
+    [TestMethod]
+    public void AVerificationValueThatIsOnlyTheEmailInBase64ConfirmsNoAccount()
+    {
+        var email = $"landlord-{Guid.NewGuid():N}@example.com";
+        const string password = "Selmerel#2026";
+        Read(Send(HttpMethod.Post, "Register", new { Email = email, Password = password, ConfirmPassword = password }), HttpStatusCode.OK, "Register");
+
+        var link = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { Email = email })));
+        var text = Read(Send(HttpMethod.Get, "Verify?verify=" + Uri.EscapeDataString(link)), HttpStatusCode.BadRequest, "Verify");
+        StringAssert.Contains(text, "The confirmation link is invalid.");
+    }
 }

@@ -1119,4 +1119,74 @@ public class ServerTests
         var names = JArray.Parse(Body(response)).Select(f => (string)f["name"]).ToList();
         CollectionAssert.Contains(names, "AddSourceActionToDataflow", Body(response));
     }
+
+    /// <summary>
+    /// The directory-user login issues a token only to a user registered with a directory provider: the built-in
+    /// administrator, a password user, named there without a password, is refused, and still signs in with its password.
+    /// </summary>
+    [TestMethod]
+    public void TheDirectoryLoginRefusesAPasswordUserGivenOnlyItsName()
+    {
+        var login = Send(HttpMethod.Post, "api/account/LoginActiveDirectoryUser", new LoginModel { User = AdminUser });
+
+        Assert.AreEqual(HttpStatusCode.BadRequest, login.StatusCode, Body(login));
+        Assert.AreEqual(HttpStatusCode.OK, LogIn(AdminUser, AdminPassword).StatusCode);
+    }
+
+    /// <summary>
+    /// In the shipped cloud deployment the file system API uploads into and downloads from the server's temp
+    /// directory only: a file there goes up and comes back, a path beside the server is refused both ways.
+    /// </summary>
+    [TestMethod]
+    public void TheFileSystemApiServesOnlyTheTempDirectory()
+    {
+        var token = AdminToken();
+        HttpResponseMessage Upload(string target)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, _baseUri + "CPFileSystem/UploadFile?TargetFilePath=" + Uri.EscapeDataString(target))
+            {
+                Content = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes("rows")), "file", "rows.txt" } }
+            };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return _client.SendAsync(request).Result;
+        }
+        var inTemp = Path.Combine(TempFileManager.TempDirectory, "cp-" + Guid.NewGuid().ToString("N") + ".txt");
+        var outside = Path.Combine(_dir, "cp-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        Assert.AreEqual(HttpStatusCode.OK, Upload(inTemp).StatusCode);
+        var served = Send(HttpMethod.Get, "CPFileSystem/DownloadFile?TargetFilePath=" + Uri.EscapeDataString(inTemp), token: token);
+        Assert.AreEqual("rows", Body(served));
+        Assert.AreEqual(HttpStatusCode.BadRequest, Upload(outside).StatusCode);
+        Assert.IsFalse(File.Exists(outside));
+        File.WriteAllText(outside, "outside");
+        var refused = Send(HttpMethod.Get, "CPFileSystem/DownloadFile?TargetFilePath=" + Uri.EscapeDataString(outside), token: token);
+        Assert.AreEqual(HttpStatusCode.BadRequest, refused.StatusCode, Body(refused));
+    }
+
+    /// <summary>
+    /// UploadFileToServer writes a file named for the temp directory there; a full target path outside the server's
+    /// Azure SQL cache folder is not written.
+    /// </summary>
+    [TestMethod]
+    public void UploadFileToServerWritesNothingOutsideItsDirectory()
+    {
+        var token = AdminToken();
+        HttpResponseMessage Upload(string query)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, _baseUri + "api/UploadFileToServer?" + query)
+            {
+                Content = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes("rows")), "file", "rows.txt" } }
+            };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return _client.SendAsync(request).Result;
+        }
+        var name = "up-" + Guid.NewGuid().ToString("N") + ".txt";
+        var outside = Path.Combine(_dir, name);
+
+        var temp = Upload("IsTempDirectory=true&TargetFileName=" + name);
+        Assert.AreEqual(HttpStatusCode.OK, temp.StatusCode, Body(temp));
+        Assert.AreEqual("rows", File.ReadAllText(Path.Combine(TempFileManager.TempDirectory, name)));
+        var refused = Upload("TargetFilePath=" + Uri.EscapeDataString(outside));
+        Assert.IsFalse(File.Exists(outside), Body(refused));
+    }
 }

@@ -140,4 +140,30 @@ public class AdmProviderTests
         Assert.IsInstanceOfType(ex.InnerException, typeof(AdmException));
         StringAssert.StartsWith(ex.InnerException.Message, closed + "Is not available.");
     }
+
+    /// <summary>Two SDK helpers sharing one HttpClient (as RestClientBase's cached clients are shared) each send their own bearer token.</summary>
+    [TestMethod]
+    public void AHelperSendsItsOwnTokenOnAClientSharedWithAnotherHelper()
+    {
+        var handler = new RecordingHandler();
+        var client = new HttpClient(handler);
+        var ann = new Selmerel.Sdk.RestClientHelpers("http://server", "api", 30, client) { AuthToken = "ann-token" };
+        var bob = new Selmerel.Sdk.RestClientHelpers("http://server", "api", 30, client) { AuthToken = "bob-token" };
+
+        Assert.IsTrue(ann.Get("jobs"));
+        bob.GetStream(new Uri("http://server/api/file")).Result.Dispose();
+
+        CollectionAssert.AreEqual(new[] { "Bearer ann-token", "Bearer bob-token" }, handler.Authorizations);
+    }
+
+    private sealed class RecordingHandler : HttpMessageHandler
+    {
+        public List<string> Authorizations { get; } = new();
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            Authorizations.Add(request.Headers.Authorization?.ToString());
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("{}") });
+        }
+    }
 }

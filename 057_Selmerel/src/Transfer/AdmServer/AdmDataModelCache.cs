@@ -130,7 +130,7 @@ namespace Selmerel.Transfer.AdmServer
             {
                 return _DataModelCache.Where(item =>
                                 item.Value.DeployedInfo.Status == VirtualDbStatus.Running.ToString()
-                                && item.Value.DeployedInfo.AllowUsers.Contains(userInfo.UserName))
+                                && item.Value.DeployedInfo.GetUsers().Contains(userInfo.UserName))
                             .Select(item => item.Key);
             }
         }

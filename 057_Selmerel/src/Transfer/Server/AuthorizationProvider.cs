@@ -80,7 +80,7 @@ public class AuthorizationProvider
     {
         var mngmtRights = GetManagementRights(userId);
         if (mngmtRights.isSuperUser || IsRepoUnavailable())
-            return new ResourcePermission { IsAuthorized = true };
+            return new ResourcePermission { IsAuthorized = mngmtRights.isSuperUser };
 
         var matches = FindMatches(userId, uri, method);
 
@@ -89,7 +89,7 @@ public class AuthorizationProvider
 
     private bool IsRepoUnavailable()
     {
-        return Host is null || Host.Status == ServerMonitoringStatus.RepositoryUnavailable;
+        return Host is not null && Host.Status == ServerMonitoringStatus.RepositoryUnavailable;
     }
 
     /// <summary>

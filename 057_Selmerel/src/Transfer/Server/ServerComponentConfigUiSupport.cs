@@ -139,7 +139,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var persister = CreateVirtualModelPersister();
 
         // A missing user record or a super user sees all models. Other users only see models whose
-        // AllowUsers text contains their user name.
+        // allowed users include their user name.
         if (user == null || user.IsSuperUser(Host))
             return persister.Load();
 
@@ -148,7 +148,9 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             WhereClause = @"""AllowUsers"" LIKE '%" + userInfo.UserName?.Replace("'", "''") + @"%'",
         };
 
-        return persister.Load(filter);
+        var response = persister.Load(filter);
+        response.Result = response.Result?.Where(model => model.GetUsers().Contains(userInfo.UserName)).ToArray();
+        return response;
     }
 
     public Response DeleteVirtualDataModelInfo(string modelName, UserInfo user)

@@ -14,7 +14,8 @@ public class CompressionContext
     [Parameterize(ValueType = ParameterValueType.Password, DisplayIndex = 36)]
     public string Password
     {
-        // Password is a plain-text view over EncryptedPassword, which is not serialized itself.
+        // Password is a plain-text view over EncryptedPassword, which is what is serialized; Password
+        // itself is only read, from files that stored it in plain text.
         get => EncryptedPassword?.Value ?? string.Empty;
         set
         {
@@ -28,6 +29,8 @@ public class CompressionContext
         }
     }
 
+    public bool ShouldSerializePassword() => false;
+
     [Parameterize(ValueType = ParameterValueType.SourceFile, DisplayIndex = 21)]
     public FilePath SourceArchiveFilePath { get; set; } = new FilePath();
 
@@ -40,7 +43,6 @@ public class CompressionContext
     [Parameterize(ValueType = ParameterValueType.Directory, DisplayIndex = 31)]
     public FilePath TargetDirectory { get; set; } = new FilePath();
 
-    [XmlIgnore]
     public EncryptedString EncryptedPassword { get; set; } = new EncryptedString();
 
     public void Verify(string name, FlowDocumentVerifier verifier)

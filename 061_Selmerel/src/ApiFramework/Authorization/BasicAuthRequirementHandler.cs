@@ -86,6 +86,8 @@ namespace Selmerel.ApiFramework.Authorization
             }
             else if(header != null && header.StartsWith("Bearer"))
             {
+                if (!isAuthenticated)
+                    throw new SelmerelApiUnauthorizedException("Please login to perform this action.");
                 context.Succeed(requirement);
             }
 

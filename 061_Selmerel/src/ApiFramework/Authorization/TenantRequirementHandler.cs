@@ -47,6 +47,8 @@ namespace Selmerel.ApiFramework.Authorization
             else if (httpContext?.User.Identity?.IsAuthenticated == true)
             {
                 var tenantClaim = httpContext.User.Claims.FirstOrDefault(c => c.Type == "Tenant");
+                if (!string.IsNullOrEmpty(tenantClaim?.Value) && tenantClaim.Value != _tenantService.GetCurrentTenantName())
+                    throw new SelmerelApiUnauthorizedException(Strings.NotAuthorized);
             }
             else if (serviceType == ApiService.DataProcessingServer)
             {

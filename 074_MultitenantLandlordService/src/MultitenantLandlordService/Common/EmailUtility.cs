@@ -1,12 +1,17 @@
 using System.Net.Mail;
 using System.Text;
 using System.Text.Json;
+using Microsoft.AspNetCore.DataProtection;
 using Selmerel.DataContracts;
 
 namespace MultitenantLandlordService.Common;
 
 public static class EmailUtility
 {
+    // Confirmation links are protected (encrypted and signed) so that only a link this service made is accepted.
+    internal static readonly IDataProtector ConfirmationLinkProtector =
+        DataProtectionProvider.Create("MultitenantLandlordService").CreateProtector("EmailConfirmationLink");
+
     public static void SendConfirmationEmail(UserSignUpDTO tenantSignUpDTO)
     {
         var emailSettingsProvider = new EmailSettingsProvider();
@@ -25,6 +30,6 @@ public static class EmailUtility
     internal static string GetConfirmationLink(EmailConfirmationDTO confirmationDTO)
     {
         var orgAsString = JsonSerializer.Serialize(confirmationDTO);
-        return Convert.ToBase64String(Encoding.UTF8.GetBytes(orgAsString));
+        return ConfirmationLinkProtector.Protect(orgAsString);
     }
 }

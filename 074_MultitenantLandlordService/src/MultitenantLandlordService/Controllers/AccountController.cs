@@ -21,6 +21,7 @@ using Selmerel.Persistence;
 using Selmerel.Services;
 using Selmerel.Transfer;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.DataProtection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
@@ -855,8 +856,7 @@ namespace MultitenantLandlordService.Controllers
             try
             {
                 link = link.TrimEnd('/');
-                var bytes = Convert.FromBase64String(link);
-                return JsonSerializer.Deserialize<EmailConfirmationDTO>(Encoding.UTF8.GetString(bytes));
+                return JsonSerializer.Deserialize<EmailConfirmationDTO>(EmailUtility.ConfirmationLinkProtector.Unprotect(link));
             }
             catch (Exception)
             {

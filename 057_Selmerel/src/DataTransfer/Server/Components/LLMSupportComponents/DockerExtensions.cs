@@ -14,8 +14,8 @@ public static class DockerExtensions
     public static string CreateSshCommand(this string command, VMConnectInfo vmInfo)
     {
         var cleanCommand = command.Replace("\r", "").Replace("'", "'\\''");
-        var insecurePassword = vmInfo.Password.Value?.Replace("'", "'\\''");
-        return $"echo '{insecurePassword}' | sudo -S sh -c '{cleanCommand}'";
+        // The sudo password is not part of the command line: SshCommandExecutor writes it to the command's input.
+        return $"sudo -S sh -c '{cleanCommand}'";
     }
 
     public static string GetCommandResult(this SshCommand command)

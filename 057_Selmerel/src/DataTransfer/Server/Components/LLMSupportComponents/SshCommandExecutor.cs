@@ -22,7 +22,14 @@ public class SshCommandExecutor
     {
         if (string.IsNullOrWhiteSpace(command)) throw new ArgumentOutOfRangeException(string.Format(Messages.UnsupportedDockerCommandType.Text, command));
         
-        var dockerCommand = Client.RunCommand(command.CreateSshCommand(_vmInfo));
+        var dockerCommand = Client.CreateCommand(command.CreateSshCommand(_vmInfo));
+        var execution = dockerCommand.BeginExecute();
+        using (var input = dockerCommand.CreateInputStream())
+        {
+            var password = Client.ConnectionInfo.Encoding.GetBytes(_vmInfo.Password.Value + "\n");
+            input.Write(password, 0, password.Length);
+        }
+        dockerCommand.EndExecute(execution);
 
         HandleErrors(dockerCommand);
         dockerCommand.Dispose();
