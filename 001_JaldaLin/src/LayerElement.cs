@@ -257,8 +257,8 @@ namespace JaldaLin
             var geometryEditor = _editor.FindLayerGeometryEditor(Layer);
             if (sender != geometryEditor)
             {
-                // Only geometry and tilt changes are passed to the geometry editor.
-                if (layerParam == LayerParam.Geometry || layerParam == LayerParam.Tilt)
+                // Only start and length changes are passed to the geometry editor.
+                if (layerParam == LayerParam.Start || layerParam == LayerParam.Length)
                 {
                     geometryEditor?.OnLayerChangedHandler(layerParam);
                 }

@@ -13,9 +13,9 @@ public static class MapDraw {
     /// IconSize*ScaleX wide.
     /// </summary>
     public static void DrawTarget(MapDrawContext context, ITarget target, SKPoint location, Microsoft.Maui.Graphics.Color borderColor) {
-        // Restore pops the canvas state saved by the caller; the translate at the end undoes the
-        // one made here, so the caller's origin is unchanged.
-        context.Canvas.Restore();
+        // Save keeps the caller's canvas state; the Restore at the end brings it back, so the
+        // caller's origin is unchanged.
+        context.Canvas.Save();
         context.Canvas.Translate(location.X, location.Y);
         DrawBackground(context);
         var name = Localization.Localize(target.Name);
@@ -36,7 +36,7 @@ public static class MapDraw {
             DrawIdentifyModule(context, target.IsIdentifyActive);
         }
 
-        context.Canvas.Translate( -location.X, -location.Y);
+        context.Canvas.Restore();
     }
 
     private static void DrawBackground(MapDrawContext context) {

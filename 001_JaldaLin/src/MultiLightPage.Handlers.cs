@@ -101,6 +101,7 @@ namespace JaldaLin
             LightCommandSender.TheftAlarm(SelectedUuids, isArmed ? 1 : 0);
 
             ForEachLight(light => light.IsArmed = isArmed);
+            _theftAlarmButton.Source = ResourceHelper.GetImageSource(isArmed ? "icon_alarm_armed.png" : "icon_alarm_disarmed.png");
             _theftAlarmButton.IsSelected = isArmed;
         }
 

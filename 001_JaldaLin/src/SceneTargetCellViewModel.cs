@@ -34,7 +34,7 @@ namespace JaldaLin
 					else
 					{
 						var existing = DataService.Instance.GetExistingLastProgram(Target);
-						IsLastProgramSelected = existing.IsTile;
+						IsLastProgramSelected = existing != null && existing.IsTile;
 					}
 				}
 				else IsLastProgramSelected = false;

@@ -143,15 +143,16 @@ namespace JaldaLin
                 var lights = DataService.Instance.GetLightsForTarget(_target, _position).ToList();
                 _testButton.IsEnabled = DataService.Instance.AnyLightsForTarget(_target);
                 _lightsView.RefreshLights(lights);
-            });
 
-            // Lights are redrawn every tick, but the tapping request is resent only every 60
-            // ticks, first on tick 0.
-            if ((_refreshCounter++ % 60) == 0)
-            {
-                AddTappingRequestCommand();
-                SendCommands();
-            }
+                // Lights are redrawn every tick, but the tapping request is resent only every 60
+                // ticks, first on tick 0; on the main thread, where the page's other commands are
+                // added to the same list.
+                if ((_refreshCounter++ % 60) == 0)
+                {
+                    AddTappingRequestCommand();
+                    SendCommands();
+                }
+            });
         }
 
         // ---

@@ -151,20 +151,20 @@ namespace JaldaLin
 			_offLater.IsEnabled = b = enableButtons;
 			a.IsEnabled = b;
 
-			// The on-later button shows the power-down schedule and the off-later button the
-			// power-up schedule; swapping these changes what each button reports.
-			if (schedulePowerDown.Active)
+			// The on-later button shows the power-up schedule and the off-later button the
+			// power-down schedule, as their popups store them.
+			if (schedulePowerUp.Active)
 			{
-				_onLater.Text = FormatStandbySchedule(schedulePowerDown);
+				_onLater.Text = FormatStandbySchedule(schedulePowerUp);
 			}
 			else
 			{
 				_onLater.Text = Localization.Current.brightness_standby_later;
 			}
 
-			if (schedulePowerUp.Active)
+			if (schedulePowerDown.Active)
 			{
-				_offLater.Text = FormatStandbySchedule(schedulePowerUp);
+				_offLater.Text = FormatStandbySchedule(schedulePowerDown);
 			}
 			else
 			{

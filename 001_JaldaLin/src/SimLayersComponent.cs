@@ -36,6 +36,7 @@ internal class SimLayersComponent : SimComponent
         // reports IDLE.
         _currentBroadcastId = HexTypeConvert.ToUInt16(hex);
         _currentChunk = 0;
+        _chunkCount = 0;
         _startTickCount = Environment.TickCount;
         return null;
     }
@@ -90,8 +91,8 @@ internal class SimLayersComponent : SimComponent
 
         var crc = SelmerelUtils.Crc16(bytes, numSize);
 
-        // _chunkCount starts at 100 and nothing in this class sets it to 0, so this runs only when
-        // it is 0; e.g. length 1000 with size 300 gives 1000 / 300 + 1 = 4.
+        // OnBroadcastStart sets _chunkCount to 0, so the first data after a start sets it from the
+        // length and size; e.g. length 1000 with size 300 gives 1000 / 300 + 1 = 4.
         if (_chunkCount == 0)
         {
             _chunkCount = _length / numSize + 1;

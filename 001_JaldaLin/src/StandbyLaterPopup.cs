@@ -108,8 +108,8 @@ namespace JaldaLin {
         void InitTime() {
             // Get settings from preferences (permanently saved settings)
             var s = _type == UTC_ALARM_STANDBY.ON 
-                ? PowerSchemePref.GetPowerDownSchedule()
-                : PowerSchemePref.GetPowerUpSchedule();
+                ? PowerSchemePref.GetPowerUpSchedule()
+                : PowerSchemePref.GetPowerDownSchedule();
 
             // Apply preference values
             int hours = 20, minutes = 0;

@@ -21,7 +21,7 @@ public class EdiTxn : EdiDataBase
 	[PersistableColumn(32)]
 	public string TxnSetId { get; set; }
 
-	[PersistableColumn(32)]
+	[PersistableColumn(DbType = CoreDbType.NText)]
 	public string TxnText { get; set; }
 
 }

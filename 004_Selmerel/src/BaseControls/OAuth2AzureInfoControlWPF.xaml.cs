@@ -18,10 +18,8 @@ namespace Selmerel.BaseControls
         public OAuth2AzureInfoControlWPF(OAuth2AutheticatorInfoBase info)
         {
             InitializeComponent();
-            IntializeAuthenticationInfo(info);
-            // The combo is filled after RefreshView has already run, so the stored account type
-            // may not be shown until the view is refreshed again.
             FillAccountTypeEnum();
+            IntializeAuthenticationInfo(info);
             AssignEventHandlers();
         }
 

@@ -67,17 +67,11 @@ namespace Selmerel.IDE
 
         private void SetEventsToControl()
         {
-            // XAML already attaches these same handlers through Click attributes, so each handler
-            // runs twice per click. The second Close call then lands in an already closing window.
             OpenProjectButton.Click += OpenProjectButton_Click;
             NewProjectButton.Click += NewProjectButton_Click;
             CloseButton.Click += CloseButton_Click;
         }
 
-        /// <summary>
-        /// OnClosed runs after the window has closed, so the Close call after it does no further
-        /// closing work.
-        /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
@@ -86,7 +80,6 @@ namespace Selmerel.IDE
             {
                 MessageBoxResult = MessageBoxResult.Cancel;
             }
-            Close();
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)

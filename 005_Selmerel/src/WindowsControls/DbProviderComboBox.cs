@@ -31,8 +31,8 @@ public class DbProviderComboBox : BaseToolbarComboBoxCommand
 
             foreach (var provider in providers)
             {
-                // Items is changed from a thread-pool thread, not the UI thread.
-                Items.Add(provider);
+                // The lookups run on a thread-pool thread; each item is added on the UI thread.
+                System.Windows.Application.Current?.Dispatcher.Invoke(() => Items.Add(provider));
             }
         });
     }

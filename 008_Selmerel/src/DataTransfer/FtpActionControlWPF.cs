@@ -62,8 +62,9 @@ namespace Selmerel.DataTransfer
 			
 			// The connection editor here is always used for FTP, so the provider type is forced
 			// before the URL is shown.
-			Action.Connection.ProviderType = FSProviderType.Ftp;
-			textBoxConnectionInfo.Text = Action.Connection != null || !string.IsNullOrEmpty(Action.Connection.Url) ? Action.Connection.Url : string.Empty;
+			if (Action.Connection != null)
+				Action.Connection.ProviderType = FSProviderType.Ftp;
+			textBoxConnectionInfo.Text = Action.Connection != null && !string.IsNullOrEmpty(Action.Connection.Url) ? Action.Connection.Url : string.Empty;
 
 			fileTextBoxAndButtonLocal.FilePath = Action.LocalPath;
 			textBoxRemoteFile.Text = Action.RemotePath == null ? string.Empty : Action.RemotePath.Path;

@@ -68,9 +68,9 @@ namespace Selmerel.TransferControls
 
         private bool ValidateNumericDataType(DataType dt)
         {
-            // Only Boolean, Date and Int32 pass this check; every other type is reported as
+            // Only Integer and Real pass this check; every other type is reported as
             // non-numeric.
-            if (!dt.Equals(DataType.Boolean) && !dt.Equals(DataType.Date) && !dt.Equals(DataType.Integer))
+            if (!dt.Equals(DataType.Integer) && !dt.Equals(DataType.Real))
             {
                 string currentFieldName = LayoutFields[ComboBoxDataField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Messages.AnalyticsNonNumericData.Text, currentFieldName));

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Selmerel.Core;
 
 namespace Selmerel.TransferControls
 {
@@ -42,12 +43,12 @@ namespace Selmerel.TransferControls
 
 		private void SetKnownDefaults(string apiEndpoint)
 		{
-			// Matches on exact APIEndpoint. A match hands over the manager's own shared object, so
-			// grid edits change that entry for every later lookup.
+			// Matches on exact APIEndpoint. A match hands over a copy of the manager's shared entry,
+			// so grid edits leave the known defaults unchanged.
 			OauthRequestTokenProperty oauthRequestTokenProperty = OauthRequestTokenPropertyManager.Instance.TokenPropertyCollection.Find((OauthRequestTokenProperty p) => p.APIEndpoint == apiEndpoint);
 			if (oauthRequestTokenProperty != null)
 			{
-				CurrentInstance = oauthRequestTokenProperty;
+				CurrentInstance = oauthRequestTokenProperty.CloneObject();
 			}
 			else
 			{

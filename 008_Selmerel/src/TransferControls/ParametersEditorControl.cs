@@ -117,10 +117,14 @@ namespace Selmerel.TransferControls
                 string strType = string.Empty;
 
                 // An empty type cell is filled with Object so the row shows the type it is stored
-                // with. selectedType already defaults to Object.
+                // with. selectedType already defaults to Object. A web connection row outside a
+                // workflow shows no type and keeps its connection.
                 if (string.IsNullOrEmpty(row.Cells[_DataType].FormattedValue.ToString()))
                 {
-                    row.Cells[_DataType].Value = DataType.Any.ToString();
+                    if (row.Tag is ParameterInfoWebConnectInfo)
+                        strType = WebConnectInfoString;
+                    else
+                        row.Cells[_DataType].Value = DataType.Any.ToString();
                 }
                 else
                 {

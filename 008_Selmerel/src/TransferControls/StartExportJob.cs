@@ -40,10 +40,10 @@ namespace Selmerel.TransferControls
             switch (JobAction.SourceType)
             {
                 case ExportFormatType.DatabaseTable:
-                    labelDetailsSource.Text = JobAction.DbInfo.ToString();
+                    labelDetailsSource.Text = JobAction.DbInfo?.ToString();
                     // The table picker is bound only when IsValid(false) passes; otherwise it
                     // keeps whatever instance it had.
-                    if (JobAction.DbInfo.IsValid(false))
+                    if (JobAction.DbInfo != null && JobAction.DbInfo.IsValid(false))
                     {
                         tableInfoControl.CurrentInstance = new DataSource(JobAction.DbInfo);
                         tableInfoControl.TableInfo = JobAction.SourceTableInfo;
@@ -99,10 +99,10 @@ namespace Selmerel.TransferControls
             // source; the other controls are enabled to match the chosen type.
             tableInfoControl.Enabled = buttonDbInfoSource.Enabled = JobAction.SourceType == ExportFormatType.DatabaseTable;
 
-            // When the source is not a database the label is reset to "...", so a connection
-            // string from an earlier choice is not left on screen.
+            // When the source is not a database, or its connection is not set yet, the label is
+            // reset to "...", so a connection string from an earlier choice is not left on screen.
             labelDetailsSource.Text =
-                JobAction.SourceType == ExportFormatType.DatabaseTable
+                JobAction.SourceType == ExportFormatType.DatabaseTable && JobAction.DbInfo != null
                     ? JobAction.DbInfo.ToString()
                     : @"...";
 

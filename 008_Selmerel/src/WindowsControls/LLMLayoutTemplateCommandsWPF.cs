@@ -146,8 +146,9 @@ namespace Selmerel.WindowsControls
             try
             {
                 var llmGenerationDocument = new LLMGenerationDocument();
-                // The document is filled before the save dialog opens, from the item as it stands
-                // at this point.
+                // The editor's layout is saved onto the item first, so the document filled before
+                // the save dialog opens carries the latest edits.
+                _EditorControl.SaveLayout();
                 SetLLMGenerationDocument(llmGenerationDocument);
                 var filepath = GetFilePathUIWPF.GetFilePath(null,fileTypes,FileUsage.Write, string.Empty, false);
                 // An empty path means the dialog was cancelled, so nothing is written.
@@ -162,10 +163,6 @@ namespace Selmerel.WindowsControls
 
         private void SaveTemplate(LLMGenerationDocument lLMGenerationDocument, string filePath)
         {
-            // The editor's layout is saved onto the item only here, after the document was already
-            // filled, so edits made in the editor since the item was last updated do not reach
-            // this file.
-            _EditorControl.SaveLayout();
             var persister = new LLMGenerationTemplateDocumentPersister();
             persister.SaveXmlToFile(lLMGenerationDocument, filePath);
         }

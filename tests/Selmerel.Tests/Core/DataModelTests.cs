@@ -62,6 +62,18 @@ public class DataModelTests
         return model;
     }
 
+    [TestMethod]
+    public void ARenamedObjectKeepsItsRelationships()
+    {
+        var model = ModelOf(("Customer", "Order"));
+
+        model.RenameObject("Customer", "Client");
+
+        Assert.AreEqual(1, model.Relationships.Count);
+        Assert.AreEqual("Client", model.Relationships[0].ParentObjectName);
+        Assert.IsTrue(model.MetaObjects.Contains("Client"));
+    }
+
     [TestMethod, Timeout(10000)]
     public void TablesThatReferenceEachOtherAreOrderedByTheModel()
     {

@@ -224,4 +224,78 @@ public class LightCommandTests
 
         CollectionAssert.AreEqual(new[] { DmxFan.ON }, changes);
     }
+
+    [TestMethod]
+    public async Task DisarmingTheTheftAlarmShowsTheDisarmedIcon()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // As the lights page opens for an armed light (product 1 has a theft alarm) and the user taps
+        // its alarm button: disarming happens at once, and the icon shows the new state.
+        var light = new LightEntity { Uuid = 0x7202, Name = "Armed", ProdId = 1, HwRev = 1, IsArmed = true };
+        var icon = await JaldaLinHost.OnMainThread(() =>
+        {
+            var page = new MultiLightPage(new List<ILight> { light });
+            var alarm = Microsoft.Maui.VisualTreeElementExtensions.GetVisualTreeDescendants(page).OfType<SelmerelImageButton>()
+                .Single(b => (b.Source as Microsoft.Maui.Controls.FileImageSource)?.File == "icon_alarm_armed.png");
+            alarm.TestClick();
+            return ((Microsoft.Maui.Controls.FileImageSource)alarm.Source).File;
+        });
+
+        Assert.AreEqual("icon_alarm_disarmed.png", icon);
+    }
+
+    [TestMethod]
+    public async Task ATargetWithoutALastProgramIsSelectedWhileASceneIsEdited()
+    {
+        JaldaLinHost.Start();
+        // As ScenePage lists the targets while an existing scene is edited, and the user taps a target
+        // that has no last program.
+        var selected = await JaldaLinHost.OnMainThread(() =>
+        {
+            var scene = ProgramEntity.Create();
+            scene.FunctionType = ProgramFunction.Scene;
+            DataService.Instance.EditedScene = scene;
+            try
+            {
+                var cell = new SceneTargetCellViewModel(null, TargetFactory.CreateForProduct(1, "Spot"));
+                cell.IsSelected = true;
+                return cell.IsLastProgramSelected;
+            }
+            finally
+            {
+                DataService.Instance.EditedScene = null;
+            }
+        });
+
+        Assert.IsFalse(selected);
+    }
+
+    [TestMethod]
+    public async Task ALeaveStandbyTimeShowsOnTheLeaveStandbyLaterButton()
+    {
+        JaldaLinHost.Start();
+        // As the "leave standby later" popup (UTC_ALARM_STANDBY.ON) has stored 7:05, with no
+        // enter-standby time set, and the sidebar's standby view is built.
+        SelmerelPref.standby_on_mode = 1;
+        SelmerelPref.standby_on_hour = 7;
+        SelmerelPref.standby_on_minute = 5;
+        SelmerelPref.standby_off_mode = 0;
+        try
+        {
+            var texts = await JaldaLinHost.OnMainThread(() =>
+            {
+                var view = new SidebarEnterStandbyView();
+                string Later(int row) => view.Children.OfType<SelmerelButton>()
+                    .Single(b => Microsoft.Maui.Controls.Grid.GetRow(b) == row && Microsoft.Maui.Controls.Grid.GetColumn(b) == 2).Text;
+                return (leave: Later(0), enter: Later(1));
+            });
+
+            Assert.AreEqual(SidebarEnterStandbyView.FormatStandbySchedule(new StandbySchedule { Hour = 7, Minute = 5 }), texts.leave);
+            Assert.AreEqual(global::JaldaLin.Localization.Current.brightness_standby_later, texts.enter);
+        }
+        finally
+        {
+            SelmerelPref.standby_on_mode = 0;
+        }
+    }
 }

@@ -82,4 +82,19 @@ public class SimulatedBridgeTests
         StringAssert.Contains(replies, "<s1>5</s1>");
         Assert.IsFalse(replies.Contains("<s1>8</s1>"));
     }
+
+    [TestMethod]
+    public async Task ALayersBroadcastReportsItsChunkCount()
+    {
+        JaldaLinHost.Start();
+        // As a layers broadcast of 1000 bytes starts on the simulated bridge and its first 300-byte
+        // chunk is relayed: 1000 / 300 + 1 = 4 chunks.
+        var server = new SimulationBridgeServer(false);
+        await server.ProcessRequest(System.Text.Encoding.UTF8.GetBytes("s696=000003E8"));
+        await server.ProcessRequest(System.Text.Encoding.UTF8.GetBytes("s698=" + new string('0', 16) + "012C" + new string('0', 600)));
+
+        var status = await server.ProcessRequest(System.Text.Encoding.UTF8.GetBytes("s697="));
+
+        StringAssert.Contains(status, "SENDING 0 OF 4");
+    }
 }

@@ -149,4 +149,18 @@ public class EdiTests
         Assert.IsTrue(converter.TryConvertDate(element, "20261213153000", out var value));
         Assert.AreEqual(new DateTime(2026, 12, 13, 15, 30, 0), value);
     }
+
+    [TestMethod]
+    public void TransactionTextIsNotCutToThirtyTwoCharacters()
+    {
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = Path.Combine(_dir, "Txn.db") };
+        var builder = new Selmerel.Oql.PersisterSqlCodeDomBuilder(typeof(EdiTxn), dbInfo);
+
+        using var command = builder.BuildInsertCommandWithParams(typeof(EdiTxn));
+        var text = command.Parameters.Cast<System.Data.IDbDataParameter>().Single(p => p.ParameterName.EndsWith("TxnText"));
+        Assert.AreEqual(0, text.Size);
+
+        var column = builder.BuildCreateTable(typeof(EdiTxn)).Columns.Single(c => c.Name == "TxnText");
+        Assert.AreEqual(0, column.ColumnType.Length);
+    }
 }

@@ -89,10 +89,9 @@ namespace Selmerel.BaseControls.IDE
 
         private void RefreshSelection()
         {
-            // DeslectAll runs before the flag is set, so unchecking raises ItemCheck and removes
-            // entries from _SelectedTables before it is enumerated.
-            DeslectAll();
+            // The flag is set before DeslectAll, so unchecking leaves _SelectedTables as assigned.
             _ModififedByRefresh = true;
+            DeslectAll();
             foreach ( TableInfo info in _SelectedTables )
             {
                 // Only tables present in the current list can be checked; others stay in

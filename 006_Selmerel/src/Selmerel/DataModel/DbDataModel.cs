@@ -176,9 +176,13 @@ namespace Selmerel.DataModel
 
 			IsDirty = true;
 			var metaObject = MetaObjects[currentName];
-			// The object is removed and added again so the list finds it under the new name.
-			// Relationship ends are renamed before references are rebuilt.
+			// The object is removed and added again so the list finds it under the new name. The
+			// removed handler is held off meanwhile: it would drop the object's relationships as
+			// invalid before their ends are renamed. Relationship ends are renamed before
+			// references are rebuilt.
+			MetaObjects.ObjectsRemoved -= HandleObjectsRemoved;
 			MetaObjects.Remove(currentName);
+			MetaObjects.ObjectsRemoved += HandleObjectsRemoved;
 			metaObject.Name = newName;
 
 			foreach (var relationship in Relationships)

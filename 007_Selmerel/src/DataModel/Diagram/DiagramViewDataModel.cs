@@ -40,13 +40,13 @@ namespace Selmerel.DataModel.Diagram
 
 			LinkMode = LinkMode.None;
 
-			Document.UndoManager = new GoUndoManager();
 			NewLinkPrototype = new DataModelRelationshipLink();
 
 			// Everything below reads DataModelDocument, which casts Document to
 			// DiagramDocumentDataModel, so the document must be replaced before the delegates are
 			// hooked.
 			Document = new DiagramDocumentDataModel();
+			Document.UndoManager = new GoUndoManager();
 			// In the designer no event handlers are hooked and the selection appearance keeps its
 			// defaults.
 			if (DesignMode)

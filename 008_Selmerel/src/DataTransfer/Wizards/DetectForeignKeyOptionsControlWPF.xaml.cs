@@ -146,7 +146,7 @@ public partial class DetectForeignKeyOptionsControlWPF : BaseDataFlowItemEditorC
 
     private void SampleSizeValueNumericUpDownOnValueChanged(object sender, EventArgs e)
     {
-        if (_ModifiedByRefresh)
+        if (_ModifiedByRefresh || sampleSizeValueNumericUpDown.Value == null)
             return;
         
         // The box holds a double; the cast truncates any fraction toward zero.
@@ -155,7 +155,7 @@ public partial class DetectForeignKeyOptionsControlWPF : BaseDataFlowItemEditorC
 
     private void UseFullScanIfRowsLessThanValueNumericUpDownOnValueChanged(object sender, EventArgs e)
     {
-        if (_ModifiedByRefresh)
+        if (_ModifiedByRefresh || useFullScanIfRowsLessThanValueNumericUpDown.Value == null)
             return;
         
         CurrentInstance.ForeignKeyOptions.DisablingSamplingForEntityIfCountLessThan = (int)useFullScanIfRowsLessThanValueNumericUpDown.Value.Value;

@@ -195,7 +195,7 @@ namespace Selmerel.DataTransfer.Wizards
 
         private void MaxNumberOfCompositeKeyFieldsNumericUpDownOnValueChanged(object sender, EventArgs e)
         {
-            if (_ModifiedByRefresh)
+            if (_ModifiedByRefresh || maxNumberOfCompositeKeyFieldsNumericUpDown.Value == null)
             {
                 return;
             }
@@ -205,7 +205,7 @@ namespace Selmerel.DataTransfer.Wizards
 
         private void SampleSizeValueNumericUpDownOnValueChanged(object sender, EventArgs e)
         {
-            if (_ModifiedByRefresh)
+            if (_ModifiedByRefresh || sampleSizeValueNumericUpDown.Value == null)
             {
                 return;
             }
@@ -215,7 +215,7 @@ namespace Selmerel.DataTransfer.Wizards
 
         private void UseFullScanIfRowsLessThanValueNumericUpDownOnValueChanged(object sender, EventArgs e)
         {
-            if (_ModifiedByRefresh)
+            if (_ModifiedByRefresh || useFullScanIfRowsLessThanValueNumericUpDown.Value == null)
             {
                 return;
             }

@@ -203,10 +203,10 @@ namespace Selmerel.DataTransfer.Wizards
 
         private void PrimaryKeyUniquenessThresholdNumericUpDownOnValueChanged(object sender, EventArgs e)
         {
-            if (_ModifiedByRefresh)
+            // A box cleared to null keeps the stored threshold.
+            if (_ModifiedByRefresh || primaryKeyUniquenessThreshouldNumericUpDown.Value == null)
                 return;
 
-            // Value.Value throws if the box is cleared to null.
             CurrentInstance.PrimaryKeyOptions.PrimaryKeyUniquenessThreshold = (int)primaryKeyUniquenessThreshouldNumericUpDown.Value.Value;
         }
 

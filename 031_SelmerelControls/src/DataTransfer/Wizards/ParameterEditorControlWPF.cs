@@ -228,8 +228,12 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 if (string.IsNullOrEmpty(dataTypeStr))
                 {
                     // An empty data type is written back as String. The local dataType already
-                    // defaults to DataType.String.
-                    row.DataType = DataType.String.ToString();
+                    // defaults to DataType.String. A web connection row outside a workflow shows
+                    // no type and keeps its connection.
+                    if (paramInfo is ParameterInfoWebConnectInfo)
+                        dataTypeStr = WebConnectInfoString;
+                    else
+                        row.DataType = DataType.String.ToString();
                 }
                 else if (dataTypeStr != DatabaseInfoString && dataTypeStr != WebConnectInfoString
                                                            && dataTypeStr != FtpConnectInfoString)
@@ -783,8 +787,8 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 }
                 else if (pInfo is ParameterInfoWebConnectInfo)
                 {
-                    // Outside a workflow, a web connection row gets an empty data type, and the
-                    // next rebuild turns it into a String single value.
+                    // Outside a workflow, a web connection row gets an empty data type; the next
+                    // rebuild keeps its web connection.
                     if (DesignerContext != null && DesignerContext.DocumentContext.IsWorkflow)
                     {
                         dataType = WebConnectInfoString;
