@@ -298,4 +298,21 @@ public class LightCommandTests
             SelmerelPref.standby_on_mode = 0;
         }
     }
+
+    [TestMethod]
+    public void DrawingATargetKeepsTheCallersCanvasState()
+    {
+        JaldaLinHost.Start();
+        // A caller that saved its state and moved its origin, then draws one target.
+        using var bitmap = new SkiaSharp.SKBitmap(400, 400);
+        using var canvas = new SkiaSharp.SKCanvas(bitmap);
+        canvas.Save();
+        canvas.Translate(10, 20);
+        var context = new MapDrawContext(canvas, new List<TargetMapModuleType>(), 96, 1, 1);
+        MapDraw.DrawTarget(context, TargetFactory.CreateForProduct(1, "Spot"), new SkiaSharp.SKPoint(5, 5), Microsoft.Maui.Graphics.Colors.Gray);
+
+        Assert.AreEqual(2, canvas.SaveCount);
+        Assert.AreEqual(10f, canvas.TotalMatrix.TransX);
+        Assert.AreEqual(20f, canvas.TotalMatrix.TransY);
+    }
 }
