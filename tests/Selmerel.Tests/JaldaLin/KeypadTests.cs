@@ -49,6 +49,9 @@ public class KeypadTests
         await CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(store));
         await CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(Type(Token.LOAD, Token.Digit_7, Token.ENTER)));
         Logger.ActiveCategories = categories;
+        // The log file is written from a queue: its last lines may still be on their way.
+        for (var wait = 0; wait < 50 && !Logger.GetContent().Contains("store: 7, count: 2"); wait++)
+            await Task.Delay(100);
         StringAssert.Contains(Logger.GetContent(), "store: 7, count: 2");
         var missing = await Assert.ThrowsExceptionAsync<Exception>(() =>
             CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(Type(Token.LOAD, Token.Digit_8, Token.ENTER))));
