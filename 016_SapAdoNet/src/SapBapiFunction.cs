@@ -556,14 +556,14 @@ namespace Sap.Ado.Net
 			{
                 var tableMeta = new MetaObject(param.TableMetadata);
 
-				// One-to-one tables become children, all others referenced objects.
+				// One-to-one structures become referenced objects, all others children.
 				if (param.Cardinality == RelationshipCardinality.OneToOne)
 				{
-					meta.Children.Add(BuildTableMetaObject(tableMeta, param.Name));
+					meta.Referenced.Add(BuildTableMetaObject(tableMeta, param.Name));
 				}
 				else
 				{
-					meta.Referenced.Add(BuildTableMetaObject(tableMeta, param.Name));
+					meta.Children.Add(BuildTableMetaObject(tableMeta, param.Name));
 				}
 			}
 

@@ -248,6 +248,7 @@ namespace Sap.Ado.Net {
 						return DataType.Real;
 					}
 				case RfcDataType.CHAR:
+				case RfcDataType.STRING:
 					return DataType.String;
 				case RfcDataType.DATE:
 				case RfcDataType.TIME:
@@ -267,7 +268,6 @@ namespace Sap.Ado.Net {
 				case RfcDataType.INT8:
 					return DataType.Integer;
 				case RfcDataType.BYTE:
-				case RfcDataType.STRING:
 				case RfcDataType.XSTRING:
 					return DataType.ByteArray;
 				case RfcDataType.DECF16:

@@ -221,8 +221,7 @@ namespace Selmerel.Sdk
 
         public int AdapterUpdate(AdapterUpdateRequest request)
         {
-            // The adapter identity travels inside the request body, not in the route.
-            return Helpers.Put<int, AdapterUpdateRequest>(UriTemplates.BuildUri("Adapter/{adapterGuid}/Update"), request);
+            return Helpers.Put<int, AdapterUpdateRequest>(UriTemplates.BuildUri("Adapter/{adapterGuid}/Update", request.AdapterGuid), request);
         }
 
         #endregion

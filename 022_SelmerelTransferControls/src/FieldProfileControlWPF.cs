@@ -107,14 +107,9 @@ namespace Selmerel.TransferControls
                     _CurrentFieldName = GetDefaultField();
                 }
                 
-                // The detail grid is filled from the raw path before the label prefix is added
-                // below, because the prefix would break the ObjectPath lookup.
+                // The detail grid is filled from the path, which the ObjectPath lookup needs.
                 FillFieldDetailTable();
 
-                // From here the stored value carries the localized prefix, for example "Field" + "
-                // " + "Record.Name", so readers of CurrentFieldName get display text rather than a
-                // path.
-                _CurrentFieldName = Localizable.Strings.Field2 + " " + _CurrentFieldName;
                 OnPropertyChanged(nameof(CurrentFieldName));
                 RaiseCurrentFieldChangedEvent();
             }
@@ -186,8 +181,6 @@ namespace Selmerel.TransferControls
             }
 
             CurrentFieldName = selectedNodePath;
-            // The stored default is the prefixed display text, not the path, because the setter
-            // has already added the label.
             DefaultManager.SetDefault(ViewData + Localizable.Strings.CurrentField, CurrentFieldName);
         }
 
@@ -262,8 +255,7 @@ namespace Selmerel.TransferControls
         {
             var profile = ViewData == ViewData.Source ? Profile.DisplaySource : Profile.DisplayDestination;
 
-            // CurrentFieldName must still hold the bare path here; after the setter adds its
-            // prefix this lookup would not match.
+            // CurrentFieldName holds the bare path, as ObjectPath needs.
             return profile.GetFieldStatsForNode(new ObjectPath(CurrentFieldName));
         }
 

@@ -63,11 +63,11 @@ namespace Selmerel.TransferControls
             if (_ModifiedByRefresh) return;
 
             _ModifiedByRefresh = true;
-            // An empty grid leaves item data untouched, so deleting every row does not clear the
-            // stored parameters.
+            // Item data is rebuilt from the grid, so deleting every row clears the stored
+            // parameters.
+            ItemData.Parameters.Clear();
             if (_parametersListForGrid.Count >= 1)
             {
-                ItemData.Parameters.Clear();
                 // Every parameter is saved as a string, whatever type it had when loaded.
                 const DataType type = DataType.String;
                 foreach (var pathSegmentsGridRow in _parametersListForGrid)

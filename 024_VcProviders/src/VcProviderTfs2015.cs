@@ -702,9 +702,9 @@ namespace VcProviders
 			PendingSet[] psetList = null;
 			try
 			{
-				// When there is no workspace, an empty workspace name is passed. Results are
-				// filtered by the logged-in user name.
-				psetList = this.Vcs.QueryPendingSets(paths, RecursionType.Full, workspace, this.UserName);
+				// Without a workspace or user name given, the current workspace (an empty name when
+				// there is none) and the logged-in user name are queried.
+				psetList = this.Vcs.QueryPendingSets(paths, RecursionType.Full, workspaceName ?? workspace, userName ?? this.UserName);
 			}
 			catch (Exception ex)
 			{

@@ -211,7 +211,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         if (recieved is null)
             return null;
 
-        return RunSqlNonQuery(sqlBases[1], connection, transaction) == 1 ? recieved : default(T);
+        return Delete(recieved, connection, transaction) == 1 ? recieved : default(T);
     }
 
     public T Dequeue(IDbConnection connection, IDbTransaction transaction, SqlExpression whereClause = null,

@@ -127,8 +127,8 @@ namespace Selmerel.Oql
         }
 
         /// <summary>
-        /// Builds an object from literal values only; anything other than constants or null passes
-        /// a null token to GetValue.
+        /// Builds an object from literal values only; the null keyword sets a null value, and
+        /// anything other than constants or null passes a null token to GetValue.
         /// </summary>
         public virtual CDataObject BuildObject()
         {
@@ -146,7 +146,8 @@ namespace Selmerel.Oql
                 }
                 else if (val is OqlNullKeyword)
                 {
-                    token = val.ToString();
+                    obj.SetValue(identifier.Path.ElementIndex, null);
+                    continue;
                 }
                 obj.SetValue(identifier.Path.ElementIndex, GetValue(token));
             }

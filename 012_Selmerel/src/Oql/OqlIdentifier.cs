@@ -167,9 +167,10 @@ namespace Selmerel.Oql
 
         public override object GetSqlDom(OqlDom oql)
         {
-            // Unlike GetSQL there is no fallback here: an unresolved path leaves tree null, and
-            // the next line throws.
+            // As in GetSQL, a path not found in the family tree is written out as the raw token.
             FamilyTree tree = oql.Tree.FindItem(Path);
+            if (tree == null)
+                return new SqlSnippetExpression(Token);
             if (tree.IsElement)
             {
                 // An element path becomes a column. Any other path is treated as a table

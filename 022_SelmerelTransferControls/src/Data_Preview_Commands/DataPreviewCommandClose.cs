@@ -31,9 +31,9 @@ namespace Selmerel.TransferControls.Data_Preview_Commands
             var currentitem = PreviewControl.SelectedItem;
             if (currentitem == null)
                 return;
-            // With exactly two items, closing one clears all tabs through ClearAllTabs instead of
-            // leaving a single tab behind.
-            if (PreviewControl.Items.Count == 2)
+            // Closing the only tab clears the strip through ClearAllTabs; otherwise just the
+            // selected tab is removed and the others stay.
+            if (PreviewControl.Items.Count == 1)
             {
                 PreviewControl.ClearAllTabs();
             }

@@ -18,14 +18,14 @@ namespace Selmerel.IDE
 
         public string Key
         {
-            // Fields are joined with commas, so a path containing a comma makes CreateFromKey
-            // split the key into the wrong parts. Example: 42,C:\a.xml,conn,False.
+            // Fields are joined with commas; CreateFromKey keeps any commas of the path in it.
+            // Example: 42,C:\a.xml,conn,False.
             get { return $"{WindowHash},{ActualFilePath},{FileConnection},{WasNewFile}"; }
         }
 
         /// <summary>
         /// Rebuilds only the four fields held in the key. AutoSave, FileContainingData and DbInfo
-        /// stay unset. A key with fewer than four parts throws IndexOutOfRangeException.
+        /// stay unset. A key with fewer than three parts throws ArgumentOutOfRangeException.
         /// </summary>
         public static AutoSaveFileInfo CreateFromKey(string key)
         {
@@ -34,9 +34,9 @@ namespace Selmerel.IDE
             var autoSaveFileInfo = new AutoSaveFileInfo
             {
                 WindowHash = (long)ValueConverter.ConvertIncomingData(parts[0], typeof(long)),
-                ActualFilePath = parts[1],
-                FileConnection = parts[2],
-                WasNewFile = ValueConverter.ConvertBoolean(parts[3]),
+                ActualFilePath = string.Join(",", parts, 1, parts.Length - 3),
+                FileConnection = parts[parts.Length - 2],
+                WasNewFile = ValueConverter.ConvertBoolean(parts[parts.Length - 1]),
             };
 
             return autoSaveFileInfo;

@@ -560,15 +560,14 @@ namespace Selmerel.IDE
 			bool isIdeServerEmbedded = JaldaLinContext.Client.LicenseManager.AllowClientPreview
 			                           || PackageHelper.IsEmbeddedServer(JaldaLinContext.Client.LicenseManager);
 			
-			// A cloud server with status NotReachable returns false here, so this check only reports a
-			// server that has no ServerName.
+			// A cloud server with status NotReachable counts as down, as does one with no ServerName.
 			var serverDown = JaldaLinContext.IsCloudDeployment 
 			                 && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status
 			                 == ServerMonitoringStatus.NotReachable;
 			
-			if (serverDown || isIdeServerEmbedded) return false;
+			if (isIdeServerEmbedded) return false;
 			
-			bool isServerDown = JaldaLinContext.Client.Servers?.Current?.ServerInfo?.ServerName == null;
+			bool isServerDown = serverDown || JaldaLinContext.Client.Servers?.Current?.ServerInfo?.ServerName == null;
 			if (isServerDown)
 			{
 				(JaldaLinContext.Client.Servers as IClientApis)?.SetFasterInterval();

@@ -97,6 +97,31 @@ public class OqlTests
             Regex.Replace(sql, @"\s+", " ").Trim());
     }
 
+    /// <summary>The null keyword in an insert's value list gives the element a null value, not the text "null".</summary>
+    [TestMethod]
+    public void TheNullKeywordInAnInsertGivesANullValue()
+    {
+        var insert = (OqlInsert)Selmerel.Oql.Oql.GetOqlDom(CPMetaModel.Instance.Context, "insert into JobInfo (ServerName) values (null)");
+
+        var obj = insert.BuildObject();
+
+        Assert.IsNull(obj.GetValue(insert.Meta.GetElementIndex("ServerName")));
+    }
+
+    /// <summary>An identifier whose path is not in the query's family tree is written as its token in the SQL DOM, as in the SQL text.</summary>
+    [TestMethod]
+    public void AnIdentifierOutsideTheFamilyTreeGivesItsTokenInTheSqlDomAsInTheSql()
+    {
+        var query = (OqlQuery)Selmerel.Oql.Oql.GetOqlDom(CPMetaModel.Instance.Context, "select JobInfo.ServerName from JobInfo");
+        query.GetSQL(query.OqlDom);
+        var other = new OqlIdentifier("JobInfo.RecordsRead");
+        other.TypeCheck(query.OqlDom);
+
+        var dom = (SqlSnippetExpression)other.GetSqlDom(query.OqlDom);
+
+        Assert.AreEqual(other.GetSQL(query.OqlDom), dom.Text);
+    }
+
     [TestMethod]
     public void AMalformedQueryGivesTheOqlParsingError()
     {

@@ -174,4 +174,11 @@ public class LandlordServiceTests
         var text = Read(Send(HttpMethod.Get, "Verify?verify=" + Uri.EscapeDataString(link)), HttpStatusCode.BadRequest, "Verify");
         StringAssert.Contains(text, "The confirmation link is invalid.");
     }
+
+    /// <summary>The queue poller's message count is exported as a resource metric, like the oldest message's age beside it, not as a shutdown.</summary>
+    [TestMethod]
+    public void TheJobQueueMessageCountIsAResourceEvent()
+    {
+        Assert.AreEqual(Selmerel.Events.EventType.Resource, new global::MultitenantLandlordService.Services.JobQueueMessageCountEvent(5).EventType);
+    }
 }

@@ -84,6 +84,7 @@ public class AdmProviderTests
             var authorized = request.Headers["Authorization"] == "Bearer " + Token;
             var (status, body) =
                 request.HttpMethod == "POST" && path == "/api/account/Login" ? (200, "{\"access_token\":\"" + Token + "\"}") :
+                request.HttpMethod == "PUT" && path.StartsWith("/api/db/Adapter/") ? (200, "3") :
                 !authorized ? (401, "{\"Message\":\"Unauthorized\"}") :
                 request.HttpMethod == "POST" && path == "/api/adm/Connection" ? (200, JsonConvert.SerializeObject(new AdmServerConnection())) :
                 request.HttpMethod == "POST" && path == "/api/adm/Open" ? (200, "{}") :
@@ -154,6 +155,17 @@ public class AdmProviderTests
         bob.GetStream(new Uri("http://server/api/file")).Result.Dispose();
 
         CollectionAssert.AreEqual(new[] { "Bearer ann-token", "Bearer bob-token" }, handler.Authorizations);
+    }
+
+    /// <summary>The database agent client sends an adapter update to the adapter's own route (api/db/Adapter/{adapterGuid}/Update).</summary>
+    [TestMethod]
+    public void AnAdapterUpdateGoesToItsAdaptersRoute()
+    {
+        var adapter = Guid.NewGuid();
+
+        Assert.AreEqual(3, new Selmerel.Sdk.DbAgentClient(_server).AdapterUpdate(new AdapterUpdateRequest { AdapterGuid = adapter }));
+
+        CollectionAssert.Contains(_requests, $"PUT /api/db/Adapter/{adapter}/Update");
     }
 
     private sealed class RecordingHandler : HttpMessageHandler

@@ -62,10 +62,15 @@ public static class QueueMessageWithPayloadExtensionMethods
         {
             throw new ServerException("Object is already consumed by another consumer.");
         }
-        // The read-check-update runs without a transaction, so the once-only rule rests on this
-        // flag update succeeding before deserializing.
+        // The read-check-update runs without a transaction, so the update only matches while the
+        // row is still active: a consumer that lost the race updates no row and is refused.
         payload.IsActive = false;
-        persister.Update(payload, connection);
+        var stillActive = SqlBinaryOperator.And(SqlBinaryOperator.Create(nameof(payload.Id), payload.Id),
+            SqlBinaryOperator.Create(nameof(payload.IsActive), true));
+        if (persister.Update(payload, connection, null, stillActive) == 0)
+        {
+            throw new ServerException("Object is already consumed by another consumer.");
+        }
 
         queueMessage.Object = JsonConvert.DeserializeObject<T>(payload.Data);
         return queueMessage.Object;

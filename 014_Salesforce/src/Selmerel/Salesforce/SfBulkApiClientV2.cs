@@ -18,8 +18,8 @@ namespace Selmerel.Salesforce
     public class SfBulkApiClientv2
     {
         /// <summary>
-        /// One HttpClient is shared by all instances. Its default headers are rewritten on every
-        /// call, so the bearer token used is the one current at that call.
+        /// One HttpClient is shared by all instances. The headers are set on each request, so the
+        /// bearer token used is the one current at that call.
         /// </summary>
         private static readonly HttpClient Client = new HttpClient();
 
@@ -139,20 +139,17 @@ namespace Selmerel.Salesforce
 
         private async Task<string> InvokeApi(HttpMethod httpMethod, string endpoint, HttpContent body)
         {
-            SetHttpClient("application/json", true);
-
             var request = new HttpRequestMessage()
             {
                 Method = httpMethod,
                 RequestUri = new Uri(Connection.ServiceURL + endpoint),
                 Content = body
             };
+            SetHttpClient(request, "application/json", true);
 
             // Make request
             var response = await Client.SendAsync(request);
             var responseString = await response.Content.ReadAsStringAsync();
-
-            Client.DefaultRequestHeaders.Clear();
 
             // On 401 the token is refreshed and the same request is sent again. SetHttpClient then
             // writes the new token.
@@ -186,13 +183,12 @@ namespace Selmerel.Salesforce
             return content;
         }
 
-        private void SetHttpClient(string contentType, bool includeAuthToken)
+        private void SetHttpClient(HttpRequestMessage request, string contentType, bool includeAuthToken)
         {
-            Client.DefaultRequestHeaders.Clear();
-            Client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(contentType));
+            request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue(contentType));
 
             if (includeAuthToken)
-                Client.DefaultRequestHeaders.Add("Authorization", $"Bearer {Connection.AuthToken}");
+                request.Headers.Add("Authorization", $"Bearer {Connection.AuthToken}");
         }
     }
 }

@@ -286,11 +286,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		private void checkBoxRenameWithJobId_CheckedChanged(object sender, EventArgs e)
 		{
 			if (_Refreshing) return;
-			// Unchecking does not restore MoveFile, so SourceFileAction stays
-			// RenameAppendJobIdAndMove until another option is chosen.
+			// Unchecking restores plain MoveFile.
 			if (checkBoxRenameWithJobId.Checked)
 			{
 				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendJobId;
+			}
+			else
+			{
+				_Schedule.SourceFileAction = SourceFileAction.MoveFile;
 			}
 			SetControlState();
 		}
@@ -298,11 +301,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		private void checkBoxRenameWithDateTime_CheckedChanged(object sender, EventArgs e)
 		{
 			if (_Refreshing) return;
-			// Unchecking does not restore MoveFile, so SourceFileAction stays
-			// RenameAppendDateTimeAndMove until another option is chosen.
+			// Unchecking restores plain MoveFile.
 			if (checkBoxRenameWithDateTime.Checked)
 			{
 				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendDateTime;
+			}
+			else
+			{
+				_Schedule.SourceFileAction = SourceFileAction.MoveFile;
 			}
 			SetControlState();
 		}

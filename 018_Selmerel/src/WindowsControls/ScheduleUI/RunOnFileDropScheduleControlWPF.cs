@@ -476,11 +476,15 @@ namespace Selmerel.WindowsControls.ScheduleUI
 				return;
 			}
 
-			// Unticking a rename box leaves SourceFileAction unchanged. Only ticking a box
-			// switches the move variant.
+			// Ticking a rename box switches to that move variant; unticking it goes back to plain
+			// Move.
 			if (checkBoxRenameWithJobId.IsChecked ?? false)
 			{
 				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendJobId;
+			}
+			else
+			{
+				_Schedule.SourceFileAction = SourceFileAction.MoveFile;
 			}
 
             SetControlState();
@@ -496,6 +500,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			if (checkBoxRenameWithDateTime.IsChecked ?? false)
 			{
 				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendDateTime;
+			}
+			else
+			{
+				_Schedule.SourceFileAction = SourceFileAction.MoveFile;
 			}
 
             SetControlState();

@@ -493,8 +493,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             try
             {
-                // If the user cancels the save prompt, the list is not reloaded.
-                if (!IsOKToMove())
+                // If the user cancels the save prompt, or the save fails, the list is not reloaded.
+                if (!await IsOKToMove())
                     return;
 
                 // Items is cleared before the await, so the grid can briefly refer to an emptied
@@ -597,7 +597,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             sb.BuildItemToolbar(toolBarScheduleItem);
         }
 
-        private void scheduleGrid_SelectionChanged(object sender, EventArgs e)
+        private async void scheduleGrid_SelectionChanged(object sender, EventArgs e)
         {
             if (_Refreshing) return;
 
@@ -607,7 +607,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 // shown again.
                 if (GetItemIndex(CurrentTask) != scheduleGrid.SelectedRows[0].Index)
                 {
-                    if (IsOKToMove() == true)
+                    if (await IsOKToMove() == true)
                     {
                         // Grid row indexes are treated as indexes into Items, which holds only
                         // while the grid is bound to _Items in the same order.
@@ -738,15 +738,15 @@ namespace Selmerel.WindowsControls.ScheduleUI
             tabStripPageScheduleDetail.Text = Localizable.Strings.DeployedJob + itemId;
         }
 
-        protected bool IsOKToMove()
+        protected async Task<bool> IsOKToMove()
         {
             if (CurrentTask != null)
-                return SaveConfirmed(CurrentTask);
+                return await SaveConfirmed(CurrentTask);
 
             return true;
         }
 
-        bool SaveConfirmed(ScheduledJobTransfer item)
+        async Task<bool> SaveConfirmed(ScheduledJobTransfer item)
         {
             if (!IsCurrentTaskDirty())
                 return true;
@@ -754,7 +754,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             DialogResult result = InfoBox.ShowYesNoWithCancel(this, Localizable.Messages.DoYouWantToSaveThisDeployedJob.Text, MessageBoxDefaultButton.Button1);
 
             // Cancel puts the grid selection back on the current item and blocks the move. No goes
-            // ahead and discards the edits.
+            // ahead and discards the edits. Yes goes ahead only once the save has succeeded.
             if (result == DialogResult.Cancel)
             {
                 SetCurrentSelectionInGrid(item);
@@ -762,8 +762,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
             }
             else if (result == DialogResult.Yes)
             {
-                SaveCurrentTask();
-                return true;
+                if (await SaveCurrentTask())
+                    return true;
+
+                SetCurrentSelectionInGrid(item);
+                return false;
             }
 
             return true;
@@ -837,10 +840,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
         }
 
         /// <summary>
-        /// async void: the caller cannot await it, so SaveConfirmed returns true before the save
-        /// has finished. Failures are shown in a dialog and not thrown.
+        /// Returns true once the job is saved. Failures are shown in a dialog and not thrown, and
+        /// return false.
         /// </summary>
-        public async void SaveCurrentTask()
+        public async Task<bool> SaveCurrentTask()
         {
             bool savedRefresh = _Refreshing;
 
@@ -849,10 +852,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 _Refreshing = true;
 
                 if (CurrentTask == null)
-                    return;
+                    return false;
 
                 if (!IsFileTypeValid(CurrentTask.FilePath))
-                    return;
+                    return false;
 
                 CurrentTask.UserInfo = new UserInfo(true);
                 // Local output files go to staging only when the server is remote.
@@ -892,6 +895,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
                     Invoke(new MethodInvoker(UpdateGrid));
                 else
                     UpdateGrid();
+
+                return true;
             }
             catch (Exception ex)
             {
@@ -901,6 +906,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
             {
                 _Refreshing = savedRefresh;
             }
+
+            return false;
         }
 
         private void SyncNewJobWithCurrentTask(ScheduledJobTransfer newJob)

@@ -650,9 +650,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             try
             {
-                // IsOKToMove may show the save prompt; a Cancel there aborts the whole reload and
-                // keeps the current items.
-                if (RefreshingItems || !IsOKToMove())
+                // IsOKToMove may show the save prompt; a Cancel there, or a save that fails, aborts
+                // the whole reload and keeps the current items.
+                if (RefreshingItems || !await IsOKToMove())
                 {
                     return;
                 }
@@ -1000,7 +1000,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             tabStripPageScheduleDetail.Header = Localizable.Strings.DeployedJob + number;
         }
 
-        protected bool IsOKToMove()
+        protected async Task<bool> IsOKToMove()
         {
             if (RefreshingItems)
             {
@@ -1012,10 +1012,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 return true;
             }
 
-            return SaveConfirmed(CurrentTask);
+            return await SaveConfirmed(CurrentTask);
         }
 
-        private bool SaveConfirmed(ScheduledJobTransfer item)
+        private async Task<bool> SaveConfirmed(ScheduledJobTransfer item)
         {
             if (!IsCurrentTaskDirty())
             {
@@ -1032,12 +1032,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 return false;
             }
 
-            // Yes starts an async save that is not awaited, so the caller proceeds while the save
-            // is still in flight.
+            // Yes waits for the save, and the caller proceeds only when it succeeded.
             if (result == MessageBoxResult.Yes)
             {
-                SaveCurrentTask();
-                return true;
+                return await SaveCurrentTask();
             }
 
             return true;
@@ -1106,7 +1104,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             }
         }
 
-        public async void SaveCurrentTask()
+        public async Task<bool> SaveCurrentTask()
         {
             var savedRefresh = _Refreshing;
             try
@@ -1115,12 +1113,12 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
                 if (CurrentTask == null)
                 {
-                    return;
+                    return false;
                 }
 
                 if (!IsFileTypeValid(CurrentTask.FilePath))
                 {
-                    return;
+                    return false;
                 }
 
                 // The schedule summary text is regenerated before saving because the search filter
@@ -1142,6 +1140,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 }
 
                 await SetCurrentTask(retval);
+                return true;
             }
             catch (Exception e)
             {
@@ -1154,6 +1153,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 // including this change.
                 _cachedScheduledJobs = null;
             }
+
+            return false;
         }
 
         private async Task SetCurrentTask(ScheduledJobTransfer newJob)

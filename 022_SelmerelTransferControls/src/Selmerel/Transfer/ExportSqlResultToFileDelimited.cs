@@ -13,12 +13,12 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// FieldDelimiter and RecordDelimiter are not passed to the writer, so output uses the
-        /// converter's defaults.
+        /// FieldDelimiter and RecordDelimiter go to the writer; they default to the writer's own
+        /// comma and CRLF.
         /// </summary>
-        public string FieldDelimiter { get; set; }
+        public string FieldDelimiter { get; set; } = ",";
 
-        public string RecordDelimiter { get; set; }
+        public string RecordDelimiter { get; set; } = "\r\n";
 
         protected override FileLayout BuildDestinationFileLayout(BaseLayout sourceLayout)
         {
@@ -27,6 +27,8 @@ namespace Selmerel.Transfer
 
             // Sets the path string directly, unlike the table exports, which call SetPath.
             destinationLayout.WriterOptions.FilePathResolved.UncPath = FilePath;
+            destinationLayout.WriterOptions.FieldDelimiter = FieldDelimiter;
+            destinationLayout.WriterOptions.RecordDelimiter = RecordDelimiter;
             destinationLayout.WriterOptions.FirstRowContainsHeaders = true;
 
             return destinationLayout;

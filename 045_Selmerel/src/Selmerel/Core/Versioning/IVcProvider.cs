@@ -57,7 +57,7 @@ namespace Selmerel.Core.Versioning
         string GetLocalPath(string serverPath);
 
         /// <summary>
-        /// Leaving workspaceName and userName null widens the search.
+        /// Leaving workspaceName or userName null queries the current workspace or user.
         /// </summary>
         IEnumerable<VcPendingChange> GetPendingChanges(string[] paths, string workspaceName = null, string userName = null);
 
