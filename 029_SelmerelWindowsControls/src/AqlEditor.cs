@@ -21,7 +21,7 @@ namespace Selmerel.WindowsControls
 
         private void CreateManager()
         {
-            this.Manager = new LanguageEditorManager(this.editor);
+            this.Manager = new AqlEditorManager(this.editor) { DbInfo = this._DbInfo };
         }
         [Browsable(false)]
         public DatabaseInfo Dbinfo

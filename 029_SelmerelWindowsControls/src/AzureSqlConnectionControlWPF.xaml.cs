@@ -264,7 +264,7 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, Selmerel
 	{
 		// Non-SQL modes need a token before databases can be listed; SQL auth only needs the
 		// server.
-		if (DbInfo.AuthenticationType != AuthenticationType.SqlServerAuth && DbInfo.AccessToken == null)
+		if (DbInfo.AuthenticationType != AuthenticationType.SqlServerAuth && string.IsNullOrEmpty(DbInfo.AccessToken))
 		{
 			InfoBoxWPF.ShowError(Localizable.Messages.AzureSqlServer_RequestTokenNotGenerated.Text);
 		}

@@ -64,16 +64,13 @@ namespace Selmerel.WindowsControls
         {
             get
             {
-                // The getter rebuilds the list on every read. It clears the search and header
-                // filters first so that ticked rows hidden by a filter are still counted. Reading
-                // this property therefore resets the user's filter.
-                _selectedTables.Clear();
+                // The getter builds a new list on every read, so the assigned model tables stay
+                // in place for the Exist column. It clears the search and header filters first so
+                // that ticked rows hidden by a filter are still counted. Reading this property
+                // therefore resets the user's filter.
                 bindingSource.Filter = string.Empty;
                 gridEntities.ClearFilter();
-                var tables = GetSelectedTables();
-                if (tables.Count > 0)
-                    _selectedTables.AddRange(tables);
-                return _selectedTables;
+                return new TableInfoList(GetSelectedTables());
 
             }
             set

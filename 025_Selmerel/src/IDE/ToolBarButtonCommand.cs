@@ -123,15 +123,15 @@ namespace Selmerel.IDE
         /// </summary>
         private async void ToolBarButtonCommand_Click(object sender, SelmerelBarCommandLinkEventArgs e)
         {
-            // On the first click nothing is unchecked or checked here, because previous is null,
-            // but the button is still recorded as previous.
+            // On the first click previous is null, so nothing is unchecked, but the button is
+            // still checked and recorded as previous.
             if (singlecheckable == true)
             {
                 if (previous != null)
                 {
                     previous.Checked = false;
-                    Checked = true;
                 }
+                Checked = true;
                 previous = this;
             }
             // Runs the command of the button carried in the event args, which may differ from this

@@ -24,9 +24,9 @@ namespace Selmerel.TransferControls
             var formMapping = new FormMapping { Map = map, StartPosition = FormStartPosition.CenterParent };
             if (formMapping.ShowDialog()==DialogResult.OK)
             {
-                // Removes by the clone's current name, which the dialog may already have changed,
-                // then re-adds under a name made unique.
-                DataModelDocument.DataModelMaps.Remove(map.Name);
+                // Removes the stored map by its original name (the dialog may have renamed the
+                // clone), then re-adds the clone under a name made unique.
+                DataModelDocument.DataModelMaps.Remove(((TransferFlowUI.MapsNode)BrowserBaseControl.SelectedNode).Map.Name);
                 formMapping.Map.Name =  DataModelDocument.DataModelMaps.GetUniqueName(formMapping.Map.Name);                
                 DataModelDocument.DataModelMaps.Add(formMapping.Map);
                 BrowserBaseControl.RefreshTree();

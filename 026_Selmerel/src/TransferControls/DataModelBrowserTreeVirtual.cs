@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
+using Selmerel.Core;
+using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls
 {
@@ -25,9 +28,10 @@ namespace Selmerel.TransferControls
             }
             else if (node is ElementNode)
             {
-                // For element nodes the builder is created but no menu is assigned, so nothing is
-                // shown.
+                // Element nodes of an entity table get a menu built from the table and the field.
                 var popupMenuBuilder = new DataModelVirtualElementPopupMenuBrowser();
+                if (((ElementNode)node).Table is DataModelItemDataEntityTable entityTable)
+                    popupMenu = popupMenuBuilder.GetElementPopupMenu(entityTable, new List<IMetaElementWithKey> { ((ElementNode)node).Field });
             }
 
             // Skipped when no menu was built, as for other node types.

@@ -97,13 +97,12 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
-        /// Throws only when a project is open and does not contain the document; with no project
-        /// open, the check passes.
+        /// Throws when no project is open or the open project does not contain the document.
         /// </summary>
         private void VerifyProjectIsOpenAndFileExists(DataModelDocumentBase dataModelDocumentBase)
         {
-            if (JaldaLinContext.Client.ProjectController?.CurrentProjectPath != null
-                && !JaldaLinContext.Client.ProjectController.FileExists(dataModelDocumentBase.Name))
+            if (JaldaLinContext.Client.ProjectController?.CurrentProjectPath == null
+                || !JaldaLinContext.Client.ProjectController.FileExists(dataModelDocumentBase.Name))
             {
                 throw new VirtualModelDeploymentException(Localizable.Strings.VirtualModelDeploymentIsAvailableForVirtualModelsThatArePartOfAProject_PleaseAddTheVirtualModelToAProjectAndReopenItBeforeDeploying);
             }

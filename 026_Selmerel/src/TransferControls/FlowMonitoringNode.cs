@@ -233,7 +233,8 @@ namespace Selmerel.TransferControls
             switch (CurrentStatus)
             {
                 case JobStatus.Running:
-                    SetStatusImage(Localizable.Images.Execute16, false);
+                    // Only the Running status animates its image.
+                    SetStatusImage(Localizable.Images.progress, true);
                     break;
 
                 case JobStatus.Completed:
@@ -241,8 +242,7 @@ namespace Selmerel.TransferControls
                     break;
 
                 case JobStatus.TerminatedDueToError:
-                    // Only the Failed status animates its image.
-                    SetStatusImage(Localizable.Images.progress, true);
+                    SetStatusImage(Localizable.Images.Execute16, false);
                     break;
 
                 default:

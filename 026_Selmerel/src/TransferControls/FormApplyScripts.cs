@@ -167,7 +167,7 @@ namespace Selmerel.TransferControls
         private string GetFilePath(string description, FileTypes fileTypes,
             string tagForNextTimeDefault)
         {
-            var dialog = new FileSelectionDialog(fileTypes, FileUsage.Read, string.Empty, false, null)
+            var dialog = new FileSelectionDialog(fileTypes, FileUsage.Write, string.Empty, false, null)
             {
                 MultiSelect = false,
                 InitialDirectory = DefaultManager.GetDefault(tagForNextTimeDefault),

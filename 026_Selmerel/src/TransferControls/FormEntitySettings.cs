@@ -52,7 +52,7 @@ namespace Selmerel.TransferControls
         {
             // A user-created flow needs a path to an existing file; DialogResult None keeps the
             // dialog open.
-            if (_Entity.SyncType == DataModelEntitySyncSourceType.Custom && (string.IsNullOrEmpty(_Entity.UserCreatedFlowPath.Path) || !_Entity.UserCreatedFlowPath.FileExists(false)))
+            if (_Entity?.SyncType == DataModelEntitySyncSourceType.Custom && (string.IsNullOrEmpty(_Entity.UserCreatedFlowPath.Path) || !_Entity.UserCreatedFlowPath.FileExists(false)))
             {
                 InfoBox.ShowValidation(Localization.Localizable.Messages.CustomDataflowPathIsNotValidFilePathOrDoesNotExist.Text);
                 DialogResult = System.Windows.Forms.DialogResult.None;

@@ -23,9 +23,8 @@ namespace Selmerel.TransferControls
         private const string ColSchema = "Schema";
         private const string ColName = "Name";
         /// <summary>
-        /// Holds two things in turn: the tables already in the model, assigned by the parent before
-        /// DbInfo so that ExistsInModel can be computed, and then the ticked tables once the getter
-        /// has run.
+        /// The tables already in the model, assigned by the parent before DbInfo so that
+        /// ExistsInModel can be computed. The getter never changes this list.
         /// </summary>
         private TableInfoList _selectedTables = new();
         private const string GroupBoxHeader = "Tables";
@@ -35,18 +34,11 @@ namespace Selmerel.TransferControls
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public TableInfoList SelectedTables
         {
-            // Each read clears and refills the same list, so ExistsInModel on a later reload is
-            // matched against the ticked tables, not the model's tables. A caller holding the
-            // returned reference sees its contents change.
+            // Each read returns a new list of the ticked tables, so the model's tables assigned
+            // through the setter stay in place for ExistsInModel on a later reload.
             get
             {
-                _selectedTables.Clear();
-                var selectedTables = GetSelectedTables();
-                if (selectedTables.Count > 0)
-                {
-                    _selectedTables.AddRange(selectedTables);
-                }
-                return _selectedTables;
+                return new TableInfoList(GetSelectedTables());
             }
             set
             {

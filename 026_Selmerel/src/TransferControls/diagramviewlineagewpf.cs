@@ -22,11 +22,11 @@ namespace Selmerel.TransferControls
         public static readonly Color NormalFlowColor = Colors.Green;
         public static readonly Color ErrorFlowColor = Colors.Red;
 
-        public static readonly Pen NormalPen = new Pen(NormalBrush, 1.0);
-        public static readonly Pen ErrorPen = new Pen(ErrorBrush, 1.0);
-
         public static readonly SolidColorBrush NormalBrush = new SolidColorBrush(NormalFlowColor);
         public static readonly SolidColorBrush ErrorBrush = new SolidColorBrush(ErrorFlowColor);
+
+        public static readonly Pen NormalPen = new Pen(NormalBrush, 1.0);
+        public static readonly Pen ErrorPen = new Pen(ErrorBrush, 1.0);
 
         public DiagramViewLineageWpf()
         {

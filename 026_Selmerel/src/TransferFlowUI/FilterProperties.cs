@@ -104,7 +104,7 @@ namespace Selmerel.TransferFlowUI
             ContainsBusinessKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.BusinessKey);
             ContainsForeignKey = entityTable.DbFields.Any(field => field.IsForeignKey);
             ContainsPrimaryKey = entityTable.DbFields.Any(field => field.IsPrimaryKey);
-            ContainsSCD = entityTable.DbFields.All(field => field.ScdFieldType != ScdFieldType.NotUsed);
+            ContainsSCD = entityTable.DbFields.Any(field => field.ScdFieldType != ScdFieldType.NotUsed);
             ContainsSurrogateKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.SurrogateKey);
             ContainsSystemGeneratedField = entityTable.DbFields.Any(field => field.IsSystemGenerated);
             ContainsTransactionDateKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.TransactionDate);

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
@@ -16,6 +17,16 @@ public class GitProviderTests
 
     [TestCleanup]
     public void DeleteDirectory() => Directory.Delete(_dir, true);
+
+    [TestMethod]
+    public void TheGitTestersProviderWorksOnTheFolderItIsGiven()
+    {
+        var create = typeof(Selmerel.Git.Tests.GitTester).GetMethod("CreateGitProviderInstance", BindingFlags.NonPublic | BindingFlags.Static);
+        var git = (IGitProvider)create.Invoke(null, [_info, _dir, null, "origin"]);
+        git.Init();
+
+        Assert.IsTrue(Directory.Exists(Path.Combine(_dir, ".git")));
+    }
 
     [TestMethod]
     public void AClonedRepositoryTakesACommitAndShowsItInTheHistory()

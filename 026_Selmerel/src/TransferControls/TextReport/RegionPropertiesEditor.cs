@@ -135,12 +135,12 @@ namespace Selmerel.TransferControls.TextReport
 
 		void Report_CurrentItemSelectionChanged(object sender, UdLayoutRefreshEventArgs e)
 		{
-			// Field selections belong to another side view, and the panel reloads only while the
-			// window shows the region view.
+			// Field selections belong to another side view, and the panel reloads only while a
+			// window is assigned and shows the region view.
 			if (e.Field != null) 
 				return;
 
-			if (CurrentDocumentWindow.CurrentSideControlViewType == SideControlViewType.Region) 
+			if (CurrentDocumentWindow?.CurrentSideControlViewType == SideControlViewType.Region) 
 				SetAndShow();
 		}
 

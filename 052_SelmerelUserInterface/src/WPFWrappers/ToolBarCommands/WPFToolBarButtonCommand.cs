@@ -73,15 +73,14 @@ namespace Selmerel.UserInterface.WPFWrappers.ToolBarCommands
 
         private async void ToolBarButtonCommand_Click(object sender, SelmerelBarCommandLinkEventArgs e)
         {
-            // The first single-checkable click only records the button and does not check it,
-            // because checking happens only when a previous button exists.
+            // A single-checkable click unchecks the previous button, if any, and checks this one.
             if (this.singlecheckable)
             {
                 if (previous != null)
                 {
                     previous.Checked = false;
-                    this.Checked = true;
                 }
+                this.Checked = true;
 
                 previous = this;
             }

@@ -79,10 +79,23 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                     });
                 }
 
-                // Replace the target action's layout with the source layout
-                ((DataflowItemDataWithLayout)targetAction.ItemData).Layout = sourceLayout;
-                // The target's layout now holds the same object the source returned, not a copy
-                // made here. Update pushes the change to the document so the designer reflects it.
+                // Replace the layout at the target path with the source layout: the action's own
+                // layout when the path names the action, else that layout's slot in its container
+                var targetItemData = (DataflowItemDataWithLayout)targetAction.ItemData;
+                // As in the designer's paste, a layout is not pasted into one of its own descendants.
+                if (ObjectPath.IsAncestorOf(sourceObjectPath, targetObjectPath))
+                    throw new TransferException(Selmerel.Localization.Localizable.Messages.CannotPasteAnAncestorToItsDescendent.Text);
+                var targetLayout = targetItemData.GetLayout(targetPath);
+                if (targetLayout == targetItemData.Layout)
+                    targetItemData.Layout = sourceLayout;
+                else
+                {
+                    var targetContainer = (BaseLayout)targetLayout.Parent;
+                    var targetList = targetContainer.Children.IndexOf(targetLayout) >= 0 ? targetContainer.Children : targetContainer.Referenced;
+                    targetList[targetList.IndexOf(targetLayout)] = sourceLayout;
+                }
+                // The target now holds the same object the source returned, not a copy made
+                // here. Update pushes the change to the document so the designer reflects it.
                 document.Update(targetAction);
 
                 return Task.FromResult(new McpToolResponse

@@ -56,8 +56,8 @@ namespace Selmerel.TransferFlowUI.AI.Views
                 result.HasMostAccuracy = false;
                 if (timeWinner == null || timeWinner.ElapsedTime > result.ElapsedTime)
                     timeWinner = result;
-                // The least-cost winner is picked by ElapsedTime.
-                if (costWinner == null || costWinner.ElapsedTime > result.ElapsedTime)
+                // The least-cost winner is picked by OutputTokens.
+                if (costWinner == null || costWinner.OutputTokens > result.OutputTokens)
                     costWinner = result;
                 if (accuracyWinner == null || accuracyWinner.WeightedScore < result.WeightedScore)
                     accuracyWinner = result;

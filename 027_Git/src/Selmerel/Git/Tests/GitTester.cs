@@ -41,7 +41,7 @@ public static class GitTester
 
     private static IGitProvider CreateGitProviderInstance(GitConnectInfo gitConnectInfo, string path, string? url = null, string? remote = "origin")
     {
-        return new GitProviderRestClient(100, false);    
+        return new GitProvider(gitConnectInfo, path, url, remote);
     }
 
     public static void TestCheckout()

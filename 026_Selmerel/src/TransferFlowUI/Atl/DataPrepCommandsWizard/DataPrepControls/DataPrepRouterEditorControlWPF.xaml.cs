@@ -233,7 +233,7 @@ public partial class DataPrepRouterEditorControlWPF
         if (columnCount > 0)
         {
             var calculateColumnWidth =
-                ((calculatedDataGridMaxWidth / columnCount) - DataPrepConstants.RouteGroupBoxWidth);
+                Math.Max(0, (calculatedDataGridMaxWidth / columnCount) - DataPrepConstants.RouteGroupBoxWidth);
 
             foreach (var column in DataGridView.Columns)
             {

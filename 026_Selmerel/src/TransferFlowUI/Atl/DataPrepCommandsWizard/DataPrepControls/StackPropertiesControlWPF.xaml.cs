@@ -520,8 +520,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             if (columnCount > 0)
             {
                 // Each column gets an equal share of the group box width, minus a fixed allowance.
-                // On a narrow or not-yet-measured box the result can be zero or negative.
-                double columnWidth = (availableWidth / columnCount) - DataPrepConstants.StackGroupBoxColumnWidth;
+                // On a narrow or not-yet-measured box the result is kept at zero, not negative.
+                double columnWidth = Math.Max(0, (availableWidth / columnCount) - DataPrepConstants.StackGroupBoxColumnWidth);
 
                 foreach (var column in LayoutGrid.Columns)
                 {

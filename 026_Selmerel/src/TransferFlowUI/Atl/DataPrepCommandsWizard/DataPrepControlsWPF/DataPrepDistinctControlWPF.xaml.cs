@@ -103,7 +103,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                 {
                     // Each column gets an equal share less a fixed allowance. With one column and
                     // 380 available, the width is 380 minus that constant.
-                    double singleColumnWidth = totalWidth / columnCount - DataPrepConstants.SingleColumnGridWidth;
+                    double singleColumnWidth = Math.Max(0, totalWidth / columnCount - DataPrepConstants.SingleColumnGridWidth);
 
                     foreach (var column in LayoutGrid.Columns)
                     {

@@ -67,8 +67,8 @@ public partial class DataPrepRemoveColumnControlWPF
             {
                 // Each column gets an equal share less a fixed allowance; 380 over two columns
                 // gives 190 minus SingleColumnGridWidth.
-                var width = availableWidth / columnsAvailable -
-                            DataPrepConstants.SingleColumnGridWidth; // specify width of individual column
+                var width = Math.Max(0, availableWidth / columnsAvailable -
+                            DataPrepConstants.SingleColumnGridWidth); // specify width of individual column
 
                 foreach (DataGridColumn gridColumn in LayoutGrid.Columns)
                 {

@@ -404,8 +404,8 @@ public partial class UnStackPropertiesControlWPF
     /// <summary>
     /// Width is split evenly, then the UnStackGroupBoxColumnWidth constant and 10 more are taken
     /// off. For example, a 400 box with 5+5 margins and 2 columns gives 195 minus the constant
-    /// minus 10 per column. A narrow box can make this negative, and DataGridLength throws on
-    /// negative widths.
+    /// minus 10 per column. A narrow or not yet laid out box would make this negative, so it is
+    /// kept at zero.
     /// </summary>
     private void AdjustColumnWidths()
     {
@@ -423,7 +423,7 @@ public partial class UnStackPropertiesControlWPF
 
             foreach (DataGridColumn column in LayoutGrid.Columns)
             {
-                column.Width = new DataGridLength(columnWidth - 10);
+                column.Width = new DataGridLength(Math.Max(0, columnWidth - 10));
             }
         }
     }

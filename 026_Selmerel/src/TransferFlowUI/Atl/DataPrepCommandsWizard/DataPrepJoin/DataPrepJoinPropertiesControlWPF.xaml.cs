@@ -308,7 +308,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepJoin
             if (columnsCount <= 0) return;
             // Example: a 600 wide area with 2 columns gives each column 300 minus
             // JoinGroupBoxColumnWidth.
-            var divisionWidth = (actualWidth / columnsCount) - DataPrepConstants.JoinGroupBoxColumnWidth;
+            var divisionWidth = Math.Max(0, (actualWidth / columnsCount) - DataPrepConstants.JoinGroupBoxColumnWidth);
             foreach (var column in DataGridView.Columns)
             {
                 column.Width = divisionWidth;

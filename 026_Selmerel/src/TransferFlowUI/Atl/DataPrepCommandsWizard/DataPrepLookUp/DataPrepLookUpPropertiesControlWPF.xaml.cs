@@ -517,7 +517,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
             var columnCount = DataGridView.Columns.Count;
             if (columnCount > 0)
             {
-                double columnWidth = totalWidth / columnCount - DataPrepConstants.LookupGridColumnWidth;
+                double columnWidth = Math.Max(0, totalWidth / columnCount - DataPrepConstants.LookupGridColumnWidth);
 
                 foreach (var column in DataGridView.Columns)
                 {

@@ -4,7 +4,7 @@ using Selmerel.Localization;
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 
 /// <summary>
-/// Toggle that previews only the records that fail validation with errors.
+/// Toggle that previews only the records that pass validation with no messages.
 /// </summary>
 public class AtlValidRecordsPreviewer : AtlRecordPreviewer
 {

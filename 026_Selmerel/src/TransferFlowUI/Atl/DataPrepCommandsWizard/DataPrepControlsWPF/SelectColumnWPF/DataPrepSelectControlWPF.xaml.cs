@@ -184,7 +184,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 				{
 					// With one column and a SingleColumnGridWidth of 20 the 380 above becomes a
 					// width of 360.
-					var colWidth = totalWidth / colCount - DataPrepConstants.SingleColumnGridWidth;
+					var colWidth = Math.Max(0, totalWidth / colCount - DataPrepConstants.SingleColumnGridWidth);
 					foreach (var column in LayoutGrid.Columns)
 					{
 						column.Width = new DataGridLength(colWidth);
