@@ -138,7 +138,7 @@ namespace Selmerel.TransferFlowUI
             FieldIsBusinessKey = dbField?.ScdFieldType == ScdFieldType.BusinessKey;
             FieldIsSurrogateKey = dbField?.ScdFieldType == ScdFieldType.SurrogateKey;
             FieldIsTransactionDateKey = dbField?.ScdFieldType == ScdFieldType.TransactionDate;
-            FieldContainsSCD = dbField?.ScdFieldType != ScdFieldType.NotUsed;
+            FieldContainsSCD = (dbField?.ScdFieldType ?? ScdFieldType.NotUsed) != ScdFieldType.NotUsed;
             FieldSCDType = dbField?.ScdFieldType ?? ScdFieldType.NotUsed;
             FieldIsActiveRowIdentifier = dbField?.ScdFieldType == ScdFieldType.ActiveRowIdentifierField;
             // Same source as ActiveRowIdentifierType, but null-tolerant, so it falls back to None
