@@ -79,12 +79,13 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                     });
                 }
 
-                // Replace the layout at the target path with the source layout: the action's own
-                // layout when the path names the action, else that layout's slot in its container
-                var targetItemData = (DataflowItemDataWithLayout)targetAction.ItemData;
                 // As in the designer's paste, a layout is not pasted into one of its own descendants.
                 if (ObjectPath.IsAncestorOf(sourceObjectPath, targetObjectPath))
                     throw new TransferException(Selmerel.Localization.Localizable.Messages.CannotPasteAnAncestorToItsDescendent.Text);
+
+                // Replace the layout at the target path with the source layout: the action's own
+                // layout when the path names the action, else that layout's slot in its container.
+                var targetItemData = (DataflowItemDataWithLayout)targetAction.ItemData;
                 var targetLayout = targetItemData.GetLayout(targetPath);
                 if (targetLayout == targetItemData.Layout)
                     targetItemData.Layout = sourceLayout;
